@@ -1,0 +1,9 @@
+using System;
+
+public partial class Expired : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace DistributionProcess
+{
+    public partial class App : Application
+    {
+    }
+}

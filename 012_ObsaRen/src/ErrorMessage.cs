@@ -1,0 +1,7 @@
+using Newtonsoft.Json;
+
+public class ErrorMessage
+    {
+        public string successmessage { get; set; }
+        public string errormessage { get; set; }
+    }

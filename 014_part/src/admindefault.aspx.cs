@@ -1,0 +1,25 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+public partial class admindefault : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (Session["adminpaneluserid"] == null)
+        {
+            try
+            {
+                Response.Redirect("login.aspx");
+            }
+            catch (Exception ex)
+            {
+                Log.writeLog(ex);
+            }
+        }
+    }
+}

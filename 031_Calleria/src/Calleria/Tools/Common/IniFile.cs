@@ -1,0 +1,81 @@
+using System;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.IO;
+
+namespace Calleria.Tools.Common
+{
+    class IniFile
+    {
+
+        string Path;
+        string EXE = Assembly.GetExecutingAssembly().GetName().Name;
+
+        [DllImport("kernel32", CharSet = CharSet.Unicode)]
+        static extern long WritePrivateProfileString(string Section, string Key, string Value, string FilePath);
+
+        [DllImport("kernel32", CharSet = CharSet.Unicode)]
+        static extern int GetPrivateProfileString(string Section, string Key, string Default, StringBuilder RetVal, int Size, string FilePath);
+
+        [DllImport("kernel32")]
+        private static extern uint
+        GetPrivateProfileSectionNames(
+            IntPtr pszReturnBuffer,
+            uint nSize,
+            string lpFileName);
+
+        public IniFile(string IniPath = null)
+        {
+            Path = new FileInfo(IniPath ?? EXE + ".ini").FullName.ToString();
+        }
+
+        public string Read(string Key, string Section = null)
+        {
+            var RetVal = new StringBuilder(255);
+            GetPrivateProfileString(Section ?? EXE, Key, "", RetVal, 255, Path);
+            return RetVal.ToString();
+        }
+
+        public void Write(string Key, string Value, string Section = null)
+        {
+            WritePrivateProfileString(Section ?? EXE, Key, Value, Path);
+        }
+
+        public void DeleteKey(string Key, string Section = null)
+        {
+            Write(Key, null, Section ?? EXE);
+        }
+
+        public void DeleteSection(string Section = null)
+        {
+            Write(null, null, Section ?? EXE);
+        }
+
+        public bool KeyExists(string Key, string Section = null)
+        {
+            return Read(Key, Section).Length > 0;
+        }
+
+
+        public string[] GetSectionNames()
+        {
+            var returnBufferSize = 32767;
+            IntPtr pReturnBuffer = Marshal.AllocCoTaskMem(returnBufferSize);
+
+            var getSectionResult = GetPrivateProfileSectionNames(
+                pReturnBuffer,
+                (uint)returnBufferSize,
+                Path);
+            if (getSectionResult == 0)
+            {
+                return null;
+            }
+            var result = Marshal.PtrToStringAnsi(pReturnBuffer, (int)getSectionResult).ToString();
+            Marshal.FreeCoTaskMem(pReturnBuffer);
+            char[] charReplace = new char[1];
+            return result.Substring(0, result.Length - 1).Split(charReplace);
+        }
+
+    }
+}

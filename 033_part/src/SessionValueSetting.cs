@@ -1,0 +1,69 @@
+using System;
+using System.Data;
+using System.Web;
+
+
+/// <summary>
+/// Summary description for SessionValueSetting
+/// </summary>
+public static class SessionValueSetting
+{
+    
+    public static object objuserid;
+    public static object objutype;
+    public static object accesscompanyid;
+    public static string cuscode;
+    public static string cusname;
+    public static string accessdenied;
+    public static string accessdeniedmessage;
+    public static void SetSessionValue()
+    {
+        var cookies = HttpContext.Current.Request.Cookies[cookiesNameSetting.SessionValue];
+        if (cookies != null)
+        {
+            if (cookies.Value != "" && !string.IsNullOrEmpty(cookies.Value) && cookies.Value != "null")
+            {
+                var userDetail = cookies.Value.ToString().Split('~');
+                objuserid = userDetail[0].ToString();
+                objutype = userDetail[1];
+                accesscompanyid = userDetail[3];
+                cuscode = userDetail[0].ToString();
+                cusname = userDetail[4];
+                accessdenied = userDetail[5];
+                accessdeniedmessage = userDetail[6];
+            }
+        }
+        else
+        {
+            objuserid = System.Web.HttpContext.Current.Session["UserID"];
+            objutype = System.Web.HttpContext.Current.Session["utype"];
+            accesscompanyid = System.Web.HttpContext.Current.Session["accesscompanyid"];
+            cuscode = System.Web.HttpContext.Current.Session["UserID"].ToString();
+            cusname = System.Web.HttpContext.Current.Session["mcusname"].ToString();
+            accessdenied = System.Web.HttpContext.Current.Session["accessdenied"].ToString();
+            accessdeniedmessage = System.Web.HttpContext.Current.Session["accessdeniedmessage"].ToString();
+            
+        }
+
+    }
+
+    public static DataTable GetCookiesDatatable()
+    {
+        DataTable dt = new DataTable();
+        try
+        {
+            HttpCookie getCookies = null;
+            getCookies = HttpContext.Current.Request.Cookies[cookiesNameSetting.cookieName];
+            getCookies = HttpContext.Current.Response.Cookies[cookiesNameSetting.cookieName];
+
+            HttpCookie cookieCompanyName = null;
+            WebPlaceOrder objplaceorder = new WebPlaceOrder();
+            dt = objplaceorder.getProductListFromCookies(objutype, objuserid, accesscompanyid, ref getCookies, ref cookieCompanyName);
+        }
+        catch (Exception ex)
+        {
+            Log.writeLog(ex);
+        }
+        return dt;
+    }
+}
