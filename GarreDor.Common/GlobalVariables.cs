@@ -1,0 +1,6 @@
+namespace GarreDor.Common
+{
+    public static partial class GlobalVariables
+    {
+    }
+}

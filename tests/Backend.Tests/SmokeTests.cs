@@ -1,0 +1,13 @@
+using Xunit;
+
+namespace Backend.Tests
+{
+    public class SmokeTests
+    {
+        [Fact]
+        public void LibraryLoads()
+        {
+            Assert.NotNull(typeof(GarreDor.Common.GlobalVariables).Assembly);
+        }
+    }
+}
