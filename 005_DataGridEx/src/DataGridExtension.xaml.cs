@@ -8,7 +8,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 
 namespace DataGridEx
 {
@@ -62,7 +62,7 @@ namespace DataGridEx
         private static int _totPage;
 
         public static readonly DependencyProperty ParamProperty =
-            DependencyProperty.Register("ReportParams", typeof(List<CalleriaSoft.Common.KeyValuePair>), typeof(DataGridExtension), new PropertyMetadata(new List<CalleriaSoft.Common.KeyValuePair>()));
+            DependencyProperty.Register("ReportParams", typeof(List<GarreDor.Common.KeyValuePair>), typeof(DataGridExtension), new PropertyMetadata(new List<GarreDor.Common.KeyValuePair>()));
 
         public static readonly DependencyProperty DefaultcolumnProperty =
            DependencyProperty.Register("Defaultcolumn", typeof(int),
@@ -203,7 +203,7 @@ namespace DataGridEx
         /// <summary>
         /// Report Parameters 
         /// </summary>
-        public List<CalleriaSoft.Common.KeyValuePair> ReportParams
+        public List<GarreDor.Common.KeyValuePair> ReportParams
         {
             set
             {
@@ -211,7 +211,7 @@ namespace DataGridEx
             }
             get
             {
-                return (List<CalleriaSoft.Common.KeyValuePair>)GetValue(ParamProperty);
+                return (List<GarreDor.Common.KeyValuePair>)GetValue(ParamProperty);
             }
         }
 
@@ -253,10 +253,10 @@ namespace DataGridEx
                 {
                     #region " getReportProperty "
                     CommonUtil.writeLogTime("start fetch report record start");
-                    List<CalleriaSoft.Common.KeyValuePair> param = new List<CalleriaSoft.Common.KeyValuePair>();
-                    param.Add(new CalleriaSoft.Common.KeyValuePair("@reportid", _reportId));
-                    param.Add(new CalleriaSoft.Common.KeyValuePair("@roleid", GlobalVariables.roleId));
-                    param.Add(new CalleriaSoft.Common.KeyValuePair("@companyid", GlobalVariables.companyCode));
+                    List<GarreDor.Common.KeyValuePair> param = new List<GarreDor.Common.KeyValuePair>();
+                    param.Add(new GarreDor.Common.KeyValuePair("@reportid", _reportId));
+                    param.Add(new GarreDor.Common.KeyValuePair("@roleid", GlobalVariables.roleId));
+                    param.Add(new GarreDor.Common.KeyValuePair("@companyid", GlobalVariables.companyCode));
                     colProp = new DatabaseUtil().ExecuteDataSetProcedure("getReportProperty", param, false);
                     #endregion
 
@@ -281,7 +281,7 @@ namespace DataGridEx
                         DataTable SelectedReportData = new DataTable();
                         if (IsProcedure)
                         {
-                            List<CalleriaSoft.Common.KeyValuePair> params2 = new List<CalleriaSoft.Common.KeyValuePair>();
+                            List<GarreDor.Common.KeyValuePair> params2 = new List<GarreDor.Common.KeyValuePair>();
                             if (!String.IsNullOrEmpty(ReportProcedureParams) && ReportProcedureParams.Length > 0)
                             {
                                 string[] reportProParams = ReportProcedureParams.Split(',');
@@ -289,33 +289,33 @@ namespace DataGridEx
                                 {
                                     if (reportProParams[i].ToUpper().Equals("@COMPANYCODE"))
                                     {
-                                        params2.Add(new CalleriaSoft.Common.KeyValuePair(reportProParams[i].ToString(), "0," + GlobalVariables.companyCode));
+                                        params2.Add(new GarreDor.Common.KeyValuePair(reportProParams[i].ToString(), "0," + GlobalVariables.companyCode));
                                     }
                                     else if (reportProParams[i].ToUpper().Equals("@COMPANYID"))
                                     {
-                                        params2.Add(new CalleriaSoft.Common.KeyValuePair(reportProParams[i].ToString(), GlobalVariables.companyCode));
+                                        params2.Add(new GarreDor.Common.KeyValuePair(reportProParams[i].ToString(), GlobalVariables.companyCode));
                                     }
                                     else if (reportProParams[i].ToUpper().Equals("@COMPANYCODES"))
                                     {
-                                        params2.Add(new CalleriaSoft.Common.KeyValuePair(reportProParams[i].ToString(), GlobalVariables.MulticompanyCodes));
+                                        params2.Add(new GarreDor.Common.KeyValuePair(reportProParams[i].ToString(), GlobalVariables.MulticompanyCodes));
                                     }
                                     else if (reportProParams[i].ToUpper().Equals("@TRANYEAR"))
                                     {
-                                        params2.Add(new CalleriaSoft.Common.KeyValuePair(reportProParams[i].ToString(), GlobalVariables.TranYear));
+                                        params2.Add(new GarreDor.Common.KeyValuePair(reportProParams[i].ToString(), GlobalVariables.TranYear));
                                     }
                                     else if (reportProParams[i].ToUpper().Equals("@REPORTID"))
                                     {
-                                        params2.Add(new CalleriaSoft.Common.KeyValuePair(reportProParams[i].ToString(), ReportId));
+                                        params2.Add(new GarreDor.Common.KeyValuePair(reportProParams[i].ToString(), ReportId));
                                     }
                                     else if (reportProParams[i].ToUpper().Equals("@YESNO"))
                                     {
-                                        params2.Add(new CalleriaSoft.Common.KeyValuePair(reportProParams[i].ToString(), ""));
+                                        params2.Add(new GarreDor.Common.KeyValuePair(reportProParams[i].ToString(), ""));
 
                                     }
 
                                     else
                                     {
-                                        params2.Add(new CalleriaSoft.Common.KeyValuePair(reportProParams[i].ToString(), "0"));
+                                        params2.Add(new GarreDor.Common.KeyValuePair(reportProParams[i].ToString(), "0"));
                                     }
                                 }
                             }
@@ -370,14 +370,14 @@ namespace DataGridEx
             }
             if (GlobalVariables.BlnSinlgeInMultiCmpy)
             {
-                ReportParams.Add(new CalleriaSoft.Common.KeyValuePair("COMPANYCODE", GlobalVariables.companyCode));
+                ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODE", GlobalVariables.companyCode));
             }
-            else { ReportParams.Add(new CalleriaSoft.Common.KeyValuePair("COMPANYCODE", "0," + GlobalVariables.companyCode)); }
+            else { ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODE", "0," + GlobalVariables.companyCode)); }
 
-            ReportParams.Add(new CalleriaSoft.Common.KeyValuePair("COMPANYID", GlobalVariables.companyCode));
-            ReportParams.Add(new CalleriaSoft.Common.KeyValuePair("TRANYEAR", GlobalVariables.TranYear));
-            ReportParams.Add(new CalleriaSoft.Common.KeyValuePair("COMPANYCODES", GlobalVariables.MulticompanyCodes));
-            foreach (CalleriaSoft.Common.KeyValuePair item in ReportParams)
+            ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYID", GlobalVariables.companyCode));
+            ReportParams.Add(new GarreDor.Common.KeyValuePair("TRANYEAR", GlobalVariables.TranYear));
+            ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODES", GlobalVariables.MulticompanyCodes));
+            foreach (GarreDor.Common.KeyValuePair item in ReportParams)
             {
                 ExecQuery = ExecQuery.Replace("<<" + item.Name.ToString() + ">>", item.Value.ToString());
                 whereStr = whereStr.Replace(item.Name.ToString(), item.Value.ToString());
@@ -796,10 +796,10 @@ namespace DataGridEx
         {
             #region " getReportProperty "
             CommonUtil.writeLogTime("report structure fetch start");
-            List<CalleriaSoft.Common.KeyValuePair> param = new List<CalleriaSoft.Common.KeyValuePair>();
-            param.Add(new CalleriaSoft.Common.KeyValuePair("@reportid", ReportId));
-            param.Add(new CalleriaSoft.Common.KeyValuePair("@roleid", GlobalVariables.roleId));
-            param.Add(new CalleriaSoft.Common.KeyValuePair("@companyid", GlobalVariables.companyCode));
+            List<GarreDor.Common.KeyValuePair> param = new List<GarreDor.Common.KeyValuePair>();
+            param.Add(new GarreDor.Common.KeyValuePair("@reportid", ReportId));
+            param.Add(new GarreDor.Common.KeyValuePair("@roleid", GlobalVariables.roleId));
+            param.Add(new GarreDor.Common.KeyValuePair("@companyid", GlobalVariables.companyCode));
             colProp = new DatabaseUtil().ExecuteDataSetProcedure("getReportProperty", param, false);
             ReportColumnProperty = colProp.Tables[1];
             #endregion

@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Data.SqlClient;
 using System.Windows;
 

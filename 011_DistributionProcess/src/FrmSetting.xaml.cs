@@ -8,8 +8,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using CalleriaSoft.Common;
-using CalleriaSoft.Utilities;
+using GarreDor.Common;
+using GarreDor.Utilities;
 
 
 namespace DistributionProcess

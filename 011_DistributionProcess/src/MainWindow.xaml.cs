@@ -12,8 +12,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using PrjPrinter;
-using CalleriaSoft.Common;
-using CalleriaSoft.Utilities;
+using GarreDor.Common;
+using GarreDor.Utilities;
 using System.ComponentModel;
 
 namespace DistributionProcess
@@ -140,7 +140,7 @@ namespace DistributionProcess
                                 // and is passed as @CompanyCode, while only the first entry
                                 // becomes GlobalVariables.companyCode. Example: '1,3' gives
                                 // @CompanyCode '1,3' and companyCode 1.
-                                if (GlobalCompanyCode.Contains(','))
+                                if (GlobalCompanyCode.Contains(","))
                                 {
                                     var value = GlobalCompanyCode.Split(',');
                                     GlobalVariables.companyCode = CommonUtil.ConvertToInt(value[0].ToString());

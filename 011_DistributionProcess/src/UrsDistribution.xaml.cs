@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using GarreDor.Common;
 using PrjPrinter;
-using GarreDor.Components;
 
 namespace DistributionProcess
 {

@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using GarreDor.Common;
 using System.Windows.Media;
-using GarreDor.Components;
-using GarreDor.Components.CustomGrid;
 using PrjPrinter;
 
 namespace DistributionProcess

@@ -131,14 +131,14 @@ namespace DistributionProcess {
         private void btnsave_Click(object sender, System.Windows.RoutedEventArgs e) {
             // Text that converts to 0 is rejected, so zero and empty entries do not close the
             // dialog.
-            if (CalleriaSoft.Common.CommonUtil.ConvertTodouble(txtheight.Text) == 0)
+            if (GarreDor.Common.CommonUtil.ConvertTodouble(txtheight.Text) == 0)
             {
-                CalleriaSoft.Common.AppMessages.DisplayAlertMessage("Please Enter Vaild Height...");
+                GarreDor.Common.AppMessages.DisplayAlertMessage("Please Enter Vaild Height...");
                 return;
             }
-            if (CalleriaSoft.Common.CommonUtil.ConvertTodouble(txtwidth.Text) == 0)
+            if (GarreDor.Common.CommonUtil.ConvertTodouble(txtwidth.Text) == 0)
             {
-                CalleriaSoft.Common.AppMessages.DisplayAlertMessage("Please Enter Vaild Width...");
+                GarreDor.Common.AppMessages.DisplayAlertMessage("Please Enter Vaild Width...");
                 return;
             }
             _result =txtheight.Text + "~" + txtwidth.Text;

@@ -1,5 +1,5 @@
 using System.Windows;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 namespace DistributionProcess {
     /// <summary>
     /// Interaction logic for UrsUserStatus.xaml

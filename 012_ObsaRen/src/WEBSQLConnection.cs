@@ -1,8 +1,8 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using WebConfigINI;
-using CalleriaSoft.Common;
+using static WebConfigINI;
+using GarreDor.Common;
 
 /// <summary>
     /// General SQL Connection Class

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Hosting;
+using GarreDor.Common;
 
 public static class WebConfigINI
 {
@@ -34,7 +35,7 @@ public static class WebConfigINI
 
     public static void WriteWebConfigInI(string sectinoName, string settingName, ref string settingValue)
     {
-        WebIniParser ini = new WebIniParser(webcommon.getEnvironmentPath() + "\\WebConfig.ini", false);
+        IniParser ini = new IniParser(webcommon.getEnvironmentPath() + "\\WebConfig.ini");
         ini.GetSetting(sectinoName, settingName);
         ini.AddSetting(sectinoName, settingName, settingValue);
         ini.GetSetting(sectinoName, settingName);
@@ -115,7 +116,7 @@ public static class WebConfigINI
             try
             {
                 string sectionName = "Connection";
-                WebIniParser ini = new WebIniParser(WebConfigINI.path + "\\WebConfig.ini", false);
+                IniParser ini = new IniParser(WebConfigINI.path + "\\WebConfig.ini");
                 Server = ini.GetSetting(sectionName, "Server");
                 Server = Server == null ? String.Empty : Server;
                 Instance = ini.GetSetting(sectionName, "Instance");
@@ -188,7 +189,7 @@ public static class WebConfigINI
             try
             {
                 string sectionName = "MaintenanceConfig";
-                WebIniParser ini = new WebIniParser(WebConfigINI.path + "\\WebConfig.ini", false);
+                IniParser ini = new IniParser(WebConfigINI.path + "\\WebConfig.ini");
                 Maintenance = ini.GetSetting(sectionName, "Maintenance");
                 Maintenance = Maintenance == null ? "" : Maintenance;
                 MaintenanceContent = ini.GetSetting(sectionName, "MaintenanceContent");

@@ -1,4 +1,5 @@
 using System;
+using Calleria.Tools.Common;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
@@ -14,13 +15,12 @@ using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Script.Serialization;
 using System.Web.UI;
-using CalleriaSoft.Common;
-using CalleriaSoft.Utilities;
-using WebConfigINI;
+using GarreDor.Common;
+using GarreDor.Utilities;
+using static WebConfigINI;
 using Newtonsoft.Json;
 using System.Web.Hosting;
 using Newtonsoft.Json.Linq;
-using Calleria.IISConfig_FolderShare;
 
     /// <summary>
     /// Web Application Common Functions Properties and Methods

@@ -32,7 +32,7 @@ public class ProfilePrint
     {
         try
         {
-            string FileName = CalleriaSoft.Common.GlobalVariables.PrimaryInstallationPath + "\\Bin\\" + "\\PrjPrinter.exe";
+            string FileName = GarreDor.Common.GlobalVariables.PrimaryInstallationPath + "\\Bin\\" + "\\PrjPrinter.exe";
 
             dynamic arg = e.Argument;
             List<string> l = (List<string>)arg;
@@ -49,7 +49,7 @@ public class ProfilePrint
             // Shell execute has to stay on, because the "runas" verb is only honoured through the
             // shell.
             startInfo.UseShellExecute = true;
-            startInfo.WorkingDirectory = CalleriaSoft.Common.GlobalVariables.PrimaryInstallationPath + "\\Bin";
+            startInfo.WorkingDirectory = GarreDor.Common.GlobalVariables.PrimaryInstallationPath + "\\Bin";
             startInfo.FileName = FileName;
             if (!osInfo.isXPSystem())
             {

@@ -93,7 +93,7 @@ namespace Calleria
                             sb_log.AppendLine(Environment.NewLine + "Backup taken completed : " + out_dbBackupFilePath);
                             try
                             {
-                                DBBackupFinderIni.write(BackupIniSectionName.ManaualBackup, out_dbBackupCollectionPath);
+                                DBBackupFinderIni.write(BackupIniSectionName.Manual, out_dbBackupCollectionPath);
                             }
                             catch { }
 

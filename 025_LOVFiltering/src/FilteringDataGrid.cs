@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using GarreDor.Common;
 using System.Data;
@@ -15,7 +15,7 @@ using System.Reflection;
 
 namespace LOVFiltering
 {
-    public class FilteringDataGrid : Microsoft.Windows.Controls.DataGrid
+    public class FilteringDataGrid : System.Windows.Controls.DataGrid
     {
         public static DependencyProperty IsFilteringCaseSensitiveProperty = DependencyProperty.Register("IsFilteringCaseSensitive", typeof(bool), typeof(FilteringDataGrid), new PropertyMetadata(true));
         public static DependencyProperty StringFilterModeProperty = DependencyProperty.Register("StringFilterMode", typeof(string), typeof(FilteringDataGrid), new PropertyMetadata(""));
@@ -92,7 +92,7 @@ namespace LOVFiltering
         private void OnTextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox textBox = e.OriginalSource as TextBox;
-            Microsoft.Windows.Controls.Primitives.DataGridColumnHeader header = TryFindParent<Microsoft.Windows.Controls.Primitives.DataGridColumnHeader>(textBox);
+            System.Windows.Controls.Primitives.DataGridColumnHeader header = TryFindParent<System.Windows.Controls.Primitives.DataGridColumnHeader>(textBox);
 
             if (header != null)
             {
@@ -119,7 +119,7 @@ namespace LOVFiltering
             base.OnItemsSourceChanged(oldValue, newValue);
         }
 
-        private void UpdateFilter(TextBox textBox, Microsoft.Windows.Controls.Primitives.DataGridColumnHeader header)
+        private void UpdateFilter(TextBox textBox, System.Windows.Controls.Primitives.DataGridColumnHeader header)
         {
             String headerValue = (header.Column.SortMemberPath != null) ? header.Column.SortMemberPath : "";
             if (!String.IsNullOrEmpty(headerValue))

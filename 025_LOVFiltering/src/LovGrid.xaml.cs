@@ -935,8 +935,8 @@ namespace LOVFiltering
             BlnFirstOpen = false;
             if (UniqueClm != "")
             {
-                Microsoft.Windows.Controls.DataGridCheckBoxColumn Isselect =
-                    new Microsoft.Windows.Controls.DataGridCheckBoxColumn();
+                System.Windows.Controls.DataGridCheckBoxColumn Isselect =
+                    new System.Windows.Controls.DataGridCheckBoxColumn();
 
                 Isselect.Header = "Select All";
                 Isselect.Binding = new System.Windows.Data.Binding("Select");
@@ -949,8 +949,8 @@ namespace LOVFiltering
             }
             foreach (GarreDor.Common.Model model in dm.ColumnProp)
             {
-                Microsoft.Windows.Controls.DataGridTextColumn dgcol =
-                    new Microsoft.Windows.Controls.DataGridTextColumn();
+                System.Windows.Controls.DataGridTextColumn dgcol =
+                    new System.Windows.Controls.DataGridTextColumn();
 
                 dgcol.Header = model.ColumnCaption;
                 dgcol.Binding = new System.Windows.Data.Binding(model.ColumnName);
@@ -1028,7 +1028,7 @@ namespace LOVFiltering
         {
             System.Windows.Window s = System.Windows.Window.GetWindow(this);
             double lovWidth = 0;
-            foreach (Microsoft.Windows.Controls.DataGridColumn item in dataGrid1.Columns)
+            foreach (System.Windows.Controls.DataGridColumn item in dataGrid1.Columns)
             {
                 if (item.Visibility == System.Windows.Visibility.Visible)
                 {
@@ -1150,19 +1150,19 @@ namespace LOVFiltering
 
         private void setFocusonFirstTextBox(int columnindex, string text, bool focusable)
         {
-            Microsoft.Windows.Controls.Primitives.DataGridColumnHeadersPresenter columnHeadersPresenter = null;
+            System.Windows.Controls.Primitives.DataGridColumnHeadersPresenter columnHeadersPresenter = null;
 
             System.Windows.Controls.Control dataGridScrollViewer = this.dataGrid1.Template.FindName("DG_ScrollViewer", this.dataGrid1) as System.Windows.Controls.Control;
             if (dataGridScrollViewer != null)
             {
-                columnHeadersPresenter = dataGridScrollViewer.Template.FindName("PART_ColumnHeadersPresenter", dataGridScrollViewer) as Microsoft.Windows.Controls.Primitives.DataGridColumnHeadersPresenter;
+                columnHeadersPresenter = dataGridScrollViewer.Template.FindName("PART_ColumnHeadersPresenter", dataGridScrollViewer) as System.Windows.Controls.Primitives.DataGridColumnHeadersPresenter;
             }
 
 
-            Microsoft.Windows.Controls.Primitives.DataGridColumnHeader columnHeader = null;
+            System.Windows.Controls.Primitives.DataGridColumnHeader columnHeader = null;
             if (columnHeadersPresenter != null)
             {
-                columnHeader = columnHeadersPresenter.ItemContainerGenerator.ContainerFromIndex(columnindex) as Microsoft.Windows.Controls.Primitives.DataGridColumnHeader;
+                columnHeader = columnHeadersPresenter.ItemContainerGenerator.ContainerFromIndex(columnindex) as System.Windows.Controls.Primitives.DataGridColumnHeader;
             }
             if (columnHeader != null)
             {
@@ -1190,19 +1190,19 @@ namespace LOVFiltering
 
         private void SetunCheckSelectall(int columnindex)
         {
-            Microsoft.Windows.Controls.Primitives.DataGridColumnHeadersPresenter columnHeadersPresenter = null;
+            System.Windows.Controls.Primitives.DataGridColumnHeadersPresenter columnHeadersPresenter = null;
 
             System.Windows.Controls.Control dataGridScrollViewer = this.dataGrid1.Template.FindName("DG_ScrollViewer", this.dataGrid1) as System.Windows.Controls.Control;
             if (dataGridScrollViewer != null)
             {
-                columnHeadersPresenter = dataGridScrollViewer.Template.FindName("PART_ColumnHeadersPresenter", dataGridScrollViewer) as Microsoft.Windows.Controls.Primitives.DataGridColumnHeadersPresenter;
+                columnHeadersPresenter = dataGridScrollViewer.Template.FindName("PART_ColumnHeadersPresenter", dataGridScrollViewer) as System.Windows.Controls.Primitives.DataGridColumnHeadersPresenter;
             }
 
 
-            Microsoft.Windows.Controls.Primitives.DataGridColumnHeader columnHeader = null;
+            System.Windows.Controls.Primitives.DataGridColumnHeader columnHeader = null;
             if (columnHeadersPresenter != null)
             {
-                columnHeader = columnHeadersPresenter.ItemContainerGenerator.ContainerFromIndex(columnindex) as Microsoft.Windows.Controls.Primitives.DataGridColumnHeader;
+                columnHeader = columnHeadersPresenter.ItemContainerGenerator.ContainerFromIndex(columnindex) as System.Windows.Controls.Primitives.DataGridColumnHeader;
             }
             if (columnHeader != null)
             {
@@ -1586,7 +1586,7 @@ namespace LOVFiltering
             }
 
         }
-        private void dataGrid1_LoadingRow(object sender, Microsoft.Windows.Controls.DataGridRowEventArgs e)
+        private void dataGrid1_LoadingRow(object sender, System.Windows.Controls.DataGridRowEventArgs e)
         {
             e.Row.Header = (e.Row.GetIndex() + 1).ToString();
 
@@ -1802,9 +1802,9 @@ namespace LOVFiltering
         {
             try
             {
-                foreach (Microsoft.Windows.Controls.DataGridColumn dr in this.dataGrid1.Columns)
+                foreach (System.Windows.Controls.DataGridColumn dr in this.dataGrid1.Columns)
                 {
-                    if (dr.GetType().ToString() == "Microsoft.Windows.Controls.DataGridTextColumn")
+                    if (dr.GetType().ToString() == "System.Windows.Controls.DataGridTextColumn")
                     {
                         if (dr.Visibility == System.Windows.Visibility.Visible)
                         {

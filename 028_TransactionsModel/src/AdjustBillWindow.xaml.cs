@@ -9,20 +9,19 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using GarreDor.Common;
-using GarreDor.Components;
-using DataGrid = Microsoft.Windows.Controls.DataGrid;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-using DataGridEditingUnit = Microsoft.Windows.Controls.DataGridEditingUnit;
-using DataGridLength = Microsoft.Windows.Controls.DataGridLength;
-using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridRowEventArgs = Microsoft.Windows.Controls.DataGridRowEventArgs;
-using DataGridSelectionMode = Microsoft.Windows.Controls.DataGridSelectionMode;
-using DataGridSelectionUnit = Microsoft.Windows.Controls.DataGridSelectionUnit;
-using SelectedCellsChangedEventArgs = Microsoft.Windows.Controls.SelectedCellsChangedEventArgs;
-using SelectedCellsChangedEventHandler = Microsoft.Windows.Controls.SelectedCellsChangedEventHandler;
+using DataGrid = System.Windows.Controls.DataGrid;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
+using DataGridEditingUnit = System.Windows.Controls.DataGridEditingUnit;
+using DataGridLength = System.Windows.Controls.DataGridLength;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using DataGridRowEventArgs = System.Windows.Controls.DataGridRowEventArgs;
+using DataGridSelectionMode = System.Windows.Controls.DataGridSelectionMode;
+using DataGridSelectionUnit = System.Windows.Controls.DataGridSelectionUnit;
+using SelectedCellsChangedEventArgs = System.Windows.Controls.SelectedCellsChangedEventArgs;
+using SelectedCellsChangedEventHandler = System.Windows.Controls.SelectedCellsChangedEventHandler;
 
 namespace TransactionsModel  
 {

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using GarreDor.Common;
-using GarreDor.Components;
 using TextBoxWatermarked;
 
 namespace TransactionsModel
@@ -478,7 +477,7 @@ namespace TransactionsModel
                 switch (((Control)sender).Name)
                 {
                     case "txtSupplier":
-                        System.Data.DataRowView DefaultView = LOV.ShowLOV(System.Windows.Window.GetWindow(this), 500, 500, "SupplierMaster", "");
+                        System.Data.DataRowView DefaultView = GarreDor.Common.LOV.ShowLOV(System.Windows.Window.GetWindow(this), 500, 500, "SupplierMaster", "");
                         if (DefaultView != null)
                         {
                             this.txtSupplier.Text = DefaultView["Sup_Name"].ToString();
@@ -487,7 +486,7 @@ namespace TransactionsModel
                         this.btnSave.Focus();
                         break;
                     case "txtProduct":
-                        System.Data.DataRowView DefaultView1 = LOV.ShowLOV(System.Windows.Window.GetWindow(this), 500, 500, "Product", "");
+                        System.Data.DataRowView DefaultView1 = GarreDor.Common.LOV.ShowLOV(System.Windows.Window.GetWindow(this), 500, 500, "Product", "");
                         if (DefaultView1 != null)
                         {
                             this.txtProduct.Text = DefaultView1["Prod_Name"].ToString();

@@ -379,7 +379,7 @@ namespace TransactionsModel
                     {
                         if (CurrentRowBackup != null)
                         {
-                            DataClass.CopyData(CurrentRowBackup, data);
+                            GarreDor.Common.DataClass.CopyData(CurrentRowBackup, data);
                         }
 
                         CurrentRowBackup = null;
@@ -552,7 +552,7 @@ namespace TransactionsModel
                     // every grid item is a TransactionData.
                     if (dt.DontAllowDiscount)
                     {
-                        Microsoft.Windows.Controls.DataGridCell currentCell = DataGridUtil.GetCell(myGrid, i, 2);
+                        System.Windows.Controls.DataGridCell currentCell = DataGridUtil.GetCell(myGrid, i, 2);
                         currentCell.Foreground = System.Windows.Media.Brushes.MediumVioletRed;
                     }
                 }

@@ -12,15 +12,14 @@ namespace TransactionsModel
     using Engine;
     using Calleria.Tools.WindowsTools;
     using System.Data.SqlClient;
-    using Microsoft.Windows.Controls;
+    using System.Windows.Controls;
 
-    using GarreDor.Tools;
     using GarreDor.MasterModel;
     using GarreDor.MasterModel.Transaction;
 
-    using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-    using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-    using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
+    using DataGridCell = System.Windows.Controls.DataGridCell;
+    using DataGridColumn = System.Windows.Controls.DataGridColumn;
+    using DataGridRow = System.Windows.Controls.DataGridRow;
 
 
     public partial class ExtGrid : UserControl, INotifyPropertyChanged

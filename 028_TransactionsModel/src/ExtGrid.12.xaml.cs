@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using WPFToolkit;
 using GarreDor.Common;
 using System.Data;
 using System.ComponentModel;
@@ -18,7 +17,6 @@ using System.Windows.Resources;
 using System.Net.Mail;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
-using GarreDor.Components;
 
 
 

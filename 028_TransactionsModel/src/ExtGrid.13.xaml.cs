@@ -8,12 +8,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System.Resources;
 using GarreDor.Common;
 using Microsoft.Win32;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
 
 namespace TransactionsModel
 {

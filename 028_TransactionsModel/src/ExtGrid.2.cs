@@ -6,8 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GarreDor.Common;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
 using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
 
 namespace TransactionsModel

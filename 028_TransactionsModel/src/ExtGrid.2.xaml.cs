@@ -6,18 +6,16 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Data;
 using System.Collections.ObjectModel;
-using CalleriaSoft.Components;
 using System.ComponentModel;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using Newtonsoft.Json;
-using Calleria.Tools;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridRowEventArgs = Microsoft.Windows.Controls.DataGridRowEventArgs;
-using SelectedCellsChangedEventArgs = Microsoft.Windows.Controls.SelectedCellsChangedEventArgs;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using DataGridRowEventArgs = System.Windows.Controls.DataGridRowEventArgs;
+using SelectedCellsChangedEventArgs = System.Windows.Controls.SelectedCellsChangedEventArgs;
 
 namespace TransactionsModel
 {

@@ -5,12 +5,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Data;
 using GarreDor.Common;
-using Calleria.Tools;
 using System.ComponentModel;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 namespace TransactionsModel
 {
@@ -403,7 +402,7 @@ namespace TransactionsModel
                                     int i = DataProperty.CurrentProperty("MRPRate").ColumnPosition;
                                     if (i > 0)
                                     {
-                                        Microsoft.Windows.Controls.DataGridCell _cell = DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, i, DataProperty, true);
+                                        System.Windows.Controls.DataGridCell _cell = DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, i, DataProperty, true);
                                         if (_cell != null)
                                         {
                                             _cell.IsSelected = true;
@@ -417,7 +416,7 @@ namespace TransactionsModel
                                     int i = DataProperty.CurrentProperty("MRPRate").ColumnPosition;
                                     if (i > 0)
                                     {
-                                        Microsoft.Windows.Controls.DataGridCell _cell = DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, i, DataProperty, true);
+                                        System.Windows.Controls.DataGridCell _cell = DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, i, DataProperty, true);
                                         if (_cell != null)
                                         {
                                             _cell.IsSelected = true;

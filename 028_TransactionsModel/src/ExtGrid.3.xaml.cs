@@ -1,16 +1,7 @@
-using CostCentreLov;
-using lanvovia.common;
 using LOVFiltering;
-using Login;
 using Microsoft.Win32;
-using Microsoft.Windows.Controls;
-using Microsoft.Windows.Controls.Primitives;
-using Prescription;
-using ProductLov;
-using ProductLov.Model;
-using ProductTreeList;
-using Schema_data;
-using SMSsenderLov;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,8 +17,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using TextBoxWatermarked;
 using GarreDor.Common;
-using GarreDor.Components;
-using WorkScope_UI;
 
 
 namespace TransactionsModel {
@@ -148,7 +137,7 @@ namespace TransactionsModel {
             if (e.Key == Key.Escape) {
                 // Escape is only intercepted when it comes from an editing text box or a cell.
                 // From any other source it passes through untouched.
-                if (e.OriginalSource is TextBox || e.OriginalSource is Microsoft.Windows.Controls.DataGridCell) {
+                if (e.OriginalSource is TextBox || e.OriginalSource is System.Windows.Controls.DataGridCell) {
                     // Outside the name columns, Escape clears the whole current row and puts the
                     // caret back in the cell editor, unless the row mode is 2 or 4.
                     if (!myGrid.CurrentColumn.GetValue(ExDataGridTextColumn.NameProperty).Equals("ProductName") && !myGrid.CurrentColumn.GetValue(ExDataGridTextColumn.NameProperty).Equals("AccountName") && RowMode != 2 && RowMode != 4) {
@@ -338,7 +327,7 @@ namespace TransactionsModel {
                         if (myGrid.CurrentColumn.GetValue(ExDataGridTextColumn.NameProperty).Equals("Qty")) {
                             if (TransactionId == 1 || TransactionId == 7 || TransactionId == 18) {
                                 if (GlobalVariables.GetConfiguration("AllowChageBatchinAuto").Equals("1")) {
-                                    Microsoft.Windows.Controls.DataGridColumn previousColumn = myGrid.CurrentColumn;
+                                    System.Windows.Controls.DataGridColumn previousColumn = myGrid.CurrentColumn;
                                     myGrid.CurrentColumn = myGrid.Columns[DataProperty.CurrentProperty("Batch").ColumnPosition];
                                     // By default only batches with stock are listed when
                                     // zero-stock batches are hidden. Type 18 uses its own list
@@ -577,7 +566,7 @@ namespace TransactionsModel {
         /// on move between rows. Other keys move to the next column, or to the previous one for
         /// Left.
         /// </summary>
-        private void ValidateAndMoveNext(Microsoft.Windows.Controls.DataGridColumn col, Key e) {
+        private void ValidateAndMoveNext(System.Windows.Controls.DataGridColumn col, Key e) {
             CurrentKey = e;
             bool moveToNextRow = false;
             if ((e == Key.Up || e == Key.Down || e == Key.End) && BlnValidatef5) {

@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Windows.Controls.Primitives;
 using System.Data.SqlClient;
 
@@ -321,7 +321,7 @@ namespace TransactionsModel
 
                     else
                     {
-                        Microsoft.Windows.Controls.DataGridCell dgCell = DataGridUtil.GetCell(myGrid.CurrentCell);
+                        System.Windows.Controls.DataGridCell dgCell = DataGridUtil.GetCell(myGrid.CurrentCell);
                         if (dgCell != null)
                         {
                             SetFocusEdit(dgCell);
@@ -331,14 +331,6 @@ namespace TransactionsModel
                     ItemList = null;
                 }
             }
-        }
-        /// <summary>
-        /// Doubles single quotes so that a value can be placed inside a quoted SQL literal. A null
-        /// value becomes an empty string.
-        /// </summary>
-        private static string EscapeSqlText(object value)
-        {
-            return Convert.ToString(value).Replace("'", "''");
         }
     }
 }

@@ -9,9 +9,7 @@ using System.Windows.Automation.Provider;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using Calleria.Tools;
 using GarreDor.Common;
-using GarreDor.Components;
 using System.Windows.Interop;
 
 namespace TransactionsModel

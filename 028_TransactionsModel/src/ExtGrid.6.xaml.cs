@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using System.Data;
 
 using GarreDor.Common;
-using GarreDor.Components;
 
 namespace TransactionsModel
 {

@@ -12,9 +12,8 @@ using System.ComponentModel;
 using GarreDor.Common;
 using System.Data;
 using LOVFiltering;
-using Calleria.Tools;
 using TransactionsModel;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
+using DataGridCell = System.Windows.Controls.DataGridCell;
 using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
 
 
@@ -25,8 +24,6 @@ namespace TransactionsModel
     /// </summary>
     public partial class ExtGrid : UserControl, INotifyPropertyChanged
     {
-
-        public int OperationMode { get; set; }
 
         /// <summary>
         /// Returns false when this row would push the salesman's billed quantity of this product

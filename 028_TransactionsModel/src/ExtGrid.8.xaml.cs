@@ -10,7 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GarreDor.Common;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 namespace TransactionsModel
 {
     public partial class ExtGrid : UserControl, INotifyPropertyChanged
@@ -357,7 +357,7 @@ namespace TransactionsModel
                                 // A full copy of the row is kept before editing so the original
                                 // values can be restored if the edit is abandoned.
                                 CurrentRowBackup = new TransactionData();
-                                DataClass.CopyData(CurrRow, CurrentRowBackup);
+                                GarreDor.Common.DataClass.CopyData(CurrRow, CurrentRowBackup);
                                 // If the grid has lost its current column, the last selected
                                 // cell's column is used in its place. If both are null,
                                 // DisplayIndex throws and the method returns false.
@@ -393,7 +393,7 @@ namespace TransactionsModel
                                     OldTranData = CurrRow.CopyData();
                                     if (isrowMove == false)
                                     {
-                                        Microsoft.Windows.Controls.DataGridCell cellToFocus = DataGridUtil.GetCell(myGrid.CurrentCell);
+                                        System.Windows.Controls.DataGridCell cellToFocus = DataGridUtil.GetCell(myGrid.CurrentCell);
                                         if (cellToFocus == null && CurrentSelectedCell != null)
                                         {
                                             cellToFocus = CurrentSelectedCell;

@@ -5,14 +5,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System.Collections.Generic;
 using GarreDor.Common;
 using LOVFiltering;
-using GarreDor.Components;
 using System.ComponentModel;
 
-using Calleria.Tools;
 
 namespace TransactionsModel
 {

@@ -1,11 +1,10 @@
-using Calleria.Tools;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Data;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using GarreDor.Common;
 
 namespace TransactionsModel
@@ -17,7 +16,7 @@ namespace TransactionsModel
         /// text box. When Editable is false the box is made read-only and focus goes back to the
         /// current cell in view mode.
         /// </summary>
-        private void SetFocusEdit(Microsoft.Windows.Controls.DataGridCell cell, bool Editable)
+        private void SetFocusEdit(System.Windows.Controls.DataGridCell cell, bool Editable)
         {
             // Row mode 4 is the mode DeleteItem sets when it moves onto an existing row, so no
             // cell is switched into editing while it is in effect.
@@ -125,7 +124,7 @@ namespace TransactionsModel
         {
             try
             {
-                Microsoft.Windows.Controls.DataGridCell cell = DataGridUtil.GetCell(myGrid, CurrentRowIndex, ColIndex);
+                System.Windows.Controls.DataGridCell cell = DataGridUtil.GetCell(myGrid, CurrentRowIndex, ColIndex);
 
                 if (cell != null)
                 {
@@ -153,7 +152,7 @@ namespace TransactionsModel
             }
         }
 
-        public void SetFocusToCell(Microsoft.Windows.Controls.DataGridCell cell)
+        public void SetFocusToCell(System.Windows.Controls.DataGridCell cell)
         {
             try
             {

@@ -10,7 +10,6 @@ using System.Windows.Documents;
 using GarreDor.Common;
 using GarreDor.LOVFiltering;
 using GarreDor.TextBoxWatermarkedDelTrim;
-using GarreDor.Tools;
 
 namespace TransactionsModel
 {

@@ -6,20 +6,18 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Documents;
 using System.Windows.Controls;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 using System.Windows.Threading;
 using GarreDor.Common;
 using System.Collections.Generic;
-using GarreDor.Components;
-using WPFToolkit.Extended.Input;
 using System.ComponentModel;
 using System.Linq;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-using DataGridBoundColumn = Microsoft.Windows.Controls.DataGridBoundColumn;
-using DataGridLength = Microsoft.Windows.Controls.DataGridLength;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridCellInfo = Microsoft.Windows.Controls.DataGridCellInfo;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
+using DataGridBoundColumn = System.Windows.Controls.DataGridBoundColumn;
+using DataGridLength = System.Windows.Controls.DataGridLength;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridCellInfo = System.Windows.Controls.DataGridCellInfo;
 namespace TransactionsModel
 {
     /// <summary>

@@ -1,4 +1,4 @@
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -66,7 +66,7 @@ namespace TransactionsModel
             }
         }
         public int CurrentRowPosition { get { return CurrentRowIndex + 1; } }
-        private Microsoft.Windows.Controls.DataGridCell CurrentSelectedCell;
+        private System.Windows.Controls.DataGridCell CurrentSelectedCell;
         private string oldBatchSerial = "";
         private bool LovOpened = false;
         private bool GridLoaded = false;
@@ -157,14 +157,14 @@ namespace TransactionsModel
             }
 
             this.InitializeComponent();
-            this.myGrid.SelectionMode = Microsoft.Windows.Controls.DataGridSelectionMode.Single;
-            this.myGrid.SelectionUnit = Microsoft.Windows.Controls.DataGridSelectionUnit.Cell;
+            this.myGrid.SelectionMode = System.Windows.Controls.DataGridSelectionMode.Single;
+            this.myGrid.SelectionUnit = System.Windows.Controls.DataGridSelectionUnit.Cell;
             this.myGrid.PreviewKeyDown += new KeyEventHandler(this.myGrid_PreviewKeyDown);
             this.myGrid.PreviewKeyUp += new KeyEventHandler(this.myGrid_PreviewKeyUp);
             this.myGrid.PreviewTextInput += new TextCompositionEventHandler(this.myGrid_PreviewTextInput);
             this.myGrid.Loaded += new RoutedEventHandler(this.myGrid_Loaded);
-            this.myGrid.LoadingRow += new EventHandler<Microsoft.Windows.Controls.DataGridRowEventArgs>(this.myGrid_LoadingRow);
-            this.myGrid.SelectedCellsChanged += new Microsoft.Windows.Controls.SelectedCellsChangedEventHandler(this.myGrid_SelectedCellsChanged);
+            this.myGrid.LoadingRow += new EventHandler<System.Windows.Controls.DataGridRowEventArgs>(this.myGrid_LoadingRow);
+            this.myGrid.SelectedCellsChanged += new System.Windows.Controls.SelectedCellsChangedEventHandler(this.myGrid_SelectedCellsChanged);
             this.myGrid.MouseDown += new System.Windows.Input.MouseButtonEventHandler(this.myGrid_MouseDown);
             this.NewBatch.BatchFinished += new NewBatchWindow.BatchFinishedEventHandler(this.NewBatch_BatchFinished);
             InitTrans();

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Collections.Generic;
 using System.Linq;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 
 namespace TransactionsModel
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -88,9 +88,9 @@ namespace TransactionsModel
             StkData.Columns.Add("Validation", typeof(int));
             StkData.Columns.Add("CurrentRate", typeof(decimal));
        
-            List<CalleriaSoft.Common.KeyValuePair> sqlParams = new List<CalleriaSoft.Common.KeyValuePair>();           
-            sqlParams.Add(new CalleriaSoft.Common.KeyValuePair("@productcode", lcltrans.ProductCode));
-            sqlParams.Add(new CalleriaSoft.Common.KeyValuePair("@CompanyCode", GlobalVariables.companyCode));           
+            List<GarreDor.Common.KeyValuePair> sqlParams = new List<GarreDor.Common.KeyValuePair>();           
+            sqlParams.Add(new GarreDor.Common.KeyValuePair("@productcode", lcltrans.ProductCode));
+            sqlParams.Add(new GarreDor.Common.KeyValuePair("@CompanyCode", GlobalVariables.companyCode));           
             DatabaseUtil objdatabaseutil = new DatabaseUtil();
             DataSet ds = (DataSet)objdatabaseutil.ExecuteDataSetProcedure("GetGradeRateForPur", sqlParams,false);
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
@@ -266,18 +266,18 @@ namespace TransactionsModel
             {
                 if (dr["Validation"].ToString() == "1")
                 {
-                    List<CalleriaSoft.Common.KeyValuePair> sqlParams = new List<CalleriaSoft.Common.KeyValuePair>();
-                    sqlParams.Add(new CalleriaSoft.Common.KeyValuePair("@ID", dr["TS"].ToString()));
-                    sqlParams.Add(new CalleriaSoft.Common.KeyValuePair("@GradeCode", dr["GradeCode"].ToString()));
-                    sqlParams.Add(new CalleriaSoft.Common.KeyValuePair("@PCode", dr["Pcode"].ToString()));
+                    List<GarreDor.Common.KeyValuePair> sqlParams = new List<GarreDor.Common.KeyValuePair>();
+                    sqlParams.Add(new GarreDor.Common.KeyValuePair("@ID", dr["TS"].ToString()));
+                    sqlParams.Add(new GarreDor.Common.KeyValuePair("@GradeCode", dr["GradeCode"].ToString()));
+                    sqlParams.Add(new GarreDor.Common.KeyValuePair("@PCode", dr["Pcode"].ToString()));
                     // A head office company saves with company code "0". Any other company saves
                     // under its own code.
                     if (GlobalVariables.CompanyType.Equals("HO"))
-                        sqlParams.Add(new CalleriaSoft.Common.KeyValuePair("@Companycode", "0"));
+                        sqlParams.Add(new GarreDor.Common.KeyValuePair("@Companycode", "0"));
                     else
-                        sqlParams.Add(new CalleriaSoft.Common.KeyValuePair("@Companycode", GlobalVariables.companyCode));
-                    sqlParams.Add(new CalleriaSoft.Common.KeyValuePair("@Srate", dr["Rate"].ToString()));
-                    sqlParams.Add(new CalleriaSoft.Common.KeyValuePair("@IncPer", dr["increasepre"].ToString()));
+                        sqlParams.Add(new GarreDor.Common.KeyValuePair("@Companycode", GlobalVariables.companyCode));
+                    sqlParams.Add(new GarreDor.Common.KeyValuePair("@Srate", dr["Rate"].ToString()));
+                    sqlParams.Add(new GarreDor.Common.KeyValuePair("@IncPer", dr["increasepre"].ToString()));
                     DatabaseUtil objdatabaseutil = new DatabaseUtil();
                     objdatabaseutil.ExecuteNonQueryProcedure("SaveProdGradeRate", sqlParams);
                 }
@@ -304,7 +304,7 @@ namespace TransactionsModel
         {
             if (e.Key == Key.Enter || e.Key == Key.Return)
             {
-                CalleriaSoft.Common.CommonUtil.MoveNextField();
+                GarreDor.Common.CommonUtil.MoveNextField();
             }
         }
 

@@ -1,4 +1,4 @@
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -79,7 +79,7 @@ namespace TransactionsModel
                 this.PropertyChanged(this, new PropertyChangedEventArgs(prop));
         }
 
-        Microsoft.Windows.Controls.DataGridCell CurrentSelectedCell;
+        System.Windows.Controls.DataGridCell CurrentSelectedCell;
         bool LovOpened;
         private bool GridLoaded = false;
         private bool RowNavaigationActivated = false;
@@ -266,13 +266,13 @@ namespace TransactionsModel
             InitializeComponent();
             // Single-cell selection keeps CurrentCell and the one cell in the editor template in
             // step.
-            myGrid.SelectionMode = Microsoft.Windows.Controls.DataGridSelectionMode.Single;
-            myGrid.SelectionUnit = Microsoft.Windows.Controls.DataGridSelectionUnit.Cell;
+            myGrid.SelectionMode = System.Windows.Controls.DataGridSelectionMode.Single;
+            myGrid.SelectionUnit = System.Windows.Controls.DataGridSelectionUnit.Cell;
             this.myGrid.PreviewKeyDown += new KeyEventHandler(myGrid_PreviewKeyDown);
             this.myGrid.PreviewKeyUp += new KeyEventHandler(myGrid_PreviewKeyUp);
             this.myGrid.PreviewTextInput += new TextCompositionEventHandler(myGrid_PreviewTextInput);
             this.myGrid.Loaded += new System.Windows.RoutedEventHandler(myGrid_Loaded);
-            this.myGrid.SelectedCellsChanged += new Microsoft.Windows.Controls.SelectedCellsChangedEventHandler(myGrid_SelectedCellsChanged);
+            this.myGrid.SelectedCellsChanged += new System.Windows.Controls.SelectedCellsChangedEventHandler(myGrid_SelectedCellsChanged);
             myGrid.MouseDown += new MouseButtonEventHandler(myGrid_MouseDown);
             this.SizeChanged += new System.Windows.SizeChangedEventHandler(LoyaltyGrid_SizeChanged);
             // InitTrans must follow InitializeComponent because setting RowOperationFinished
@@ -333,7 +333,7 @@ namespace TransactionsModel
                     c.Header = dr["langstring"].ToString();
                     c.Binding = new Binding(dr["td_column_name"].ToString());
                     width = double.Parse(dr["td_column_width"].ToString());
-                    c.Width = new Microsoft.Windows.Controls.DataGridLength(width);
+                    c.Width = new System.Windows.Controls.DataGridLength(width);
 
                     // A width of 0 or a visible flag of "0" collapses the column. Its binding is
                     // still created, so the model value is kept.
@@ -389,7 +389,7 @@ namespace TransactionsModel
             }
         }
 
-        private string GetStyleName(Microsoft.Windows.Controls.DataGridColumn c)
+        private string GetStyleName(System.Windows.Controls.DataGridColumn c)
         {
             string retVal = "NormalCellStyle";
             try
@@ -410,7 +410,7 @@ namespace TransactionsModel
         {
             btnOk.IsEnabled = false;
             LoyaltyModel tl;
-            Microsoft.Windows.Controls.DataGridCell cell;
+            System.Windows.Controls.DataGridCell cell;
             switch (value)
             {
                 // Edit mode appends a blank entry row numbered one past the highest Slno, then
@@ -547,9 +547,9 @@ namespace TransactionsModel
             if (OperationMode != 4)
                 e.Handled = true;
         }
-        private void myGrid_SelectedCellsChanged(object sender, Microsoft.Windows.Controls.SelectedCellsChangedEventArgs e)
+        private void myGrid_SelectedCellsChanged(object sender, System.Windows.Controls.SelectedCellsChangedEventArgs e)
         {
-            Microsoft.Windows.Controls.DataGridCell cell = null;
+            System.Windows.Controls.DataGridCell cell = null;
             if (e.AddedCells.Count > 0)
                 cell = DataGridUtil.GetCell(e.AddedCells.Last());
 
@@ -585,7 +585,7 @@ namespace TransactionsModel
             RowNavaigationActivated = false;
             RowOperationFinished = true;
             RowMode = 0;
-            Microsoft.Windows.Controls.DataGridCell cell = DataGridUtil.GetCell(myGrid.CurrentCell);
+            System.Windows.Controls.DataGridCell cell = DataGridUtil.GetCell(myGrid.CurrentCell);
             if (cell != null)
             {
                 cell.Style = (this.TryFindResource(GetStyleName(cell.Column)) as Style);
@@ -701,7 +701,7 @@ namespace TransactionsModel
                 GridLoaded = true;
                 // This focuses the first editable cell of the current row. Exceptions, such as the
                 // cell not being realised yet, are ignored.
-                Microsoft.Windows.Controls.DataGridCell cell = DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, 0, DataProperty);
+                System.Windows.Controls.DataGridCell cell = DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, 0, DataProperty);
                 cell.IsSelected = true;
                 bool editable = true;
                 // Editing a saved row outside the default operation mode, and anything in view
@@ -728,11 +728,11 @@ namespace TransactionsModel
                 SetFocusEdit(CurrentSelectedCell);
             }
         }
-        private void SetFocusEdit(Microsoft.Windows.Controls.DataGridCell cell)
+        private void SetFocusEdit(System.Windows.Controls.DataGridCell cell)
         {
             SetFocusEdit(cell, true);
         }
-        private void SetFocusEdit(Microsoft.Windows.Controls.DataGridCell cell, bool Editable)
+        private void SetFocusEdit(System.Windows.Controls.DataGridCell cell, bool Editable)
         {
             if (RowMode == 4)
                 return;
@@ -791,7 +791,7 @@ namespace TransactionsModel
         {
             try
             {
-                Microsoft.Windows.Controls.DataGridCell cell = DataGridUtil.GetCell(this.myGrid, CurrentRowIndex, ColIndex);
+                System.Windows.Controls.DataGridCell cell = DataGridUtil.GetCell(this.myGrid, CurrentRowIndex, ColIndex);
                 if (cell != null)
                 {
                     // Browsing focuses the cell itself rather than an editor, so no TextBox is
@@ -808,7 +808,7 @@ namespace TransactionsModel
                 CommonUtil.WriteErrorLog(ex);
             }
         }
-        public void SetFocusToCell(Microsoft.Windows.Controls.DataGridCell cell)
+        public void SetFocusToCell(System.Windows.Controls.DataGridCell cell)
         {
             try
             {
@@ -992,13 +992,13 @@ namespace TransactionsModel
             panEditBtn.Visibility = Visibility.Hidden;
         }
 
-        private void MoveNextColumn(Microsoft.Windows.Controls.DataGridColumn col)
+        private void MoveNextColumn(System.Windows.Controls.DataGridColumn col)
         {
             MoveNextColumn(col, false);
         }
 
 
-        private void MoveNextColumn(Microsoft.Windows.Controls.DataGridColumn col, bool MoveBack)
+        private void MoveNextColumn(System.Windows.Controls.DataGridColumn col, bool MoveBack)
         {
             try
             {
@@ -1023,13 +1023,13 @@ namespace TransactionsModel
 
                 // The cell being left gets its normal display style back before the next cell
                 // switches to the editor template. This keeps only one cell showing a TextBox.
-                Microsoft.Windows.Controls.DataGridCell cell = DataGridUtil.GetCell(myGrid.CurrentCell);
+                System.Windows.Controls.DataGridCell cell = DataGridUtil.GetCell(myGrid.CurrentCell);
                 if (cell != null)
                 {
                     cell.Style = (this.TryFindResource(GetStyleName(col)) as Style);
                     cell.OnApplyTemplate();
                 }
-                Microsoft.Windows.Controls.DataGridCell nextCell = null;
+                System.Windows.Controls.DataGridCell nextCell = null;
 
                 if (nextColumnPosition > 0)
                 {
@@ -1123,7 +1123,7 @@ namespace TransactionsModel
                 CommonUtil.WriteErrorLog(err);
             }
         }
-        private bool ValidateCell(Microsoft.Windows.Controls.DataGridColumn col)
+        private bool ValidateCell(System.Windows.Controls.DataGridColumn col)
         {
             bool IsValid = true;
             if (RowMode == 4)
@@ -1132,7 +1132,7 @@ namespace TransactionsModel
             if (col == null)
                 return false;
 
-            Microsoft.Windows.Controls.DataGridRow selectedRow = DataGridUtil.GetRow(myGrid, CurrentRowIndex);
+            System.Windows.Controls.DataGridRow selectedRow = DataGridUtil.GetRow(myGrid, CurrentRowIndex);
             string ColName = col.GetValue(ExDataGridTextColumn.NameProperty).ToString();
             string value = "";
             Control txtCtl = CommonUtil.FindChild<Control>(DataGridUtil.GetCell(myGrid.CurrentCell), "txtItem");
@@ -1267,7 +1267,7 @@ namespace TransactionsModel
                 RowOperationFinished = false;
                 RowNavaigationActivated = true;
                 RowMode = 4;
-                Microsoft.Windows.Controls.DataGridCell cell = DataGridUtil.GetCell(myGrid.CurrentCell);
+                System.Windows.Controls.DataGridCell cell = DataGridUtil.GetCell(myGrid.CurrentCell);
                 if (cell != null)
                 {
                     cell.Style = (this.TryFindResource(GetStyleName(cell.Column)) as Style);
@@ -1302,13 +1302,13 @@ namespace TransactionsModel
                     {
                         // Horizontal moves step from the column saved in SelectedCellsChanged, not
                         // from CurrentColumn.
-                        Microsoft.Windows.Controls.DataGridCell prevCell = DataGridUtil.GetPreviousCell(myGrid, CurrentRowIndex, CurrentColumnIndex - 1);
+                        System.Windows.Controls.DataGridCell prevCell = DataGridUtil.GetPreviousCell(myGrid, CurrentRowIndex, CurrentColumnIndex - 1);
                         SetFocusToCell(prevCell);
                     }
                 }
                 else if (e == Key.Right && (myGrid.CurrentColumn.DisplayIndex < myGrid.Columns.Count - 1))
                 {
-                    Microsoft.Windows.Controls.DataGridCell nextCell = DataGridUtil.GetNextCell(myGrid, CurrentRowIndex, CurrentColumnIndex + 1);
+                    System.Windows.Controls.DataGridCell nextCell = DataGridUtil.GetNextCell(myGrid, CurrentRowIndex, CurrentColumnIndex + 1);
                     SetFocusToCell(nextCell);
                 }
 

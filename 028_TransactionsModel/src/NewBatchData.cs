@@ -16,7 +16,6 @@ using System.ComponentModel;
 using System.Threading;
 using GaltaTor.LOVFiltering;
 using System.Windows.Controls;
-using GarreDor.Components;
 
 namespace TransactionsModel
 {

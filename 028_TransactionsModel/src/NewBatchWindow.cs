@@ -1,4 +1,4 @@
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,12 +10,12 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using TextBoxWatermarked;
 using GarreDor.Common;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridCellInfo = Microsoft.Windows.Controls.DataGridCellInfo;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridSelectionMode = Microsoft.Windows.Controls.DataGridSelectionMode;
-using DataGridSelectionUnit = Microsoft.Windows.Controls.DataGridSelectionUnit;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridCellInfo = System.Windows.Controls.DataGridCellInfo;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using DataGridSelectionMode = System.Windows.Controls.DataGridSelectionMode;
+using DataGridSelectionUnit = System.Windows.Controls.DataGridSelectionUnit;
 namespace TransactionsModel
 {
 	public partial class NewBatchWindow : UserControl, INotifyPropertyChanged

@@ -3,21 +3,21 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System.Windows.Input;
 using GarreDor.Common;
 using System.Linq;
 using System.Data;
 using System.Collections.Generic;
 using System.Reflection;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-using DataGridTextColumn = Microsoft.Windows.Controls.DataGridTextColumn;
-using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridLength = Microsoft.Windows.Controls.DataGridLength;
-using DataGridSelectionMode = Microsoft.Windows.Controls.DataGridSelectionMode;
-using DataGridSelectionUnit = Microsoft.Windows.Controls.DataGridSelectionUnit;
-using SelectedCellsChangedEventArgs = Microsoft.Windows.Controls.SelectedCellsChangedEventArgs;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
+using DataGridTextColumn = System.Windows.Controls.DataGridTextColumn;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using DataGridLength = System.Windows.Controls.DataGridLength;
+using DataGridSelectionMode = System.Windows.Controls.DataGridSelectionMode;
+using DataGridSelectionUnit = System.Windows.Controls.DataGridSelectionUnit;
+using SelectedCellsChangedEventArgs = System.Windows.Controls.SelectedCellsChangedEventArgs;
 
 namespace TransactionsModel
 {

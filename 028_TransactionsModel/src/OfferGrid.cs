@@ -9,7 +9,7 @@ namespace TransactionsModel
     using System.Reflection;
     using System.Windows;
     using System.Windows.Input;
-    using Microsoft.Windows.Controls;
+    using System.Windows.Controls;
     using GarreDor.Common;
  using System.Runtime.CompilerServices;
  using System.CodeDom.Compiler;
@@ -27,8 +27,8 @@ namespace TransactionsModel
         public OfferGrid()
         {
             this.InitializeComponent();
-            this.myGrid.SelectionMode = Microsoft.Windows.Controls.DataGridSelectionMode.Single;
-            this.myGrid.SelectionUnit = Microsoft.Windows.Controls.DataGridSelectionUnit.Cell;
+            this.myGrid.SelectionMode = System.Windows.Controls.DataGridSelectionMode.Single;
+            this.myGrid.SelectionUnit = System.Windows.Controls.DataGridSelectionUnit.Cell;
             this.myGrid.PreviewKeyDown += new KeyEventHandler(this.myGrid_PreviewKeyDown);
             this.myGrid.PreviewKeyUp += new KeyEventHandler(this.myGrid_PreviewKeyUp);
             this.myGrid.PreviewTextInput += new TextCompositionEventHandler(this.myGrid_PreviewTextInput);
@@ -590,7 +590,7 @@ namespace TransactionsModel
         /// Handles the SelectedCellsChanged event of the myGrid control.
         /// </summary>
         /// <param name="sender">The source of the event.</param>
-        /// <param name="e">The <see cref="Microsoft.Windows.Controls.SelectedCellsChangedEventArgs"/> instance containing the event data.</param>
+        /// <param name="e">The <see cref="System.Windows.Controls.SelectedCellsChangedEventArgs"/> instance containing the event data.</param>
         private void myGrid_SelectedCellsChanged(object sender, SelectedCellsChangedEventArgs e)
         {
             DataGridCell cell = null;

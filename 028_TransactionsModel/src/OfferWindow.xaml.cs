@@ -8,7 +8,7 @@ using System.Windows.Media;
 using System.Windows.Input;
 using System.Windows.Data;
 
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Collections.Generic;
 
 

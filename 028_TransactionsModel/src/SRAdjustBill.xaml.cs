@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Input;
 using TransactionsModel;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using LOVFiltering;
 using System.ComponentModel;
 using System.Data;

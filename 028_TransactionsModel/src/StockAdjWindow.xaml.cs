@@ -8,15 +8,14 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using GarreDor.Common;
-using GarreDor.Components;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using System.Windows.Controls.Primitives;
 using System.Data;
 using System.ComponentModel;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridTextColumn = Microsoft.Windows.Controls.DataGridTextColumn;
-using DataGridBoundColumn = Microsoft.Windows.Controls.DataGridBoundColumn;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridTextColumn = System.Windows.Controls.DataGridTextColumn;
+using DataGridBoundColumn = System.Windows.Controls.DataGridBoundColumn;
 
 namespace TransactionsModel
 {
@@ -248,7 +247,7 @@ namespace TransactionsModel
                             if (DGVRtn.CurrentColumn.SortMemberPath.Equals("Tax"))
                             {
                                 lovname = "purtax";
-                                DataRowView objRow = LOV.ShowLOV(window, 500, 500, lovname, "", ParamValues);
+                                DataRowView objRow = GarreDor.Common.LOV.ShowLOV(window, 500, 500, lovname, "", ParamValues);
 
                                 if (objRow != null)
                                 {
@@ -268,7 +267,7 @@ namespace TransactionsModel
                                 // The sales-tax column uses the "tax" lookup and fills STaxCode
                                 // and STax.
                                 lovname = "tax";
-                                DataRowView objRow = LOV.ShowLOV(window, 500, 500, lovname, "", ParamValues);
+                                DataRowView objRow = GarreDor.Common.LOV.ShowLOV(window, 500, 500, lovname, "", ParamValues);
 
                                 if (objRow != null)
                                 {

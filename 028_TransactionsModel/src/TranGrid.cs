@@ -1,6 +1,6 @@
 namespace TransactionsModel
 {
-    using Microsoft.Windows.Controls;
+    using System.Windows.Controls;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -15,15 +15,15 @@ namespace TransactionsModel
     using System.Windows.Media.Animation;
     using GarreDor.Common;
     using Newtonsoft.Json;
-    using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-    using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-    using DataGridCellInfo = Microsoft.Windows.Controls.DataGridCellInfo;
-    using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-    using DataGridBoundColumn = Microsoft.Windows.Controls.DataGridBoundColumn;
-    using DataGridSelectionUnit = Microsoft.Windows.Controls.DataGridSelectionUnit;
-    using DataGridSelectionMode = Microsoft.Windows.Controls.DataGridSelectionMode;
-    using DataGridBeginningEditEventArgs = Microsoft.Windows.Controls.DataGridBeginningEditEventArgs;
-    using SelectedCellsChangedEventArgs = Microsoft.Windows.Controls.SelectedCellsChangedEventArgs;
+    using DataGridRow = System.Windows.Controls.DataGridRow;
+    using DataGridCell = System.Windows.Controls.DataGridCell;
+    using DataGridCellInfo = System.Windows.Controls.DataGridCellInfo;
+    using DataGridColumn = System.Windows.Controls.DataGridColumn;
+    using DataGridBoundColumn = System.Windows.Controls.DataGridBoundColumn;
+    using DataGridSelectionUnit = System.Windows.Controls.DataGridSelectionUnit;
+    using DataGridSelectionMode = System.Windows.Controls.DataGridSelectionMode;
+    using DataGridBeginningEditEventArgs = System.Windows.Controls.DataGridBeginningEditEventArgs;
+    using SelectedCellsChangedEventArgs = System.Windows.Controls.SelectedCellsChangedEventArgs;
 	public partial class TranGrid : UserControl, INotifyPropertyChanged
 	{		
         public event PropertyChangedEventHandler PropertyChanged;

@@ -4,13 +4,12 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Data;
 using System.Windows.Input;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System.ComponentModel;
 using System.Data.SqlClient;
 using GarreDor.Common;
 using System.Collections.ObjectModel;
 using TransactionsModel;
-using GarreDor.Components;
 
 
 namespace TransactionsModel
@@ -33,7 +32,7 @@ namespace TransactionsModel
             try
             {
                 myGrid.SelectAllCells();
-                myGrid.ClipboardCopyMode = Microsoft.Windows.Controls.DataGridClipboardCopyMode.IncludeHeader;
+                myGrid.ClipboardCopyMode = System.Windows.Controls.DataGridClipboardCopyMode.IncludeHeader;
                 ApplicationCommands.Copy.Execute(null, myGrid);
                 String resultat = (string)Clipboard.GetData(DataFormats.CommaSeparatedValue);
                 String result = (string)Clipboard.GetData(DataFormats.Text);

@@ -15,14 +15,14 @@ namespace DetailGridView
     using System.Windows.Input;
     using System.Windows.Markup;
     using System.Windows.Media;
-    using Microsoft.Windows.Controls;
+    using System.Windows.Controls;
     using GarreDor.Common;
     using DataGridCell = System.Windows.Controls.DataGridCell;
-    using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-    using DataGridLength = Microsoft.Windows.Controls.DataGridLength;
-    using DataGridLengthUnitType = Microsoft.Windows.Controls.DataGridLengthUnitType;
-    using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-    using DataGridRowEventArgs = Microsoft.Windows.Controls.DataGridRowEventArgs;
+    using DataGridColumn = System.Windows.Controls.DataGridColumn;
+    using DataGridLength = System.Windows.Controls.DataGridLength;
+    using DataGridLengthUnitType = System.Windows.Controls.DataGridLengthUnitType;
+    using DataGridRow = System.Windows.Controls.DataGridRow;
+    using DataGridRowEventArgs = System.Windows.Controls.DataGridRowEventArgs;
 
     /// <summary>
     /// Interaction logic for DetailInfo.xaml

@@ -8,8 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
-using CalleriaSoft.Common;
-using CalleriaSoft.Components;
+using GarreDor.Common;
 
 namespace ReportControl
 {
@@ -19,7 +18,7 @@ namespace ReportControl
     public partial class ConditionsFilterWindow : Window
     {
 
-        public System.Collections.ObjectModel.ObservableCollection<CalleriaSoft.Common.LovFilterData> FilterData;
+        public System.Collections.ObjectModel.ObservableCollection<GarreDor.Common.LovFilterData> FilterData;
         public System.Collections.ObjectModel.ObservableCollection<KeyValues> ConditionalOperators { get; private set; }
         public System.Collections.ObjectModel.ObservableCollection<KeyValues> FilterColumns { get; private set; }
         public DataTable ColumnProperties { get; set; }
@@ -30,12 +29,12 @@ namespace ReportControl
         /// The given list is kept by reference, so condition and value changes made here show up in
         /// the caller's LovFilterData items.
         /// </summary>
-        public ConditionsFilterWindow(System.Collections.ObjectModel.ObservableCollection<CalleriaSoft.Common.LovFilterData> lovdata)
+        public ConditionsFilterWindow(System.Collections.ObjectModel.ObservableCollection<GarreDor.Common.LovFilterData> lovdata)
         {
             InitializeComponent();
             FilterData = lovdata;
-            ConditionalOperators = new System.Collections.ObjectModel.ObservableCollection<CalleriaSoft.Common.KeyValues>();
-            FilterColumns = new System.Collections.ObjectModel.ObservableCollection<CalleriaSoft.Common.KeyValues>();
+            ConditionalOperators = new System.Collections.ObjectModel.ObservableCollection<GarreDor.Common.KeyValues>();
+            FilterColumns = new System.Collections.ObjectModel.ObservableCollection<GarreDor.Common.KeyValues>();
             ConditionalOperators.Add(new KeyValues("And", "And"));
             ConditionalOperators.Add(new KeyValues("Or", "Or"));
 

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using GarreDor.Common;
-using GarreDor.Components;
 using WatermarkedTextBox = TextBoxWatermarked.TextBoxWatermarked;
 
 namespace ReportControl

@@ -1465,7 +1465,7 @@ namespace ReportControl
                 }
                 if (blnbold)
                 {
-                    printFnt = new XFont(XFnt.Name, XFnt.Size, XFontStyle.Bold);
+                    printFnt = new XFont(XFnt.FontFamily.Name, XFnt.Size, XFontStyleEx.Bold);
                 }
                 else
                 {
@@ -1538,7 +1538,7 @@ namespace ReportControl
                 }
                 if (blnbold)
                 {
-                    printFnt = new XFont(XFnt.Name, XFnt.Size, XFontStyle.Bold);
+                    printFnt = new XFont(XFnt.FontFamily.Name, XFnt.Size, XFontStyleEx.Bold);
                 }
                 else
                 {

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 
 
 namespace ReportControl

@@ -80,17 +80,17 @@ namespace ObsaRen
         {
             // Re-reads the INI on every call, so a changed server name or port takes effect on the
             // next request without a restart.
-            CalleriaSoft.Common.GlobalVariables.ReadINI();
+            GarreDor.Common.GlobalVariables.ReadINI();
             string serverIP = "";
 
 
-            string[] serverNameArray = CalleriaSoft.Common.GlobalVariables.ServerName.Split('\\');
+            string[] serverNameArray = GarreDor.Common.GlobalVariables.ServerName.Split('\\');
             
             // The comma split is tried only when there is no backslash, so "host\inst,1433" still
             // yields "host".
             if (serverNameArray.Length.Equals(1))
             {
-                serverNameArray = CalleriaSoft.Common.GlobalVariables.ServerName.Split(',');
+                serverNameArray = GarreDor.Common.GlobalVariables.ServerName.Split(',');
             }
 
             if (serverNameArray.Length > 0)
@@ -102,13 +102,13 @@ namespace ObsaRen
             // whole ServerName string.
             if (serverIP.Equals(""))
             {
-                serverIP = CalleriaSoft.Common.GlobalVariables.ServerName;
+                serverIP = GarreDor.Common.GlobalVariables.ServerName;
             }
 
            
             // "." is turned into localhost only on the server machine; on a client "." stays as it
             // is and goes into the URL unchanged.
-            if (serverIP.Equals(".") && CalleriaSoft.Common.GlobalVariables.IsServer)
+            if (serverIP.Equals(".") && GarreDor.Common.GlobalVariables.IsServer)
             {
                 serverIP = "localhost";
             }

@@ -4,8 +4,8 @@ using System.Globalization;
 using Calleria.Tools.Common;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using CalleriaSoft.Common;
-using CalleriaSoft.Utilities;
+using GarreDor.Common;
+using GarreDor.Utilities;
 using Calleria.DataSync;
 using System.Linq;
 

@@ -8,7 +8,6 @@ using System.Net;
 using System.Web;
 using Calleria.DataSync;
 using Calleria.Tools.Common;
-using Calleria.Tools.BLM;
 
 namespace ObsaRen
 {

@@ -520,6 +520,7 @@ namespace ObsaRen
         }
     }
 
+#if OLD_SERVERIIS_GLOBAL_COPIES // older copies, out of the build: ServerIISGlobal.cs and ServerIISDataContract.cs hold the ones used
     #region "Variables And Objects"
     /// <summary>
     /// Holds the latest pass results for the rest of the application. Each object is replaced whole
@@ -578,4 +579,5 @@ namespace ObsaRen
     }
 
     #endregion
+#endif
 }

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
-using ObsaRen.Common;
 using Calleria.Tools.Common;
-using Calleria.Tools.Data;
 using System.ServiceModel;
 using System.Web;
 using System.Web.SessionState;
@@ -12,7 +10,6 @@ using System.Management;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 using System.ServiceProcess;
-using Excel = Microsoft.Office.Interop.Excel;
 
 namespace ObsaRen
 {
@@ -34,24 +31,18 @@ namespace ObsaRen
         [WebGet(UriTemplate = "LicenseUpdate", RequestFormat = System.ServiceModel.Web.WebMessageFormat.Json, ResponseFormat = System.ServiceModel.Web.WebMessageFormat.Json)]
         string LicenseUpdate();
 
-        /// <summary>
-        /// Carries no OperationContract, so WCF does not expose this POST route until that
-        /// attribute is added.
-        /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "XMLDataToExcel", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         objXMLDataToExcel XMLDataToExcel(objXMLDataToExcel oxte);
 
-        /// <summary>
-        /// Carries no OperationContract, so WCF does not expose this POST route until that
-        /// attribute is added.
-        /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "Alert", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         objAlert AlertProcess(objAlert oa);
 
         /// <summary>
-        /// Carries no OperationContract, so WCF does not expose this route; the request and
-        /// response use the same type.
+        /// The request and response use the same type.
         /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "SQLServiceStatus", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         objSQLService SQLServiceStatus(objSQLService oss);
 
@@ -59,13 +50,11 @@ namespace ObsaRen
         /// The route is TakeBackup while the method is BackupRequest, so clients call the template
         /// name, not the method name.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "TakeBackup", RequestFormat = System.ServiceModel.Web.WebMessageFormat.Json, ResponseFormat = System.ServiceModel.Web.WebMessageFormat.Json)]
         string BackupRequest();
 
-        /// <summary>
-        /// Carries no OperationContract, so WCF does not expose this POST route until that
-        /// attribute is added.
-        /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "BackupFileAction", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         objBackupFileAction BackupFileAction(objBackupFileAction orcsbf);
 
@@ -108,6 +97,7 @@ namespace ObsaRen
         /// The template keeps the spelling objDownloadBackupFileResponce; clients post to that
         /// exact path.
         /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "objDownloadBackupFileResponce", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         objDownloadBackupFileResponce DownloadBackupFileResponce(objDownloadBackupFileResponce odbfr);
 

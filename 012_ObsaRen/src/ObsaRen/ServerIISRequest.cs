@@ -1,7 +1,7 @@
 using System;
 using System.Net;
 using System.IO;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using Calleria.Tools.Common;
 using Calleria.Activation;
 

@@ -596,10 +596,9 @@ namespace PrjPrinter
                 }
                 else
                 {
-                    // PDFsharp here takes a WPF BitmapSource, so the GDI+ image goes through an
-                    // HBITMAP conversion.
+                    // PDFsharp takes the image as a stream, so the GDI+ image is written out as PNG.
                     Bitmap tempBitmap = new Bitmap(Img);
-                    XImage curimgsource = XImage.FromBitmapSource(CreateBitmapSourceFromBitmap(tempBitmap));
+                    XImage curimgsource = XImage.FromStream(CreateStreamFromBitmap(tempBitmap));
                     
                     Pgraph.DrawImage(curimgsource, xpos1, ypos1, Img.Width, imgheight);
                 }
@@ -615,7 +614,7 @@ namespace PrjPrinter
             else
             {
                 Bitmap oBitmap = (Bitmap)System.Drawing.Image.FromStream(MStream, true, true);
-                XImage ximage = XImage.FromBitmapSource(CreateBitmapSourceFromBitmap(oBitmap));
+                XImage ximage = XImage.FromStream(CreateStreamFromBitmap(oBitmap));
                 Pgraph.DrawImage(ximage, xpos1, ypos1, width, height);
 
 
@@ -623,19 +622,18 @@ namespace PrjPrinter
         }
 
         /// <summary>
-        /// Converts through a GDI bitmap handle created by GetHbitmap. Passing null throws
+        /// Writes the bitmap as PNG into a stream for XImage.FromStream. Passing null throws
         /// ArgumentNullException.
         /// </summary>
-        public static System.Windows.Media.Imaging.BitmapSource CreateBitmapSourceFromBitmap(System.Drawing.Bitmap bitmap)
+        public static System.IO.Stream CreateStreamFromBitmap(System.Drawing.Bitmap bitmap)
         {
             if (bitmap == null)
                 throw new ArgumentNullException("bitmap");
 
-            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                bitmap.GetHbitmap(),
-                IntPtr.Zero,
-                System.Windows.Int32Rect.Empty,
-                System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
+            bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+            stream.Position = 0;
+            return stream;
         }
 
         /// <summary>
@@ -2346,31 +2344,31 @@ namespace PrjPrinter
 
             if ((short.Parse(Row["PPD_FontBold"].ToString()) == 1) & (short.Parse(Row["PPD_FontIntalic"].ToString()) == 1) & (short.Parse(Row["PPD_FontUnderLine"].ToString()) == 1))
             {
-                fstyle = new XFont(strfontname, intfontsize, XFontStyle.Bold | XFontStyle.Italic | XFontStyle.Underline);
+                fstyle = new XFont(strfontname, intfontsize, XFontStyleEx.Bold | XFontStyleEx.Italic | XFontStyleEx.Underline);
             }
             else if ((short.Parse(Row["PPD_FontBold"].ToString()) == 0) & (short.Parse(Row["PPD_FontIntalic"].ToString()) == 1) & (short.Parse(Row["PPD_FontUnderLine"].ToString()) == 1))
             {
-                fstyle = new XFont(strfontname, intfontsize, XFontStyle.Italic | XFontStyle.Underline);
+                fstyle = new XFont(strfontname, intfontsize, XFontStyleEx.Italic | XFontStyleEx.Underline);
             }
             else if ((short.Parse(Row["PPD_FontBold"].ToString()) == 1) & (short.Parse(Row["PPD_FontIntalic"].ToString()) == 0) & (short.Parse(Row["PPD_FontUnderLine"].ToString()) == 1))
             {
-                fstyle = new XFont(strfontname, intfontsize, XFontStyle.Bold | XFontStyle.Underline);
+                fstyle = new XFont(strfontname, intfontsize, XFontStyleEx.Bold | XFontStyleEx.Underline);
             }
             else if ((short.Parse(Row["PPD_FontBold"].ToString()) == 1) & (short.Parse(Row["PPD_FontIntalic"].ToString()) == 1) & (short.Parse(Row["PPD_FontUnderLine"].ToString()) == 0))
             {
-                fstyle = new XFont(strfontname, intfontsize, XFontStyle.Bold | XFontStyle.Italic);
+                fstyle = new XFont(strfontname, intfontsize, XFontStyleEx.Bold | XFontStyleEx.Italic);
             }
             else if ((short.Parse(Row["PPD_FontBold"].ToString()) == 0) & (short.Parse(Row["PPD_FontIntalic"].ToString()) == 0) & (short.Parse(Row["PPD_FontUnderLine"].ToString()) == 1))
             {
-                fstyle = new XFont(strfontname, intfontsize, XFontStyle.Underline);
+                fstyle = new XFont(strfontname, intfontsize, XFontStyleEx.Underline);
             }
             else if ((short.Parse(Row["PPD_FontBold"].ToString()) == 1) & (short.Parse(Row["PPD_FontIntalic"].ToString()) == 0) & (short.Parse(Row["PPD_FontUnderLine"].ToString()) == 0))
             {
-                fstyle = new XFont(strfontname, intfontsize, XFontStyle.Bold);
+                fstyle = new XFont(strfontname, intfontsize, XFontStyleEx.Bold);
             }
             else if ((short.Parse(Row["PPD_FontBold"].ToString()) == 0) & (short.Parse(Row["PPD_FontIntalic"].ToString()) == 1) & (short.Parse(Row["PPD_FontUnderLine"].ToString()) == 0))
             {
-                fstyle = new XFont(strfontname, intfontsize, XFontStyle.Italic);
+                fstyle = new XFont(strfontname, intfontsize, XFontStyleEx.Italic);
             }
             else
             {

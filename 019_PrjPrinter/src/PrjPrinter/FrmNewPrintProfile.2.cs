@@ -318,7 +318,7 @@ namespace PrjPrinter
                     // The tables are renamed so that the merged XML carries separate Prnt_Header
                     // and Prnt_Details elements.
                     dsh.Tables[0].TableName = "Prnt_Header";
-                    dsd = objprint.GetDSPrnDetails(profileid);
+                    dsd = objprint.GetDSPrnDetails(profileid, 0);
                     dsd.Tables[0].TableName = "Prnt_Details";
                     dsh.Merge(dsd);
                     System.IO.StringWriter swriter = new System.IO.StringWriter();
@@ -374,7 +374,7 @@ namespace PrjPrinter
 
                 dsh = objprint.GetDSPrnHeader(profileid);
                 dsh.Tables[0].TableName = "Prnt_Header";
-                dsd = objprint.GetDSPrnDetails(profileid);
+                dsd = objprint.GetDSPrnDetails(profileid, 0);
                 dsd.Tables[0].TableName = "Prnt_Details";
                 dsh.Merge(dsd);
 

@@ -7,7 +7,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.IO;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 #endregion
 namespace PrjPrinter
 {

@@ -7,16 +7,12 @@ using System.Data.SqlClient;
 using PrjPrinter.Resources;
 using System.Drawing.Printing;
 using System.IO;
-using System.Windows;
-using System.Windows.Media;
-using Brush = System.Windows.Media.Brush;
 using System.Drawing.Text;
 using PdfSharp;
 
 using PdfSharp.Drawing;
 using Image = PdfSharp.Drawing.XImage;
 using GarreDor.Common;
-using System.Windows.Documents;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using System.Xml.Linq;

@@ -5,7 +5,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 
 namespace PrjPrinter
 {

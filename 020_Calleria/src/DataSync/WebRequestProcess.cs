@@ -97,7 +97,7 @@ namespace Calleria.DataSync
             return r;
         }
 
-        public static string WebAPIRequest(WebRequestProcess.contentType conType, string url, string urlArgumentValue, WebRequestProcess.RequestMethod requestMethod, string postData, List<Tuple<string, string>> RequestHeaders)
+        public static string WebAPIRequest(WebRequestProcess.contentType conType, string url, string urlArgumentValue, WebRequestProcess.RequestMethod requestMethod, string postData = "", List<Tuple<string, string>> RequestHeaders = null)
         {
             if (urlArgumentValue.Trim().Length > 0)
             {

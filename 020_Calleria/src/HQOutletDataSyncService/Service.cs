@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.ServiceProcess;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using Calleria.Activation;
 using Calleria.Tools.Common;
 using System.Threading;

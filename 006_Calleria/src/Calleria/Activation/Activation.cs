@@ -640,7 +640,7 @@ namespace Calleria.Activation
                             CreatedDate = Convert.ToDateTime((dr["changeDate"].ToString())).ToString("yyyy-MM-dd HH:mm:ss"),
                             IsSurrenderProcess = false
                         };
-                        objActivationResponce objInstNodeInfoResponce = CRMServerRequest.RegisterSystemToCRM(objInstNodeInfo);
+                        objInstallationSystemHistory objInstNodeInfoResponce = CRMServerRequest.RegisterSystemToCRM(objInstNodeInfo);
                         // The flag is changed only on the in-memory row. The adapter below writes
                         // it back.
                         if (objInstNodeInfoResponce.AffectedInCRM) { dr["nm_crm_register"] = true; }

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Text;
-using TenVerGlobalServer;
 using Calleria;
 using System.Data.SqlClient;
 using System.Windows.Forms;

@@ -11,7 +11,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Calleria.Tools;
 using System.Web.Script.Serialization;
-using Calleria.DB;
 using System.Security.Cryptography;
 
 

@@ -12,7 +12,6 @@ using System.Web.Script;
 using System.Web.Script.Serialization;
 using System.Web.Hosting;
 using Calleria.Tools.Common;
-using ItemPickingmodel;
 namespace ObsaRen.ItemPicking
 {
     /// <summary>

@@ -13,7 +13,7 @@ namespace Calleria.Shortcut
         {
             InitializeComponent();
             // This loads the settings before GlobalVariables.IsServer is read further down.
-            CalleriaSoft.Common.GlobalVariables.ReadINI();
+            GarreDor.Common.GlobalVariables.ReadINI();
 
             DataGridViewTextBoxColumn value = new DataGridViewTextBoxColumn();
             value.Name = "value";
@@ -91,7 +91,7 @@ namespace Calleria.Shortcut
 
                 string startDate = "";
                 // The local last-shutdown row is shown only when this machine is not the server.
-                if (!CalleriaSoft.Common.GlobalVariables.IsServer)
+                if (!GarreDor.Common.GlobalVariables.IsServer)
                 {
                     startDate = "";
                     try

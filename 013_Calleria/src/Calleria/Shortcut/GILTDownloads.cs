@@ -7,7 +7,7 @@ using System.Diagnostics;
 using System.Net;
 using System.IO;
 using Calleria.Tools.Common;
-using CalleriaSoft.Utils;
+using GarreDor.Utilities;
 
 namespace Calleria.Shortcut
 {

@@ -8,8 +8,8 @@ using System.Net;
 using System.Windows.Forms;
 using Calleria.Activation;
 using Calleria.Tools.Common;
-using CalleriaSoft.Common;
-using CalleriaSoft.Utilities;
+using GarreDor.Common;
+using GarreDor.Utilities;
 
 namespace Calleria.Shortcut
 {

@@ -5,8 +5,7 @@ using System.Windows.Forms;
 
 using Calleria.Tools.Common;
 
-using aboutCalleria = CalleriaSoft.Common.aboutCalleria;
-using GV = CalleriaSoft.Common.GlobalVariables;
+using GV = GarreDor.Common.GlobalVariables;
 
 namespace Calleria.Shortcut {
     /// <summary>
@@ -141,10 +140,10 @@ namespace Calleria.Shortcut {
                 _udt.AcceptChanges();
 
                 if (_anyChanges) {
-                    List<CalleriaSoft.Common.KeyValuePair> onlyInputParamMap = new List<CalleriaSoft.Common.KeyValuePair>();
-                    onlyInputParamMap.Add(new CalleriaSoft.Common.KeyValuePair("@configmap", _udt));
+                    List<GarreDor.Common.KeyValuePair> onlyInputParamMap = new List<GarreDor.Common.KeyValuePair>();
+                    onlyInputParamMap.Add(new GarreDor.Common.KeyValuePair("@configmap", _udt));
 
-                    _errorMsg = (string)new CalleriaSoft.Common.DatabaseUtil().ExecuteNonQueryProcedure(
+                    _errorMsg = (string)new GarreDor.Common.DatabaseUtil().ExecuteNonQueryProcedure(
                         "SaveGARBEVANConfigDetails", null, onlyInputParamMap, "@returnresult"
                     );
 

@@ -6,7 +6,7 @@ using System.Data;
 using System.ComponentModel;
 using Calleria.Tools.Common;
 using Calleria.DataSync;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using Calleria.Activation;
 using ObsaRen;
 
@@ -303,7 +303,7 @@ namespace Calleria.Shortcut
                 this.noi_TrayIcon_oodd.MouseClick -= new MouseEventHandler(notifyIcon_MouseClick);
                 this.noi_TrayIcon_oodd.MouseClick += new MouseEventHandler(notifyIcon_MouseClick);
 
-                CalleriaSoft.Common.GlobalVariables.ReadINI();
+                GarreDor.Common.GlobalVariables.ReadINI();
 
                 this.random = new Random();
 
@@ -514,7 +514,7 @@ namespace Calleria.Shortcut
                 this.Hide();
                 this.noi_TrayIcon_oodd.Visible = true;
 
-                CalleriaSoft.Common.GlobalVariables.ReadINI();
+                GarreDor.Common.GlobalVariables.ReadINI();
 
                 this.random = new Random();
 

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Calleria.Tools.Common;
 using Calleria.Activation;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 
 namespace Calleria.Shortcut
 {
@@ -104,7 +104,7 @@ namespace Calleria.Shortcut
                     lnklbl_FirewallStatus.BackColor = Color.Red;
                     lnklbl_FirewallStatus.Text = "Firewall Current Status is OFF";
                 }
-                CalleriaSoft.Common.GlobalVariables.ReadINI();
+                GarreDor.Common.GlobalVariables.ReadINI();
                 Tuple<object, object, object, object, object> result = SQLDB.getSQLConfiguration("localhost", "garbevan", GlobalVariables.SqlUserId, GlobalVariables.SqlPassword);
                 // Items 1 to 3 count as enabled only when their text is exactly "1".
                 chk_SQLSharedMemory.Checked = (result.Item1.ToString().Equals("1")) ? true : false;

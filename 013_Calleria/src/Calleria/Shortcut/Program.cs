@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Net.NetworkInformation;
 using System.Data.SqlClient;
 using NetFwTypeLib;

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Data;
 using System.ComponentModel;
 
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using Calleria.Tools.Common;
 using Calleria.Activation;
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Linq;
 using System.Linq.Expressions;
 

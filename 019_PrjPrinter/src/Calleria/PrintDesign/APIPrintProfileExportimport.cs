@@ -6,7 +6,7 @@ using System.Net;
 using System.IO;
 using System.Runtime.Serialization.Json;
 using System.Data.SqlClient;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Text.RegularExpressions;
 using System.Data;
 namespace Calleria.PrintDesign

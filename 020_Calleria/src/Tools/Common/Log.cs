@@ -38,6 +38,8 @@ namespace Calleria.Tools.Common
             BillStatus,
             ProductDownload,
             LicenseCheckAndValidate,
+            LicenseInfoCheck,
+            Silent_Error_Log,
         }
 
         /// <summary>
@@ -46,7 +48,8 @@ namespace Calleria.Tools.Common
         /// </summary>
         public enum deviceProcessType
         {
-            WeighingScale = 1
+            WeighingScale = 1,
+            Error
         }
 
         common pv_common = new common();
@@ -257,6 +260,14 @@ namespace Calleria.Tools.Common
                 else if (lfn == LogFileName.LicenseCheckAndValidate)
                 {
                     FileName = "LicenseCheckAndValidate";
+                }
+                else if (lfn == LogFileName.LicenseInfoCheck)
+                {
+                    FileName = "LicenseInfoCheck";
+                }
+                else if (lfn == LogFileName.Silent_Error_Log)
+                {
+                    FileName = "Silent_Error_";
                 }
                 else
                 {
@@ -624,7 +635,7 @@ namespace Calleria.Tools.Common
         /// Same open/close block protocol as the sync-table information log. The file sits in the
         /// HQOutletDataSync folder instead of DataSync.
         /// </summary>
-        public void WriteHQOutletDataSyncInformationLog(string SyncName, string message, bool endLine)
+        public void WriteHQOutletDataSyncInformationLog(string SyncName, string message, bool endLine = false)
         {
             StreamWriter streamWriter = null;
             try
@@ -1027,15 +1038,15 @@ namespace Calleria.Tools.Common
         /// written, not a full trace. The general exception is written in full only when there is
         /// no timeout. When both are null, the entry holds just a separator and a timestamp.
         /// </summary>
-        public void WriteDeviceProcessLog(deviceProcessType dpt, Exception exception, TimeoutException timeoutexception)
+        public void WriteDeviceProcessLog(deviceProcessType dpt, Exception exception, TimeoutException timeoutexception = null)
         {
             StreamWriter streamWriter = null;
             try
             {
                 string FileName = "";
-                // Only WeighingScale has a file name. Any other cast value returns without
-                // writing.
-                if (dpt == deviceProcessType.WeighingScale)
+                // Only WeighingScale (and its Error entries) has a file name. Any other cast value
+                // returns without writing.
+                if (dpt == deviceProcessType.WeighingScale || dpt == deviceProcessType.Error)
                 {
                     FileName = "WeighingScaleLog.txt";
                 }

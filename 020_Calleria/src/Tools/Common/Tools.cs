@@ -8,7 +8,7 @@ namespace Calleria.Tools.Common
 {
     public static class LINEQ
     {
-        public static DataTable convertToDataTable<T>(IEnumerable<T> Linqlist)
+        public static DataTable convertToDataTable<T>(this IEnumerable<T> Linqlist)
         {
             DataTable dt = new DataTable();
             System.Reflection.PropertyInfo[] Columns = null;

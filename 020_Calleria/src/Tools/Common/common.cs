@@ -167,21 +167,21 @@ namespace Calleria.Tools.Common
 
             if (ProjectGlobalVariable.ApplicationPath.Equals(""))
             {
-                if (!CalleriaSoft.Common.GlobalVariables.SubApplicationName.Equals(CalleriaSoft.Common.GlobalVariables.SubApplicationPropertiesName.RTMD20071275F))
+                if (!GarreDor.Common.GlobalVariables.SubApplicationName.Equals(GarreDor.Common.GlobalVariables.SubApplicationPropertiesName.RTMD20071275F))
                 {
-                    return CalleriaSoft.Common.GlobalVariables.installpath;
+                    return GarreDor.Common.GlobalVariables.installpath;
                 }
                 else
                 {
-                    CalleriaSoft.Utilities.RegistryClass objRegistryClass = new CalleriaSoft.Utilities.RegistryClass();
+                    GarreDor.Utilities.RegistryClass objRegistryClass = new GarreDor.Utilities.RegistryClass();
                     return objRegistryClass.Read("InstallPath");
                 }
             }
             else
             {
-                if (!CalleriaSoft.Common.GlobalVariables.SubApplicationName.Equals(CalleriaSoft.Common.GlobalVariables.SubApplicationPropertiesName.RTMD20071275F))
+                if (!GarreDor.Common.GlobalVariables.SubApplicationName.Equals(GarreDor.Common.GlobalVariables.SubApplicationPropertiesName.RTMD20071275F))
                 {
-                    return CalleriaSoft.Common.GlobalVariables.installpath;
+                    return GarreDor.Common.GlobalVariables.installpath;
                 }
                 else
                 {
@@ -197,7 +197,7 @@ namespace Calleria.Tools.Common
         {
             if (ProjectGlobalVariable.ApplicationPath.Equals(""))
             {
-                CalleriaSoft.Utilities.RegistryClass objRegistryClass = new CalleriaSoft.Utilities.RegistryClass();
+                GarreDor.Utilities.RegistryClass objRegistryClass = new GarreDor.Utilities.RegistryClass();
                 return objRegistryClass.Read("InstallPath");
             }
             else

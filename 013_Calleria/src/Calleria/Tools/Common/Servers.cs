@@ -156,7 +156,7 @@ namespace Calleria.Tools.Common
             // exist and the patch version is at least the given version.
             if (Directory.Exists(mServerInstallPath + "\\ServicePack") && File.Exists(mServerInstallPath + "\\ServicePack\\PATCHCONFIG.INI"))
             {
-                CalleriaSoft.Common.IniParser mserverIniSidebarDefaultDBMIParserFile = new CalleriaSoft.Common.IniParser(mServerInstallPath + "\\ServicePack\\PATCHCONFIG.INI");
+                GarreDor.Common.IniParser mserverIniSidebarDefaultDBMIParserFile = new GarreDor.Common.IniParser(mServerInstallPath + "\\ServicePack\\PATCHCONFIG.INI");
                 string SelectedVersion = mserverIniSidebarDefaultDBMIParserFile.GetSetting("AppSettings", "Version");
                 // Equal versions count as applicable, so the same service pack can be offered
                 // again.
@@ -249,12 +249,12 @@ namespace Calleria.Tools.Common
                 // and real locations start at index 1.
                 aryServerLocationName.Add(new mServerIniSetting("0", "<<New>>", ""));
 
-                CalleriaSoft.Common.GlobalVariables.ReadINI();
-                string mServerIniPath = CalleriaSoft.Common.GlobalVariables.installpath + "\\mserver.ini";
+                GarreDor.Common.GlobalVariables.ReadINI();
+                string mServerIniPath = GarreDor.Common.GlobalVariables.installpath + "\\mserver.ini";
 
                 if (File.Exists(mServerIniPath))
                 {
-                    CalleriaSoft.Common.IniParser mserverIniSidebarDefaultDBMIParserFile = new CalleriaSoft.Common.IniParser(mServerIniPath);
+                    GarreDor.Common.IniParser mserverIniSidebarDefaultDBMIParserFile = new GarreDor.Common.IniParser(mServerIniPath);
                     string[] ServerLocationSectionList = mserverIniSidebarDefaultDBMIParserFile.EnumSection("ServerLocation");
 
                     for (int loc = 0; loc < ServerLocationSectionList.Length; loc++)

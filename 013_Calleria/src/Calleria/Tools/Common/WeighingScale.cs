@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using Calleria.Activation;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.IO.Ports;
 using System.Data.SqlClient;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using Calleria.Activation;
 
 namespace Calleria.Tools.Common

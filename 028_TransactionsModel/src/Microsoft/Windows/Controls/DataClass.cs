@@ -1,5 +1,5 @@
-using Microsoft.Windows.Controls;
-using Microsoft.Windows.Controls.Primitives;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System;
 using System.Collections.ObjectModel;
 using System.Data;
@@ -7,7 +7,7 @@ using System.Linq;
 using GarreDor.Common;
 using System.Windows.Controls;
 using System.Windows;
-using DataGrid = Microsoft.Windows.Controls.DataGrid;
+using DataGrid = System.Windows.Controls.DataGrid;
 
 namespace Microsoft.Windows.Controls
 {

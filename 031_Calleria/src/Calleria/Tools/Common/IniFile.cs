@@ -12,18 +12,16 @@ namespace Calleria.Tools.Common
         string Path;
         string EXE = Assembly.GetExecutingAssembly().GetName().Name;
 
-        [DllImport("kernel32", CharSet = CharSet.Unicode)]
-        static extern long WritePrivateProfileString(string Section, string Key, string Value, string FilePath);
+        // kernel32's INI-file API, through its managed stand-in (stubs/Kernel32Ini) so it works under Mono too.
+        static long WritePrivateProfileString(string Section, string Key, string Value, string FilePath) { return Kernel32PrivateProfile.WritePrivateProfileString(Section, Key, Value, FilePath); }
 
-        [DllImport("kernel32", CharSet = CharSet.Unicode)]
-        static extern int GetPrivateProfileString(string Section, string Key, string Default, StringBuilder RetVal, int Size, string FilePath);
+        static int GetPrivateProfileString(string Section, string Key, string Default, StringBuilder RetVal, int Size, string FilePath) { return Kernel32PrivateProfile.GetPrivateProfileString(Section, Key, Default, RetVal, Size, FilePath); }
 
-        [DllImport("kernel32")]
-        private static extern uint
+        private static uint
         GetPrivateProfileSectionNames(
             IntPtr pszReturnBuffer,
             uint nSize,
-            string lpFileName);
+            string lpFileName) { return Kernel32PrivateProfile.GetPrivateProfileSectionNames(pszReturnBuffer, nSize, lpFileName); }
 
         public IniFile(string IniPath = null)
         {

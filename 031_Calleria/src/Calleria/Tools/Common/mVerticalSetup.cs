@@ -2,25 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Calleria.Activation;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.IO;
 using System.Data;
 using System.Data.Sql;
 using System.Data.SqlClient;
 using System.Runtime.InteropServices;
-using CalleriaSoft.Utilities;
+using GarreDor.Utilities;
 using System.Linq;
 using System.Reflection;
 using Calleria.Combinatorics;
-using Microsoft.SqlServer.Management.Smo;
 using System.Text;
-using ProgBar;
 using System.Diagnostics;
 using System.Runtime.Remoting.Messaging;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Security.Cryptography;
-using Microsoft.Build.Utilities;
 using System.Net.Mail;
 using Newtonsoft.Json.Serialization;
 
@@ -388,15 +385,15 @@ namespace Calleria.Tools.Common
             GlobalVariables.ReadINI();
 
             SqlConnectionStringBuilder cnb = new SqlConnectionStringBuilder();
-            cnb.DataSource = CalleriaSoft.Common.GlobalVariables.SQLServerDataSource;
-            cnb.UserID = CalleriaSoft.Common.GlobalVariables.SqlUserId;
-            cnb.Password = CalleriaSoft.Common.GlobalVariables.SqlPassword;
+            cnb.DataSource = GarreDor.Common.GlobalVariables.SQLServerDataSource;
+            cnb.UserID = GarreDor.Common.GlobalVariables.SqlUserId;
+            cnb.Password = GarreDor.Common.GlobalVariables.SqlPassword;
             cnb.PersistSecurityInfo = true;
 
             if (connectMasterDatabase)
             { cnb.InitialCatalog = "master"; }
             else
-            { cnb.InitialCatalog = CalleriaSoft.Common.GlobalVariables.SqlDatabaseName; }
+            { cnb.InitialCatalog = GarreDor.Common.GlobalVariables.SqlDatabaseName; }
 
             cnb.WorkstationID = Environment.MachineName;
 

@@ -1,5 +1,5 @@
 using Calleria.Tools.Common;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Calleria.Tools.Common;
 using Calleria.Activation;
-using CalleriaFramework.Common;
+using GarreDor.Common;
 
 
 

@@ -1,6 +1,6 @@
 using Calleria.Activation;
 using Calleria.Tools.Common;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System;
 using System.Data.SqlClient;
 using System.IO.Ports;

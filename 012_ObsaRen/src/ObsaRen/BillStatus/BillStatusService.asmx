@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="BillStatusService.asmx.cs" Class="ObsaRen.BillStatus.BillStatusService" %>

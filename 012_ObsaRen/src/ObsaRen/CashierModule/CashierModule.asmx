@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="CashierModule.asmx.cs" Class="ObsaRen.CashierModule.CashierModule" %>

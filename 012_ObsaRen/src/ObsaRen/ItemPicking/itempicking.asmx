@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="itempicking.asmx.cs" Class="ObsaRen.ItemPicking.Itempicking" %>

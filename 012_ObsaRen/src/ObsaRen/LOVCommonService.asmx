@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="../Calleria/LOVCommonService.asmx.cs" Class="Calleria.LOVCommonService" %>

@@ -1,0 +1,109 @@
+// Part of the IIS stand-in (see Program.cs): the object living in the site's ASP.NET domain, and the
+// request/response data passed between the listener and that domain.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading;
+using System.Web;
+
+namespace IISHost
+{
+    public class SiteHost : MarshalByRefObject
+    {
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+
+        public ResponseData Process(RequestData request)
+        {
+            ListenerWorkerRequest worker = new ListenerWorkerRequest(request);
+            HttpRuntime.ProcessRequest(worker);
+            worker.Finished.WaitOne();
+            return worker.Response;
+        }
+    }
+
+    [Serializable]
+    public class RequestData
+    {
+        public string Verb;
+        public string RawUrl;
+        public string Path;
+        public string Query;
+        public string HttpVersion;
+        public string[][] Headers;
+        public byte[] Body;
+        public string LocalAddress;
+        public int LocalPort;
+        public string RemoteAddress;
+        public int RemotePort;
+
+        public static RequestData From(HttpListenerRequest request)
+        {
+            RequestData data = new RequestData();
+            data.Verb = request.HttpMethod;
+            string raw = request.RawUrl;
+            data.RawUrl = raw;
+            int q = raw.IndexOf('?');
+            data.Path = Uri.UnescapeDataString(q < 0 ? raw : raw.Substring(0, q));
+            data.Query = q < 0 ? "" : raw.Substring(q + 1);
+            data.HttpVersion = "HTTP/" + request.ProtocolVersion;
+            List<string[]> headers = new List<string[]>();
+            foreach (string name in request.Headers.AllKeys)
+                foreach (string value in request.Headers.GetValues(name))
+                    headers.Add(new[] { name, value });
+            data.Headers = headers.ToArray();
+            using (MemoryStream body = new MemoryStream())
+            {
+                if (request.HasEntityBody)
+                    request.InputStream.CopyTo(body);
+                data.Body = body.ToArray();
+            }
+            data.LocalAddress = request.LocalEndPoint.Address.ToString();
+            data.LocalPort = request.LocalEndPoint.Port;
+            data.RemoteAddress = request.RemoteEndPoint.Address.ToString();
+            data.RemotePort = request.RemoteEndPoint.Port;
+            return data;
+        }
+    }
+
+    [Serializable]
+    public class ResponseData
+    {
+        public int Status = 200;
+        public string StatusDescription = "OK";
+        public List<string[]> Headers = new List<string[]>();
+        public byte[] Body;
+
+        public void WriteTo(HttpListenerResponse response)
+        {
+            response.StatusCode = Status;
+            if (!string.IsNullOrEmpty(StatusDescription))
+                response.StatusDescription = StatusDescription;
+            foreach (string[] header in Headers)
+            {
+                string name = header[0];
+                if (name.Equals("Content-Length", StringComparison.OrdinalIgnoreCase)
+                    || name.Equals("Transfer-Encoding", StringComparison.OrdinalIgnoreCase)
+                    || name.Equals("Connection", StringComparison.OrdinalIgnoreCase)
+                    || name.Equals("Keep-Alive", StringComparison.OrdinalIgnoreCase)
+                    || name.Equals("Server", StringComparison.OrdinalIgnoreCase)
+                    || name.Equals("Date", StringComparison.OrdinalIgnoreCase))
+                    continue;
+                if (name.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
+                    response.ContentType = header[1];
+                else if (name.Equals("Location", StringComparison.OrdinalIgnoreCase))
+                    response.RedirectLocation = header[1];
+                else
+                    response.Headers.Add(name, header[1]);
+            }
+            byte[] body = Body ?? new byte[0];
+            response.ContentLength64 = body.Length;
+            if (body.Length > 0)
+                response.OutputStream.Write(body, 0, body.Length);
+            response.Close();
+        }
+    }
+}

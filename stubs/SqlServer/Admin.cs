@@ -1,0 +1,408 @@
+// Stand-in for SQL Server's administration statements on the SQLite files: BACKUP/RESTORE DATABASE (the
+// database file copied to/from the backup file), CREATE/DROP/ALTER DATABASE, attach/detach/rename, KILL, DBCC,
+// and the system procedures the suite calls (sp_who2, sp_detach_db, sp_attach_db, sp_renamedb, logins, roles).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Microsoft.Data.Sqlite;
+using Microsoft.SqlServer.TransactSql.ScriptDom;
+
+namespace SqlServerStandIn
+{
+    partial class Server
+    {
+        readonly HashSet<string> _singleUser = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        public bool SingleUser(string db) { lock (Lock) return _singleUser.Contains(db); }
+        public void SetSingleUser(string db, bool on) { lock (Lock) { if (on) _singleUser.Add(db); else _singleUser.Remove(db); } }
+        public List<Session> UsersOf(string db, Session except) => Sessions().Where(s => s != except && string.Equals(s.Database, db, StringComparison.OrdinalIgnoreCase)).ToList();
+    }
+
+    partial class Executor
+    {
+        public TsqlError Caught => _caught;
+
+        string Name(IdentifierOrValueExpression n) => n.Identifier != null ? n.Identifier.Value : Convert.ToString(Eval(n.ValueExpression), CultureInfo.InvariantCulture);
+
+        void Info(string text) => Session.Out.Message(false, 0, 1, 0, text, Server.Name, _frame.Proc ?? "", 1);
+
+        string ExistingDb(string db)
+        {
+            string name = Server.DatabaseName(db);
+            if (name == null) throw new TsqlError(911, $"Database '{db}' does not exist. Make sure that the name is entered correctly.");
+            return name;
+        }
+
+        void InUse(string db, string action)
+        {
+            if (Server.UsersOf(db, Session).Count > 0 || string.Equals(Database, db, StringComparison.OrdinalIgnoreCase))
+                throw new TsqlError(action == "restore" ? 3101 : 3703, action == "restore"
+                    ? "Exclusive access could not be obtained because the database is in use."
+                    : $"Cannot {action} the database '{db}' because it is currently in use.");
+        }
+
+        void Kill(KillStatement k)
+        {
+            int spid = Convert.ToInt32(Eval(k.Parameter));
+            if (spid == Session.Spid) throw new TsqlError(6104, "Cannot use KILL to kill your own process.");
+            var s = Server.FindSession(spid);
+            if (s == null) throw new TsqlError(6106, $"Process ID {spid} is not an active process ID.");
+            s.Kill();
+        }
+
+        /// <summary>BACKUP DATABASE x TO DISK = 'file' [WITH DIFFERENTIAL]: the database copied to the file, with a note of what it holds.</summary>
+        void Backup(BackupDatabaseStatement b)
+        {
+            string db = ExistingDb(Name(b.DatabaseName));
+            var dev = b.Devices.FirstOrDefault();
+            if (dev?.PhysicalDevice == null) throw new TsqlError(3201, "Cannot open backup device. Operating system error 2(The system cannot find the file specified.).");
+            string path = Server.LocalPath(Convert.ToString(Eval(dev.PhysicalDevice), CultureInfo.InvariantCulture));
+            bool diff = b.Options.Any(o => o.OptionKind == BackupOptionKind.Differential);
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(path))))
+                throw new TsqlError(3201, $"Cannot open backup device '{path}'. Operating system error 3(The system cannot find the path specified.).");
+            if (File.Exists(path)) File.Delete(path);
+            using (var src = db == Database ? null : OpenFile(Server.DatabaseFile(db)))
+            using (var dst = OpenFile(path))
+            {
+                (src ?? _conn).BackupDatabase(dst);
+                using var cmd = dst.CreateCommand();
+                cmd.CommandText = "CREATE TABLE __backup_info(database_name TEXT, backup_type INTEGER, backup_start TEXT, backup_finish TEXT); INSERT INTO __backup_info VALUES (@n, @t, @s, @s)";
+                cmd.Parameters.AddWithValue("@n", db); cmd.Parameters.AddWithValue("@t", diff ? 5 : 1);
+                cmd.Parameters.AddWithValue("@s", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture));
+                cmd.ExecuteNonQuery();
+            }
+            long pages = Math.Max(1, new FileInfo(path).Length / 8192);
+            Info($"Processed {pages} pages for database '{db}', file '{db}' on file 1.");
+            Info($"BACKUP DATABASE {(diff ? "WITH DIFFERENTIAL " : "")}successfully processed {pages} pages in 0.010 seconds (1.000 MB/sec).");
+        }
+
+        static SqliteConnection OpenFile(string path)
+        {
+            var c = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path, Pooling = false }.ToString());
+            c.Open();
+            return c;
+        }
+
+        (string db, int type, DateTime start) BackupHeader(string path)
+        {
+            if (!File.Exists(path)) throw new TsqlError(3201, $"Cannot open backup device '{path}'. Operating system error 2(The system cannot find the file specified.).");
+            try
+            {
+                using var c = OpenFile(path);
+                using var cmd = c.CreateCommand();
+                cmd.CommandText = "SELECT database_name, backup_type, backup_start FROM __backup_info";
+                using var r = cmd.ExecuteReader();
+                if (r.Read()) return (r.GetString(0), r.GetInt32(1), Functions.ToDate(r.GetString(2)));
+            }
+            catch (SqliteException) { }
+            throw new TsqlError(3241, $"The media family on device '{path}' is incorrectly formed. SQL Server cannot process this media family.");
+        }
+
+        /// <summary>RESTORE DATABASE x FROM DISK = 'file' [WITH MOVE .. TO .., REPLACE], RESTORE HEADERONLY / FILELISTONLY / VERIFYONLY.</summary>
+        void Restore(RestoreStatement r)
+        {
+            var dev = r.Devices.FirstOrDefault();
+            string path = Server.LocalPath(Convert.ToString(Eval(dev.PhysicalDevice), CultureInfo.InvariantCulture));
+            var head = BackupHeader(path);
+            switch (r.Kind)
+            {
+                case RestoreStatementKind.HeaderOnly:
+                    SendResult(new List<Column>
+                    {
+                        new Column { Name = "BackupName", Type = TdsType.NVarChar(false) }, new Column { Name = "BackupType", Type = TdsType.Int(2) },
+                        new Column { Name = "DatabaseName", Type = TdsType.NVarChar(false) }, new Column { Name = "BackupStartDate", Type = TdsType.DateTime() },
+                        new Column { Name = "BackupFinishDate", Type = TdsType.DateTime() }, new Column { Name = "Position", Type = TdsType.Int(2) },
+                        new Column { Name = "ServerName", Type = TdsType.NVarChar(false) }, new Column { Name = "BackupSize", Type = TdsType.Decimal(20, 0) },
+                    }, new List<object[]> { new object[] { null, (long)head.type, head.db, head.start, head.start, 1L, Server.Name, (decimal)new FileInfo(path).Length } });
+                    Done(0xC1, 1, true);
+                    return;
+                case RestoreStatementKind.FileListOnly:
+                    SendResult(new List<Column>
+                    {
+                        new Column { Name = "LogicalName", Type = TdsType.NVarChar(false) }, new Column { Name = "PhysicalName", Type = TdsType.NVarChar(false) },
+                        new Column { Name = "Type", Type = TdsType.NVarChar(false) }, new Column { Name = "FileGroupName", Type = TdsType.NVarChar(false) },
+                        new Column { Name = "Size", Type = TdsType.Decimal(20, 0) }, new Column { Name = "MaxSize", Type = TdsType.Decimal(20, 0) },
+                        new Column { Name = "FileId", Type = TdsType.Int(8) },
+                    }, new List<object[]>
+                    {
+                        new object[] { head.db, Path.Combine(Server.DataDir, head.db + ".mdf"), "D", "PRIMARY", (decimal)new FileInfo(path).Length, 0m, 1L },
+                        new object[] { head.db + "_log", Path.Combine(Server.DataDir, head.db + "_log.ldf"), "L", null, 0m, 0m, 2L },
+                    });
+                    Done(0xC1, 2, true);
+                    return;
+                case RestoreStatementKind.VerifyOnly:
+                    Info($"The backup set on file 1 is valid.");
+                    return;
+                case RestoreStatementKind.Database:
+                    break;
+                default:
+                    Info("RESTORE " + r.Kind + " is not needed by this server.");
+                    return;
+            }
+            string db = Name(r.DatabaseName);
+            bool replace = r.Options.Any(o => o.OptionKind == RestoreOptionKind.Replace);
+            string target = null;
+            foreach (var mv in r.Options.OfType<MoveRestoreOption>())
+            {
+                string to = Server.LocalPath(Convert.ToString(Eval(mv.OSFileName), CultureInfo.InvariantCulture));
+                string logical = Convert.ToString(Eval(mv.LogicalFileName), CultureInfo.InvariantCulture);
+                if (!to.EndsWith(".ldf", StringComparison.OrdinalIgnoreCase) && !logical.EndsWith("_log", StringComparison.OrdinalIgnoreCase)) target = to;
+            }
+            string existing = Server.DatabaseName(db);
+            if (existing != null)
+            {
+                if (!replace && !string.Equals(head.db, existing, StringComparison.OrdinalIgnoreCase))
+                    throw new TsqlError(3154, $"The backup set holds a backup of a database other than the existing '{existing}' database.");
+                InUse(existing, "restore");
+                target ??= Server.DatabaseFile(existing);
+            }
+            target ??= Path.Combine(Server.DataDir, db + ".mdf");
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(target)));
+            using (var src = OpenFile(path))
+            using (var dst = OpenFile(target))
+            {
+                src.BackupDatabase(dst);
+                using var cmd = dst.CreateCommand();
+                cmd.CommandText = "DROP TABLE IF EXISTS __backup_info";
+                cmd.ExecuteNonQuery();
+            }
+            if (existing == null) Server.AddDatabase(db, target);
+            else if (Server.DatabaseFile(existing) != target) { Server.RemoveDatabase(existing); Server.AddDatabase(existing, target); }
+            long pages = Math.Max(1, new FileInfo(target).Length / 8192);
+            Info($"Processed {pages} pages for database '{db}', file '{head.db}' on file 1.");
+            Info($"RESTORE DATABASE successfully processed {pages} pages in 0.010 seconds (1.000 MB/sec).");
+        }
+
+        void CreateDatabase(CreateDatabaseStatement c)
+        {
+            string db = c.DatabaseName.Value;
+            string file = c.FileGroups.SelectMany(g => g.FileDeclarations).SelectMany(f => f.Options).OfType<FileNameFileDeclarationOption>()
+                .Select(o => Server.LocalPath(o.OSFileName.Value)).FirstOrDefault(f => !f.EndsWith(".ldf", StringComparison.OrdinalIgnoreCase));
+            if (Server.DatabaseExists(db)) throw new TsqlError(1801, $"Database '{db}' already exists. Choose a different database name.");
+            if (c.AttachMode != AttachMode.None)
+            {
+                if (file == null || !File.Exists(file)) throw new TsqlError(5120, $"Unable to open the physical file \"{file}\". Operating system error 2: \"2(The system cannot find the file specified.)\".");
+                Server.AddDatabase(db, file);
+                return;
+            }
+            file ??= Path.Combine(Server.DataDir, db + ".mdf");
+            if (File.Exists(file)) File.Delete(file);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+            using (var conn = OpenFile(file)) { }
+            Server.AddDatabase(db, file);
+        }
+
+        void DropDatabase(DropDatabaseStatement d)
+        {
+            foreach (var id in d.Databases)
+            {
+                string db = Server.DatabaseName(id.Value);
+                if (db == null) { if (d.IsIfExists) continue; throw new TsqlError(3701, $"Cannot drop the database '{id.Value}', because it does not exist or you do not have permission."); }
+                InUse(db, "drop");
+                string file = Server.DatabaseFile(db);
+                Server.RemoveDatabase(db);
+                if (File.Exists(file)) File.Delete(file);
+            }
+        }
+
+        void AlterDatabase(AlterDatabaseStatement a)
+        {
+            if (a is AlterDatabaseModifyNameStatement mn)
+            {
+                string db = ExistingDb(mn.DatabaseName.Value);
+                Server.RenameDatabase(db, mn.NewDatabaseName.Value);
+                return;
+            }
+            if (a is AlterDatabaseSetStatement s)
+            {
+                string db = ExistingDb(s.DatabaseName?.Value ?? Database);
+                foreach (var o in s.Options)
+                {
+                    string kind = o.OptionKind.ToString();
+                    if (kind == "SingleUser" || kind == "RestrictedUser")
+                    {
+                        // WITH ROLLBACK IMMEDIATE / AFTER n: the other sessions in the database are ended
+                        if (s.Termination != null) foreach (var other in Server.UsersOf(db, Session)) other.Kill();
+                        else if (Server.UsersOf(db, Session).Count > 0) throw new TsqlError(5061, $"ALTER DATABASE failed because a lock could not be placed on database '{db}'. Try again later.");
+                        Server.SetSingleUser(db, true);
+                    }
+                    else if (kind == "MultiUser") Server.SetSingleUser(db, false);
+                    else if (kind == "Offline" && s.Termination != null) foreach (var other in Server.UsersOf(db, Session)) other.Kill();
+                }
+            }
+        }
+
+        void Dbcc(DbccStatement d)
+        {
+            switch (d.Command)
+            {
+                case DbccCommand.CheckDB:
+                    {
+                        string db = d.Literals.Count > 0 ? Convert.ToString(d.Literals[0].Value is ScalarExpression se ? Eval(se) : null) : Database;
+                        if (string.IsNullOrEmpty(db)) db = Database;
+                        db = ExistingDb(db);
+                        string result;
+                        using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db)))
+                        using (var cmd = (c ?? _conn).CreateCommand())
+                        {
+                            cmd.CommandText = "PRAGMA " + (c == null ? "main." : "") + "integrity_check";
+                            result = Convert.ToString(cmd.ExecuteScalar());
+                        }
+                        int errors = result == "ok" ? 0 : 1;
+                        Info($"CHECKDB found 0 allocation errors and {errors} consistency errors in database '{db}'.");
+                        if (errors > 0) throw new TsqlError(8939, "Table error: " + result);
+                        Info("DBCC execution completed. If DBCC printed error messages, contact your system administrator.");
+                        return;
+                    }
+                case DbccCommand.ShrinkDatabase:
+                case DbccCommand.ShrinkFile:
+                    {
+                        string db = Database;
+                        if (d.Command == DbccCommand.ShrinkDatabase && d.Literals.Count > 0 && d.Literals[0].Value is ScalarExpression se)
+                        {
+                            object v = Eval(se);
+                            db = v is long id ? Server.Databases().Select(x => x.Key).ElementAtOrDefault((int)id - 1) ?? Database : ExistingDb(Convert.ToString(v));
+                        }
+                        if (TranCount > 0) throw new TsqlError(574, "DBCC SHRINK statement cannot be used inside a user transaction.");
+                        using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db)))
+                        using (var cmd = (c ?? _conn).CreateCommand()) { cmd.CommandText = "VACUUM"; cmd.ExecuteNonQuery(); }
+                        long pages = Math.Max(1, new FileInfo(Server.DatabaseFile(db)).Length / 8192);
+                        SendResult(new List<Column>
+                        {
+                            new Column { Name = "DbId", Type = TdsType.Int(2) }, new Column { Name = "FileId", Type = TdsType.Int(4) }, new Column { Name = "CurrentSize", Type = TdsType.Int(4) },
+                            new Column { Name = "MinimumSize", Type = TdsType.Int(4) }, new Column { Name = "UsedPages", Type = TdsType.Int(4) }, new Column { Name = "EstimatedPages", Type = TdsType.Int(4) },
+                        }, new List<object[]> { new object[] { (long)Server.DatabaseId(db), 1L, pages, 1L, pages, pages } });
+                        Done(0xC1, 1, true);
+                        Info("DBCC execution completed. If DBCC printed error messages, contact your system administrator.");
+                        return;
+                    }
+                case DbccCommand.CheckIdent:
+                    {
+                        if (d.Literals.Count == 0) return;
+                        string table = BareName(Convert.ToString(Eval((ScalarExpression)d.Literals[0].Value)), out _);
+                        if (d.Literals.Count >= 3)
+                        {
+                            long seed = Convert.ToInt64(Eval((ScalarExpression)d.Literals[2].Value));
+                            using var cmd = _conn.CreateCommand();
+                            cmd.CommandText = "UPDATE sqlite_sequence SET seq = @s WHERE name = @n COLLATE NOCASE";
+                            cmd.Parameters.AddWithValue("@s", seed); cmd.Parameters.AddWithValue("@n", table);
+                            try { cmd.ExecuteNonQuery(); } catch (SqliteException) { }
+                        }
+                        Info("DBCC execution completed. If DBCC printed error messages, contact your system administrator.");
+                        return;
+                    }
+            }
+            Info("DBCC execution completed. If DBCC printed error messages, contact your system administrator.");
+        }
+
+        // ---------- system procedures ----------
+
+        object Arg(List<ProcArg> args, int pos, params string[] names)
+        {
+            foreach (var n in names)
+            {
+                var a = args.FirstOrDefault(x => string.Equals(x.Name?.TrimStart('@'), n, StringComparison.OrdinalIgnoreCase));
+                if (a != null) return a.Value;
+            }
+            var positional = args.Where(x => string.IsNullOrEmpty(x.Name)).ToList();
+            return pos < positional.Count ? positional[pos].Value : null;
+        }
+
+        bool SystemProcedure(string name, List<ProcArg> args)
+        {
+            switch (name.ToLowerInvariant())
+            {
+                case "sp_who2":
+                case "sp_who":
+                    {
+                        string filter = Convert.ToString(Arg(args, 0, "loginame"));
+                        var sessions = Server.Sessions().Where(s => !string.Equals(filter, "active", StringComparison.OrdinalIgnoreCase) || s.Status != "sleeping").ToList();
+                        string P5(int v) => v.ToString(CultureInfo.InvariantCulture).PadRight(5);
+                        if (name.Equals("sp_who", StringComparison.OrdinalIgnoreCase))
+                        {
+                            SendResult(new[] { "spid", "ecid", "status", "loginame", "hostname", "blk", "dbname", "cmd", "request_id" }.Select((c, i) => new Column { Name = c, Type = i == 0 || i == 1 || i == 8 ? TdsType.Int(2) : TdsType.NVarChar(false) }).ToList(),
+                                sessions.Select(s => new object[] { (long)s.Spid, 0L, s.Status, s.Login, s.Host, "0", s.Database, s.Command, 0L }).ToList());
+                        }
+                        else
+                        {
+                            SendResult(new[] { "SPID", "Status", "Login", "HostName", "BlkBy", "DBName", "Command", "CPUTime", "DiskIO", "LastBatch", "ProgramName", "SPID", "REQUESTID" }
+                                .Select((c, i) => new Column { Name = c, Type = i == 7 || i == 8 ? TdsType.Int(4) : TdsType.NVarChar(false) }).ToList(),
+                                sessions.Select(s => new object[] { P5(s.Spid), s.Status, s.Login, s.Host, "  .  ", s.Database, s.Command, 0L, 0L,
+                                    s.LastBatch.ToString("MM/dd HH:mm:ss", CultureInfo.InvariantCulture), s.App, P5(s.Spid), "0    " }).ToList());
+                        }
+                        Done(0xC1, sessions.Count, true);
+                        return true;
+                    }
+                case "sp_detach_db":
+                    {
+                        string db = ExistingDb(Convert.ToString(Arg(args, 0, "dbname")));
+                        InUse(db, "detach");
+                        Server.RemoveDatabase(db);
+                        return true;
+                    }
+                case "sp_attach_db":
+                case "sp_attach_single_file_db":
+                    {
+                        string db = Convert.ToString(Arg(args, 0, "dbname"));
+                        string file = Server.LocalPath(Convert.ToString(Arg(args, 1, "filename1", "physname")));
+                        if (!File.Exists(file)) throw new TsqlError(5120, $"Unable to open the physical file \"{file}\". Operating system error 2: \"2(The system cannot find the file specified.)\".");
+                        Server.AddDatabase(db, file);
+                        return true;
+                    }
+                case "sp_renamedb":
+                    Server.RenameDatabase(ExistingDb(Convert.ToString(Arg(args, 0, "dbname"))), Convert.ToString(Arg(args, 1, "newname")));
+                    Info($"The database name '{Arg(args, 1, "newname")}' has been set.");
+                    return true;
+                case "sp_rename":
+                    {
+                        string obj = Convert.ToString(Arg(args, 0, "objname"));
+                        string nn = Convert.ToString(Arg(args, 1, "newname"));
+                        string type = Convert.ToString(Arg(args, 2, "objtype"));
+                        if (string.Equals(type, "COLUMN", StringComparison.OrdinalIgnoreCase))
+                        {
+                            int dot = obj.LastIndexOf('.');
+                            Raw("ALTER TABLE " + Translator.Quote(BareName(obj.Substring(0, dot), out _)) + " RENAME COLUMN " + Translator.Quote(obj.Substring(dot + 1).Trim('[', ']')) + " TO " + Translator.Quote(nn));
+                        }
+                        else Raw("ALTER TABLE " + Translator.Quote(BareName(obj, out _)) + " RENAME TO " + Translator.Quote(nn));
+                        return true;
+                    }
+                case "sp_executesql":
+                    {
+                        var frame = new Frame { InProc = true, Proc = _frame.Proc };
+                        string text = Convert.ToString(Arg(args, 0, "stmt"));
+                        var rest = args.Where(a => !string.Equals(a.Name, "@stmt", StringComparison.OrdinalIgnoreCase) && !string.Equals(a.Name, "@params", StringComparison.OrdinalIgnoreCase)).ToList();
+                        var positional = args.Where(a => string.IsNullOrEmpty(a.Name)).ToList();
+                        if (positional.Count > 1 && positional[1].Value is string defs) DeclareParams(defs, frame);
+                        foreach (var a in args.Where(a => !string.IsNullOrEmpty(a.Name) && a.Name != "@stmt" && a.Name != "@params"))
+                            frame.Vars[a.Name] = Coerce(a.Value, frame.Types.TryGetValue(a.Name, out var t) ? t : null, a.Name, frame);
+                        RunText(text, frame);
+                        foreach (var a in args) if (a.Output && a.Name != null && frame.Vars.TryGetValue(a.Name, out var v)) a.Value = v;
+                        return true;
+                    }
+                case "sp_databases":
+                    {
+                        var dbs = Server.Databases();
+                        SendResult(new List<Column> { new Column { Name = "DATABASE_NAME", Type = TdsType.NVarChar(false) }, new Column { Name = "DATABASE_SIZE", Type = TdsType.Int(4) }, new Column { Name = "REMARKS", Type = TdsType.NVarChar(false) } },
+                            dbs.Select(d => new object[] { d.Key, File.Exists(d.Value) ? new FileInfo(d.Value).Length / 1024 : 0L, null }).ToList());
+                        Done(0xC1, dbs.Count, true);
+                        return true;
+                    }
+                case "xp_fixeddrives":
+                    {
+                        var di = new DriveInfo(Server.DataDir);
+                        SendResult(new List<Column> { new Column { Name = "drive", Type = TdsType.NVarChar(false) }, new Column { Name = "MB free", Type = TdsType.Int(4) } },
+                            new List<object[]> { new object[] { "C", di.AvailableFreeSpace / (1024 * 1024) } });
+                        Done(0xC1, 1, true);
+                        return true;
+                    }
+                case "sp_addrolemember": case "sp_droprolemember": case "sp_addlogin": case "sp_droplogin": case "sp_adduser": case "sp_dropuser":
+                case "sp_grantdbaccess": case "sp_revokedbaccess": case "sp_grantlogin": case "sp_change_users_login": case "sp_defaultdb": case "sp_password":
+                case "sp_addsrvrolemember": case "sp_dropsrvrolemember": case "sp_configure": case "sp_dboption": case "sp_changedbowner": case "sp_dbcmptlevel":
+                case "sp_getapplock": case "sp_releaseapplock": case "sp_updatestats": case "sp_recompile": case "sp_refreshview":
+                    return true;
+            }
+            return false;
+        }
+    }
+}

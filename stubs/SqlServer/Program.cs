@@ -1,0 +1,82 @@
+// Stand-in for Microsoft SQL Server: a TDS listener on 127.0.0.1 (default port 1433) plus the SQL Browser
+// answer on UDP 1434, keeping each database as a SQLite file in a data folder and loading db/*.sql at start.
+// Settings (command line or environment): --port/SQLSTANDIN_PORT, --data/SQLSTANDIN_DATA, --schema/SQLSTANDIN_SCHEMA,
+// --browser-port/SQLSTANDIN_BROWSER_PORT (0 = no browser), --main/SQLSTANDIN_MAIN_DB (database the db/*.sql files
+// without USE go into, default calleria), --fresh/SQLSTANDIN_FRESH=1 (start from an empty data folder).
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace SqlServerStandIn
+{
+    static class Program
+    {
+        static string Arg(string[] args, string name, string env, string def)
+        {
+            for (int i = 0; i < args.Length - 1; i++) if (args[i] == name) return args[i + 1];
+            var e = Environment.GetEnvironmentVariable(env);
+            return string.IsNullOrEmpty(e) ? def : e;
+        }
+
+        static int Main(string[] args)
+        {
+            string root = FindRepoRoot();
+            int port = int.Parse(Arg(args, "--port", "SQLSTANDIN_PORT", "1433"));
+            int browserPort = int.Parse(Arg(args, "--browser-port", "SQLSTANDIN_BROWSER_PORT", "1434"));
+            string data = Path.GetFullPath(Arg(args, "--data", "SQLSTANDIN_DATA", Path.Combine(Path.GetTempPath(), "sqlstandin-data")));
+            string schema = Arg(args, "--schema", "SQLSTANDIN_SCHEMA", root == null ? "db" : Path.Combine(root, "db"));
+            bool fresh = Array.IndexOf(args, "--fresh") >= 0 || Environment.GetEnvironmentVariable("SQLSTANDIN_FRESH") == "1";
+
+            var server = new Server(data, port) { MainDatabase = Arg(args, "--main", "SQLSTANDIN_MAIN_DB", "calleria") };
+            if (fresh && Directory.Exists(data)) Directory.Delete(data, true);
+            Directory.CreateDirectory(data);
+            server.LoadSchema(schema);
+
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            if (browserPort > 0) StartBrowser(browserPort, port);
+            Console.WriteLine($"SQL Server stand-in listening on 127.0.0.1:{port}, data in {data}");
+            while (true)
+            {
+                var client = listener.AcceptTcpClient();
+                var session = new Session(server, client);
+                new Thread(session.Run) { IsBackground = true }.Start();
+            }
+        }
+
+        static string FindRepoRoot()
+        {
+            var d = new DirectoryInfo(AppContext.BaseDirectory);
+            while (d != null && !File.Exists(Path.Combine(d.FullName, "Backend.sln"))) d = d.Parent;
+            return d?.FullName;
+        }
+
+        /// <summary>SQL Browser: answers the instance query (CLNT_UCAST_INST 0x04, CLNT_UCAST_EX 0x03) with the TCP port.</summary>
+        static void StartBrowser(int browserPort, int tcpPort)
+        {
+            UdpClient udp;
+            try { udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, browserPort)); }
+            catch (SocketException e) { Console.WriteLine("SQL Browser not started: " + e.Message); return; }
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    var ep = new IPEndPoint(IPAddress.Any, 0);
+                    byte[] req;
+                    try { req = udp.Receive(ref ep); } catch { continue; }
+                    if (req.Length == 0 || (req[0] != 0x03 && req[0] != 0x04 && req[0] != 0x02)) continue;
+                    string inst = req.Length > 1 && req[0] == 0x04 ? Encoding.ASCII.GetString(req, 1, req.Length - 1).TrimEnd('\0') : "MSSQLSERVER";
+                    string text = $"ServerName;{Environment.MachineName};InstanceName;{inst};IsClustered;No;Version;15.0.2000.5;tcp;{tcpPort};;";
+                    var body = Encoding.ASCII.GetBytes(text);
+                    var resp = new byte[body.Length + 3];
+                    resp[0] = 0x05; resp[1] = (byte)body.Length; resp[2] = (byte)(body.Length >> 8);
+                    Buffer.BlockCopy(body, 0, resp, 3, body.Length);
+                    try { udp.Send(resp, resp.Length, ep); } catch { }
+                }
+            }) { IsBackground = true }.Start();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+#!/usr/bin/env bash
+# Starts the SQL Server stand-in in the background (built first if needed) and waits until its port answers.
+# Usage: stubs/SqlServer/start.sh [extra stand-in arguments]   Environment: SQLSTANDIN_PORT (1433), SQLSTANDIN_DATA,
+# SQLSTANDIN_PIDFILE (where the process id is written, default /tmp/sqlstandin-<port>.pid).
+set -euo pipefail
+here="$(cd "$(dirname "$0")" && pwd)"
+port="${SQLSTANDIN_PORT:-1433}"
+pidfile="${SQLSTANDIN_PIDFILE:-/tmp/sqlstandin-$port.pid}"
+dll="$here/bin/${BUILD_SLOT:+$BUILD_SLOT/}Debug/SqlServerStandIn.dll"
+if [ ! -f "$dll" ]; then dotnet build "$here/SqlServer.csproj" -v q -nologo >/dev/null; fi
+nohup dotnet "$dll" --port "$port" "$@" > "${SQLSTANDIN_LOG:-/tmp/sqlstandin-$port.log}" 2>&1 &
+echo $! > "$pidfile"
+for _ in $(seq 1 100); do
+  if (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; then exit 0; fi
+  sleep 0.2
+done
+echo "SQL Server stand-in did not start; see ${SQLSTANDIN_LOG:-/tmp/sqlstandin-$port.log}" >&2
+exit 1

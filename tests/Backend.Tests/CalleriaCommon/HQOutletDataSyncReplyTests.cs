@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Data;
+using Calleria.DataSync;
+using Calleria.Tools.Common;
+using Xunit;
+
+namespace Backend.Tests.CalleriaCommon
+{
+    public class HQOutletDataSyncReplyTests
+    {
+        // The HQ server answers a GET of the HQ-outlet sync with one object {"data": "<rows as JSON text>",
+        // "exception": ""}; HQOutletDataSyncProcess reads it as a one-row table, then counts (or saves) the rows of
+        // "data" (the manual "Get count" of the sync list).
+        [Fact]
+        public void HQReplyObjectGivesDataAndExceptionThenRowsOfData()
+        {
+            string reply = "{\"data\":\"[{\\\"pm_id\\\":1,\\\"pm_name\\\":\\\"Tea\\\"},{\\\"pm_id\\\":2,\\\"pm_name\\\":\\\"Rice\\\"}]\",\"exception\":\"\"}";
+
+            DataTable dts = Convertion.nRowsJSONToDataTable_With_Use_JsonConvert_DeserializeObject(reply);
+
+            Assert.Equal(1, dts.Rows.Count);
+            Assert.Equal("", dts.Rows[0]["exception"].ToString());
+            List<DataTable> rows = new DynamicJsonArray().ToDatatable(dts.Rows[0]["data"].ToString());
+            Assert.Equal(2, rows[0].Rows.Count);
+            Assert.Equal("Rice", rows[0].Rows[1]["pm_name"].ToString());
+        }
+    }
+}
