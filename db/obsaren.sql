@@ -102,10 +102,10 @@ GO
 CREATE TABLE alert_request_pending_data (
     arpd_id bigint IDENTITY(1, 1) NOT NULL PRIMARY KEY,
     arpd_ash_id int NOT NULL DEFAULT 0,
-    arpd_argument_value varchar(max) NULL,
-    arpd_system_name varchar(100) NULL,
-    arpd_exception varchar(max) NULL,
-    arpd_created_date datetime NULL DEFAULT getdate()
+    arpd_script_argument_value varchar(max) NULL,
+    arpd_request_system varchar(100) NULL,
+    arpd_createddate datetime NULL DEFAULT getdate(),
+    arpd_createdby varchar(100) NULL
 )
 GO
 
@@ -162,5 +162,36 @@ CREATE TABLE web_stock_taking_detail (
     wstd_product_code varchar(50) NULL,
     wstd_batchid bigint NOT NULL DEFAULT 0,
     wstd_qty decimal(18, 3) NOT NULL DEFAULT 0
+)
+GO
+
+-- Cashier module: active companies with their default financial year.
+CREATE PROCEDURE usp_company_list
+AS
+BEGIN
+    SELECT c.cmp_id, c.cmp_name, c.cmp_street, c.cmp_address, c.cmp_place, c.cmp_city, c.cmp_state, c.cmp_pincode,
+        c.cmp_mobileno, c.cmp_officephone1 AS cmp_OfficePhone1, c.cmp_officephone2 AS cmp_OfficePhone2, c.cmp_gstno, c.cmp_activemode,
+        isnull((SELECT TOP 1 f.fyd_tranyear FROM financialyear_details f WHERE f.fyd_companyid = c.cmp_id
+            ORDER BY f.fyd_isdefault DESC, f.fyd_tranyear DESC), '') AS fyd_tranyear
+    FROM company_master c
+    ORDER BY c.cmp_id
+END
+GO
+
+-- Online-order channels the ServerIIS collector counts (id 0 = the built-in web order server).
+-- WebOrder_Server_Setting: see services.sql (the DataSync service's full table).
+
+-- api_3Party_setting: see services.sql.
+
+IF OBJECT_ID('online_order_save_log') IS NULL
+CREATE TABLE online_order_save_log (
+    oosl_id bigint IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    oosl_api_id int NOT NULL DEFAULT 0,
+    oosl_order_no varchar(100) NULL,
+    oosl_order_json varchar(max) NULL,
+    oosl_exception_json varchar(max) NULL,
+    oosl_write_count int NOT NULL DEFAULT 0,
+    oosl_created_date datetime NULL DEFAULT getdate(),
+    oosl_modified_date datetime NULL DEFAULT getdate()
 )
 GO

@@ -13,6 +13,10 @@ CREATE TABLE Options (
 )
 GO
 
+-- AllowDiffht: how far (mm) the section heights may differ from the paper height when a profile is saved.
+INSERT INTO Options (optname, optid, optdesc) VALUES ('AllowDiffht', 0, '')
+GO
+
 CREATE TABLE configuration (
     conf_name varchar(100) NOT NULL,
     Conf_value varchar(500) NULL,
@@ -55,15 +59,15 @@ CREATE TABLE PrePrint_Header (
     PPH_ProfileID int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
     PPH_ProfileName varchar(100) NOT NULL,
     PPH_ProfileFor varchar(10) NOT NULL,
-    PPH_PaperHeight decimal(18, 2) NOT NULL DEFAULT 0,
-    PPH_PaperWidth decimal(18, 2) NOT NULL DEFAULT 0,
-    PPH_PaperHeader decimal(18, 2) NOT NULL DEFAULT 0,
-    PPH_PageHeader decimal(18, 2) NOT NULL DEFAULT 0,
-    PPH_PageDetail decimal(18, 2) NOT NULL DEFAULT 0,
-    PPH_PageFooter decimal(18, 2) NOT NULL DEFAULT 0,
-    PPH_PaperFooter decimal(18, 2) NOT NULL DEFAULT 0,
-    PPH_AckWidth decimal(18, 2) NOT NULL DEFAULT 0,
-    PPH_AckHeight decimal(18, 2) NOT NULL DEFAULT 0,
+    PPH_PaperHeight float NOT NULL DEFAULT 0,
+    PPH_PaperWidth float NOT NULL DEFAULT 0,
+    PPH_PaperHeader float NOT NULL DEFAULT 0,
+    PPH_PageHeader float NOT NULL DEFAULT 0,
+    PPH_PageDetail float NOT NULL DEFAULT 0,
+    PPH_PageFooter float NOT NULL DEFAULT 0,
+    PPH_PaperFooter float NOT NULL DEFAULT 0,
+    PPH_AckWidth float NOT NULL DEFAULT 0,
+    PPH_AckHeight float NOT NULL DEFAULT 0,
     PPH_NoOfRows int NOT NULL DEFAULT 0,
     PPH_NoOfCopy int NOT NULL DEFAULT 1,
     PPH_Default int NOT NULL DEFAULT 0,
@@ -79,7 +83,7 @@ CREATE TABLE PrePrint_Header (
     PPH_manualSpc int NOT NULL DEFAULT 0,
     PPH_Automail int NOT NULL DEFAULT 0,
     PPH_CopyTobottom int NOT NULL DEFAULT 0,
-    PPH_CopySpace decimal(18, 2) NOT NULL DEFAULT 0,
+    PPH_CopySpace float NOT NULL DEFAULT 0,
     PPH_RawKind int NOT NULL DEFAULT 0,
     PPH_orientation varchar(1) NOT NULL DEFAULT 'P',
     PPH_CopyDesc varchar(200) NULL,
@@ -97,11 +101,11 @@ CREATE TABLE PrePrint_Details (
     PPD_FieldText varchar(1000) NULL,
     PPD_FieldAlaingMent varchar(50) NULL,
     PPD_ViewOnly int NOT NULL DEFAULT 0,
-    PPD_Xpos decimal(18, 2) NOT NULL DEFAULT 0,
-    PPD_YPos decimal(18, 2) NOT NULL DEFAULT 0,
+    PPD_Xpos float NOT NULL DEFAULT 0,
+    PPD_YPos float NOT NULL DEFAULT 0,
     PPD_Section int NOT NULL DEFAULT 1,
     PPD_FontName varchar(100) NULL,
-    PPD_FontSize decimal(18, 2) NOT NULL DEFAULT 9,
+    PPD_FontSize float NOT NULL DEFAULT 9,
     PPD_FontBold int NOT NULL DEFAULT 0,
     PPD_FontIntalic int NOT NULL DEFAULT 0,
     PPD_FontUnderLine int NOT NULL DEFAULT 0,
@@ -273,13 +277,13 @@ GO
 
 CREATE PROCEDURE SavePrintHeader
     @PPH_ProfileID int, @PPH_ProfileName varchar(100), @PPH_ProfileFor varchar(10),
-    @PPH_PaperHeight decimal(18, 2), @PPH_PaperWidth decimal(18, 2), @PPH_PaperHeader decimal(18, 2),
-    @PPH_PageHeader decimal(18, 2), @PPH_PageDetail decimal(18, 2), @PPH_PageFooter decimal(18, 2),
-    @PPH_PaperFooter decimal(18, 2), @PPH_AckWidth decimal(18, 2), @PPH_AckHeight decimal(18, 2),
+    @PPH_PaperHeight float, @PPH_PaperWidth float, @PPH_PaperHeader float,
+    @PPH_PageHeader float, @PPH_PageDetail float, @PPH_PageFooter float,
+    @PPH_PaperFooter float, @PPH_AckWidth float, @PPH_AckHeight float,
     @PPH_NoOfRows int, @PPH_NoOfCopy int, @PPH_Default int, @PPH_WinPrint int, @PPH_PaperModel int,
     @PPH_PrinterType int, @PPH_PrinterName varchar(200), @PPH_forward int, @PPH_Backward int,
     @PPH_linespace int, @PPH_GroupTotal int, @PPH_Active int, @PPH_manualSpc int, @PPH_Automail int,
-    @PPH_CopyTobottom int, @PPH_CopySpace decimal(18, 2), @PPH_RawKind int, @PPH_orientation varchar(1),
+    @PPH_CopyTobottom int, @PPH_CopySpace float, @PPH_RawKind int, @PPH_orientation varchar(1),
     @PPH_CopyDesc varchar(200), @PPH_Scape int, @PPH_Orderby varchar(100), @PPH_Groupby varchar(100),
     @SystemName varchar(100)
 AS
@@ -326,8 +330,8 @@ GO
 CREATE PROCEDURE SavePrintDetails
     @PPD_ProfileID int, @PPD_FieldIndex int, @PPD_FieldName varchar(200), @PPD_FieldType varchar(50),
     @PPD_FieldText varchar(1000), @PPD_FieldAlaingMent varchar(50), @PPD_ViewOnly int,
-    @PPD_Xpos decimal(18, 2), @PPD_YPos decimal(18, 2), @PPD_Section int, @PPD_FontName varchar(100),
-    @PPD_FontSize decimal(18, 2), @PPD_FontBold int, @PPD_FontIntalic int, @PPD_FontUnderLine int,
+    @PPD_Xpos float, @PPD_YPos float, @PPD_Section int, @PPD_FontName varchar(100),
+    @PPD_FontSize float, @PPD_FontBold int, @PPD_FontIntalic int, @PPD_FontUnderLine int,
     @PPD_WordConvert int, @PPD_Skipprnt varchar(100), @PPD_FntSpace int, @PPD_WordDrop int, @PPD_Total int,
     @Ppd_ParentId int, @PPD_textlengh int, @PPD_width int, @Ppd_QryID int, @PPD_decimalformat int,
     @PPD_textalign int, @PPD_ColorCode varchar(20), @PPD_ImageData varbinary(max)

@@ -793,7 +793,7 @@ namespace Calleria.ArchiveDatabase
                                 writeLog("Live database backup restored process started.");
                                 try
                                 {
-                                    SQLDB.RestoreDatabase(ConfigIniSetting.ServerName, ConfigIniSetting.SqlInstanceName, ConfigIniSetting.SqlUserId, ConfigIniSetting.SqlPassword, ConfigIniSetting.SqlDatabaseName, backupfilename, ConfigIniSetting.SqlWorkstationId, "VSTDBMaintain-");
+                                    SQLDB.RestoreDatabase(ConfigIniSetting.ServerName, ConfigIniSetting.SqlInstanceName, ConfigIniSetting.SqlPort, ConfigIniSetting.SqlUserId, ConfigIniSetting.SqlPassword, ConfigIniSetting.SqlDatabaseName, backupfilename, ConfigIniSetting.SqlWorkstationId);
                                     writeLog("Live database backup restore process completed.");
                                     writeLog("*******************************************************************************************");
                                 }

@@ -1,4 +1,6 @@
 using System;
+using GarreDor.Common;
+using GarreDor.Utilities;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -6,7 +8,7 @@ using System.Web.UI.WebControls;
 using System.Diagnostics.Eventing.Reader;
 using System.Data.Sql;
 using System.Data.SqlClient;
-using CRMDataContract;
+using static CRMDataContract;
 
 public partial class ConfigDBSettings : System.Web.UI.Page
 {
@@ -135,7 +137,7 @@ public partial class ConfigDBSettings : System.Web.UI.Page
             Settings.AddSetting("WOConnection", "Password", CryptoGraphy.EncryptText(txtSQLPassword.Text));
             Settings.SaveSettings();
 
-            constr = WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WOConnection);
+            constr = WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection);
             objConnection = SQLConnection.open(constr);
             SQLConnection.close(objConnection);
             Response.Redirect("login.aspx");

@@ -7,7 +7,7 @@ public partial class Logout : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (WebConfigINI.value(WebConfigINI.SectionName.maintenance, WebConfigINI.SettingName.maintenance).Equals("1"))
+        if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance).Equals("1"))
         {
             Response.Redirect("Maintenance.aspx");
         }

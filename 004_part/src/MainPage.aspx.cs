@@ -16,7 +16,7 @@ public partial class MainPage : System.Web.UI.Page
     {
         try
         {
-            if (WebConfigINI.value(WebConfigINI.SectionName.system, WebConfigINI.SettingName.maintenance).Equals("1"))
+            if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance).Equals("1"))
                 Response.Redirect("Login.aspx");
             //find u_type and switch menu
             if (Session["uType"] == null)

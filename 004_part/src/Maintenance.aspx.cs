@@ -23,8 +23,8 @@ public partial class Maintenance : System.Web.UI.Page
             }
             if (MaintenancTitle.Trim().Equals("") && MaintenanceContent.Trim().Equals(""))
             {
-                MaintenancTitle = WebConfigINI.value(WebConfigINI.SectionName.MaintenanceScreen, WebConfigINI.SettingName.Title);
-                MaintenanceContent = WebConfigINI.value(WebConfigINI.SectionName.MaintenanceScreen, WebConfigINI.SettingName.Content);
+                MaintenancTitle = WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.MaintenanceTitle);
+                MaintenanceContent = WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.MaintenanceContent);
                 cookiesNameSetting.setCookieTag();
 
 

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using qrder_dal.datalayer;
-using qrder_dal.datalayer.binddropdown;
 
 
 public partial class MobileOrderPage : System.Web.UI.Page

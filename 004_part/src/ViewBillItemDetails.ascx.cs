@@ -6,8 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-using qrder_dal.datalayer;
-using qrder_dal.datalayer.binddropdown;
 
 public partial class ViewBillItemDetails : System.Web.UI.UserControl
 {

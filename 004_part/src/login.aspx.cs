@@ -1,5 +1,6 @@
 #region NameSpaces
 using System;
+using GarreDor.Utilities;
 using System.Linq;
 using System.Text;
 using System.Data;
@@ -198,7 +199,7 @@ public partial class login : System.Web.UI.Page
             }
         }
 
-        LicenseInfo.LicensePropertiest LicCheck = LicenseInfo.GetRegistrationData();
+        LicenseInfo.LicensePropertiest LicCheck = LicenseInfo.GetRegistrationData(LicenseInfo.LicenseCheckFor.weborder);
         if (LicCheck.ExceptionMessage != null)
         {
             Log.writeLog(LicCheck.ExceptionMessage);
@@ -270,9 +271,9 @@ public partial class login : System.Web.UI.Page
 
             if (MaintenancTitle.Trim().Equals("") && MaintenanceContent.Trim().Equals(""))
             {
-                MaintenancTitle = WebConfigINI.value(WebConfigINI.SectionName.MaintenanceScreen, WebConfigINI.SettingName.Title);
-                MaintenanceContent = WebConfigINI.value(WebConfigINI.SectionName.MaintenanceScreen, WebConfigINI.SettingName.Content);
-                MaintenanceFooter = WebConfigINI.value(WebConfigINI.SectionName.MaintenanceScreen, WebConfigINI.SettingName.Footer);
+                MaintenancTitle = WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.MaintenanceTitle);
+                MaintenanceContent = WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.MaintenanceContent);
+                MaintenanceFooter = WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.MaintenanceFooter);
                 cookiesNameSetting.setCookieTag();
             }
 
@@ -293,7 +294,7 @@ public partial class login : System.Web.UI.Page
         string content = "";
         maintenancescreen.Visible = false;
         bool error = false;
-        bool isvalid = WebConfigINI.checkWebConfigINI(WebConfigINI.SectionName.MaintenanceScreen, ref title, ref content, ref error);
+        bool isvalid = WebConfigINI.checkWebConfigINI(WebConfigINI.SectionName.WebOrderConnection, out title, out content, out error);
         if (!isvalid)
         {
             if (error)
@@ -327,7 +328,7 @@ public partial class login : System.Web.UI.Page
         if (wresulut != null)
         {
 
-            if (WebConfigINI.value(WebConfigINI.SectionName.WEBServerSetting, WebConfigINI.SettingName.isactive).Equals("1") || !bool.Parse(wresulut.ToString()))
+            if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance).Equals("1") || !bool.Parse(wresulut.ToString()))
             {
                 //1--webconfiguration deleted and null condition added 
                 loginscreen.Visible = false;
@@ -448,7 +449,7 @@ public partial class login : System.Web.UI.Page
         bool blocked = true;
         try
         {
-            LicenseInfo.LicensePropertiest LicCheck = LicenseInfo.GetRegistrationData();
+            LicenseInfo.LicensePropertiest LicCheck = LicenseInfo.GetRegistrationData(LicenseInfo.LicenseCheckFor.weborder);
             if (LicCheck.NoSkewCode) //Set false to solve crash if critical valus is null
             {
                 Log.writeLog(new Exception("No Skew Code"));

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data;
-using Excel;
 using AjaxControlToolkit;
 using System.IO;
 using System.Drawing;

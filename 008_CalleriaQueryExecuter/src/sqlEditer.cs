@@ -10,7 +10,7 @@ using System.Net.Mail;
 using System.Windows.Forms;
 using Calleria.Activation;
 using Calleria.Tools.Common;
-using GlobalVariables = CalleriaSoft.Common.GlobalVariables;
+using GlobalVariables = GarreDor.Common.GlobalVariables;
 
 namespace Calleria.QueryExecuter
 {

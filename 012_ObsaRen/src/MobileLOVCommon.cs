@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using TenVerGlobalServer;
 using System.Net.Mail;
 using System.Security.Cryptography;
 using Calleria;

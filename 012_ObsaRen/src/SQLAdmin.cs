@@ -6,7 +6,7 @@ using System.Linq;
 using System.Net.Mail;
 using System.Windows.Forms;
 using Calleria;
-using WebConfigINI;
+using static WebConfigINI;
 
 /// <summary>
 /// Summary description for SQLAdmin

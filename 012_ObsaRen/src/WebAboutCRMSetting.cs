@@ -3,7 +3,7 @@ public static class WebAboutCRMSetting
     public static CRMSettingProperties Setting()
     {
         string filepath = webcommon.getApplicationPhysicalPath() + "\\Bin\\WebAppAbout.ini";
-        WebIniParser ini = new WebIniParser(filepath, false);
+        GarreDor.Common.IniParser ini = new GarreDor.Common.IniParser(filepath);
         return new CRMSettingProperties() { CrmUrl = ini.GetSetting("CRMSeetting", "CrmUrl") };
     }
 

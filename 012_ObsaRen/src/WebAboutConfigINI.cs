@@ -36,7 +36,7 @@ public static class WebAboutConfigINI
             throw new Exception("Invalid About Section");
         }
         string filepath = webcommon.getApplicationPhysicalPath() + "\\Bin\\WebAppAbout.ini";
-        WebIniParser ini = new WebIniParser(filepath, false);
+        GarreDor.Common.IniParser ini = new GarreDor.Common.IniParser(filepath);
 
         return new AboutProperties()
         {

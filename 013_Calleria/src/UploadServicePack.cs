@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 using System.IO;
 using Calleria.Activation;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using Microsoft.Win32;
 using System.ServiceProcess;
 using System.Net.Sockets;

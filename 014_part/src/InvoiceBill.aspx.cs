@@ -50,7 +50,7 @@ public partial class InvoiceBill : System.Web.UI.Page
 
         if (!this.IsPostBack)
         {
-            if (WebConfigINI.value(WebConfigINI.SectionName.Default, WebConfigINI.SettingName.Default_SiteMaintenance).Equals("1"))
+            if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance).Equals("1"))
             {
                 Response.Redirect("Maintenance.aspx");
             }
@@ -159,8 +159,8 @@ public partial class InvoiceBill : System.Web.UI.Page
                 txtTo.Text = pageCommonVariable.toDate;
             }
             
-            DateTime fromdate = WebCommon.DateStringToDate(pageCommonVariable.fromDate, WebCommon.givenDateFormat.dd_MM_yyyy);
-            DateTime todate = WebCommon.DateStringToDate(pageCommonVariable.toDate, WebCommon.givenDateFormat.dd_MM_yyyy);
+            DateTime fromdate = WebCommon.DateStringToDate(pageCommonVariable.fromDate, WebCommon.givenDateFormat.dmy);
+            DateTime todate = WebCommon.DateStringToDate(pageCommonVariable.toDate, WebCommon.givenDateFormat.dmy);
 
             pageCommonVariable.dtHeader = new DataTable();
             double day = (todate - fromdate).TotalDays;
@@ -413,15 +413,15 @@ public partial class InvoiceBill : System.Web.UI.Page
         var argument = (sender as LinkButton).CommandArgument.ToString(); //customer_id
         pageCommonVariable.fromDate = txtFrom.Text;
         pageCommonVariable.toDate = txtTo.Text;
-        DateTime fromdate = WebCommon.DateStringToDate(pageCommonVariable.fromDate, WebCommon.givenDateFormat.dd_MM_yyyy);
-        DateTime todate = WebCommon.DateStringToDate(pageCommonVariable.toDate, WebCommon.givenDateFormat.dd_MM_yyyy);
+        DateTime fromdate = WebCommon.DateStringToDate(pageCommonVariable.fromDate, WebCommon.givenDateFormat.dmy);
+        DateTime todate = WebCommon.DateStringToDate(pageCommonVariable.toDate, WebCommon.givenDateFormat.dmy);
 
         string query = "usp_Sales_Invoice_Detail 0," + SqlNumber(argument) + ",'" + fromdate.ToString("yyyy-MM-dd") + "','" + todate.ToString("yyyy-MM-dd") + "',0";
         pageCommonVariable.dtHeader = QueryExecuteObject.dataTable(query);
         ControlsVisible(false, true, false);
         getCustData(argument);
         lblCustName.Enabled = true;
-        lblCustName.Text = QueryExecuteObject.ExecuteScalar("select cus_name from customer_master with(nolock) where cus_code=" + SqlNumber(argument));
+        lblCustName.Text = (string)QueryExecuteObject.ExecuteScalar("select cus_name from customer_master with(nolock) where cus_code=" + SqlNumber(argument));
         hfgridvalue.Value = "";
         GridviewBind(GridView1, pageCommonVariable.dtHeader); ;
     }

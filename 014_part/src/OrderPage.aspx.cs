@@ -41,7 +41,7 @@ public partial class OrderPage : System.Web.UI.Page
             }
         }
 
-        if (WebConfigINI.value(WebConfigINI.SectionName.General, WebConfigINI.SettingName.DownForMaintenance).Equals("1"))
+        if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance).Equals("1"))
         {
             Response.Redirect("Maintenance.aspx");
         }
@@ -219,7 +219,7 @@ public partial class OrderPage : System.Web.UI.Page
                     msg = "Order placed successfully. Your Order Number is " + orderStatusCookie[1] + ".";
                     infoStatus = true;
 
-                    pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.notPlaceOrder;
+                    pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.none;
                     pageCommonVariable.orderSeqNo = 0;
                     pageCommonVariable.OrderNo = 0;
                     pageCommonVariable.companyid = 0;
@@ -237,7 +237,7 @@ public partial class OrderPage : System.Web.UI.Page
                     else
                         msg = orderStatusCookie[3];
                     infoStatus = false;
-                    pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.orderProcessingException;
+                    pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.failed;
                     pageCommonVariable.OrderNo = 0;
                     webPlaceOrder.SavePleaceOrderStatusCookies(ref pageCommonVariable.orderStatus, ref pageCommonVariable.orderSeqNo, ref pageCommonVariable.OrderNo, ref pageCommonVariable.companyid, "");
                     _placeOrderStatusCookie = webPlaceOrder.placeOrderStatusCookie;
@@ -245,7 +245,7 @@ public partial class OrderPage : System.Web.UI.Page
                 }
                 else
                 {
-                    pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.notPlaceOrder;
+                    pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.none;
                     pageCommonVariable.orderSeqNo = 0;
                     pageCommonVariable.OrderNo = 0;
                     pageCommonVariable.companyid = 0;
@@ -257,7 +257,7 @@ public partial class OrderPage : System.Web.UI.Page
             }
             else
             {
-                pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.notPlaceOrder;
+                pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.none;
                 pageCommonVariable.orderSeqNo = 0;
                 pageCommonVariable.OrderNo = 0;
                 pageCommonVariable.companyid = 0;
@@ -271,7 +271,7 @@ public partial class OrderPage : System.Web.UI.Page
         }
         else
         {
-            pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.notPlaceOrder;
+            pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.none;
             pageCommonVariable.orderSeqNo = 0;
             pageCommonVariable.OrderNo = 0;
             pageCommonVariable.companyid = 0;
@@ -659,7 +659,7 @@ public partial class OrderPage : System.Web.UI.Page
         cookiessave(true);
 
         WebPlaceOrder webPlaceOrder = new WebPlaceOrder();
-        pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.notPlaceOrder;
+        pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.none;
         pageCommonVariable.orderSeqNo = 0;
         pageCommonVariable.OrderNo = 0;
         pageCommonVariable.companyid = 0;
@@ -692,7 +692,7 @@ public partial class OrderPage : System.Web.UI.Page
     {
         try
         {
-            SqlConnection cnn = new SqlConnection(WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.ConnectionString));
+            SqlConnection cnn = new SqlConnection(WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection));
 
             cnn.Open();
             SqlCommand cmd = new SqlCommand("getCustomerMasterData_WO", cnn);
@@ -1243,7 +1243,7 @@ public partial class OrderPage : System.Web.UI.Page
                 btncart.Visible = false;
 
                 WebPlaceOrder webPlaceOrder = new WebPlaceOrder();
-                pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.notPlaceOrder;
+                pageCommonVariable.orderStatus = WebCommon.orderStatusLevel.none;
                 pageCommonVariable.orderSeqNo = 0;
                 pageCommonVariable.OrderNo = 0;
                 pageCommonVariable.companyid = 0;
@@ -1360,7 +1360,7 @@ public partial class OrderPage : System.Web.UI.Page
             return;
         }
 
-        GlobalVariables.ConnectionString = WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.ConnectionString);
+        GlobalVariables.ConnectionString = WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection);
         WebPlaceOrder webPlaceOrder = new WebPlaceOrder();
 
         object product = Session["CurrentTable"];
@@ -1513,7 +1513,7 @@ public partial class OrderPage : System.Web.UI.Page
     [WebMethod]
     public static List<string> GetAutoCompleteData(string products)
     {
-        string strConnString = WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.ConnectionString);
+        string strConnString = WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection);
         List<string> lstproducts = new List<string>();
         using (SqlConnection con = new SqlConnection(strConnString))
         {
@@ -1774,7 +1774,7 @@ public partial class OrderPage : System.Web.UI.Page
     private static DataTable ExecuteDataTable(string query, params SqlParameter[] parameters)
     {
         DataTable dt = new DataTable();
-        using (SqlConnection cnn = new SqlConnection(WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.ConnectionString)))
+        using (SqlConnection cnn = new SqlConnection(WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection)))
         using (SqlCommand cmd = new SqlCommand(query, cnn))
         {
             cmd.Parameters.AddRange(parameters);

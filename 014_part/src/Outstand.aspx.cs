@@ -77,7 +77,7 @@ public partial class Outstand : System.Web.UI.Page
             lblBillCountText.Visible = false;
             lblonaccountext.Visible = false;
             btnShowCustInfo.Visible = false;
-            if (WebConfigINI.value(WebConfigINI.SectionName.DropDown, WebConfigINI.SettingName.IsBlocked).Equals("1"))
+            if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance).Equals("1"))
                 Response.Redirect("Maintenance.aspx");
             lblOSAmtText.Visible = true; lblBillCountText.Visible = true; lblonaccountext.Visible = true; btnShowCustInfo.Visible = true;
             Invoice_ShowData(cus_code);
@@ -161,7 +161,7 @@ public partial class Outstand : System.Web.UI.Page
         lblBillCountText.Visible = false;
         lblonaccountext.Visible = false;
         btnShowCustInfo.Visible = false;
-        if (WebConfigINI.value(WebConfigINI.SectionName.DropDown, WebConfigINI.SettingName.IsBlocked).Equals("1"))
+        if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance).Equals("1"))
             Response.Redirect("Maintenance.aspx");
         if (Session["uType"].ToString() == "C")
         {

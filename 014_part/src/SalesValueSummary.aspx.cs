@@ -103,7 +103,7 @@ public partial class Today : System.Web.UI.Page
                 return;
             }
             #endregion
-            if (WebConfigINI.value(WebConfigINI.SectionName.WebSiteConfig, WebConfigINI.SettingName.DoMaintenence).Equals("1"))
+            if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance).Equals("1"))
             {
                 // maintenence is on.
                 Response.Redirect("Maintenance.aspx");
@@ -282,9 +282,9 @@ public partial class Today : System.Web.UI.Page
                 txtTo.Text = pageCommonVariable.toDate;
             }
             //Convert Date 
-            DateTime FromDate = WebCommon.DateStringToDate(pageCommonVariable.fromDate + "");
+            DateTime FromDate = WebCommon.DateStringToDate(pageCommonVariable.fromDate + "", WebCommon.givenDateFormat.ymd);
 
-            DateTime ToDate = WebCommon.DateStringToDate(pageCommonVariable.toDate + "");
+            DateTime ToDate = WebCommon.DateStringToDate(pageCommonVariable.toDate + "", WebCommon.givenDateFormat.ymd);
 
             pageCommonVariable.dtHeader = new DataTable();
 
@@ -684,7 +684,7 @@ public partial class Today : System.Web.UI.Page
 
         pageCommonVariable.dtDetail = new DataTable();
         OrderItem oItem = new OrderItem();
-        DataSet dsDetail = oItem.getList(selectValue[0], WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebDatabaseConfig));
+        DataSet dsDetail = oItem.getList(selectValue[0], WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection));
         pageCommonVariable.dtDetail = dsDetail.Tables[0];
         GridView2.DataSource = dsDetail;
         GridView2.DataBind();
@@ -745,7 +745,7 @@ public partial class Today : System.Web.UI.Page
 
                 pageCommonVariable.dtDetail = new DataTable();
                 OrderItem oItem = new OrderItem();
-                DataSet dsDetail = oItem.getList(itemId, WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebDatabaseConfig));
+                DataSet dsDetail = oItem.getList(itemId, WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection));
                
                 //final the selected items
                 pageCommonVariable.dtDetail = dsDetail.Tables[0];

@@ -5,14 +5,11 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Data;
 using System.Web.SessionState;
-using ASP;
 using Newtonsoft.Json;
 using System.Web.Services;
-using CustomProfile;
-using WebAppAdepts;
 
 
 
@@ -43,7 +40,7 @@ public partial class Stockorder : System.Web.UI.Page
             }
         }
 
-		if (WebConfigINI.value(WebConfigINI.SectionName.WebCommonSetting, WebConfigINI.SettingName.Maintenance).Equals("1"))
+		if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance).Equals("1"))
         {
             Response.Redirect("Maintenance.aspx");
         }
@@ -295,7 +292,7 @@ public partial class Stockorder : System.Web.UI.Page
             }
 
             btnsave.Enabled = false;
-            GlobalVariables.ConnectionString = WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.DatabaseSetting);
+            GlobalVariables.ConnectionString = WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection);
             WebPlaceOrder saveorder = new WebPlaceOrder();
             HttpCookie custoInfoCookie = new HttpCookie(cookiesNameSetting.custoInfoCookieName);
             HttpCookie myCookie2 = new HttpCookie(cookiesNameSetting.cookieName); 
@@ -387,7 +384,7 @@ public partial class Stockorder : System.Web.UI.Page
                         strMessage = dummy[3];
                         status = false;
                     }
-                    stockorderpageCommonVariable.orderStatus = WebCommon.orderStatusLevel.Main;
+                    stockorderpageCommonVariable.orderStatus = WebCommon.orderStatusLevel.none;
                     stockorderpageCommonVariable.OrderNo = 0;
 
                     clsOrder.SavePleaceOrderStatusCookies(ref stockorderpageCommonVariable.orderStatus, ref stockorderpageCommonVariable.orderSeqNo, ref stockorderpageCommonVariable.OrderNo, ref stockorderpageCommonVariable.companyid, "");
@@ -706,7 +703,7 @@ public partial class Stockorder : System.Web.UI.Page
 }
 public static class stockorderpageCommonVariable
 {
-    public static WebCommon.orderStatusLevel orderStatus = WebCommon.orderStatusLevel.Main;
+    public static WebCommon.orderStatusLevel orderStatus = WebCommon.orderStatusLevel.none;
     public static Int64 orderSeqNo = 0;
     public static Int64 OrderNo = 0;
     public static int companyid = 0;

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Collections.Generic;
-using System.Web.UI.MobileControls;
 /// <summary>
 /// This Webpage used for maintaining the mobile data sync settings
 /// </summary>

@@ -171,8 +171,8 @@ public partial class frmscroll : System.Web.UI.Page
                 result.AppendLine("Todate Is Empty");
 
             }
-            DateTime dFrom = WebCommon.DateStringToDate(txtfromdate.Text);
-            DateTime dTo = WebCommon.DateStringToDate(txttodate.Text);
+            DateTime dFrom = WebCommon.DateStringToDate(txtfromdate.Text, WebCommon.givenDateFormat.mdy);
+            DateTime dTo = WebCommon.DateStringToDate(txttodate.Text, WebCommon.givenDateFormat.mdy);
             if (dTo < dFrom)
             {
                 lbldateerror.Text = "End Date Is Not Valid.";

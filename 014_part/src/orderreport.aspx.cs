@@ -31,8 +31,8 @@ public partial class OrderReport : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            if (WebConfigINI.value(WebConfigINI.SectionName.ParamSettings,
-                    WebConfigINI.SettingName.IsMaintenance).Equals("1"))
+            if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig,
+                    WebConfigINI.SettingName.Maintenance).Equals("1"))
             {
                 Response.Redirect("Maintenance.aspx");
             }
@@ -113,7 +113,7 @@ public partial class OrderReport : System.Web.UI.Page
                 pageCommonVariable.dtDetail = new DataTable();
                 string Command = temp[0] + ";" + temp[1] + ";" + temp[2];
                 OrderItem objOrderItem = new OrderItem();
-                DataSet dsDetail = objOrderItem.getList(Command, WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.LocalDatabaseConnection));
+                DataSet dsDetail = objOrderItem.getList(Command, WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection));
                 pageCommonVariable.dtDetail = dsDetail.Tables[0];
 
                 lblorderdetails.Text = "Order Details Info ( Order No: <font color='red'><b>" + pageCommonVariable.dtDetail.Rows[0]["sod_billno"].ToString() + "</b></font>)";
@@ -170,9 +170,9 @@ public partial class OrderReport : System.Web.UI.Page
             }
 
             DateTime fDateTimeDate = WebCommon.DateStringToDate(pageCommonVariable.fromDate,
-                                                            WebCommon.givenDateFormat.yyyy_MM_dd_with_Hyphen);
+                                                            WebCommon.givenDateFormat.ymd);
             DateTime toDateTimeDate = WebCommon.DateStringToDate(pageCommonVariable.toDate,
-                                                            WebCommon.givenDateFormat.yyyy_MM_dd_with_Hyphen);
+                                                            WebCommon.givenDateFormat.ymd);
 
 
             pageCommonVariable.dtHeader = new DataTable();
@@ -293,7 +293,7 @@ public partial class OrderReport : System.Web.UI.Page
             pageCommonVariable.dtDetail = new DataTable();
             string Command = temp[0] + ";" + temp[2] + ";" + temp[1];
             OrderItem objOrderItem = new OrderItem();
-            DataSet dsDetail = objOrderItem.getList(Command, WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.LocalDatabaseConnection));
+            DataSet dsDetail = objOrderItem.getList(Command, WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection));
             pageCommonVariable.dtDetail = dsDetail.Tables[0];
 
             if (pageCommonVariable.dtDetail.Rows.Count > 0 && temp[3].ToLower() == "pending")

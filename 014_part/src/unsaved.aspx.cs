@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Newtonsoft.Json;
-using GarreDor.Common.Database;
 
 public partial class unsaved : System.Web.UI.Page
 {
@@ -32,7 +31,7 @@ public partial class unsaved : System.Web.UI.Page
 
         if (!Page.IsPostBack)
         {
-            string isTurnOffApp = WebConfigINI.value(WebConfigINI.SectionName.Setting, WebConfigINI.SettingName.turnOffApp);
+            string isTurnOffApp = WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance);
             if (isTurnOffApp.Equals("1"))
             {
                 Response.Redirect("Maintenance.aspx");
@@ -254,7 +253,7 @@ public partial class unsaved : System.Web.UI.Page
                 string[] cellStr = e.CommandArgument.ToString().Split(';');
 
                 OrderItem order = new OrderItem();
-                DataSet ds = order.getList(e.CommandArgument.ToString(), WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.Connection));
+                DataSet ds = order.getList(e.CommandArgument.ToString(), WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection));
                 DataTable dt = order.SetCAndQColumn(ds.Tables[0]);
 
                 string jsonData = JsonConvert.SerializeObject(dt);

@@ -11,7 +11,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Calleria.Activation;
 using Calleria.Tools.Common;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 
 namespace Calleria.DemoTool
 {

@@ -11,8 +11,7 @@ using System.Windows.Forms;
 using Calleria.Activation;
 using Calleria.Tools.Common;
 using Calleria.Tools.Config.UI;
-using CalleriaSoft.Common;
-using CalleriaSoft.PEF;
+using GarreDor.Common;
 
 namespace Calleria.StandbyServer
 {

@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;

@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
 using System.Windows.Media;
 using GarreDor.Common;
 
@@ -445,7 +446,7 @@ namespace TransactionsModel
                 ParentwindowIsEnable(false, UnitRateWindow);
                 UnitRateWindow.ShowDialog();
                 UnitRateWindow = null;
-                ParentwindowIsEnable(true);
+                ParentwindowIsEnable(true, null);
             }
         }
 
@@ -510,7 +511,7 @@ namespace TransactionsModel
                     RowNavaigationActivated = false;
                     CurrentRowIndex = myGrid.Items.Count - 1;
                     RowMode = 1;
-                    Microsoft.Windows.Controls.DataGridCell nextcell = Microsoft.Windows.Controls.DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, 0, DataProperty);
+                    System.Windows.Controls.DataGridCell nextcell = Microsoft.Windows.Controls.DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, 0, DataProperty);
                     CurrentSelectedCell = nextcell;
                     SetFocusToCell(nextcell);
                     SetFocusEdit(nextcell);
@@ -532,7 +533,7 @@ namespace TransactionsModel
                     RowMode = OperationMode;
                     myGrid.Items.MoveCurrentToFirst();
                     CurrentRowIndex = myGrid.Items.CurrentPosition;
-                    Microsoft.Windows.Controls.DataGridCell currentcell = Microsoft.Windows.Controls.DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, 0, DataProperty);
+                    System.Windows.Controls.DataGridCell currentcell = Microsoft.Windows.Controls.DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, 0, DataProperty);
                     SetFocusEdit(currentcell, false);
                     SetFocusToCell(currentcell);
                     SetFocusToCell();

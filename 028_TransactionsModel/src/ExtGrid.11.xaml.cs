@@ -5,17 +5,13 @@ namespace TransactionsModel
     using System.Data;
     using System.Windows;
     using System.Windows.Controls;
+    using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
     using System.Windows.Input;
 
-    using GarreDor.BussinessLogic;
     using GarreDor.Common;
-    using Engine;
-    using Calleria.Tools.WindowsTools;
     using System.Data.SqlClient;
     using System.Windows.Controls;
 
-    using GarreDor.MasterModel;
-    using GarreDor.MasterModel.Transaction;
 
     using DataGridCell = System.Windows.Controls.DataGridCell;
     using DataGridColumn = System.Windows.Controls.DataGridColumn;

@@ -515,7 +515,7 @@ namespace TransactionsModel {
                     }
                 } else if (e.Key == Key.F1) {
                     TransactionData row = myGrid.Items[CurrentRowIndex] as TransactionData;
-                    if (row.ProductCode > 0 && eg != null) {
+                    if (row.ProductCode > 0 && ProductSearch != null) {
                         e.Handled = true;
                         OnProductSearch(row.ProductCode.ToString());
                     }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Controls;

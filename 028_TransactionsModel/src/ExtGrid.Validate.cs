@@ -8,8 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using GarreDor.Common;
-using GarreDor.LOVFiltering;
-using GarreDor.TextBoxWatermarkedDelTrim;
 
 namespace TransactionsModel
 {

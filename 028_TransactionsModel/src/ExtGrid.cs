@@ -6,6 +6,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Documents;
 using System.Windows.Controls;
+using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
 using System.Windows.Controls;
 
 using System.Windows.Threading;

@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

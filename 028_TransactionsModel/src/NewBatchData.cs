@@ -14,7 +14,6 @@ using System.Windows;
 using GarreDor.Common;
 using System.ComponentModel;
 using System.Threading;
-using GaltaTor.LOVFiltering;
 using System.Windows.Controls;
 
 namespace TransactionsModel

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;

@@ -10,6 +10,7 @@ namespace TransactionsModel
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Controls;
+    using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
     using GarreDor.Common;
  using System.Runtime.CompilerServices;
  using System.CodeDom.Compiler;

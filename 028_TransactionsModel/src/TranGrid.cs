@@ -1,6 +1,7 @@
 namespace TransactionsModel
 {
     using System.Windows.Controls;
+    using DataGridHelper = Microsoft.Windows.Controls.DataGridHelper;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

@@ -5,6 +5,8 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Calleria.Tools.Common;
+using GarreDor.Common;
+using GarreDor.Utilities;
 using Microsoft.Win32;
 
 namespace Calleria.ApplyDownloadServicePack
@@ -38,7 +40,7 @@ namespace Calleria.ApplyDownloadServicePack
             try
             {
                 SubApplicationInstallationPath variable = new SubApplicationInstallationPath(true);
-                InstallPath = variable.ApplicationName.Trim().Equals("") ? RegistryClass.Read("InstallPath") : variable.InstallationPath;
+                InstallPath = variable.ApplicationName.Trim().Equals("") ? new RegistryClass().Read("InstallPath") : variable.InstallationPath;
 
                 if (DBConnectedWho.clientSystemRunning(dgv_Details))
                 {

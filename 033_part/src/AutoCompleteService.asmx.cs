@@ -8,7 +8,7 @@ using System.Web;
 using System.Web.Services;
 using System.Web.Script.Services;
 using Newtonsoft.Json;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Web.Script.Serialization;
 using System.Text;
 

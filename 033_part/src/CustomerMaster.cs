@@ -1,4 +1,3 @@
-using ExcelLibrary.BinaryFileFormat;
 using ExcelLibrary.SpreadSheet;
 using System;
 using System.Data.Linq;

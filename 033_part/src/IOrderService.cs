@@ -47,6 +47,7 @@ public interface IOrderService
     /// Bare body style means the JSON body is the order object itself, with no wrapper named after
     /// the parameter.
     /// </summary>
+    [OperationContract]
     [WebInvoke(Method = "POST",
     UriTemplate = "SavePlaceOrder",
     BodyStyle = WebMessageBodyStyle.Bare,
@@ -57,6 +58,7 @@ public interface IOrderService
     /// <summary>
     /// Bare body style, so the POSTed JSON is the receipt object itself.
     /// </summary>
+    [OperationContract]
     [WebInvoke(Method = "POST",
         UriTemplate = "PlaceReceipt",
         BodyStyle = WebMessageBodyStyle.Bare,
@@ -184,6 +186,7 @@ public interface IOrderService
 
 
     //Login Credentials Checking
+    [OperationContract]
     [WebInvoke(Method = "POST",
     UriTemplate = "LoginCredentialsChecking",
     BodyStyle = WebMessageBodyStyle.Bare,
@@ -191,6 +194,7 @@ public interface IOrderService
     RequestFormat = WebMessageFormat.Json)]
     ObjLoginCredentialsChecking LoginCredentialsChecking(ObjLoginCredentialsChecking olcc);
 
+    [OperationContract]
     [WebGet(UriTemplate = "/WeborderMobileMenuList/{usertype}",
       RequestFormat = WebMessageFormat.Json,
       ResponseFormat = WebMessageFormat.Json)]

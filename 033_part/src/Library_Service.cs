@@ -8,12 +8,7 @@ using System.ServiceModel.Web;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using GarreDor.Common.Infra.DAO;
-using GarreDor.Common.Infra;
-using GarreDor.Common.Infra.Exceptions;
 using System.Runtime.Serialization;
-using ExcelLibrary.BinaryFileFormat;
-using ExcelLibrary.CompoundDocumentFormat;
 using ExcelLibrary.SpreadSheet;
 using System.Data.OleDb;
 

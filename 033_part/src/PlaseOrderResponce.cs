@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Web.Services;
 using Newtonsoft.Json;
 using ExcelLibrary.SpreadSheet;
-using ExcelLibrary.BinaryFileFormat;
 using System.Web.Configuration;
 using Newtonsoft.Json.Linq;
 using System.Runtime.Serialization;

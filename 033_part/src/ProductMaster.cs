@@ -6,7 +6,6 @@ using System.Web.Services;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 
-using ExcelLibrary.BinaryFileFormat;
 using ExcelLibrary.SpreadSheet;
 using System.Runtime.Serialization;
 

@@ -1,4 +1,6 @@
 using System;
+using GarreDor.Common;
+using GarreDor.Utilities;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
@@ -92,7 +94,7 @@ public static class WebConfigINI
             if (str.Trim().Equals(""))
             {
                 string root = HostingEnvironment.ApplicationPhysicalPath;
-                string[] urlGen = root.Split('\\');
+                string[] urlGen = root.Split('\\', '/');
                 // Drops empty segments so the trailing backslash does not count as a folder.
                 urlGen = urlGen.Where(item => !item.Equals(string.Empty)).ToArray();
                 // Removes the last folder, the application itself, to reach its parent.
@@ -102,6 +104,11 @@ public static class WebConfigINI
                     if (str.Trim().Length > 0)
                         str += "\\";
                     str += item;
+                }
+                // an absolute path without a drive letter (Linux) keeps its leading separator
+                if (root.StartsWith("/"))
+                {
+                    str = "/" + str;
                 }
             }
             return str;

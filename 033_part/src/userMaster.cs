@@ -1,4 +1,3 @@
-using ExcelLibrary.BinaryFileFormat;
 using ExcelLibrary.SpreadSheet;
 using Newtonsoft.Json;
 using System.Data.Linq;

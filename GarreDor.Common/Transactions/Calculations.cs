@@ -21,6 +21,9 @@ namespace GarreDor.Common
         /// <summary>Tax on the taxable amount (TaxPercentage + CGSTPercentage).</summary>
         public decimal TaxAmount { get; private set; }
 
+        /// <summary>The CGST part of the tax (CGSTPercentage).</summary>
+        public decimal CGSTAmount { get; private set; }
+
         public Calculations(TransactionData row, int transactionId)
             : this(row, transactionId, true)
         {
@@ -45,6 +48,7 @@ namespace GarreDor.Common
             row.CashDiscAmt = Math.Round((GrossAmount - row.DiscountAmount - row.SchDiscountAmount) * row.CashDiscPerc / 100, decimals);
             TaxableAmount = GrossAmount - row.DiscountAmount - row.SchDiscountAmount - row.CashDiscAmt;
             TaxAmount = Math.Round(TaxableAmount * (row.TaxPercentage + row.CGSTPercentage) / 100, decimals);
+            CGSTAmount = Math.Round(TaxableAmount * row.CGSTPercentage / 100, decimals);
             row.TCSAmt = Math.Round((TaxableAmount + TaxAmount) * row.TCSPercentage / 100, decimals);
             row.Amount = TaxableAmount + TaxAmount + row.TCSAmt;
 

@@ -299,7 +299,7 @@ namespace GarreDor.Common
 
         private void UpdateHeader(Table table, SqlCommand command, TransactionHeaderData header, ObservableCollection<TransactionData> lines)
         {
-            decimal gross = 0, tax = 0, qty = 0;
+            decimal gross = 0, tax = 0, cgst = 0, qty = 0;
             if (lines != null)
             {
                 foreach (TransactionData line in lines.Where(IsFilled))
@@ -307,6 +307,7 @@ namespace GarreDor.Common
                     var calc = new Calculations(line, 0, false);
                     gross += calc.GrossAmount;
                     tax += calc.TaxAmount;
+                    cgst += calc.CGSTAmount;
                     qty += CommonUtil.ConvertToDecimal(line.Qty);
                 }
             }
@@ -320,7 +321,7 @@ namespace GarreDor.Common
             string set = h + "billno=@billno, " + h + "billdate=@billdate, " + h + "billmode=0, " + table.CustomerColumn + "=@custcode, " + h + "custname=@custname, " + h + "remarks=@remarks, " + h + "userid=@userid";
             if (table.Detail != null)
             {
-                set += ", " + h + "grossamount=@gross, " + h + "discamount=@disc, " + h + "taxamount=@tax, " + h + "amount=@net, " + h + "totqty=@qty, " + h + "totfree=@free, " + h + "drname=@drname, " + h + "drcode=@drcode";
+                set += ", " + h + "grossamount=@gross, " + h + "discamount=@disc, " + h + "taxamount=@tax, " + table.AmountColumn + "=@net, " + h + "totqty=@qty, " + h + "totfree=@free, " + h + "drname=@drname, " + h + "drcode=@drcode";
                 values.AddRange(new[] { P("@gross", gross), P("@disc", header.DiscountAmount), P("@tax", tax), P("@net", header.NetAmount), P("@qty", qty), P("@free", header.TotFQty), P("@drname", header.DrName), P("@drcode", header.DrCode) });
             }
             if (table.Header == "salesorder_header")
@@ -331,10 +332,10 @@ namespace GarreDor.Common
             }
             else if (table.Header == "sales_header")
             {
-                set += ", sh_billtype=@billtype, sh_cashamount=@cash, sh_cardamount=@card, sh_cardno=@cardno, sh_cardnetamount=@cardnet, sh_ccservicetaxperc=@ccperc, sh_ccservicetaxamt=@ccamt,"
+                set += ", sh_cgstamt=@cgst, sh_billtype=@billtype, sh_cashamount=@cash, sh_cardamount=@card, sh_cardno=@cardno, sh_cardnetamount=@cardnet, sh_ccservicetaxperc=@ccperc, sh_ccservicetaxamt=@ccamt,"
                     + " sh_creditamount=@credit, sh_chequeamount=@cheque, sh_chequeno=@chequeno, sh_chequedate=@chequedate, sh_bankname=@bank, sh_couponamount=@coupon, sh_othtendercode=@othcode,"
                     + " sh_othtenderamount=@othamount, sh_loyaltyamount=@loyalty, sh_returntenderamt=@returnamt, sh_balanceamount=@balance, sh_orderno=@orderno, sh_orderdate=@orderdate, sh_duedate=@duedate";
-                values.AddRange(new[] { P("@billtype", header.PurBilltypeCode), P("@cash", CommonUtil.ConvertToDecimal(header.CashAmount)), P("@card", CommonUtil.ConvertToDecimal(header.CreditCardAmount)),
+                values.AddRange(new[] { P("@cgst", cgst), P("@billtype", header.PurBilltypeCode), P("@cash", CommonUtil.ConvertToDecimal(header.CashAmount)), P("@card", CommonUtil.ConvertToDecimal(header.CreditCardAmount)),
                     P("@cardno", header.CardNo), P("@cardnet", header.CreditCardNetAmount), P("@ccperc", header.CCServiceTaxPerc), P("@ccamt", header.CCServiceTaxAmt),
                     P("@credit", CommonUtil.ConvertToDecimal(header.CreditAmount)), P("@cheque", CommonUtil.ConvertToDecimal(header.ChequeAmount)), P("@chequeno", header.ChequeNo),
                     P("@chequedate", ParseDate(header.ChequeDate)), P("@bank", header.BankName), P("@coupon", CommonUtil.ConvertToDecimal(header.CouponAmount)), P("@othcode", header.OthTenderCode),

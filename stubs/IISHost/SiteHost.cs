@@ -52,7 +52,8 @@ namespace IISHost
             data.HttpVersion = "HTTP/" + request.ProtocolVersion;
             List<string[]> headers = new List<string[]>();
             foreach (string name in request.Headers.AllKeys)
-                foreach (string value in request.Headers.GetValues(name))
+                // a Cookie header stays whole: HttpListener splits it at commas, which cookie values may hold
+                foreach (string value in string.Equals(name, "Cookie", StringComparison.OrdinalIgnoreCase) ? new[] { request.Headers.Get(name) } : request.Headers.GetValues(name))
                     headers.Add(new[] { name, value });
             data.Headers = headers.ToArray();
             using (MemoryStream body = new MemoryStream())

@@ -233,13 +233,20 @@ namespace SqlServerStandIn
             }
         }
 
+        object DbccArg(DbccNamedLiteral l)
+        {
+            if (l.Value is ColumnReferenceExpression c && c.MultiPartIdentifier != null) return c.MultiPartIdentifier.Identifiers.Last().Value;
+            if (l.Value is IdentifierLiteral il) return il.Value;
+            return Eval(l.Value);
+        }
+
         void Dbcc(DbccStatement d)
         {
             switch (d.Command)
             {
                 case DbccCommand.CheckDB:
                     {
-                        string db = d.Literals.Count > 0 ? Convert.ToString(d.Literals[0].Value is ScalarExpression se ? Eval(se) : null) : Database;
+                        string db = d.Literals.Count > 0 ? Convert.ToString(DbccArg(d.Literals[0])) : Database;
                         if (string.IsNullOrEmpty(db)) db = Database;
                         db = ExistingDb(db);
                         string result;
@@ -250,8 +257,20 @@ namespace SqlServerStandIn
                             result = Convert.ToString(cmd.ExecuteScalar());
                         }
                         int errors = result == "ok" ? 0 : 1;
+                        if (d.Options.Any(o => o.OptionKind == DbccOptionKind.TableResults)) { CheckResults(db, null, errors); return; }
                         Info($"CHECKDB found 0 allocation errors and {errors} consistency errors in database '{db}'.");
                         if (errors > 0) throw new TsqlError(8939, "Table error: " + result);
+                        Info("DBCC execution completed. If DBCC printed error messages, contact your system administrator.");
+                        return;
+                    }
+                case DbccCommand.CheckTable:
+                    {
+                        string name = Convert.ToString(DbccArg(d.Literals[0]));
+                        string table = BareName(name, out string tdb);
+                        string db = tdb ?? (name.Split('.').Length >= 3 ? name.Split('.')[0].Trim('[', ']') : Database);
+                        db = ExistingDb(db);
+                        if (d.Options.Any(o => o.OptionKind == DbccOptionKind.TableResults)) { CheckResults(db, table, 0); return; }
+                        Info($"DBCC results for '{table}'.");
                         Info("DBCC execution completed. If DBCC printed error messages, contact your system administrator.");
                         return;
                     }
@@ -259,9 +278,9 @@ namespace SqlServerStandIn
                 case DbccCommand.ShrinkFile:
                     {
                         string db = Database;
-                        if (d.Command == DbccCommand.ShrinkDatabase && d.Literals.Count > 0 && d.Literals[0].Value is ScalarExpression se)
+                        if (d.Command == DbccCommand.ShrinkDatabase && d.Literals.Count > 0)
                         {
-                            object v = Eval(se);
+                            object v = DbccArg(d.Literals[0]);
                             db = v is long id ? Server.Databases().Select(x => x.Key).ElementAtOrDefault((int)id - 1) ?? Database : ExistingDb(Convert.ToString(v));
                         }
                         if (TranCount > 0) throw new TsqlError(574, "DBCC SHRINK statement cannot be used inside a user transaction.");
@@ -280,10 +299,10 @@ namespace SqlServerStandIn
                 case DbccCommand.CheckIdent:
                     {
                         if (d.Literals.Count == 0) return;
-                        string table = BareName(Convert.ToString(Eval((ScalarExpression)d.Literals[0].Value)), out _);
+                        string table = BareName(Convert.ToString(DbccArg(d.Literals[0])), out _);
                         if (d.Literals.Count >= 3)
                         {
-                            long seed = Convert.ToInt64(Eval((ScalarExpression)d.Literals[2].Value));
+                            long seed = Convert.ToInt64(DbccArg(d.Literals[2]));
                             using var cmd = _conn.CreateCommand();
                             cmd.CommandText = "UPDATE sqlite_sequence SET seq = @s WHERE name = @n COLLATE NOCASE";
                             cmd.Parameters.AddWithValue("@s", seed); cmd.Parameters.AddWithValue("@n", table);
@@ -294,6 +313,28 @@ namespace SqlServerStandIn
                     }
             }
             Info("DBCC execution completed. If DBCC printed error messages, contact your system administrator.");
+        }
+
+        /// <summary>DBCC CHECKDB / CHECKTABLE ... WITH TABLERESULTS: one 8990 row per table checked, then the summary row.</summary>
+        void CheckResults(string db, string onlyTable, int errors)
+        {
+            var tables = new List<string>();
+            using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db)))
+            using (var cmd = (c ?? _conn).CreateCommand())
+            {
+                cmd.CommandText = "SELECT name FROM main.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite!_%' ESCAPE '!' AND name <> '__tsql_modules' ORDER BY name";
+                using var r = cmd.ExecuteReader();
+                while (r.Read()) tables.Add(r.GetString(0));
+            }
+            if (onlyTable != null) tables = tables.Where(t => t.Equals(onlyTable, StringComparison.OrdinalIgnoreCase)).ToList();
+            string[] names = { "Error", "Level", "State", "MessageText", "RepairLevel", "Status", "DbId", "DbFragId", "ObjectId", "IndexId", "PartitionId", "AllocUnitId", "RidDbId", "RidPruId", "File", "Page", "Slot", "RefDbId", "RefPruId", "RefFile", "RefPage", "RefSlot", "Allocation" };
+            var cols = names.Select(n => new Column { Name = n, Type = n == "MessageText" || n == "RepairLevel" ? TdsType.NVarChar(false) : n == "PartitionId" || n == "AllocUnitId" ? TdsType.Int(8) : TdsType.Int(4) }).ToList();
+            long dbid = Server.DatabaseId(db);
+            object[] Row(long error, string text, long objectId) => new object[] { error, 10L, 1L, text, null, 0L, dbid, 1L, objectId, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 1L };
+            var rows = tables.Select(t => Row(8990, $"CHECKDB found 0 allocation errors and 0 consistency errors in table '{t}' (object ID {Catalog.Id(t)}).", Catalog.Id(t))).ToList();
+            if (onlyTable == null) rows.Add(Row(8989, $"CHECKDB found 0 allocation errors and {errors} consistency errors in database '{db}'.", 0));
+            SendResult(cols, rows);
+            Done(0xC1, rows.Count, true);
         }
 
         // ---------- system procedures ----------

@@ -79,7 +79,9 @@ namespace SqlServerStandIn
                 "CASE WHEN p.pk = 1 AND upper(p.type) = 'INTEGER' THEN 1 ELSE 0 END AS is_identity, 0 AS is_computed, NULL AS collation_name " +
                 "FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view') AND " + MInternal,
             ["sys.all_columns"] = "SELECT * FROM temp.\"sys.columns\"",
-            ["dbo.syscolumns"] = "SELECT object_id AS id, name, column_id AS colid, system_type_id AS xtype, user_type_id AS xusertype, max_length AS length, is_nullable AS isnullable FROM temp.\"sys.columns\"",
+            // as in SQL Server, syscolumns also lists the parameters of procedures and functions
+            ["dbo.syscolumns"] = "SELECT object_id AS id, name, column_id AS colid, system_type_id AS xtype, user_type_id AS xusertype, max_length AS length, is_nullable AS isnullable FROM temp.\"sys.columns\"" +
+                " UNION ALL SELECT object_id, name, parameter_id, system_type_id, user_type_id, max_length, 1 FROM temp.\"sys.parameters\"",
             ["sys.types"] = null,
             ["dbo.systypes"] = "SELECT name, system_type_id AS xtype, user_type_id AS xusertype, max_length AS length FROM temp.\"sys.types\"",
             ["sys.table_types"] = "SELECT * FROM temp.\"sys.types\" WHERE is_table_type = 1",
@@ -90,6 +92,10 @@ namespace SqlServerStandIn
                 "CASE WHEN p.\"notnull\" = 0 AND p.pk = 0 THEN 'YES' ELSE 'NO' END AS IS_NULLABLE, tsql_basetype(p.type) AS DATA_TYPE, " +
                 "CASE WHEN tsql_basetype(p.type) LIKE '%char%' OR tsql_basetype(p.type) LIKE '%binary' THEN tsql_charlen(p.type) END AS CHARACTER_MAXIMUM_LENGTH, NULL AS NUMERIC_PRECISION, NULL AS NUMERIC_SCALE " +
                 "FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view') AND " + MInternal,
+            ["information_schema.table_constraints"] = "SELECT db_name() AS CONSTRAINT_CATALOG, 'dbo' AS CONSTRAINT_SCHEMA, 'PK_' || m.name AS CONSTRAINT_NAME, db_name() AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, m.name AS TABLE_NAME, 'PRIMARY KEY' AS CONSTRAINT_TYPE " +
+                "FROM main.sqlite_master m WHERE m.type = 'table' AND " + MInternal + " AND EXISTS (SELECT 1 FROM pragma_table_info(m.name) p WHERE p.pk > 0)",
+            ["information_schema.key_column_usage"] = "SELECT db_name() AS CONSTRAINT_CATALOG, 'dbo' AS CONSTRAINT_SCHEMA, 'PK_' || m.name AS CONSTRAINT_NAME, db_name() AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, m.name AS TABLE_NAME, p.name AS COLUMN_NAME, p.pk AS ORDINAL_POSITION " +
+                "FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table' AND p.pk > 0 AND " + MInternal,
             ["information_schema.routines"] = "SELECT db_name() AS ROUTINE_CATALOG, 'dbo' AS ROUTINE_SCHEMA, name AS ROUTINE_NAME, name AS SPECIFIC_NAME, CASE type WHEN 'P' THEN 'PROCEDURE' ELSE 'FUNCTION' END AS ROUTINE_TYPE, " +
                 "definition AS ROUTINE_DEFINITION, created AS CREATED, created AS LAST_ALTERED FROM main.__tsql_modules WHERE type <> 'TT'",
             ["information_schema.views"] = "SELECT db_name() AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, name AS TABLE_NAME, sql AS VIEW_DEFINITION FROM main.sqlite_master WHERE type = 'view'",
@@ -115,7 +121,7 @@ namespace SqlServerStandIn
         static readonly Dictionary<string, string> DependsOn = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
             ["sys.all_objects"] = "sys.objects", ["sys.tables"] = "sys.objects", ["sys.views"] = "sys.objects", ["sys.procedures"] = "sys.objects", ["dbo.sysobjects"] = "sys.objects",
-            ["sys.all_columns"] = "sys.columns", ["dbo.syscolumns"] = "sys.columns", ["dbo.systypes"] = "sys.types", ["sys.table_types"] = "sys.types",
+            ["sys.all_columns"] = "sys.columns", ["dbo.syscolumns"] = "sys.columns,sys.parameters", ["dbo.systypes"] = "sys.types", ["sys.table_types"] = "sys.types",
             ["dbo.syscomments"] = "sys.sql_modules", ["dbo.sysindexes"] = "sys.indexes", ["sys.identity_columns"] = "sys.columns",
             ["sys.sql_logins"] = "sys.server_principals", ["dbo.syslogins"] = "sys.server_principals",
         };
@@ -125,8 +131,9 @@ namespace SqlServerStandIn
         {
             string q = "temp." + Translator.Quote(name);
             if (Dynamic(ex, name)) return q;
+            // the views a view reads are made first; the live ones (sessions, parameters ...) are filled again each time
+            if (DependsOn.TryGetValue(name, out var deps)) foreach (var dep in deps.Split(',')) Ensure(ex, db, dep, made);
             if (made.Contains(name)) return q;
-            if (DependsOn.TryGetValue(name, out var dep)) Ensure(ex, db, dep, made);
             if (name == "sys.types") { Fill(ex, name, TypeRows(ex)); made.Add(name); return q; }
             if (!Views.TryGetValue(name, out var sql)) throw new TsqlError(208, $"Invalid object name '{name}'.");
             ex.Raw("DROP VIEW IF EXISTS " + q + "; CREATE TEMP VIEW " + q + " AS " + sql);
@@ -211,12 +218,70 @@ namespace SqlServerStandIn
                     Fill(ex, name, (new[] { "session_id smallint", "status nvarchar(30)", "command nvarchar(32)", "database_id smallint", "start_time datetime", "blocking_session_id smallint", "percent_complete real" },
                         srv.Sessions().Where(s => s.InRequest).Select(s => new object[] { (long)s.Spid, "running", s.Command, (long)srv.DatabaseId(s.Database), s.LastBatch, 0L, 0.0 }).ToList()));
                     return true;
+                case "sys.parameters":
+                case "sys.all_parameters":
+                    Fill(ex, name, (new[] { "object_id int", "name nvarchar(128)", "parameter_id int", "system_type_id tinyint", "user_type_id int", "max_length smallint", "precision tinyint", "scale tinyint",
+                        "is_output bit", "is_readonly bit", "has_default_value bit" }, Parameters(ex)));
+                    return true;
                 case "sys.dm_os_sys_info":
                     Fill(ex, name, (new[] { "sqlserver_start_time datetime", "cpu_count int", "physical_memory_kb bigint", "ms_ticks bigint" },
                         new List<object[]> { new object[] { srv.StartTime, (long)Environment.ProcessorCount, GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / 1024, (long)Environment.TickCount64 } }));
                     return true;
             }
             return false;
+        }
+
+        /// <summary>The parameters of the procedures and functions stored in the current database.</summary>
+        static List<object[]> Parameters(Executor ex)
+        {
+            var rows = new List<object[]>();
+            var modules = new List<(string name, string text)>();
+            using (var cmd = ex.Conn.CreateCommand())
+            {
+                cmd.CommandText = "SELECT name, definition FROM main.__tsql_modules WHERE type IN ('P','FN','IF','TF')";
+                using var r = cmd.ExecuteReader();
+                while (r.Read()) modules.Add((r.GetString(0), r.GetString(1)));
+            }
+            foreach (var m in modules)
+            {
+                IList<Microsoft.SqlServer.TransactSql.ScriptDom.ProcedureParameter> ps;
+                try
+                {
+                    var st = Executor.Parse(m.text).Batches[0].Statements[0];
+                    ps = st is Microsoft.SqlServer.TransactSql.ScriptDom.ProcedureStatementBody pb ? pb.Parameters : ((Microsoft.SqlServer.TransactSql.ScriptDom.FunctionStatementBody)st).Parameters;
+                }
+                catch (TsqlError) { continue; }
+                int i = 0;
+                foreach (var p in ps)
+                {
+                    i++;
+                    bool table = !(p.DataType is Microsoft.SqlServer.TransactSql.ScriptDom.SqlDataTypeReference);
+                    string type = table ? p.DataType.Name.BaseIdentifier.Value : Translator.TypeText(p.DataType);
+                    int prec = 0, scale = 0;
+                    if (!table && p.DataType is Microsoft.SqlServer.TransactSql.ScriptDom.SqlDataTypeReference sd && (BaseType(type) == "decimal" || BaseType(type) == "numeric"))
+                    {
+                        if (sd.Parameters.Count > 0) int.TryParse(sd.Parameters[0].Value, out prec); else prec = 18;
+                        if (sd.Parameters.Count > 1) int.TryParse(sd.Parameters[1].Value, out scale);
+                    }
+                    else if (!table) prec = Types.FirstOrDefault(t => t.name == BaseType(type)).prec;
+                    rows.Add(new object[] { (long)Id(m.name), p.VariableName.Value, (long)i, table ? 243L : (long)TypeId(type), table ? (long)Id(type) : (long)TypeId(type),
+                        table ? -1L : (long)MaxLength(type), (long)prec, (long)scale,
+                        p.Modifier == Microsoft.SqlServer.TransactSql.ScriptDom.ParameterModifier.Output, p.Modifier == Microsoft.SqlServer.TransactSql.ScriptDom.ParameterModifier.ReadOnly, p.Value != null });
+                }
+            }
+            return rows;
+        }
+
+        public static string TypeName(Executor ex, long id)
+        {
+            var t = Types.FirstOrDefault(x => x.id == id && x.name != "sysname");
+            if (t.name != null) return t.name;
+            if (id == 256) return "sysname";
+            using var cmd = ex.Conn.CreateCommand();
+            cmd.CommandText = "SELECT name FROM main.__tsql_modules WHERE type = 'TT'";
+            using var r = cmd.ExecuteReader();
+            while (r.Read()) if (Id(r.GetString(0)) == id) return r.GetString(0);
+            return null;
         }
 
         /// <summary>A database's data file and its (notional) log file: id, type, type_desc, logical name, physical name, size in 8 KB pages.</summary>

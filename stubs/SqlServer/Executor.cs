@@ -29,6 +29,8 @@ namespace SqlServerStandIn
     {
         public string Name;
         public TdsType Type;
+        /// <summary>COLMETADATA flags: nullable, updateable unknown; 0x10 identity.</summary>
+        public int Flags = 0x09;
     }
 
     partial class Executor
@@ -40,6 +42,8 @@ namespace SqlServerStandIn
         Frame _frame = new Frame();
         public long RowCount, LastError;
         public bool NoCount;
+        /// <summary>SET FMTONLY ON: queries answer with their columns only. SET NO_BROWSETABLE ON: with their base tables and keys.</summary>
+        public bool FmtOnly, BrowseMode;
         public int TranCount;
         long _tranId;
         int _tableVarSeq;
@@ -55,6 +59,26 @@ namespace SqlServerStandIn
         {
             if (_conn != null) { try { if (TranCount > 0) Raw("ROLLBACK"); } catch { } _conn.Dispose(); _conn = null; }
             TranCount = 0;
+        }
+
+        /// <summary>sp_reset_connection: session options, open transaction and temp tables back to a fresh login.</summary>
+        public void ResetConnection(string loginDb)
+        {
+            NoCount = FmtOnly = BrowseMode = false;
+            if (TranCount > 0) { try { Raw("ROLLBACK"); } catch { } TranCount = 0; }
+            if (Database != loginDb) Use(loginDb, false);
+            else
+            {
+                var temps = new List<string>();
+                using (var cmd = _conn.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT name FROM temp.sqlite_master WHERE type = 'table'";
+                    using var r = cmd.ExecuteReader();
+                    while (r.Read()) temps.Add(r.GetString(0));
+                }
+                foreach (var t in temps) Raw("DROP TABLE IF EXISTS temp." + Translator.Quote(t));
+                _catalog.Clear();
+            }
         }
 
         /// <summary>Opens the named database as the session's connection (USE).</summary>
@@ -158,7 +182,9 @@ namespace SqlServerStandIn
                     string pn = ps[i].Name;
                     frame.Vars[pn] = Coerce(ps[i].Value, frame.Types.TryGetValue(pn, out var t) ? t : null, pn, frame);
                 }
-                RunText(text ?? "", frame);
+                bool noCount = NoCount;
+                try { RunText(text ?? "", frame); }
+                finally { NoCount = noCount; DropFrameTables(frame); }
                 for (int i = 2; i < ps.Count; i++) if (ps[i].Output) { ps[i].Value = frame.Vars[ps[i].Name]; outs.Add(ps[i]); }
             }
             else
@@ -289,6 +315,7 @@ namespace SqlServerStandIn
             switch (st)
             {
                 case SelectStatement s: RunSelect(s); return;
+                case InsertStatement _ when FmtOnly: case UpdateStatement _ when FmtOnly: case DeleteStatement _ when FmtOnly: return;
                 case InsertStatement s: RunInsert(s); return;
                 case UpdateStatement s: RunDml(s, 0xC5); return;
                 case DeleteStatement s: RunDml(s, 0xC4); return;
@@ -319,6 +346,8 @@ namespace SqlServerStandIn
                 case SetVariableStatement s: SetVariable(s); return;
                 case PredicateSetStatement p:
                     if ((p.Options & SetOptions.NoCount) != 0) NoCount = p.IsOn;
+                    if ((p.Options & SetOptions.FmtOnly) != 0) FmtOnly = p.IsOn;
+                    if ((p.Options & SetOptions.NoBrowsetable) != 0) BrowseMode = p.IsOn;
                     return;
                 case SetCommandStatement _:
                 case SetTransactionIsolationLevelStatement _:
@@ -369,7 +398,14 @@ namespace SqlServerStandIn
                 case CreateTableStatement c: CreateTable(c); return;
                 case DropTableStatement d: DropObjects(d.Objects, d.IsIfExists, "TABLE"); return;
                 case DropViewStatement d: DropObjects(d.Objects, d.IsIfExists, "VIEW"); return;
-                case TruncateTableStatement t: Exec("DELETE FROM " + new Translator(this, t).MapName(t.TableName), null); return;
+                case TruncateTableStatement t:
+                    {
+                        string name = new Translator(this, t).MapName(t.TableName);
+                        Exec("DELETE FROM " + name, null);
+                        // TRUNCATE starts the identity again from its seed
+                        try { Raw("DELETE FROM " + (name.Contains("\".\"") ? name.Substring(0, name.IndexOf("\".\"") + 2) : "") + "sqlite_sequence WHERE name = '" + t.TableName.BaseIdentifier.Value.Replace("'", "''") + "'"); } catch (SqliteException) { }
+                        return;
+                    }
                 case AlterTableAddTableElementStatement a: AlterTableAdd(a); return;
                 case AlterTableConstraintModificationStatement _: case AlterTableAlterColumnStatement _: case AlterTableSetStatement _: return;
                 case AlterTableDropTableElementStatement a: AlterTableDrop(a); return;
@@ -591,7 +627,9 @@ namespace SqlServerStandIn
                 try { declared[i] = r.GetDataTypeName(i); } catch { declared[i] = null; }
                 if (declared[i] == "TEXT" || declared[i] == "BLOB" || declared[i] == "REAL") declared[i] = null;
             }
-            while (r.Read())
+            if (declared.Any(d => d == "decimal" || d == "numeric" || d == "DECIMAL" || d == "NUMERIC")) FullDecimalTypes(r, declared);
+            var browse = BrowseMode ? BrowseInfo(r) : null;
+            while (!FmtOnly && r.Read())
             {
                 var row = new object[n];
                 for (int i = 0; i < n; i++) row[i] = r.IsDBNull(i) ? null : r.GetValue(i);
@@ -600,20 +638,83 @@ namespace SqlServerStandIn
             var cols = new List<Column>();
             for (int i = 0; i < n; i++)
                 cols.Add(new Column { Name = names != null && i < names.Count && names[i] != null ? names[i] : r.GetName(i), Type = Functions.ColumnType(declared[i], rows, i) });
-            SendResult(cols, rows);
+            if (browse != null)
+                for (int i = 0; i < n; i++)
+                    if (browse.Value.identity[i]) cols[i].Flags |= 0x10;
+            SendResult(cols, rows, browse);
             Done(curCmd, rows.Count, true);
         }
 
-        public void SendResult(List<Column> cols, List<object[]> rows)
+        /// <summary>Browse mode (CommandBehavior.KeyInfo): each column's base table, base column, key and identity.</summary>
+        (List<string> tables, int[] table, string[] baseCol, bool[] key, bool[] identity)? BrowseInfo(SqliteDataReader r)
+        {
+            System.Data.DataTable schema;
+            try { schema = r.GetSchemaTable(); } catch { return null; }
+            int n = r.FieldCount;
+            var info = (tables: new List<string>(), table: new int[n], baseCol: new string[n], key: new bool[n], identity: new bool[n]);
+            for (int i = 0; i < n && i < schema.Rows.Count; i++)
+            {
+                string t = schema.Rows[i]["BaseTableName"] as string, c = schema.Rows[i]["BaseColumnName"] as string, db = schema.Rows[i]["BaseCatalogName"] as string;
+                if (string.IsNullOrEmpty(t) || string.IsNullOrEmpty(c)) continue;
+                if (!info.tables.Contains(t)) info.tables.Add(t);
+                info.table[i] = info.tables.IndexOf(t) + 1;
+                info.baseCol[i] = c;
+                using var cmd = _conn.CreateCommand();
+                cmd.CommandText = "SELECT pk, type FROM pragma_table_info(@t, @s) WHERE name = @c";
+                cmd.Parameters.AddWithValue("@t", t); cmd.Parameters.AddWithValue("@s", db ?? "main"); cmd.Parameters.AddWithValue("@c", c);
+                using var pr = cmd.ExecuteReader();
+                if (pr.Read())
+                {
+                    info.key[i] = pr.GetInt64(0) > 0;
+                    info.identity[i] = info.key[i] && string.Equals(pr.GetString(1), "INTEGER", StringComparison.OrdinalIgnoreCase);
+                }
+            }
+            return info;
+        }
+
+        /// <summary>SQLite gives declared types without their (precision, scale): read them from the column's table.</summary>
+        void FullDecimalTypes(SqliteDataReader r, string[] declared)
+        {
+            System.Data.DataTable schema;
+            try { schema = r.GetSchemaTable(); } catch { return; }
+            for (int i = 0; i < declared.Length && i < schema.Rows.Count; i++)
+            {
+                if (declared[i] == null || !declared[i].Equals("decimal", StringComparison.OrdinalIgnoreCase) && !declared[i].Equals("numeric", StringComparison.OrdinalIgnoreCase)) continue;
+                var row = schema.Rows[i];
+                string table = row["BaseTableName"] as string, col = row["BaseColumnName"] as string, db = row["BaseCatalogName"] as string;
+                if (table == null || col == null) continue;
+                using var cmd = _conn.CreateCommand();
+                cmd.CommandText = "SELECT type FROM pragma_table_info(@t, @s) WHERE name = @c";
+                cmd.Parameters.AddWithValue("@t", table); cmd.Parameters.AddWithValue("@s", db ?? "main"); cmd.Parameters.AddWithValue("@c", col);
+                if (cmd.ExecuteScalar() is string full) declared[i] = full;
+            }
+        }
+
+        public void SendResult(List<Column> cols, List<object[]> rows, (List<string> tables, int[] table, string[] baseCol, bool[] key, bool[] identity)? browse = null)
         {
             if (_capture != null) { _capture.AddRange(rows); return; }
             var w = Session.Out;
             w.U8(0x81); w.U16(cols.Count);
             foreach (var c in cols)
             {
-                w.U32(0); w.U16(0x09);
+                w.U32(0); w.U16(c.Flags);
                 c.Type.WriteTypeInfo(w);
                 w.BVarChar(c.Name);
+            }
+            if (browse != null)
+            {
+                var b = browse.Value;
+                w.Token(0xA4, t => { foreach (var name in b.tables) { t.U8(1); t.USVarChar(name); } });
+                w.Token(0xA5, t =>
+                {
+                    for (int i = 0; i < cols.Count; i++)
+                    {
+                        bool other = b.baseCol[i] != null && b.baseCol[i] != cols[i].Name;
+                        t.U8(i + 1); t.U8(b.table[i]);
+                        t.U8((b.table[i] == 0 ? 0x04 : 0) | (b.key[i] ? 0x08 : 0) | (other ? 0x20 : 0));
+                        if (other) t.BVarChar(b.baseCol[i]);
+                    }
+                });
             }
             foreach (var row in rows)
             {

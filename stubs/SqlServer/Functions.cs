@@ -69,6 +69,8 @@ namespace SqlServerStandIn
             c.CreateFunction("format", (object v, object f) => N(v) == null ? (object)DBNull.Value : Format(v, Str(f)));
             c.CreateFunction("choose", args => { int i = Convert.ToInt32(N(args[0]) ?? 0); return i >= 1 && i < args.Length ? args[i] : DBNull.Value; });
             c.CreateFunction("db_name", () => ex.Database);
+            c.CreateFunction("file_name", (object id) => N(id) == null ? (object)DBNull.Value : Convert.ToInt64(id) == 1 ? ex.Database : Convert.ToInt64(id) == 2 ? ex.Database + "_log" : (object)DBNull.Value);
+            c.CreateFunction("file_id", (object n) => Str(n) == ex.Database ? 1L : Str(n) == ex.Database + "_log" ? 2L : (object)DBNull.Value);
             c.CreateFunction("db_name", (object id) => (object)ex.Server.Databases().Select(d => d.Key).ElementAtOrDefault(Convert.ToInt32(N(id) ?? 0) - 1) ?? DBNull.Value);
             c.CreateFunction("db_id", () => (long)ex.Server.DatabaseId(ex.Database));
             c.CreateFunction("db_id", (object n) => { int id = ex.Server.DatabaseId(Str(n)); return id == 0 ? (object)DBNull.Value : (long)id; });
@@ -77,6 +79,22 @@ namespace SqlServerStandIn
             c.CreateFunction("object_name", (object id) => ObjectName(ex, N(id)));
             c.CreateFunction("object_name", (object id, object db) => ObjectName(ex, N(id)));
             c.CreateFunction("tsql_objid", (object n) => (long)Catalog.Id(Str(n)));
+            c.CreateFunction("tsql_canon", (object v) => N(v) is string s && TryDate(s, out var d) ? d.ToString(Canon, Inv) : v);
+            c.CreateFunction("type_name", (object id) => N(id) == null ? (object)DBNull.Value : (object)Catalog.TypeName(ex, Convert.ToInt64(id)) ?? DBNull.Value);
+            c.CreateFunction("odbcprec", (object t, object len, object prec) =>
+            {
+                string n = N(t) == null ? null : Catalog.TypeName(ex, Convert.ToInt64(t));
+                if (n != null && (n.Contains("char") || n.Contains("binary"))) { long l = Convert.ToInt64(len); return n.StartsWith("n") && l > 0 ? l / 2 : l; }
+                return N(prec) ?? DBNull.Value;
+            });
+            c.CreateFunction("odbcscale", (object t, object scale) => N(scale) ?? DBNull.Value);
+            c.CreateFunction("type_id", (object n) =>
+            {
+                string t = Executor.BareName(Str(n) ?? "", out _);
+                int id = Catalog.TypeId(t);
+                if (Catalog.BaseType(t) == t.ToLowerInvariant() && id != 231 || t.Equals("nvarchar", StringComparison.OrdinalIgnoreCase)) return (long)id;
+                return ex.ModuleText(t, "TT") != null ? (long)Catalog.Id(t) : (object)DBNull.Value;
+            });
             c.CreateFunction("tsql_typeid", (object t) => (long)Catalog.TypeId(Str(t)));
             c.CreateFunction("tsql_maxlen", (object t) => (long)Catalog.MaxLength(Str(t)));
             c.CreateFunction("tsql_basetype", (object t) => Catalog.BaseType(Str(t)));

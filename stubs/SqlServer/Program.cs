@@ -2,7 +2,8 @@
 // answer on UDP 1434, keeping each database as a SQLite file in a data folder and loading db/*.sql at start.
 // Settings (command line or environment): --port/SQLSTANDIN_PORT, --data/SQLSTANDIN_DATA, --schema/SQLSTANDIN_SCHEMA,
 // --browser-port/SQLSTANDIN_BROWSER_PORT (0 = no browser), --main/SQLSTANDIN_MAIN_DB (database the db/*.sql files
-// without USE go into, default calleria), --fresh/SQLSTANDIN_FRESH=1 (start from an empty data folder).
+// without USE go into, default calleria), --keep/SQLSTANDIN_KEEP=1 (keep the data folder of the last run; by
+// default each start begins with a new data folder and loads db/*.sql into it; --fresh is accepted too).
 using System;
 using System.IO;
 using System.Net;
@@ -28,7 +29,8 @@ namespace SqlServerStandIn
             int browserPort = int.Parse(Arg(args, "--browser-port", "SQLSTANDIN_BROWSER_PORT", "1434"));
             string data = Path.GetFullPath(Arg(args, "--data", "SQLSTANDIN_DATA", Path.Combine(Path.GetTempPath(), "sqlstandin-data")));
             string schema = Arg(args, "--schema", "SQLSTANDIN_SCHEMA", root == null ? "db" : Path.Combine(root, "db"));
-            bool fresh = Array.IndexOf(args, "--fresh") >= 0 || Environment.GetEnvironmentVariable("SQLSTANDIN_FRESH") == "1";
+            // a new data folder at each start (db/*.sql loaded into it) unless --keep asks for the last run's databases
+            bool fresh = Array.IndexOf(args, "--keep") < 0 && Environment.GetEnvironmentVariable("SQLSTANDIN_KEEP") != "1";
 
             var server = new Server(data, port) { MainDatabase = Arg(args, "--main", "SQLSTANDIN_MAIN_DB", "calleria") };
             if (fresh && Directory.Exists(data)) Directory.Delete(data, true);

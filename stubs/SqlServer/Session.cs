@@ -33,6 +33,7 @@ namespace SqlServerStandIn
         public volatile bool Killed;
         public bool InRequest;
         public string ClientAddress;
+        public string LoginDatabase = "master";
 
         public Session(Server server, TcpClient client)
         {
@@ -56,6 +57,7 @@ namespace SqlServerStandIn
                 {
                     byte type = _io.ReadMessage(out var payload);
                     Out = new TdsWriter();
+                    if (_io.Reset && Exec != null) Exec.ResetConnection(LoginDatabase);
                     switch (type)
                     {
                         case 0x12: PreLogin(payload); _io.WriteMessage(0x04, Out.ToArray(), 4096); continue;
@@ -176,6 +178,7 @@ namespace SqlServerStandIn
                 return false;
             }
             Server.Add(this);
+            LoginDatabase = Server.DatabaseName(db);
             Exec = new Executor(Server, this);
             Exec.Use(db, false);
             Out.EnvChange(1, db, "master");

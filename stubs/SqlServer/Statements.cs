@@ -55,7 +55,31 @@ namespace SqlServerStandIn
                 var range = new SkipRange { FirstTokenIndex = into, LastTokenIndex = s.Into.LastTokenIndex, ScriptTokenStream = s.ScriptTokenStream };
                 tr.Skip.Add(range);
                 string target = tr.MapName(s.Into);
-                Exec("CREATE TABLE " + target + " AS " + tr.Render(s), null);
+                string query = tr.Render(s);
+                // the new table takes the declared types of the query's columns
+                var cols = new List<string>();
+                var rows = new List<object[]>();
+                using (var cmd = Command(query))
+                using (var r = cmd.ExecuteReader())
+                {
+                    var declared = new string[r.FieldCount];
+                    for (int i = 0; i < r.FieldCount; i++)
+                    {
+                        declared[i] = r.GetDataTypeName(i);
+                        if (declared[i] == "TEXT" || declared[i] == "BLOB" || declared[i] == "REAL" || declared[i] == "INTEGER") declared[i] = "";
+                    }
+                    FullDecimalTypes(r, declared);
+                    for (int i = 0; i < r.FieldCount; i++) cols.Add(Translator.Quote(r.GetName(i)) + " " + declared[i]);
+                    while (r.Read()) { var row = new object[r.FieldCount]; r.GetValues(row); rows.Add(row); }
+                }
+                Raw("CREATE " + (target.StartsWith("temp.") ? "TEMP " : "") + "TABLE " + target + " (" + string.Join(", ", cols) + ")");
+                foreach (var row in rows)
+                {
+                    using var ins = _conn.CreateCommand();
+                    ins.CommandText = "INSERT INTO " + target + " VALUES (" + string.Join(",", row.Select((_, i) => "@c" + i)) + ")";
+                    for (int i = 0; i < row.Length; i++) ins.Parameters.AddWithValue("@c" + i, row[i] ?? DBNull.Value);
+                    ins.ExecuteNonQuery();
+                }
                 if (target.StartsWith("temp.") && _frame.InProc) _frame.Tables["#" + target] = target;
                 long n = Convert.ToInt64(Scalar("SELECT count(*) FROM " + target));
                 Done(0xC1, n, true);
@@ -287,6 +311,31 @@ namespace SqlServerStandIn
             if (hasIdentity) for (int i = 0; i < parts.Count; i++)
                     if (!parts[i].Contains("AUTOINCREMENT")) parts[i] = parts[i].Replace(" PRIMARY KEY", " UNIQUE");
             Raw("CREATE " + (name.StartsWith("temp.") ? "TEMP " : "") + "TABLE " + name + " (" + string.Join(", ", parts) + ")");
+            DateTriggers(name, c.Definition.ColumnDefinitions);
+        }
+
+        /// <summary>
+        /// Date columns hold one text form ('yyyy-MM-dd HH:mm:ss.fff') so that comparisons and ordering work on the
+        /// text: a value written in another form ('2024-05-02', '02 May 2024') is rewritten by a trigger.
+        /// </summary>
+        void DateTriggers(string table, IEnumerable<ColumnDefinition> cols)
+        {
+            bool temp = table.StartsWith("temp.");
+            string bare = temp ? table.Substring(5) : table;
+            string schema = "";
+            int dot = bare.IndexOf("\".", StringComparison.Ordinal);
+            if (!temp && bare.StartsWith("\"") && dot > 0 && dot < bare.Length - 2) { schema = bare.Substring(0, dot + 2); bare = bare.Substring(dot + 2); }
+            foreach (var cd in cols)
+            {
+                if (cd.DataType == null) continue;
+                string t = Catalog.BaseType(Translator.TypeText(cd.DataType));
+                if (t != "datetime" && t != "smalldatetime" && t != "date" && t != "datetime2") continue;
+                string col = Translator.Quote(cd.ColumnIdentifier.Value);
+                string trig = "__date_" + bare.Trim('"') + "_" + cd.ColumnIdentifier.Value;
+                string fix = "UPDATE " + bare + " SET " + col + " = tsql_canon(" + col + ") WHERE rowid = new.rowid AND typeof(new." + col + ") = 'text' AND length(new." + col + ") <> 23;";
+                Raw("CREATE " + (temp ? "TEMP " : "") + "TRIGGER " + (temp ? "" : schema) + Translator.Quote(trig + "_i") + " AFTER INSERT ON " + bare + " BEGIN " + fix + " END");
+                Raw("CREATE " + (temp ? "TEMP " : "") + "TRIGGER " + (temp ? "" : schema) + Translator.Quote(trig + "_u") + " AFTER UPDATE OF " + col + " ON " + bare + " BEGIN " + fix + " END");
+            }
         }
 
         void DropObjects(IList<SchemaObjectName> names, bool ifExists, string kind)
@@ -309,6 +358,7 @@ namespace SqlServerStandIn
             string name = tr.MapName(a.SchemaObjectName);
             foreach (var cd in a.Definition.ColumnDefinitions)
                 Raw("ALTER TABLE " + name + " ADD COLUMN " + tr.Node(cd));
+            DateTriggers(name, a.Definition.ColumnDefinitions);
         }
 
         void AlterTableDrop(AlterTableDropTableElementStatement a)
@@ -430,6 +480,7 @@ namespace SqlServerStandIn
             var saved2 = _frame;
             _frame = frame;
             object ret = null;
+            bool noCount = NoCount;
             try
             {
                 foreach (var st in body.StatementList.Statements) Run(st);
@@ -438,6 +489,7 @@ namespace SqlServerStandIn
             finally
             {
                 _frame = saved2;
+                NoCount = noCount;
                 DropFrameTables(frame);
             }
             foreach (var kv in bound) if (kv.Value.Output) kv.Value.Value = frame.Vars[kv.Key.VariableName.Value];

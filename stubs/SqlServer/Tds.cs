@@ -25,15 +25,21 @@ namespace SqlServerStandIn
         }
 
         /// <summary>Returns the message type and its payload, or throws at end of stream.</summary>
+        public bool Reset;
+
         public byte ReadMessage(out byte[] payload)
         {
             var ms = new MemoryStream();
             var hdr = new byte[8];
             byte type;
+            bool first = true;
             while (true)
             {
                 ReadFull(hdr, 0, 8);
                 type = hdr[0];
+                // RESETCONNECTION / RESETCONNECTIONSKIPTRAN: a pooled connection taken again
+                if (first) Reset = (hdr[1] & 0x18) != 0;
+                first = false;
                 int len = (hdr[2] << 8) | hdr[3];
                 var body = new byte[len - 8];
                 ReadFull(body, 0, body.Length);

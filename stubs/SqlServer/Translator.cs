@@ -64,6 +64,8 @@ namespace SqlServerStandIn
                 case SelectSetVariable _:
                 case QueryDerivedTable _:
                     return true;
+                case UnqualifiedJoin uj:
+                    return uj.SecondTableReference is SchemaObjectFunctionTableReference f && f.SchemaObject.BaseIdentifier.Value.Equals("fn_get_sql", StringComparison.OrdinalIgnoreCase);
                 case BinaryExpression b: return b.BinaryExpressionType == BinaryExpressionType.Add;
                 case QuerySpecification q: return q.TopRowFilter != null || q.ForClause != null || q.OffsetClause != null;
                 case SelectScalarExpression s: return s.ColumnName != null && s.ColumnName.FirstTokenIndex >= 0 && s.ColumnName.FirstTokenIndex < s.Expression.FirstTokenIndex;
@@ -173,7 +175,15 @@ namespace SqlServerStandIn
             {
                 case SchemaObjectName n: return MapName(n);
                 case NamedTableReference t:
-                    return MapName(t.SchemaObject) + (t.Alias != null ? " AS " + Quote(t.Alias.Value) : "");
+                    {
+                        string mapped = MapName(t.SchemaObject);
+                        // a catalog view keeps its own name for qualified column references (sysprocesses.dbid)
+                        if (t.Alias == null && mapped.StartsWith("temp.\"") && !mapped.StartsWith("temp.\"#")) return mapped + " AS " + Quote(t.SchemaObject.BaseIdentifier.Value);
+                        return mapped + (t.Alias != null ? " AS " + Quote(t.Alias.Value) : "");
+                    }
+                case UnqualifiedJoin uj:
+                    // ... OUTER APPLY fn_get_sql(sql_handle): the statement text of a session, which this server keeps none of
+                    return Render(uj.FirstTableReference);
                 case VariableTableReference v:
                     return "temp." + Quote(_ex.TableVariable(v.Variable.Name)) + (v.Alias != null ? " AS " + Quote(v.Alias.Value) : "");
                 case SchemaObjectFunctionTableReference tf:
@@ -224,8 +234,8 @@ namespace SqlServerStandIn
         {
             string name = fc.FunctionName.Value;
             var args = fc.Parameters.Select(p => Render(p)).ToList();
-            if (DatePartFunctions.Contains(name) && fc.Parameters.Count > 0 && fc.Parameters[0] is ColumnReferenceExpression cr)
-                args[0] = "'" + cr.MultiPartIdentifier.Identifiers.Last().Value.ToLowerInvariant() + "'";
+            if (DatePartFunctions.Contains(name) && args.Count > 0 && System.Text.RegularExpressions.Regex.IsMatch(args[0], @"^\s*""?[A-Za-z_]+""?\s*$"))
+                args[0] = "'" + args[0].Trim().Trim('"').ToLowerInvariant() + "'";
             if (fc.CallTarget != null && !(fc.CallTarget is MultiPartIdentifierCallTarget))
                 return RenderTokens(fc);
             string target = null;

@@ -7,7 +7,7 @@ here="$(cd "$(dirname "$0")" && pwd)"
 port="${SQLSTANDIN_PORT:-1433}"
 pidfile="${SQLSTANDIN_PIDFILE:-/tmp/sqlstandin-$port.pid}"
 dll="$here/bin/${BUILD_SLOT:+$BUILD_SLOT/}Debug/SqlServerStandIn.dll"
-if [ ! -f "$dll" ]; then dotnet build "$here/SqlServer.csproj" -v q -nologo >/dev/null; fi
+dotnet build "$here/SqlServer.csproj" -v q -nologo >/dev/null
 nohup dotnet "$dll" --port "$port" "$@" > "${SQLSTANDIN_LOG:-/tmp/sqlstandin-$port.log}" 2>&1 &
 echo $! > "$pidfile"
 for _ in $(seq 1 100); do

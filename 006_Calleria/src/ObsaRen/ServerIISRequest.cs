@@ -192,13 +192,13 @@ namespace ObsaRen
 
         public string OnlineOrderSetting()
         {
-            string jsonString = this.HttpRequest(getServerIISUrl(ServerIISURLType.service) + "oos", "");
+            string jsonString = this.HttpRequest(getServerIISUrl(ServerIISURLType.service) + "OOS", "");
             return jsonString;
         }
 
         public string OnlineOrderDashboardData()
         {
-            string jsonString = this.HttpRequest(getServerIISUrl(ServerIISURLType.service) + "oodb", "");
+            string jsonString = this.HttpRequest(getServerIISUrl(ServerIISURLType.service) + "OODB", "");
             return jsonString;
         }
 

@@ -33,8 +33,8 @@ namespace Calleria.ServicePack
             {
                     // Loads the install path, server and credentials into GlobalVariables; every
                     // path and connection string below depends on it.
-                    CalleriaSoft.Common.GlobalVariables.ReadINI();
-                    System.Data.DataTable basetable = Calleria.Tools.Common.SQLDT.dataTable("select * from biznsnow_setting", CalleriaSoft.Common.GlobalVariables.SqlConnectionString, 500);
+                    GarreDor.Common.GlobalVariables.ReadINI();
+                    System.Data.DataTable basetable = Calleria.Tools.Common.SQLDT.dataTable("select * from biznsnow_setting", GarreDor.Common.GlobalVariables.SqlConnectionString, 500);
                     if (basetable.Rows.Count.Equals(0))
                     {
                         throw new Exception("BiznsNow setting data empty");
@@ -45,7 +45,7 @@ namespace Calleria.ServicePack
                     // exception in the else branch.
                     if (basetable.Rows[0]["bsn_url_id"].ToString().Equals("1"))
                     {
-                        string WebASPAppsFolder = CalleriaSoft.Common.GlobalVariables.installpath + "\\WebApp";
+                        string WebASPAppsFolder = GarreDor.Common.GlobalVariables.installpath + "\\WebApp";
                         string BiznsNowWebASPAppsFolder = WebASPAppsFolder + "\\BiznsNow";
                         if (!Directory.Exists(BiznsNowWebASPAppsFolder))
                         {
@@ -71,7 +71,7 @@ namespace Calleria.ServicePack
                         // A null result means calleria_BiznsNow does not exist yet. OcmdResult
                         // keeps that null until the web config step further down, so do not reuse
                         // the variable.
-                        OcmdResult = Calleria.Tools.Common.SQLCMD.executeScalar("select name from sys.databases where name='calleria_BiznsNow'", CalleriaSoft.Common.GlobalVariables.SqlConnectionString, 500);
+                        OcmdResult = Calleria.Tools.Common.SQLCMD.executeScalar("select name from sys.databases where name='calleria_BiznsNow'", GarreDor.Common.GlobalVariables.SqlConnectionString, 500);
 
                         if (OcmdResult == null)
                         {
@@ -85,17 +85,17 @@ namespace Calleria.ServicePack
 
                             // The create script is handed master's compatibility level, so the new
                             // database is created at the same level as the server.
-                            object compatibility_level = Calleria.Tools.Common.SQLCMD.executeScalar("select compatibility_level from sys.databases where name='master';", CalleriaSoft.Common.GlobalVariables.SqlConnectionString, 500);
+                            object compatibility_level = Calleria.Tools.Common.SQLCMD.executeScalar("select compatibility_level from sys.databases where name='master';", GarreDor.Common.GlobalVariables.SqlConnectionString, 500);
                             List<Tuple<string, string>> replaceValue = new List<Tuple<string, string>>();
                             // Every "@biznsnowdatabase" token in the create script becomes the
                             // install path plus "\database", and "@compatibility_level" becomes
                             // the value read above.
-                            replaceValue.Add(new Tuple<string, string>("@biznsnowdatabase", CalleriaSoft.Common.GlobalVariables.installpath + "\\database"));
+                            replaceValue.Add(new Tuple<string, string>("@biznsnowdatabase", GarreDor.Common.GlobalVariables.installpath + "\\database"));
                             replaceValue.Add(new Tuple<string, string>("@compatibility_level", compatibility_level.ToString()));
 
                             // This connection uses the server-level connection string because the
                             // target database does not exist until this script has run.
-                            con = Calleria.Tools.Common.SQLConnection.Open(CalleriaSoft.Common.GlobalVariables.SqlConnectionString);
+                            con = Calleria.Tools.Common.SQLConnection.Open(GarreDor.Common.GlobalVariables.SqlConnectionString);
                             SqlScript.Execute(con, SQLScriptBiznsNow, ref rtb_ScriptExecuteProcess, progressBar1, replaceValue, out errorScript);
                             Calleria.Tools.Common.SQLConnection.Close(con);
 
@@ -103,8 +103,8 @@ namespace Calleria.ServicePack
 
                         decimal CurrentVersion = 0;
                         decimal PatchVersion = 0;
-                        string BIZNSNOWConnectionString = Calleria.Tools.Common.SQLConnection.GenerateSQLConnection(CalleriaSoft.Common.GlobalVariables.ServerName, CalleriaSoft.Common.GlobalVariables.SqlInstanceName,
-                            CalleriaSoft.Common.GlobalVariables.SqlPort, "calleria_BiznsNow", CalleriaSoft.Common.GlobalVariables.SqlUserId, CalleriaSoft.Common.GlobalVariables.SqlPassword, 500, "").ConnectionString;
+                        string BIZNSNOWConnectionString = Calleria.Tools.Common.SQLConnection.GenerateSQLConnection(GarreDor.Common.GlobalVariables.ServerName, GarreDor.Common.GlobalVariables.SqlInstanceName,
+                            GarreDor.Common.GlobalVariables.SqlPort, "calleria_BiznsNow", GarreDor.Common.GlobalVariables.SqlUserId, GarreDor.Common.GlobalVariables.SqlPassword, 500, "").ConnectionString;
 
                         OcmdVersion = Calleria.Tools.Common.SQLCMD.executeScalar("select bi_version from biznsnow_info", BIZNSNOWConnectionString, 500);
                         // A missing row or an empty bi_version counts as version 0, so every
@@ -121,7 +121,7 @@ namespace Calleria.ServicePack
                         }
 
                         List<string> scriptFileNames = new List<string>();
-                        CalleriaSoft.Common.IniParser objlicense = new CalleriaSoft.Common.IniParser(PatchConfigFile);
+                        GarreDor.Common.IniParser objlicense = new GarreDor.Common.IniParser(PatchConfigFile);
                         string[] sectlicense = objlicense.EnumSection("BIZNSNOW_SCRIPT");
                         for (int i = 0; i < sectlicense.Length; i++)
                         {
@@ -207,9 +207,9 @@ namespace Calleria.ServicePack
                             if (System.IO.File.Exists(webConfigFileName))
                             {
                                 Calleria.Tools.Common.IniFile objWebConfig = new Calleria.Tools.Common.IniFile(webConfigFileName);
-                                objWebConfig.Write("Server", CalleriaSoft.Common.GlobalVariables.ServerName, "BiznsNowConnection");
-                                objWebConfig.Write("Instance", CalleriaSoft.Common.GlobalVariables.SqlInstanceName, "BiznsNowConnection");
-                                objWebConfig.Write("Port", CalleriaSoft.Common.GlobalVariables.SqlPort, "BiznsNowConnection");
+                                objWebConfig.Write("Server", GarreDor.Common.GlobalVariables.ServerName, "BiznsNowConnection");
+                                objWebConfig.Write("Instance", GarreDor.Common.GlobalVariables.SqlInstanceName, "BiznsNowConnection");
+                                objWebConfig.Write("Port", GarreDor.Common.GlobalVariables.SqlPort, "BiznsNowConnection");
                                 objWebConfig.Write("Database", "calleria_BiznsNow", "BiznsNowConnection");
                                 objWebConfig.Write("UserId", "<ENCRYPTED_SQL_USER_ID>", "BiznsNowConnection");
                                 objWebConfig.Write("Password", "<ENCRYPTED_SQL_PASSWORD>", "BiznsNowConnection");
@@ -382,9 +382,9 @@ namespace Calleria.ServicePack
             // Returns true when a patch was started or both databases already report the same
             // version. It returns false on a missing config file, on any error, or when no key
             // fits the range.
-            CalleriaSoft.Common.GlobalVariables.ReadINI();
+            GarreDor.Common.GlobalVariables.ReadINI();
             bool start_execute = false;
-            string PatchConfigFile = CalleriaSoft.Common.GlobalVariables.installpath + "\\wosscript\\PATCHCONFIG.INI";
+            string PatchConfigFile = GarreDor.Common.GlobalVariables.installpath + "\\wosscript\\PATCHCONFIG.INI";
             if (File.Exists(PatchConfigFile) == false)
             {
                 queryExecuteLog.write(ref rtb_ScriptExecuteProcess, "Patch Config File Missing", true, false);
@@ -422,7 +422,7 @@ namespace Calleria.ServicePack
                 decimal.TryParse(ocmdResult.ToString(), out currentVersion);
                 decimal.TryParse(ocmdResultLocal.ToString(), out setupVersion);
 
-                CalleriaSoft.Common.IniParser objlicense = new CalleriaSoft.Common.IniParser(PatchConfigFile);
+                GarreDor.Common.IniParser objlicense = new GarreDor.Common.IniParser(PatchConfigFile);
                 string[] sectlicense = objlicense.EnumSection("WSORDER_SCRIPT");
                 decimal patchVersion = 0;
                 for (int i = 0; i <= sectlicense.Length - 1; i++)
@@ -444,7 +444,7 @@ namespace Calleria.ServicePack
                     queryExecuteLog.write(ref rtb_ScriptExecuteProcess, "Found New Version Script File.", true, false);
                     // The bool returned by start is ignored, so start_execute stays true even when
                     // the patch failed.
-                    start(ref rtb_ScriptExecuteProcess, progressBar1, CalleriaSoft.Common.GlobalVariables.installpath + "\\wosscript\\PATCHCONFIG.INI", CalleriaSoft.Common.GlobalVariables.installpath, currentVersion, patchVersion, workstationid);
+                    start(ref rtb_ScriptExecuteProcess, progressBar1, GarreDor.Common.GlobalVariables.installpath + "\\wosscript\\PATCHCONFIG.INI", GarreDor.Common.GlobalVariables.installpath, currentVersion, patchVersion, workstationid);
                 }
                 else if (currentVersion.Equals(setupVersion))
                 {
@@ -498,7 +498,7 @@ namespace Calleria.ServicePack
                     return false;
                 }
 
-                CalleriaSoft.Common.IniParser objlicense = new CalleriaSoft.Common.IniParser(patchConfigFilePath);
+                GarreDor.Common.IniParser objlicense = new GarreDor.Common.IniParser(patchConfigFilePath);
                 // Only the USER_TABLE count is used. A database with no user tables is treated as
                 // not set up and left unpatched.
                 DataTable dt = Calleria.Tools.Common.SQLDT.dataTable("SELECT isnull(count(type_desc),0) as [Total Count],type_desc as [Type] FROM sys.objects where type_desc  in('USER_TABLE','SQL_SCALAR_FUNCTION','SQL_STORED_PROCEDURE','VIEW') group by type_desc  order by type_desc", wsorderConnectionString, 500);

@@ -8,8 +8,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
-using CalleriaSoft.Common;
-using CalleriaSoft.Utilities;
+using GarreDor.Common;
+using GarreDor.Utilities;
 using Calleria.Tools.Common;
 using Calleria.Tools.Config.UI;
 using Calleria.Activation;
@@ -954,7 +954,7 @@ namespace Calleria.ServicePack
                     // compared.
                     if (!string.IsNullOrEmpty(sInstallProcess) && !sInstallProcess.Equals("Started"))
                     {
-                        sInstallProcess = CalleriaSoft.Utilities.CryptoGraphy.DecryptText(sInstallProcess);
+                        sInstallProcess = GarreDor.Utilities.CryptoGraphy.DecryptText(sInstallProcess);
                     }
                     // Only a completed or activated install loads versions and licence. Otherwise
                     // the setup message is shown at the end.

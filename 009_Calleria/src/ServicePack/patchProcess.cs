@@ -14,8 +14,9 @@ using Calleria.Activation;
 using Calleria.DataSync;
 using Calleria.IISConfig_FolderShare;
 using Calleria.Tools.Common;
-using CalleriaSoft.Common;
-using CalleriaSoft.Utilities;
+using GarreDor.Common;
+using GarreDor.Utilities;
+using static Calleria.ServicePack.ServicePack;
 
 namespace Calleria.ServicePack
 {

@@ -3002,7 +3002,7 @@ namespace PrjPrinter
             string StrPath;
             try
             {
-                StrPath = Directory.GetCurrentDirectory();
+                StrPath = Application.StartupPath;
                 if (!Directory.Exists(Path.Combine(StrPath, "DotMatrixBillPrint")))
                 {
                     Directory.CreateDirectory(Path.Combine(StrPath, "DotMatrixBillPrint"));

@@ -386,7 +386,7 @@ namespace PrjPrinter
                 var property = TypeDescriptor.GetProperties(this.GetType())["Inputtext"];
                 var attribute = (ReadOnlyAttribute)property.Attributes[typeof(ReadOnlyAttribute)];
                 FieldInfo fieldToChange = attribute.GetType().
-                GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance);
+                GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance) ?? attribute.GetType().GetField("<IsReadOnly>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (Cnttype == Controltype.Label)
                 { fieldToChange.SetValue(attribute, false); }
                 else
@@ -407,7 +407,7 @@ namespace PrjPrinter
 
                 PropertyDescriptor descriptor7 = TypeDescriptor.GetProperties(this.GetType())["IntFrontSpace"];
                 BrowsableAttribute attribute7 = (BrowsableAttribute)descriptor7.Attributes[typeof(BrowsableAttribute)];
-                FieldInfo fieldToChange7 = attribute7.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance);
+                FieldInfo fieldToChange7 = attribute7.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance) ?? attribute7.GetType().GetField("<Browsable>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
                 // Front Space is only shown in DotMatrix mode when manual spacing equals 1, so
                 // Intmanualsapace must be set before printmode.
                 if (printmode == printmode.DotMatrix && Intmanualsapace == 1)
@@ -422,7 +422,7 @@ namespace PrjPrinter
 
                 PropertyDescriptor descriptor1 = TypeDescriptor.GetProperties(this.GetType())["FontSize"];
                 BrowsableAttribute attribute1 = (BrowsableAttribute)descriptor1.Attributes[typeof(BrowsableAttribute)];
-                FieldInfo fieldToChange1 = attribute1.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance);                
+                FieldInfo fieldToChange1 = attribute1.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance) ?? attribute1.GetType().GetField("<Browsable>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);                
                 // Size and style are hidden in DotMatrix mode, but colour is shown only in that
                 // mode.
                 if (printmode == printmode.DotMatrix)
@@ -436,7 +436,7 @@ namespace PrjPrinter
 
                 PropertyDescriptor descriptor2 = TypeDescriptor.GetProperties(this.GetType())["Bold"];
                 BrowsableAttribute attribute2 = (BrowsableAttribute)descriptor2.Attributes[typeof(BrowsableAttribute)];
-                FieldInfo fieldToChange2 = attribute2.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance);
+                FieldInfo fieldToChange2 = attribute2.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance) ?? attribute2.GetType().GetField("<Browsable>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (printmode == printmode.DotMatrix)
                 {
                     fieldToChange2.SetValue(attribute2, false);
@@ -448,7 +448,7 @@ namespace PrjPrinter
 
                 PropertyDescriptor descriptor3 = TypeDescriptor.GetProperties(this.GetType())["UnderLine"];
                 BrowsableAttribute attribute3 = (BrowsableAttribute)descriptor3.Attributes[typeof(BrowsableAttribute)];
-                FieldInfo fieldToChange3 = attribute3.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance);
+                FieldInfo fieldToChange3 = attribute3.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance) ?? attribute3.GetType().GetField("<Browsable>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (printmode == printmode.DotMatrix)
                 {
                     fieldToChange3.SetValue(attribute3, false);
@@ -460,7 +460,7 @@ namespace PrjPrinter
 
                 PropertyDescriptor descriptor4 = TypeDescriptor.GetProperties(this.GetType())["Italic"];
                 BrowsableAttribute attribute4 = (BrowsableAttribute)descriptor4.Attributes[typeof(BrowsableAttribute)];
-                FieldInfo fieldToChange4 = attribute4.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance);
+                FieldInfo fieldToChange4 = attribute4.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance) ?? attribute4.GetType().GetField("<Browsable>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (printmode == printmode.DotMatrix)
                 {
                     fieldToChange4.SetValue(attribute4, false);
@@ -472,7 +472,7 @@ namespace PrjPrinter
 
                 PropertyDescriptor descriptor5 = TypeDescriptor.GetProperties(this.GetType())["FColor"];
                 BrowsableAttribute attribute5 = (BrowsableAttribute)descriptor5.Attributes[typeof(BrowsableAttribute)];
-                FieldInfo fieldToChange5 = attribute5.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance);
+                FieldInfo fieldToChange5 = attribute5.GetType().GetField("Browsable", BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.Instance) ?? attribute5.GetType().GetField("<Browsable>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (printmode == printmode.DotMatrix)
                 {
                     fieldToChange5.SetValue(attribute5, true);

@@ -213,6 +213,8 @@ namespace Calleria.Activation
         public long CustomerId { get; set; }
         public string SecureId { get; set; }
         public bool StandbyServerViewMode { get; set; }
+        public string SystemName { get; set; }
+        public string SystemIdentificationName { get; set; }
     }
 
     public class lstActivate3rdPartyDetails

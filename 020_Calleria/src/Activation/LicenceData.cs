@@ -59,6 +59,12 @@ namespace Calleria.Activation
             return dt;
         }
 
+        /// <summary>Closes a connection the caller opened for a licence query.</summary>
+        public static void closeConnection(SqlConnection sqlConnection)
+        {
+            SQLConnection.Close(sqlConnection);
+        }
+
         public static void closeConnection()
         {
             if (connection != null)
@@ -219,6 +225,31 @@ namespace Calleria.Activation
         public static string ConfigIniFileKeyValue(string installPath, string key)
         {
             return new IniFile(installPath + "\\" + GlobalVariables.ConfigIniFileName).Read(key, GlobalVariables.ConfigIniSection);
+        }
+    }
+
+    /// <summary>
+    /// While a service pack or a database restore runs, kills every second the other SQL Server sessions (all but
+    /// the workstation ids in excludeWorkstationID, a quoted SQL list like 'VSTSP','host'), until stopKillSPID.
+    /// process is the System.Threading.Timer callback.
+    /// </summary>
+    public static class KillSPID
+    {
+        public static string excludeWorkstationID = "";
+        public static bool stopKillSPID = false;
+
+        public static void process(object state)
+        {
+            if (stopKillSPID) { return; }
+            try
+            {
+                GlobalVariables.ReadINI();
+                SQLDB.KillAllSPID(GlobalVariables.ServerName, GlobalVariables.SqlInstanceName, GlobalVariables.SqlPort, GlobalVariables.SqlUserId, GlobalVariables.SqlPassword, excludeWorkstationID);
+            }
+            catch (Exception ex)
+            {
+                new Log().WriteErrorLog(ex);
+            }
         }
     }
 

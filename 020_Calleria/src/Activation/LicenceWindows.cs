@@ -119,7 +119,9 @@ namespace Calleria.Activation
             DBConversion,
             Register_Standby_Server,
             Database_Lock,
-            Database_Unlock
+            Database_Unlock,
+            AMC_Client,
+            tallySetting
         }
 
         public static long loginUserId = 0;
@@ -127,38 +129,21 @@ namespace Calleria.Activation
         public static string loginUserMobileNumber = "";
         public static int loginCRMCategoryID = 0;
 
-        /// <summary>
-        /// Shows the CRM sign-in; true when the CRM server accepts the user. crmCategoryId is the CRM category the
-        /// login is asked for ("1" customer, "4" vendor support).
-        /// </summary>
+        /// <summary>Shows the CRM sign-in (CRMLogin); true when the CRM server accepts the user.</summary>
         public static bool LoginScreen(loginType type, string crmCategoryId, bool showCancel)
         {
-            using (LoginForm form = new LoginForm("CRM Login", showCancel))
+            using (CRMLogin form = new CRMLogin(type, crmCategoryId, showCancel))
             {
-                while (form.ShowDialog() == DialogResult.OK)
+                form.ShowDialog();
+                if (form.loginAccept)
                 {
-                    objCRMLogin ocl = new objCRMLogin()
-                    {
-                        LoginTypeId = (int)type,
-                        LoginName = form.UserName,
-                        Password = form.Password,
-                        SystemName = Environment.MachineName,
-                        SystemIP = localIP(),
-                        CRMCategoryID = Convert.ToInt32(crmCategoryId)
-                    };
-                    objCRMLogin res = CRMServerRequest.crmLogin(ocl);
-                    if (!res.Error)
-                    {
-                        loginUserId = res.LoginId;
-                        loginUserName = res.LoginName;
-                        loginUserMobileNumber = res.MobileNumber;
-                        loginCRMCategoryID = res.CRMCategoryID;
-                        return true;
-                    }
-                    MessageBox.Show(res.Message, aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    loginUserId = form.loginUserId;
+                    loginUserName = form.loginUserName;
+                    loginUserMobileNumber = form.loginUserMobileNumber;
+                    loginCRMCategoryID = form.loginCRMCategoryID;
                 }
+                return form.loginAccept;
             }
-            return false;
         }
 
         /// <summary>
@@ -166,7 +151,7 @@ namespace Calleria.Activation
         /// </summary>
         public static bool LocalLoginScreen()
         {
-            using (LoginForm form = new LoginForm("Local Login", true))
+            using (CRMLogin form = new CRMLogin("Local Login", true))
             {
                 while (form.ShowDialog() == DialogResult.OK)
                 {
@@ -185,6 +170,67 @@ namespace Calleria.Activation
             }
             return false;
         }
+    }
+
+    /// <summary>
+    /// The CRM sign-in window: login name and password checked by the CRM licence server (GetCRMLogin) for the
+    /// login type and CRM category asked ("1" customer, "4" vendor support); loginAccept when accepted.
+    /// </summary>
+    public class CRMLogin : Form
+    {
+        public bool loginAccept = false;
+        public long loginUserId = 0;
+        public string loginUserName = "";
+        public string loginUserMobileNumber = "";
+        public int loginCRMCategoryID = 0;
+
+        TextBox txtUser = new TextBox() { Dock = DockStyle.Top };
+        TextBox txtPassword = new TextBox() { Dock = DockStyle.Top, UseSystemPasswordChar = true };
+        internal string UserName { get { return txtUser.Text.Trim(); } }
+        internal string Password { get { return txtPassword.Text; } }
+
+        public CRMLogin(LoginCRM.loginType type, string crmCategoryId, bool showCancel) : this("CRM Login", showCancel)
+        {
+            ((Button)this.AcceptButton).Click += (s, e) =>
+            {
+                objCRMLogin ocl = new objCRMLogin()
+                {
+                    LoginTypeId = (int)type,
+                    LoginName = UserName,
+                    Password = Password,
+                    SystemName = Environment.MachineName,
+                    SystemIP = localIP(),
+                    CRMCategoryID = Convert.ToInt32(crmCategoryId)
+                };
+                objCRMLogin res = CRMServerRequest.crmLogin(ocl);
+                if (res.Error)
+                {
+                    MessageBox.Show(res.Message, aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    this.DialogResult = DialogResult.None;
+                    return;
+                }
+                loginAccept = true;
+                loginUserId = res.LoginId;
+                loginUserName = res.LoginName;
+                loginUserMobileNumber = res.MobileNumber;
+                loginCRMCategoryID = res.CRMCategoryID;
+            };
+        }
+
+        internal CRMLogin(string title, bool showCancel)
+        {
+            LicenceWindowLayout.Build(this, title, "Login name and password", Color.Black);
+            this.Controls.Add(txtPassword);
+            this.Controls.Add(txtUser);
+            txtUser.BringToFront();
+            txtPassword.BringToFront();
+            if (showCancel)
+            {
+                Button btnCancel = new Button() { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
+                ((Button)this.AcceptButton).Parent.Controls.Add(btnCancel);
+                this.CancelButton = btnCancel;
+            }
+        }
 
         static string localIP()
         {
@@ -193,29 +239,6 @@ namespace Calleria.Activation
                 if (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) { return ip.ToString(); }
             }
             return "";
-        }
-
-        class LoginForm : Form
-        {
-            TextBox txtUser = new TextBox() { Dock = DockStyle.Top };
-            TextBox txtPassword = new TextBox() { Dock = DockStyle.Top, UseSystemPasswordChar = true };
-            public string UserName { get { return txtUser.Text.Trim(); } }
-            public string Password { get { return txtPassword.Text; } }
-
-            public LoginForm(string title, bool showCancel)
-            {
-                LicenceWindowLayout.Build(this, title, "Login name and password", Color.Black);
-                this.Controls.Add(txtPassword);
-                this.Controls.Add(txtUser);
-                txtUser.BringToFront();
-                txtPassword.BringToFront();
-                if (showCancel)
-                {
-                    Button btnCancel = new Button() { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-                    ((Button)this.AcceptButton).Parent.Controls.Add(btnCancel);
-                    this.CancelButton = btnCancel;
-                }
-            }
         }
     }
 

@@ -28,9 +28,27 @@ namespace Backend.Tests.Printer
             {
                 root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
             }
-            int port = FreePort();
+            // PRINTER_TESTS_SQLPORT: use a stand-in that is already running there (fresh schema) instead.
+            string given = Environment.GetEnvironmentVariable("PRINTER_TESTS_SQLPORT");
+            int port = string.IsNullOrEmpty(given) ? FreePort() : int.Parse(given);
             dataFolder = Path.Combine(Path.GetTempPath(), "printer-tests-" + Guid.NewGuid().ToString("N"));
-            // The stand-in is built into a slot of its own, then started from its dll so that it can be stopped.
+            if (string.IsNullOrEmpty(given))
+            {
+                server = StartStandIn(root, port, dataFolder);
+            }
+            GlobalVariables.ConnectionString = "Data Source=127.0.0.1," + port + ";Initial Catalog=calleria;User ID=sa;Password=sa;Pooling=false";
+            GlobalVariables.companyCode = CompanyCode;
+            GlobalVariables.TranYear = TranYear;
+
+            DatabaseUtil db = new DatabaseUtil();
+            db.ExecuteStatement("insert into sales_header (sh_seqno, sh_companyid, sh_tranyear, sh_billserial, sh_billno, sh_billdate, sh_billmode, sh_custcode, sh_custname, sh_grossamount, sh_billamount) values (" + Seqno + ", 1, '2024', 'A', 77, '2024-05-02', 0, 5, 'Ravi Stores', 250, 250)");
+            db.ExecuteStatement("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) values (" + Seqno + ", 1, '2024', 1, 11, 'Paracetamol 500', 10, 15, 150)");
+            db.ExecuteStatement("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) values (" + Seqno + ", 1, '2024', 2, 12, 'Cough Syrup', 2, 50, 100)");
+        }
+
+        /// <summary>Builds the stand-in into a slot of its own and starts it from its dll, so that it can be stopped.</summary>
+        private static Process StartStandIn(string root, int port, string dataFolder)
+        {
             string project = Path.Combine(root, "stubs", "SqlServer");
             ProcessStartInfo build = new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q -nologo");
             build.UseShellExecute = false;
@@ -46,21 +64,14 @@ namespace Backend.Tests.Printer
                 "\"" + dll + "\" --port " + port + " --browser-port 0 --fresh --data \"" + dataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"");
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
-            server = Process.Start(info);
+            Process server = Process.Start(info);
             // The stand-in says so when it listens.
             string line;
             while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
             {
             }
             new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
-            GlobalVariables.ConnectionString = "Data Source=127.0.0.1," + port + ";Initial Catalog=calleria;User ID=sa;Password=sa;Pooling=false";
-            GlobalVariables.companyCode = CompanyCode;
-            GlobalVariables.TranYear = TranYear;
-
-            DatabaseUtil db = new DatabaseUtil();
-            db.ExecuteStatement("insert into sales_header (sh_seqno, sh_companyid, sh_tranyear, sh_billserial, sh_billno, sh_billdate, sh_billmode, sh_custcode, sh_custname, sh_grossamount, sh_billamount) values (" + Seqno + ", 1, '2024', 'A', 77, '2024-05-02', 0, 5, 'Ravi Stores', 250, 250)");
-            db.ExecuteStatement("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) values (" + Seqno + ", 1, '2024', 1, 11, 'Paracetamol 500', 10, 15, 150)");
-            db.ExecuteStatement("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) values (" + Seqno + ", 1, '2024', 2, 12, 'Cough Syrup', 2, 50, 100)");
+            return server;
         }
 
         private static int FreePort()
@@ -73,7 +84,7 @@ namespace Backend.Tests.Printer
         }
 
         /// <summary>A laser profile for sales bills (A5-like page) with a header field, a label and two detail fields.</summary>
-        public int CreateSalesProfile(string name)
+        public int CreateSalesProfile(string name, int printerType = 0, string printer = "PDF", int isDefault = 0)
         {
             ClsPrintsave save = new ClsPrintsave();
             save.ClearData();
@@ -87,7 +98,9 @@ namespace Backend.Tests.Printer
             save.DblPPH_PageFooter = 10;
             save.DblPPH_PaperFooter = 20;
             save.IntPPH_NoOfCopy = 1;
-            save.StrPPH_PrinterName = "PDF";
+            save.IntPPH_PrinterType = printerType;
+            save.IntPPH_Default = isDefault;
+            save.StrPPH_PrinterName = printer;
             save.SavePrintHeaderData();
             AddItem(save, "Field", "FBillno", "", 1, 20, 20);
             AddItem(save, "Label", "Text0", "INVOICE", 1, 250, 20);
@@ -123,12 +136,20 @@ namespace Backend.Tests.Printer
             GlobalVariables.ConnectionString = "";
             try
             {
-                if (!server.HasExited)
+                if (server != null && !server.HasExited)
                 {
                     server.Kill();
+                    server.WaitForExit(5000);
+                }
+                if (Directory.Exists(dataFolder))
+                {
+                    Directory.Delete(dataFolder, true);
                 }
             }
             catch (InvalidOperationException)
+            {
+            }
+            catch (IOException)
             {
             }
         }

@@ -731,7 +731,15 @@ namespace Calleria.Activation
             StandbyServer = 5,
             StandbyServerView = 6,
             StandbyServerClient = 7,
-            BiznsNow = 8
+            BiznsNow = 8,
+            Useraccesscontrol = 9,
+            // names the newer callers use for the same add-ons
+            WebOrderPackage = webOrder,
+            MobileSalesOrderPackage = smartOrder,
+            TallyImportExport = TallyAdapter,
+            Standby_Server = StandbyServer,
+            Standby_Server_View_Mode = StandbyServerView,
+            Standby_Server_Client = StandbyServerClient
         }
 
         /// <summary>

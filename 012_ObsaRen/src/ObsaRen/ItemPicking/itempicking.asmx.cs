@@ -580,7 +580,7 @@ namespace ObsaRen.ItemPicking
                 string showlogin = JObject.Parse(data)["showlogin"].ToString();
                 string deviceidquery = "update mobile_tablet_register set mtr_companyid=" + SqlNumber(cmpid) + " where mtr_id='" + SqlString(deviceid) + "'";
                 string showloginquery = "update mobile_tablet_register set mtr_show_login='" + SqlString(showlogin) + "' where mtr_id='" + SqlString(deviceid) + "'";
-                object output = SQLCMD.executeQueryBeginCommit((new List<string> { deviceidquery, showloginquery }), SQLConnection.getServerConnection(500, ""), 500);
+                SQLCMD.executeQueryBeginCommit((new List<string> { deviceidquery, showloginquery }), SQLConnection.getServerConnection(500, ""), 500);
                 objmsg.successmessage = "Record Updated SuccessFully,Please Reopen The App..!";
             }
             catch (Exception ex)

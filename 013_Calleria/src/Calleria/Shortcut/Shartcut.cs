@@ -31,7 +31,6 @@ namespace Calleria.Shortcut
             this.noi_Shortcut.Text = this.Text;
             this.noi_Shortcut.Icon = this.Icon;
             this.noi_Shortcut.ContextMenuStrip = new ContextMenuStrip();
-            this.noi_Shortcut.DoubleClick += (s, e) => { Show(); Activate(); };
             this.noi_Shortcut.Visible = true;
             this.FormClosed += (s, e) => this.noi_Shortcut.Dispose();
 
@@ -107,6 +106,8 @@ namespace Calleria.Shortcut
                 {
                     new Log().WriteServerIISErrorLog("OnlineOrderSetting", ex);
                 }
+                // Load builds the dashboard from the setting and hides it behind its own tray icon.
+                this.oodd.Show();
             }
             objOnlineOrderDashboard oodb = null;
             objWebServerSettingDetail owssd = null;
@@ -118,8 +119,8 @@ namespace Calleria.Shortcut
             {
                 new Log().WriteServerIISErrorLog("OnlineOrderDashboardData", ex);
             }
-            this.oodd.Show();
             this.oodd.setobjOnlineOrderDashboard(ref oodb, ref owssd);
+            this.oodd.Show();
         }
     }
 }

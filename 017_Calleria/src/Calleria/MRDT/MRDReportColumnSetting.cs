@@ -58,7 +58,7 @@ namespace Calleria.MRDT
                 // Splits the label row evenly from the start; see the resize handler.
                 spc_Main_Resize(spc_Main, new EventArgs());
             }
-            catch (Exception e) { MessageBox.Show(e.Message, Calleria.Tools.Common.aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Error); }
+            catch (Exception e) { MessageBox.Show(e.Message, aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Error); }
         }
 
         private void cb_CompanyName_SelectedIndexChanged(object sender, EventArgs e)
@@ -134,7 +134,7 @@ namespace Calleria.MRDT
                 dgv_ColumnSetting.Columns["Column Type"].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
                 dgv_ColumnSetting.Columns["Visible"].Width = 60;
             }
-            catch (Exception e) { MessageBox.Show(e.Message, Calleria.Tools.Common.aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Error); }
+            catch (Exception e) { MessageBox.Show(e.Message, aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Error); }
         }
 
         private void but_Close_Click(object sender, EventArgs e)
@@ -173,7 +173,7 @@ namespace Calleria.MRDT
                 else
                 { MessageBox.Show("No changes.", aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Information); }
             }
-            catch (Exception e2) { MessageBox.Show(e2.Message, Calleria.Tools.Common.aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Error); }
+            catch (Exception e2) { MessageBox.Show(e2.Message, aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Error); }
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace Calleria.MRDT
                             MessageBox.Show("MRDT ID " + CompanyId + " not found.", aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                     }
-                    catch (Exception c) { MessageBox.Show(c.Message, Calleria.Tools.Common.aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Information); }
+                    catch (Exception c) { MessageBox.Show(c.Message, aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Information); }
                 }
                 else
                 {

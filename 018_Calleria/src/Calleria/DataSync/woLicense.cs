@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Calleria.Tools;
 using Calleria.Tools.Common;
 using System.Data;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 
 namespace Calleria.DataSync
 {
@@ -35,7 +35,7 @@ namespace Calleria.DataSync
         /// </summary>
         public static void Update()
         {
-            CalleriaSoft.Common.GlobalVariables.ReadINI();
+            GarreDor.Common.GlobalVariables.ReadINI();
 
             var Data = RegistrationLicenseData.getData("");
 

@@ -74,7 +74,7 @@ namespace Calleria.DataSyncService
         protected override void OnStart(string[] args)
         {
             variableReset();
-            CalleriaSoft.Common.GlobalVariables.ReadINI();
+            GarreDor.Common.GlobalVariables.ReadINI();
 
             timerServiceStart = new System.Timers.Timer();
             timerServiceStart.Elapsed -= new ElapsedEventHandler(timerServiceStart_Tick);
@@ -173,7 +173,7 @@ namespace Calleria.DataSyncService
                     return;
                 }
 
-                if (CalleriaSoft.Common.GlobalVariables.IsServer)
+                if (GarreDor.Common.GlobalVariables.IsServer)
                 {
                     // When SQL Server is not running, the tick logs the error and re-arms itself,
                     // so the service waits for SQL Server instead of failing.
@@ -187,7 +187,7 @@ namespace Calleria.DataSyncService
                     }
 
                     sqlConID = 0;
-                    dbl = new Calleria.Tools.Common.DataBaseLock(CalleriaSoft.Common.GlobalVariables.ServerName + @"\" + CalleriaSoft.Common.GlobalVariables.SqlInstanceName, CalleriaSoft.Common.GlobalVariables.SqlUserId, CalleriaSoft.Common.GlobalVariables.SqlPassword, "DataSyncService");
+                    dbl = new Calleria.Tools.Common.DataBaseLock(GarreDor.Common.GlobalVariables.ServerName + @"\" + GarreDor.Common.GlobalVariables.SqlInstanceName, GarreDor.Common.GlobalVariables.SqlUserId, GarreDor.Common.GlobalVariables.SqlPassword, "DataSyncService");
                     ls_SQLCon = Calleria.Tools.Common.SQLConnection.getServerConnection(500, "");
 
                     string tmp_crm_data = Calleria.Tools.Common.SQLCMD.getFieldValue("select rm_data from registration_master", ls_SQLCon, 500);
@@ -266,7 +266,7 @@ namespace Calleria.DataSyncService
                 pvlog.WriteDataSyncLog("ServiceStartError", ex);
                 // On a server, a failed start attempt is retried on the next one-second tick. On a
                 // client the timer stays stopped.
-                if (CalleriaSoft.Common.GlobalVariables.IsServer)
+                if (GarreDor.Common.GlobalVariables.IsServer)
                 {
                     startedSuccess = false;
                     timeStartStop(ref this.timerServiceStart, true);
@@ -358,7 +358,7 @@ namespace Calleria.DataSyncService
                 ServiceController sqlStatusCheck = new ServiceController("MSSQL$VSTPL");
                 if (sqlStatusCheck.Status == ServiceControllerStatus.Running)
                 {
-                    string resp = SQLDB.checkDBLock(CalleriaSoft.Common.GlobalVariables.ServerName, CalleriaSoft.Common.GlobalVariables.SqlInstanceName, CalleriaSoft.Common.GlobalVariables.SqlPort, CalleriaSoft.Common.GlobalVariables.SqlUserId, CalleriaSoft.Common.GlobalVariables.SqlPassword, "DBMaintainOpen");
+                    string resp = SQLDB.checkDBLock(GarreDor.Common.GlobalVariables.ServerName, GarreDor.Common.GlobalVariables.SqlInstanceName, GarreDor.Common.GlobalVariables.SqlPort, GarreDor.Common.GlobalVariables.SqlUserId, GarreDor.Common.GlobalVariables.SqlPassword, "DBMaintainOpen");
                     // An empty reply from checkDBLock means no "DBMaintainOpen" lock. Any other
                     // reply skips this cycle but leaves the existing timers running.
                     if (resp.Equals(""))
@@ -1237,7 +1237,7 @@ namespace Calleria.DataSyncService
             timeStartStop(ref this.timer3rdPartyRequest, false);
             try
             {
-                string resp = SQLDB.checkDBLock(CalleriaSoft.Common.GlobalVariables.ServerName, CalleriaSoft.Common.GlobalVariables.SqlInstanceName, CalleriaSoft.Common.GlobalVariables.SqlPort, CalleriaSoft.Common.GlobalVariables.SqlUserId, CalleriaSoft.Common.GlobalVariables.SqlPassword, "DBMaintainOpen");
+                string resp = SQLDB.checkDBLock(GarreDor.Common.GlobalVariables.ServerName, GarreDor.Common.GlobalVariables.SqlInstanceName, GarreDor.Common.GlobalVariables.SqlPort, GarreDor.Common.GlobalVariables.SqlUserId, GarreDor.Common.GlobalVariables.SqlPassword, "DBMaintainOpen");
                 if (resp.Equals(""))
                 {
                     pvlog.Write3rdPartyAPISyncInformationLog("3rdParty_DataSyncService", "PostProcess", "Post Process DataCheck Started", false, false);

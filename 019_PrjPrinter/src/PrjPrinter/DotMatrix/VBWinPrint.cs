@@ -94,7 +94,8 @@ namespace DotMatrix
                 doc.DefaultPageSettings.Landscape = paperLandscape;
                 doc.PrintPage += (sender, e) =>
                 {
-                    e.Graphics.PageUnit = GraphicsUnit.Millimeter;
+                    // The page is drawn in the printer graphics' own unit, hundredths of an inch.
+                    const float unit = 100f / 25.4f;
                     if (pageIndex < job.Count)
                     {
                         foreach (TextItem item in job[pageIndex])
@@ -109,7 +110,7 @@ namespace DotMatrix
                                     format.Alignment = item.Align == 2 ? StringAlignment.Far : StringAlignment.Center;
                                     x = item.Align == 2 ? item.XMM + item.WidthMM : item.XMM + item.WidthMM / 2;
                                 }
-                                e.Graphics.DrawString(item.Text, font, brush, x, item.YMM, format);
+                                e.Graphics.DrawString(item.Text, font, brush, x * unit, item.YMM * unit, format);
                             }
                         }
                     }

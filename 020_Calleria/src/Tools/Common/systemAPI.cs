@@ -11,7 +11,8 @@ using System.Windows.Forms;
 namespace Calleria.Tools.Common
 {
     /// <summary>
-    /// Operating-system helpers the programs call: Windows services, processes, folders, IIS.
+    /// Operating-system helpers the programs call: Windows services, processes, folders, IIS. Where there is no
+    /// Windows service manager (Mono/Linux) service status comes from WindowsServiceStandIn (stubs/ServiceController).
     /// </summary>
     public static class systemAPI
     {
@@ -49,6 +50,10 @@ namespace Calleria.Tools.Common
         /// </summary>
         public static void WindowsService(string serviceName, serviceAction action)
         {
+            if (!WindowsServiceStandIn.IsWindows)
+            {
+                WindowsServiceStandIn.Control(serviceName, action.ToString());
+            }
             using (ServiceController service = new ServiceController(serviceName))
             {
                 TimeSpan timeout = TimeSpan.FromMinutes(1);
@@ -88,6 +93,10 @@ namespace Calleria.Tools.Common
 
         public static bool SQLServiceIsRunning(string serviceName)
         {
+            if (!WindowsServiceStandIn.IsWindows)
+            {
+                return WindowsServiceStandIn.Status(serviceName) == ServiceControllerStatus.Running;
+            }
             using (ServiceController service = new ServiceController(serviceName))
             {
                 return service.Status == ServiceControllerStatus.Running;
@@ -96,6 +105,10 @@ namespace Calleria.Tools.Common
 
         public static bool SQLServiceIsStoped(string serviceName)
         {
+            if (!WindowsServiceStandIn.IsWindows)
+            {
+                return WindowsServiceStandIn.Status(serviceName) == ServiceControllerStatus.Stopped;
+            }
             using (ServiceController service = new ServiceController(serviceName))
             {
                 return service.Status == ServiceControllerStatus.Stopped;
@@ -105,13 +118,18 @@ namespace Calleria.Tools.Common
         /// <summary>IIS (World Wide Web Publishing Service) start/stop/restart through iisreset.</summary>
         public static void IISService(serviceAction action)
         {
+            if (!WindowsServiceStandIn.IsWindows)
+            {
+                // No IIS (iisreset) here: the sites run on the IIS stand-in (stubs/IISHost), which keeps running.
+                return;
+            }
             SYSBatFileExecute.IISService(action);
         }
 
         /// <summary>Throws when IIS (service W3SVC) is not installed.</summary>
         public static void IISServiceIsInstalled()
         {
-            if (!ServiceController.GetServices().Any(s => s.ServiceName.Equals("W3SVC", StringComparison.OrdinalIgnoreCase)))
+            if (WindowsServiceStandIn.IsWindows && !ServiceController.GetServices().Any(s => s.ServiceName.Equals("W3SVC", StringComparison.OrdinalIgnoreCase)))
             {
                 throw new Exception("IIS service is not installed.");
             }

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using Calleria.Tools.Common;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 namespace Calleria.DataSync
 {
     /// <summary>

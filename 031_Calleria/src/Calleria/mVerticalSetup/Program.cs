@@ -15,8 +15,8 @@ namespace Calleria.mVerticalSetup
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             // ReadINI runs before IsServer is read.
-            CalleriaSoft.Common.GlobalVariables.ReadINI();
-            bool isServer = CalleriaSoft.Common.GlobalVariables.IsServer;
+            GarreDor.Common.GlobalVariables.ReadINI();
+            bool isServer = GarreDor.Common.GlobalVariables.IsServer;
 
             // Only a server goes on. A client gets a message, and the process ends without opening
             // any form.

@@ -11,8 +11,8 @@ using Calleria.DataSync;
 using Calleria.Shortcut;
 using Calleria.Tools.Common;
 
-using CalleriaSoft.Common;
-using CalleriaSoft.Utilities;
+using GarreDor.Common;
+using GarreDor.Utilities;
 
 namespace Calleria.mVerticalSetup
 {
@@ -771,7 +771,7 @@ namespace Calleria.mVerticalSetup
 
                 try
                 {
-                    CalleriaSoft.Common.CommonUtil.GSTCodeValidate(txt_GSTNo.Text, txt_GSTNo.Text.Substring(0, 2), true);
+                    GarreDor.Common.CommonUtil.GSTCodeValidate(txt_GSTNo.Text, txt_GSTNo.Text.Substring(0, 2), true);
                 }
                 catch (Exception ex)
                 {
@@ -807,7 +807,7 @@ namespace Calleria.mVerticalSetup
                     {
                         writeMessageTextBoax("Backup File Download Going On.");
 
-                        DownloadFile dF = new DownloadFile("http://software.example/downloads/freshdb/", PublicVariable.DatabaseVersion + ".bak", PublicVariable.DatabaseVersion + ".bak", PublicVariable.FreshDatabasePath, false, "", PublicVariable.FreshDatabasePath, "Select the backup file " + PublicVariable.DatabaseVersion + ".bak", "bak", new string[] { "Select file (" + PublicVariable.DatabaseVersion + ".bak)|" + PublicVariable.DatabaseVersion + ".bak" });
+                        DownloadFile dF = new DownloadFile("http://software.example/downloads/freshdb/", PublicVariable.DatabaseVersion + ".bak", PublicVariable.DatabaseVersion + ".bak", PublicVariable.FreshDatabasePath, false, "", PublicVariable.FreshDatabasePath, "Select the backup file " + PublicVariable.DatabaseVersion + ".bak", "bak", new string[] { "Select file (" + PublicVariable.DatabaseVersion + ".bak)|" + PublicVariable.DatabaseVersion + ".bak" }, false, false);
                         dF.ShowDialog();
 
                         if (!File.Exists(PublicVariable.FreshDatabasePath + System.IO.Path.DirectorySeparatorChar + PublicVariable.DatabaseVersion + ".bak"))
@@ -839,7 +839,7 @@ namespace Calleria.mVerticalSetup
                 if (InternetCommon.IsInternetAvailable())
                 {
                     writeMessageTextBoax("Service Patch File Download Going On.");
-                    DownloadFile dF = new DownloadFile("http://software.example/downloads/" + PublicVariable.DatabaseVersion + "/", PublicVariable.DatabaseVersion + ".exe", "CalleriaServicePack.exe", PublicVariable.ParentPath, false, "", PublicVariable.InstallPath, "Select the service patch file version " + PublicVariable.DatabaseVersion, "exe", new string[] { "Select file (CalleriaServicePack.exe)|CalleriaServicePack.exe" });
+                    DownloadFile dF = new DownloadFile("http://software.example/downloads/" + PublicVariable.DatabaseVersion + "/", PublicVariable.DatabaseVersion + ".exe", "CalleriaServicePack.exe", PublicVariable.ParentPath, false, "", PublicVariable.InstallPath, "Select the service patch file version " + PublicVariable.DatabaseVersion, "exe", new string[] { "Select file (CalleriaServicePack.exe)|CalleriaServicePack.exe" }, false, false);
                     dF.ShowDialog();
 
                     if (!File.Exists(PublicVariable.ParentPath + System.IO.Path.DirectorySeparatorChar + PublicVariable.DatabaseVersion + ".exe"))
@@ -1079,7 +1079,7 @@ namespace Calleria.mVerticalSetup
                     sqlCmds.Add("update company_master set cmp_name=null, cmp_street=null, cmp_address=null, cmp_place=null, cmp_city=null, cmp_state=null, cmp_pincode=null, cmp_mobileno=null, cmp_email=null, cmp_business_type=null, cmp_ActiveMode=1 where cmp_id=1");
                     sqlCmds.Add("truncate table financialyear_details");
                     sqlCmds.Add("insert into financialyear_details (fyd_startdate, fyd_enddate, fyd_tranyear, fyd_CompanyID, fyd_IsSubmitted, fyd_IsFreezed, fyd_IsDefault) values(getdate(), getdate(), '', 1, 0, 0, 1)");
-                    sqlCmds.Add("declare @returnresult varchar(100)=''; exec UpdatePassword 'admin','"+CalleriaSoft.Utilities.CryptoGraphy.EncryptText("admin")+"', @returnresult out");
+                    sqlCmds.Add("declare @returnresult varchar(100)=''; exec UpdatePassword 'admin','"+GarreDor.Utilities.CryptoGraphy.EncryptText("admin")+"', @returnresult out");
                     sqlCmds.Add("update seq_master set seq_tranyear='" + LocalVariable.FinancialFromToYear + "'");
                     sqlCmds.Add("update financialyear_details set fyd_startdate='" + LocalVariable.FinancialStartDate + "',fyd_enddate ='" + LocalVariable.FinancialEndDate + "',fyd_tranyear='" + LocalVariable.FinancialFromToYear + "'");
                     sqlCmds.Add("update voucher_seq_mast set vch_tranyear='" + LocalVariable.FinancialFromToYear + "'");

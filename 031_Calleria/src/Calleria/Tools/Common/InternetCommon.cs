@@ -10,8 +10,8 @@ namespace Calleria.Tools.Common
 {
     public static class InternetCommon
     {
-        [DllImport("wininet.dll")]
-        extern static bool InternetGetConnectedState(out int description, int reservedValue);
+        // wininet's InternetGetConnectedState, through its managed stand-in (stubs/WinInet) so it works under Mono too.
+        static bool InternetGetConnectedState(out int description, int reservedValue) { return WinInetConnectedState.InternetGetConnectedState(out description, reservedValue); }
 
         public static bool IsInternetAvailable()
         {

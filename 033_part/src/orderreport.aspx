@@ -1,0 +1,32 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="OrderReport" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>Web Order</title><link rel="stylesheet" href="site.css" /><script src="site.js"></script></head>
+<body>
+<form id="form1" runat="server">
+<asp:ScriptManager ID="ScriptManager1" runat="server" EnablePageMethods="true" />
+<asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="true" OnRowDataBound="GridView1_RowDataBound"><Columns><asp:TemplateField><ItemTemplate><asp:Label ID="lblrownumber" runat="server" /></ItemTemplate></asp:TemplateField></Columns></asp:GridView>
+<asp:GridView ID="GridView2" runat="server" AutoGenerateColumns="true" OnRowDataBound="GridView2_RowDataBound"><Columns><asp:TemplateField><ItemTemplate><asp:Label ID="lblrownumber" runat="server" /></ItemTemplate></asp:TemplateField></Columns></asp:GridView>
+<asp:GridView ID="gvOrderCount" runat="server" AutoGenerateColumns="true" ><Columns><asp:TemplateField><ItemTemplate><asp:Label ID="lblrownumber" runat="server" /></ItemTemplate></asp:TemplateField></Columns></asp:GridView>
+<asp:GridView ID="gvdetailsinfo" runat="server" AutoGenerateColumns="true" ><Columns><asp:TemplateField><ItemTemplate><asp:Label ID="lblrownumber" runat="server" /></ItemTemplate></asp:TemplateField></Columns></asp:GridView>
+<asp:Label ID="lblMessage" runat="server" />
+<asp:Label ID="lblOrderCountHeading" runat="server" />
+<asp:Label ID="lblcustinfo" runat="server" />
+<asp:Label ID="lblorderdetails" runat="server" />
+<asp:Label ID="lbloutstanding" runat="server" />
+txtfromdate <asp:TextBox ID="txtfromdate" runat="server" />
+txttodate <asp:TextBox ID="txttodate" runat="server" />
+<asp:Button ID="btn_viewdetails" runat="server" Text="viewdetails" OnClick="viewdetails" />
+<asp:Button ID="search" runat="server" Text="search" OnClick="search_click" />
+<asp:Button ID="refresh" runat="server" Text="refresh" OnClick="refresh_click" />
+<asp:Button ID="lnkexecel" runat="server" Text="lnkexecel" OnClick="lnkexecel_Click" />
+<asp:Button ID="bntclose" runat="server" Text="bntclose" OnClick="bntclose_click" />
+<asp:Button ID="mp1_target" runat="server" Text="" style="display:none" />
+<asp:Panel ID="mp1_panel" runat="server" CssClass="popup" style="display:none"><asp:Label ID="mp1_text" runat="server" /> <input type="button" value="OK" onclick="this.parentNode.style.display='none';document.querySelectorAll('.modalBackground').forEach(function(b){b.style.display='none'});" /></asp:Panel>
+<ajaxToolkit:ModalPopupExtender ID="mp1" runat="server" TargetControlID="mp1_target" PopupControlID="mp1_panel" BackgroundCssClass="modalBackground" />
+<asp:Button ID="mperrorpopup_target" runat="server" Text="" style="display:none" />
+<asp:Panel ID="mperrorpopup_panel" runat="server" CssClass="popup" style="display:none"><asp:Label ID="mperrorpopup_text" runat="server" /> <input type="button" value="OK" onclick="this.parentNode.style.display='none';document.querySelectorAll('.modalBackground').forEach(function(b){b.style.display='none'});" /></asp:Panel>
+<ajaxToolkit:ModalPopupExtender ID="mperrorpopup" runat="server" TargetControlID="mperrorpopup_target" PopupControlID="mperrorpopup_panel" BackgroundCssClass="modalBackground" />
+</form>
+</body>
+</html>

@@ -1,0 +1,309 @@
+-- The Windows services (melteLor, the HQ-outlet data sync service, the DataSync service IxreVia): what their
+-- timers read and write in the main live database. Plainest working form; no rows (settings are made by the
+-- setup screens, test data lives with the tests).
+
+-- melteLor: the last local (fallback) backup of this server (ApplicationCommon.melteLorDBBackupTaken).
+ALTER TABLE backup_setting ADD bs_meltelor_backup_date_time datetime NULL
+GO
+ALTER TABLE backup_setting ADD bs_meltelor_backup_log_ts datetime NULL
+GO
+ALTER TABLE backup_setting ADD bs_meltelor_backup_log varchar(max) NULL
+GO
+ALTER TABLE backup_setting ADD bs_meltelor_backup_location varchar(500) NULL
+GO
+
+-- melteLor: records waiting to be posted to the CRM server (P pending, C completed, E error).
+CREATE TABLE post_to_crm_server (
+    ptcs_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    ptcs_satus varchar(5) NOT NULL DEFAULT 'P',
+    ptcs_files varchar(max) NULL,
+    ptcs_data varchar(max) NULL,
+    ptcs_crm_error varchar(max) NULL,
+    ptcs_created_date datetime NULL DEFAULT getdate()
+)
+GO
+
+-- The web-order database server (SQLConnection.getWOServerConnection; the DataSync service's timers).
+-- Intervals are text with a unit: '30 Seconds', '5 Minute'.
+CREATE TABLE WebOrder_Server_Setting (
+    woss_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    woss_local bit NOT NULL DEFAULT 0,
+    woss_name varchar(100) NULL,
+    woss_server varchar(200) NULL,
+    woss_instance varchar(100) NULL,
+    woss_port varchar(10) NULL,
+    woss_user varchar(100) NULL,
+    woss_password varchar(200) NULL,
+    woss_databasename varchar(200) NULL,
+    woss_datasync_ob_interval varchar(50) NULL,
+    woss_datasync_ib_interval varchar(50) NULL,
+    woss_ob_reccount int NOT NULL DEFAULT 0,
+    woss_active bit NOT NULL DEFAULT 0
+)
+GO
+
+-- HQ-outlet sync: the HQ server this outlet syncs with (one row, saved by usp_hq_outlet_datasync_setting).
+CREATE TABLE hq_outlet_datasync_setting (
+    hods_id int NOT NULL PRIMARY KEY,
+    hods_crm_customer_id bigint NOT NULL DEFAULT 0,
+    hods_base_url varchar(500) NULL,
+    hods_interval_hour int NOT NULL DEFAULT 0,
+    hods_interval_minute int NOT NULL DEFAULT 0,
+    hods_interval_seconds int NOT NULL DEFAULT 0,
+    hods_datasync_max_records_count int NOT NULL DEFAULT 1000,
+    hods_active bit NOT NULL DEFAULT 0
+)
+GO
+
+CREATE PROCEDURE usp_hq_outlet_datasync_setting
+    @hods_id int,
+    @hods_crm_customer_id bigint,
+    @hods_base_url varchar(500),
+    @hods_interval_hour int,
+    @hods_interval_minute int,
+    @hods_interval_seconds int,
+    @hods_datasync_max_records_count int,
+    @hods_active bit
+AS
+BEGIN
+    DELETE FROM hq_outlet_datasync_setting
+    INSERT INTO hq_outlet_datasync_setting (hods_id, hods_crm_customer_id, hods_base_url, hods_interval_hour, hods_interval_minute,
+        hods_interval_seconds, hods_datasync_max_records_count, hods_active)
+    VALUES (@hods_id, @hods_crm_customer_id, @hods_base_url, @hods_interval_hour, @hods_interval_minute,
+        @hods_interval_seconds, @hods_datasync_max_records_count, @hods_active)
+END
+GO
+
+-- HQ-outlet sync: one row per table and direction (hodh_uri_method Post: outlet rows sent to HQ; Get: HQ rows
+-- saved here). hodh_uri is the HQSService.svc method.
+CREATE TABLE hq_outlet_datasync_header (
+    hodh_id int NOT NULL PRIMARY KEY,
+    hodh_name varchar(200) NULL,
+    hodh_hq_server_data_sync_process_id int NOT NULL DEFAULT 0,
+    hodh_process_order int NOT NULL DEFAULT 0,
+    hodh_uri varchar(200) NULL,
+    hodh_uri_method varchar(10) NULL,
+    hodh_table_name varchar(200) NULL,
+    hodh_post_method_table_where_condition varchar(max) NULL DEFAULT '',
+    hodh_join_query_script varchar(max) NULL DEFAULT '',
+    hodh_last_recived_timestamp_value bigint NOT NULL DEFAULT 0,
+    hodh_procedure_name_for_data_save varchar(200) NULL DEFAULT '',
+    hodh_active bit NOT NULL DEFAULT 1,
+    hodh_datasync_date datetime NULL
+)
+GO
+
+-- The URL path arguments of a header, in order: a $variable of the sync or a scalar query.
+CREATE TABLE hq_outlet_datasync_url_argument (
+    hodua_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    hodua_hodh_id int NOT NULL,
+    hodua_script varchar(max) NULL,
+    hodua_order int NOT NULL DEFAULT 0
+)
+GO
+
+CREATE TABLE hq_outlet_datasync_column_remove_datatable_object (
+    hodcrdo_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    hodcrdo_hodh_id int NOT NULL,
+    hodcrdo_column_name varchar(200) NULL,
+    hodcrdo_active bit NOT NULL DEFAULT 1
+)
+GO
+
+CREATE TABLE hq_outlet_data_sync_exclude_column (
+    hodsec_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    hodsec_hodh_id int NOT NULL,
+    hodsec_field_name varchar(200) NULL,
+    hodsec_exclude_statement varchar(50) NULL
+)
+GO
+
+-- "select <@field> <@fromclause>" as one comma-separated text (e.g. the column names of a table).
+CREATE PROCEDURE usp_get_field_value_collection_with_comma
+    @field varchar(500),
+    @fromclause varchar(max),
+    @result varchar(max) OUTPUT
+AS
+BEGIN
+    DECLARE @sql nvarchar(max)
+    SET @sql = N'select @r = stuff((select '','' + ' + @field + ' ' + @fromclause + ' for xml path('''')),1,1,'''')'
+    EXEC sp_executesql @sql, N'@r varchar(max) output', @r = @result OUTPUT
+END
+GO
+
+-- The primary key of every table: constraint_type, table_view, details (the key columns, comma-separated).
+CREATE PROCEDURE usp_table_constraint_list
+AS
+BEGIN
+    SELECT 'Primary key' AS constraint_type, t.TABLE_NAME AS table_view,
+        stuff((SELECT ',' + k.COLUMN_NAME FROM information_schema.key_column_usage k
+               WHERE k.TABLE_NAME = t.TABLE_NAME ORDER BY k.ORDINAL_POSITION FOR XML PATH('')), 1, 1, '') AS details
+    FROM information_schema.tables t
+    WHERE t.TABLE_TYPE = 'BASE TABLE'
+END
+GO
+
+-- DataSync service, web-order sync: the tables moved between this database and the web-order database
+-- (Dstl_SyncBound out: here -> web order; in: web order -> here). Dstl_Both_Timestamp_Fieldname is the source's
+-- timestamp column; Dstl_LastTSValue the last value moved.
+CREATE TABLE DataSync_Table_List (
+    Dstl_Id int NOT NULL PRIMARY KEY,
+    Dstl_Description varchar(200) NULL,
+    Dstl_Destination_Tablename varchar(200) NULL,
+    Dstl_Both_Timestamp_Fieldname varchar(200) NULL,
+    Dstl_Both_UniqueValue_Fieldname varchar(500) NULL,
+    Dstl_Order int NOT NULL DEFAULT 0,
+    Dstl_Source_Query_ViewName varchar(200) NULL,
+    Dstl_SyncBound varchar(10) NULL,
+    Dstl_Server_Type varchar(10) NULL,
+    Dstl_LastTSValue bigint NULL DEFAULT 0,
+    Dstl_AfterSync_RowDelete_RemoteServer varchar(10) NULL DEFAULT '',
+    Dstl_Sync_NewRecords_Only bit NOT NULL DEFAULT 0,
+    Dstl_Sync_DeleteAndInsert bit NOT NULL DEFAULT 0,
+    Dstl_Sync_RecordDelete_Only bit NOT NULL DEFAULT 0,
+    Dstl_Last_DataSync_Date datetime NULL,
+    Dstl_IB_Found_MaxValue_Setting bit NOT NULL DEFAULT 0,
+    Dstl_IB_Found_Child_Table bit NOT NULL DEFAULT 0,
+    dstl_source_query_view_where varchar(max) NULL DEFAULT '',
+    dstl_duplicate_key_validation bit NOT NULL DEFAULT 0,
+    dstl_source_sql_type varchar(5) NULL DEFAULT 'T',
+    dstl_source_usp_usf_argument varchar(500) NULL DEFAULT '',
+    Dstl_Active bit NOT NULL DEFAULT 1
+)
+GO
+
+-- The columns moved for a table (Dsfl_table_prefix 'dstl', Dsfl_dstl_id = Dstl_Id): source -> destination name.
+CREATE TABLE DataSync_Field_List (
+    Dsfl_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    Dsfl_table_prefix varchar(10) NOT NULL DEFAULT 'dstl',
+    Dsfl_dstl_id int NOT NULL,
+    Dsfl_source_fieldname varchar(200) NULL,
+    Dsfl_destination_fieldname varchar(200) NULL,
+    Dsfl_newrecord_reset bit NOT NULL DEFAULT 0,
+    Dsfl_newrecord_defaultvalue varchar(200) NULL DEFAULT '',
+    dsfl_generate_xml bit NOT NULL DEFAULT 0,
+    Dsfl_generate_binary bit NOT NULL DEFAULT 0,
+    Dsfl_generate_binary_type varchar(50) NULL DEFAULT '',
+    dsfl_execute_script varchar(max) NULL DEFAULT ''
+)
+GO
+
+-- DataSync service, BiznsNow push: the cloud dashboard server (bsn_url_id 1: bsn_url plus SetupConfig.ini
+-- BiznsNowPort; bsn_interval in ms).
+CREATE TABLE biznsnow_setting (
+    bsn_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    bsn_url_id varchar(10) NULL,
+    bsn_url varchar(500) NULL,
+    bsn_active bit NOT NULL DEFAULT 0,
+    bsn_interval bigint NOT NULL DEFAULT 60000,
+    bsn_timestamp bigint NOT NULL DEFAULT 0
+)
+GO
+
+-- The dashboard queries pushed to BiznsNow, one row each (run as stored text against this database).
+CREATE TABLE biznsnow_dashboard_query (
+    dbq_id int NOT NULL PRIMARY KEY,
+    dbq_tablename varchar(200) NULL,
+    dbq_query varchar(max) NULL,
+    dbq_active bit NOT NULL DEFAULT 1
+)
+GO
+
+CREATE PROCEDURE usp_get_biznsnow_dashboard_query
+AS
+BEGIN
+    SELECT convert(varchar, rm.rm_customerid) + '_' + convert(varchar, c.cmp_id) + '_' + convert(varchar, q.dbq_id) AS unqid,
+        rm.rm_customerid AS dbq_crm_code, q.dbq_id, c.cmp_id AS dbq_company_id,
+        convert(bigint, convert(varchar, rm.rm_customerid) + convert(varchar, c.cmp_id)) AS dbq_crm_id_company_id,
+        isnull((SELECT TOP 1 f.fyd_tranyear FROM financialyear_details f WHERE f.fyd_companyid = c.cmp_id ORDER BY f.fyd_isdefault DESC, f.fyd_tranyear DESC), '') AS dbq_tranyear,
+        q.dbq_query, q.dbq_tablename
+    FROM biznsnow_dashboard_query q
+    CROSS JOIN registration_master rm
+    CROSS JOIN company_master c
+    WHERE q.dbq_active = 1
+END
+GO
+
+-- Runs one SQL text and returns its result (the BiznsNow reads).
+CREATE PROCEDURE usp_sql_script_execute
+    @script nvarchar(max)
+AS
+BEGIN
+    EXEC sp_executesql @script
+END
+GO
+
+-- DataSync service, third-party APIs: one row per API, its request interval, and its requests (heads).
+CREATE TABLE api_3Party_setting (
+    a3s_id int NOT NULL PRIMARY KEY,
+    a3s_name varchar(200) NULL,
+    a3s_active bit NOT NULL DEFAULT 0,
+    a3s_verticalid int NOT NULL DEFAULT 0,
+    a3s_isfile_save bit NOT NULL DEFAULT 0,
+    a3s_inbound_path varchar(500) NULL DEFAULT '',
+    a3s_outbound_path varchar(500) NULL DEFAULT '',
+    a3s_outbound_periodically_path varchar(500) NULL DEFAULT '',
+    a3s_max_record_count_to_post int NOT NULL DEFAULT 0,
+    a3s_dorrezo_skew varchar(100) NULL DEFAULT '',
+    a3s_remove_spl_char_in_data varchar(200) NULL DEFAULT ''
+)
+GO
+
+CREATE TABLE api_3Party_interval_setting (
+    a3is_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3is_request_interval varchar(50) NULL
+)
+GO
+
+CREATE TABLE api_3Party_setting_properties_head (
+    a3sph_id int NOT NULL,
+    a3sph_a3s_id int NOT NULL,
+    a3sph_caption varchar(200) NULL,
+    a3sph_url varchar(500) NULL,
+    a3sph_periodically_url varchar(500) NULL DEFAULT '',
+    a3sph_process_type varchar(20) NULL,
+    a3sph_content_type varchar(20) NULL DEFAULT 'json',
+    a3sph_description varchar(500) NULL,
+    a3sph_visible_in_ui_screen bit NOT NULL DEFAULT 0,
+    a3sph_every_request_reregister bit NOT NULL DEFAULT 0,
+    a3sph_success_response_data varchar(200) NULL DEFAULT '',
+    a3sph_success_response_data_separator varchar(1) NULL DEFAULT ',',
+    a3sph_source_viewname varchar(200) NULL DEFAULT '',
+    a3sph_source_where_condition varchar(max) NULL DEFAULT '',
+    a3sph_source_timestamp_fieldname varchar(200) NULL DEFAULT '',
+    a3sph_last_timestamp_value bigint NOT NULL DEFAULT 0,
+    a3sph_save_process bit NOT NULL DEFAULT 0,
+    a3sph_save_responce_data_unique_keyname varchar(200) NULL DEFAULT '',
+    a3sph_request_rowbyrow bit NOT NULL DEFAULT 0,
+    a3sph_periodically_full_process bit NOT NULL DEFAULT 0,
+    a3sph_isdatacontract bit NOT NULL DEFAULT 0,
+    a3sph_request_with_post_data bit NOT NULL DEFAULT 0,
+    a3sph_getdata_after_tag_name varchar(200) NULL DEFAULT '',
+    a3sph_active bit NOT NULL DEFAULT 1,
+    a3sph_unique_fieldname varchar(200) NULL DEFAULT '',
+    a3sph_bsp_unique_fieldvalue varchar(200) NULL DEFAULT '',
+    a3sph_whole_data_tag_name varchar(200) NULL DEFAULT '',
+    a3sph_save_process_name varchar(200) NULL DEFAULT '',
+    a3sph_source_sql_type varchar(5) NULL DEFAULT 'V',
+    a3sph_source_usp_usf_argument varchar(500) NULL DEFAULT '',
+    PRIMARY KEY (a3sph_a3s_id, a3sph_id)
+)
+GO
+
+CREATE TABLE api_3Party_periodically_setting (
+    a3ps_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3ps_a3s_id int NOT NULL,
+    a3ps_process_type varchar(5) NULL,
+    a3ps_process_schedule varchar(200) NULL,
+    a3ps_active bit NOT NULL DEFAULT 1,
+    a3ps_createdate datetime NULL DEFAULT getdate()
+)
+GO
+
+CREATE TABLE api_3Party_periodically_process_datetime (
+    a3ppd_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3ppd_a3s_id int NOT NULL,
+    a3ppd_a3sph_id int NOT NULL,
+    a3ppd_last_process_date datetime NULL
+)
+GO

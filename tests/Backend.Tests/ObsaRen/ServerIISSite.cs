@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Calleria.Tools.Common;
+using GarreDor.Common;
+using Xunit;
+
+namespace Backend.Tests.ObsaRen
+{
+    /// <summary>
+    /// The ServerIIS site as the setup lays it out: a copy of 012_ObsaRen/src/ObsaRen's markup with the built
+    /// dlls in bin/, served by the IIS stand-in (stubs/IISHost) on a free 127.0.0.1 port, its Config.ini pointing
+    /// at a SQL Server stand-in of these tests' own. This process's SetupConfig.ini gets that ServerIISPort, so
+    /// ServerIISRequest finds the site as the client systems do.
+    /// </summary>
+    public sealed class ServerIISSite : IDisposable
+    {
+        private readonly Process sqlServer;
+        private readonly Process iisHost;
+        private readonly string dataFolder;
+        public readonly string SitePath;
+        public readonly int Port;
+        public readonly string ConnectionString;
+
+        public ServerIISSite()
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            string root = bin;
+            while (root != null && !File.Exists(Path.Combine(root, "Backend.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+            }
+
+            string project = Path.Combine(root, "stubs", "SqlServer");
+            Run("dotnet", "build \"" + project + "\" -v q -nologo", "obsaren-tests");
+            int sqlPort = FreePort();
+            dataFolder = Path.Combine(Path.GetTempPath(), "obsaren-tests-" + Guid.NewGuid().ToString("N"));
+            sqlServer = Start("dotnet", "\"" + Path.Combine(project, "bin", "obsaren-tests", "Debug", "SqlServerStandIn.dll") + "\" --port " + sqlPort
+                + " --browser-port 0 --fresh --data \"" + dataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"", "listening");
+            ConnectionString = "Data Source=127.0.0.1," + sqlPort + ";Initial Catalog=calleria;User ID=sa;Password=sa;Pooling=false";
+
+            SitePath = Path.Combine(Path.GetTempPath(), "obsaren-site-" + Guid.NewGuid().ToString("N"));
+            string source = Path.Combine(root, "012_ObsaRen", "src", "ObsaRen");
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                string relative = file.Substring(source.Length + 1);
+                string extension = Path.GetExtension(file).ToLower();
+                if (relative.StartsWith("bin") || relative.StartsWith("obj") || Array.IndexOf(new[] { ".aspx", ".asmx", ".svc", ".asax", ".config", ".js" }, extension) < 0)
+                {
+                    continue;
+                }
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(SitePath, relative)));
+                File.Copy(file, Path.Combine(SitePath, relative));
+            }
+            Directory.CreateDirectory(Path.Combine(SitePath, "bin"));
+            foreach (string dll in Directory.GetFiles(bin, "*.dll"))
+            {
+                File.Copy(dll, Path.Combine(SitePath, "bin", Path.GetFileName(dll)));
+            }
+            File.WriteAllText(Path.Combine(SitePath, "Config.ini"), "[Config]\nServerName=127.0.0.1\nIsServer=1\nInstance=\nSqlPort=" + sqlPort
+                + "\nSqlVersion=15\nSqlDatabaseName=calleria\nSqlUserId=" + CryptoGraphy.EncryptText("sa") + "\nSqlPassword=" + CryptoGraphy.EncryptText("sa") + "\n");
+
+            Port = FreePort();
+            GlobalVariables.ReadINI();
+            SetupConfigIni.write("ServerIISPort", Port.ToString(), "InstallSettings");
+            iisHost = Start("mono", "\"" + Path.Combine(bin, "IISHost.exe") + "\" \"" + SitePath + "\" " + Port, "IISHost: serving");
+        }
+
+        public void Execute(string sql, params SqlParameter[] parameters)
+        {
+            using (SqlConnection con = new SqlConnection(ConnectionString))
+            using (SqlCommand cmd = new SqlCommand(sql, con))
+            {
+                cmd.Parameters.AddRange(parameters);
+                con.Open();
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        public object Scalar(string sql)
+        {
+            using (SqlConnection con = new SqlConnection(ConnectionString))
+            using (SqlCommand cmd = new SqlCommand(sql, con))
+            {
+                con.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>Posts JSON to a site URL the way the pages' scripts do and returns the response body.</summary>
+        public string Post(string path, string json)
+        {
+            using (WebClient client = new WebClient())
+            {
+                client.Headers[HttpRequestHeader.ContentType] = "application/json; charset=utf-8";
+                client.Encoding = Encoding.UTF8;
+                return client.UploadString("http://127.0.0.1:" + Port + "/" + path, json);
+            }
+        }
+
+        private static void Run(string file, string arguments, string slot)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(file, arguments);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.EnvironmentVariables["BUILD_SLOT"] = slot;
+            using (Process p = Process.Start(info))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
+        }
+
+        private static Process Start(string file, string arguments, string readyLine)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(file, arguments);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            Process process = Process.Start(info);
+            string line;
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains(readyLine))
+            {
+            }
+            new Thread(() => process.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            return process;
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            foreach (Process process in new[] { iisHost, sqlServer })
+            {
+                try
+                {
+                    if (!process.HasExited)
+                    {
+                        process.Kill();
+                        process.WaitForExit(5000);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+            try { Directory.Delete(SitePath, true); } catch (Exception) { }
+            try { Directory.Delete(dataFolder, true); } catch (Exception) { }
+        }
+    }
+
+    [CollectionDefinition("ServerIIS site")]
+    public class ServerIISSiteCollection : ICollectionFixture<ServerIISSite>
+    {
+    }
+}

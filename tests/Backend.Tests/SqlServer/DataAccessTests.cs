@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using Calleria.Tools.Common;
+using Xunit;
+
+namespace Backend.Tests.SqlServer
+{
+    /// <summary>The project's data-access code (Calleria.Tools.Common) against the SQL Server stand-in.</summary>
+    public class DataAccessTests : IClassFixture<StandInServer>
+    {
+        private readonly StandInServer sql;
+
+        public DataAccessTests(StandInServer sql)
+        {
+            this.sql = sql;
+        }
+
+        [Fact]
+        public void DataTableReadsWhatExecuteNonQueryWrote()
+        {
+            SQLCMD.executeNonQuery("insert into company_master (cmp_id, cmp_name, cmp_activemode) values (7, N'Main Branch', 1)", sql.ConnectionString());
+            DataTable dt = SQLDT.dataTable("select cmp_id, cmp_name from company_master with(nolock) where isnull(cmp_activemode,0)=1 and cmp_id=7", sql.ConnectionString());
+            Assert.Equal(1, dt.Rows.Count);
+            Assert.Equal(7, dt.Rows[0]["cmp_id"]);
+            Assert.Equal("Main Branch", dt.Rows[0]["cmp_name"]);
+        }
+
+        [Fact]
+        public void StoreProcedureBindsInputsByOrderAndReadsTheJsonOutput()
+        {
+            SQLCMD.executeNonQuery("create procedure usp_test_sum @a int, @b int, @json varchar(max) output as begin set @json = '{\"Result\":\"' + cast(@a + @b as varchar(10)) + '\",\"ErrorMessage\":\"\"}' end", sql.ConnectionString());
+            object result = SQLCMD.StoreProcedure("usp_test_sum", new List<object> { 2, 40 }, sql.ConnectionString());
+            Assert.Equal("42", result);
+        }
+
+        [Fact]
+        public void StoreProcedureRaisesTheProceduresErrorMessage()
+        {
+            SQLCMD.executeNonQuery("create procedure usp_test_fail @a int, @json varchar(max) output as set @json = '{\"Result\":\"\",\"ErrorMessage\":\"Stock is short\"}'", sql.ConnectionString());
+            Exception ex = Assert.ThrowsAny<Exception>(() => SQLCMD.StoreProcedure("usp_test_fail", new List<object> { 1 }, sql.ConnectionString()));
+            Assert.Contains("Stock is short", ex.Message);
+        }
+
+        [Fact]
+        public void BeginCommitRollsBackEveryStatementWhenOneFails()
+        {
+            List<string> queries = new List<string>
+            {
+                "insert into company_master (cmp_id, cmp_name) values (20, 'kept only with the rest')",
+                "insert into no_such_table (x) values (1)",
+            };
+            Exception ex = Assert.ThrowsAny<Exception>(() => SQLCMD.executeQueryBeginCommit(queries, sql.ConnectionString()));
+            Assert.Contains("Invalid object name 'no_such_table'", ex.Message);
+            Assert.Contains("Query ::insert into no_such_table", ex.Message);
+            Assert.Equal(0, Convert.ToInt32(SQLCMD.executeScalar("select count(*) from company_master where cmp_id = 20", sql.ConnectionString())));
+        }
+
+        [Fact]
+        public void NormalTakeBackupWritesAFileThatRestoreReadsBack()
+        {
+            SQLCMD.executeNonQuery("insert into company_master (cmp_id, cmp_name) values (30, 'backed up')", sql.ConnectionString());
+            string folder = Path.Combine(sql.DataFolder, "Backup");
+            string file = SQLDB.NormalTakeBackup("127.0.0.1", "", sql.Port.ToString(), "sa", "sa", "calleria", folder, "Manual.BAK", false);
+            // the code joins folder and name with a backslash, as on Windows
+            Assert.True(File.Exists(file.Replace('\\', '/')));
+            Assert.StartsWith("manual_", Path.GetFileName(file.Replace('\\', '/')));
+            SQLCMD.executeNonQuery("RESTORE DATABASE calleria_restored FROM DISK = N'" + file + "' WITH MOVE 'calleria' TO '" + Path.Combine(sql.DataFolder, "restored.mdf") + "', MOVE 'calleria_log' TO '" + Path.Combine(sql.DataFolder, "restored_log.ldf") + "', REPLACE", sql.ConnectionString("master"));
+            Assert.Equal("backed up", SQLCMD.getFieldValue("select cmp_name from company_master where cmp_id = 30", sql.ConnectionString("calleria_restored")));
+        }
+
+        [Fact]
+        public void SpWho2ListsTheLockSessionAndKillEndsIt()
+        {
+            System.Data.SqlClient.SqlConnection locked = SQLDB.LockDB("127.0.0.1", "", sql.Port.ToString(), "sa", "sa");
+            DataTable who = SQLDT.dataTable("exec sp_who2", sql.ConnectionString("master"));
+            DataRow[] rows = who.Select("hostname = 'DBMaintainOpen'");
+            Assert.Single(rows);
+            SQLCMD.executeNonQuery("kill " + rows[0]["spid"].ToString().Trim(), sql.ConnectionString("master"));
+            Assert.ThrowsAny<Exception>(() => new System.Data.SqlClient.SqlCommand("select 1", locked).ExecuteScalar());
+            Assert.Empty(SQLDT.dataTable("exec sp_who2", sql.ConnectionString("master")).Select("hostname = 'DBMaintainOpen'"));
+        }
+    }
+}

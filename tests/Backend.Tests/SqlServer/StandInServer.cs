@@ -1,0 +1,72 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace Backend.Tests.SqlServer
+{
+    /// <summary>
+    /// A SQL Server stand-in of these tests' own (stubs/SqlServer on a free port, fresh data folder, schema
+    /// from db/); the tests give its connection string to the project's data-access code.
+    /// </summary>
+    public sealed class StandInServer : IDisposable
+    {
+        private readonly Process server;
+        public readonly string DataFolder;
+        public readonly int Port;
+
+        public StandInServer()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (root != null && !File.Exists(Path.Combine(root, "Backend.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+            }
+            Port = FreePort();
+            DataFolder = Path.Combine(Path.GetTempPath(), "sqlserver-tests-" + Guid.NewGuid().ToString("N"));
+            string project = Path.Combine(root, "stubs", "SqlServer");
+            ProcessStartInfo build = new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q -nologo");
+            build.UseShellExecute = false;
+            build.RedirectStandardOutput = true;
+            build.EnvironmentVariables["BUILD_SLOT"] = "sqlserver-tests";
+            using (Process p = Process.Start(build))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
+            string dll = Path.Combine(project, "bin", "sqlserver-tests", "Debug", "SqlServerStandIn.dll");
+            ProcessStartInfo info = new ProcessStartInfo("dotnet",
+                "\"" + dll + "\" --port " + Port + " --browser-port 0 --fresh --data \"" + DataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"");
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            server = Process.Start(info);
+            string line;
+            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
+            {
+            }
+            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+        }
+
+        public string ConnectionString(string database = "calleria", string workstation = "tests")
+        {
+            return "Data Source=127.0.0.1," + Port + ";Initial Catalog=" + database + ";User ID=sa;Password=sa;Pooling=false;Workstation ID=" + workstation;
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            try { server.Kill(); server.WaitForExit(5000); } catch { }
+            try { Directory.Delete(DataFolder, true); } catch { }
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Backend.Tests.SqlServer;
+using GarreDor.Common;
+
+namespace Backend.Tests.Tools
+{
+    /// <summary>
+    /// The tools' install folder for a test: a SQL Server stand-in of its own, and the shipped Config.ini and
+    /// SetupConfig.ini pointing at it (GlobalVariables reads them from this folder).
+    /// </summary>
+    public sealed class ToolsDatabase : IDisposable
+    {
+        public readonly StandInServer Server = new StandInServer();
+        public readonly string InstallPath;
+
+        public ToolsDatabase(bool isServer = true)
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Backend.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+            }
+            InstallPath = Path.Combine(Path.GetTempPath(), "tools-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(InstallPath);
+            Directory.CreateDirectory(Path.Combine(InstallPath, "Log"));
+            string config = File.ReadAllText(Path.Combine(root, "config", "Config.ini"))
+                .Replace("SqlPort=1433", "SqlPort=" + Server.Port)
+                .Replace("IsServer=1", "IsServer=" + (isServer ? "1" : "0"));
+            File.WriteAllText(Path.Combine(InstallPath, "Config.ini"), config);
+            File.Copy(Path.Combine(root, "config", "SetupConfig.ini"), Path.Combine(InstallPath, "SetupConfig.ini"));
+            GlobalVariables.SubApplicationName = GlobalVariables.SubApplicationPropertiesName.Calleria_Server;
+            GlobalVariables.SubApplicationInstallationPath = InstallPath;
+            GlobalVariables.ReadINI();
+        }
+
+        public void Execute(string sql, string database = "calleria")
+        {
+            using (SqlConnection con = new SqlConnection(Server.ConnectionString(database)))
+            {
+                con.Open();
+                new SqlCommand(sql, con).ExecuteNonQuery();
+            }
+        }
+
+        public DataTable Query(string sql, string database = "calleria")
+        {
+            using (SqlConnection con = new SqlConnection(Server.ConnectionString(database)))
+            {
+                con.Open();
+                DataTable dt = new DataTable();
+                dt.Load(new SqlCommand(sql, con).ExecuteReader());
+                return dt;
+            }
+        }
+
+        /// <summary>A private field or method of a tool's form (the tests drive the form as its buttons do).</summary>
+        public static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+
+        public static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        public static object Call(object target, string name, params object[] args)
+        {
+            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+        }
+
+        /// <summary>
+        /// Closes the message boxes and dialogs a tool opens while a test drives it (answers them as OK/Cancel would),
+        /// and keeps their titles.
+        /// </summary>
+        public sealed class DialogCloser : IDisposable
+        {
+            private readonly Timer timer = new Timer() { Interval = 200 };
+            public readonly System.Collections.Generic.List<string> Seen = new System.Collections.Generic.List<string>();
+
+            public DialogCloser(Form keep)
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (f != keep && f.Modal)
+                        {
+                            Seen.Add(f.Text + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                            f.Close();
+                        }
+                    }
+                };
+                timer.Start();
+            }
+
+            public void Dispose()
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+        }
+
+        public void Dispose()
+        {
+            GlobalVariables.SubApplicationName = GlobalVariables.SubApplicationPropertiesName.None;
+            GlobalVariables.SubApplicationInstallationPath = "";
+            Server.Dispose();
+            try { Directory.Delete(InstallPath, true); } catch { }
+        }
+    }
+}

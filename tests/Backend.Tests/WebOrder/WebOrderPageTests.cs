@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace Backend.Tests.WebOrder
+{
+    /// <summary>
+    /// The web order site's pages, driven as a browser drives them (GET, then the form posted back by a button).
+    /// </summary>
+    [Collection("WebOrder site")]
+    public class WebOrderPageTests
+    {
+        private readonly WebOrderSite site;
+
+        public WebOrderPageTests(WebOrderSite site)
+        {
+            this.site = site;
+        }
+
+        [Fact]
+        public void Database_setup_stays_behind_the_CRM_login_which_refuses()
+        {
+            Browser browser = site.NewBrowser();
+            browser.Get("ConfigDBSettings.aspx");
+
+            browser.Submit("ConfigDBSettings.aspx", new Dictionary<string, string> { { "txtUserID", "4711" }, { "txtPwd", "secret" }, { "btnLogin", "Login" } });
+
+            Assert.Equal("Enter a Valid Username and Password", browser.Text("lblError"));
+            Assert.DoesNotContain("txtServerIP", browser.Page);
+        }
+
+        [Fact]
+        public void Customer_logs_in_to_the_main_page_with_its_menu()
+        {
+            Browser browser = site.NewBrowser();
+
+            browser.LogIn("0", "cust1", "custpass");
+
+            Assert.Equal("MainPage.aspx", browser.Url);
+            Assert.Equal("City Medicals(101)", browser.Text("lblrepname"));
+            Assert.Contains("id=\"orderpage\"", browser.Page);
+            Assert.DoesNotContain("id=\"orderreport\"", browser.Page);
+        }
+
+        [Fact]
+        public void Wrong_password_gets_the_sites_message()
+        {
+            Browser browser = site.NewBrowser();
+
+            browser.LogIn("0", "cust1", "wrong");
+
+            Assert.Equal("login.aspx", browser.Url);
+            Assert.Equal("Enter a valid username/password", browser.Text("lberromessage"));
+        }
+
+        [Fact]
+        public void Admin_logs_in_to_the_admin_panel()
+        {
+            Browser browser = site.NewBrowser();
+            browser.Get("login.aspx");
+
+            browser.Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "Admin" }, { "txtadminpanelusername", "admin" }, { "txtadminpanelpassword", "adminpass" }, { "btnadminlogin", "Login" } });
+
+            Assert.Equal("admindefault.aspx", browser.Url);
+        }
+
+        [Fact]
+        public void Home_page_counts_todays_invoices_and_the_outstanding()
+        {
+            Browser browser = site.NewBrowser();
+            browser.LogIn("0", "cust1", "custpass");
+
+            browser.Get("Homepage.aspx");
+
+            Assert.Equal("1", browser.Text("lblInvoice"));
+            Assert.Equal("1200.00", browser.Text("lbloutstand"));
+        }
+    }
+}

@@ -1,0 +1,299 @@
+extern alias weborder;
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using GarreDor.Common;
+using GarreDor.Utilities;
+using Xunit;
+
+namespace Backend.Tests.WebOrder
+{
+    /// <summary>
+    /// The web order site as the setup lays it out (&lt;install&gt;\WebApp\WebOrder with WebConfig.ini one folder up): a copy
+    /// of 033_part/src's markup with WebOrder.dll and what it uses in bin/, served by the IIS stand-in on a free
+    /// 127.0.0.1 port. WebConfig.ini points at a SQL Server stand-in of these tests' own (loaded with
+    /// weborder-data.sql) and at a CRM address where nothing answers (the CRM stand-in refuses).
+    /// </summary>
+    public sealed class WebOrderSite : IDisposable
+    {
+        private readonly Process sqlServer;
+        private readonly Process iisHost;
+        private readonly string dataFolder;
+        private readonly string installFolder;
+        public readonly string SitePath;
+        public readonly int Port;
+        public readonly string ConnectionString;
+
+        public WebOrderSite()
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            string root = bin;
+            while (root != null && !File.Exists(Path.Combine(root, "Backend.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+            }
+
+            string project = Path.Combine(root, "stubs", "SqlServer");
+            Run("dotnet", "build \"" + project + "\" -v q -nologo", "weborder-tests");
+            int sqlPort = FreePort();
+            dataFolder = Path.Combine(Path.GetTempPath(), "weborder-tests-" + Guid.NewGuid().ToString("N"));
+            sqlServer = Start("dotnet", "\"" + Path.Combine(project, "bin", "weborder-tests", "Debug", "SqlServerStandIn.dll") + "\" --port " + sqlPort
+                + " --browser-port 0 --fresh --data \"" + dataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"", "listening");
+            ConnectionString = "Data Source=127.0.0.1," + sqlPort + ";Initial Catalog=calleria;User ID=sa;Password=sa;Pooling=false";
+            string data = File.ReadAllText(Path.Combine(root, "tests", "Backend.Tests", "WebOrder", "weborder-data.sql"));
+            foreach (string batch in Regex.Split(data, @"^\s*GO\s*$", RegexOptions.Multiline))
+            {
+                if (batch.Trim().Length > 0)
+                {
+                    Execute(batch);
+                }
+            }
+            Execute("insert into weborder_users (wa_user, wa_password, wa_active) values ('admin', @pwd, 1)", new SqlParameter("@pwd", CryptoGraphy.EncryptText("adminpass")));
+
+            installFolder = Path.Combine(Path.GetTempPath(), "weborder-site-" + Guid.NewGuid().ToString("N"));
+            SitePath = Path.Combine(installFolder, "WebOrder");
+            string source = Path.Combine(root, "033_part", "src");
+            foreach (string file in Directory.GetFiles(source))
+            {
+                if (Array.IndexOf(new[] { ".aspx", ".asmx", ".svc", ".ashx", ".master", ".ascx", ".config", ".js", ".css" }, Path.GetExtension(file).ToLower()) >= 0)
+                {
+                    Directory.CreateDirectory(SitePath);
+                    File.Copy(file, Path.Combine(SitePath, Path.GetFileName(file)));
+                }
+            }
+            Directory.CreateDirectory(Path.Combine(SitePath, "Log"));
+            Directory.CreateDirectory(Path.Combine(SitePath, "bin"));
+            CopyWithReferences(typeof(weborder::WebConfigINI).Assembly.Location, bin, Path.Combine(SitePath, "bin"));
+            File.WriteAllText(Path.Combine(installFolder, "WebConfig.ini"), "[WOConnection]\r\nServer=127.0.0.1\r\nInstance=\r\nPort=" + sqlPort
+                + "\r\nDatabase=calleria\r\nUserId=" + CryptoGraphy.EncryptText("sa") + "\r\nPassword=" + CryptoGraphy.EncryptText("sa")
+                + "\r\nConnectionTimeOut=30\r\n[WOConfig]\r\nMaintenance=0\r\nWriteLogDataCollection=0\r\n[GeneralConfig]\r\nCrmUrl=http://127.0.0.1:" + FreePort() + "\r\n");
+
+            Port = FreePort();
+            iisHost = Start("mono", "\"" + Path.Combine(bin, "IISHost.exe") + "\" \"" + SitePath + "\" " + Port, "IISHost: serving");
+        }
+
+        /// <summary>WebOrder.dll and the assemblies it loads from the tests' bin folder (not the tests' other sites).</summary>
+        private static void CopyWithReferences(string assembly, string bin, string target)
+        {
+            string copy = Path.Combine(target, Path.GetFileName(assembly));
+            if (File.Exists(copy))
+            {
+                return;
+            }
+            File.Copy(assembly, copy);
+            foreach (AssemblyName reference in Assembly.ReflectionOnlyLoadFrom(assembly).GetReferencedAssemblies())
+            {
+                foreach (string extension in new[] { ".dll", ".exe" })
+                {
+                    string file = Path.Combine(bin, reference.Name + extension);
+                    if (File.Exists(file))
+                    {
+                        CopyWithReferences(file, bin, target);
+                    }
+                }
+            }
+        }
+
+        public string ErrorLog
+        {
+            get
+            {
+                string file = Path.Combine(SitePath, "Log", "ErrorLog.txt");
+                return File.Exists(file) ? File.ReadAllText(file) : "";
+            }
+        }
+
+        public void Execute(string sql, params SqlParameter[] parameters)
+        {
+            using (SqlConnection con = new SqlConnection(ConnectionString))
+            using (SqlCommand cmd = new SqlCommand(sql, con))
+            {
+                cmd.Parameters.AddRange(parameters);
+                con.Open();
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        public object Scalar(string sql)
+        {
+            using (SqlConnection con = new SqlConnection(ConnectionString))
+            using (SqlCommand cmd = new SqlCommand(sql, con))
+            {
+                con.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        public Browser NewBrowser()
+        {
+            return new Browser("http://127.0.0.1:" + Port + "/");
+        }
+
+        private static void Run(string file, string arguments, string slot)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(file, arguments);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.EnvironmentVariables["BUILD_SLOT"] = slot;
+            using (Process p = Process.Start(info))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
+        }
+
+        private static Process Start(string file, string arguments, string readyLine)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(file, arguments);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            Process process = Process.Start(info);
+            string line;
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains(readyLine))
+            {
+            }
+            new Thread(() => process.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            return process;
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            foreach (Process process in new[] { iisHost, sqlServer })
+            {
+                try
+                {
+                    if (!process.HasExited)
+                    {
+                        process.Kill();
+                        process.WaitForExit(5000);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+            try { Directory.Delete(installFolder, true); } catch (Exception) { }
+            try { Directory.Delete(dataFolder, true); } catch (Exception) { }
+        }
+    }
+
+    /// <summary>
+    /// A browser of the tests: keeps the site's cookies, and posts a page's form back with its hidden fields
+    /// (view state) and the fields the test fills in, as a button click does.
+    /// </summary>
+    public sealed class Browser
+    {
+        private readonly string baseUrl;
+        public readonly CookieContainer Cookies = new CookieContainer();
+        public string Url;
+        public string Page;
+
+        public Browser(string baseUrl)
+        {
+            this.baseUrl = baseUrl;
+        }
+
+        public string Get(string path)
+        {
+            return Send(path, null, null);
+        }
+
+        public string Submit(string path, IDictionary<string, string> fields)
+        {
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(Page ?? "", "<input type=\"hidden\" (?:name=\"([^\"]+)\" id=\"[^\"]*\"|id=\"[^\"]*\" name=\"([^\"]+)\") value=\"([^\"]*)\""))
+            {
+                form[m.Groups[1].Value + m.Groups[2].Value] = WebUtility.HtmlDecode(m.Groups[3].Value);
+            }
+            foreach (KeyValuePair<string, string> field in fields)
+            {
+                form[field.Key] = field.Value;
+            }
+            StringBuilder body = new StringBuilder();
+            foreach (KeyValuePair<string, string> field in form)
+            {
+                body.Append(body.Length == 0 ? "" : "&").Append(Uri.EscapeDataString(field.Key)).Append('=').Append(Uri.EscapeDataString(field.Value ?? ""));
+            }
+            return Send(path, "application/x-www-form-urlencoded", body.ToString());
+        }
+
+        /// <summary>JSON POST to a web method (.asmx or page method), as the pages' scripts call them.</summary>
+        public string PostJson(string path, string json)
+        {
+            return Send(path, "application/json; charset=utf-8", json);
+        }
+
+        public string Send(string path, string contentType, string body)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(baseUrl + path);
+            request.CookieContainer = Cookies;
+            request.Timeout = 120000;
+            if (body != null)
+            {
+                request.Method = "POST";
+                request.ContentType = contentType;
+                byte[] bytes = Encoding.UTF8.GetBytes(body);
+                using (Stream s = request.GetRequestStream())
+                {
+                    s.Write(bytes, 0, bytes.Length);
+                }
+            }
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException ex) when (ex.Response != null)
+            {
+                response = (HttpWebResponse)ex.Response;
+            }
+            using (response)
+            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+            {
+                Url = response.ResponseUri.AbsolutePath.TrimStart('/');
+                string text = reader.ReadToEnd();
+                if (body == null || contentType.StartsWith("application/x-www"))
+                {
+                    Page = text;
+                }
+                return text;
+            }
+        }
+
+        /// <summary>The text of the element with this id (a label's span).</summary>
+        public string Text(string id)
+        {
+            Match m = Regex.Match(Page ?? "", "id=\"" + id + "\"[^>]*>([^<]*)<");
+            return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
+        }
+
+        public void LogIn(string customerType, string user, string password)
+        {
+            Get("login.aspx");
+            Submit("login.aspx", new Dictionary<string, string> { { "ddlcustomertype", customerType }, { "txtusername", user }, { "txtpassword", password }, { "btnlogin", "Login" } });
+        }
+    }
+
+    [CollectionDefinition("WebOrder site")]
+    public class WebOrderSiteCollection : ICollectionFixture<WebOrderSite>
+    {
+    }
+}
