@@ -18,7 +18,7 @@ CREATE TABLE backup_setting (
     bs_active bit NOT NULL DEFAULT 1,
     bs_createdDate datetime NULL DEFAULT getdate(),
     bs_modifyDate datetime NULL,
-    bs_TimeStamp datetime NULL DEFAULT getdate(),
+    bs_TimeStamp timestamp NULL,
     bs_manual_backup bit NOT NULL DEFAULT 0,
     bs_manual_backup_ts datetime NULL,
     bs_manual_backup_remainder_days int NOT NULL DEFAULT 0,
@@ -193,5 +193,30 @@ CREATE TABLE online_order_save_log (
     oosl_write_count int NOT NULL DEFAULT 0,
     oosl_created_date datetime NULL DEFAULT getdate(),
     oosl_modified_date datetime NULL DEFAULT getdate()
+)
+GO
+
+-- Bill status dashboard: one query per dashboard, its columns (caption, width, field, format).
+IF OBJECT_ID('DashBoard_Query') IS NULL
+CREATE TABLE DashBoard_Query (
+    dbq_id int NOT NULL PRIMARY KEY,
+    dbq_name varchar(200) NULL,
+    dbq_query varchar(max) NULL
+)
+GO
+
+IF OBJECT_ID('DashBoard_column') IS NULL
+CREATE TABLE DashBoard_column (
+    DBC_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    dbc_dtlid int NOT NULL,
+    DBC_ColumnName varchar(200) NULL,
+    DBC_FieldName varchar(200) NULL,
+    DBC_width int NOT NULL DEFAULT 100,
+    DBC_align varchar(20) NULL DEFAULT '',
+    rd_column_format varchar(50) NULL DEFAULT '',
+    DBC_ColorCode varchar(50) NULL DEFAULT '',
+    DBC_Condition varchar(500) NULL DEFAULT '',
+    DBC_Order int NOT NULL DEFAULT 0,
+    dbc_show int NOT NULL DEFAULT 1
 )
 GO

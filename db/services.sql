@@ -78,6 +78,7 @@ GO
 -- saved here). hodh_uri is the HQSService.svc method.
 CREATE TABLE hq_outlet_datasync_header (
     hodh_id int NOT NULL PRIMARY KEY,
+    hodh_parent_hodh_id int NOT NULL DEFAULT 0, -- read by the Shortcut's HQ-outlet sync job list (013)
     hodh_name varchar(200) NULL,
     hodh_hq_server_data_sync_process_id int NOT NULL DEFAULT 0,
     hodh_process_order int NOT NULL DEFAULT 0,
@@ -165,7 +166,7 @@ CREATE TABLE DataSync_Table_List (
     Dstl_IB_Found_MaxValue_Setting bit NOT NULL DEFAULT 0,
     Dstl_IB_Found_Child_Table bit NOT NULL DEFAULT 0,
     dstl_source_query_view_where varchar(max) NULL DEFAULT '',
-    dstl_duplicate_key_validation bit NOT NULL DEFAULT 0,
+    dstl_duplicate_key_validation varchar(max) NULL DEFAULT '',
     dstl_source_sql_type varchar(5) NULL DEFAULT 'T',
     dstl_source_usp_usf_argument varchar(500) NULL DEFAULT '',
     Dstl_Active bit NOT NULL DEFAULT 1
@@ -185,6 +186,28 @@ CREATE TABLE DataSync_Field_List (
     Dsfl_generate_binary bit NOT NULL DEFAULT 0,
     Dsfl_generate_binary_type varchar(50) NULL DEFAULT '',
     dsfl_execute_script varchar(max) NULL DEFAULT ''
+)
+GO
+
+-- Inbound: child tables moved with a row, and numbers taken from this database for moved rows.
+CREATE TABLE DataSync_Chiled_Table_List (
+    dsctl_id int NOT NULL PRIMARY KEY,
+    dsctl_dstl_id int NOT NULL,
+    dsctl_table_name varchar(200) NULL,
+    dsctl_where_condition varchar(max) NULL DEFAULT '',
+    dsctl_update_field_list varchar(max) NULL DEFAULT '',
+    dsctl_Active bit NOT NULL DEFAULT 1
+)
+GO
+
+CREATE TABLE DataSync_MaxValue_Field_Setting (
+    dsmfs_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    dsmfs_Dstl_Id int NOT NULL,
+    dsmfs_LServer_Field_Name varchar(200) NULL,
+    dsmfs_LServer_GetMax_TableName varchar(200) NULL,
+    dsmfs_LServer_GetMax_FieldName varchar(200) NULL,
+    dsmfs_LServer_where_condition varchar(max) NULL DEFAULT '',
+    dsmfs_RServer_Field_Name varchar(200) NULL
 )
 GO
 
@@ -305,5 +328,82 @@ CREATE TABLE api_3Party_periodically_process_datetime (
     a3ppd_a3s_id int NOT NULL,
     a3ppd_a3sph_id int NOT NULL,
     a3ppd_last_process_date datetime NULL
+)
+GO
+
+-- A request's HTTP headers, URL path values, query arguments and posted key/values.
+CREATE TABLE api_3Party_url_request_header_setting (
+    a3urhs_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3urhs_a3s_id int NOT NULL,
+    a3urhs_a3sph_id int NOT NULL,
+    a3urhs_key varchar(200) NULL,
+    a3urhs_join_value varchar(200) NULL DEFAULT '',
+    a3urhs_value varchar(max) NULL,
+    a3urhs_readonly bit NOT NULL DEFAULT 0,
+    a3urhs_active bit NOT NULL DEFAULT 1,
+    a3urhs_order int NOT NULL DEFAULT 0
+)
+GO
+
+CREATE TABLE api_3Party_url_with_value_setting (
+    a3uwvs_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3uwvs_a3s_id int NOT NULL,
+    a3uwvs_a3sph_id int NOT NULL,
+    a3uwvs_caption varchar(200) NULL,
+    a3uwvs_value varchar(max) NULL,
+    a3uwvs_value_is_query bit NOT NULL DEFAULT 0,
+    a3uwvs_order int NOT NULL DEFAULT 0,
+    a3uwvs_active bit NOT NULL DEFAULT 1
+)
+GO
+
+CREATE TABLE api_3Party_url_argument_setting (
+    a3uas_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3uas_a3s_id int NOT NULL,
+    a3uas_a3sph_id int NOT NULL,
+    a3uas_caption varchar(200) NULL,
+    a3uas_argument_name varchar(200) NULL,
+    a3uas_argument_value varchar(max) NULL,
+    a3uas_reregister_keyname varchar(200) NULL DEFAULT '',
+    a3uas_readonly bit NOT NULL DEFAULT 0,
+    a3uas_active bit NOT NULL DEFAULT 1
+)
+GO
+
+CREATE TABLE api_3Party_request_with_post_data (
+    a3rwpd_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3rwpd_a3s_id int NOT NULL,
+    a3rwpd_a3sph_id int NOT NULL,
+    a3rwpd_caption varchar(200) NULL,
+    a3rwpd_keyname varchar(200) NULL,
+    a3rwpd_keyvalue varchar(max) NULL
+)
+GO
+
+-- How a response is saved: which JSON array (group tag) goes to which save step (SalesOrderHdr, SalesOrderDtl,
+-- CustomerMaster, DeliveryAdd), and the response key of each field.
+CREATE TABLE api_3Party_save_process_field_list (
+    a3spfl_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3spfl_a3s_id int NOT NULL,
+    a3spfl_a3sph_id int NOT NULL,
+    a3spfl_field_name varchar(200) NULL,
+    a3spfl_data_type varchar(50) NULL DEFAULT 'string',
+    a3spfl_get_queryresult_value varchar(max) NULL DEFAULT '',
+    a3spfl_responce_data_details_group_tag varchar(200) NULL,
+    a3spfl_responce_data_keyname varchar(200) NULL DEFAULT '',
+    a3spfl_ifvalue_isempty_defaultvalue varchar(200) NULL DEFAULT '',
+    a3spfl_group_tag_order int NOT NULL DEFAULT 0,
+    a3spfl_save_process_tag varchar(200) NULL,
+    a3spfl_createdate datetime NULL DEFAULT getdate()
+)
+GO
+
+CREATE TABLE api_3Party_clone_table_config (
+    a3ctc_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3ctc_a3s_id int NOT NULL,
+    a3ctc_a3sph_id int NOT NULL,
+    a3ctc_parent_array_tag_name varchar(200) NULL,
+    a3ctc_child_save_process_tag varchar(200) NULL,
+    a3ctc_child_array_tag_name varchar(200) NULL
 )
 GO

@@ -441,7 +441,7 @@ GO
 
 -- Admin panel users (wa_password: CryptoGraphy.EncryptText of the password)
 CREATE TABLE weborder_users (
-    wa_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    wa_id int NOT NULL PRIMARY KEY,
     wa_user varchar(100) NOT NULL,
     wa_password varchar(200) NOT NULL,
     wa_active bit NOT NULL DEFAULT 1,
@@ -452,7 +452,7 @@ CREATE TABLE weborder_users (
 GO
 
 CREATE TABLE web_scroll_setting (
-    wss_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    wss_id int NOT NULL PRIMARY KEY,
     wss_title varchar(200) NOT NULL DEFAULT '',
     wss_message varchar(max) NOT NULL DEFAULT '',
     wss_from_date datetime NULL,
@@ -742,7 +742,7 @@ GO
 
 -- Product pick list: @stockonly 1 = only products in stock; @search part of the name or code; @top rows
 -- (0 = all); @prodcodes a comma list of codes ('' = any); @activeonly 1 = active products only;
--- @lasttimestamp >= 0: only products changed after it (mobile sync).
+-- @lasttimestamp > 0: only products changed after it (mobile sync).
 CREATE PROCEDURE usp_web_product_list
     @stockonly int = 0,
     @custid bigint = 0,
@@ -760,7 +760,10 @@ BEGIN
            pm.prod_baseunit, pm.prod_timestamp, isnull(cmp.cmp_shortname, '') AS cmp_shortname,
            isnull(cwts.cwts_total_stock, 0) AS qty, isnull(cwts.cwts_total_stock, 0) AS config_qty,
            isnull(tm.tax_vat, 0) AS tax, '' AS Offer,
-           isnull(datediff(day, getdate(), cwts.cwts_min_expiry), 9999) AS prod_expiry_age,
+           isnull(datediff(day, getdate(), cwts.cwts_min_expiry), 9999) AS prod_expiry_age, pm.prod_mfrcode,
+           convert(varchar(10), cwts.cwts_min_expiry, 120) AS prod_recent_expiry, pm.prod_timestamp AS Prodtimestamp,
+           CASE WHEN pm.prod_activemode = 1 THEN 1 ELSE 0 END AS PStatus, count(*) OVER () AS totalrecord, 1 AS pagecount, @top AS incrementalcount,
+           replace(replace(replace(upper(pm.prod_name), ' ', ''), '-', ''), '.', '') AS Prod_NameAZ09,
            convert(varchar(10), isnull(cwts.cwts_min_expiry, dateadd(year, 5, getdate())), 120) AS prod_min_expiry
     FROM product_master AS pm
     LEFT JOIN company_wise_total_stock AS cwts ON cwts.cwts_product_code = pm.prod_code AND cwts.cwts_company_code = pm.prod_companyid
@@ -770,7 +773,7 @@ BEGIN
       AND (@stockonly = 0 OR isnull(cwts.cwts_total_stock, 0) > 0)
       AND (@search = '' OR pm.prod_name LIKE (CASE WHEN @startswith = '1' THEN '' ELSE '%' END) + @search + '%' OR pm.prod_alternatecode LIKE @search + '%')
       AND (@prodcodes = '' OR charindex(',' + cast(pm.prod_code AS varchar(20)) + ',', ',' + replace(@prodcodes, ' ', '') + ',') > 0)
-      AND (@lasttimestamp < 0 OR pm.prod_timestamp > @lasttimestamp)
+      AND (@lasttimestamp <= 0 OR pm.prod_timestamp > @lasttimestamp)
     ORDER BY pm.prod_name
 END
 GO
@@ -1019,9 +1022,9 @@ BEGIN
 END
 GO
 
--- One bill's items as XML (<NewDataSet><Table>..</Table></NewDataSet>, read by ExportToExcel.LoadXml) with its bill number and kind.
+-- One bill's items as XML (<NewDataSet><Table>..</Table></NewDataSet>, read by ExportToExcel.LoadXml) with its bill number, date and kind.
 CREATE FUNCTION dbo.ufn_xml_sales_invoice_detail (@seqno bigint, @companyid int, @tranyear varchar(10))
-RETURNS @bill TABLE (sid_xml varchar(max), sid_billno bigint, sid_ordertype varchar(50))
+RETURNS @bill TABLE (sid_xml varchar(max), sid_billno bigint, sid_billdate varchar(10), sid_ordertype varchar(50))
 AS
 BEGIN
     DECLARE @xml varchar(max)
@@ -1033,8 +1036,8 @@ BEGIN
     FROM sales_detail AS sd
     WHERE sd.sd_seqno = @seqno AND sd.sd_companyid = @companyid AND sd.sd_tranyear = @tranyear
     ORDER BY sd.sd_sno
-    INSERT INTO @bill (sid_xml, sid_billno, sid_ordertype)
-    SELECT '<NewDataSet>' + @xml + '</NewDataSet>', sh.sh_billno,
+    INSERT INTO @bill (sid_xml, sid_billno, sid_billdate, sid_ordertype)
+    SELECT '<NewDataSet>' + @xml + '</NewDataSet>', sh.sh_billno, convert(varchar(10), sh.sh_billdate, 103),
            CASE WHEN isnull(sh.sh_orderno, '') = '' THEN 'Direct Bill' ELSE 'Order Bill' END
     FROM sales_header AS sh
     WHERE sh.sh_seqno = @seqno AND sh.sh_companyid = @companyid AND sh.sh_tranyear = @tranyear

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using GarreDor.Common;
-using GarreDor.Components;
 
 namespace PrjPurchaseImport
 {

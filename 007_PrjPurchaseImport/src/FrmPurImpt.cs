@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml;
 using System.Windows.Forms;
 using GarreDor.Common;
-using GarreDor.Components;
 
 
 namespace PrjPurchaseImport

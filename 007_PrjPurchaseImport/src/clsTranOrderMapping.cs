@@ -6,7 +6,6 @@ using System.Data.OleDb;
 using System.Linq;
 using System.Windows.Forms;
 using GarreDor.Common;
-using GarreDor.Components;
 
 namespace PrjPurchaseImport
 {
@@ -86,7 +85,7 @@ namespace PrjPurchaseImport
             {
 
                 DataTable GetDt = GetColumnName(LedgerCode);
-                if (GetDt == null && GetDt.Rows.Count > 0)
+                if (GetDt == null || GetDt.Rows.Count == 0)
                 {
                     return null;
                 }
@@ -111,7 +110,7 @@ namespace PrjPurchaseImport
                 StrFrom = "Select " + StrSelect + " from [<<SheetName>>]";
 
                 TempDt = ClsExcel.ImportExcelFile(StrPath, "", StrFrom, "ChequeNumber");
-                if (TempDt == null && TempDt.Rows.Count > 0)
+                if (TempDt == null || TempDt.Rows.Count == 0)
                 {
                     return null;
                 }

@@ -16,18 +16,7 @@ public static class WebConfigINI
             if (configpath.Trim().Equals(""))
             {
                 string phypath = HostingEnvironment.ApplicationPhysicalPath;
-                string[] phypathSplit = phypath.Split('\\');
-                phypathSplit = phypathSplit.Where(item => item != string.Empty).ToArray();
-                phypathSplit = phypathSplit.Take(phypathSplit.Count() - 1).ToArray();
-
-                foreach (var item in phypathSplit)
-                {
-                    if (configpath.Trim().Length > 0)
-                    {
-                        configpath += "\\";
-                    }
-                    configpath += item;
-                }
+                configpath = Path.GetDirectoryName(phypath.TrimEnd('\\', '/'));
             }
             return configpath;
         }

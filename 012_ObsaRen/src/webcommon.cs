@@ -170,18 +170,8 @@ using Newtonsoft.Json.Linq;
         /// </summary>
         public static string getEnvironmentPath()
         {
-            string EnvironmentPath = "";
             string applicationPath = HostingEnvironment.ApplicationPhysicalPath;
-            string[] applicationPaths = applicationPath.Split('\\');
-            applicationPaths = applicationPaths.Where(item => item != string.Empty).ToArray();
-            applicationPaths = applicationPaths.Take(applicationPaths.Count() - 1).ToArray();
-            foreach (string dir in applicationPaths)
-            {
-                if (EnvironmentPath.Trim().Length > 0)
-                    EnvironmentPath += "\\";
-                EnvironmentPath += dir;
-            }
-            return EnvironmentPath;
+            return Path.GetDirectoryName(applicationPath.TrimEnd('\\', '/'));
         }
 
         public static string getApplicationPhysicalPath()

@@ -171,8 +171,8 @@ public partial class frmscroll : System.Web.UI.Page
                 result.AppendLine("Todate Is Empty");
 
             }
-            DateTime dFrom = WebCommon.DateStringToDate(txtfromdate.Text, WebCommon.givenDateFormat.mdy);
-            DateTime dTo = WebCommon.DateStringToDate(txttodate.Text, WebCommon.givenDateFormat.mdy);
+            DateTime dFrom = WebCommon.DateStringToDate(txtfromdate.Text, WebCommon.givenDateFormat.ymd);
+            DateTime dTo = WebCommon.DateStringToDate(txttodate.Text, WebCommon.givenDateFormat.ymd);
             if (dTo < dFrom)
             {
                 lbldateerror.Text = "End Date Is Not Valid.";

@@ -145,9 +145,10 @@ namespace Calleria
                             var files1 = (from p in d.GetFiles() orderby p.CreationTime ascending select p).ToArray();
                             foreach (var file in files1.ToArray())
                             {
-                                if (!file.FullName.Equals(out_dbBackupFilePath))
+                                // FullName has this system's separators; the paths built above use '\'
+                                if (!file.FullName.Equals(out_dbBackupFilePath.Replace('\\', Path.DirectorySeparatorChar)))
                                 {
-                                    if (!file.FullName.Equals(zipDBBackupFilePath))
+                                    if (!file.FullName.Equals(zipDBBackupFilePath.Replace('\\', Path.DirectorySeparatorChar)))
                                     {
                                         file.Delete();
                                     }

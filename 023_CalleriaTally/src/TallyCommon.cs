@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;

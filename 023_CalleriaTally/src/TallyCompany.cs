@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using CalleriaSoft.Common;
+using GarreDor.Common;
 using Calleria.Tools.Common;
 
 namespace Calleria.Tally

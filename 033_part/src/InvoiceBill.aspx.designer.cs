@@ -5,12 +5,12 @@
 public partial class InvoiceBill {
     protected global::System.Web.UI.WebControls.GridView GridView1;
     protected global::System.Web.UI.WebControls.Button btnNo;
-    protected global::System.Web.UI.WebControls.Panel datehide;
-    protected global::System.Web.UI.WebControls.Panel divbreak;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl datehide;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl divbreak;
     protected global::System.Web.UI.WebControls.GridView gvcreditdayexceed;
     protected global::System.Web.UI.WebControls.GridView gvrepbillsummary;
     protected global::System.Web.UI.WebControls.HiddenField hfgridvalue;
-    protected global::System.Web.UI.WebControls.Panel infohide;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl infohide;
     protected global::System.Web.UI.WebControls.Label lblAddress;
     protected global::System.Web.UI.WebControls.Label lblArea;
     protected global::System.Web.UI.WebControls.Label lblBillCount;
@@ -27,9 +27,9 @@ public partial class InvoiceBill {
     protected global::System.Web.UI.WebControls.Label lblonaccount;
     protected global::System.Web.UI.WebControls.Label lblonaccounts;
     protected global::System.Web.UI.WebControls.Label lblpagetitle;
-    protected global::System.Web.UI.WebControls.Panel mobileview;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl mobileview;
     protected global::AjaxControlToolkit.ModalPopupExtender mperrorpopup;
-    protected global::System.Web.UI.WebControls.Panel orderitem;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl orderitem;
     protected global::System.Web.UI.WebControls.PlaceHolder ph;
     protected global::System.Web.UI.WebControls.TextBox searchText;
     protected global::System.Web.UI.WebControls.TextBox txtFrom;

@@ -19,8 +19,11 @@
   <li id="today" runat="server" visible="false"><a href="Today.aspx?tag=FTD" target="mainiframe">Order Summary</a></li>
   <li id="orderreport" runat="server" visible="false"><a href="orderreport.aspx" target="mainiframe">Order Report</a></li>
   <li id="unsaved" runat="server" visible="false"><a href="unsaved.aspx" target="mainiframe">Unsaved Orders</a></li>
-  <li id="invoice" runat="server" visible="false"><a href="InvoiceBill.aspx" target="mainiframe">Invoice</a></li>
-  <li id="outstand" runat="server" visible="false"><a href="Outstand.aspx" target="mainiframe">Outstanding</a></li>
+  <li id="invoice" runat="server" visible="false"><a href="InvoiceBill.aspx?tag=cbs" target="mainiframe">Invoice</a></li>
+  <li id="repinvoice" runat="server" visible="false"><a href="InvoiceBill.aspx?tag=rbs" target="mainiframe">Bill Summary</a></li>
+  <li id="creditdays" runat="server" visible="false"><a href="InvoiceBill.aspx?tag=rcs" target="mainiframe">Credit Days Exceeded</a></li>
+  <li id="outstand" runat="server" visible="false"><a href="Outstand.aspx?tag=outstanding" target="mainiframe">Outstanding</a></li>
+  <li id="outstandsummary" runat="server" visible="false"><a href="Outstand.aspx?tag=outstandingsummary" target="mainiframe">Outstanding Summary</a></li>
   <li id="expiry" runat="server" visible="false"><a href="ExpiryManagement.aspx" target="mainiframe">Expiry</a></li>
   <li id="importorder" runat="server" visible="false"><a href="testexcel.aspx" target="mainiframe">Import Order</a></li>
 </ul>

@@ -1,16 +1,31 @@
 <%@ Page Language="C#" AutoEventWireup="true" MasterPageFile="~/Copy_of_site.master" Inherits="frmadminuser" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
-<asp:CheckBox ID="chkwebuseractive" runat="server" Text="chkwebuseractive" />
-<asp:GridView ID="gvuserinfogrid" runat="server" AutoGenerateColumns="true" ><Columns><asp:TemplateField><ItemTemplate></ItemTemplate></asp:TemplateField></Columns></asp:GridView>
+<h3>Web users</h3>
+<asp:LinkButton ID="lnkaddnew" runat="server" Text="Add new user" OnClick="Addnew_click" />
 <asp:HiddenField ID="hfuserid" runat="server" />
-txtwebusername <asp:TextBox ID="txtwebusername" runat="server" />
-txtwebuserpassword <asp:TextBox ID="txtwebuserpassword" runat="server" />
-<asp:Button ID="Edit" runat="server" Text="Edit" OnClick="Edit_click" />
-<asp:Button ID="Delete" runat="server" Text="Delete" OnClick="Delete_click" />
-<asp:Button ID="Addnew" runat="server" Text="Addnew" OnClick="Addnew_click" />
-<asp:Button ID="Save" runat="server" Text="Save" OnClick="Save_click" />
-<asp:Button ID="mpclose" runat="server" Text="mpclose" OnClick="mpclose_click" />
-<asp:Button ID="mpuserinfo_target" runat="server" Text="" style="display:none" />
-<asp:Panel ID="mpuserinfo_panel" runat="server" CssClass="popup" style="display:none"><asp:Label ID="mpuserinfo_text" runat="server" /> <input type="button" value="OK" onclick="this.parentNode.style.display='none';document.querySelectorAll('.modalBackground').forEach(function(b){b.style.display='none'});" /></asp:Panel>
-<ajaxToolkit:ModalPopupExtender ID="mpuserinfo" runat="server" TargetControlID="mpuserinfo_target" PopupControlID="mpuserinfo_panel" BackgroundCssClass="modalBackground" />
+<asp:GridView ID="gvuserinfogrid" runat="server" AutoGenerateColumns="false">
+  <Columns>
+    <asp:BoundField DataField="wa_id" HeaderText="Id" />
+    <asp:BoundField DataField="wa_user" HeaderText="User" />
+    <asp:BoundField DataField="wa_active" HeaderText="Active" />
+    <asp:TemplateField><ItemTemplate>
+      <asp:LinkButton ID="lnkEdit" runat="server" Text="Edit" OnClick="Edit_click" CommandArgument='<%# Eval("wa_id") + "|" + Eval("wa_user") + "|" + Eval("wa_password") + "|" + Eval("wa_allow_edit") + "|" + Eval("wa_active") %>' />
+      <asp:LinkButton ID="lnkDelete" runat="server" Text="Deactivate" OnClick="Delete_click" CommandArgument='<%# Eval("wa_id") %>' />
+    </ItemTemplate></asp:TemplateField>
+  </Columns>
+</asp:GridView>
+<asp:Panel ID="pnluserDetails" runat="server" CssClass="popup" style="display:none">
+  <p>User name <asp:TextBox ID="txtwebusername" runat="server" /></p>
+  <p>Password <asp:TextBox ID="txtwebuserpassword" runat="server" TextMode="Password" /></p>
+  <p><asp:CheckBox ID="chkwebuseractive" runat="server" Text="Active" /></p>
+  <asp:LinkButton ID="lnksave" runat="server" Text="Save" OnClick="Save_click" />
+  <asp:LinkButton ID="lnkclose" runat="server" Text="Close" OnClick="mpclose_click" />
+</asp:Panel>
+<asp:Button ID="btndummy" runat="server" style="display:none" />
+<ajaxToolkit:ModalPopupExtender ID="mpuserinfo" runat="server" TargetControlID="btndummy" PopupControlID="pnluserDetails" BackgroundCssClass="modalBackground" />
+
+<div style="display:none">
+
+</div>
+
 </asp:Content>

@@ -1,19 +1,36 @@
 <%@ Page Language="C#" AutoEventWireup="true" MasterPageFile="~/Copy_of_site.master" Inherits="frmscroll" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
-<asp:CheckBox ID="chkwebscrollactive" runat="server" Text="chkwebscrollactive" />
-<asp:GridView ID="gvscrollinfogrid" runat="server" AutoGenerateColumns="true" ></asp:GridView>
+<h3>Scroll messages</h3>
+<asp:LinkButton ID="lnkaddnew" runat="server" Text="Add new message" OnClick="Addnew_click" />
 <asp:HiddenField ID="hfuserid" runat="server" />
-<asp:Label ID="lbldateerror" runat="server" />
-txtfromdate <asp:TextBox ID="txtfromdate" runat="server" />
-txtmessage <asp:TextBox ID="txtmessage" runat="server" />
-txtorderby <asp:TextBox ID="txtorderby" runat="server" />
-txttitle <asp:TextBox ID="txttitle" runat="server" />
-txttodate <asp:TextBox ID="txttodate" runat="server" />
-<asp:Button ID="Edit" runat="server" Text="Edit" OnClick="Edit_click" />
-<asp:Button ID="Delete" runat="server" Text="Delete" OnClick="Delete_click" />
-<asp:Button ID="Addnew" runat="server" Text="Addnew" OnClick="Addnew_click" />
-<asp:Button ID="Save" runat="server" Text="Save" OnClick="Save_click" />
-<asp:Button ID="mpscrollinfo_target" runat="server" Text="" style="display:none" />
-<asp:Panel ID="mpscrollinfo_panel" runat="server" CssClass="popup" style="display:none"><asp:Label ID="mpscrollinfo_text" runat="server" /> <input type="button" value="OK" onclick="this.parentNode.style.display='none';document.querySelectorAll('.modalBackground').forEach(function(b){b.style.display='none'});" /></asp:Panel>
-<ajaxToolkit:ModalPopupExtender ID="mpscrollinfo" runat="server" TargetControlID="mpscrollinfo_target" PopupControlID="mpscrollinfo_panel" BackgroundCssClass="modalBackground" />
+<asp:GridView ID="gvscrollinfogrid" runat="server" AutoGenerateColumns="false">
+  <Columns>
+    <asp:BoundField DataField="wss_title" HeaderText="Title" />
+    <asp:BoundField DataField="wss_message" HeaderText="Message" />
+    <asp:BoundField DataField="wss_order" HeaderText="Order" />
+    <asp:BoundField DataField="wss_from_date" HeaderText="From" DataFormatString="{0:yyyy-MM-dd}" />
+    <asp:BoundField DataField="wss_to_date" HeaderText="To" DataFormatString="{0:yyyy-MM-dd}" />
+    <asp:BoundField DataField="wss_active" HeaderText="Active" />
+    <asp:TemplateField><ItemTemplate>
+      <asp:LinkButton ID="lnkEdit" runat="server" Text="Edit" OnClick="Edit_click" CommandArgument='<%# Eval("wss_id") + "|" + Eval("wss_title") + "|" + Eval("wss_message") + "|" + Eval("wss_order") + "|" + Eval("wss_from_date") + "|" + Eval("wss_to_date") + "|" + Eval("wss_active") %>' />
+      <asp:LinkButton ID="lnkDelete" runat="server" Text="Delete" OnClick="Delete_click" CommandArgument='<%# Eval("wss_id") %>' />
+    </ItemTemplate></asp:TemplateField>
+  </Columns>
+</asp:GridView>
+<asp:Panel ID="pnlscroll" runat="server" CssClass="popup" style="display:none">
+  <p>Title <asp:TextBox ID="txttitle" runat="server" /></p>
+  <p>Message <asp:TextBox ID="txtmessage" runat="server" TextMode="MultiLine" /></p>
+  <p>Order <asp:TextBox ID="txtorderby" runat="server" /></p>
+  <p>From <asp:TextBox ID="txtfromdate" runat="server" TextMode="Date" /> To <asp:TextBox ID="txttodate" runat="server" TextMode="Date" /></p>
+  <p><asp:CheckBox ID="chkwebscrollactive" runat="server" Text="Active" /> <asp:Label ID="lbldateerror" runat="server" CssClass="error" /></p>
+  <asp:LinkButton ID="lnksave" runat="server" Text="Save" OnClick="Save_click" />
+  <input type="button" id="btnscrollclose" value="Close" />
+</asp:Panel>
+<asp:Button ID="btndummy" runat="server" style="display:none" />
+<ajaxToolkit:ModalPopupExtender ID="mpscrollinfo" runat="server" TargetControlID="btndummy" PopupControlID="pnlscroll" CancelControlID="btnscrollclose" BackgroundCssClass="modalBackground" />
+
+<div style="display:none">
+
+</div>
+
 </asp:Content>

@@ -101,10 +101,39 @@ namespace IISHost
                     response.Headers.Add(name, header[1]);
             }
             byte[] body = Body ?? new byte[0];
+            foreach (string[] header in Headers)
+                if (header[0].Equals("Transfer-Encoding", StringComparison.OrdinalIgnoreCase) && header[1].Contains("chunked"))
+                    body = Dechunk(body);
             response.ContentLength64 = body.Length;
             if (body.Length > 0)
                 response.OutputStream.Write(body, 0, body.Length);
             response.Close();
+        }
+
+        /// <summary>The body ASP.NET wrote in chunks (a Flush before the end of an HTTP/1.1 response), joined again:
+        /// the listener sends it whole with its own length.</summary>
+        static byte[] Dechunk(byte[] chunked)
+        {
+            MemoryStream plain = new MemoryStream();
+            int pos = 0;
+            while (pos < chunked.Length)
+            {
+                int eol = Array.IndexOf(chunked, (byte)'\n', pos);
+                if (eol < 0)
+                    break;
+                string sizeLine = System.Text.Encoding.ASCII.GetString(chunked, pos, eol - pos).Trim();
+                if (sizeLine.Length == 0)
+                {
+                    pos = eol + 1;
+                    continue;
+                }
+                int size = Convert.ToInt32(sizeLine.Split(';')[0], 16);
+                if (size == 0)
+                    break;
+                plain.Write(chunked, eol + 1, Math.Min(size, chunked.Length - eol - 1));
+                pos = eol + 1 + size + 2;
+            }
+            return plain.ToArray();
         }
     }
 }

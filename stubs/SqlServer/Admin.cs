@@ -114,7 +114,8 @@ namespace SqlServerStandIn
                         new Column { Name = "DatabaseName", Type = TdsType.NVarChar(false) }, new Column { Name = "BackupStartDate", Type = TdsType.DateTime() },
                         new Column { Name = "BackupFinishDate", Type = TdsType.DateTime() }, new Column { Name = "Position", Type = TdsType.Int(2) },
                         new Column { Name = "ServerName", Type = TdsType.NVarChar(false) }, new Column { Name = "BackupSize", Type = TdsType.Decimal(20, 0) },
-                    }, new List<object[]> { new object[] { null, (long)head.type, head.db, head.start, head.start, 1L, Server.Name, (decimal)new FileInfo(path).Length } });
+                        new Column { Name = "DatabaseCreationDate", Type = TdsType.DateTime() }, new Column { Name = "CompatibilityLevel", Type = TdsType.Int(2) },
+                    }, new List<object[]> { new object[] { null, (long)head.type, head.db, head.start, head.start, 1L, Server.Name, (decimal)new FileInfo(path).Length, head.start, 150L } });
                     Done(0xC1, 1, true);
                     return;
                 case RestoreStatementKind.FileListOnly:
@@ -322,7 +323,7 @@ namespace SqlServerStandIn
             using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db)))
             using (var cmd = (c ?? _conn).CreateCommand())
             {
-                cmd.CommandText = "SELECT name FROM main.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite!_%' ESCAPE '!' AND name <> '__tsql_modules' ORDER BY name";
+                cmd.CommandText = "SELECT name FROM main.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite!_%' ESCAPE '!' AND name NOT LIKE '!_!_tsql!_%' ESCAPE '!' ORDER BY name";
                 using var r = cmd.ExecuteReader();
                 while (r.Read()) tables.Add(r.GetString(0));
             }

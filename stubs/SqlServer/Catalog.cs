@@ -59,8 +59,8 @@ namespace SqlServerStandIn
             return t.name == null ? 8000 : t.len;
         }
 
-        const string Internal = "name NOT LIKE 'sqlite!_%' ESCAPE '!' AND name <> '__tsql_modules'";
-        const string MInternal = "m.name NOT LIKE 'sqlite!_%' ESCAPE '!' AND m.name <> '__tsql_modules'";
+        const string Internal = "name NOT LIKE 'sqlite!_%' ESCAPE '!' AND name NOT LIKE '!_!_tsql!_%' ESCAPE '!'";
+        const string MInternal = "m.name NOT LIKE 'sqlite!_%' ESCAPE '!' AND m.name NOT LIKE '!_!_tsql!_%' ESCAPE '!'";
 
         static readonly Dictionary<string, string> Views = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {

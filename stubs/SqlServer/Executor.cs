@@ -287,6 +287,7 @@ namespace SqlServerStandIn
             if (m.Contains("UNIQUE constraint")) return 2627;
             if (m.Contains("NOT NULL constraint")) return 515;
             if (m.Contains("syntax error")) return 102;
+            if (m.Contains("database is locked")) return 1222;
             return 50000;
         }
 
@@ -306,6 +307,8 @@ namespace SqlServerStandIn
             }
             if (m.Contains("UNIQUE constraint failed"))
                 return "Violation of PRIMARY KEY constraint. Cannot insert duplicate key. (" + m.Substring(m.IndexOf("UNIQUE", StringComparison.Ordinal)).TrimEnd('\'', '.') + ")";
+            if (m.Contains("database is locked"))
+                return "Lock request time out period exceeded. (Another session holds a write transaction on this database.)";
             if (m.StartsWith("SQLite Error ")) { int c = m.IndexOf(": ", StringComparison.Ordinal); if (c > 0) return m.Substring(c + 2).TrimEnd('.').Trim('\'') + "."; }
             return m;
         }
@@ -337,6 +340,12 @@ namespace SqlServerStandIn
                 case DeclareVariableStatement d:
                     foreach (var e in d.Declarations)
                     {
+                        // DECLARE @t <user table type>: an empty table variable with the type's columns
+                        if (e.DataType is UserDataTypeReference ut && ModuleText(ut.Name.BaseIdentifier.Value, "TT") != null)
+                        {
+                            _frame.Tables[e.VariableName.Value] = LoadTvp(e.VariableName.Value, new TvpValue { TypeName = ut.Name.BaseIdentifier.Value });
+                            continue;
+                        }
                         string type = e.DataType == null ? null : Translator.TypeText(e.DataType);
                         _frame.Types[e.VariableName.Value] = type;
                         _frame.Vars[e.VariableName.Value] = e.Value == null ? null : Coerce(Eval(e.Value), type, e.VariableName.Value, _frame);
@@ -737,6 +746,8 @@ namespace SqlServerStandIn
                     if (v is string s)
                     {
                         if (s.Trim() == "") return null;
+                        // SQL Server stores the strings 'True'/'False' written to a bit column as 1/0
+                        if (t.Type == 0x68 && bool.TryParse(s, out bool sb)) return sb ? 1L : 0L;
                         if (t.Type == 0x6A || t.Type == 0x6E) return decimal.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture);
                         if (t.Type == 0x6D) return double.Parse(s, CultureInfo.InvariantCulture);
                         return (long)decimal.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture);

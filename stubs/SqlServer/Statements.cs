@@ -312,6 +312,33 @@ namespace SqlServerStandIn
                     if (!parts[i].Contains("AUTOINCREMENT")) parts[i] = parts[i].Replace(" PRIMARY KEY", " UNIQUE");
             Raw("CREATE " + (name.StartsWith("temp.") ? "TEMP " : "") + "TABLE " + name + " (" + string.Join(", ", parts) + ")");
             DateTriggers(name, c.Definition.ColumnDefinitions);
+            RowversionTriggers(name, c.Definition.ColumnDefinitions, false);
+        }
+
+        /// <summary>
+        /// timestamp/rowversion columns: the database's counter (@@DBTS, kept in __tsql_dbts) stamps a row on insert and on
+        /// every update, so "where (ts+0) > last value" finds the rows changed since. A value written explicitly is kept.
+        /// </summary>
+        void RowversionTriggers(string table, IEnumerable<ColumnDefinition> cols, bool stampRows)
+        {
+            if (table.StartsWith("temp.")) return;
+            string bare = table, schema = "";
+            int dot = bare.IndexOf("\".", StringComparison.Ordinal);
+            if (bare.StartsWith("\"") && dot > 0 && dot < bare.Length - 2) { schema = bare.Substring(0, dot + 2); bare = bare.Substring(dot + 2); }
+            foreach (var cd in cols)
+            {
+                if (cd.DataType == null) continue;
+                string t = Catalog.BaseType(Translator.TypeText(cd.DataType));
+                if (t != "timestamp" && t != "rowversion") continue;
+                Raw("CREATE TABLE IF NOT EXISTS " + schema + "__tsql_dbts(v INTEGER NOT NULL); INSERT INTO " + schema + "__tsql_dbts SELECT 0 WHERE NOT EXISTS (SELECT 1 FROM " + schema + "__tsql_dbts)");
+                string col = Translator.Quote(cd.ColumnIdentifier.Value);
+                string trig = "__rowversion_" + bare.Trim('"') + "_" + cd.ColumnIdentifier.Value;
+                if (stampRows) Raw("UPDATE " + table + " SET " + col + " = (SELECT v FROM " + schema + "__tsql_dbts) + rowid; UPDATE " + schema + "__tsql_dbts SET v = max(v, ifnull((SELECT max(" + col + ") FROM " + table + "), 0))");
+                string stamp = "UPDATE " + bare + " SET " + col + " = (SELECT v FROM __tsql_dbts) WHERE rowid = new.rowid;";
+                Raw("CREATE TRIGGER " + schema + Translator.Quote(trig + "_i") + " AFTER INSERT ON " + bare + " BEGIN UPDATE __tsql_dbts SET v = max(v, ifnull(new." + col + ", 0)) + (new." + col + " IS NULL); " +
+                    stamp.Replace(";", " AND new." + col + " IS NULL;") + " END");
+                Raw("CREATE TRIGGER " + schema + Translator.Quote(trig + "_u") + " AFTER UPDATE ON " + bare + " WHEN new." + col + " IS old." + col + " BEGIN UPDATE __tsql_dbts SET v = v + 1; " + stamp + " END");
+            }
         }
 
         /// <summary>
@@ -359,6 +386,7 @@ namespace SqlServerStandIn
             foreach (var cd in a.Definition.ColumnDefinitions)
                 Raw("ALTER TABLE " + name + " ADD COLUMN " + tr.Node(cd));
             DateTriggers(name, a.Definition.ColumnDefinitions);
+            RowversionTriggers(name, a.Definition.ColumnDefinitions, true);
         }
 
         void AlterTableDrop(AlterTableDropTableElementStatement a)

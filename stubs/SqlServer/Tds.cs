@@ -461,7 +461,8 @@ namespace SqlServerStandIn
                     return;
                 case 0xE7: case 0xA5:
                     {
-                        byte[] b = v == null ? null : Type == 0xE7 ? Encoding.Unicode.GetBytes(Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)) : (byte[])v;
+                        byte[] b = v == null ? null : Type == 0xE7 ? Encoding.Unicode.GetBytes(Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture))
+                            : v is long rv ? BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(rv)) : (byte[])v; // a rowversion: 8 bytes, big-endian
                         if (Length == 0xFFFF)
                         {
                             if (b == null) { w.U64(0xFFFFFFFFFFFFFFFF); return; }

@@ -21,6 +21,8 @@ namespace SqlServerStandIn
         public HashSet<TSqlFragment> Skip = new HashSet<TSqlFragment>();
         /// <summary>Variables replaced by SQL text (inline table-valued function arguments).</summary>
         public Dictionary<string, string> Subst;
+        /// <summary>Parenthesised members of UNION/EXCEPT/INTERSECT, which SQLite takes only as subqueries.</summary>
+        readonly HashSet<TSqlFragment> _setMembers = new HashSet<TSqlFragment>();
 
         public Translator(Executor ex, TSqlFragment root, Dictionary<string, string> subst = null)
         {
@@ -35,6 +37,11 @@ namespace SqlServerStandIn
             public Collector(Translator t) { _t = t; }
             public override void Visit(TSqlFragment node)
             {
+                if (node is BinaryQueryExpression bq)
+                {
+                    if (bq.FirstQueryExpression is QueryParenthesisExpression) _t._setMembers.Add(bq.FirstQueryExpression);
+                    if (bq.SecondQueryExpression is QueryParenthesisExpression) _t._setMembers.Add(bq.SecondQueryExpression);
+                }
                 if (_t.Wants(node))
                 {
                     if (!_t._ov.TryGetValue(node.FirstTokenIndex, out var l)) _t._ov[node.FirstTokenIndex] = l = new List<TSqlFragment>();
@@ -74,6 +81,7 @@ namespace SqlServerStandIn
                 case DeleteSpecification d: return d.FromClause != null;
                 case ColumnDefinition _: return true;
                 case VariableReference v: return Subst != null && Subst.ContainsKey(v.Name);
+                case QueryParenthesisExpression p: return _setMembers.Contains(p);
             }
             return false;
         }
@@ -216,6 +224,8 @@ namespace SqlServerStandIn
                 case DeleteSpecification d: return RenderDelete(d);
                 case ColumnDefinition cd: return RenderColumn(cd);
                 case VariableReference v: return "(" + Subst[v.Name] + ")";
+                // ... UNION ALL (SELECT ...): SQLite takes a compound member in brackets only as a subquery
+                case QueryParenthesisExpression p: return "SELECT * FROM (" + Render(p.QueryExpression) + ")";
             }
             return RenderTokens(f);
         }
@@ -313,14 +323,17 @@ namespace SqlServerStandIn
             string expr = elem == null ? "''" : Render(elem.Expression);
             string order = q.OrderByClause != null ? " " + Render(q.OrderByClause) : "";
             // the FROM / WHERE / GROUP BY part of the query, after the select list
-            var sb = new StringBuilder("(SELECT group_concat(" + expr + ", ''" + order + ")");
+            string rest = "";
             if (q.FromClause != null)
             {
                 int from = q.FromClause.FirstTokenIndex;
                 int last = new TSqlFragment[] { q.FromClause, q.WhereClause, q.GroupByClause, q.HavingClause }.Where(x => x != null).Max(x => x.LastTokenIndex);
-                sb.Append(" ").Append(RenderRange(from, last, q));
+                rest = " " + RenderRange(from, last, q);
             }
-            return sb.Append(")").ToString();
+            // SELECT DISTINCT ... FOR XML PATH(''): each value once
+            if (q.UniqueRowFilter == UniqueRowFilter.Distinct)
+                return "(SELECT group_concat(\"__v\", '') FROM (SELECT DISTINCT " + expr + " AS \"__v\"" + rest + order + "))";
+            return "(SELECT group_concat(" + expr + ", ''" + order + ")" + rest + ")";
         }
 
         string RenderRange(int from, int to, TSqlFragment within)

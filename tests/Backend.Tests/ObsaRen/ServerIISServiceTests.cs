@@ -34,22 +34,21 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
-        public void Backup_file_action_offers_the_server_backup_until_the_system_reports_it_saved()
+        public void Server_backup_is_offered_to_each_client_system_until_it_reports_the_file_saved()
         {
             string systemID = Calleria.Activation.NewVersionSystemID.get();
             site.Execute("insert into database_backup_system_registry (dbsr_system_id, dbsr_system_name) values (@id, 'Counter 1')", new SqlParameter("@id", systemID));
-            string brief = Path.Combine(site.SitePath, "ServerIIS", "backupdb", "backupbrief");
-            Directory.CreateDirectory(brief);
-            File.WriteAllBytes(Path.Combine(brief, "systemwisebackup.zip"), new byte[] { 80, 75, 5, 6, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
-            File.WriteAllText(Path.Combine(brief, "clientsystem.txt"), "[System]\n" + systemID + "_Name=Counter 1\n" + systemID + "_Downloaded=No\n" + systemID + "_Excluded=No\n");
+            string zip = Path.Combine(site.SitePath, "ServerIIS", "backupdb", "backupbrief", "systemwisebackup.zip");
 
+            new ServerIISRequest().TakeBackup();
             objBackupFileAction offered = new ServerIISRequest().RequestBackupFileAction("");
+            long zipSize = new FileInfo(zip).Length;
             objBackupFileAction saved = new ServerIISRequest().RequestBackupFileAction(offered.BackupFileNameWithPath);
 
             Assert.Equal("backupbrief/systemwisebackup.zip", offered.BackupURL);
-            Assert.Equal(22, offered.FileSize);
+            Assert.Equal(zipSize, offered.FileSize);
             Assert.False(saved.Error);
-            Assert.False(File.Exists(Path.Combine(brief, "systemwisebackup.zip")));
+            Assert.False(File.Exists(zip));
         }
 
         [Fact]

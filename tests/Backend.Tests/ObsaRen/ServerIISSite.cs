@@ -14,8 +14,8 @@ using Xunit;
 namespace Backend.Tests.ObsaRen
 {
     /// <summary>
-    /// The ServerIIS site as the setup lays it out: a copy of 012_ObsaRen/src/ObsaRen's markup with the built
-    /// dlls in bin/, served by the IIS stand-in (stubs/IISHost) on a free 127.0.0.1 port, its Config.ini pointing
+    /// The ServerIIS site as the setup lays it out (&lt;install&gt;\ServerIIS): a copy of 012_ObsaRen/src/ObsaRen's markup with the built
+    /// dlls in bin/ and Zip\\7z.exe, served by the IIS stand-in (stubs/IISHost) on a free 127.0.0.1 port, its Config.ini pointing
     /// at a SQL Server stand-in of these tests' own. This process's SetupConfig.ini gets that ServerIISPort, so
     /// ServerIISRequest finds the site as the client systems do.
     /// </summary>
@@ -24,6 +24,7 @@ namespace Backend.Tests.ObsaRen
         private readonly Process sqlServer;
         private readonly Process iisHost;
         private readonly string dataFolder;
+        private readonly string installPath;
         public readonly string SitePath;
         public readonly int Port;
         public readonly string ConnectionString;
@@ -45,7 +46,8 @@ namespace Backend.Tests.ObsaRen
                 + " --browser-port 0 --fresh --data \"" + dataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"", "listening");
             ConnectionString = "Data Source=127.0.0.1," + sqlPort + ";Initial Catalog=calleria;User ID=sa;Password=sa;Pooling=false";
 
-            SitePath = Path.Combine(Path.GetTempPath(), "obsaren-site-" + Guid.NewGuid().ToString("N"));
+            installPath = Path.Combine(Path.GetTempPath(), "obsaren-install-" + Guid.NewGuid().ToString("N"));
+            SitePath = Path.Combine(installPath, "ServerIIS");
             string source = Path.Combine(root, "012_ObsaRen", "src", "ObsaRen");
             foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
             {
@@ -63,8 +65,10 @@ namespace Backend.Tests.ObsaRen
             {
                 File.Copy(dll, Path.Combine(SitePath, "bin", Path.GetFileName(dll)));
             }
+            Directory.CreateDirectory(Path.Combine(SitePath, "Zip"));
+            File.Copy(Path.Combine(root, "stubs", "SevenZip", "7z.exe"), Path.Combine(SitePath, "Zip", "7z.exe"));
             File.WriteAllText(Path.Combine(SitePath, "Config.ini"), "[Config]\nServerName=127.0.0.1\nIsServer=1\nInstance=\nSqlPort=" + sqlPort
-                + "\nSqlVersion=15\nSqlDatabaseName=calleria\nSqlUserId=" + CryptoGraphy.EncryptText("sa") + "\nSqlPassword=" + CryptoGraphy.EncryptText("sa") + "\n");
+                + "\nSqlVersion=15\nSqlDatabaseName=calleria\nSqlUserId=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nSqlPassword=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\n");
 
             Port = FreePort();
             GlobalVariables.ReadINI();
@@ -157,7 +161,7 @@ namespace Backend.Tests.ObsaRen
                 {
                 }
             }
-            try { Directory.Delete(SitePath, true); } catch (Exception) { }
+            try { Directory.Delete(installPath, true); } catch (Exception) { }
             try { Directory.Delete(dataFolder, true); } catch (Exception) { }
         }
     }

@@ -82,6 +82,23 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Bill_status_dashboard_renders_its_query_as_an_html_table()
+        {
+            site.Execute("insert into DashBoard_Query (dbq_id, dbq_query) values (41, 'select ''B-1'' as billno, 125.5 as amount where <<COMPANYCODE>> = 1')");
+            site.Execute("insert into DashBoard_column (dbc_dtlid, DBC_ColumnName, DBC_FieldName, DBC_Order) values (41, 'Bill #', 'billno', 1)");
+            site.Execute("insert into DashBoard_column (dbc_dtlid, DBC_ColumnName, DBC_FieldName, rd_column_format, DBC_Order) values (41, 'Amount', 'amount', 'money', 2)");
+
+            JArray status = (JArray)D(site.Post("BillStatus/BillStatusService.asmx/GetBillStatus", new JObject(new JProperty("headerdata",
+                Header(new { dashboardid = "41", tranyear = "2024", cmpid = "1", fromdate = "2024-04-01", todate = "2024-04-30", tablename = "tblbills", defaultcondition = "" }))).ToString()));
+
+            string table = (string)Assert.Single(status)["tblstring"];
+            Assert.Contains("id='tblbills'", table);
+            Assert.Contains("Bill #", table);
+            Assert.Contains("B-1", table);
+            Assert.Contains("125.50", table);
+        }
+
+        [Fact]
         public void Product_download_keeps_the_fetched_json_in_a_file_and_reads_it_back()
         {
             string type = Header(new { type = "mfr", filename = "7" });

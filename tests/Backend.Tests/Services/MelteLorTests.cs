@@ -37,7 +37,7 @@ namespace Backend.Tests.Services
             string folder = Path.Combine(location, DateTime.Now.DayOfWeek.ToString());
             for (int i = 0; i < 100 && !timer.Enabled; i++) { System.Threading.Thread.Sleep(200); }
             timer.Stop();
-            Assert.True(Directory.Exists(folder), string.Join("\n", Directory.GetFiles(Path.Combine(install.InstallPath, "log")).Select(f => File.ReadAllText(f))));
+            Assert.True(Directory.GetFiles(folder, "Full_calleria_*.zip").Length == 1, install.Logs());
             string zip = Directory.GetFiles(folder, "Full_calleria_*.zip").Single();
             Process list = Process.Start(new ProcessStartInfo("7z", "l \"" + zip + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             string listing = list.StandardOutput.ReadToEnd();
@@ -45,6 +45,21 @@ namespace Backend.Tests.Services
             Assert.Contains("Full_calleria_", listing);
             Assert.Contains(".bak", listing);
             Assert.Empty(Directory.GetFiles(folder, "*.bak"));
+        }
+
+        /// <summary>
+        /// The server-backup timer's local fallback (ServerIIS not answering: ApplicationCommon.melteLorDBBackupTaken)
+        /// backs the live database up into the folder, zips it and keeps only the zip.
+        /// </summary>
+        [Fact]
+        public void ServerBackupFallbackLeavesTheZippedLocalBackup()
+        {
+            string folder = Path.Combine(install.InstallPath, "Backup", "Fallback");
+            Directory.CreateDirectory(folder);
+
+            Calleria.Tools.Common.ApplicationCommon.melteLorDBBackupTaken(folder, NewVersionSystemID.get());
+
+            Assert.True(Directory.GetFiles(folder).Length == 1 && Directory.GetFiles(folder, "vstsvc_*.zip").Length == 1, install.Logs());
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -98,10 +99,11 @@ namespace Backend.Tests.Services
             }
         }
 
-        public string Log(string fileName)
+        /// <summary>The services' log files (for a failing test's message).</summary>
+        public string Logs()
         {
-            string path = Path.Combine(InstallPath, "log", fileName);
-            return File.Exists(path) ? File.ReadAllText(path) : "";
+            string folder = Path.Combine(InstallPath, "log");
+            return Directory.Exists(folder) ? string.Join("\n", Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Select(f => f + ":\n" + File.ReadAllText(f))) : "";
         }
 
         private static int FreePort()

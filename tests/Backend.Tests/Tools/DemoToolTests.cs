@@ -7,6 +7,8 @@ using Xunit;
 
 namespace Backend.Tests.Tools
 {
+    // The tools' forms and GlobalVariables are process-wide: these tests run one after another.
+    [Collection("Tools forms")]
     public class DemoToolTests
     {
         [Fact]
@@ -22,6 +24,7 @@ namespace Backend.Tests.Tools
                 db.Execute("insert into vertical_master values (5, 'Pharma'); insert into edition_master values (2, 'Standard'); insert into registration_master values ('3001', 5, 2)", "vstpldtv5");
 
                 using (VerticalSwitch form = new VerticalSwitch())
+                using (new ToolsDatabase.DialogCloser(form))
                 {
                     // The tool's own SQL Server (a fixed local instance) is the stand-in here; the demo-tool
                     // licence approval (VerticalSwitch_Shown) is passed over: the test starts behind it.
@@ -34,11 +37,8 @@ namespace Backend.Tests.Tools
                     Assert.Equal("vstpldtv5", row.Cells["Database Name"].Value);
                     Assert.Equal(false, row.Cells["Currently Accessed"].Value);
 
-                    using (new ToolsDatabase.DialogCloser(form))
-                    {
-                        dgv.CurrentCell = row.Cells["Switch"];
-                        ToolsDatabase.Call(form, "dgv_Vetical_CellClick", dgv, new DataGridViewCellEventArgs(row.Cells["Switch"].ColumnIndex, row.Index));
-                    }
+                    dgv.CurrentCell = row.Cells["Switch"];
+                    ToolsDatabase.Call(form, "dgv_Vetical_CellClick", dgv, new DataGridViewCellEventArgs(row.Cells["Switch"].ColumnIndex, row.Index));
 
                     Assert.Equal("vstpldtv5", ConfigIni.ConfigIniFileKeyValue(GlobalVariables.installpath, "SqlDatabaseName"));
                     Assert.Equal(true, dgv.Rows[1].Cells["Currently Accessed"].Value);

@@ -29,8 +29,13 @@ namespace Backend.Tests.Tools
             InstallPath = Path.Combine(Path.GetTempPath(), "tools-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(InstallPath);
             Directory.CreateDirectory(Path.Combine(InstallPath, "Log"));
+            // the "please wait" window the tools start (stubs/ProcessWindow)
+            Directory.CreateDirectory(Path.Combine(InstallPath, "Bin"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calleria.ProcessWindow.exe"), Path.Combine(InstallPath, "Bin", "Calleria.ProcessWindow.exe"));
+            // The port goes with the server name: some of the tools' SQLDB calls take no port argument.
             string config = File.ReadAllText(Path.Combine(root, "config", "Config.ini"))
-                .Replace("SqlPort=1433", "SqlPort=" + Server.Port)
+                .Replace("ServerName=127.0.0.1", "ServerName=127.0.0.1," + Server.Port)
+                .Replace("SqlPort=1433", "SqlPort=")
                 .Replace("IsServer=1", "IsServer=" + (isServer ? "1" : "0"));
             File.WriteAllText(Path.Combine(InstallPath, "Config.ini"), config);
             File.Copy(Path.Combine(root, "config", "SetupConfig.ini"), Path.Combine(InstallPath, "SetupConfig.ini"));
@@ -92,7 +97,8 @@ namespace Backend.Tests.Tools
                     {
                         if (f != keep && f.Modal)
                         {
-                            Seen.Add(f.Text + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                            FieldInfo message = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                            Seen.Add(f.Text + ": " + (message != null ? message.GetValue(f) : string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text))));
                             f.Close();
                         }
                     }

@@ -56,7 +56,7 @@ namespace Backend.Tests.WebOrder
                     Execute(batch);
                 }
             }
-            Execute("insert into weborder_users (wa_user, wa_password, wa_active) values ('admin', @pwd, 1)", new SqlParameter("@pwd", CryptoGraphy.EncryptText("adminpass")));
+            Execute("insert into weborder_users (wa_id, wa_user, wa_password, wa_active, wa_allow_edit) values (1, 'admin', @pwd, 1, 0)", new SqlParameter("@pwd", CryptoGraphy.EncryptText("adminpass")));
 
             installFolder = Path.Combine(Path.GetTempPath(), "weborder-site-" + Guid.NewGuid().ToString("N"));
             SitePath = Path.Combine(installFolder, "WebOrder");
@@ -70,6 +70,7 @@ namespace Backend.Tests.WebOrder
                 }
             }
             Directory.CreateDirectory(Path.Combine(SitePath, "Log"));
+            Directory.CreateDirectory(Path.Combine(SitePath, "assets", "uploadfiles"));
             Directory.CreateDirectory(Path.Combine(SitePath, "bin"));
             CopyWithReferences(typeof(weborder::WebConfigINI).Assembly.Location, bin, Path.Combine(SitePath, "bin"));
             File.WriteAllText(Path.Combine(installFolder, "WebConfig.ini"), "[WOConnection]\r\nServer=127.0.0.1\r\nInstance=\r\nPort=" + sqlPort
@@ -205,6 +206,11 @@ namespace Backend.Tests.WebOrder
         public readonly CookieContainer Cookies = new CookieContainer();
         public string Url;
         public string Page;
+        /// <summary>A cookie the page's script wrote (e.g. the cart's JSON, which CookieContainer refuses): sent as is with
+        /// the next request, which then does not follow a redirect.</summary>
+        public string ScriptCookie;
+        /// <summary>Cookies the site set with a JSON value (the cart), kept here since CookieContainer refuses them.</summary>
+        public readonly Dictionary<string, string> JsonCookies = new Dictionary<string, string>();
 
         public Browser(string baseUrl)
         {
@@ -235,6 +241,29 @@ namespace Backend.Tests.WebOrder
             return Send(path, "application/x-www-form-urlencoded", body.ToString());
         }
 
+        /// <summary>Posts the page's form back with a file in a FileUpload field (multipart/form-data).</summary>
+        public string SubmitFile(string path, IDictionary<string, string> fields, string fileField, string fileName, string fileText)
+        {
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(Page ?? "", "<input type=\"hidden\" (?:name=\"([^\"]+)\" id=\"[^\"]*\"|id=\"[^\"]*\" name=\"([^\"]+)\") value=\"([^\"]*)\""))
+            {
+                form[m.Groups[1].Value + m.Groups[2].Value] = WebUtility.HtmlDecode(m.Groups[3].Value);
+            }
+            foreach (KeyValuePair<string, string> field in fields)
+            {
+                form[field.Key] = field.Value;
+            }
+            string boundary = "----weborder" + Guid.NewGuid().ToString("N");
+            StringBuilder body = new StringBuilder();
+            foreach (KeyValuePair<string, string> field in form)
+            {
+                body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + field.Key + "\"\r\n\r\n" + field.Value + "\r\n");
+            }
+            body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: text/csv\r\n\r\n" + fileText + "\r\n");
+            body.Append("--" + boundary + "--\r\n");
+            return Send(path, "multipart/form-data; boundary=" + boundary, body.ToString());
+        }
+
         /// <summary>JSON POST to a web method (.asmx or page method), as the pages' scripts call them.</summary>
         public string PostJson(string path, string json)
         {
@@ -246,6 +275,22 @@ namespace Backend.Tests.WebOrder
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(baseUrl + path);
             request.CookieContainer = Cookies;
             request.Timeout = 120000;
+            if (ScriptCookie != null || JsonCookies.Count > 0)
+            {
+                request.CookieContainer = null;
+                request.AllowAutoRedirect = false;
+                List<string> cookies = new List<string> { Cookies.GetCookieHeader(request.RequestUri) };
+                foreach (KeyValuePair<string, string> cookie in JsonCookies)
+                {
+                    cookies.Add(cookie.Key + "=" + cookie.Value);
+                }
+                if (ScriptCookie != null)
+                {
+                    cookies.Add(ScriptCookie);
+                }
+                request.Headers[HttpRequestHeader.Cookie] = string.Join("; ", cookies);
+                ScriptCookie = null;
+            }
             if (body != null)
             {
                 request.Method = "POST";
@@ -265,12 +310,31 @@ namespace Backend.Tests.WebOrder
             {
                 response = (HttpWebResponse)ex.Response;
             }
+            foreach (Match m in Regex.Matches(response.Headers["Set-Cookie"] ?? "", @"(?:^|,\s*)([\w.]+)=(\[[^\]]*\]|[^;,]*)"))
+            {
+                string name = m.Groups[1].Value, value = m.Groups[2].Value;
+                if (value.StartsWith("["))
+                {
+                    JsonCookies[name] = value;
+                }
+                else if (request.CookieContainer == null && Array.IndexOf(new[] { "path", "expires", "domain", "max-age" }, name.ToLower()) < 0)
+                {
+                    Cookies.Add(new Cookie(name, value, "/", request.RequestUri.Host));
+                }
+            }
+            int status = (int)response.StatusCode;
+            string location = response.Headers["Location"];
+            if (!request.AllowAutoRedirect && status >= 301 && status <= 303 && location != null)
+            {
+                response.Close();
+                return Send(new Uri(request.RequestUri, location).PathAndQuery.TrimStart('/'), null, null);
+            }
             using (response)
             using (StreamReader reader = new StreamReader(response.GetResponseStream()))
             {
                 Url = response.ResponseUri.AbsolutePath.TrimStart('/');
                 string text = reader.ReadToEnd();
-                if (body == null || contentType.StartsWith("application/x-www"))
+                if (body == null || contentType.StartsWith("application/x-www") || contentType.StartsWith("multipart"))
                 {
                     Page = text;
                 }

@@ -48,8 +48,11 @@ INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc
 INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (102, 'UM', 'Order', 'B', 'orderpage')
 INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (103, 'UM', 'Stock Order', 'B', 'stockorder')
 INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (104, 'UM', 'Order Summary', 'B', 'today')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (105, 'UM', 'Invoice', 'B', 'invoice')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (105, 'UM', 'Invoice', 'C', 'invoice')
 INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (106, 'UM', 'Outstanding', 'B', 'outstand')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (111, 'UM', 'Bill Summary', 'E', 'repinvoice')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (112, 'UM', 'Credit Days Exceeded', 'E', 'creditdays')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (113, 'UM', 'Outstanding Summary', 'E', 'outstandsummary')
 INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (107, 'UM', 'Unsaved Orders', 'B', 'unsaved')
 INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (108, 'UM', 'Order Report', 'E', 'orderreport')
 INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (109, 'UM', 'Expiry', 'B', 'expiry')
@@ -72,4 +75,24 @@ VALUES (1, 1, '2026-2027', 'A', 501, convert(date, getdate()), 0, 101, 'City Med
 GO
 INSERT INTO sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_billno, sd_custcode, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount)
 VALUES (1, 1, '2026-2027', 1, 501, 101, 1002, 'AMOXICILLIN 250MG CAP', 2, 42, 94.08)
+GO
+-- the admin panel's menu ('AM': wuc_ref_key = menu item id of the admin master page)
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (201, 'AM', 'Web users', '1', 'adminuser')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (202, 'AM', 'Scroll messages', '1', 'adminscroll')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (203, 'AM', 'Menu settings', '1', 'adminsettings')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (204, 'AM', 'Admin menu settings', '1', 'adminmenu')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (205, 'AM', 'Mobile sync', '1', 'adminmobilesync')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (206, 'AM', 'Web customers', '1', 'admincustomerreport')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (207, 'AM', 'Maintenance mode', '1', 'adminserver')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (208, 'AM', 'Order sync', '1', 'admindatasync')
+GO
+INSERT INTO mobile_data_sync_api_setting (mdsas_id, mdsas_name, mdsas_api_url_name, mdsas_order) VALUES (1, 'Customers', 'GetCustomerDetails', 1)
+INSERT INTO mobile_data_sync_api_setting (mdsas_id, mdsas_name, mdsas_api_url_name, mdsas_order) VALUES (2, 'Products', 'GetProductDetails', 2)
+GO
+-- invoice download columns (ExportToExcel, screen 1 = invoice)
+INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'prod_code', 'Code', 'String', 1)
+INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'prod_name', 'Product', 'String', 2)
+INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'qty', 'Qty', 'Decimal', 3)
+INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'rate', 'Rate', 'Decimal', 4)
+INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'amount', 'Amount', 'Decimal', 5)
 GO

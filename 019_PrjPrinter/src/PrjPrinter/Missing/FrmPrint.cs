@@ -12,16 +12,32 @@ namespace PrjPrinter
     /// <summary>
     /// The print dialog other parts open through BillPrinter: choose the profile, printer, copies and
     /// pages of a document (one seqno, a list of seqnos, or a date range) or of report rows, then
-    /// print, preview or save a PDF. With AutoPrint the document is printed at once with the default
-    /// (or given) profile and the dialog is not shown. Printing goes through the designer's engine
-    /// (FrmNewPrintProfile.DisplayInvoice / DisplayReport / Savepdf).
+    /// print, preview or save a PDF. With AutoPrint the dialog is not shown: BillPrinter sets the
+    /// profile and screen after creating the form and then asks ISPrinted, so the document is printed
+    /// then, once, with the profile set (else the default one). Printing goes through the designer's
+    /// engine (FrmNewPrintProfile.DisplayInvoice / DisplayReport / Savepdf).
     /// </summary>
     public class FrmPrint : Form
     {
         public int SelectedProfileID { get; set; }
         public int NoOfCopy { get; set; }
         public int IntscreenID { get; set; }
-        public bool ISPrinted { get; set; }
+        private bool blnPrinted;
+        private bool blnAutoPrintPending;
+
+        public bool ISPrinted
+        {
+            get
+            {
+                if (blnAutoPrintPending)
+                {
+                    blnAutoPrintPending = false;
+                    PrintDocument(true);
+                }
+                return blnPrinted;
+            }
+            set { blnPrinted = value; }
+        }
 
         private readonly string StrPrintFor;
         private readonly int IntSeqno, IntReportID;
@@ -53,10 +69,7 @@ namespace PrjPrinter
             this.StrTranyear = string.IsNullOrEmpty(StrTranyear) ? GlobalVariables.TranYear : StrTranyear;
             SelectedProfileID = ProfileID;
             Build();
-            if (AutoPrint)
-            {
-                PrintDocument(true);
-            }
+            blnAutoPrintPending = AutoPrint;
         }
 
         /// <summary>Report print: the report's header row and detail rows are printed with a profile of the kind.</summary>
@@ -68,10 +81,7 @@ namespace PrjPrinter
             this.DtDetail = DtDetail;
             StrTranyear = GlobalVariables.TranYear;
             Build();
-            if (AutoPrint)
-            {
-                PrintDocument(true);
-            }
+            blnAutoPrintPending = AutoPrint;
         }
 
         private void Build()
@@ -103,7 +113,7 @@ namespace PrjPrinter
                 buttons[i].SetBounds(10 + i * 102, 160, 96, 27);
             }
             Controls.AddRange(new Control[] { CmbProfile, CmbPrinter, TxtCopies, TxtFromPage, TxtToPage, BtnPrint, BtnPreview, BtnPdf, BtnCancel });
-            BtnPrint.Click += (s, e) => { PrintDocument(true); if (ISPrinted) Close(); };
+            BtnPrint.Click += (s, e) => { PrintDocument(true); if (blnPrinted) Close(); };
             BtnPreview.Click += (s, e) => PrintDocument(false);
             BtnPdf.Click += (s, e) => SavePdf(IntSeqno, GlobalVariables.companyCode, StrTranyear, SelectedProfile(), "", true);
             BtnCancel.Click += (s, e) => Close();
@@ -197,7 +207,7 @@ namespace PrjPrinter
                 }
                 if (BlnPrint && result == "")
                 {
-                    ISPrinted = true;
+                    blnPrinted = true;
                 }
             }
         }

@@ -34,7 +34,8 @@ namespace Calleria.Tools.Common
                 SQLConnection.Close(mySqlConnection);
                 // The view wraps an in-memory table, so it stays usable after the connection is
                 // closed.
-                DataView dataView = tempTable.AsDataView();
+                // new DataView(table) is what AsDataView() returns; Mono's DataSetExtensions lacks AsDataView.
+                DataView dataView = new DataView(tempTable);
                 return dataView;
             }
             catch (Exception ex)

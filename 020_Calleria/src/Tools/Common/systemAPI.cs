@@ -225,6 +225,11 @@ namespace Calleria.Tools.Common
         /// <summary>Gives Everyone full control of the folder (inherited by files and sub-folders).</summary>
         public static void AddDirectorySecurity(string folderPath)
         {
+            if (!WindowsServiceStandIn.IsWindows)
+            {
+                FolderSecurityStandIn.EveryoneFullControl(folderPath, true);
+                return;
+            }
             DirectoryInfo directory = new DirectoryInfo(folderPath);
             DirectorySecurity security = directory.GetAccessControl();
             security.AddAccessRule(EveryoneFullControl());
@@ -233,6 +238,11 @@ namespace Calleria.Tools.Common
 
         public static void RemoveDirectorySecurity(string folderPath)
         {
+            if (!WindowsServiceStandIn.IsWindows)
+            {
+                FolderSecurityStandIn.EveryoneFullControl(folderPath, false);
+                return;
+            }
             DirectoryInfo directory = new DirectoryInfo(folderPath);
             DirectorySecurity security = directory.GetAccessControl();
             security.RemoveAccessRule(EveryoneFullControl());

@@ -71,10 +71,8 @@ namespace Calleria.Tools.Common
         const int MF_ENABLED = 0x00000000;
         const int MF_DISABLED = 0x00000002;
 
-        [System.Runtime.InteropServices.DllImport("user32.dll")]
-        private static extern IntPtr GetSystemMenu(IntPtr HWNDValue, bool Revert);
-        [System.Runtime.InteropServices.DllImport("user32.dll")]
-        private static extern int EnableMenuItem(IntPtr tMenu, int targetItem, int targetStatus);
+        private static IntPtr GetSystemMenu(IntPtr HWNDValue, bool Revert) { return User32SystemMenu.GetSystemMenu(HWNDValue, Revert); }
+        private static int EnableMenuItem(IntPtr tMenu, int targetItem, int targetStatus) { return User32SystemMenu.EnableMenuItem(tMenu, targetItem, targetStatus); }
 
         public static void Enable(System.Windows.Forms.Form form)
         {

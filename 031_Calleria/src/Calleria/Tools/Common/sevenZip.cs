@@ -15,6 +15,8 @@ namespace Calleria.Tools.Common
                     File.Delete(zipFileNameWithLocation);
                 }
                 string FileName = "\"" + zipFilePath + @"\7z.exe" + "\"";
+                // Mono starts the program by the path as given (no quotes, '/' separators)
+                if (Path.DirectorySeparatorChar == '/') { FileName = FileName.Trim('"').Replace('\\', '/'); }
                 string Arguments = "a -tzip \"" + zipFileNameWithLocation + "\"";
                 if (includeSubDirectory)
                 {
@@ -69,6 +71,8 @@ namespace Calleria.Tools.Common
                         FileInfo fi = new FileInfo(extractZipFileName);
                         File.Copy(extractZipFileName, extractLocation + "\\" + fi.Name, true);
                         string FileName = "\"" + zipFilePath + @"\7z.exe" + "\"";
+                        // Mono starts the program by the path as given (no quotes, '/' separators)
+                        if (Path.DirectorySeparatorChar == '/') { FileName = FileName.Trim('"').Replace('\\', '/'); }
                         string Arguments = "x \"" + extractLocation + "\\" + fi.Name + "\"";
                         ProcessStartInfo processStartInfo = new ProcessStartInfo();
                         processStartInfo.WorkingDirectory = extractLocation;

@@ -1,0 +1,93 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Net;
+using Calleria.HQOutletDataSyncService;
+using Xunit;
+
+namespace Backend.Tests.Services
+{
+    /// <summary>
+    /// The HQ-outlet sync service's Post and Get passes (020), through the engine the service's timer runs
+    /// (HQOutletDataSyncProcess), against the HQ server stand-in. The service itself syncs only on an outlet-server
+    /// licence (LicenseVerification.getLicenseServerType == "OS"), which these tests do not have: they give the engine
+    /// the setting the timer's Start reads (hq_outlet_datasync_setting) as it would.
+    /// </summary>
+    [Collection("Services install")]
+    public class HQOutletSyncTests
+    {
+        private readonly ServicesInstall install;
+
+        public HQOutletSyncTests(ServicesInstall install)
+        {
+            this.install = install;
+        }
+
+        private BaseSetting Setting(string method)
+        {
+            var bs = new BaseSetting();
+            bs.HQServer_CRMCustomerId = 900;
+            bs.RegistrationMaster_CRMCustomerId = 42;
+            bs.CompanyMaster_CompanyId = 1;
+            bs.hods_base_url = install.Url(install.HQPort);
+            bs.hods_datasync_max_records_count = 1000;
+            bs.hodh_uri_method = method;
+            return bs;
+        }
+
+        private string HQ(string method, string uriAndArguments, string body = null)
+        {
+            using (var client = new WebClient())
+            {
+                client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                string url = install.Url(install.HQPort) + "/HQSService.svc/" + uriAndArguments;
+                return body == null ? client.DownloadString(url) : client.UploadString(url, method, body);
+            }
+        }
+
+        /// <summary>The Post pass sends the outlet rows changed since the last pass to HQ and keeps how far it got.</summary>
+        [Fact]
+        public void PostPassSendsTheChangedRowsToHQ()
+        {
+            install.Execute("if object_id('outlet_sales') is null create table outlet_sales (bill_no int primary key, amount decimal(18,2), ts timestamp)");
+            install.Execute("delete from outlet_sales; delete from hq_outlet_datasync_header where hodh_id=1; delete from hq_outlet_datasync_url_argument where hodua_hodh_id=1; " +
+                // the stand-in does not stamp timestamp columns itself: the rows carry their rowversion values
+                "insert into outlet_sales (bill_no, amount, ts) values (101, 250.50, 7); insert into outlet_sales (bill_no, amount, ts) values (102, 99.00, 9); insert into outlet_sales (bill_no, amount, ts) values (100, 10.00, 3); " +
+                "insert into hq_outlet_datasync_header (hodh_id, hodh_name, hodh_process_order, hodh_uri, hodh_uri_method, hodh_table_name, hodh_last_recived_timestamp_value) values (1, 'Sales', 1, 'OutletSales', 'Post', 'outlet_sales', 5); " +
+                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (1, '$outletcrmcustomercode', 1)");
+            BaseSetting bs = Setting("Post");
+            long count;
+
+            new HQOutletDataSyncProcess(ref bs, false, out count);
+
+            string atHQ = HQ("GET", "OutletSales/42/0");
+            Assert.Contains("101", atHQ);
+            Assert.Contains("102", atHQ);
+            Assert.DoesNotContain("100", atHQ);
+            Assert.Equal(9L, Convert.ToInt64(install.Query("select hodh_last_recived_timestamp_value from hq_outlet_datasync_header where hodh_id=1").Rows[0][0]));
+        }
+
+        /// <summary>The Get pass saves the HQ rows it has not had yet: a known key is updated, a new one inserted.</summary>
+        [Fact]
+        public void GetPassUpsertsTheRowsFromHQ()
+        {
+            install.Execute("if object_id('hq_products') is null create table hq_products (prod_code int primary key, prod_name varchar(100), prod_rate decimal(18,2))");
+            install.Execute("delete from hq_products; delete from hq_outlet_datasync_header where hodh_id=2; delete from hq_outlet_datasync_url_argument where hodua_hodh_id=2; " +
+                "insert into hq_products (prod_code, prod_name, prod_rate) values (1, 'Old name', 5.00); " +
+                "insert into hq_outlet_datasync_header (hodh_id, hodh_name, hodh_process_order, hodh_uri, hodh_uri_method, hodh_table_name) values (2, 'Products', 1, 'HQProducts', 'Get', 'hq_products'); " +
+                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (2, '$outletcrmcustomercode', 1); " +
+                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (2, '$hodh_last_recived_timestamp_value', 2)");
+            HQ("POST", "HQProducts/900", "{\"Data\":\"[{\\\"prod_code\\\":1,\\\"prod_name\\\":\\\"Paracetamol 500\\\",\\\"prod_rate\\\":12.5},{\\\"prod_code\\\":2,\\\"prod_name\\\":\\\"Cough syrup\\\",\\\"prod_rate\\\":80}]\"}");
+            BaseSetting bs = Setting("Get");
+            long count;
+
+            new HQOutletDataSyncProcess(ref bs, false, out count);
+
+            DataTable products = install.Query("select prod_code, prod_name, prod_rate from hq_products order by prod_code");
+            Assert.Equal(2, products.Rows.Count);
+            Assert.Equal("Paracetamol 500", products.Rows[0]["prod_name"]);
+            Assert.Equal(80m, Convert.ToDecimal(products.Rows[1]["prod_rate"]));
+            Assert.True(Convert.ToInt64(install.Query("select hodh_last_recived_timestamp_value from hq_outlet_datasync_header where hodh_id=2").Rows[0][0]) > 0);
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Backend.Tests.Tally
+{
+    /// <summary>
+    /// A Tally stand-in of these tests' own (stubs/Tally on a free port); Requests holds the lines it logs, one per
+    /// request it answered.
+    /// </summary>
+    public sealed class TallyServer : IDisposable
+    {
+        private readonly Process server;
+        public readonly int Port;
+        public readonly List<string> Requests = new List<string>();
+
+        public TallyServer()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Backend.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+            }
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string project = Path.Combine(root, "stubs", "Tally");
+            ProcessStartInfo build = new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q -nologo");
+            build.UseShellExecute = false;
+            build.RedirectStandardOutput = true;
+            build.EnvironmentVariables["BUILD_SLOT"] = "tally-tests";
+            using (Process p = Process.Start(build))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(project, "bin", "tally-tests", "Debug", "TallyStandIn.dll") + "\" --port " + Port);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            server = Process.Start(info);
+            string line;
+            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
+            {
+            }
+            new Thread(() =>
+            {
+                string l;
+                while ((l = server.StandardOutput.ReadLine()) != null)
+                {
+                    lock (Requests) { Requests.Add(l); }
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>The text of each message box shown while the action runs (each is closed as OK would).</summary>
+        public static List<string> MessagesOf(Action action)
+        {
+            List<string> messages = new List<string>();
+            FieldInfo text = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic).GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (f.GetType() == text.DeclaringType)
+                        {
+                            messages.Add((string)text.GetValue(f));
+                            f.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return messages;
+        }
+
+        public void Dispose()
+        {
+            try { server.Kill(); server.WaitForExit(5000); } catch { }
+        }
+    }
+
+    /// <summary>The tests of this area share the suite's static settings (GlobalVariables): one at a time.</summary>
+    [Xunit.CollectionDefinition("Tally and purchase import")]
+    public class TallyCollection
+    {
+    }
+}

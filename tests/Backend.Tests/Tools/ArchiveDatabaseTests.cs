@@ -1,0 +1,52 @@
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Calleria.ArchiveDatabase;
+using Xunit;
+
+namespace Backend.Tests.Tools
+{
+    // The tools' forms and GlobalVariables are process-wide: these tests run one after another.
+    [Collection("Tools forms")]
+    public class ArchiveDatabaseTests
+    {
+        [Fact]
+        public void ArchiveMovesTheTickedYearIntoItsOwnDatabase()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            {
+                string[] years = { "2020-21", "2021-22", "2022-23", "2023-24" };
+                db.Execute("create table tools_voucher (tv_tranyear varchar(10), tv_amount int)");
+                for (int i = 0; i < years.Length; i++)
+                {
+                    db.Execute("insert into financialyear_details (fyd_companyid, fyd_tranyear, fyd_startdate, fyd_enddate, fyd_isdefault) values (1, '" + years[i] + "', '" + (2020 + i) + "-04-01', '" + (2021 + i) + "-03-31', " + (i == 3 ? 1 : 0) + ")");
+                    db.Execute("insert into tools_voucher values ('" + years[i] + "', " + (100 + i) + ")");
+                }
+                db.Execute("insert into Archive_Table_list (atl_id, atl_process_name, atl_parent_id, atl_process_order) values (1, 'Vouchers', 0, 1)");
+                db.Execute("insert into Archive_Table_list (atl_id, atl_process_name, atl_live_db_script, atl_archive_db_script, atl_parent_id, atl_process_order) values (2, 'tools_voucher', 'delete from tools_voucher where tv_tranyear not in (@tranyear)', 'delete from tools_voucher where tv_tranyear not in (@tranyear)', 1, 1)");
+
+                using (ArchiveDatabase form = new ArchiveDatabase())
+                using (new ToolsDatabase.DialogCloser(form))
+                {
+                    form.Show();
+                    ListView list = (ListView)ToolsDatabase.Field(form, "lstvFinancialYear");
+                    Assert.Equal(new[] { "1", "1", "0", "0" }, new[] { 0, 1, 2, 3 }.Select(i => list.Items[i].SubItems["Allow Archive"].Text).ToArray());
+                    list.Items[0].Checked = true;
+                    // The agree box asks for the CRM support login (which refuses here): the test is behind it.
+                    ToolsDatabase.SetField(form, "LoginCRMSuccess", true);
+                    ((CheckBox)ToolsDatabase.Field(form, "chk_IAgree")).Checked = true;
+
+                    ToolsDatabase.Call(form, "butArchive_Click", null, null);
+
+                    string log = ((RichTextBox)ToolsDatabase.Field(form, "rtb_Log")).Text;
+                    Assert.True(db.Query("select name from sys.databases where name='Calleria_Arch_2020_2021'", "master").Rows.Count == 1, log);
+                }
+                Assert.Equal("2020-21", db.Query("select tv_tranyear from tools_voucher", "Calleria_Arch_2020_2021").Rows[0][0]);
+                Assert.Equal(1, db.Query("select tv_tranyear from tools_voucher", "Calleria_Arch_2020_2021").Rows.Count);
+                Assert.Equal(3, db.Query("select tv_tranyear from tools_voucher where tv_tranyear<>'2020-21'").Rows.Count);
+                Assert.Equal(0, db.Query("select tv_tranyear from tools_voucher where tv_tranyear='2020-21'").Rows.Count);
+                Assert.Equal("Calleria_Arch_2020_2021", db.Query("select fyd_archive_database from financialyear_details where fyd_tranyear='2020-21'").Rows[0][0]);
+            }
+        }
+    }
+}

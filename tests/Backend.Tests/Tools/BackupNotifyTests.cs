@@ -1,0 +1,57 @@
+extern alias backupnotify;
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Xunit;
+using BackupNotifyForm = backupnotify::Calleria.BackupNotify.BackupNotify;
+
+namespace Backend.Tests.Tools
+{
+    // The tools' forms and GlobalVariables are process-wide: these tests run one after another.
+    [Collection("Tools forms")]
+    public class BackupNotifyTests
+    {
+        [Fact]
+        public void ServerShowsTheDiskSpacePopupEvenWhenStoppedForAllClients()
+        {
+            using (ToolsDatabase db = new ToolsDatabase(isServer: true))
+            using (HttpListener serverIIS = new HttpListener())
+            {
+                // ServerIIS (the ObsaRen site) answers the disk-space check: low space, popup stopped for all clients.
+                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                int port = ((IPEndPoint)free.LocalEndpoint).Port;
+                free.Stop();
+                File.WriteAllText(Path.Combine(db.InstallPath, "SetupConfig.ini"), File.ReadAllText(Path.Combine(db.InstallPath, "SetupConfig.ini")).Replace("ServerIISPort=9293", "ServerIISPort=" + port));
+                serverIIS.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                serverIIS.Start();
+                new Thread(() =>
+                {
+                    while (serverIIS.IsListening)
+                    {
+                        HttpListenerContext context;
+                        try { context = serverIIS.GetContext(); } catch { return; }
+                        string json = context.Request.Url.AbsolutePath.EndsWith("/ServerDiskFreeSpaceCheck")
+                            ? "{\"MinimumDiskFreeSpace\":10,\"DiskFreeSpacePopupStoppedForAllClient\":true,\"PopupMessage\":\"Only 2 GB free on drive C.\",\"Error\":false,\"Message\":\"\"}"
+                            : "{}";
+                        byte[] body = Encoding.UTF8.GetBytes(json);
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                }) { IsBackground = true }.Start();
+
+                using (BackupNotifyForm form = new BackupNotifyForm())
+                using (new ToolsDatabase.DialogCloser(form))
+                {
+                    ToolsDatabase.Call(form, "timer1_Tick", null, EventArgs.Empty);
+
+                    Assert.True((bool)ToolsDatabase.Field(form, "ThisIsDiskFreeSpaceCheckPopup"));
+                    Assert.Equal("Server Alert Information...", form.Text);
+                }
+            }
+        }
+    }
+}

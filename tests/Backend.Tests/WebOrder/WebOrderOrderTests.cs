@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Backend.Tests.WebOrder
+{
+    /// <summary>
+    /// Placing orders on the web order site: the order page, the stock order page and the product pick list of
+    /// AutoCompleteService.asmx their scripts call. Orders land in salesorder_header/_detail.
+    /// </summary>
+    [Collection("WebOrder site")]
+    public class WebOrderOrderTests
+    {
+        private readonly WebOrderSite site;
+
+        public WebOrderOrderTests(WebOrderSite site)
+        {
+            this.site = site;
+        }
+
+        /// <summary>The product string the order page's pick list puts in txtProductCode (fields joined by the phi sign).</summary>
+        private static string PickedProduct(string listRow)
+        {
+            string[] f = listRow.Split('\u03c6');
+            return string.Join("\u03c6", f[0], f[2], f[4], f[5], f[13], f[7], f[8], f[9], f[10], f[11], f[12], f[3], f[15]);
+        }
+
+        [Fact]
+        public void Product_pick_list_finds_products_by_name_with_rate_and_stock()
+        {
+            Browser browser = site.NewBrowser();
+
+            JArray rows = (JArray)JObject.Parse(browser.PostJson("AutoCompleteService.asmx/GetAutoCompleteData",
+                "{\"username\":\"AMOX\",\"userType\":\"C\",\"customerCode\":\"101\",\"companyid\":\"\",\"mfrcode\":\"\",\"showstockonly\":\"0\"}"))["d"];
+
+            string[] fields = ((string)Assert.Single(rows)).Split('\u03c6');
+            Assert.Equal("1002", fields[0]);
+            Assert.Equal("AMOXICILLIN 250MG CAP", fields[2]);
+            Assert.Equal("42.00", fields[4]);
+            Assert.Equal("120", fields[13]);
+        }
+
+        [Fact]
+        public void Customer_places_an_order_on_the_order_page()
+        {
+            Browser browser = site.NewBrowser();
+            browser.LogIn("0", "cust2", "custpass2");
+            browser.Get("OrderPage.aspx");
+            JArray rows = (JArray)JObject.Parse(browser.PostJson("AutoCompleteService.asmx/GetAutoCompleteData",
+                "{\"username\":\"CETI\",\"userType\":\"C\",\"customerCode\":\"102\",\"companyid\":\"\",\"mfrcode\":\"\",\"showstockonly\":\"0\"}"))["d"];
+            Dictionary<string, string> customer = new Dictionary<string, string> { { "Customer", "Care Pharmacy" }, { "txtCustomerCode", "102" } };
+
+            browser.Submit("OrderPage.aspx", new Dictionary<string, string>(customer) { { "Product", "CETIRIZINE 10MG TAB" }, { "txtProductCode", PickedProduct((string)rows[0]) }, { "txtQuantity", "1" }, { "btnAdd", "Add" } });
+            browser.Submit("OrderPage.aspx", new Dictionary<string, string>(customer) { { "btnPlaceOrder", "Place order" } });
+
+            // only this test orders product 1003
+            Assert.Equal(102L, Convert.ToInt64(site.Scalar("select h.soh_customercode from salesorder_detail as d inner join salesorder_header as h on h.soh_seqno = d.sod_seqno and h.soh_companyid = d.sod_companyid where d.sod_product_code = 1003 and h.soh_billmode = 0")));
+        }
+
+        [Fact]
+        public void Stock_order_places_the_cart_kept_in_the_cookie()
+        {
+            Browser browser = site.NewBrowser();
+            browser.LogIn("0", "cust1", "custpass");
+            browser.Get("Stockorder.aspx");
+            JArray cart = (JArray)JObject.Parse(browser.PostJson("AutoCompleteService.asmx/CookiesSave",
+                "{\"productcode\":\"1001\",\"qty\":\"4\",\"customername\":\"\",\"cookiesvalues\":\"[{\\\"C\\\":\\\"1001\\\",\\\"Q\\\":\\\"2\\\"},{\\\"C\\\":\\\"1001\\\",\\\"Q\\\":\\\"4\\\"}]\"}"))["d"];
+            Assert.Equal("1", (string)cart[1]);
+            browser.ScriptCookie = "DORREZO4711=" + (string)cart[0];
+
+            browser.Submit("Stockorder.aspx", new Dictionary<string, string> { { "txtcustomername", "" }, { "btnsave", "Place order" } });
+
+            Assert.Equal(4m, Convert.ToDecimal(site.Scalar("select sod_qty from salesorder_detail as d inner join salesorder_header as h on h.soh_seqno = d.sod_seqno and h.soh_companyid = d.sod_companyid where h.soh_customercode = 101 and d.sod_product_code = 1001")));
+        }
+    
+        [Fact]
+        public void Mobile_web_view_searches_fills_the_cart_and_saves_the_order()
+        {
+            Browser browser = site.NewBrowser();
+            browser.Get("MobileOrderPage.aspx?mview=1&utype=C&code=102&name=Care%20Pharmacy&cmpid=1&acd=0&acdmsg=");
+            string rows = (string)JObject.Parse(browser.PostJson("AutoCompleteService.asmx/MobileOrderProductSearch", "{\"searchtext\":\"AMOX\"}"))["d"][0];
+            string product = System.Text.RegularExpressions.Regex.Match(WebUtility.HtmlDecode(rows), @"mpshow\((\[.*?\]),").Groups[1].Value;
+
+            browser.PostJson("AutoCompleteService.asmx/MobileOrderCookiesSave", new JObject(new JProperty("products", product), new JProperty("Quantity", 9)).ToString());
+            JArray saved = (JArray)JObject.Parse(browser.PostJson("AutoCompleteService.asmx/MobileOrderSave", "{\"remarks\":\"web view order\"}"))["d"];
+
+            Assert.Equal("success", (string)saved[1]);
+            Assert.Equal(9m, Convert.ToDecimal(site.Scalar("select sod_qty from salesorder_detail as d inner join salesorder_header as h on h.soh_seqno = d.sod_seqno and h.soh_companyid = d.sod_companyid where h.soh_remarks = 'web view order'")));
+        }
+    
+        [Fact]
+        public void Expiry_entry_is_saved_with_its_items()
+        {
+            Browser browser = site.NewBrowser();
+            browser.LogIn("0", "cust1", "custpass");
+            JArray rows = new JArray(new JObject(new JProperty("weh_custcode", "101"), new JProperty("weh_companyid", "1"), new JProperty("wemd_rowno", "1"),
+                new JProperty("wemd_product_code", "1002"), new JProperty("wemd_batchno", "B7"), new JProperty("wemd_expiry", "10/26"), new JProperty("wemd_qty", "4"),
+                new JProperty("wemd_mrp", "55"), new JProperty("wemd_reason", "expired"), new JProperty("customername", "City Medicals"), new JProperty("utype", "C"), new JProperty("screentag", "WE")));
+
+            JObject result = (JObject)JObject.Parse(browser.PostJson("ExpiryManagement.aspx/ExpirySave", new JObject(new JProperty("headerdata", rows.ToString())).ToString()))["d"][0];
+
+            Assert.Equal("", (string)result["errormessage"]);
+            Assert.Equal(4m, Convert.ToDecimal(site.Scalar("select wemd_qty from weborder_expiry_detail where wemd_product_code = 1002 and wemd_batchno = 'B7'")));
+        }
+    
+        [Fact]
+        public void Order_file_upload_offers_its_columns_for_mapping()
+        {
+            Browser browser = site.NewBrowser();
+            browser.LogIn("0", "cust2", "custpass2");
+            browser.Get("testexcel.aspx");
+
+            browser.SubmitFile("testexcel.aspx", new Dictionary<string, string> { { "btnMapping", "btnMapping" } }, "fuUploadExcel", "order.csv", "Item Code,Item Name,Order Qty\r\nA1,PARACETAMOL 500MG TAB,10\r\n");
+
+            Assert.Equal("File Uploaded Sucessfully", browser.Text("lblMsg"));
+            Assert.Contains("<option value=\"Item Name\">Item Name</option>", browser.Page);
+        }
+    }
+}
