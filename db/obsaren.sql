@@ -220,3 +220,65 @@ CREATE TABLE DashBoard_column (
     dbc_show int NOT NULL DEFAULT 1
 )
 GO
+
+-- Pick lists (LOV): one head per list (its query, title, order and the value column), its columns in lov_dtl
+-- (position 'D' = a column of the list, 'F' = shown in the footer).
+IF OBJECT_ID('lov_hdr') IS NULL
+CREATE TABLE lov_hdr (
+    lh_id varchar(100) NOT NULL PRIMARY KEY,
+    lh_title varchar(200) NULL,
+    lh_query varchar(max) NULL,
+    lh_orderby varchar(500) NULL DEFAULT '',
+    lh_uniqueclm varchar(200) NULL DEFAULT '',
+    lh_groupbyclm varchar(500) NULL DEFAULT ''
+)
+GO
+
+IF OBJECT_ID('lov_dtl') IS NULL
+CREATE TABLE lov_dtl (
+    ld_sno int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    ld_id varchar(100) NOT NULL,
+    ld_column_name varchar(200) NOT NULL,
+    ld_column_caption varchar(200) NULL,
+    ld_column_width int NOT NULL DEFAULT 100,
+    ld_column_type varchar(50) NULL DEFAULT 'string',
+    ld_column_align varchar(20) NULL DEFAULT 'left',
+    ld_column_order int NOT NULL DEFAULT 0,
+    ld_column_position varchar(1) NOT NULL DEFAULT 'D',
+    ld_isvisible smallint NOT NULL DEFAULT 1,
+    ld_showheader smallint NOT NULL DEFAULT 1
+)
+GO
+
+-- A pick list: its head (Query without "select", LOVTitle, OrderBy, uniqueclm, GroupByClm; <<PRODUCTCODE>>
+-- in the query takes @ProductCode when given) and its columns in order.
+CREATE PROCEDURE getlovquery
+    @lovid varchar(100),
+    @ProductCode varchar(50) = ''
+AS
+BEGIN
+    SELECT CASE WHEN isnull(@ProductCode, '') = '' THEN lh_query ELSE replace(lh_query, '<<PRODUCTCODE>>', @ProductCode) END AS Query,
+        lh_title AS LOVTitle, isnull(lh_orderby, '') AS OrderBy, isnull(lh_uniqueclm, '') AS uniqueclm, isnull(lh_groupbyclm, '') AS GroupByClm
+    FROM lov_hdr
+    WHERE lh_id = @lovid
+
+    SELECT ld_column_name AS rd_column_name, isnull(ld_column_caption, ld_column_name) AS rd_column_caption, ld_column_width AS rd_column_width,
+        ld_column_type AS rd_column_type, ld_column_align AS rd_column_align, ld_column_order AS rd_column_order,
+        ld_column_position AS rd_column_position, ld_isvisible AS ColumnVisible, ld_showheader AS ShowHeader
+    FROM lov_dtl
+    WHERE ld_id = @lovid
+    ORDER BY ld_column_order
+END
+GO
+
+-- "select <@field> <@fromclause>" as one comma-separated text, returned as a one-row result.
+CREATE PROCEDURE usp_get_field_value_collection_with_comma_view
+    @field varchar(500),
+    @fromclause varchar(max)
+AS
+BEGIN
+    DECLARE @sql nvarchar(max)
+    SET @sql = N'select stuff((select '','' + cast(' + @field + ' as varchar(max)) ' + @fromclause + ' for xml path('''')),1,1,'''') as field_value'
+    EXEC sp_executesql @sql
+END
+GO

@@ -561,7 +561,7 @@ CREATE TABLE user_order_sequence_master (
     uosm_user_id int NOT NULL,
     uosm_seqno bigint NOT NULL DEFAULT 0,
     uosm_timestampvalue bigint NOT NULL DEFAULT 0,
-    uosm_timestamp datetime NULL DEFAULT getdate()
+    uosm_timestamp timestamp NULL -- rowversion: OrderService reads (uosm_timestamp+0) as the row's change stamp
 )
 GO
 
@@ -924,8 +924,10 @@ BEGIN
     SELECT TOP (@getmaxtoprecordcount) cm.cus_code AS Cus_Code, cm.cus_name AS Cus_Name, cm.cus_alternatecode, cm.cus_street AS Cus_Street,
            cm.cus_address AS Cus_Address, cm.cus_place AS Cus_Place, cm.cus_mobile AS Cus_Mobile, cm.cus_officephone1 AS Cus_OfficePhone1,
            cm.cus_companyid AS Cus_CompanyID, cm.cus_crdays AS Cus_CrDays, cm.cus_crlimit AS Cus_CrLimit, cm.cus_repcode,
+           (SELECT rm.rep_name FROM rep_master AS rm WHERE rm.rep_code = cm.cus_repcode) AS rep_name,
            cm.cus_mfrcode, cm.cus_webshowoffer, cm.cus_fifo_tran_crdays_count,
            isnull((SELECT sum(osd_balance) FROM uvw_outstanding_detail WHERE osd_cus_code = cm.cus_code AND osd_balance > 0), 0) AS Cus_outstand_amount,
+           isnull((SELECT count(*) FROM uvw_outstanding_detail WHERE osd_cus_code = cm.cus_code AND osd_balance > 0), 0) AS Cus_outstand_bill_count,
            CASE WHEN cm.cus_activemode = 1 THEN 'A' ELSE 'I' END AS CStatus, cm.cus_timestamp AS Custimestamp
     FROM customer_master AS cm
     WHERE (@CustId = 0 OR cm.cus_code = @CustId)
@@ -1106,7 +1108,7 @@ CREATE PROCEDURE usp_save_user_order_sequence_master
 AS
 BEGIN
     IF EXISTS (SELECT 1 FROM user_order_sequence_master WHERE uosm_user_type = @usertype AND uosm_user_id = @userid)
-        UPDATE user_order_sequence_master SET uosm_seqno = @seqno, uosm_timestamp = getdate(), uosm_timestampvalue = uosm_timestampvalue + 1
+        UPDATE user_order_sequence_master SET uosm_seqno = @seqno, uosm_timestampvalue = uosm_timestampvalue + 1
         WHERE uosm_user_type = @usertype AND uosm_user_id = @userid
     ELSE
         INSERT INTO user_order_sequence_master (uosm_user_type, uosm_user_id, uosm_seqno, uosm_timestampvalue) VALUES (@usertype, @userid, @seqno, 1)

@@ -316,7 +316,7 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// timestamp/rowversion columns: the database's counter (@@DBTS, kept in __tsql_dbts) stamps a row on insert and on
+        /// timestamp/rowversion columns: the database's rowversion counter (kept in __tsql_dbts) stamps a row on insert and on
         /// every update, so "where (ts+0) > last value" finds the rows changed since. A value written explicitly is kept.
         /// </summary>
         void RowversionTriggers(string table, IEnumerable<ColumnDefinition> cols, bool stampRows)

@@ -70,10 +70,8 @@ namespace ObsaRen
                 catch (Exception) { }
 
                 List<string> backupFilePath = new List<string>();
-                // Built as text and parsed again later, e.g. 2024-03-05 14:07:09.042. The hour
-                // format "##" gives an empty string at midnight (" :07:09.042"), which the later
-                // Convert.ToDateTime may reject.
-                string currentTS = DateTime.Now.Year.ToString("####") + "-" + DateTime.Now.Month.ToString("0#") + "-" + DateTime.Now.Day.ToString("0#") + " " + DateTime.Now.Hour.ToString("##") + ":" + DateTime.Now.Minute.ToString("0#") + ":" + DateTime.Now.Second.ToString("0#") + "." + DateTime.Now.Millisecond.ToString("00#");
+                // Built as text and parsed again later, e.g. 2024-03-05 14:07:09.042.
+                string currentTS = DateTime.Now.Year.ToString("####") + "-" + DateTime.Now.Month.ToString("0#") + "-" + DateTime.Now.Day.ToString("0#") + " " + DateTime.Now.Hour.ToString("0#") + ":" + DateTime.Now.Minute.ToString("0#") + ":" + DateTime.Now.Second.ToString("0#") + "." + DateTime.Now.Millisecond.ToString("00#");
                 string error = "";
                 foreach (DataRow dr in dt.Rows)
                 {

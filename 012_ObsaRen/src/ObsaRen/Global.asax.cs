@@ -246,8 +246,9 @@ namespace ObsaRen
                 // Path.GetPathRoot returns, for example, "C:\", which matches DriveInfo.Name for
                 // local drives.
                 bgw_OSI.InstallPathDrive = Path.GetPathRoot(bgw_OSI.InstallPath);
-                bgw_OSI.ServerDriveInfo = DriveInfo.GetDrives();
-                foreach (DriveInfo drive in bgw_OSI.ServerDriveInfo)
+                // The drives are only looked through here: ServerDriveInfo stays null, as Mono's JSON
+                // serializer cannot write DriveInfo values (no client reads them).
+                foreach (DriveInfo drive in DriveInfo.GetDrives())
                 {
                     if (drive.Name.Equals(bgw_OSI.InstallPathDrive))
                     {

@@ -73,5 +73,25 @@ namespace Backend.Tests.ObsaRen
 
             Assert.Contains("Online order not activate.", (string)oodb["ExceptionObj"]["Message"]);
         }
+
+        [Fact]
+        public void SQL_service_of_the_server_reads_as_running()
+        {
+            Assert.True(new ServerIISRequest().CheckSQLServiceStatus("MSSQL$SQLEXPRESS"));
+        }
+
+        [Fact]
+        public void Server_information_of_the_collector_reads_back_on_the_client()
+        {
+            objServerInformation osi = null;
+            for (int i = 0; i < 40 && (osi == null || osi.Version == 0); i++)
+            {
+                Thread.Sleep(1000);
+                osi = ServerIISDataContract.json_To_objServerInformation(new ServerIISRequest().ServerInformationDetail());
+            }
+
+            Assert.Equal(site.SitePath, osi.InstallPath);
+            Assert.True(osi.InstallPathDiskTotalSize > 0);
+        }
     }
 }

@@ -69,6 +69,9 @@ namespace Backend.Tests.ObsaRen
             File.Copy(Path.Combine(root, "stubs", "SevenZip", "7z.exe"), Path.Combine(SitePath, "Zip", "7z.exe"));
             File.WriteAllText(Path.Combine(SitePath, "Config.ini"), "[Config]\nServerName=127.0.0.1\nIsServer=1\nInstance=\nSqlPort=" + sqlPort
                 + "\nSqlVersion=15\nSqlDatabaseName=calleria\nSqlUserId=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nSqlPassword=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\n");
+            // the web pages' own connection (QueryExecuteObject), in the install folder as the server's licence check writes it
+            File.WriteAllText(Path.Combine(installPath, "WebConfig.ini"), "[Connection]\nServer=127.0.0.1\nInstance=\nPort=" + sqlPort + "\nDatabase=calleria\nSAUserId=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nSAPassword=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nUserId="
+                + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nPassword=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nDatabaseCreated=Yes\nInstallProcess=" + GarreDor.Utilities.CryptoGraphy.EncryptText("Completed") + "\n");
 
             Port = FreePort();
             GlobalVariables.ReadINI();

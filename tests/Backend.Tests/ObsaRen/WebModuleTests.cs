@@ -99,6 +99,24 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Lookup_list_shows_the_rows_starting_with_the_typed_text()
+        {
+            site.Execute("insert into lov_hdr (lh_id, lh_title, lh_query, lh_orderby) values ('customer', 'Customers', 'cust_id, cust_name from (select 1 as cust_id, ''Mani'' as cust_name union all select 2, ''Kala'') c where 1 = 1 <<defaultcondition>>', 'cust_name')");
+            site.Execute("insert into lov_dtl (ld_id, ld_column_name, ld_column_caption, ld_column_order, ld_isvisible) values ('customer', 'cust_name', 'Name', 1, 1)");
+            site.Execute("insert into lov_dtl (ld_id, ld_column_name, ld_column_caption, ld_column_order, ld_isvisible, ld_showheader) values ('customer', 'cust_id', 'Id', 2, 0, 0)");
+
+            JArray lov = (JArray)D(site.Post("LOVCommonService.asmx/BindLov", new JObject(new JProperty("headerdata", Header(new { lhid = "customer", searchparam = "Ma", paramfiltercolumn = "",
+                multicheckbox = "false", headervisible = "0", filtervalue = "cust_name~cust_id", queryreplace = "", cmpid = "" }))).ToString()));
+
+            JToken list = Assert.Single(lov);
+            // the list's query runs in lower case (GetLov lowers it to replace its placeholders)
+            Assert.Equal("Customers", (string)list["lovtitle"]);
+            Assert.Equal("cust_name", (string)list["lovfiltercolumn"]);
+            Assert.Contains("mani", (string)list["lovbody"]);
+            Assert.DoesNotContain("kala", (string)list["lovbody"]);
+        }
+
+        [Fact]
         public void Product_download_keeps_the_fetched_json_in_a_file_and_reads_it_back()
         {
             string type = Header(new { type = "mfr", filename = "7" });

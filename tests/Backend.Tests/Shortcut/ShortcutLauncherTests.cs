@@ -21,12 +21,13 @@ namespace Backend.Tests.Shortcut
             using (ToolsDatabase db = new ToolsDatabase())
             using (Shartcut launcher = new Shartcut())
             {
+                db.Execute("insert into Hierarchal_LOV_Setting_Head (hlsh_caption) values ('Product')");
                 launcher.Show();
                 string[] captions =
                 {
                     "Tools Configuration Setting", "Google Input Language Tools Downloads", "HQ Outlet Datasync List",
-                    "HQ vs OS Data Compare Summary", "Json Formatter", "Port Listener", "Manual Backup",
-                    "Weighing Scale Setting", "Online Order Dashboard", "Database and System Information"
+                    "HQ vs OS Data Compare Summary", "Json Formatter", "Multi Company Configuration", "Port Listener", "Manual Backup",
+                    "Hierarchical LOV", "Weighing Scale Setting", "Online Order Dashboard", "Database and System Information"
                 };
                 using (new ToolsDatabase.DialogCloser(launcher))
                 {
@@ -43,8 +44,8 @@ namespace Backend.Tests.Shortcut
                     Type[] expected =
                     {
                         typeof(ToolsConfigurationSetting), typeof(GILTDownloads), typeof(HQOutletDatasyncList),
-                        typeof(HQvsOSDataCompareSummary), typeof(JsonFormatterGUI), typeof(PortListener), typeof(TakeManualBackup),
-                        typeof(SettingScreen), typeof(OnlineOrderDashboard), typeof(DatabaseAndSystemInformation)
+                        typeof(HQvsOSDataCompareSummary), typeof(JsonFormatterGUI), typeof(MultiCompanyConfiguration), typeof(PortListener),
+                        typeof(TakeManualBackup), typeof(SettingScreen), typeof(SettingScreen), typeof(OnlineOrderDashboard), typeof(DatabaseAndSystemInformation)
                     };
                     Assert.Equal(expected.Select(t => t.Name), opened.Select(f => f.GetType().Name));
                     Assert.True(opened.All(f => f.Visible));

@@ -8,6 +8,7 @@ using Backend.Tests.Tools;
 using Calleria.Activation;
 using Calleria.Shortcut;
 using Calleria.Tools.Common;
+using Calleria.Tools.Config.UI;
 using GarreDor.Common;
 using Xunit;
 
@@ -26,9 +27,10 @@ namespace Backend.Tests.Shortcut
                 string config = Path.Combine(db.InstallPath, "Config.ini");
                 File.WriteAllText(config, File.ReadAllText(config).Replace("ServerName=127.0.0.1", "ServerName=127.0.0.1," + db.Server.Port).Replace("SqlPort=" + db.Server.Port, "SqlPort="));
                 other.Open();
+                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
                 using (WhoAccessMe form = new WhoAccessMe())
-                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(form))
                 {
+                    Assert.Empty(closer.Seen);
                     form.Show();
                     DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_WhoAccessMe");
                     ComboBox hosts = (ComboBox)ToolsDatabase.Field(form, "cb_SystemName");
@@ -70,8 +72,8 @@ namespace Backend.Tests.Shortcut
                 db.Execute("insert into database_backup_system_registry (dbsr_system_id) values ('" + systemId + "')");
                 db.Execute("create table backup_probe (id int); insert into backup_probe values (42)");
 
+                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
                 using (TakeManualBackup form = new TakeManualBackup())
-                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(form))
                 {
                     form.Show();
                     ((Button)ToolsDatabase.Field(form, "but_BackupSaveToDefaultLocation")).PerformClick();
@@ -168,6 +170,64 @@ namespace Backend.Tests.Shortcut
                     Assert.Contains("Configuration Saved.", closer.Seen[1]);
                 }
                 Assert.Equal("1", db.Query("select value from vstplconfig where id = 1").Rows[0][0]);
+            }
+        }
+            [Fact]
+        public void HierarchicalLovSavesTheOrderAndRefusesADuplicateOrder()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            {
+                db.Execute("insert into Hierarchal_LOV_Setting_Head (hlsh_lovid, hlsh_caption, hlsh_status) values (1, 'Product', 0)");
+                db.Execute("insert into Hierarchal_LOV_Setting_Detail (hlsd_hlsh_id, hlsd_caption, hlsd_fieldname, hlsd_order, hlsd_status, hlsd_fielddatatype) values " +
+                    "(1, 'Category', 'cat_name', 1, 1, 'varchar'), (1, 'Brand', 'brand_name', 2, 1, 'varchar')");
+                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+                using (SettingScreen form = new SettingScreen(SettingScreen.screenSettingFor.HierarchalLOVSetting, true))
+                {
+                    form.Show();
+                    DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_Setting");
+                    Assert.Equal(new[] { "Category", "Brand" }, dgv.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Name"].Value.ToString()));
+                    Button save = (Button)ToolsDatabase.Field(form, "but_Save");
+                    // Edited as a user does: a row's edit is committed when another row becomes current.
+                    dgv.CurrentCell = dgv.Rows[1].Cells["Order"];
+                    dgv.Rows[1].Cells["Order"].Value = 1;
+                    dgv.CurrentCell = dgv.Rows[0].Cells["Order"];
+                    save.PerformClick();
+                    Assert.Contains("Duplicate Order Number Not Allowed", closer.Seen.Last());
+
+                    dgv.Rows[0].Cells["Order"].Value = 2;
+                    dgv.CurrentCell = dgv.Rows[1].Cells["Order"];
+                    ((CheckBox)ToolsDatabase.Field(form, "chb_Status")).Checked = true;
+                    save.PerformClick();
+                    Assert.Contains("Setting updated.", closer.Seen.Last());
+                }
+                Assert.Equal(new[] { "Brand", "Category" }, db.Query("select hlsd_caption from Hierarchal_LOV_Setting_Detail order by hlsd_order").Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()));
+                Assert.Equal(true, db.Query("select hlsh_status from Hierarchal_LOV_Setting_Head").Rows[0][0]);
+            }
+        }
+            [Fact]
+        public void HQOutletDatasyncListCountsLocalRowsResetsATimestampAndSyncStopsAtTheLicence()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            {
+                db.Execute("insert into company_master (cmp_id, cmp_name, cmp_outlet_registered_id) values (1, 'Outlet one', 77), (2, 'Outlet two', 0)");
+                db.Execute("insert into hq_outlet_datasync_header (hodh_id, hodh_name, hodh_process_order, hodh_uri, hodh_uri_method, hodh_table_name, hodh_last_recived_timestamp_value) values " +
+                    "(1, 'Companies', 1, 'company', 'GET', 'company_master', 900)");
+                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+                using (HQOutletDatasyncList form = new HQOutletDatasyncList())
+                {
+                    form.Show();
+                    DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_DatasyncList");
+                    DateTime until = DateTime.Now.AddSeconds(30);
+                    while (!dgv.Enabled && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+                    Assert.Equal("2", dgv.Rows[0].Cells["Record_Count_In_Local"].Value.ToString());
+
+                    ToolsDatabase.Call(form, "dgv_DatasyncList_CellClick", dgv, new DataGridViewCellEventArgs(dgv.Columns["ResetTimestampValue"].Index, 0));
+                    Assert.Equal(0L, Convert.ToInt64(db.Query("select hodh_last_recived_timestamp_value from hq_outlet_datasync_header").Rows[0][0]));
+
+                    // No local HQ setting: the sync asks the CRM licence server first, which refuses.
+                    ToolsDatabase.Call(form, "dgv_DatasyncList_CellClick", dgv, new DataGridViewCellEventArgs(dgv.Columns["DataSyncManual"].Index, 0));
+                    Assert.Contains("in CRM server.", ((RichTextBox)ToolsDatabase.Field(form, "rtb_Log")).Text);
+                }
             }
         }
     }

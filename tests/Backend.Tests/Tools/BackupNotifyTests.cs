@@ -4,7 +4,14 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.Text.RegularExpressions;
 using System.Threading;
+using System.Windows.Forms;
+using Backend.Tests.ObsaRen;
+using GarreDor.Common;
+using ObsaRen;
 using Xunit;
 using BackupNotifyForm = backupnotify::Calleria.BackupNotify.BackupNotify;
 
@@ -50,6 +57,45 @@ namespace Backend.Tests.Tools
 
                     Assert.True((bool)ToolsDatabase.Field(form, "ThisIsDiskFreeSpaceCheckPopup"));
                     Assert.Equal("Server Alert Information...", form.Text);
+                }
+            }
+        }
+
+        [Fact]
+        public void ClientDownloadsTheServerBackupAndReportsItSaved()
+        {
+            using (ToolsDatabase db = new ToolsDatabase(isServer: false))
+            using (ServerIISSite site = new ServerIISSite())
+            {
+                // The client system works on the server's database, and finds the site through its SetupConfig.ini.
+                string config = Path.Combine(db.InstallPath, "Config.ini");
+                File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "ServerName=.*", "ServerName=" + new SqlConnectionStringBuilder(site.ConnectionString).DataSource));
+                GlobalVariables.ReadINI();
+                // The setup's IIS virtual directory "backupdb" of the VServerIIS site (<install>\ServerIIS\backupdb).
+                string backupdb = Path.Combine(site.SitePath, "ServerIIS", "backupdb");
+                Directory.CreateDirectory(backupdb);
+                Process.Start("ln", "-s \"" + backupdb + "\" \"" + Path.Combine(site.SitePath, "backupdb") + "\"").WaitForExit();
+
+                using (BackupNotifyForm form = new BackupNotifyForm())
+                using (new ToolsDatabase.DialogCloser(form))
+                {
+                    // The first tick registers this system for the server backup.
+                    ToolsDatabase.Call(form, "timer1_Tick", null, EventArgs.Empty);
+                    new ServerIISRequest().TakeBackup();
+                    string zip = Path.Combine(backupdb, "backupbrief", "systemwisebackup.zip");
+                    long size = new FileInfo(zip).Length;
+
+                    ToolsDatabase.Call(form, "timer1_Tick", null, EventArgs.Empty);
+                    Stopwatch wait = Stopwatch.StartNew();
+                    while (!((string)ToolsDatabase.Field(form, "DownloadSaveLocation")).Equals("") && wait.Elapsed.TotalSeconds < 60)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(50);
+                    }
+
+                    string saved = Path.Combine(db.InstallPath, "Backup", DateTime.Now.DayOfWeek.ToString(), "calleria_" + GlobalVariables.SqlVersion + ".zip");
+                    Assert.Equal(size, new FileInfo(saved).Length);
+                    Assert.False(File.Exists(zip));
                 }
             }
         }

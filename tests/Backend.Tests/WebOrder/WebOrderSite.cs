@@ -20,11 +20,12 @@ namespace Backend.Tests.WebOrder
     /// The web order site as the setup lays it out (&lt;install&gt;\WebApp\WebOrder with WebConfig.ini one folder up): a copy
     /// of 033_part/src's markup with WebOrder.dll and what it uses in bin/, served by the IIS stand-in on a free
     /// 127.0.0.1 port. WebConfig.ini points at a SQL Server stand-in of these tests' own (loaded with
-    /// weborder-data.sql) and at a CRM address where nothing answers (the CRM stand-in refuses).
+    /// weborder-data.sql) and at the CRM stand-in (stubs/CRMServer), which refuses every call.
     /// </summary>
     public sealed class WebOrderSite : IDisposable
     {
         private readonly Process sqlServer;
+        private readonly Process crmServer;
         private readonly Process iisHost;
         private readonly string dataFolder;
         private readonly string installFolder;
@@ -58,6 +59,11 @@ namespace Backend.Tests.WebOrder
             }
             Execute("insert into weborder_users (wa_id, wa_user, wa_password, wa_active, wa_allow_edit) values (1, 'admin', @pwd, 1, 0)", new SqlParameter("@pwd", CryptoGraphy.EncryptText("adminpass")));
 
+            string crm = Path.Combine(root, "stubs", "CRMServer");
+            Run("dotnet", "build \"" + crm + "\" -v q -nologo", "weborder-tests");
+            int crmPort = FreePort();
+            crmServer = Start("dotnet", "\"" + Path.Combine(crm, "bin", "weborder-tests", "Debug", "CRMServerStandIn.dll") + "\" --port " + crmPort, "listening");
+
             installFolder = Path.Combine(Path.GetTempPath(), "weborder-site-" + Guid.NewGuid().ToString("N"));
             SitePath = Path.Combine(installFolder, "WebOrder");
             string source = Path.Combine(root, "033_part", "src");
@@ -75,7 +81,7 @@ namespace Backend.Tests.WebOrder
             CopyWithReferences(typeof(weborder::WebConfigINI).Assembly.Location, bin, Path.Combine(SitePath, "bin"));
             File.WriteAllText(Path.Combine(installFolder, "WebConfig.ini"), "[WOConnection]\r\nServer=127.0.0.1\r\nInstance=\r\nPort=" + sqlPort
                 + "\r\nDatabase=calleria\r\nUserId=" + CryptoGraphy.EncryptText("sa") + "\r\nPassword=" + CryptoGraphy.EncryptText("sa")
-                + "\r\nConnectionTimeOut=30\r\n[WOConfig]\r\nMaintenance=0\r\nWriteLogDataCollection=0\r\n[GeneralConfig]\r\nCrmUrl=http://127.0.0.1:" + FreePort() + "\r\n");
+                + "\r\nConnectionTimeOut=30\r\n[WOConfig]\r\nMaintenance=0\r\nWriteLogDataCollection=0\r\n[GeneralConfig]\r\nCrmUrl=http://127.0.0.1:" + crmPort + "\r\n");
 
             Port = FreePort();
             iisHost = Start("mono", "\"" + Path.Combine(bin, "IISHost.exe") + "\" \"" + SitePath + "\" " + Port, "IISHost: serving");
@@ -177,7 +183,7 @@ namespace Backend.Tests.WebOrder
 
         public void Dispose()
         {
-            foreach (Process process in new[] { iisHost, sqlServer })
+            foreach (Process process in new[] { iisHost, crmServer, sqlServer })
             {
                 try
                 {

@@ -72,6 +72,10 @@ namespace Calleria.Shortcut
                 objSqlCmd.CommandText = "sp_who2";
                 objSqlCmd.Connection = objSqlCon;
                 dtsp_who2.Load(objSqlCmd.ExecuteReader());
+                // sp_who2 names its columns SPID, HostName, DBName ...; the grid below looks them up by
+                // lower-case name, which only a case-insensitive column lookup finds (Mono's is not).
+                foreach (DataColumn dc in dtsp_who2.Columns)
+                    dc.ColumnName = dc.ColumnName.ToLower();
                 objSqlCmd.Dispose();
                 // Keeps sessions above 50, which are not system sessions, that have a database
                 // other than master and a host other than DBMaintainOpen, ordered by spid. The

@@ -53,6 +53,7 @@ namespace Calleria.Tools.Common
             if (!WindowsServiceStandIn.IsWindows)
             {
                 WindowsServiceStandIn.Control(serviceName, action.ToString());
+                return;
             }
             using (ServiceController service = new ServiceController(serviceName))
             {
