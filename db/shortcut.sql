@@ -67,3 +67,27 @@ BEGIN
     UPDATE Hierarchal_LOV_Setting_Head SET hlsh_status = @hlsh_status WHERE hlsh_id = @hlsh_id
 END
 GO
+
+-- The outlet's side of the HQ vs outlet data compare (HQvsOSDataCompareSummary, merged with the HQ's summary by
+-- ID): per active sync header, its name, the rows of its table here, and the last HQ timestamp it received.
+CREATE PROCEDURE usp_hq_vs_os_data_compare_Summary
+    @cmp_id int
+AS
+BEGIN
+    SET NOCOUNT ON
+    DECLARE @summary TABLE (ID int, Caption varchar(200), [Count] int, [Value] varchar(50))
+    DECLARE @id int, @table varchar(200), @count int, @sql nvarchar(max)
+    SELECT @id = min(hodh_id) FROM hq_outlet_datasync_header WHERE hodh_active = 1
+    WHILE @id IS NOT NULL
+    BEGIN
+        SELECT @table = hodh_table_name FROM hq_outlet_datasync_header WHERE hodh_id = @id
+        SET @sql = N'select @c = count(*) from ' + @table
+        EXEC sp_executesql @sql, N'@c int output', @c = @count OUTPUT
+        INSERT INTO @summary (ID, Caption, [Count], [Value])
+        SELECT hodh_id, hodh_name, @count, cast(hodh_last_recived_timestamp_value as varchar(50))
+        FROM hq_outlet_datasync_header WHERE hodh_id = @id
+        SELECT @id = min(hodh_id) FROM hq_outlet_datasync_header WHERE hodh_active = 1 AND hodh_id > @id
+    END
+    SELECT ID, Caption, [Count], [Value] FROM @summary
+END
+GO

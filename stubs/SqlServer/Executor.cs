@@ -57,15 +57,15 @@ namespace SqlServerStandIn
 
         public void Close()
         {
-            if (_conn != null) { try { if (TranCount > 0) Raw("ROLLBACK"); } catch { } _conn.Dispose(); _conn = null; }
-            TranCount = 0;
+            if (_conn != null) { try { if (TranCount > 0 && !_beginPending) Raw("ROLLBACK"); } catch { } _conn.Dispose(); _conn = null; }
+            TranCount = 0; _beginPending = false;
         }
 
         /// <summary>sp_reset_connection: session options, open transaction and temp tables back to a fresh login.</summary>
         public void ResetConnection(string loginDb)
         {
             NoCount = FmtOnly = BrowseMode = false;
-            if (TranCount > 0) { try { Raw("ROLLBACK"); } catch { } TranCount = 0; }
+            if (TranCount > 0) { try { if (!_beginPending) Raw("ROLLBACK"); } catch { } TranCount = 0; _beginPending = false; }
             if (Database != loginDb) Use(loginDb, false);
             else
             {
@@ -229,9 +229,15 @@ namespace SqlServerStandIn
 
         // ---------- transactions ----------
 
+        /// <summary>
+        /// BEGIN TRAN seen but the SQLite transaction not started yet: as under SQL Server's READ COMMITTED, the reads before a
+        /// transaction's first write hold no lock that keeps other sessions from writing; the first write starts it.
+        /// </summary>
+        bool _beginPending;
+
         public void BeginTran()
         {
-            if (TranCount == 0) Raw("BEGIN");
+            if (TranCount == 0) _beginPending = true;
             TranCount++;
             if (TranCount == 1)
             {
@@ -246,7 +252,7 @@ namespace SqlServerStandIn
             TranCount--;
             if (TranCount == 0)
             {
-                Raw("COMMIT");
+                if (_beginPending) _beginPending = false; else Raw("COMMIT");
                 Session.Out.EnvChangeBytes(9, new byte[0], BitConverter.GetBytes(_tranId + ((long)Session.Spid << 32)));
             }
         }
@@ -255,7 +261,7 @@ namespace SqlServerStandIn
         {
             if (TranCount == 0) throw new TsqlError(3903, "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
             TranCount = 0;
-            Raw("ROLLBACK");
+            if (_beginPending) _beginPending = false; else Raw("ROLLBACK");
             Session.Out.EnvChangeBytes(10, new byte[0], BitConverter.GetBytes(_tranId + ((long)Session.Spid << 32)));
         }
 
@@ -263,6 +269,7 @@ namespace SqlServerStandIn
 
         void Run(TSqlStatement st)
         {
+            if (_beginPending && Writes(st)) { _beginPending = false; Raw("BEGIN"); }
             try { RunStatement(st); }
             catch (TsqlError e)
             {
@@ -278,6 +285,12 @@ namespace SqlServerStandIn
                 throw new TsqlError(MapSqliteError(e), SqliteMessage(e)) { Line = st.StartLine, Proc = _frame.Proc };
             }
         }
+
+        /// <summary>A statement that may write (blocks and control-of-flow statements are decided by the statements they run).</summary>
+        static bool Writes(TSqlStatement st) => !(st is SelectStatement s && s.Into == null || st is DeclareVariableStatement || st is DeclareTableVariableStatement
+            || st is SetVariableStatement || st is PredicateSetStatement || st is PrintStatement || st is IfStatement || st is WhileStatement
+            || st is BeginEndBlockStatement || st is TryCatchStatement || st is ReturnStatement || st is ExecuteStatement || st is BreakStatement
+            || st is ContinueStatement || st is ThrowStatement || st is RaiseErrorStatement || st is TransactionStatement || st is UseStatement);
 
         static int MapSqliteError(SqliteException e)
         {

@@ -4,6 +4,9 @@
 //   POST .../HQSService.svc/<uri>/<args>  body {"Data":"<JSON array of rows>"}  -> {"data":"success","exception":""}
 //   GET  .../HQSService.svc/<uri>/<args>/<last timestamp>                 -> {"data":"<rows newer>","exception":""}
 //   GET  .../HQSService.svc/OutletDataSyncSetting/<hq id>/<outlet id>/<version>/<company>  -> this HQ's sync setting
+//   POST .../HQSService.svc/hqvsosdatacomparesummary/<hq id>/<outlet id>/<version>/<company>  -> per method it holds
+//        rows for: ID (its sync header id: the methods numbered 1, 2 ... in the order their first rows came, as the
+//        outlets' headers are numbered from the HQ's), Caption (the method), Count (rows held), Value (latest timestamp)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +19,7 @@ namespace SyncServersStandIn
     {
         readonly string baseUrl;
         readonly Dictionary<string, List<JsonObject>> rows = new Dictionary<string, List<JsonObject>>(StringComparer.OrdinalIgnoreCase);
+        readonly List<string> methods = new List<string>();
         long timestamp = 0;
 
         public HQServer(string baseUrl) { this.baseUrl = baseUrl; }
@@ -26,10 +30,24 @@ namespace SyncServersStandIn
             if (svc < 0 || svc + 1 >= path.Length) throw new Exception("not an HQSService.svc method");
             string uri = path[svc + 1];
             string[] args = path.Skip(svc + 2).ToArray();
+            if (uri.Equals("hqvsosdatacomparesummary", StringComparison.OrdinalIgnoreCase))
+            {
+                var summary = new JsonArray();
+                for (int i = 0; i < methods.Count; i++)
+                {
+                    List<JsonObject> held = rows[methods[i]];
+                    summary.Add(new JsonObject
+                    {
+                        ["ID"] = i + 1, ["Caption"] = methods[i], ["Count"] = held.Count,
+                        ["Value"] = held.Count == 0 ? "0" : held.Max(r => (long)r["timestampvalue"]).ToString()
+                    });
+                }
+                return Reply(summary.ToJsonString());
+            }
             if (method == "POST")
             {
                 string data = JsonNode.Parse(body)["Data"].GetValue<string>();
-                if (!rows.TryGetValue(uri, out var list)) rows[uri] = list = new List<JsonObject>();
+                if (!rows.TryGetValue(uri, out var list)) { rows[uri] = list = new List<JsonObject>(); methods.Add(uri); }
                 foreach (JsonNode row in JsonNode.Parse(data).AsArray())
                 {
                     JsonObject copy = row.AsObject().DeepClone().AsObject();

@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using ObsaRen;
@@ -63,15 +64,23 @@ namespace Backend.Tests.ObsaRen
         [Fact]
         public void Background_collector_publishes_the_online_order_dashboard()
         {
+            site.Execute("insert into api_3Party_setting (a3s_id, a3s_name, a3s_active) values (5, 'Shop API', 1)");
+            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billmode, soh_billdate, soh_webapiid, soh_weborderno) values (71, 1, '2024', 0, getdate(), 5, 'W-71')");
+            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billmode, soh_billdate, soh_webapiid, soh_weborderno) values (72, 1, '2024', 0, getdate(), 5, 'W-72')");
+            site.Execute("insert into salesorder_adjdtl (soa_orderseqno, soa_ordertranyear, soa_ordercmpid, soa_billseqno, soa_billcmpid, soa_billtranyear) values (71, '2024', 1, 9, 1, '2024')");
+
             // Read as plain JSON: Mono's DataContractJsonSerializer cannot read the ExceptionObj member back.
             JObject oodb = null;
-            for (int i = 0; i < 40 && (oodb == null || oodb["ExceptionObj"].Type == JTokenType.Null); i++)
+            for (int i = 0; i < 40 && (oodb == null || oodb["OODBData"].Type == JTokenType.Null || !((string)oodb["OODBData"]).Contains("scriptid")); i++)
             {
                 Thread.Sleep(1000);
                 oodb = JObject.Parse(new ServerIISRequest().OnlineOrderDashboardData());
             }
 
-            Assert.Contains("Online order not activate.", (string)oodb["ExceptionObj"]["Message"]);
+            // today's orders of the API, billed / received (script 1) and the same for the month (script 2)
+            JArray counts = JArray.Parse((string)oodb["OODBData"]);
+            Assert.Equal("1/2", (string)counts.First(x => (int)x["scriptid"] == 1 && (int)x["apiid"] == 5)["datacount"]);
+            Assert.Equal("1/2", (string)counts.First(x => (int)x["scriptid"] == 2 && (int)x["apiid"] == 5)["datacount"]);
         }
 
         [Fact]

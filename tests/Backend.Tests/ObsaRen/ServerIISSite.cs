@@ -39,10 +39,12 @@ namespace Backend.Tests.ObsaRen
             }
 
             string project = Path.Combine(root, "stubs", "SqlServer");
-            Run("dotnet", "build \"" + project + "\" -v q -nologo", "obsaren-tests");
+            // a build output of this run's own: a stand-in another run is serving from is not overwritten under it
+            string slot = "obsaren-tests" + (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("BUILD_SLOT")) ? "" : "-" + Environment.GetEnvironmentVariable("BUILD_SLOT"));
+            Run("dotnet", "build \"" + project + "\" -v q -nologo", slot);
             int sqlPort = FreePort();
             dataFolder = Path.Combine(Path.GetTempPath(), "obsaren-tests-" + Guid.NewGuid().ToString("N"));
-            sqlServer = Start("dotnet", "\"" + Path.Combine(project, "bin", "obsaren-tests", "Debug", "SqlServerStandIn.dll") + "\" --port " + sqlPort
+            sqlServer = Start("dotnet", "\"" + Path.Combine(project, "bin", slot, "Debug", "SqlServerStandIn.dll") + "\" --port " + sqlPort
                 + " --browser-port 0 --fresh --data \"" + dataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"", "listening");
             ConnectionString = "Data Source=127.0.0.1," + sqlPort + ";Initial Catalog=calleria;User ID=sa;Password=sa;Pooling=false";
 

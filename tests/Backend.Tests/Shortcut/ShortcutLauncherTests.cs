@@ -22,6 +22,7 @@ namespace Backend.Tests.Shortcut
             using (Shartcut launcher = new Shartcut())
             {
                 db.Execute("insert into Hierarchal_LOV_Setting_Head (hlsh_caption) values ('Product')");
+                Form[] before = Application.OpenForms.Cast<Form>().ToArray();
                 launcher.Show();
                 string[] captions =
                 {
@@ -38,7 +39,7 @@ namespace Backend.Tests.Shortcut
                     }
                 }
 
-                Form[] opened = Application.OpenForms.Cast<Form>().Where(f => f != launcher).ToArray();
+                Form[] opened = Application.OpenForms.Cast<Form>().Where(f => f != launcher && !before.Contains(f)).ToArray();
                 try
                 {
                     Type[] expected =

@@ -1,8 +1,12 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Backend.Tests.ObsaRen;
 using Backend.Tests.Tools;
 using Calleria.Shortcut;
+using GarreDor.Common;
 using Xunit;
 
 namespace Backend.Tests.Shortcut
@@ -21,24 +25,40 @@ namespace Backend.Tests.Shortcut
         [Fact]
         public void DatabaseAndSystemInformationShowsWhatTheServerReports()
         {
-            using (Shartcut launcher = new Shartcut())
+            // The Shortcut's install folder: the site's SQL Server and ServerIIS port.
+            string install = Path.Combine(Path.GetTempPath(), "shortcut-iis-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(install);
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            File.WriteAllText(Path.Combine(install, "Config.ini"), File.ReadAllText(Path.Combine(bin, "Config.ini"))
+                .Replace("SqlPort=1433", "SqlPort=" + new SqlConnectionStringBuilder(site.ConnectionString).DataSource.Split(',')[1]));
+            File.Copy(Path.Combine(bin, "SetupConfig.ini"), Path.Combine(install, "SetupConfig.ini"));
+            GlobalVariables.SubApplicationName = GlobalVariables.SubApplicationPropertiesName.Calleria_Server;
+            GlobalVariables.SubApplicationInstallationPath = install;
+            try
             {
-                launcher.Show();
-                launcher.Controls[0].Controls.Cast<Button>().Single(b => b.Text == "Database and System Information").PerformClick();
-                DatabaseAndSystemInformation form = Application.OpenForms.OfType<DatabaseAndSystemInformation>().Single();
-                try
+                using (Shartcut launcher = new Shartcut())
+                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(launcher))
                 {
-                    DataGridView info = (DataGridView)ToolsDatabase.Field(form, "dgv_SystemInfo");
-                    DataGridViewRow[] rows = info.Rows.Cast<DataGridViewRow>().ToArray();
-                    Assert.Equal("SQL Server Version", rows[0].HeaderCell.Value);
-                    Assert.NotEqual("", rows[0].Cells["value"].Value.ToString());
-                    Assert.Contains(rows, r => r.HeaderCell.Value.ToString() == "Server SQL Service Running Days Count" && r.Cells["value"].Value.ToString().StartsWith("SQL service started date "));
-                    Assert.True(((DataGridView)ToolsDatabase.Field(form, "dgv_Database")).Rows.Count > 0);
+                    launcher.Show();
+                    launcher.Controls[0].Controls.Cast<Button>().Single(b => b.Text == "Database and System Information").PerformClick();
+                    Assert.Empty(closer.Seen);
+                    using (DatabaseAndSystemInformation form = Application.OpenForms.OfType<DatabaseAndSystemInformation>().Single())
+                    {
+                        DataGridViewRow[] rows = ((DataGridView)ToolsDatabase.Field(form, "dgv_SystemInfo")).Rows.Cast<DataGridViewRow>().ToArray();
+                        Assert.Equal("SQL Server Version", rows[0].HeaderCell.Value);
+                        global::ObsaRen.objServerInformation reported = global::ObsaRen.ServerIISDataContract.json_To_objServerInformation(new global::ObsaRen.ServerIISRequest().ServerInformationDetail());
+                        Assert.Equal(reported.Version.ToString(), rows[0].Cells["value"].Value.ToString());
+                        Assert.Equal(site.SitePath, rows[2].Cells["value"].Value.ToString());
+                        Assert.StartsWith("SQL service started date ", rows.Last().Cells["value"].Value.ToString());
+                    }
                 }
-                finally
-                {
-                    form.Dispose();
-                }
+            }
+            finally
+            {
+                GlobalVariables.SubApplicationName = GlobalVariables.SubApplicationPropertiesName.None;
+                GlobalVariables.SubApplicationInstallationPath = "";
+                GlobalVariables.ReadINI();
+                Directory.Delete(install, true);
             }
         }
     }

@@ -230,5 +230,25 @@ namespace Backend.Tests.Shortcut
                 }
             }
         }
+            [Fact]
+        public void WeighingScaleSettingAsksForAPortAndRefusesTheDummyPort()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+            using (SettingScreen form = new SettingScreen(SettingScreen.screenSettingFor.WeighingScale, true))
+            {
+                form.Show();
+                DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_WeighingScaleSetting");
+                Button save = (Button)ToolsDatabase.Field(form, "but_Save");
+                save.PerformClick();
+                Assert.Contains("Please select the Port Name", closer.Seen.Last());
+
+                // COM0 is the dummy the list offers when the machine has no serial port.
+                dgv.Rows[0].Cells["value"].Value = "COM0";
+                save.PerformClick();
+                Assert.Contains("Port Name COM0 is dummy port. It will not supported.", closer.Seen.Last());
+                Assert.False(File.Exists(Path.Combine(db.InstallPath, "DeviceSetting", "WeighingScale.ini")));
+            }
+        }
     }
 }

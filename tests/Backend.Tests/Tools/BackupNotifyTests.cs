@@ -75,6 +75,8 @@ namespace Backend.Tests.Tools
                 string backupdb = Path.Combine(site.SitePath, "ServerIIS", "backupdb");
                 Directory.CreateDirectory(backupdb);
                 Process.Start("ln", "-s \"" + backupdb + "\" \"" + Path.Combine(site.SitePath, "backupdb") + "\"").WaitForExit();
+                // The site's background collector (online orders, disk space) is not part of this job: it stays paused.
+                File.WriteAllText(Path.Combine(site.SitePath, "SetupConfig.ini"), "[InstallSettings]\nServerIISBGStopped=1\n");
 
                 using (BackupNotifyForm form = new BackupNotifyForm())
                 using (new ToolsDatabase.DialogCloser(form))
@@ -86,8 +88,9 @@ namespace Backend.Tests.Tools
                     long size = new FileInfo(zip).Length;
 
                     ToolsDatabase.Call(form, "timer1_Tick", null, EventArgs.Empty);
+                    // The download runs on: its Completed handler reports the saved file back and clears the download state last.
                     Stopwatch wait = Stopwatch.StartNew();
-                    while (!((string)ToolsDatabase.Field(form, "DownloadSaveLocation")).Equals("") && wait.Elapsed.TotalSeconds < 60)
+                    while (!((string)ToolsDatabase.Field(form, "DownloadServerBackupURL")).Equals("") && wait.Elapsed.TotalSeconds < 60)
                     {
                         Application.DoEvents();
                         Thread.Sleep(50);

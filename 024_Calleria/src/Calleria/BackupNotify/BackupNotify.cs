@@ -851,7 +851,7 @@ namespace Calleria.BackupNotify
                                 {
                                     string sysfileName = "";
                                     string downloadBackupLocation = new databaseConSetting().getDatabaseBackupZipFileName(obfa.SystemUniqueID, GlobalVariables.SqlVersion, out sysfileName);
-                                    string _todate = DateTime.Now.Year.ToString("####") + "-" + DateTime.Now.Month.ToString("0#") + "-" + DateTime.Now.Day.ToString("0#") + " " + DateTime.Now.Hour.ToString("##") + ":" + DateTime.Now.Minute.ToString("0#") + ":" + DateTime.Now.Second.ToString("0#") + "." + DateTime.Now.Millisecond.ToString("00#");
+                                    string _todate = DateTime.Now.Year.ToString("####") + "-" + DateTime.Now.Month.ToString("0#") + "-" + DateTime.Now.Day.ToString("0#") + " " + DateTime.Now.Hour.ToString("0#") + ":" + DateTime.Now.Minute.ToString("0#") + ":" + DateTime.Now.Second.ToString("0#") + "." + DateTime.Now.Millisecond.ToString("00#");
                                     // The download happens only when the lookup returns an empty
                                     // sysfileName.
                                     if (sysfileName.Trim().Equals(""))

@@ -256,7 +256,7 @@ namespace Calleria.Tools.Common
           
            try
            { 
-                Type objectType = Type.GetTypeFromCLSID(Guid.Parse("{304CE942-6E39-40D8-943A-B913C40C9CD4}"));
+                Type objectType = FirewallComType.GetTypeFromCLSID(Guid.Parse("{304CE942-6E39-40D8-943A-B913C40C9CD4}"));
                  INetFwMgr fwMgr = null;
                  fwMgr = (NetFwTypeLib.INetFwMgr)Activator.CreateInstance(objectType);
                  return fwMgr;
@@ -319,10 +319,10 @@ namespace Calleria.Tools.Common
        {
            try
            {
-               Type tPolicy = Type.GetTypeFromProgID("HNetCfg.FwPolicy2");
+               Type tPolicy = FirewallComType.GetTypeFromProgID("HNetCfg.FwPolicy2");
 
                INetFwPolicy2 pPolicy = (INetFwPolicy2)Activator.CreateInstance(tPolicy);
-               Type tRule = Type.GetTypeFromProgID("HNetCfg.FWRule");
+               Type tRule = FirewallComType.GetTypeFromProgID("HNetCfg.FWRule");
                INetFwRule2 pRule = (INetFwRule2)Activator.CreateInstance(tRule);
                pRule.Enabled = true;
                pRule.Action = NET_FW_ACTION_.NET_FW_ACTION_ALLOW;
@@ -341,7 +341,7 @@ namespace Calleria.Tools.Common
                    pRule.Direction = NET_FW_RULE_DIRECTION_.NET_FW_RULE_DIR_OUT;
                }
 
-               INetFwPolicy2 pPolicy2 = (INetFwPolicy2)Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FwPolicy2"));
+               INetFwPolicy2 pPolicy2 = (INetFwPolicy2)Activator.CreateInstance(FirewallComType.GetTypeFromProgID("HNetCfg.FwPolicy2"));
 
                pPolicy2.Rules.Add(pRule);
            }
@@ -362,7 +362,7 @@ namespace Calleria.Tools.Common
            Boolean isExist = false;
                try
                { 
-                   Type tPolicy = Type.GetTypeFromProgID("HNetCfg.FwPolicy2");
+                   Type tPolicy = FirewallComType.GetTypeFromProgID("HNetCfg.FwPolicy2");
                    INetFwPolicy2 pPolicy2 = (INetFwPolicy2)Activator.CreateInstance(tPolicy);
                    foreach (INetFwRule rule in pPolicy2.Rules)
                    {
@@ -397,7 +397,7 @@ namespace Calleria.Tools.Common
            Boolean deleteInbound = false, deleteOutbound = false;
            try
            {
-               Type tPolicy = Type.GetTypeFromProgID("HNetCfg.FwPolicy2");
+               Type tPolicy = FirewallComType.GetTypeFromProgID("HNetCfg.FwPolicy2");
                INetFwPolicy2 pPolicy2 = (INetFwPolicy2)Activator.CreateInstance(tPolicy);
                foreach (INetFwRule rule in pPolicy2.Rules)
                {
@@ -405,7 +405,7 @@ namespace Calleria.Tools.Common
                    {
                        if (rule.Direction == NET_FW_RULE_DIRECTION_.NET_FW_RULE_DIR_IN)
                        {
-                           INetFwPolicy2 pPolicy21 = (INetFwPolicy2)Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FwPolicy2"));
+                           INetFwPolicy2 pPolicy21 = (INetFwPolicy2)Activator.CreateInstance(FirewallComType.GetTypeFromProgID("HNetCfg.FwPolicy2"));
                            // Remove goes by name, so it may drop whichever rule carries that name;
                            // removing while enumerating is done through a separate policy
                            // instance.
@@ -414,7 +414,7 @@ namespace Calleria.Tools.Common
                        }
                        else if (rule.Direction == NET_FW_RULE_DIRECTION_.NET_FW_RULE_DIR_OUT)
                        {
-                           INetFwPolicy2 pPolicy22 = (INetFwPolicy2)Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FwPolicy2"));
+                           INetFwPolicy2 pPolicy22 = (INetFwPolicy2)Activator.CreateInstance(FirewallComType.GetTypeFromProgID("HNetCfg.FwPolicy2"));
                            pPolicy22.Rules.Remove(rule.Name);
                            deleteOutbound = true;
                        }
