@@ -70,15 +70,16 @@ namespace Backend.Tests.ObsaRen
             site.Execute("insert into salesorder_adjdtl (soa_orderseqno, soa_ordertranyear, soa_ordercmpid, soa_billseqno, soa_billcmpid, soa_billtranyear) values (71, '2024', 1, 9, 1, '2024')");
 
             // Read as plain JSON: Mono's DataContractJsonSerializer cannot read the ExceptionObj member back.
-            JObject oodb = null;
-            for (int i = 0; i < 40 && (oodb == null || oodb["OODBData"].Type == JTokenType.Null || !((string)oodb["OODBData"]).Contains("scriptid")); i++)
+            // until a pass published after the inserts has the API (a pass from before, e.g. of another channel, may be there already)
+            JArray counts = new JArray();
+            for (int i = 0; i < 40 && counts.Count(x => (int)x["apiid"] == 5 && (string)x["datacount"] == "1/2") < 2; i++)
             {
                 Thread.Sleep(1000);
-                oodb = JObject.Parse(new ServerIISRequest().OnlineOrderDashboardData());
+                JObject oodb = JObject.Parse(new ServerIISRequest().OnlineOrderDashboardData());
+                counts = oodb["OODBData"].Type == JTokenType.Null || !((string)oodb["OODBData"]).Contains("scriptid") ? new JArray() : JArray.Parse((string)oodb["OODBData"]);
             }
 
             // today's orders of the API, billed / received (script 1) and the same for the month (script 2)
-            JArray counts = JArray.Parse((string)oodb["OODBData"]);
             Assert.Equal("1/2", (string)counts.First(x => (int)x["scriptid"] == 1 && (int)x["apiid"] == 5)["datacount"]);
             Assert.Equal("1/2", (string)counts.First(x => (int)x["scriptid"] == 2 && (int)x["apiid"] == 5)["datacount"]);
         }

@@ -34,6 +34,8 @@ namespace Backend.Tests.Shortcut
             File.Copy(Path.Combine(bin, "SetupConfig.ini"), Path.Combine(install, "SetupConfig.ini"));
             GlobalVariables.SubApplicationName = GlobalVariables.SubApplicationPropertiesName.Calleria_Server;
             GlobalVariables.SubApplicationInstallationPath = install;
+            GlobalVariables.ConnectionString = "";
+            GlobalVariables.ReadINI();
             try
             {
                 using (Shartcut launcher = new Shartcut())

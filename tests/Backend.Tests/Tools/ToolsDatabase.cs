@@ -41,6 +41,7 @@ namespace Backend.Tests.Tools
             File.Copy(Path.Combine(root, "config", "SetupConfig.ini"), Path.Combine(InstallPath, "SetupConfig.ini"));
             GlobalVariables.SubApplicationName = GlobalVariables.SubApplicationPropertiesName.Calleria_Server;
             GlobalVariables.SubApplicationInstallationPath = InstallPath;
+            GlobalVariables.ConnectionString = "";
             GlobalVariables.ReadINI();
         }
 
@@ -117,6 +118,7 @@ namespace Backend.Tests.Tools
         {
             GlobalVariables.SubApplicationName = GlobalVariables.SubApplicationPropertiesName.None;
             GlobalVariables.SubApplicationInstallationPath = "";
+            GlobalVariables.ReadINI();
             Server.Dispose();
             try { Directory.Delete(InstallPath, true); } catch { }
         }
