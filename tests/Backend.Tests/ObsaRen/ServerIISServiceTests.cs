@@ -72,7 +72,7 @@ namespace Backend.Tests.ObsaRen
             // Read as plain JSON: Mono's DataContractJsonSerializer cannot read the ExceptionObj member back.
             // until a pass published after the inserts has the API (a pass from before, e.g. of another channel, may be there already)
             JArray counts = new JArray();
-            for (int i = 0; i < 40 && counts.Count(x => (int)x["apiid"] == 5 && (string)x["datacount"] == "1/2") < 2; i++)
+            for (int i = 0; i < 40 && counts.Count(x => (int?)x["apiid"] == 5 && (string)x["datacount"] == "1/2") < 2; i++)
             {
                 Thread.Sleep(1000);
                 JObject oodb = JObject.Parse(new ServerIISRequest().OnlineOrderDashboardData());
@@ -80,8 +80,8 @@ namespace Backend.Tests.ObsaRen
             }
 
             // today's orders of the API, billed / received (script 1) and the same for the month (script 2)
-            Assert.Equal("1/2", (string)counts.First(x => (int)x["scriptid"] == 1 && (int)x["apiid"] == 5)["datacount"]);
-            Assert.Equal("1/2", (string)counts.First(x => (int)x["scriptid"] == 2 && (int)x["apiid"] == 5)["datacount"]);
+            Assert.Equal("1/2", (string)counts.First(x => (int)x["scriptid"] == 1 && (int?)x["apiid"] == 5)["datacount"]);
+            Assert.Equal("1/2", (string)counts.First(x => (int)x["scriptid"] == 2 && (int?)x["apiid"] == 5)["datacount"]);
         }
 
         [Fact]
