@@ -11,9 +11,12 @@ out="${DEVICE_URI#dotfile:}"
 if [ -n "$6" ]; then cat "$6" > "$out"; else cat > "$out"; fi
 SH
 chmod 755 /usr/lib/cups/backend/dotfile
-if ! lpstat -r >/dev/null 2>&1; then
+# lpstat -r answers 0 whether or not the scheduler runs: read what it prints.
+running() { lpstat -r 2>/dev/null | grep -q 'is running'; }
+if ! running; then
+  mkdir -p /run/cups
   cupsd
-  for i in $(seq 1 20); do lpstat -r >/dev/null 2>&1 && break; sleep 0.5; done
+  for i in $(seq 1 40); do running && break; sleep 0.5; done
 fi
 lpstat -v PDF >/dev/null 2>&1 || lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd
 lpstat -v DotMatrix 2>/dev/null | grep -q dotfile || lpadmin -p DotMatrix -v dotfile:/tmp/dotmatrix.prn -E -m raw
