@@ -259,7 +259,8 @@ CREATE TABLE product_master (
     prod_tsid Decimal(18,0) NOT NULL DEFAULT 0,
     prod_recent_supcode Int,
     prod_increaserateperc Money,
-    prod_timestamp bigint NOT NULL DEFAULT 0
+    prod_timestamp bigint NOT NULL DEFAULT 0,
+    prod_totalstock Money NOT NULL DEFAULT 0
 )
 GO
 -- when another area made the table first, the columns this site reads are added to it
@@ -316,6 +317,7 @@ IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_ma
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_master') AND name = 'prod_recent_supcode') ALTER TABLE product_master ADD prod_recent_supcode Int
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_master') AND name = 'prod_increaserateperc') ALTER TABLE product_master ADD prod_increaserateperc Money
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_master') AND name = 'prod_timestamp') ALTER TABLE product_master ADD prod_timestamp bigint NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_master') AND name = 'prod_totalstock') ALTER TABLE product_master ADD prod_totalstock Money NOT NULL DEFAULT 0
 GO
 
 IF OBJECT_ID('rep_master') IS NULL
@@ -650,7 +652,8 @@ CREATE VIEW QryGetWebProduct
 AS
 SELECT pm.prod_baseunit, pm.prod_code, pm.prod_companyid, pm.prod_drugname, pm.prod_mfrshortname, pm.prod_name,
        pm.prod_pack, pm.prod_rackno, pm.prod_recent_mrp, isnull(cwts.cwts_total_stock, 0) AS qty,
-       isnull(tm.tax_vat, 0) AS tax, pm.prod_recent_salrate, '' AS Offer
+       isnull(tm.tax_vat, 0) AS tax, pm.prod_recent_salrate, '' AS Offer,
+       CASE WHEN pm.prod_activemode = 1 THEN 1 ELSE 0 END AS PStatus
 FROM product_master AS pm
 LEFT JOIN company_wise_total_stock AS cwts ON cwts.cwts_product_code = pm.prod_code AND cwts.cwts_company_code = pm.prod_companyid
 LEFT JOIN tax_master AS tm ON tm.tax_code = pm.prod_recent_saltax

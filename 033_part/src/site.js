@@ -64,3 +64,13 @@ function customerSearch(box, listId, codeBoxId, nameBoxId, custype, loginid) {
         if (list.options.length) { list.selectedIndex = 0; list.onchange(); }
     });
 }
+// testexcel.aspx: products for an imported line (SearchProduct gives "name|stock|code"); the pick fills GetProdID / GetQty
+function excelProductSearch(box) {
+    var listId = box.id + '_list', list = byId(listId);
+    if (!list) { list = document.createElement('datalist'); list.id = listId; document.body.appendChild(list); box.setAttribute('list', listId); }
+    callService('testexcel.aspx/SearchProduct', { prefixText: box.value, count: 10 }, function (rows) {
+        list.innerHTML = '';
+        (rows || []).forEach(function (r) { var o = document.createElement('option'); o.value = r; list.appendChild(o); });
+    });
+}
+function excelProductPick(box) { var f = box.value.split('|'); byId('GetProdID').value = f[2] || ''; byId('GetQty').value = f[1] || ''; }

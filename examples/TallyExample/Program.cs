@@ -15,6 +15,8 @@ namespace TallyExample
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
+            // under Mono, OdbcConnection.GetSchema (the company open in Tally) needs this
+            TallyOdbc.OdbcMetaData.Register();
             GlobalVariables.ReadINI();
             // the host opened the Tally screens only for a licence with the Tally add-on
             if (!TallyCommon.licenseCheck())

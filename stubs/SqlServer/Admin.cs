@@ -440,7 +440,7 @@ namespace SqlServerStandIn
                     }
                 case "sp_addrolemember": case "sp_droprolemember": case "sp_addlogin": case "sp_droplogin": case "sp_adduser": case "sp_dropuser":
                 case "sp_grantdbaccess": case "sp_revokedbaccess": case "sp_grantlogin": case "sp_change_users_login": case "sp_defaultdb": case "sp_password":
-                case "sp_addsrvrolemember": case "sp_dropsrvrolemember": case "sp_configure": case "sp_dboption": case "sp_changedbowner": case "sp_dbcmptlevel":
+                case "sp_addsrvrolemember": case "sp_dropsrvrolemember": case "sp_configure": case "sp_msset_oledb_prop": case "sp_dboption": case "sp_changedbowner": case "sp_dbcmptlevel":
                 case "sp_getapplock": case "sp_releaseapplock": case "sp_updatestats": case "sp_recompile": case "sp_refreshview":
                     return true;
             }

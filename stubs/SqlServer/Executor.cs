@@ -636,8 +636,9 @@ namespace SqlServerStandIn
         // ---------- results ----------
 
         /// <summary>Runs a query and sends its rows as one result set.</summary>
-        void Query(string sql, List<string> names, int curCmd = 0xC1)
+        void Query(string sql, List<string> names, int curCmd = 0xC1, Func<string> isNullAsFirst = null)
         {
+            var bits = isNullAsFirst != null && sql.Contains("ifnull(", StringComparison.OrdinalIgnoreCase) ? BitsOfIsNull(isNullAsFirst()) : null;
             using var cmd = Command(sql);
             using var r = cmd.ExecuteReader();
             var rows = new List<object[]>();
@@ -649,6 +650,8 @@ namespace SqlServerStandIn
                 try { declared[i] = r.GetDataTypeName(i); } catch { declared[i] = null; }
                 if (declared[i] == "TEXT" || declared[i] == "BLOB" || declared[i] == "REAL") declared[i] = null;
             }
+            for (int i = 0; bits != null && i < n && i < bits.Length; i++)
+                if (bits[i] && (declared[i] == null || declared[i] == "INTEGER")) declared[i] = "bit";
             if (declared.Any(d => d == "decimal" || d == "numeric" || d == "DECIMAL" || d == "NUMERIC")) FullDecimalTypes(r, declared);
             var browse = BrowseMode ? BrowseInfo(r) : null;
             while (!FmtOnly && r.Read())
@@ -665,6 +668,14 @@ namespace SqlServerStandIn
                     if (browse.Value.identity[i]) cols[i].Flags |= 0x10;
             SendResult(cols, rows, browse);
             Done(curCmd, rows.Count, true);
+        }
+
+        /// <summary>SQL Server types ISNULL(a, b) as a: ISNULL(bitcol, 0) stays bit (typeSql: the query with ISNULL(a, b) as a).</summary>
+        bool[] BitsOfIsNull(string typeSql)
+        {
+            using var cmd = Command("SELECT * FROM (" + typeSql + ") LIMIT 0");
+            using var r = cmd.ExecuteReader();
+            return Enumerable.Range(0, r.FieldCount).Select(i => r.GetDataTypeName(i) == "bit").ToArray();
         }
 
         /// <summary>Browse mode (CommandBehavior.KeyInfo): each column's base table, base column, key and identity.</summary>

@@ -35,6 +35,7 @@ namespace SqlServerStandIn
             c.CreateFunction("tsql_left", (object s, object n) => N(s) == null || N(n) == null ? (object)DBNull.Value : Left(Str(s), Convert.ToInt32(n)));
             c.CreateFunction("tsql_right", (object s, object n) => N(s) == null || N(n) == null ? (object)DBNull.Value : Right(Str(s), Convert.ToInt32(n)));
             c.CreateFunction("tsql_add", (object a, object b) => Out(Add(N(a), N(b))));
+            c.CreateFunction("tsql_sub", (object a, object b) => Out(Subtract(N(a), N(b))));
             c.CreateFunction("tsql_convert", (object t, object v) => Out(ConvertTo((string)t, N(v), null, false)));
             c.CreateFunction("tsql_convert", (object t, object v, object s) => Out(ConvertTo((string)t, N(v), N(s) == null ? (int?)null : Convert.ToInt32(s), false)));
             c.CreateFunction("tsql_convert", (object t, object v, object s, object tr) => Out(ConvertTo((string)t, N(v), N(s) == null ? (int?)null : Convert.ToInt32(s), true)));
@@ -186,7 +187,17 @@ namespace SqlServerStandIn
             if (a is string sa && b is string sb) return sa + sb;
             if (a is byte[] || b is byte[]) return Str(a) + Str(b);
             if (a is DateTime da) return da.AddDays(Convert.ToDouble(b, Inv));
+            // a datetime (kept as its canonical text) plus a number of days is a datetime
+            if (a is string sd && CanonRx.IsMatch(sd)) return ToDate(sd).AddDays(Convert.ToDouble(b, Inv));
             return Arith(a, b, '+');
+        }
+
+        /// <summary>a - b: a datetime minus a number of days is a datetime; minus a datetime, the time between from 1900-01-01.</summary>
+        public static object Subtract(object a, object b)
+        {
+            if (a is string sd && CanonRx.IsMatch(sd) && b != null)
+                return b is string bd && CanonRx.IsMatch(bd) ? Base1900 + (ToDate(sd) - ToDate(bd)) : ToDate(sd).AddDays(-Convert.ToDouble(b, Inv));
+            return Arith(a, b, '-');
         }
 
         public static object Arith(object a, object b, char op)

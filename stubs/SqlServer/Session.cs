@@ -44,6 +44,8 @@ namespace SqlServerStandIn
         public void Kill()
         {
             Killed = true;
+            // the session ends with KILL (sp_who2 and the in-use checks no longer see it), not when its thread notices
+            Server.Remove(this);
             try { _client.Client.Shutdown(SocketShutdown.Both); } catch { }
             try { _client.Close(); } catch { }
         }

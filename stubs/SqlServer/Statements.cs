@@ -90,7 +90,7 @@ namespace SqlServerStandIn
                 ForXml(s, q, xml, tr);
                 return;
             }
-            Query(tr.Render(s), ColumnNames(s.QueryExpression));
+            Query(tr.Render(s), ColumnNames(s.QueryExpression), isNullAsFirst: () => new Translator(this, s) { IsNullAsFirst = true }.Render(s));
         }
 
         class SkipRange : TSqlFragment { public override void Accept(TSqlFragmentVisitor visitor) { } }
@@ -343,7 +343,8 @@ namespace SqlServerStandIn
 
         /// <summary>
         /// Date columns hold one text form ('yyyy-MM-dd HH:mm:ss.fff') so that comparisons and ordering work on the
-        /// text: a value written in another form ('2024-05-02', '02 May 2024') is rewritten by a trigger.
+        /// text: a value written in another form ('2024-05-02', '02 May 2024') is rewritten by a trigger. Bit columns
+        /// likewise: SQL Server stores the strings 'True'/'False' written to a bit column as 1/0.
         /// </summary>
         void DateTriggers(string table, IEnumerable<ColumnDefinition> cols)
         {
@@ -356,10 +357,11 @@ namespace SqlServerStandIn
             {
                 if (cd.DataType == null) continue;
                 string t = Catalog.BaseType(Translator.TypeText(cd.DataType));
-                if (t != "datetime" && t != "smalldatetime" && t != "date" && t != "datetime2") continue;
+                if (t != "datetime" && t != "smalldatetime" && t != "date" && t != "datetime2" && t != "bit") continue;
                 string col = Translator.Quote(cd.ColumnIdentifier.Value);
-                string trig = "__date_" + bare.Trim('"') + "_" + cd.ColumnIdentifier.Value;
+                string trig = (t == "bit" ? "__bit_" : "__date_") + bare.Trim('"') + "_" + cd.ColumnIdentifier.Value;
                 string fix = "UPDATE " + bare + " SET " + col + " = tsql_canon(" + col + ") WHERE rowid = new.rowid AND typeof(new." + col + ") = 'text' AND length(new." + col + ") <> 23;";
+                if (t == "bit") fix = "UPDATE " + bare + " SET " + col + " = (lower(new." + col + ") = 'true') WHERE rowid = new.rowid AND lower(new." + col + ") IN ('true', 'false');";
                 Raw("CREATE " + (temp ? "TEMP " : "") + "TRIGGER " + (temp ? "" : schema) + Translator.Quote(trig + "_i") + " AFTER INSERT ON " + bare + " BEGIN " + fix + " END");
                 Raw("CREATE " + (temp ? "TEMP " : "") + "TRIGGER " + (temp ? "" : schema) + Translator.Quote(trig + "_u") + " AFTER UPDATE OF " + col + " ON " + bare + " BEGIN " + fix + " END");
             }

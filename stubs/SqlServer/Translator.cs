@@ -21,8 +21,12 @@ namespace SqlServerStandIn
         public HashSet<TSqlFragment> Skip = new HashSet<TSqlFragment>();
         /// <summary>Variables replaced by SQL text (inline table-valued function arguments).</summary>
         public Dictionary<string, string> Subst;
+        /// <summary>ISNULL(a, b) rendered as a alone: the query whose columns carry the types SQL Server gives ISNULL (a's).</summary>
+        public bool IsNullAsFirst;
         /// <summary>Parenthesised members of UNION/EXCEPT/INTERSECT, which SQLite takes only as subqueries.</summary>
         readonly HashSet<TSqlFragment> _setMembers = new HashSet<TSqlFragment>();
+        /// <summary>'True'/'False' compared with an expression (bitcol = 'True'): SQL Server compares a bit as 1/0.</summary>
+        readonly Dictionary<TSqlFragment, ScalarExpression> _boolTexts = new Dictionary<TSqlFragment, ScalarExpression>();
 
         public Translator(Executor ex, TSqlFragment root, Dictionary<string, string> subst = null)
         {
@@ -41,6 +45,11 @@ namespace SqlServerStandIn
                 {
                     if (bq.FirstQueryExpression is QueryParenthesisExpression) _t._setMembers.Add(bq.FirstQueryExpression);
                     if (bq.SecondQueryExpression is QueryParenthesisExpression) _t._setMembers.Add(bq.SecondQueryExpression);
+                }
+                if (node is BooleanComparisonExpression bc)
+                {
+                    if (bc.SecondExpression is StringLiteral s2 && bool.TryParse(s2.Value, out _)) _t._boolTexts[s2] = bc.FirstExpression;
+                    if (bc.FirstExpression is StringLiteral s1 && bool.TryParse(s1.Value, out _)) _t._boolTexts[s1] = bc.SecondExpression;
                 }
                 if (_t.Wants(node))
                 {
@@ -70,10 +79,11 @@ namespace SqlServerStandIn
                 case ParameterlessCall _:
                 case SelectSetVariable _:
                 case QueryDerivedTable _:
+                case OpenRowsetTableReference _:
                     return true;
                 case UnqualifiedJoin uj:
                     return uj.SecondTableReference is SchemaObjectFunctionTableReference f && f.SchemaObject.BaseIdentifier.Value.Equals("fn_get_sql", StringComparison.OrdinalIgnoreCase);
-                case BinaryExpression b: return b.BinaryExpressionType == BinaryExpressionType.Add;
+                case BinaryExpression b: return b.BinaryExpressionType == BinaryExpressionType.Add || b.BinaryExpressionType == BinaryExpressionType.Subtract;
                 case QuerySpecification q: return q.TopRowFilter != null || q.ForClause != null || q.OffsetClause != null;
                 case SelectScalarExpression s: return s.ColumnName != null && s.ColumnName.FirstTokenIndex >= 0 && s.ColumnName.FirstTokenIndex < s.Expression.FirstTokenIndex;
                 case ScalarSubquery sq: return sq.QueryExpression is QuerySpecification qs && qs.ForClause is XmlForClause;
@@ -82,6 +92,7 @@ namespace SqlServerStandIn
                 case ColumnDefinition _: return true;
                 case VariableReference v: return Subst != null && Subst.ContainsKey(v.Name);
                 case QueryParenthesisExpression p: return _setMembers.Contains(p);
+                case StringLiteral sl: return _boolTexts.ContainsKey(sl);
             }
             return false;
         }
@@ -196,6 +207,7 @@ namespace SqlServerStandIn
                     return "temp." + Quote(_ex.TableVariable(v.Variable.Name)) + (v.Alias != null ? " AS " + Quote(v.Alias.Value) : "");
                 case SchemaObjectFunctionTableReference tf:
                     return "(" + _ex.InlineTableFunction(tf.SchemaObject, tf.Parameters.Select(p => Render(p)).ToList()) + ") AS " + Quote(tf.Alias?.Value ?? tf.SchemaObject.BaseIdentifier.Value);
+                case OpenRowsetTableReference o: return _ex.OpenRowset(o);
                 case QueryDerivedTable dt:
                     return "(" + Render(dt.QueryExpression) + ")" + (dt.Alias != null ? " AS " + Quote(dt.Alias.Value) : "");
                 case FunctionCall fc: return RenderFunction(fc);
@@ -215,7 +227,7 @@ namespace SqlServerStandIn
                 case SelectSetVariable sv:
                     return Render(sv.Expression) + " AS " + Quote(SetVars.TryGetValue(sv, out var alias) ? alias : sv.Variable.Name);
                 case BinaryExpression b:
-                    return "tsql_add(" + Render(b.FirstExpression) + "," + Render(b.SecondExpression) + ")";
+                    return (b.BinaryExpressionType == BinaryExpressionType.Add ? "tsql_add(" : "tsql_sub(") + Render(b.FirstExpression) + "," + Render(b.SecondExpression) + ")";
                 case SelectScalarExpression s:
                     return Render(s.Expression) + " AS " + Quote(s.ColumnName.Value ?? s.ColumnName.Identifier?.Value);
                 case ScalarSubquery sq: return ForXmlSubquery((QuerySpecification)sq.QueryExpression);
@@ -226,6 +238,7 @@ namespace SqlServerStandIn
                 case VariableReference v: return "(" + Subst[v.Name] + ")";
                 // ... UNION ALL (SELECT ...): SQLite takes a compound member in brackets only as a subquery
                 case QueryParenthesisExpression p: return "SELECT * FROM (" + Render(p.QueryExpression) + ")";
+                case StringLiteral sl: return "(CASE typeof(" + Render(_boolTexts[sl]) + ") WHEN 'integer' THEN " + (bool.Parse(sl.Value) ? "1" : "0") + " ELSE " + RenderTokens(sl) + " END)";
             }
             return RenderTokens(f);
         }
@@ -248,6 +261,7 @@ namespace SqlServerStandIn
                 args[0] = "'" + args[0].Trim().Trim('"').ToLowerInvariant() + "'";
             if (fc.CallTarget != null && !(fc.CallTarget is MultiPartIdentifierCallTarget))
                 return RenderTokens(fc);
+            if (IsNullAsFirst && name.Equals("isnull", StringComparison.OrdinalIgnoreCase) && args.Count == 2) return args[0];
             string target = null;
             if (fc.CallTarget is MultiPartIdentifierCallTarget mp)
             {

@@ -4,8 +4,10 @@
 // exist), LEDGER (parent group must exist) and VOUCHER (every ledger of its ALLLEDGERENTRIES.LIST /
 // LEDGERENTRIES.LIST must exist and the amounts must balance to zero); a name or voucher already there is altered.
 // The reply is Tally's import response: CREATED, ALTERED, ERRORS ... counts and a LINEERROR per rejected object.
-// The Tally ODBC driver (the open-company query) has no stand-in: it does not exist on Linux.
-// Usage: dotnet run --project stubs/Tally [-- --port 9000]
+// The company open in Tally (--company, its books beginning --from, default 1 April of this year) is answered to an
+// export request for the Company collection (NAME, GUID, STARTINGFROM, BOOKSFROM, _THISYEARBEG, _THISYEAREND): the
+// Tally ODBC driver's stand-in (stubs/TallyOdbc) asks it that way.
+// Usage: dotnet run --project stubs/Tally [-- --port 9000] [--company "Name" [--from 2024-04-01]]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +24,8 @@ namespace TallyStandIn
         public readonly Dictionary<string, string> Ledgers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public readonly HashSet<string> Vouchers = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         public int LastVoucherId;
+        public readonly string Guid = System.Guid.NewGuid().ToString();
+        public DateTime StartingFrom = new DateTime(DateTime.Today.Month >= 4 ? DateTime.Today.Year : DateTime.Today.Year - 1, 4, 1);
 
         // Tally's predefined primary groups.
         public Books()
@@ -40,11 +44,14 @@ namespace TallyStandIn
     static class Program
     {
         static readonly Dictionary<string, Books> companies = new Dictionary<string, Books>(StringComparer.OrdinalIgnoreCase);
+        static string openCompany;
 
         static int Main(string[] args)
         {
             int port = 9000;
             for (int i = 0; i < args.Length - 1; i++) if (args[i] == "--port") port = int.Parse(args[i + 1]);
+            for (int i = 0; i < args.Length - 1; i++) if (args[i] == "--company") companies[openCompany = args[i + 1]] = new Books();
+            for (int i = 0; i < args.Length - 1; i++) if (args[i] == "--from" && openCompany != null) companies[openCompany].StartingFrom = DateTime.Parse(args[i + 1], System.Globalization.CultureInfo.InvariantCulture);
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
@@ -76,6 +83,10 @@ namespace TallyStandIn
         {
             XElement envelope = XElement.Parse(body);
             string request = (string)envelope.Descendants("TALLYREQUEST").FirstOrDefault() ?? "";
+            if (request.Trim().Equals("Export", StringComparison.OrdinalIgnoreCase) && ((string)envelope.Descendants("ID").FirstOrDefault() ?? "").Trim().Equals("Company", StringComparison.OrdinalIgnoreCase))
+            {
+                return CompanyCollection();
+            }
             if (!request.Trim().Equals("Import Data", StringComparison.OrdinalIgnoreCase) && !request.Trim().Equals("Import", StringComparison.OrdinalIgnoreCase))
             {
                 return Response(0, 0, 1, 0, new List<string> { "Unknown Request, cannot be processed" });
@@ -141,6 +152,25 @@ namespace TallyStandIn
                 }
             }
             return Response(created, altered, errors, books.LastVoucherId, lineErrors);
+        }
+
+        // The Company collection: the company open in Tally, none when no company is open.
+        static string CompanyCollection()
+        {
+            var collection = new XElement("COLLECTION");
+            if (openCompany != null)
+            {
+                Books books = companies[openCompany];
+                collection.Add(new XElement("COMPANY", new XAttribute("NAME", openCompany),
+                    new XElement("NAME", openCompany),
+                    new XElement("GUID", books.Guid),
+                    new XElement("STARTINGFROM", books.StartingFrom.ToString("yyyyMMdd")),
+                    new XElement("BOOKSFROM", books.StartingFrom.ToString("yyyyMMdd")),
+                    new XElement("_THISYEARBEG", books.StartingFrom.ToString("yyyyMMdd")),
+                    new XElement("_THISYEAREND", books.StartingFrom.AddYears(1).AddDays(-1).ToString("yyyyMMdd"))));
+            }
+            return new XElement("ENVELOPE", new XElement("HEADER", new XElement("VERSION", 1), new XElement("STATUS", 1)),
+                new XElement("BODY", new XElement("DESC"), new XElement("DATA", collection))).ToString();
         }
 
         static string Response(int created, int altered, int errors, int lastVoucherId, List<string> lineErrors)

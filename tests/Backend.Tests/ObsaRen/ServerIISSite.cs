@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Backend.Tests.SqlServer;
 using Calleria.Tools.Common;
 using GarreDor.Common;
 using Xunit;
@@ -21,9 +22,8 @@ namespace Backend.Tests.ObsaRen
     /// </summary>
     public sealed class ServerIISSite : IDisposable
     {
-        private readonly Process sqlServer;
+        private readonly StandInServer sqlServer = new StandInServer();
         private readonly Process iisHost;
-        private readonly string dataFolder;
         private readonly string installPath;
         public readonly string SitePath;
         public readonly int Port;
@@ -38,15 +38,8 @@ namespace Backend.Tests.ObsaRen
                 root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
             }
 
-            string project = Path.Combine(root, "stubs", "SqlServer");
-            // a build output of this run's own: a stand-in another run is serving from is not overwritten under it
-            string slot = "obsaren-tests" + (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("BUILD_SLOT")) ? "" : "-" + Environment.GetEnvironmentVariable("BUILD_SLOT"));
-            Run("dotnet", "build \"" + project + "\" -v q -nologo", slot);
-            int sqlPort = FreePort();
-            dataFolder = Path.Combine(Path.GetTempPath(), "obsaren-tests-" + Guid.NewGuid().ToString("N"));
-            sqlServer = Start("dotnet", "\"" + Path.Combine(project, "bin", slot, "Debug", "SqlServerStandIn.dll") + "\" --port " + sqlPort
-                + " --browser-port 0 --fresh --data \"" + dataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"", "listening");
-            ConnectionString = "Data Source=127.0.0.1," + sqlPort + ";Initial Catalog=calleria;User ID=sa;Password=sa;Pooling=false";
+            int sqlPort = sqlServer.Port;
+            ConnectionString = sqlServer.ConnectionString();
 
             installPath = Path.Combine(Path.GetTempPath(), "obsaren-install-" + Guid.NewGuid().ToString("N"));
             SitePath = Path.Combine(installPath, "ServerIIS");
@@ -113,19 +106,6 @@ namespace Backend.Tests.ObsaRen
             }
         }
 
-        private static void Run(string file, string arguments, string slot)
-        {
-            ProcessStartInfo info = new ProcessStartInfo(file, arguments);
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            info.EnvironmentVariables["BUILD_SLOT"] = slot;
-            using (Process p = Process.Start(info))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-        }
-
         private static Process Start(string file, string arguments, string readyLine)
         {
             ProcessStartInfo info = new ProcessStartInfo(file, arguments);
@@ -152,22 +132,19 @@ namespace Backend.Tests.ObsaRen
 
         public void Dispose()
         {
-            foreach (Process process in new[] { iisHost, sqlServer })
+            try
             {
-                try
+                if (!iisHost.HasExited)
                 {
-                    if (!process.HasExited)
-                    {
-                        process.Kill();
-                        process.WaitForExit(5000);
-                    }
-                }
-                catch (Exception)
-                {
+                    iisHost.Kill();
+                    iisHost.WaitForExit(5000);
                 }
             }
+            catch (Exception)
+            {
+            }
             try { Directory.Delete(installPath, true); } catch (Exception) { }
-            try { Directory.Delete(dataFolder, true); } catch (Exception) { }
+            sqlServer.Dispose();
         }
     }
 

@@ -105,14 +105,8 @@ namespace Backend.Tests.ObsaRen
             site.Execute("insert into lov_dtl (ld_id, ld_column_name, ld_column_caption, ld_column_order, ld_isvisible) values ('customer', 'cust_name', 'Name', 1, 1)");
             site.Execute("insert into lov_dtl (ld_id, ld_column_name, ld_column_caption, ld_column_order, ld_isvisible, ld_showheader) values ('customer', 'cust_id', 'Id', 2, 0, 0)");
 
-            // BindLov answers an empty list when its query fails; under Mono the site's pooled connection now and then fails one
-            // request (the site's error log: "Transaction request 0 is not supported."), so it is asked again, a few times at most
-            JArray lov = new JArray();
-            for (int i = 0; i < 3 && lov.Count == 0; i++)
-            {
-                lov = (JArray)D(site.Post("LOVCommonService.asmx/BindLov", new JObject(new JProperty("headerdata", Header(new { lhid = "customer", searchparam = "Ma", paramfiltercolumn = "",
-                    multicheckbox = "false", headervisible = "0", filtervalue = "cust_name~cust_id", queryreplace = "", cmpid = "" }))).ToString()));
-            }
+            JArray lov = (JArray)D(site.Post("LOVCommonService.asmx/BindLov", new JObject(new JProperty("headerdata", Header(new { lhid = "customer", searchparam = "Ma", paramfiltercolumn = "",
+                multicheckbox = "false", headervisible = "0", filtervalue = "cust_name~cust_id", queryreplace = "", cmpid = "" }))).ToString()));
 
             JToken list = Assert.Single(lov);
             // the list's query runs in lower case (GetLov lowers it to replace its placeholders)

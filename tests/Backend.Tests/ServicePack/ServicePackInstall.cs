@@ -86,6 +86,8 @@ namespace Backend.Tests.ServicePack
         {
             GlobalVariables.SubApplicationName = GlobalVariables.SubApplicationPropertiesName.None;
             GlobalVariables.SubApplicationInstallationPath = "";
+            // patchProcess leaves this pack's connection here (printProfileImport); later tests must not use it
+            GlobalVariables.ConnectionString = "";
             Server.Dispose();
             try { Directory.Delete(InstallPath, true); } catch { }
         }

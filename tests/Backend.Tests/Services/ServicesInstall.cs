@@ -54,13 +54,13 @@ namespace Backend.Tests.Services
             ProcessStartInfo build = new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q -nologo");
             build.UseShellExecute = false;
             build.RedirectStandardOutput = true;
-            build.EnvironmentVariables["BUILD_SLOT"] = "services-tests";
+            build.EnvironmentVariables["BUILD_SLOT"] = "services-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT");
             using (Process p = Process.Start(build))
             {
                 p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
             }
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(project, "bin", "services-tests", "Debug", dll) + "\" " + arguments);
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(project, "bin", "services-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", dll) + "\" " + arguments);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             Process server = Process.Start(info);

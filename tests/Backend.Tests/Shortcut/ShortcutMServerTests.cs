@@ -2,8 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Backend.Tests.Services;
 using Backend.Tests.Tools;
+using Calleria.Activation;
 using Calleria.Shortcut;
+using Calleria.Tools.Common;
+using GarreDor.Utilities;
 using Xunit;
 
 namespace Backend.Tests.Shortcut
@@ -42,6 +46,48 @@ namespace Backend.Tests.Shortcut
                 }
                 Assert.Equal(0, Convert.ToInt32(db.Query("select count(*) from node_master").Rows[0][0]));
                 Assert.False(Directory.Exists(Path.Combine(db.InstallPath, "mServer")));
+            }
+        }
+
+        [Fact]
+        public void MServerReadsASavedLocationBackAndStopsAtTheCrmRefusal()
+        {
+            using (ServicesInstall install = new ServicesInstall())
+            {
+                Directory.CreateDirectory(Path.Combine(install.InstallPath, "Bin"));
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calleria.ProcessWindow.exe"), Path.Combine(install.InstallPath, "Bin", "Calleria.ProcessWindow.exe"));
+                install.Execute("insert into registration_master (rm_customerid, rm_version) values (77, '3002.25')");
+                install.Execute("insert into node_master (nm_secureid, nm_name) values ('" + NewVersionSystemID.get() + "', 'Counter 2')");
+                // What an install behind the CRM registration saved for a location (mServer\<customer>\Config.ini, mserver.ini).
+                string location = Path.Combine(install.InstallPath, "mServer", "77");
+                Directory.CreateDirectory(location);
+                ConfigIni.writeConfigIniFile(location, "ServerName", "127.0.0.1", false);
+                ConfigIni.writeConfigIniFile(location, "Instance", "", false);
+                ConfigIni.writeConfigIniFile(location, "SqlPort", install.Server.Port.ToString(), false);
+                ConfigIni.writeConfigIniFile(location, "SqlDatabaseName", "calleria", false);
+                ConfigIni.writeConfigIniFile(location, "SqlUserId", CryptoGraphy.EncryptText("sa"), false);
+                ConfigIni.writeConfigIniFile(location, "SqlPassword", CryptoGraphy.EncryptText("sa"), false);
+                File.WriteAllText(Path.Combine(install.InstallPath, "mserver.ini"), "[ServerLocation]\n77=Branch Chennai~" + location + "\n");
+
+                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+                using (MServerSetting form = new MServerSetting(12, "", false))
+                {
+                    form.Show();
+                    ComboBox locations = (ComboBox)ToolsDatabase.Field(form, "cb_ServerLocationName");
+                    Assert.Equal(new[] { "<<New>>", "Branch Chennai" }, locations.Items.Cast<mServerIniSetting>().Select(l => l.ServerLocationName));
+                    Assert.Equal(location, ((ContextMenuStrip)ToolsDatabase.Field(form, "cms_ServerList")).Items[0].ToolTipText);
+
+                    locations.SelectedIndex = 1;
+                    DataGridView setting = (DataGridView)ToolsDatabase.Field(form, "dgv_mServerSetting");
+                    Func<string, string> value = row => setting.Rows[(int)ToolsDatabase.Field(form, row)].Cells["value"].Value.ToString();
+                    Assert.Equal("Counter 2", value("RowIdx_ClientSystemIdentificationName"));
+                    Assert.Equal("Branch Chennai", value("RowIdx_ServerLocationName"));
+                    Assert.Equal(install.Server.Port.ToString(), value("RowIdx_Port"));
+                    Assert.Equal("sa", value("RowIdx_UserId"));
+                    Assert.Equal("sa", value("RowIdx_Password"));
+                    // The client must be in the CRM's multi-server list; the CRM stand-in refuses the list.
+                    Assert.Contains("Licence server refused MultiServerClientList.", closer.Seen.Single());
+                }
             }
         }
     }

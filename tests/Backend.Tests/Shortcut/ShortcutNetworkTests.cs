@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Backend.Tests.Tools;
 using Calleria.Shortcut;
 using Calleria.Tools.Common;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Backend.Tests.Shortcut
@@ -64,6 +65,67 @@ namespace Backend.Tests.Shortcut
                     iis.Stop();
                     new WindowsFirewall().DeleteFirewallRules("DORREZO_IISTCP");
                     new WindowsFirewall().DeleteFirewallRules("DORREZO_IISUDP");
+                }
+            }
+        }
+
+        [Fact]
+        public void PortListenerShowsTheSqlInstanceNetworkSettingsAndAppliesANewTcpPort()
+        {
+            // The stand-in's SQL Browser (UDP 1434) tells SqlClient the port of the panel's instance (localhost\garbevan).
+            using (ToolsDatabase db = new ToolsDatabase(true, 1434))
+            {
+                // The instance's network keys as SQL Server setup writes them (HKLM is Mono's file registry here).
+                const string instance = @"SOFTWARE\Microsoft\Microsoft SQL Server\MSSQL15.GARBEVAN";
+                const string netLib = instance + @"\MSSQLServer\SuperSocketNetLib";
+                const string browser = @"SYSTEM\CurrentControlSet\services\SQLBrowser";
+                bool hadSqlServer = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server") != null;
+                Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\Instance Names\SQL").SetValue("GARBEVAN", "MSSQL15.GARBEVAN");
+                Registry.LocalMachine.CreateSubKey(netLib + @"\Sm").SetValue("Enabled", 1);
+                Registry.LocalMachine.CreateSubKey(netLib + @"\Np").SetValue("Enabled", 0);
+                Registry.LocalMachine.CreateSubKey(netLib + @"\Tcp").SetValue("Enabled", 1);
+                Registry.LocalMachine.CreateSubKey(netLib + @"\Tcp\IPAll").SetValue("TcpDynamicPorts", db.Server.Port.ToString());
+                Registry.LocalMachine.CreateSubKey(browser).SetValue("Start", 2);
+                // Connections to localhost\garbevan that failed before (no browser then) leave SqlClient's pool refusing for a while.
+                System.Data.SqlClient.SqlConnection.ClearAllPools();
+                try
+                {
+                    using (PortListener form = new PortListener())
+                    {
+                        form.Show();
+                        TextBox log = (TextBox)ToolsDatabase.Field(form, "txtLog");
+                        ComboBox port = (ComboBox)ToolsDatabase.Field(form, "cb_SQLPort");
+                        CheckBox namedPipes = (CheckBox)ToolsDatabase.Field(form, "chk_SQLNamedPipes");
+                        Assert.True(log.Text.Length == 0, log.Text);
+                        Assert.Equal(new object[] { db.Server.Port.ToString(), "6263", "1433" }, port.Items.Cast<object>().ToArray());
+                        Assert.True(((CheckBox)ToolsDatabase.Field(form, "chk_SQLTCPIP")).Checked);
+                        Assert.False(namedPipes.Checked);
+                        Assert.Equal("Autometic", ((ComboBox)ToolsDatabase.Field(form, "cb_SQLBrowser")).Text);
+                        Assert.Equal("SQL Browser Running", ((Label)ToolsDatabase.Field(form, "label7")).Text);
+
+                        // Apply writes the protocols and the port to the instance's keys, restarts the services and reloads.
+                        port.SelectedItem = "6263";
+                        namedPipes.Checked = true;
+                        ((Button)ToolsDatabase.Field(form, "but_ApplySQLConfig")).PerformClick();
+                        Assert.True(log.Text.Length == 0, log.Text);
+                        Assert.Equal("6263", port.Items[0]);
+                        Assert.True(namedPipes.Checked);
+                    }
+                    Assert.Equal("6263", Registry.LocalMachine.OpenSubKey(netLib + @"\Tcp\IPAll").GetValue("TcpDynamicPorts"));
+                    Assert.Equal(1, Registry.LocalMachine.OpenSubKey(netLib + @"\Np").GetValue("Enabled"));
+                }
+                finally
+                {
+                    if (hadSqlServer)
+                    {
+                        Registry.LocalMachine.DeleteSubKeyTree(instance, false);
+                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\Instance Names\SQL").DeleteValue("GARBEVAN", false);
+                    }
+                    else
+                    {
+                        Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Microsoft SQL Server", false);
+                    }
+                    Registry.LocalMachine.DeleteSubKeyTree(browser, false);
                 }
             }
         }

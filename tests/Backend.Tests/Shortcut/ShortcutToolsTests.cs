@@ -3,6 +3,8 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using Backend.Tests.Tools;
 using Calleria.Activation;
@@ -248,6 +250,47 @@ namespace Backend.Tests.Shortcut
                 save.PerformClick();
                 Assert.Contains("Port Name COM0 is dummy port. It will not supported.", closer.Seen.Last());
                 Assert.False(File.Exists(Path.Combine(db.InstallPath, "DeviceSetting", "WeighingScale.ini")));
+            }
+        }
+
+        [Fact]
+        public void GiltDownloadFetchesTheLanguageFileFromTheCrmHostAndRefusesAnEmptyFile()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            {
+                // The CRM host's download folder (/gilt/) is served here; the file it gives is empty.
+                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                int port = ((IPEndPoint)free.LocalEndpoint).Port;
+                free.Stop();
+                string setup = Path.Combine(db.InstallPath, "SetupConfig.ini");
+                File.WriteAllText(setup, File.ReadAllText(setup).Replace("CrmUrl=127.0.0.1:8290", "CrmUrl=127.0.0.1:" + port));
+                string asked = null;
+                using (HttpListener host = new HttpListener())
+                {
+                    host.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                    host.Start();
+                    host.BeginGetContext(r =>
+                    {
+                        HttpListenerContext context = host.EndGetContext(r);
+                        asked = context.Request.Url.AbsolutePath;
+                        context.Response.ContentLength64 = 0;
+                        context.Response.Close();
+                    }, null);
+                    using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+                    using (GILTDownloads form = new GILTDownloads())
+                    {
+                        form.Show();
+                        DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_GILTDownloads");
+                        ToolsDatabase.Call(form, "dgv_GILTDownloads_CellDoubleClick", dgv, new DataGridViewCellEventArgs(0, 0));
+                        DateTime until = DateTime.Now.AddSeconds(30);
+                        while (closer.Seen.Count == 0 && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+                        Assert.Equal("/gilt/GILTTamil.exe", asked);
+                        Assert.Contains("Download file size is zero. In relevant URL or File size zero found.", closer.Seen.Single());
+                        Assert.True(dgv.Enabled);
+                        Assert.True(form.Visible);
+                    }
+                }
             }
         }
     }

@@ -81,5 +81,33 @@ namespace Backend.Tests.SqlServer
             Assert.ThrowsAny<Exception>(() => new System.Data.SqlClient.SqlCommand("select 1", locked).ExecuteScalar());
             Assert.Empty(SQLDT.dataTable("exec sp_who2", sql.ConnectionString("master")).Select("hostname = 'DBMaintainOpen'"));
         }
+
+        /// <summary>
+        /// SQL Server's implicit conversions the code leans on: a datetime minus a number of days is a datetime
+        /// (getdate()-1 on the web order home page), and 'True'/'False' strings written to or compared with a bit
+        /// column are 1/0 (checkbox values concatenated into the SQL, or passed as nvarchar parameters).
+        /// </summary>
+        [Fact]
+        public void DateMinusDaysIsADateAndBitTakesTrueFalseStrings()
+        {
+            using (System.Data.SqlClient.SqlConnection con = new System.Data.SqlClient.SqlConnection(sql.ConnectionString()))
+            {
+                con.Open();
+                Assert.Equal(DateTime.Today.AddDays(1), ((DateTime)new System.Data.SqlClient.SqlCommand("select getdate()+1", con).ExecuteScalar()).Date);
+                Assert.Equal(DateTime.Today.AddDays(-1).ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture), new System.Data.SqlClient.SqlCommand("select convert(varchar(15),getdate()-1,111)", con).ExecuteScalar());
+                new System.Data.SqlClient.SqlCommand("create table flag_test (id int, flag bit)", con).ExecuteNonQuery();
+                new System.Data.SqlClient.SqlCommand("insert into flag_test (id, flag) values (1, 'True'); insert into flag_test (id, flag) values (2, 'True'); update flag_test set flag = 'False' where id = 2", con).ExecuteNonQuery();
+                System.Data.SqlClient.SqlCommand insert = new System.Data.SqlClient.SqlCommand("insert into flag_test (id, flag) values (3, @flag)", con);
+                insert.Parameters.AddWithValue("@flag", "True");
+                insert.ExecuteNonQuery();
+                DataTable flags = new DataTable();
+                flags.Load(new System.Data.SqlClient.SqlCommand("select id, flag from flag_test where flag = 1 order by id", con).ExecuteReader());
+                Assert.Equal(2, flags.Rows.Count);
+                Assert.Equal(3, flags.Rows[1]["id"]);
+                Assert.Equal(true, flags.Rows[1]["flag"]);
+                Assert.Equal(2, Convert.ToInt32(new System.Data.SqlClient.SqlCommand("select count(*) from flag_test where flag = 'True'", con).ExecuteScalar()));
+                Assert.Equal(1, Convert.ToInt32(new System.Data.SqlClient.SqlCommand("select count(*) from flag_test where flag = 'False'", con).ExecuteScalar()));
+            }
+        }
     }
 }

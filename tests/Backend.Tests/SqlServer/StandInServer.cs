@@ -17,7 +17,13 @@ namespace Backend.Tests.SqlServer
         public readonly string DataFolder;
         public readonly int Port;
 
-        public StandInServer()
+        /// <summary>xunit's class fixtures need one public constructor without arguments.</summary>
+        public StandInServer() : this(0)
+        {
+        }
+
+        /// <param name="browserPort">where its SQL Browser answers (0: none; 1434 is the one SqlClient asks for an instance)</param>
+        internal StandInServer(int browserPort)
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (root != null && !File.Exists(Path.Combine(root, "Backend.sln")))
@@ -30,15 +36,15 @@ namespace Backend.Tests.SqlServer
             ProcessStartInfo build = new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q -nologo");
             build.UseShellExecute = false;
             build.RedirectStandardOutput = true;
-            build.EnvironmentVariables["BUILD_SLOT"] = "sqlserver-tests";
+            build.EnvironmentVariables["BUILD_SLOT"] = "sqlserver-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT");
             using (Process p = Process.Start(build))
             {
                 p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
             }
-            string dll = Path.Combine(project, "bin", "sqlserver-tests", "Debug", "SqlServerStandIn.dll");
+            string dll = Path.Combine(project, "bin", "sqlserver-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", "SqlServerStandIn.dll");
             ProcessStartInfo info = new ProcessStartInfo("dotnet",
-                "\"" + dll + "\" --port " + Port + " --browser-port 0 --fresh --data \"" + DataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"");
+                "\"" + dll + "\" --port " + Port + " --browser-port " + browserPort + " --fresh --data \"" + DataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"");
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             server = Process.Start(info);

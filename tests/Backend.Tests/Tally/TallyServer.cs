@@ -12,8 +12,10 @@ using System.Windows.Forms;
 namespace Backend.Tests.Tally
 {
     /// <summary>
-    /// A Tally stand-in of these tests' own (stubs/Tally on a free port); Requests holds the lines it logs, one per
-    /// request it answered.
+    /// A Tally stand-in of these tests' own (stubs/Tally on a free port, with openCompany open in it); Requests holds
+    /// the lines it logs, one per request it answered. The first one also builds the Tally ODBC driver's stand-in
+    /// (stubs/TallyOdbc) and registers it for this process in a private odbcinst.ini (ODBCSYSINI, which unixODBC
+    /// reads once, at the first ODBC call).
     /// </summary>
     public sealed class TallyServer : IDisposable
     {
@@ -21,7 +23,27 @@ namespace Backend.Tests.Tally
         public readonly int Port;
         public readonly List<string> Requests = new List<string>();
 
-        public TallyServer()
+        static TallyServer()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Backend.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+            }
+            string output = Path.Combine("bin", "tally-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"));
+            ProcessStartInfo make = new ProcessStartInfo("make", "-C \"" + Path.Combine(root, "stubs", "TallyOdbc") + "\" OUT=" + output);
+            make.UseShellExecute = false;
+            make.RedirectStandardOutput = true;
+            using (Process p = Process.Start(make))
+            {
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
+            Environment.SetEnvironmentVariable("ODBCSYSINI", Path.Combine(root, "stubs", "TallyOdbc", output));
+            TallyOdbc.OdbcMetaData.Register();
+        }
+
+        public TallyServer(string openCompany = null)
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "Backend.sln")))
@@ -36,13 +58,14 @@ namespace Backend.Tests.Tally
             ProcessStartInfo build = new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q -nologo");
             build.UseShellExecute = false;
             build.RedirectStandardOutput = true;
-            build.EnvironmentVariables["BUILD_SLOT"] = "tally-tests";
+            build.EnvironmentVariables["BUILD_SLOT"] = "tally-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT");
             using (Process p = Process.Start(build))
             {
                 p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
             }
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(project, "bin", "tally-tests", "Debug", "TallyStandIn.dll") + "\" --port " + Port);
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(project, "bin", "tally-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", "TallyStandIn.dll") + "\" --port " + Port
+                + (openCompany == null ? "" : " --company \"" + openCompany + "\""));
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             server = Process.Start(info);

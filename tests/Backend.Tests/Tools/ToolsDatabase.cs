@@ -16,11 +16,12 @@ namespace Backend.Tests.Tools
     /// </summary>
     public sealed class ToolsDatabase : IDisposable
     {
-        public readonly StandInServer Server = new StandInServer();
+        public readonly StandInServer Server;
         public readonly string InstallPath;
 
-        public ToolsDatabase(bool isServer = true)
+        public ToolsDatabase(bool isServer = true, int browserPort = 0)
         {
+            Server = new StandInServer(browserPort);
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "Backend.sln")))
             {
@@ -83,12 +84,14 @@ namespace Backend.Tests.Tools
 
         /// <summary>
         /// Closes the message boxes and dialogs a tool opens while a test drives it (answers them as OK/Cancel would),
-        /// and keeps their titles.
+        /// and keeps their titles. An open-file dialog gets OpenFileName (typed into its file name box, then Open),
+        /// when one is given.
         /// </summary>
         public sealed class DialogCloser : IDisposable
         {
             private readonly Timer timer = new Timer() { Interval = 200 };
             public readonly System.Collections.Generic.List<string> Seen = new System.Collections.Generic.List<string>();
+            public string OpenFileName;
 
             public DialogCloser(Form keep)
             {
@@ -96,7 +99,17 @@ namespace Backend.Tests.Tools
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                     {
-                        if (f != keep && f.Modal)
+                        // Mono's file dialog is a form of its own whose owner is the FileDialog.
+                        FieldInfo owner = f.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic);
+                        if (f.Modal && OpenFileName != null && owner != null && owner.GetValue(f) is FileDialog)
+                        {
+                            FileDialog dialog = (FileDialog)owner.GetValue(f);
+                            Seen.Add(f.Text + ": " + OpenFileName);
+                            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Text = OpenFileName;
+                            ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
+                            OpenFileName = null;
+                        }
+                        else if (f != keep && f.Modal)
                         {
                             FieldInfo message = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                             Seen.Add(f.Text + ": " + (message != null ? message.GetValue(f) : string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text))));

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using Newtonsoft.Json.Linq;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
 using Xunit;
 
 namespace Backend.Tests.WebOrder
@@ -106,16 +109,53 @@ namespace Backend.Tests.WebOrder
         }
     
         [Fact]
-        public void Order_file_upload_offers_its_columns_for_mapping()
+        public void Order_file_columns_and_products_are_mapped_and_its_lines_go_to_the_order_page()
         {
             Browser browser = site.NewBrowser();
             browser.LogIn("0", "cust2", "custpass2");
             browser.Get("testexcel.aspx");
 
-            browser.SubmitFile("testexcel.aspx", new Dictionary<string, string> { { "btnMapping", "btnMapping" } }, "fuUploadExcel", "order.csv", "Item Code,Item Name,Order Qty\r\nA1,PARACETAMOL 500MG TAB,10\r\n");
-
+            browser.SubmitFile("testexcel.aspx", new Dictionary<string, string> { { "btnMapping", "btnMapping" } }, "fuUploadExcel", "order.csv", "Product Code,Product Name,Qty\r\nP-77,Paracetamol tabs,10\r\n");
             Assert.Equal("File Uploaded Sucessfully", browser.Text("lblMsg"));
-            Assert.Contains("<option value=\"Item Name\">Item Name</option>", browser.Page);
+            browser.Submit("testexcel.aspx", new Dictionary<string, string> { { "ddlProdCode", "Product Code" }, { "ddlProdName", "Product Name" }, { "ddlQty", "Qty" }, { "btnSave", "btnSave" } });
+            // the line's product picked from the page's search, as its script does (the text box posts back on change)
+            string picked = (string)JObject.Parse(browser.PostJson("testexcel.aspx/SearchProduct", "{\"prefixText\":\"PARA\",\"count\":10}"))["d"][0];
+            Dictionary<string, string> line = new Dictionary<string, string> { { "gvDetails$ctl02$txtPName", picked }, { "GetProdID", picked.Split('|')[2] }, { "GetQty", picked.Split('|')[1] } };
+            browser.Submit("testexcel.aspx", new Dictionary<string, string>(line) { { "__EVENTTARGET", "gvDetails$ctl02$txtPName" } });
+            browser.Submit("testexcel.aspx", new Dictionary<string, string>(line) { { "btnSaveProduct", "btnSaveProduct" } });
+            browser.Submit("testexcel.aspx", new Dictionary<string, string>(line) { { "btnPlaceOrder", "btnPlaceOrder" } });
+
+            Assert.Equal("Product Code~Product Name~Qty", site.Scalar("select oicm_columns from order_import_column_mapped where oicm_cust_code = 102"));
+            Assert.Equal(1001, Convert.ToInt32(site.Scalar("select oipm_prod_code from order_import_product_mapped where oipm_cust_code = 102 and oipm_imp_prod_code = 'P-77'")));
+            Assert.Equal("OrderPage.aspx", browser.Url);
+            Assert.Equal("PARACETAMOL 500MG TAB", browser.Text("gvProducts_ctl02_lblProductName_0"));
+            Assert.Matches("value=\"10\"[^>]*name=\"gvProducts\\$ctl02\\$txtquantity\"", browser.Page);
+        }
+
+        [Fact]
+        public void Excel_order_file_lines_show_the_products_mapped_before()
+        {
+            site.Execute("insert into order_import_column_mapped (oicm_cust_code, oicm_columns) values (101, 'Item Code~Item Name~Order Qty')");
+            site.Execute("insert into order_import_product_mapped (oipm_cust_code, oipm_imp_prod_code, oipm_imp_prod_name, oipm_prod_code) values (101, '77', 'Amoxy caps', 1002)");
+            HSSFWorkbook book = new HSSFWorkbook();
+            ISheet sheet = book.CreateSheet("Sheet1");
+            IRow header = sheet.CreateRow(0), row = sheet.CreateRow(1);
+            header.CreateCell(0).SetCellValue("Item Code");
+            header.CreateCell(1).SetCellValue("Item Name");
+            header.CreateCell(2).SetCellValue("Order Qty");
+            row.CreateCell(0).SetCellValue(77);
+            row.CreateCell(1).SetCellValue("Amoxy caps");
+            row.CreateCell(2).SetCellValue(6);
+            MemoryStream xls = new MemoryStream();
+            book.Write(xls);
+            Browser browser = site.NewBrowser();
+            browser.LogIn("0", "cust1", "custpass");
+            browser.Get("testexcel.aspx");
+
+            browser.SubmitFile("testexcel.aspx", new Dictionary<string, string> { { "btnImport", "btnImport" } }, "fuUploadExcel", "order.xls", xls.ToArray());
+
+            Assert.Contains("<td>77</td><td>Amoxy caps</td><td>6</td>", browser.Page);
+            Assert.Equal("1002", browser.Text("gvDetails_ctl02_lblPCode_0"));
         }
     }
 }

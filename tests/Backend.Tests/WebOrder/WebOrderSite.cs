@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Backend.Tests.SqlServer;
 using GarreDor.Common;
 using GarreDor.Utilities;
 using Xunit;
@@ -24,10 +25,9 @@ namespace Backend.Tests.WebOrder
     /// </summary>
     public sealed class WebOrderSite : IDisposable
     {
-        private readonly Process sqlServer;
+        private readonly StandInServer sqlServer = new StandInServer();
         private readonly Process crmServer;
         private readonly Process iisHost;
-        private readonly string dataFolder;
         private readonly string installFolder;
         public readonly string SitePath;
         public readonly int Port;
@@ -42,13 +42,8 @@ namespace Backend.Tests.WebOrder
                 root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
             }
 
-            string project = Path.Combine(root, "stubs", "SqlServer");
-            Run("dotnet", "build \"" + project + "\" -v q -nologo", "weborder-tests");
-            int sqlPort = FreePort();
-            dataFolder = Path.Combine(Path.GetTempPath(), "weborder-tests-" + Guid.NewGuid().ToString("N"));
-            sqlServer = Start("dotnet", "\"" + Path.Combine(project, "bin", "weborder-tests", "Debug", "SqlServerStandIn.dll") + "\" --port " + sqlPort
-                + " --browser-port 0 --fresh --data \"" + dataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"", "listening");
-            ConnectionString = "Data Source=127.0.0.1," + sqlPort + ";Initial Catalog=calleria;User ID=sa;Password=sa;Pooling=false";
+            int sqlPort = sqlServer.Port;
+            ConnectionString = sqlServer.ConnectionString();
             string data = File.ReadAllText(Path.Combine(root, "tests", "Backend.Tests", "WebOrder", "weborder-data.sql"));
             foreach (string batch in Regex.Split(data, @"^\s*GO\s*$", RegexOptions.Multiline))
             {
@@ -60,9 +55,9 @@ namespace Backend.Tests.WebOrder
             Execute("insert into weborder_users (wa_id, wa_user, wa_password, wa_active, wa_allow_edit) values (1, 'admin', @pwd, 1, 0)", new SqlParameter("@pwd", CryptoGraphy.EncryptText("adminpass")));
 
             string crm = Path.Combine(root, "stubs", "CRMServer");
-            Run("dotnet", "build \"" + crm + "\" -v q -nologo", "weborder-tests");
+            Run("dotnet", "build \"" + crm + "\" -v q -nologo", "weborder-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"));
             int crmPort = FreePort();
-            crmServer = Start("dotnet", "\"" + Path.Combine(crm, "bin", "weborder-tests", "Debug", "CRMServerStandIn.dll") + "\" --port " + crmPort, "listening");
+            crmServer = Start("dotnet", "\"" + Path.Combine(crm, "bin", "weborder-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", "CRMServerStandIn.dll") + "\" --port " + crmPort, "listening");
 
             installFolder = Path.Combine(Path.GetTempPath(), "weborder-site-" + Guid.NewGuid().ToString("N"));
             SitePath = Path.Combine(installFolder, "WebOrder");
@@ -183,7 +178,7 @@ namespace Backend.Tests.WebOrder
 
         public void Dispose()
         {
-            foreach (Process process in new[] { iisHost, crmServer, sqlServer })
+            foreach (Process process in new[] { iisHost, crmServer })
             {
                 try
                 {
@@ -198,7 +193,7 @@ namespace Backend.Tests.WebOrder
                 }
             }
             try { Directory.Delete(installFolder, true); } catch (Exception) { }
-            try { Directory.Delete(dataFolder, true); } catch (Exception) { }
+            sqlServer.Dispose();
         }
     }
 
@@ -213,7 +208,7 @@ namespace Backend.Tests.WebOrder
         public string Url;
         public string Page;
         /// <summary>A cookie the page's script wrote (e.g. the cart's JSON, which CookieContainer refuses): sent as is with
-        /// the next request, which then does not follow a redirect.</summary>
+        /// the next request only (not with the redirect it is answered with).</summary>
         public string ScriptCookie;
         /// <summary>Cookies the site set with a JSON value (the cart), kept here since CookieContainer refuses them.</summary>
         public readonly Dictionary<string, string> JsonCookies = new Dictionary<string, string>();
@@ -225,7 +220,7 @@ namespace Backend.Tests.WebOrder
 
         public string Get(string path)
         {
-            return Send(path, null, null);
+            return Send(path, null, (string)null);
         }
 
         public string Submit(string path, IDictionary<string, string> fields)
@@ -250,6 +245,12 @@ namespace Backend.Tests.WebOrder
         /// <summary>Posts the page's form back with a file in a FileUpload field (multipart/form-data).</summary>
         public string SubmitFile(string path, IDictionary<string, string> fields, string fileField, string fileName, string fileText)
         {
+            return SubmitFile(path, fields, fileField, fileName, Encoding.UTF8.GetBytes(fileText));
+        }
+
+        /// <summary>Posts the page's form back with a file of these bytes in a FileUpload field.</summary>
+        public string SubmitFile(string path, IDictionary<string, string> fields, string fileField, string fileName, byte[] fileBytes)
+        {
             Dictionary<string, string> form = new Dictionary<string, string>();
             foreach (Match m in Regex.Matches(Page ?? "", "<input type=\"hidden\" (?:name=\"([^\"]+)\" id=\"[^\"]*\"|id=\"[^\"]*\" name=\"([^\"]+)\") value=\"([^\"]*)\""))
             {
@@ -265,9 +266,14 @@ namespace Backend.Tests.WebOrder
             {
                 body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + field.Key + "\"\r\n\r\n" + field.Value + "\r\n");
             }
-            body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: text/csv\r\n\r\n" + fileText + "\r\n");
-            body.Append("--" + boundary + "--\r\n");
-            return Send(path, "multipart/form-data; boundary=" + boundary, body.ToString());
+            body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+            MemoryStream bytes = new MemoryStream();
+            byte[] head = Encoding.UTF8.GetBytes(body.ToString());
+            bytes.Write(head, 0, head.Length);
+            bytes.Write(fileBytes, 0, fileBytes.Length);
+            byte[] end = Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
+            bytes.Write(end, 0, end.Length);
+            return Send(path, "multipart/form-data; boundary=" + boundary, bytes.ToArray());
         }
 
         /// <summary>JSON POST to a web method (.asmx or page method), as the pages' scripts call them.</summary>
@@ -278,13 +284,19 @@ namespace Backend.Tests.WebOrder
 
         public string Send(string path, string contentType, string body)
         {
+            return Send(path, contentType, body == null ? null : Encoding.UTF8.GetBytes(body));
+        }
+
+        public string Send(string path, string contentType, byte[] body)
+        {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(baseUrl + path);
             request.CookieContainer = Cookies;
             request.Timeout = 120000;
+            // redirects followed here, so that a JSON cookie set with one (the cart) is kept
+            request.AllowAutoRedirect = false;
             if (ScriptCookie != null || JsonCookies.Count > 0)
             {
                 request.CookieContainer = null;
-                request.AllowAutoRedirect = false;
                 List<string> cookies = new List<string> { Cookies.GetCookieHeader(request.RequestUri) };
                 foreach (KeyValuePair<string, string> cookie in JsonCookies)
                 {
@@ -301,10 +313,9 @@ namespace Backend.Tests.WebOrder
             {
                 request.Method = "POST";
                 request.ContentType = contentType;
-                byte[] bytes = Encoding.UTF8.GetBytes(body);
                 using (Stream s = request.GetRequestStream())
                 {
-                    s.Write(bytes, 0, bytes.Length);
+                    s.Write(body, 0, body.Length);
                 }
             }
             HttpWebResponse response;
@@ -333,7 +344,7 @@ namespace Backend.Tests.WebOrder
             if (!request.AllowAutoRedirect && status >= 301 && status <= 303 && location != null)
             {
                 response.Close();
-                return Send(new Uri(request.RequestUri, location).PathAndQuery.TrimStart('/'), null, null);
+                return Send(new Uri(request.RequestUri, location).PathAndQuery.TrimStart('/'), null, (string)null);
             }
             using (response)
             using (StreamReader reader = new StreamReader(response.GetResponseStream()))

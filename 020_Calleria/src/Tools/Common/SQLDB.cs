@@ -78,7 +78,7 @@ namespace Calleria.Tools.Common
         }
 
         /// <summary>
-        /// Writes protocol settings to the VSTPL instance's registry keys, makes SQL Browser start
+        /// Writes protocol settings to the GARBEVAN instance's registry keys, makes SQL Browser start
         /// automatically and restarts both services.
         /// </summary>
         public static void setSQLConfiguration(object SharedMemory, object NamedPipes, object TCPIP, object TcpDynamicPorts, bool affectTcpDynamicPort)
@@ -87,11 +87,11 @@ namespace Calleria.Tools.Common
             RegistryKey objKey = null;
             try
             {
-                // The instance name VSTPL is looked up under Instance Names\SQL. Its value is the
+                // The instance name GARBEVAN is looked up under Instance Names\SQL. Its value is the
                 // registry folder name of that instance, and every protocol key below is built
                 // from it.
                 objKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\Instance Names\SQL", true);
-                version = objKey.GetValue("VSTPL");
+                version = objKey.GetValue("GARBEVAN");
             }
             catch (System.Exception exp)
             {
@@ -180,7 +180,7 @@ namespace Calleria.Tools.Common
             // Protocol changes in the registry take effect only after the instance service
             // restarts. A non-empty error text from the restart is turned into an exception, and
             // that stops the method before SQL Browser is restarted.
-            systemAPI.RestartWindowsService("mssql$vstpl", out err);
+            systemAPI.RestartWindowsService("mssql$garbevan", out err);
 
             if (err.Trim().Length > 0)
             {

@@ -25,7 +25,8 @@ namespace Calleria.Tools.Common
 
         /// <summary>
         /// Ends the process with this id (the message windows DORREZOExtendedMessage.ShowWindow starts).
-        /// showError=false keeps a failure silent.
+        /// showError=false keeps a failure silent. A process that has already ended is nothing to end: the callers end
+        /// the window in their catch and again in finally.
         /// </summary>
         public static void KillTaskFileProcessByID(int processID, bool showError = true)
         {
@@ -35,6 +36,9 @@ namespace Calleria.Tools.Common
                 Process process = Process.GetProcessById(processID);
                 process.Kill();
                 process.WaitForExit(5000);
+            }
+            catch (ArgumentException)
+            {
             }
             catch (Exception ex)
             {
