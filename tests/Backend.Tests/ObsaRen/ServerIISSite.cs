@@ -4,9 +4,7 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using Backend.Tests.SqlServer;
 using Calleria.Tools.Common;
 using GarreDor.Common;
@@ -68,10 +66,10 @@ namespace Backend.Tests.ObsaRen
             File.WriteAllText(Path.Combine(installPath, "WebConfig.ini"), "[Connection]\nServer=127.0.0.1\nInstance=\nPort=" + sqlPort + "\nDatabase=calleria\nSAUserId=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nSAPassword=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nUserId="
                 + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nPassword=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nDatabaseCreated=Yes\nInstallProcess=" + GarreDor.Utilities.CryptoGraphy.EncryptText("Completed") + "\n");
 
-            Port = FreePort();
+            Port = StandInServer.FreePort();
             GlobalVariables.ReadINI();
             SetupConfigIni.write("ServerIISPort", Port.ToString(), "InstallSettings");
-            iisHost = Start("mono", "\"" + Path.Combine(bin, "IISHost.exe") + "\" \"" + SitePath + "\" " + Port, "IISHost: serving");
+            iisHost = StandInServer.Start("mono", "\"" + Path.Combine(bin, "IISHost.exe") + "\" \"" + SitePath + "\" " + Port, "IISHost: serving");
         }
 
         public void Execute(string sql, params SqlParameter[] parameters)
@@ -104,30 +102,6 @@ namespace Backend.Tests.ObsaRen
                 client.Encoding = Encoding.UTF8;
                 return client.UploadString("http://127.0.0.1:" + Port + "/" + path, json);
             }
-        }
-
-        private static Process Start(string file, string arguments, string readyLine)
-        {
-            ProcessStartInfo info = new ProcessStartInfo(file, arguments);
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            Process process = Process.Start(info);
-            string line;
-            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains(readyLine))
-            {
-            }
-            new Thread(() => process.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
-            return process;
-        }
-
-        private static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         public void Dispose()

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Backend.Tests.SqlServer;
 using GarreDor.Common;
@@ -22,7 +21,7 @@ namespace Backend.Tests.Services
     {
         public readonly StandInServer Server = new StandInServer();
         public readonly string InstallPath;
-        public readonly int HQPort = FreePort(), BiznsNowPort = FreePort(), OrdersPort = FreePort(), CrmPort = FreePort();
+        public readonly int HQPort = StandInServer.FreePort(), BiznsNowPort = StandInServer.FreePort(), OrdersPort = StandInServer.FreePort(), CrmPort = StandInServer.FreePort();
         private readonly Process syncServers, crmServer;
 
         public ServicesInstall()
@@ -37,7 +36,7 @@ namespace Backend.Tests.Services
             File.WriteAllText(Path.Combine(InstallPath, "Config.ini"), File.ReadAllText(Path.Combine(root, "config", "Config.ini")).Replace("SqlPort=1433", "SqlPort=" + Server.Port));
             File.WriteAllText(Path.Combine(InstallPath, "SetupConfig.ini"), File.ReadAllText(Path.Combine(root, "config", "SetupConfig.ini"))
                 .Replace("CrmUrl=127.0.0.1:8290", "CrmUrl=127.0.0.1:" + CrmPort).Replace("BiznsNowPort=9294", "BiznsNowPort=" + BiznsNowPort)
-                .Replace("ServerIISPort=9293", "ServerIISPort=" + FreePort()));
+                .Replace("ServerIISPort=9293", "ServerIISPort=" + StandInServer.FreePort()));
             string sevenZip = Path.Combine(InstallPath, "Zip", "7z.exe");
             File.Copy(Path.Combine(root, "stubs", "SevenZip", "7z.exe"), sevenZip);
             Process.Start("chmod", "+x \"" + sevenZip + "\"").WaitForExit();
@@ -104,15 +103,6 @@ namespace Backend.Tests.Services
         {
             string folder = Path.Combine(InstallPath, "log");
             return Directory.Exists(folder) ? string.Join("\n", Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Select(f => f + ":\n" + File.ReadAllText(f))) : "";
-        }
-
-        private static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         public void Dispose()

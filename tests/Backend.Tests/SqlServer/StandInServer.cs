@@ -43,16 +43,24 @@ namespace Backend.Tests.SqlServer
                 p.WaitForExit();
             }
             string dll = Path.Combine(project, "bin", "sqlserver-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", "SqlServerStandIn.dll");
-            ProcessStartInfo info = new ProcessStartInfo("dotnet",
-                "\"" + dll + "\" --port " + Port + " --browser-port " + browserPort + " --fresh --data \"" + DataFolder + "\" --schema \"" + Path.Combine(root, "db") + "\"");
+            server = Start("dotnet", "\"" + dll + "\" --port " + Port + " --browser-port " + browserPort + " --fresh --data \"" + DataFolder
+                + "\" --schema \"" + Path.Combine(root, "db") + "\"", "listening");
+        }
+
+        /// <summary>Starts a program of the tests (a stand-in, the IIS host) and waits for the line it prints when it serves.</summary>
+        internal static Process Start(string file, string arguments, string readyLine)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(file, arguments);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
-            server = Process.Start(info);
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            Process process = Process.Start(info);
             string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains(readyLine))
             {
             }
-            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            new Thread(() => process.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            return process;
         }
 
         public string ConnectionString(string database = "calleria", string workstation = "tests")
@@ -60,7 +68,7 @@ namespace Backend.Tests.SqlServer
             return "Data Source=127.0.0.1," + Port + ";Initial Catalog=" + database + ";User ID=sa;Password=sa;Pooling=false;Workstation ID=" + workstation;
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -5,11 +5,9 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Backend.Tests.SqlServer;
 using GarreDor.Common;
 using GarreDor.Utilities;
@@ -56,8 +54,8 @@ namespace Backend.Tests.WebOrder
 
             string crm = Path.Combine(root, "stubs", "CRMServer");
             Run("dotnet", "build \"" + crm + "\" -v q -nologo", "weborder-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"));
-            int crmPort = FreePort();
-            crmServer = Start("dotnet", "\"" + Path.Combine(crm, "bin", "weborder-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", "CRMServerStandIn.dll") + "\" --port " + crmPort, "listening");
+            int crmPort = StandInServer.FreePort();
+            crmServer = StandInServer.Start("dotnet", "\"" + Path.Combine(crm, "bin", "weborder-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", "CRMServerStandIn.dll") + "\" --port " + crmPort, "listening");
 
             installFolder = Path.Combine(Path.GetTempPath(), "weborder-site-" + Guid.NewGuid().ToString("N"));
             SitePath = Path.Combine(installFolder, "WebOrder");
@@ -78,8 +76,8 @@ namespace Backend.Tests.WebOrder
                 + "\r\nDatabase=calleria\r\nUserId=" + CryptoGraphy.EncryptText("sa") + "\r\nPassword=" + CryptoGraphy.EncryptText("sa")
                 + "\r\nConnectionTimeOut=30\r\n[WOConfig]\r\nMaintenance=0\r\nWriteLogDataCollection=0\r\n[GeneralConfig]\r\nCrmUrl=http://127.0.0.1:" + crmPort + "\r\n");
 
-            Port = FreePort();
-            iisHost = Start("mono", "\"" + Path.Combine(bin, "IISHost.exe") + "\" \"" + SitePath + "\" " + Port, "IISHost: serving");
+            Port = StandInServer.FreePort();
+            iisHost = StandInServer.Start("mono", "\"" + Path.Combine(bin, "IISHost.exe") + "\" \"" + SitePath + "\" " + Port, "IISHost: serving");
         }
 
         /// <summary>WebOrder.dll and the assemblies it loads from the tests' bin folder (not the tests' other sites).</summary>
@@ -150,30 +148,6 @@ namespace Backend.Tests.WebOrder
                 p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
             }
-        }
-
-        private static Process Start(string file, string arguments, string readyLine)
-        {
-            ProcessStartInfo info = new ProcessStartInfo(file, arguments);
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            Process process = Process.Start(info);
-            string line;
-            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains(readyLine))
-            {
-            }
-            new Thread(() => process.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
-            return process;
-        }
-
-        private static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         public void Dispose()
