@@ -1,4 +1,5 @@
 using System;
+using Backend.Tests.SqlServer;
 using System.Data.SqlClient;
 using System.IO;
 using GarreDor.Common;
@@ -8,20 +9,10 @@ namespace Backend.Tests.GarreDorCommon
 {
     public class GlobalVariablesTests
     {
-        private static string RepositoryFolder()
-        {
-            DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(folder.FullName, "Backend.sln")))
-            {
-                folder = folder.Parent;
-            }
-            return folder.FullName;
-        }
-
         [Fact]
         public void ReadINI_BuildsTheConnectionStringFromTheShippedConfigIni()
         {
-            string configFolder = Path.Combine(RepositoryFolder(), "config");
+            string configFolder = Path.Combine(StandInServer.Root, "config");
             GlobalVariables.SubApplicationName = GlobalVariables.SubApplicationPropertiesName.Calleria_Server;
             GlobalVariables.SubApplicationInstallationPath = configFolder;
             try

@@ -30,11 +30,7 @@ namespace Backend.Tests.ObsaRen
         public ServerIISSite()
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
-            string root = bin;
-            while (root != null && !File.Exists(Path.Combine(root, "Backend.sln")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
-            }
+            string root = StandInServer.Root;
 
             int sqlPort = sqlServer.Port;
             ConnectionString = sqlServer.ConnectionString();

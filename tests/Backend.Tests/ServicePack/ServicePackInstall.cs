@@ -21,11 +21,7 @@ namespace Backend.Tests.ServicePack
 
         public ServicePackInstall()
         {
-            Root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(Root, "Backend.sln")))
-            {
-                Root = Path.GetDirectoryName(Root.TrimEnd('/', '\\'));
-            }
+            Root = StandInServer.Root;
             InstallPath = Path.Combine(Path.GetTempPath(), "servicepack-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(InstallPath, "Zip"));
             File.WriteAllText(Path.Combine(InstallPath, "Config.ini"), File.ReadAllText(Path.Combine(Root, "config", "Config.ini"))

@@ -26,11 +26,7 @@ namespace Backend.Tests.Services
 
         public ServicesInstall()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Backend.sln")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
-            }
+            string root = StandInServer.Root;
             InstallPath = Path.Combine(Path.GetTempPath(), "services-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(InstallPath, "Zip"));
             File.WriteAllText(Path.Combine(InstallPath, "Config.ini"), File.ReadAllText(Path.Combine(root, "config", "Config.ini")).Replace("SqlPort=1433", "SqlPort=" + Server.Port));
@@ -40,26 +36,16 @@ namespace Backend.Tests.Services
             string sevenZip = Path.Combine(InstallPath, "Zip", "7z.exe");
             File.Copy(Path.Combine(root, "stubs", "SevenZip", "7z.exe"), sevenZip);
             Process.Start("chmod", "+x \"" + sevenZip + "\"").WaitForExit();
-            syncServers = Start(root, "SyncServers", "SyncServersStandIn.dll", "--hq " + HQPort + " --biznsnow " + BiznsNowPort + " --orders " + OrdersPort, 3);
-            crmServer = Start(root, "CRMServer", "CRMServerStandIn.dll", "--port " + CrmPort, 1);
+            syncServers = Start("SyncServers", "SyncServersStandIn.dll", "--hq " + HQPort + " --biznsnow " + BiznsNowPort + " --orders " + OrdersPort, 3);
+            crmServer = Start("CRMServer", "CRMServerStandIn.dll", "--port " + CrmPort, 1);
             GlobalVariables.SubApplicationName = GlobalVariables.SubApplicationPropertiesName.Calleria_Server;
             GlobalVariables.SubApplicationInstallationPath = InstallPath;
             GlobalVariables.ReadINI();
         }
 
-        private static Process Start(string root, string folder, string dll, string arguments, int listeners)
+        private static Process Start(string folder, string dll, string arguments, int listeners)
         {
-            string project = Path.Combine(root, "stubs", folder);
-            ProcessStartInfo build = new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q -nologo");
-            build.UseShellExecute = false;
-            build.RedirectStandardOutput = true;
-            build.EnvironmentVariables["BUILD_SLOT"] = "services-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT");
-            using (Process p = Process.Start(build))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(project, "bin", "services-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", dll) + "\" " + arguments);
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + StandInServer.BuildStub(folder, "services-tests", dll) + "\" " + arguments);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             Process server = Process.Start(info);

@@ -1,4 +1,5 @@
 using System;
+using Backend.Tests.SqlServer;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -42,10 +43,8 @@ namespace Backend.Tests.Shortcut
                         Assert.Equal("Firewall Current Status is ON", status.Text);
 
                         // The status link turns the firewall off through netsh (stubs/Firewall/netsh.exe on the PATH), then on again.
-                        string repo = AppDomain.CurrentDomain.BaseDirectory;
-                        while (!File.Exists(Path.Combine(repo, "Backend.sln"))) { repo = Path.GetDirectoryName(repo.TrimEnd('/')); }
                         string path = Environment.GetEnvironmentVariable("PATH");
-                        Environment.SetEnvironmentVariable("PATH", Path.Combine(repo, "stubs", "Firewall") + ":" + path);
+                        Environment.SetEnvironmentVariable("PATH", Path.Combine(StandInServer.Root, "stubs", "Firewall") + ":" + path);
                         try
                         {
                             ToolsDatabase.Call(form, "LinkLabel_LinkClicked", status, new LinkLabelLinkClickedEventArgs(status.Links[0]));

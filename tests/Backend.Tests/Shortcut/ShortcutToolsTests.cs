@@ -1,4 +1,5 @@
 using System;
+using Backend.Tests.SqlServer;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
@@ -65,9 +66,7 @@ namespace Backend.Tests.Shortcut
                 string folder = Path.Combine(db.InstallPath, "Backup");
                 Directory.CreateDirectory(folder);
                 Directory.CreateDirectory(Path.Combine(db.InstallPath, "Zip"));
-                string repo = AppDomain.CurrentDomain.BaseDirectory;
-                while (!File.Exists(Path.Combine(repo, "Backend.sln"))) { repo = Path.GetDirectoryName(repo.TrimEnd('/')); }
-                File.Copy(Path.Combine(repo, "stubs", "SevenZip", "7z.exe"), Path.Combine(db.InstallPath, "Zip", "7z.exe"));
+                File.Copy(Path.Combine(StandInServer.Root, "stubs", "SevenZip", "7z.exe"), Path.Combine(db.InstallPath, "Zip", "7z.exe"));
                 Process.Start("chmod", "+x \"" + Path.Combine(db.InstallPath, "Zip", "7z.exe") + "\"").WaitForExit();
                 string systemId = NewVersionSystemID.get();
                 db.Execute("insert into backup_setting (Bs_isServer, bs_system_id, bs_manual_backup_default_location) values (1, '" + systemId + "', '" + folder + "')");

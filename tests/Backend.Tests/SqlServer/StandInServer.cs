@@ -25,26 +25,44 @@ namespace Backend.Tests.SqlServer
         /// <param name="browserPort">where its SQL Browser answers (0: none; 1434 is the one SqlClient asks for an instance)</param>
         internal StandInServer(int browserPort)
         {
+            Port = FreePort();
+            DataFolder = Path.Combine(Path.GetTempPath(), "sqlserver-tests-" + Guid.NewGuid().ToString("N"));
+            string dll = BuildStub("SqlServer", "sqlserver-tests", "SqlServerStandIn.dll");
+            server = Start("dotnet", "\"" + dll + "\" --port " + Port + " --browser-port " + browserPort + " --fresh --data \"" + DataFolder
+                + "\" --schema \"" + Path.Combine(Root, "db") + "\"", "listening");
+        }
+
+        /// <summary>The repository's folder (the one that holds Backend.sln).</summary>
+        internal static readonly string Root = FindRoot();
+
+        private static string FindRoot()
+        {
             string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (root != null && !File.Exists(Path.Combine(root, "Backend.sln")))
+            while (!File.Exists(Path.Combine(root, "Backend.sln")))
             {
                 root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
             }
-            Port = FreePort();
-            DataFolder = Path.Combine(Path.GetTempPath(), "sqlserver-tests-" + Guid.NewGuid().ToString("N"));
-            string project = Path.Combine(root, "stubs", "SqlServer");
+            return root;
+        }
+
+        /// <summary>
+        /// Builds stubs/&lt;folder&gt; into a build slot of these tests (slot + BUILD_SLOT, so that runs side by side don't
+        /// build over a stand-in another run serves from) and returns the path of its dll.
+        /// </summary>
+        internal static string BuildStub(string folder, string slot, string dll)
+        {
+            string project = Path.Combine(Root, "stubs", folder);
+            slot += Environment.GetEnvironmentVariable("BUILD_SLOT");
             ProcessStartInfo build = new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q -nologo");
             build.UseShellExecute = false;
             build.RedirectStandardOutput = true;
-            build.EnvironmentVariables["BUILD_SLOT"] = "sqlserver-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT");
+            build.EnvironmentVariables["BUILD_SLOT"] = slot;
             using (Process p = Process.Start(build))
             {
                 p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
             }
-            string dll = Path.Combine(project, "bin", "sqlserver-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", "SqlServerStandIn.dll");
-            server = Start("dotnet", "\"" + dll + "\" --port " + Port + " --browser-port " + browserPort + " --fresh --data \"" + DataFolder
-                + "\" --schema \"" + Path.Combine(root, "db") + "\"", "listening");
+            return Path.Combine(project, "bin", slot, "Debug", dll);
         }
 
         /// <summary>Starts a program of the tests (a stand-in, the IIS host) and waits for the line it prints when it serves.</summary>

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Backend.Tests.SqlServer;
 
 namespace Backend.Tests.Tally
 {
@@ -25,13 +24,8 @@ namespace Backend.Tests.Tally
 
         static TallyServer()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Backend.sln")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
-            }
             string output = Path.Combine("bin", "tally-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"));
-            ProcessStartInfo make = new ProcessStartInfo("make", "-C \"" + Path.Combine(root, "stubs", "TallyOdbc") + "\" OUT=" + output);
+            ProcessStartInfo make = new ProcessStartInfo("make", "-C \"" + Path.Combine(StandInServer.Root, "stubs", "TallyOdbc") + "\" OUT=" + output);
             make.UseShellExecute = false;
             make.RedirectStandardOutput = true;
             using (Process p = Process.Start(make))
@@ -39,32 +33,15 @@ namespace Backend.Tests.Tally
                 p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
             }
-            Environment.SetEnvironmentVariable("ODBCSYSINI", Path.Combine(root, "stubs", "TallyOdbc", output));
+            Environment.SetEnvironmentVariable("ODBCSYSINI", Path.Combine(StandInServer.Root, "stubs", "TallyOdbc", output));
             TallyOdbc.OdbcMetaData.Register();
         }
 
         public TallyServer(string openCompany = null)
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Backend.sln")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
-            }
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            string project = Path.Combine(root, "stubs", "Tally");
-            ProcessStartInfo build = new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q -nologo");
-            build.UseShellExecute = false;
-            build.RedirectStandardOutput = true;
-            build.EnvironmentVariables["BUILD_SLOT"] = "tally-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT");
-            using (Process p = Process.Start(build))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(project, "bin", "tally-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", "TallyStandIn.dll") + "\" --port " + Port
+            Port = StandInServer.FreePort();
+            string dll = StandInServer.BuildStub("Tally", "tally-tests", "TallyStandIn.dll");
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + Port
                 + (openCompany == null ? "" : " --company \"" + openCompany + "\""));
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;

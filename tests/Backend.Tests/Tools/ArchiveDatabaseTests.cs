@@ -10,20 +10,26 @@ namespace Backend.Tests.Tools
     [Collection("Tools forms")]
     public class ArchiveDatabaseTests
     {
+        /// <summary>Four financial years (the last the default), a voucher in each, and the archive list's voucher table.</summary>
+        private static void AddYearsAndVouchers(ToolsDatabase db)
+        {
+            string[] years = { "2020-21", "2021-22", "2022-23", "2023-24" };
+            db.Execute("create table tools_voucher (tv_tranyear varchar(10), tv_amount int)");
+            for (int i = 0; i < years.Length; i++)
+            {
+                db.Execute("insert into financialyear_details (fyd_companyid, fyd_tranyear, fyd_startdate, fyd_enddate, fyd_isdefault) values (1, '" + years[i] + "', '" + (2020 + i) + "-04-01', '" + (2021 + i) + "-03-31', " + (i == 3 ? 1 : 0) + ")");
+                db.Execute("insert into tools_voucher values ('" + years[i] + "', " + (100 + i) + ")");
+            }
+            db.Execute("insert into Archive_Table_list (atl_id, atl_process_name, atl_parent_id, atl_process_order) values (1, 'Vouchers', 0, 1)");
+            db.Execute("insert into Archive_Table_list (atl_id, atl_process_name, atl_live_db_script, atl_archive_db_script, atl_parent_id, atl_process_order) values (2, 'tools_voucher', 'delete from tools_voucher where tv_tranyear not in (@tranyear)', 'delete from tools_voucher where tv_tranyear not in (@tranyear)', 1, 1)");
+        }
+
         [Fact]
         public void ArchiveMovesTheTickedYearIntoItsOwnDatabase()
         {
             using (ToolsDatabase db = new ToolsDatabase())
             {
-                string[] years = { "2020-21", "2021-22", "2022-23", "2023-24" };
-                db.Execute("create table tools_voucher (tv_tranyear varchar(10), tv_amount int)");
-                for (int i = 0; i < years.Length; i++)
-                {
-                    db.Execute("insert into financialyear_details (fyd_companyid, fyd_tranyear, fyd_startdate, fyd_enddate, fyd_isdefault) values (1, '" + years[i] + "', '" + (2020 + i) + "-04-01', '" + (2021 + i) + "-03-31', " + (i == 3 ? 1 : 0) + ")");
-                    db.Execute("insert into tools_voucher values ('" + years[i] + "', " + (100 + i) + ")");
-                }
-                db.Execute("insert into Archive_Table_list (atl_id, atl_process_name, atl_parent_id, atl_process_order) values (1, 'Vouchers', 0, 1)");
-                db.Execute("insert into Archive_Table_list (atl_id, atl_process_name, atl_live_db_script, atl_archive_db_script, atl_parent_id, atl_process_order) values (2, 'tools_voucher', 'delete from tools_voucher where tv_tranyear not in (@tranyear)', 'delete from tools_voucher where tv_tranyear not in (@tranyear)', 1, 1)");
+                AddYearsAndVouchers(db);
 
                 using (ArchiveDatabase form = new ArchiveDatabase())
                 using (new ToolsDatabase.DialogCloser(form))
@@ -54,16 +60,8 @@ namespace Backend.Tests.Tools
         {
             using (ToolsDatabase db = new ToolsDatabase())
             {
-                string[] years = { "2020-21", "2021-22", "2022-23", "2023-24" };
-                db.Execute("create table tools_voucher (tv_tranyear varchar(10), tv_amount int)");
-                for (int i = 0; i < years.Length; i++)
-                {
-                    db.Execute("insert into financialyear_details (fyd_companyid, fyd_tranyear, fyd_startdate, fyd_enddate, fyd_isdefault) values (1, '" + years[i] + "', '" + (2020 + i) + "-04-01', '" + (2021 + i) + "-03-31', " + (i == 3 ? 1 : 0) + ")");
-                    db.Execute("insert into tools_voucher values ('" + years[i] + "', " + (100 + i) + ")");
-                }
-                db.Execute("insert into Archive_Table_list (atl_id, atl_process_name, atl_parent_id, atl_process_order) values (1, 'Vouchers', 0, 1)");
+                AddYearsAndVouchers(db);
                 // The live pass deletes the archived year, then its second script fails: the live database must come back whole.
-                db.Execute("insert into Archive_Table_list (atl_id, atl_process_name, atl_live_db_script, atl_archive_db_script, atl_parent_id, atl_process_order) values (2, 'tools_voucher', 'delete from tools_voucher where tv_tranyear not in (@tranyear)', 'delete from tools_voucher where tv_tranyear not in (@tranyear)', 1, 1)");
                 db.Execute("insert into Archive_Table_list (atl_id, atl_process_name, atl_live_db_script, atl_archive_db_script, atl_parent_id, atl_process_order) values (3, 'tools_missing', 'delete from tools_missing where tm_tranyear not in (@tranyear)', '', 1, 2)");
 
                 using (ArchiveDatabase form = new ArchiveDatabase())

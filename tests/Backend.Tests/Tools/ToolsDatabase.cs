@@ -22,11 +22,7 @@ namespace Backend.Tests.Tools
         public ToolsDatabase(bool isServer = true, int browserPort = 0)
         {
             Server = new StandInServer(browserPort);
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Backend.sln")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
-            }
+            string root = StandInServer.Root;
             InstallPath = Path.Combine(Path.GetTempPath(), "tools-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(InstallPath);
             Directory.CreateDirectory(Path.Combine(InstallPath, "Log"));

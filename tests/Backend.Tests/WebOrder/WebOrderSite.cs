@@ -34,11 +34,7 @@ namespace Backend.Tests.WebOrder
         public WebOrderSite()
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
-            string root = bin;
-            while (root != null && !File.Exists(Path.Combine(root, "Backend.sln")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
-            }
+            string root = StandInServer.Root;
 
             int sqlPort = sqlServer.Port;
             ConnectionString = sqlServer.ConnectionString();
@@ -52,10 +48,8 @@ namespace Backend.Tests.WebOrder
             }
             Execute("insert into weborder_users (wa_id, wa_user, wa_password, wa_active, wa_allow_edit) values (1, 'admin', @pwd, 1, 0)", new SqlParameter("@pwd", CryptoGraphy.EncryptText("adminpass")));
 
-            string crm = Path.Combine(root, "stubs", "CRMServer");
-            Run("dotnet", "build \"" + crm + "\" -v q -nologo", "weborder-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"));
             int crmPort = StandInServer.FreePort();
-            crmServer = StandInServer.Start("dotnet", "\"" + Path.Combine(crm, "bin", "weborder-tests" + Environment.GetEnvironmentVariable("BUILD_SLOT"), "Debug", "CRMServerStandIn.dll") + "\" --port " + crmPort, "listening");
+            crmServer = StandInServer.Start("dotnet", "\"" + StandInServer.BuildStub("CRMServer", "weborder-tests", "CRMServerStandIn.dll") + "\" --port " + crmPort, "listening");
 
             installFolder = Path.Combine(Path.GetTempPath(), "weborder-site-" + Guid.NewGuid().ToString("N"));
             SitePath = Path.Combine(installFolder, "WebOrder");
@@ -135,19 +129,6 @@ namespace Backend.Tests.WebOrder
         public Browser NewBrowser()
         {
             return new Browser("http://127.0.0.1:" + Port + "/");
-        }
-
-        private static void Run(string file, string arguments, string slot)
-        {
-            ProcessStartInfo info = new ProcessStartInfo(file, arguments);
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            info.EnvironmentVariables["BUILD_SLOT"] = slot;
-            using (Process p = Process.Start(info))
-            {
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
         }
 
         public void Dispose()
