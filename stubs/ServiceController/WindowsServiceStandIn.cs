@@ -31,28 +31,21 @@ namespace Calleria.Tools.Common
 
         public static ServiceControllerStatus Status(string serviceName)
         {
-            if (serviceName.StartsWith("mssql", StringComparison.OrdinalIgnoreCase))
+            if (IsSqlService(serviceName))
             {
                 lock (stoppedSqlServices)
                 {
                     if (stoppedSqlServices.Contains(serviceName)) { return ServiceControllerStatus.Stopped; }
                 }
-                return SqlServerAnswers() ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
-            }
-            if (serviceName.Equals("SQLBrowser", StringComparison.OrdinalIgnoreCase))
-            {
-                lock (stoppedSqlServices)
-                {
-                    if (stoppedSqlServices.Contains(serviceName)) { return ServiceControllerStatus.Stopped; }
-                }
-                return BrowserAnswers() ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
+                bool answers = serviceName.Equals("SQLBrowser", StringComparison.OrdinalIgnoreCase) ? BrowserAnswers() : SqlServerAnswers();
+                return answers ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
             }
             return Process.GetProcessesByName(serviceName).Length > 0 || MonoService(serviceName) != null ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
         }
 
         public static void Control(string serviceName, string action)
         {
-            if ((serviceName.StartsWith("mssql", StringComparison.OrdinalIgnoreCase) || serviceName.Equals("SQLBrowser", StringComparison.OrdinalIgnoreCase)) && (action == "stop" || action == "start" || action == "restart"))
+            if (IsSqlService(serviceName) && (action == "stop" || action == "start" || action == "restart"))
             {
                 lock (stoppedSqlServices)
                 {
@@ -99,6 +92,12 @@ namespace Calleria.Tools.Common
                 }
             }
             throw new InvalidOperationException("Cannot " + action + " service " + serviceName + " on computer '.': no Windows service manager on this system.");
+        }
+
+        /// <summary>The SQL Server services (MSSQL$instance, MSSQLSERVER) and SQL Browser: the SQL stand-in answers for them.</summary>
+        static bool IsSqlService(string serviceName)
+        {
+            return serviceName.StartsWith("mssql", StringComparison.OrdinalIgnoreCase) || serviceName.Equals("SQLBrowser", StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>The process id and command line of the mono-service process that runs &lt;serviceName&gt;.exe, or null.</summary>
