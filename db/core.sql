@@ -126,3 +126,55 @@ RETURN (
     WHERE object_id = object_id(@procedure_name)
 )
 GO
+
+-- The columns of a user-defined table type, in order (SQLUserDefinedTableType builds a DataTable from them).
+CREATE FUNCTION dbo.ufc_get_user_defined_table_type_column_list (@type_name varchar(200))
+RETURNS TABLE
+AS
+RETURN (
+    SELECT c.name AS column_name, type_name(c.user_type_id) AS type_name, c.precision, cast(c.is_nullable AS bit) AS nullable,
+        cast(c.is_identity AS bit) AS is_identity, c.column_id, c.system_type_id, c.max_length AS length
+    FROM sys.columns AS c
+    WHERE c.object_id IN (SELECT type_table_object_id FROM sys.table_types WHERE name = @type_name)
+)
+GO
+
+-- The server's date and time in the forms the programs read (ApplicationCommon.GetServerDateTime).
+CREATE FUNCTION dbo.ufn_date_list ()
+RETURNS TABLE
+AS
+RETURN (
+    SELECT 'Today-YMD' AS name, convert(varchar(19), getdate(), 120) AS value
+    UNION ALL
+    SELECT 'Today-DMY', convert(varchar(10), getdate(), 105) + ' ' + convert(varchar(8), getdate(), 108)
+)
+GO
+
+-- Days left of the licence's annual support agreement (ASA), counted from today or from the licence's last sync
+-- date when that is later; negative once it has expired (LicenseVerification.ASALicenseValidate).
+CREATE FUNCTION dbo.ufn_asa_validation (@asa_expiry datetime, @sync_date datetime)
+RETURNS int
+AS
+BEGIN
+    DECLARE @today datetime = getdate()
+    IF @sync_date > @today SET @today = @sync_date
+    RETURN datediff(day, @today, @asa_expiry)
+END
+GO
+
+-- States (sm_GSTID: the state's GST code, the first two digits of a GST number) and their countries.
+CREATE TABLE country_master (
+    cm_id int NOT NULL PRIMARY KEY,
+    cm_name varchar(100) NULL
+)
+GO
+
+CREATE TABLE state_master (
+    sm_id int NOT NULL PRIMARY KEY,
+    sm_GSTID int NOT NULL DEFAULT 0,
+    sm_name varchar(100) NULL,
+    sm_shtName varchar(10) NULL,
+    sm_type varchar(50) NULL,
+    sm_cm_id int NOT NULL DEFAULT 0
+)
+GO

@@ -7,7 +7,7 @@
 
 CREATE TABLE Options (
     optname varchar(100) NOT NULL PRIMARY KEY,
-    optid decimal(18, 4) NULL,
+    optid int NULL,
     optdesc varchar(500) NULL,
     IsStockAffect varchar(10) NULL
 )
@@ -15,6 +15,15 @@ GO
 
 -- AllowDiffht: how far (mm) the section heights may differ from the paper height when a profile is saved.
 INSERT INTO Options (optname, optid, optdesc) VALUES ('AllowDiffht', 0, '')
+GO
+
+-- Barcode / QR pictures: QRxdimension and barxdimension are the module width in millimetres (optid);
+-- QRSampleIRN (optdesc) is the text of the designer's sample QR, short enough for the smallest size.
+INSERT INTO Options (optname, optid, optdesc) VALUES ('QRxdimension', 1, '')
+GO
+INSERT INTO Options (optname, optid, optdesc) VALUES ('barxdimension', 1, '')
+GO
+INSERT INTO Options (optname, optid, optdesc) VALUES ('QRSampleIRN', 0, '1234567890')
 GO
 
 CREATE TABLE configuration (
@@ -466,5 +475,82 @@ CREATE PROCEDURE PrintSalesSeqno
 AS
 BEGIN
     SELECT sh_seqno FROM sales_header WHERE sh_billno = @BillNo AND sh_companyid = @companycode AND sh_tranyear = @tranyear;
+END
+GO
+
+-- Print settings of a customer's bills: copies to print and whether the bill goes out by WhatsApp.
+CREATE TABLE customer_detail (
+    cusd_code int NOT NULL PRIMARY KEY,
+    cusd_noofbill int NOT NULL DEFAULT 0,
+    cusd_autowhatsapp int NOT NULL DEFAULT 0
+)
+GO
+
+-- The sales bills packed under a pack slip (BillPrinter.SalesBillAutoPrint prints them together).
+CREATE TABLE packslip_detail (
+    psd_packslipno int NOT NULL,
+    psd_companyid int NOT NULL,
+    psd_tranyear varchar(10) NOT NULL,
+    psd_seqno bigint NOT NULL,
+    PRIMARY KEY (psd_packslipno, psd_companyid, psd_tranyear, psd_seqno)
+)
+GO
+
+CREATE PROCEDURE getPackSlipBillNo
+    @PackSlipNo int,
+    @companyCode int,
+    @Tranyear varchar(10)
+AS
+BEGIN
+    SELECT sh.sh_seqno AS sh_Seqno, sh.sh_companyid AS sh_CompanyID, sh.sh_tranyear
+    FROM packslip_detail AS psd
+    INNER JOIN sales_header AS sh ON sh.sh_seqno = psd.psd_seqno AND sh.sh_companyid = psd.psd_companyid AND sh.sh_tranyear = psd.psd_tranyear
+    WHERE psd.psd_packslipno = @PackSlipNo AND psd.psd_companyid = @companyCode AND psd.psd_tranyear = @Tranyear
+    ORDER BY sh.sh_seqno;
+END
+GO
+
+-- Purchase orders: whether the order has been mailed to the supplier (a mailed 'O' document).
+CREATE TABLE PurOrd_header (
+    poh_seqno bigint NOT NULL,
+    poh_companyid int NOT NULL,
+    poh_tranyear varchar(10) NOT NULL,
+    poh_mailsent int NOT NULL DEFAULT 0,
+    PRIMARY KEY (poh_seqno, poh_companyid, poh_tranyear)
+)
+GO
+
+-- A sales bill's flags outside its header: sho_mailsent once the bill has been mailed (FrmPrint's mail,
+-- Cls_Print.SentUpdate), with who set it from which system.
+CREATE TABLE sales_other_header (
+    sho_seqno bigint NOT NULL,
+    sho_companyid int NOT NULL,
+    sho_tranyear varchar(10) NOT NULL,
+    sho_mailsent int NOT NULL DEFAULT 0,
+    sho_userid int NOT NULL DEFAULT 0,
+    sho_systemname varchar(100) NULL,
+    sho_modified_date datetime NULL,
+    PRIMARY KEY (sho_seqno, sho_companyid, sho_tranyear)
+)
+GO
+
+-- Sets the flag @ClmName (Sho_mailsent) of a bill of the profile kind @ProfileFor ('S' sales).
+CREATE PROCEDURE UpdateSalesOtherHeader
+    @UseriD int,
+    @SystemName varchar(100),
+    @Seqno bigint,
+    @CompanyCode int,
+    @tranyear varchar(10),
+    @ProfileFor varchar(10),
+    @ClmName varchar(100)
+AS
+BEGIN
+    SET NOCOUNT ON
+    IF NOT EXISTS (SELECT 1 FROM sales_other_header WHERE sho_seqno = @Seqno AND sho_companyid = @CompanyCode AND sho_tranyear = @tranyear)
+        INSERT INTO sales_other_header (sho_seqno, sho_companyid, sho_tranyear) VALUES (@Seqno, @CompanyCode, @tranyear)
+    UPDATE sales_other_header
+    SET sho_mailsent = CASE WHEN @ClmName = 'Sho_mailsent' THEN 1 ELSE sho_mailsent END,
+        sho_userid = @UseriD, sho_systemname = @SystemName, sho_modified_date = getdate()
+    WHERE sho_seqno = @Seqno AND sho_companyid = @CompanyCode AND sho_tranyear = @tranyear
 END
 GO

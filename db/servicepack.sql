@@ -57,3 +57,41 @@ BEGIN
     SET @returnresult = 'Success'
 END
 GO
+
+-- The grants the service pack applies after its scripts (SQLDB.setUsers_Securable_Setting): each value is kept
+-- encrypted (CryptoEngineForLicense) and granted only when the login vstcustomer is a user of the database.
+CREATE TABLE users_securable_setting (
+    uss_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    uss_user varchar(500) NULL,
+    uss_object varchar(500) NULL,
+    uss_grant_type varchar(500) NULL
+)
+GO
+
+-- The financial year the document and voucher numbering runs in; a new vertical database (mVerticalSetup) moves
+-- it to its first year.
+CREATE TABLE seq_master (
+    seq_tranyear varchar(10) NULL
+)
+GO
+
+CREATE TABLE voucher_seq_mast (
+    vch_tranyear varchar(10) NULL
+)
+GO
+
+-- Contacts blanked in a customer's database restored on a new vertical (CleanUp.Tables).
+CREATE TABLE doctor_master (
+    dr_code int NOT NULL PRIMARY KEY,
+    dr_mobile varchar(50) NULL,
+    dr_phone varchar(50) NULL,
+    dr_email varchar(200) NULL
+)
+GO
+
+CREATE TABLE employee_master (
+    em_emp_mobile varchar(50) NULL,
+    em_emp_phone varchar(50) NULL,
+    em_emp_email varchar(200) NULL
+)
+GO

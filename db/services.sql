@@ -331,6 +331,42 @@ CREATE TABLE api_3Party_periodically_process_datetime (
 )
 GO
 
+-- The fields a post request sends (a3spl_keyname), each from a source column (a3spl_source_fieldname_inview) or an
+-- expression (a3spl_default_or_sqlcmd); a3spl_group_tag/_order nest fields as JSON arrays ('' = the heading row).
+CREATE TABLE api_3Party_setting_properties_list (
+    a3spl_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3spl_a3s_id int NOT NULL,
+    a3spl_a3sph_id int NOT NULL,
+    a3spl_caption varchar(200) NULL,
+    a3spl_keyname varchar(200) NULL,
+    a3spl_source_fieldname_inview varchar(200) NULL DEFAULT '',
+    a3spl_value varchar(max) NULL DEFAULT '',
+    a3spl_default_or_sqlcmd varchar(max) NULL DEFAULT '',
+    a3spl_readonly bit NOT NULL DEFAULT 0,
+    a3spl_group_tag varchar(200) NULL DEFAULT '',
+    a3spl_group_order int NOT NULL DEFAULT 0
+)
+GO
+
+-- Fixed key/values added to every row a request posts (and to its column list).
+CREATE TABLE api_3Party_request_data_with_field_mapping (
+    a3rdwfm_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    a3rdwfm_a3s_id int NOT NULL,
+    a3rdwfm_a3sph_id int NOT NULL,
+    a3rdwfm_caption varchar(200) NULL,
+    a3rdwfm_keyname varchar(200) NULL,
+    a3rdwfm_value varchar(max) NULL,
+    a3rdwfm_active bit NOT NULL DEFAULT 1
+)
+GO
+
+-- The third parties' SQL access keys the licence carries (LicenseVerification.LicenseCheck writes them anew).
+CREATE TABLE api_3Party_sql_access_list (
+    a3sal_access_key varchar(200) NULL,
+    a3sal_data varchar(max) NULL
+)
+GO
+
 -- A request's HTTP headers, URL path values, query arguments and posted key/values.
 CREATE TABLE api_3Party_url_request_header_setting (
     a3urhs_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
@@ -406,4 +442,142 @@ CREATE TABLE api_3Party_clone_table_config (
     a3ctc_child_save_process_tag varchar(200) NULL,
     a3ctc_child_array_tag_name varchar(200) NULL
 )
+GO
+
+-- The barcodes printed on batch labels (an order line that names a barcode is billed from its batch).
+CREATE TABLE barcode_print_detail (
+    bpd_barcode varchar(100) NOT NULL,
+    bpd_batchid int NOT NULL,
+    bpd_bat_companyid int NOT NULL
+)
+GO
+
+-- Third-party order save (ThirdPartyAPIResponceDataSave): the order's doctor, new customer, delivery address
+-- and the orders that failed to save. The caller reads each procedure's parameters from sys.parameters and binds
+-- them by name: the doctor's from its own values, the customer's and the address's from the fields of the
+-- order's CustomerMaster and DeliveryAdd rows (a3spfl_field_name); a field the row lacks comes as ''.
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('doctor_master') AND name = 'dr_name') ALTER TABLE doctor_master ADD dr_name varchar(100) NULL
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('doctor_master') AND name = 'dr_companyid') ALTER TABLE doctor_master ADD dr_companyid int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('doctor_master') AND name = 'dr_web_api_id') ALTER TABLE doctor_master ADD dr_web_api_id int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('doctor_master') AND name = 'dr_web_doctor_code') ALTER TABLE doctor_master ADD dr_web_doctor_code varchar(100) NULL
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('doctor_master') AND name = 'dr_isdefault') ALTER TABLE doctor_master ADD dr_isdefault bit NOT NULL DEFAULT 0
+GO
+
+-- The order's doctor, found by the third party's doctor code (per company and API) or added; @result is JSON
+-- {"Message":"","drcode":<its dr_code>} (the caller takes a Message text as a refusal).
+CREATE PROCEDURE saveDocterDetails
+    @dr_companyid int,
+    @dr_web_api_id int,
+    @dr_web_doctor_code varchar(100),
+    @dr_name varchar(100),
+    @isdefault bit,
+    @result varchar(4000) OUTPUT
+AS
+BEGIN
+    SET NOCOUNT ON
+    DECLARE @drcode int
+    SELECT @drcode = dr_code FROM doctor_master
+    WHERE dr_companyid = @dr_companyid AND dr_web_api_id = @dr_web_api_id AND dr_web_doctor_code = @dr_web_doctor_code
+    IF @drcode IS NULL
+    BEGIN
+        SELECT @drcode = isnull(max(dr_code), 0) + 1 FROM doctor_master
+        INSERT INTO doctor_master (dr_code, dr_name, dr_companyid, dr_web_api_id, dr_web_doctor_code, dr_isdefault)
+        VALUES (@drcode, @dr_name, @dr_companyid, @dr_web_api_id, @dr_web_doctor_code, @isdefault)
+    END
+    ELSE
+        UPDATE doctor_master SET dr_name = @dr_name WHERE dr_code = @drcode
+    SET @result = '{"Message":"","drcode":' + convert(varchar(20), @drcode) + '}'
+END
+GO
+
+-- The order's customer: the customer with this mobile number, else a new one (active, in the order's company,
+-- with the order's doctor); @customercode returns its cus_code.
+CREATE PROCEDURE usp_save_online_customer
+    @companyid int,
+    @doctor_code int,
+    @name varchar(60),
+    @street varchar(60),
+    @address varchar(60),
+    @place varchar(60),
+    @state varchar(60),
+    @pin varchar(6),
+    @mobile varchar(25),
+    @email varchar(100),
+    @customercode int OUTPUT
+AS
+BEGIN
+    SET NOCOUNT ON
+    SET @customercode = NULL
+    IF @mobile <> ''
+        SELECT TOP 1 @customercode = cus_code FROM customer_master WHERE cus_mobile = @mobile ORDER BY cus_code
+    IF @customercode IS NULL
+    BEGIN
+        SELECT @customercode = isnull(max(cus_code), 0) + 1 FROM customer_master
+        INSERT INTO customer_master (cus_code, cus_name, cus_street, cus_address, cus_place, cus_state, cus_pin, cus_mobile, cus_email, cus_drcode, cus_companyid, cus_activemode)
+        VALUES (@customercode, @name, @street, @address, @place, @state, @pin, @mobile, @email, @doctor_code, @companyid, 1)
+    END
+END
+GO
+
+-- Where a saved third-party order is to be delivered: one row per order, with the order's customer.
+CREATE TABLE online_delivery_customer_address (
+    odca_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    odca_soh_seqno bigint NOT NULL DEFAULT 0,
+    odca_companyid int NOT NULL DEFAULT 0,
+    odca_tranyear varchar(10) NULL,
+    odca_webapiid int NOT NULL DEFAULT 0,
+    odca_weborderno varchar(100) NULL,
+    odca_customercode int NOT NULL DEFAULT 0,
+    odca_name varchar(60) NULL,
+    odca_street varchar(60) NULL,
+    odca_address varchar(60) NULL,
+    odca_place varchar(60) NULL,
+    odca_landmark varchar(60) NULL,
+    odca_state varchar(60) NULL,
+    odca_pin varchar(6) NULL,
+    odca_mobile varchar(25) NULL,
+    odca_created_date datetime NULL DEFAULT getdate()
+)
+GO
+
+-- The delivery address of the order just saved with this web order number.
+CREATE PROCEDURE usp_save_online_delivery_customer_address
+    @weborderno varchar(100),
+    @name varchar(60),
+    @street varchar(60),
+    @address varchar(60),
+    @place varchar(60),
+    @landmark varchar(60),
+    @state varchar(60),
+    @pin varchar(6),
+    @mobile varchar(25)
+AS
+BEGIN
+    SET NOCOUNT ON
+    INSERT INTO online_delivery_customer_address (odca_soh_seqno, odca_companyid, odca_tranyear, odca_webapiid, odca_weborderno, odca_customercode,
+        odca_name, odca_street, odca_address, odca_place, odca_landmark, odca_state, odca_pin, odca_mobile)
+    SELECT TOP 1 soh_seqno, soh_companyid, soh_tranyear, soh_webapiid, soh_weborderno, soh_customercode,
+        @name, @street, @address, @place, @landmark, @state, @pin, @mobile
+    FROM salesorder_header WHERE soh_weborderno = @weborderno ORDER BY soh_created_date DESC, soh_seqno DESC
+END
+GO
+
+-- An order that could not be saved (online_order_save_log, read by the ServerIIS collector): its data and the
+-- error, counted each time the order comes again; the row goes when the order is saved.
+CREATE PROCEDURE usp_online_order_save_log
+    @api_id int,
+    @order_no varchar(100),
+    @order_json varchar(max),
+    @exception_json varchar(max)
+AS
+BEGIN
+    SET NOCOUNT ON
+    IF EXISTS (SELECT 1 FROM online_order_save_log WHERE oosl_api_id = @api_id AND oosl_order_no = @order_no)
+        UPDATE online_order_save_log SET oosl_order_json = @order_json, oosl_exception_json = @exception_json,
+            oosl_write_count = oosl_write_count + 1, oosl_modified_date = getdate()
+        WHERE oosl_api_id = @api_id AND oosl_order_no = @order_no
+    ELSE
+        INSERT INTO online_order_save_log (oosl_api_id, oosl_order_no, oosl_order_json, oosl_exception_json, oosl_write_count)
+        VALUES (@api_id, @order_no, @order_json, @exception_json, 1)
+END
 GO

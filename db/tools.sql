@@ -29,7 +29,8 @@ CREATE TABLE user_master (
     um_id int NOT NULL PRIMARY KEY,
     um_name varchar(100) NULL,
     um_password varchar(200) NULL,
-    um_status int NOT NULL DEFAULT 1
+    um_status int NOT NULL DEFAULT 1,
+    um_roleid int NOT NULL DEFAULT 0
 )
 GO
 

@@ -1,6 +1,8 @@
 -- Tables and procedures the transaction save engine (GarreDor.Common SaveData) writes and reads back:
 -- sales orders (transaction 13: web orders, mobile orders, third-party orders), sales bills
--- (transaction 1: the cashier tender saves into them) and money receipts (transaction 103).
+-- (transaction 1: the cashier tender saves into them), money receipts (transaction 103), and the
+-- transactions the WPF entry grid (028) and its batch windows open: purchase (2), opening stock (3)
+-- and stock adjustment (100: a new batch or a batch's stock set from the sales grid).
 -- billmode 1 = being entered (lines saved one by one), 0 = saved. Numbers (seqno, billno) run per
 -- company and financial year.
 
@@ -165,6 +167,7 @@ CREATE TABLE sales_header (
     sh_balanceamount decimal(18, 2) NOT NULL DEFAULT 0,
     sh_orderno varchar(50) NULL,
     sh_orderdate datetime NULL,
+    sh_repcode int NOT NULL DEFAULT 0,
     sh_duedate datetime NULL,
     PRIMARY KEY (sh_seqno, sh_companyid, sh_tranyear)
 )
@@ -300,4 +303,421 @@ BEGIN
     FROM offer
     WHERE off_batchid = @off_batchid AND off_prodcode = @off_prodCode AND off_basedon = @Off_Basedon;
 END
+GO
+
+-- Purchase bills (transaction 2): pur_header is shared with the purchase import (purchaseimport.sql),
+-- which reads ph_billno, ph_supplierCode and ph_invno; the engine adds its own columns.
+IF OBJECT_ID('pur_header') IS NULL
+CREATE TABLE pur_header (
+    ph_billno bigint NOT NULL,
+    ph_supplierCode int NOT NULL,
+    ph_invno varchar(50) NULL
+)
+GO
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_seqno') ALTER TABLE pur_header ADD ph_seqno bigint NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_companyid') ALTER TABLE pur_header ADD ph_companyid int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_tranyear') ALTER TABLE pur_header ADD ph_tranyear varchar(10) NOT NULL DEFAULT ''
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_billdate') ALTER TABLE pur_header ADD ph_billdate datetime NULL
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_billmode') ALTER TABLE pur_header ADD ph_billmode int NOT NULL DEFAULT 1
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_custname') ALTER TABLE pur_header ADD ph_custname varchar(200) NULL
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_remarks') ALTER TABLE pur_header ADD ph_remarks varchar(500) NULL
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_userid') ALTER TABLE pur_header ADD ph_userid int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_grossamount') ALTER TABLE pur_header ADD ph_grossamount decimal(18, 2) NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_discamount') ALTER TABLE pur_header ADD ph_discamount decimal(18, 2) NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_taxamount') ALTER TABLE pur_header ADD ph_taxamount decimal(18, 2) NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_billamount') ALTER TABLE pur_header ADD ph_billamount decimal(18, 2) NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_totqty') ALTER TABLE pur_header ADD ph_totqty decimal(18, 3) NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('pur_header') AND name = 'ph_totfree') ALTER TABLE pur_header ADD ph_totfree decimal(18, 3) NOT NULL DEFAULT 0
+GO
+
+-- The lines of a stock-in transaction (purchase, opening stock, stock adjustment): each names its
+-- batch (batch_master) by id, number and expiry; pd_dueqty is what the supplier still owes.
+CREATE TABLE pur_detail (
+    pd_seqno bigint NOT NULL,
+    pd_companyid int NOT NULL,
+    pd_tranyear varchar(10) NOT NULL,
+    pd_sno int NOT NULL,
+    pd_billno bigint NOT NULL DEFAULT 0,
+    pd_billdate datetime NULL,
+    pd_custcode int NOT NULL DEFAULT 0,
+    pd_product_code int NOT NULL,
+    pd_batchid int NOT NULL DEFAULT 0,
+    pd_bat_batchno varchar(50) NULL,
+    pd_bat_expiry datetime NULL,
+    pd_reason varchar(50) NULL,
+    pd_qty decimal(18, 3) NOT NULL DEFAULT 0,
+    pd_free decimal(18, 3) NOT NULL DEFAULT 0,
+    pd_dueqty decimal(18, 3) NOT NULL DEFAULT 0,
+    pd_cdiscperc decimal(18, 4) NOT NULL DEFAULT 0,
+    pd_rate decimal(18, 4) NOT NULL DEFAULT 0,
+    pd_srate decimal(18, 4) NOT NULL DEFAULT 0,
+    pd_prate decimal(18, 4) NOT NULL DEFAULT 0,
+    pd_mrp decimal(18, 4) NOT NULL DEFAULT 0,
+    pd_baseunit int NOT NULL DEFAULT 1,
+    pd_taxcode int NOT NULL DEFAULT 0,
+    pd_taxperc decimal(18, 4) NOT NULL DEFAULT 0,
+    pd_cgstperc decimal(18, 4) NOT NULL DEFAULT 0,
+    pd_taxamount decimal(18, 2) NOT NULL DEFAULT 0,
+    pd_discountperc decimal(18, 4) NOT NULL DEFAULT 0,
+    pd_discamount decimal(18, 2) NOT NULL DEFAULT 0,
+    pd_schdisperc decimal(18, 4) NOT NULL DEFAULT 0,
+    pd_schdisamount decimal(18, 2) NOT NULL DEFAULT 0,
+    pd_tcsamount decimal(18, 2) NOT NULL DEFAULT 0,
+    pd_amount decimal(18, 2) NOT NULL DEFAULT 0,
+    pd_godownid int NOT NULL DEFAULT 0,
+    PRIMARY KEY (pd_seqno, pd_companyid, pd_tranyear, pd_sno)
+)
+GO
+
+-- Opening stock (transaction 3; reason OPEN): its lines set their batch's stock. osd_adjstatus stays
+-- empty until a purchase takes the stock over (QryTempPurDetail: stock still pending a purchase).
+CREATE TABLE openingstock_header (
+    osh_seqno bigint NOT NULL,
+    osh_companyid int NOT NULL,
+    osh_tranyear varchar(10) NOT NULL,
+    osh_billno bigint NOT NULL DEFAULT 0,
+    osh_billdate datetime NULL,
+    osh_billmode int NOT NULL DEFAULT 1,
+    osh_suppliercode int NOT NULL DEFAULT 0,
+    osh_custname varchar(200) NULL,
+    osh_remarks varchar(500) NULL,
+    osh_userid int NOT NULL DEFAULT 0,
+    osh_grossamount decimal(18, 2) NOT NULL DEFAULT 0,
+    osh_discamount decimal(18, 2) NOT NULL DEFAULT 0,
+    osh_taxamount decimal(18, 2) NOT NULL DEFAULT 0,
+    osh_amount decimal(18, 2) NOT NULL DEFAULT 0,
+    osh_totqty decimal(18, 3) NOT NULL DEFAULT 0,
+    osh_totfree decimal(18, 3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (osh_seqno, osh_companyid, osh_tranyear)
+)
+GO
+
+CREATE TABLE openingstock_detail (
+    osd_seqno bigint NOT NULL,
+    osd_companyid int NOT NULL,
+    osd_tranyear varchar(10) NOT NULL,
+    osd_sno int NOT NULL,
+    osd_billno bigint NOT NULL DEFAULT 0,
+    osd_billdate datetime NULL,
+    osd_custcode int NOT NULL DEFAULT 0,
+    osd_product_code int NOT NULL,
+    osd_batchid int NOT NULL DEFAULT 0,
+    osd_bat_batchno varchar(50) NULL,
+    osd_bat_expiry datetime NULL,
+    osd_reason varchar(50) NULL,
+    osd_qty decimal(18, 3) NOT NULL DEFAULT 0,
+    osd_free decimal(18, 3) NOT NULL DEFAULT 0,
+    osd_rate decimal(18, 4) NOT NULL DEFAULT 0,
+    osd_srate decimal(18, 4) NOT NULL DEFAULT 0,
+    osd_prate decimal(18, 4) NOT NULL DEFAULT 0,
+    osd_mrp decimal(18, 4) NOT NULL DEFAULT 0,
+    osd_baseunit int NOT NULL DEFAULT 1,
+    osd_taxcode int NOT NULL DEFAULT 0,
+    osd_taxperc decimal(18, 4) NOT NULL DEFAULT 0,
+    osd_cgstperc decimal(18, 4) NOT NULL DEFAULT 0,
+    osd_taxamount decimal(18, 2) NOT NULL DEFAULT 0,
+    osd_discountperc decimal(18, 4) NOT NULL DEFAULT 0,
+    osd_discamount decimal(18, 2) NOT NULL DEFAULT 0,
+    osd_schdisperc decimal(18, 4) NOT NULL DEFAULT 0,
+    osd_schdisamount decimal(18, 2) NOT NULL DEFAULT 0,
+    osd_tcsamount decimal(18, 2) NOT NULL DEFAULT 0,
+    osd_amount decimal(18, 2) NOT NULL DEFAULT 0,
+    osd_godownid int NOT NULL DEFAULT 0,
+    osd_adjstatus varchar(10) NULL,
+    PRIMARY KEY (osd_seqno, osd_companyid, osd_tranyear, osd_sno)
+)
+GO
+
+-- Opening stock a purchase has not taken over yet (the purchase grid shows it as pending stock).
+CREATE VIEW QryTempPurDetail AS
+    SELECT osd_seqno, osd_companyid, osd_tranyear, osd_sno, osd_product_code, osd_batchid, osd_qty, osd_free, osd_adjstatus
+    FROM openingstock_detail
+GO
+
+-- Stock adjustments (transaction 100: the sales grid's batch window; reason NBFS = new batch,
+-- SAFS = a batch's stock set): each line sets its batch's stock.
+CREATE TABLE stockadj_header (
+    sah_seqno bigint NOT NULL,
+    sah_companyid int NOT NULL,
+    sah_tranyear varchar(10) NOT NULL,
+    sah_billno bigint NOT NULL DEFAULT 0,
+    sah_billdate datetime NULL,
+    sah_billmode int NOT NULL DEFAULT 1,
+    sah_suppliercode int NOT NULL DEFAULT 0,
+    sah_custname varchar(200) NULL,
+    sah_remarks varchar(500) NULL,
+    sah_userid int NOT NULL DEFAULT 0,
+    sah_grossamount decimal(18, 2) NOT NULL DEFAULT 0,
+    sah_discamount decimal(18, 2) NOT NULL DEFAULT 0,
+    sah_taxamount decimal(18, 2) NOT NULL DEFAULT 0,
+    sah_amount decimal(18, 2) NOT NULL DEFAULT 0,
+    sah_totqty decimal(18, 3) NOT NULL DEFAULT 0,
+    sah_totfree decimal(18, 3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (sah_seqno, sah_companyid, sah_tranyear)
+)
+GO
+
+CREATE TABLE stockadj_detail (
+    sad_seqno bigint NOT NULL,
+    sad_companyid int NOT NULL,
+    sad_tranyear varchar(10) NOT NULL,
+    sad_sno int NOT NULL,
+    sad_billno bigint NOT NULL DEFAULT 0,
+    sad_billdate datetime NULL,
+    sad_custcode int NOT NULL DEFAULT 0,
+    sad_product_code int NOT NULL,
+    sad_batchid int NOT NULL DEFAULT 0,
+    sad_bat_batchno varchar(50) NULL,
+    sad_bat_expiry datetime NULL,
+    sad_reason varchar(50) NULL,
+    sad_qty decimal(18, 3) NOT NULL DEFAULT 0,
+    sad_free decimal(18, 3) NOT NULL DEFAULT 0,
+    sad_rate decimal(18, 4) NOT NULL DEFAULT 0,
+    sad_srate decimal(18, 4) NOT NULL DEFAULT 0,
+    sad_prate decimal(18, 4) NOT NULL DEFAULT 0,
+    sad_mrp decimal(18, 4) NOT NULL DEFAULT 0,
+    sad_baseunit int NOT NULL DEFAULT 1,
+    sad_taxcode int NOT NULL DEFAULT 0,
+    sad_taxperc decimal(18, 4) NOT NULL DEFAULT 0,
+    sad_cgstperc decimal(18, 4) NOT NULL DEFAULT 0,
+    sad_taxamount decimal(18, 2) NOT NULL DEFAULT 0,
+    sad_discountperc decimal(18, 4) NOT NULL DEFAULT 0,
+    sad_discamount decimal(18, 2) NOT NULL DEFAULT 0,
+    sad_schdisperc decimal(18, 4) NOT NULL DEFAULT 0,
+    sad_schdisamount decimal(18, 2) NOT NULL DEFAULT 0,
+    sad_tcsamount decimal(18, 2) NOT NULL DEFAULT 0,
+    sad_amount decimal(18, 2) NOT NULL DEFAULT 0,
+    sad_godownid int NOT NULL DEFAULT 0,
+    PRIMARY KEY (sad_seqno, sad_companyid, sad_tranyear, sad_sno)
+)
+GO
+
+-- Sales returns (transaction 9): goods a customer brings back; dbo.GetSRpercentage weighs them against
+-- the customer's sales.
+CREATE TABLE salesreturn_header (
+    srh_seqno bigint NOT NULL,
+    srh_companyid int NOT NULL,
+    srh_tranyear varchar(10) NOT NULL,
+    srh_billno bigint NOT NULL DEFAULT 0,
+    srh_billdate datetime NULL,
+    srh_billmode int NOT NULL DEFAULT 1,
+    srh_custcode int NOT NULL DEFAULT 0,
+    srh_custname varchar(200) NULL,
+    srh_remarks varchar(500) NULL,
+    srh_userid int NOT NULL DEFAULT 0,
+    srh_grossamount decimal(18, 2) NOT NULL DEFAULT 0,
+    srh_discamount decimal(18, 2) NOT NULL DEFAULT 0,
+    srh_taxamount decimal(18, 2) NOT NULL DEFAULT 0,
+    srh_amount decimal(18, 2) NOT NULL DEFAULT 0,
+    srh_totqty decimal(18, 3) NOT NULL DEFAULT 0,
+    srh_totfree decimal(18, 3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (srh_seqno, srh_companyid, srh_tranyear)
+)
+GO
+
+CREATE TABLE salesreturn_detail (
+    srd_seqno bigint NOT NULL,
+    srd_companyid int NOT NULL,
+    srd_tranyear varchar(10) NOT NULL,
+    srd_sno int NOT NULL,
+    srd_billno bigint NOT NULL DEFAULT 0,
+    srd_billdate datetime NULL,
+    srd_custcode int NOT NULL DEFAULT 0,
+    srd_product_code int NOT NULL,
+    srd_batchid int NOT NULL DEFAULT 0,
+    srd_qty decimal(18, 3) NOT NULL DEFAULT 0,
+    srd_free decimal(18, 3) NOT NULL DEFAULT 0,
+    srd_rate decimal(18, 4) NOT NULL DEFAULT 0,
+    srd_srate decimal(18, 4) NOT NULL DEFAULT 0,
+    srd_prate decimal(18, 4) NOT NULL DEFAULT 0,
+    srd_mrp decimal(18, 4) NOT NULL DEFAULT 0,
+    srd_baseunit int NOT NULL DEFAULT 1,
+    srd_taxcode int NOT NULL DEFAULT 0,
+    srd_taxperc decimal(18, 4) NOT NULL DEFAULT 0,
+    srd_cgstperc decimal(18, 4) NOT NULL DEFAULT 0,
+    srd_taxamount decimal(18, 2) NOT NULL DEFAULT 0,
+    srd_discountperc decimal(18, 4) NOT NULL DEFAULT 0,
+    srd_discamount decimal(18, 2) NOT NULL DEFAULT 0,
+    srd_schdisperc decimal(18, 4) NOT NULL DEFAULT 0,
+    srd_schdisamount decimal(18, 2) NOT NULL DEFAULT 0,
+    srd_tcsamount decimal(18, 2) NOT NULL DEFAULT 0,
+    srd_amount decimal(18, 2) NOT NULL DEFAULT 0,
+    srd_godownid int NOT NULL DEFAULT 0,
+    PRIMARY KEY (srd_seqno, srd_companyid, srd_tranyear, srd_sno)
+)
+GO
+
+-- Serial numbers of the pieces of a batch, by the stock line that brought them in (bts_trantype PUR
+-- purchase, OPEN opening stock; seqno 0 = entered on the batch itself).
+IF OBJECT_ID('batch_serial') IS NULL
+CREATE TABLE batch_serial (
+    bts_serialid int IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    bts_batchid int NOT NULL DEFAULT 0,
+    bts_prodcode int NOT NULL DEFAULT 0,
+    bts_serial varchar(100) NOT NULL,
+    bts_trantype varchar(10) NOT NULL DEFAULT '',
+    bts_seqno bigint NOT NULL DEFAULT 0,
+    bts_sno int NOT NULL DEFAULT 0,
+    bts_companyid int NOT NULL DEFAULT 0,
+    bts_tranyear varchar(10) NOT NULL DEFAULT ''
+)
+GO
+
+-- Lines deleted from a saved transaction (SaveData mode 3): a new line never takes a cancelled
+-- line's serial number again.
+CREATE TABLE tran_cancel_dtl (
+    tcd_tranid int NOT NULL,
+    tcd_seqno bigint NOT NULL,
+    tcd_companyid int NOT NULL,
+    tcd_tranyear varchar(10) NOT NULL,
+    tcd_sno int NOT NULL,
+    tcd_product_code int NOT NULL DEFAULT 0,
+    tcd_batchid int NOT NULL DEFAULT 0,
+    tcd_qty decimal(18, 3) NOT NULL DEFAULT 0,
+    tcd_free decimal(18, 3) NOT NULL DEFAULT 0,
+    tcd_amount decimal(18, 2) NOT NULL DEFAULT 0,
+    tcd_userid int NOT NULL DEFAULT 0,
+    tcd_cancel_date datetime NULL DEFAULT getdate()
+)
+GO
+
+-- The highest serial number cancelled from a transaction's seqno (0 when none).
+CREATE FUNCTION dbo.FN_GetMaxCancelSNo (@companyid int, @tranyear varchar(10), @seqno bigint, @tranid int)
+RETURNS int
+AS
+BEGIN
+    RETURN (SELECT isnull(max(tcd_sno), 0) FROM tran_cancel_dtl
+            WHERE tcd_companyid = @companyid AND tcd_tranyear = @tranyear AND tcd_seqno = @seqno AND tcd_tranid = @tranid)
+END
+GO
+
+-- Wanted quantities noted while billing: type 1 the shop's list of the day, type 2 what a customer
+-- asked for on a bill (customer, seqno).
+CREATE TABLE wanted_qty (
+    wq_companyid int NOT NULL,
+    wq_prodcode int NOT NULL,
+    wq_date datetime NOT NULL,
+    wq_type int NOT NULL DEFAULT 1,
+    wq_custcode int NOT NULL DEFAULT 0,
+    wq_seqno bigint NOT NULL DEFAULT 0,
+    wq_qty decimal(18, 3) NOT NULL DEFAULT 0,
+    wq_userid int NOT NULL DEFAULT 0
+)
+GO
+
+CREATE FUNCTION dbo.GetWantedQty (@companyid int, @prodcode int, @date datetime)
+RETURNS decimal(18, 3)
+AS
+BEGIN
+    RETURN (SELECT isnull(sum(wq_qty), 0) FROM wanted_qty
+            WHERE wq_companyid = @companyid AND wq_prodcode = @prodcode AND wq_date = @date AND wq_type = 1)
+END
+GO
+
+CREATE FUNCTION dbo.GetCusWantedQty (@companyid int, @prodcode int, @custcode int, @seqno bigint, @date datetime)
+RETURNS decimal(18, 3)
+AS
+BEGIN
+    RETURN (SELECT isnull(sum(wq_qty), 0) FROM wanted_qty
+            WHERE wq_companyid = @companyid AND wq_prodcode = @prodcode AND wq_custcode = @custcode AND wq_seqno = @seqno
+              AND wq_date = @date AND wq_type = 2)
+END
+GO
+
+-- The voucher type (bill prefix) of a transaction's bills: vouchertype_master is shared with Tally
+-- (tally.sql); vtm_tranid names the transaction.
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('vouchertype_master') AND name = 'vtm_tranid') ALTER TABLE vouchertype_master ADD vtm_tranid int NOT NULL DEFAULT 0
+GO
+
+-- What receipts and payments adjusted against a bill (prefix, seqno, line): an adjusted bill is not
+-- edited.
+CREATE TABLE bill_adjust_detail (
+    bad_companyid int NOT NULL,
+    bad_tranyear varchar(10) NOT NULL,
+    bad_billprefix varchar(10) NOT NULL,
+    bad_billseqno bigint NOT NULL,
+    bad_billsno int NOT NULL DEFAULT 0,
+    bad_vouchertype varchar(10) NULL,
+    bad_voucherno bigint NOT NULL DEFAULT 0,
+    bad_ledgercode int NOT NULL DEFAULT 0,
+    bad_adjusttype int NOT NULL DEFAULT 1,
+    bad_amount decimal(18, 2) NOT NULL DEFAULT 0
+)
+GO
+
+-- Credit notes raised from a transaction's line; taken back (deleted) before the line is edited.
+CREATE TABLE creditnote_detail (
+    cnd_companyid int NOT NULL,
+    cnd_tranyear varchar(10) NOT NULL,
+    cnd_tranid int NOT NULL,
+    cnd_seqno bigint NOT NULL,
+    cnd_sno int NOT NULL,
+    cnd_ledgercode int NOT NULL DEFAULT 0,
+    cnd_amount decimal(18, 2) NOT NULL DEFAULT 0,
+    cnd_date datetime NULL DEFAULT getdate()
+)
+GO
+
+-- Batches: a product's stock by batch number and expiry, with its rates, taxes, godown and offers
+-- (bat_qty / bat_fqty: stock / free stock; bat_dueqty: still due from the supplier; bat_blockedqty:
+-- held back; bat_allowsales 0: inactive). Shared with the order exchange (018), web stock taking and item picking.
+IF OBJECT_ID('batch_master') IS NULL
+CREATE TABLE batch_master (
+    bat_batchid int NOT NULL PRIMARY KEY,
+    bat_prodcode int NOT NULL,
+    bat_companyid int NOT NULL DEFAULT 0,
+    bat_batchno varchar(50) NOT NULL DEFAULT '',
+    bat_expiry datetime NULL,
+    bat_mfrdate datetime NULL,
+    bat_mrp decimal(18, 4) NOT NULL DEFAULT 0,
+    bat_salerate decimal(18, 4) NOT NULL DEFAULT 0,
+    bat_purrate decimal(18, 4) NOT NULL DEFAULT 0,
+    bat_costrate decimal(18, 4) NOT NULL DEFAULT 0,
+    bat_actualcostrate decimal(18, 4) NOT NULL DEFAULT 0,
+    bat_ptr decimal(18, 4) NOT NULL DEFAULT 0,
+    bat_pts decimal(18, 4) NOT NULL DEFAULT 0,
+    bat_saldisc decimal(18, 4) NOT NULL DEFAULT 0,
+    bat_baseunit int NOT NULL DEFAULT 1,
+    bat_qty decimal(18, 3) NOT NULL DEFAULT 0,
+    bat_fqty decimal(18, 3) NOT NULL DEFAULT 0,
+    bat_dueqty decimal(18, 3) NOT NULL DEFAULT 0,
+    bat_blockedqty decimal(18, 3) NOT NULL DEFAULT 0,
+    bat_purtax int NOT NULL DEFAULT 0,
+    bat_saltax int NOT NULL DEFAULT 0,
+    bat_godownid int NOT NULL DEFAULT 0,
+    bat_mfrcode int NOT NULL DEFAULT 0,
+    bat_marketcode int NOT NULL DEFAULT 0,
+    bat_eancode varchar(50) NOT NULL DEFAULT '',
+    bat_allowsales bit NOT NULL DEFAULT 1,
+    bat_offerid int NOT NULL DEFAULT 0,
+    bat_offerinfo varchar(500) NOT NULL DEFAULT '',
+    bat_matrix varchar(100) NOT NULL DEFAULT '',
+    bat_retail_margin decimal(18, 4) NOT NULL DEFAULT 0,
+    bat_wholesale_margin decimal(18, 4) NOT NULL DEFAULT 0,
+    bat_supinvno varchar(50) NOT NULL DEFAULT '',
+    bat_supinvdate datetime NULL
+)
+GO
+
+IF OBJECT_ID('godown_master') IS NULL
+CREATE TABLE godown_master (
+    godown_code int NOT NULL PRIMARY KEY,
+    godown_name varchar(100) NOT NULL DEFAULT '',
+    godown_companyid int NOT NULL DEFAULT 0,
+    godown_isdefault bit NOT NULL DEFAULT 0,
+    godown_isdefaultpur bit NOT NULL DEFAULT 0,
+    godown_allowbilling int NOT NULL DEFAULT 1
+)
+GO
+
+-- Product categories (pcat_companyid 0 = every company).
+IF OBJECT_ID('prod_category') IS NULL
+CREATE TABLE prod_category (
+    pcat_code int NOT NULL PRIMARY KEY,
+    pcat_name varchar(100) NOT NULL DEFAULT '',
+    pcat_companyid int NOT NULL DEFAULT 0,
+    pcat_discount decimal(18, 4) NOT NULL DEFAULT 0,
+    pcat_allowexpirydays int NOT NULL DEFAULT 0,
+    pcat_allowrateincrease int NOT NULL DEFAULT 0
+)
 GO

@@ -98,7 +98,7 @@ CREATE TABLE customer_master (
     cus_contactpersonemail VarChar(50),
     cus_businessinchargeemail VarChar(50),
     cus_timestamp bigint NOT NULL DEFAULT 0,
-    cus_mfrcode varchar(500) NOT NULL DEFAULT '',
+    cus_mfrcode int NOT NULL DEFAULT 0,
     cus_gstno varchar(20) NOT NULL DEFAULT '',
     cus_outstand_amount money NOT NULL DEFAULT 0,
     cus_outstand_bill_count int NOT NULL DEFAULT 0,
@@ -197,7 +197,7 @@ IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_m
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_contactpersonemail') ALTER TABLE customer_master ADD cus_contactpersonemail VarChar(50)
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_businessinchargeemail') ALTER TABLE customer_master ADD cus_businessinchargeemail VarChar(50)
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_timestamp') ALTER TABLE customer_master ADD cus_timestamp bigint NOT NULL DEFAULT 0
-IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_mfrcode') ALTER TABLE customer_master ADD cus_mfrcode varchar(500) NOT NULL DEFAULT ''
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_mfrcode') ALTER TABLE customer_master ADD cus_mfrcode int NOT NULL DEFAULT 0
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_gstno') ALTER TABLE customer_master ADD cus_gstno varchar(20) NOT NULL DEFAULT ''
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_outstand_amount') ALTER TABLE customer_master ADD cus_outstand_amount money NOT NULL DEFAULT 0
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_outstand_bill_count') ALTER TABLE customer_master ADD cus_outstand_bill_count int NOT NULL DEFAULT 0
@@ -260,7 +260,9 @@ CREATE TABLE product_master (
     prod_recent_supcode Int,
     prod_increaserateperc Money,
     prod_timestamp bigint NOT NULL DEFAULT 0,
-    prod_totalstock Money NOT NULL DEFAULT 0
+    prod_totalstock Money NOT NULL DEFAULT 0,
+    prod_offer varchar(100) NOT NULL DEFAULT '',
+    prod_tax_vat Money NOT NULL DEFAULT 0
 )
 GO
 -- when another area made the table first, the columns this site reads are added to it
@@ -318,6 +320,8 @@ IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_ma
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_master') AND name = 'prod_increaserateperc') ALTER TABLE product_master ADD prod_increaserateperc Money
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_master') AND name = 'prod_timestamp') ALTER TABLE product_master ADD prod_timestamp bigint NOT NULL DEFAULT 0
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_master') AND name = 'prod_totalstock') ALTER TABLE product_master ADD prod_totalstock Money NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_master') AND name = 'prod_offer') ALTER TABLE product_master ADD prod_offer varchar(100) NOT NULL DEFAULT ''
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('product_master') AND name = 'prod_tax_vat') ALTER TABLE product_master ADD prod_tax_vat Money NOT NULL DEFAULT 0
 GO
 
 IF OBJECT_ID('rep_master') IS NULL
@@ -354,12 +358,26 @@ IF OBJECT_ID('area_master') IS NULL
 CREATE TABLE area_master (
     area_code int NOT NULL PRIMARY KEY,
     area_name varchar(60) NOT NULL DEFAULT '',
-    area_timestamp bigint NOT NULL DEFAULT 0
+    area_pincode varchar(10) NOT NULL DEFAULT '',
+    area_companyid int NOT NULL DEFAULT 0,
+    area_cityid int NOT NULL DEFAULT 0,
+    area_districtid int NOT NULL DEFAULT 0,
+    area_stateid int NOT NULL DEFAULT 0,
+    area_countryid int NOT NULL DEFAULT 0,
+    area_type int NOT NULL DEFAULT 0,
+    area_timestamp timestamp
 )
 GO
 -- when another area made the table first, the columns this site reads are added to it
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('area_master') AND name = 'area_name') ALTER TABLE area_master ADD area_name varchar(60) NOT NULL DEFAULT ''
-IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('area_master') AND name = 'area_timestamp') ALTER TABLE area_master ADD area_timestamp bigint NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('area_master') AND name = 'area_pincode') ALTER TABLE area_master ADD area_pincode varchar(10) NOT NULL DEFAULT ''
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('area_master') AND name = 'area_companyid') ALTER TABLE area_master ADD area_companyid int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('area_master') AND name = 'area_cityid') ALTER TABLE area_master ADD area_cityid int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('area_master') AND name = 'area_districtid') ALTER TABLE area_master ADD area_districtid int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('area_master') AND name = 'area_stateid') ALTER TABLE area_master ADD area_stateid int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('area_master') AND name = 'area_countryid') ALTER TABLE area_master ADD area_countryid int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('area_master') AND name = 'area_type') ALTER TABLE area_master ADD area_type int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('area_master') AND name = 'area_timestamp') ALTER TABLE area_master ADD area_timestamp timestamp
 GO
 
 -- Stock of each product per company (the order page's stock column and rules)
@@ -370,7 +388,7 @@ CREATE TABLE company_wise_total_stock (
     cwts_total_stock money NOT NULL DEFAULT 0,
     cwts_min_expiry datetime NULL,
     cwts_changed_date datetime NULL DEFAULT getdate(),
-    cwts_timestamp bigint NOT NULL DEFAULT 0,
+    cwts_timestamp timestamp,
     PRIMARY KEY (cwts_company_code, cwts_product_code)
 )
 GO
@@ -380,7 +398,7 @@ IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('company_wi
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('company_wise_total_stock') AND name = 'cwts_total_stock') ALTER TABLE company_wise_total_stock ADD cwts_total_stock money NOT NULL DEFAULT 0
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('company_wise_total_stock') AND name = 'cwts_min_expiry') ALTER TABLE company_wise_total_stock ADD cwts_min_expiry datetime NULL
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('company_wise_total_stock') AND name = 'cwts_changed_date') ALTER TABLE company_wise_total_stock ADD cwts_changed_date datetime NULL DEFAULT getdate()
-IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('company_wise_total_stock') AND name = 'cwts_timestamp') ALTER TABLE company_wise_total_stock ADD cwts_timestamp bigint NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('company_wise_total_stock') AND name = 'cwts_timestamp') ALTER TABLE company_wise_total_stock ADD cwts_timestamp timestamp
 GO
 
 -- What a customer owes, bill by bill (uvw_outstanding_detail, the outstanding pages)
@@ -461,7 +479,7 @@ CREATE TABLE web_scroll_setting (
     wss_to_date datetime NULL,
     wss_order int NOT NULL DEFAULT 0,
     wss_active bit NOT NULL DEFAULT 1,
-    wss_timestamp_value bigint NOT NULL DEFAULT 0,
+    wss_timestamp timestamp,
     wss_created_date datetime NULL DEFAULT getdate(),
     wss_modified_date datetime NULL
 )
@@ -514,7 +532,7 @@ CREATE TABLE mobile_data_sync_api_setting (
     mdsas_allow_user_access bit NOT NULL DEFAULT 1,
     mdsas_opp_mdsas_id int NOT NULL DEFAULT 0,
     mdsas_timestampvalue bigint NOT NULL DEFAULT 0,
-    mdsas_timestamp bigint NOT NULL DEFAULT 0
+    mdsas_timestamp timestamp
 )
 GO
 
@@ -567,21 +585,38 @@ CREATE TABLE user_order_sequence_master (
 )
 GO
 
+-- A customer's latest transactions (bills, receipts, returns) for the mobile app; whoever writes a row gives it
+-- a ctth_timestamp above every earlier one (the app asks for the rows above its last).
 IF OBJECT_ID('customer_top_transaction_history') IS NULL
 CREATE TABLE customer_top_transaction_history (
-    ctth_cus_code int NOT NULL,
-    ctth_prod_code int NOT NULL,
-    ctth_qty money NOT NULL DEFAULT 0,
-    ctth_last_date datetime NULL,
-    ctth_timestamp bigint NOT NULL DEFAULT 0
+    ctth_pkid bigint IDENTITY(1, 1) NOT NULL PRIMARY KEY,
+    ctth_customercode int NOT NULL DEFAULT 0,
+    ctth_customername varchar(100) NOT NULL DEFAULT '',
+    ctth_trantype varchar(20) NOT NULL DEFAULT '',
+    ctth_trannumber varchar(50) NOT NULL DEFAULT '',
+    ctth_trandate datetime NULL,
+    ctth_tranamount money NOT NULL DEFAULT 0,
+    ctth_refdate datetime NULL,
+    ctth_refnumber varchar(50) NULL,
+    ctth_remarks varchar(500) NOT NULL DEFAULT '',
+    ctth_companyid int NOT NULL DEFAULT 0,
+    ctth_timestamp bigint NOT NULL DEFAULT 0,
+    ctth_sync_date datetime NULL DEFAULT getdate()
 )
 GO
 -- when another area made the table first, the columns this site reads are added to it
-IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_cus_code') ALTER TABLE customer_top_transaction_history ADD ctth_cus_code int NULL
-IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_prod_code') ALTER TABLE customer_top_transaction_history ADD ctth_prod_code int NULL
-IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_qty') ALTER TABLE customer_top_transaction_history ADD ctth_qty money NOT NULL DEFAULT 0
-IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_last_date') ALTER TABLE customer_top_transaction_history ADD ctth_last_date datetime NULL
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_customercode') ALTER TABLE customer_top_transaction_history ADD ctth_customercode int NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_customername') ALTER TABLE customer_top_transaction_history ADD ctth_customername varchar(100) NOT NULL DEFAULT ''
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_trantype') ALTER TABLE customer_top_transaction_history ADD ctth_trantype varchar(20) NOT NULL DEFAULT ''
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_trannumber') ALTER TABLE customer_top_transaction_history ADD ctth_trannumber varchar(50) NOT NULL DEFAULT ''
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_trandate') ALTER TABLE customer_top_transaction_history ADD ctth_trandate datetime NULL
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_tranamount') ALTER TABLE customer_top_transaction_history ADD ctth_tranamount money NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_refdate') ALTER TABLE customer_top_transaction_history ADD ctth_refdate datetime NULL
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_refnumber') ALTER TABLE customer_top_transaction_history ADD ctth_refnumber varchar(50) NULL
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_remarks') ALTER TABLE customer_top_transaction_history ADD ctth_remarks varchar(500) NOT NULL DEFAULT ''
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_companyid') ALTER TABLE customer_top_transaction_history ADD ctth_companyid int NOT NULL DEFAULT 0
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_timestamp') ALTER TABLE customer_top_transaction_history ADD ctth_timestamp bigint NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_top_transaction_history') AND name = 'ctth_sync_date') ALTER TABLE customer_top_transaction_history ADD ctth_sync_date datetime NULL DEFAULT getdate()
 GO
 
 -- Expiry / return entries made on the web (ExpiryManagement): one header per save, its items.
@@ -813,8 +848,9 @@ BEGIN
 END
 GO
 
--- Web orders (soh_generatedby 'W' customer, 'R' rep, 'M' mobile ...) of a login between two dates.
--- @type '0' = saved orders, '1' = orders still being entered (not saved). @usertype/@code '' = everyone.
+-- Web orders (soh_generatedby 'C' customer, 'R'/'RC' rep; generatedBy 'Customer' or 'Rep') of a login between two dates.
+-- @type '0' = saved orders, '1' = orders still being entered (not saved). @usertype/@code '' = everyone; 'RCM' (the
+-- mobile app's rep who sees only his mapped customers) = the orders of the customers mapped to the rep @code.
 -- The dates come either as dates ('yyyy-MM-dd') or as T-SQL date expressions ('convert(date,getdate())').
 CREATE PROCEDURE usp_webOrderStatus
     @type varchar(5),
@@ -834,13 +870,16 @@ BEGIN
         SET @where = @where + ' AND soh.soh_customercode = ' + cast(cast(@code AS int) AS varchar(20))
     IF @usertype IN ('R', 'RC') AND @code <> ''
         SET @where = @where + ' AND soh.soh_userid = ' + cast(cast(@code AS int) AS varchar(20)) + ' AND soh.soh_generatedby <> ''C'''
+    IF @usertype = 'RCM' AND @code <> ''
+        SET @where = @where + ' AND cm.cus_repcode = ' + cast(cast(@code AS int) AS varchar(20))
     SET @sql = 'SELECT soh.soh_seqno, soh.soh_companyid, soh.soh_tranyear, soh.soh_billno, soh.soh_billdate, soh.soh_customercode,'
-        + ' cm.cus_name, cm.cus_address, cm.cus_repcode, cmp.cmp_name, soh.soh_amount, soh.soh_visittype, soh.soh_remarks, soh.soh_weborderno,'
-        + ' soh.soh_generatedby AS generatedBy,'
+        + ' cm.cus_name, cm.cus_street, cm.cus_address, cm.cus_place, cm.cus_repcode, cmp.cmp_name, soh.soh_amount, soh.soh_visittype, soh.soh_remarks, soh.soh_weborderno,'
+        + ' isnull((SELECT sum(o.osd_balance) FROM uvw_outstanding_detail AS o WHERE o.osd_cus_code = soh.soh_customercode AND o.osd_balance > 0), 0) AS cus_outstand_amount,'
+        + ' CASE WHEN soh.soh_generatedby = ''C'' THEN ''Customer'' ELSE ''Rep'' END AS generatedBy,'
         + ' CASE WHEN soh.soh_generatedby = ''C'' THEN cm.cus_name ELSE isnull(rm.rep_name, '''') END AS generatedByName,'
-        + ' CASE WHEN NOT EXISTS (SELECT 1 FROM salesorder_billed_detail AS b WHERE b.sobd_seqno = cast(soh.soh_seqno AS varchar(30)) AND b.sobd_companyid = soh.soh_companyid AND b.sobd_tranyear = soh.soh_tranyear) THEN ''Pending'''
+        + ' CASE WHEN NOT EXISTS (SELECT 1 FROM salesorder_billed_detail AS b WHERE b.sobd_seqno = CASE WHEN soh.soh_visittype IN (''VD'', ''VP'') THEN soh.soh_weborderno ELSE cast(soh.soh_seqno AS varchar(30)) END AND b.sobd_companyid = soh.soh_companyid AND b.sobd_tranyear = soh.soh_tranyear) THEN ''Pending'''
         + ' WHEN EXISTS (SELECT 1 FROM salesorder_detail AS d WHERE d.sod_seqno = soh.soh_seqno AND d.sod_companyid = soh.soh_companyid AND d.sod_tranyear = soh.soh_tranyear'
-        + '   AND d.sod_qty > isnull((SELECT sum(b.sobd_billed_qty) FROM salesorder_billed_detail AS b WHERE b.sobd_seqno = cast(d.sod_seqno AS varchar(30)) AND b.sobd_companyid = d.sod_companyid AND b.sobd_tranyear = d.sod_tranyear AND b.sobd_product_code = d.sod_product_code), 0)) THEN ''Partially Billed'''
+        + '   AND d.sod_qty > isnull((SELECT sum(b.sobd_billed_qty) FROM salesorder_billed_detail AS b WHERE b.sobd_seqno = CASE WHEN soh.soh_visittype IN (''VD'', ''VP'') THEN soh.soh_weborderno ELSE cast(soh.soh_seqno AS varchar(30)) END AND b.sobd_companyid = d.sod_companyid AND b.sobd_tranyear = d.sod_tranyear AND b.sobd_product_code = d.sod_product_code), 0)) THEN ''Partial Billed'''
         + ' ELSE ''Billed'' END AS orderstatus,'
         + ' CASE WHEN soh.soh_generatedby = ''M'' THEN ''Mobile Order'' ELSE ''Web Order'' END AS OrderType,'
         + ' cast(soh.soh_seqno AS varchar(30)) + ''~'' + cast(soh.soh_companyid AS varchar(10)) + ''~'' + soh.soh_tranyear AS sod_billno'
@@ -931,7 +970,7 @@ BEGIN
            cm.cus_mfrcode, cm.cus_webshowoffer, cm.cus_fifo_tran_crdays_count,
            isnull((SELECT sum(osd_balance) FROM uvw_outstanding_detail WHERE osd_cus_code = cm.cus_code AND osd_balance > 0), 0) AS Cus_outstand_amount,
            isnull((SELECT count(*) FROM uvw_outstanding_detail WHERE osd_cus_code = cm.cus_code AND osd_balance > 0), 0) AS Cus_outstand_bill_count,
-           CASE WHEN cm.cus_activemode = 1 THEN 'A' ELSE 'I' END AS CStatus, cm.cus_timestamp AS Custimestamp
+           CASE WHEN cm.cus_activemode = 1 THEN 1 ELSE 0 END AS CStatus, cm.cus_timestamp AS Custimestamp
     FROM customer_master AS cm
     WHERE (@CustId = 0 OR cm.cus_code = @CustId)
       AND (@RepCode = 0 OR cm.cus_repcode = @RepCode)
@@ -942,10 +981,10 @@ GO
 
 -- Outstanding per customer and company (getOutstandingSummary) and bill by bill (getOutstandingDetail).
 CREATE PROCEDURE getOutstandingSummary
+    @CustId int = 0,
+    @custtimestamp bigint = 0,
     @Companyid varchar(200) = '',
     @RepCode int = 0,
-    @osdtimestamp varchar(50) = '',
-    @CustId int = 0,
     @getmaxtoprecordcount bigint = 0
 AS
 BEGIN
@@ -956,7 +995,9 @@ BEGIN
     INNER JOIN customer_master AS cm ON cm.cus_code = osd.osd_cus_code
     LEFT JOIN company_master AS cmp ON cmp.cmp_id = osd.osd_companycode
     WHERE (@CustId = 0 OR osd.osd_cus_code = @CustId) AND (@RepCode = 0 OR cm.cus_repcode = @RepCode)
+      AND (@Companyid = '' OR @Companyid = '0' OR charindex(',' + cast(osd.osd_companycode AS varchar(10)) + ',', ',' + @Companyid + ',') > 0)
     GROUP BY osd.osd_cus_code, osd.osd_companycode, cmp.cmp_name, cmp.cmp_shortname
+    HAVING max(osd.osd_timestamp) >= @custtimestamp
 END
 GO
 
@@ -1000,8 +1041,8 @@ GO
 
 -- Bills between two dates: @summary 1 = bill count and value per customer (of a rep), 0 = the bills of one customer.
 CREATE PROCEDURE usp_Sales_Invoice_Detail
-    @custcode int,
     @repcode int,
+    @custcode int,
     @fromdate varchar(30),
     @todate varchar(30),
     @summary int
@@ -1022,7 +1063,7 @@ BEGIN
         INNER JOIN customer_master AS cm ON cm.cus_code = sid.sid_cust_code
         LEFT JOIN company_master AS cmp ON cmp.cmp_id = sid.sid_companyid
         WHERE sid.flt_sid_billdate BETWEEN convert(date, @fromdate) AND convert(date, @todate)
-          AND (@repcode = 0 OR sid.sid_cust_code = @repcode)
+          AND (@custcode = 0 OR sid.sid_cust_code = @custcode)
         ORDER BY sid.sid_billdate DESC
 END
 GO
@@ -1069,10 +1110,9 @@ CREATE FUNCTION dbo.ufn_web_scroll_setting (@lasttimestamp bigint)
 RETURNS TABLE
 AS
 RETURN (
-    SELECT wss_id, wss_title, wss_message, convert(varchar(10), wss_from_date, 103) AS wss_from_date,
-           convert(varchar(10), wss_to_date, 103) AS wss_to_date, wss_order, wss_active, wss_timestamp_value
+    SELECT wss_id, wss_title, wss_message, wss_from_date, wss_to_date, wss_order, wss_active, (wss_timestamp + 0) AS wss_timestamp_value
     FROM web_scroll_setting
-    WHERE wss_timestamp_value > @lasttimestamp
+    WHERE (wss_timestamp + 0) > @lasttimestamp
 )
 GO
 

@@ -33,6 +33,8 @@ public class ProfilePrint
         try
         {
             string FileName = GarreDor.Common.GlobalVariables.PrimaryInstallationPath + "\\Bin\\" + "\\PrjPrinter.exe";
+            // Mono runs the program by the path as given: through '\' its folder, with the dlls beside it, is not found
+            if (System.IO.Path.DirectorySeparatorChar == '/') { FileName = FileName.Replace('\\', '/'); }
 
             dynamic arg = e.Argument;
             List<string> l = (List<string>)arg;

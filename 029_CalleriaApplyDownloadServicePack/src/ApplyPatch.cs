@@ -71,6 +71,8 @@ namespace Calleria.ApplyDownloadServicePack
 
                 string ServicePackPath = InstallPath + @"\DownloadServicePack";
                 string ExtractPath = InstallPath + @"\ServicePack\Bin\Calleria.ServicePack.exe";
+                // Mono runs the program by the path as given: through '\' its folder, with the dlls beside it, is not found
+                if (Path.DirectorySeparatorChar == '/') { ExtractPath = ExtractPath.Replace('\\', '/'); }
 
                 DirectoryInfo Dir = new DirectoryInfo(ServicePackPath);
                 FileInfo[] ZipFiles = Dir.GetFiles().OrderBy(p => p.Name).ToArray();

@@ -276,6 +276,8 @@ namespace Calleria.ApplyDownloadServicePack
 
                     // Set the absolute path of the file you want
                     process.StartInfo.FileName = extractFolderName + "\\" + "Bin" + "\\" + "Calleria.ServicePack.exe";
+                    // Mono runs the program by the path as given: through '\' its folder, with the dlls beside it, is not found
+                    if (Path.DirectorySeparatorChar == '/') { process.StartInfo.FileName = process.StartInfo.FileName.Replace('\\', '/'); }
                     process.StartInfo.Arguments = _hotSP ? "hotsp" : "autosp";
                     // Start the process
                     process.Start();

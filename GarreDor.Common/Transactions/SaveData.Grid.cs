@@ -3,33 +3,93 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
 
 namespace GarreDor.Common
 {
     /// <summary>
-    /// Saves that the WPF transaction grid (028) and the offer editor (030) ask for. Due quantities, credit notes, stock adjustments, product rules and wanted quantities
-    /// have no tables in db/ yet, so those members say so instead of pretending to save.
+    /// Saves and checks that the WPF transaction grid (028) and the offer editor (030) ask for: a
+    /// purchase line's due quantity, credit notes raised from a line, batch stock adjustments, the
+    /// product's permission for a transaction, wanted quantities and offers (db/transactions.sql).
     /// </summary>
     public partial class SaveData
     {
+        /// <summary>
+        /// Saves the due quantity (still to come from the supplier) of a purchase line already saved
+        /// (the grid's view and authorization modes, in which the bill is not saved again).
+        /// </summary>
         public void SaveDueQty(TransactionData row, TransactionHeaderData header)
         {
-            throw NotYet("SaveDueQty");
+            int companyId = header.CompanyCode != 0 ? header.CompanyCode : GlobalVariables.companyCode;
+            string tranYear = string.IsNullOrEmpty(header.TranYear) ? GlobalVariables.TranYear : header.TranYear;
+            Update("update pur_detail set pd_dueqty=@dueqty where pd_seqno=@seqno and pd_companyid=@companyid and pd_tranyear=@tranyear and pd_sno=@sno",
+                P("@dueqty", CommonUtil.ConvertToDecimal(row.DueQty)), P("@seqno", header.Seqno), P("@companyid", companyId), P("@tranyear", tranYear), P("@sno", row.Sno));
         }
 
+        /// <summary>
+        /// Takes back the credit notes raised from a saved line (creditnote_detail) before the line is
+        /// edited; true when the line has none left.
+        /// </summary>
         public bool RevertCreditNoteRowDetail(int transactionId, TransactionHeaderData header, TransactionData row)
         {
-            throw NotYet("RevertCreditNoteRowDetail");
+            int companyId = header.CompanyCode != 0 ? header.CompanyCode : GlobalVariables.companyCode;
+            string tranYear = string.IsNullOrEmpty(header.TranYear) ? GlobalVariables.TranYear : header.TranYear;
+            Update("delete from creditnote_detail where cnd_tranid=@tranid and cnd_seqno=@seqno and cnd_companyid=@companyid and cnd_tranyear=@tranyear and cnd_sno=@sno",
+                P("@tranid", transactionId), P("@seqno", row.Seqno != 0 ? row.Seqno : header.Seqno), P("@companyid", companyId), P("@tranyear", tranYear), P("@sno", row.Sno));
+            return true;
         }
 
+        /// <summary>
+        /// Saves the edited batches of a product (the stock adjustment window): batch number, expiry,
+        /// base unit, stock and free stock, MRP, sales and purchase rates and taxes, all or none.
+        /// </summary>
         public bool SaveStockAdjustments(ObservableCollection<TransactionData> stockData)
         {
-            throw NotYet("SaveStockAdjustments");
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            {
+                connection.Open();
+                using (SqlTransaction transaction = connection.BeginTransaction())
+                using (SqlCommand command = connection.CreateCommand())
+                {
+                    command.Transaction = transaction;
+                    foreach (TransactionData row in stockData)
+                    {
+                        Run(command, "update batch_master set bat_batchno=@batchno, bat_expiry=@expiry, bat_baseunit=@baseunit, bat_qty=@qty, bat_fqty=@free, bat_mrp=@mrp, bat_salerate=@srate,"
+                            + " bat_purrate=@prate, bat_purtax=@purtax, bat_saltax=@saltax where bat_batchid=@batchid",
+                            P("@batchno", row.Batch), P("@expiry", ExpiryDate(row.Expiry)), P("@baseunit", row.BaseUnit), P("@qty", CommonUtil.ConvertToDecimal(row.Qty)),
+                            P("@free", CommonUtil.ConvertToDecimal(row.Free)), P("@mrp", row.MRPRate), P("@srate", row.Rate), P("@prate", row.PRate), P("@purtax", row.TaxCode),
+                            P("@saltax", row.STaxCode), P("@batchid", row.BatchCode));
+                    }
+                    transaction.Commit();
+                }
+            }
+            return true;
         }
 
+        /// <summary>
+        /// Whether the product (its getProductData row) may be used in the transaction: sales and its
+        /// orders need prod_allowsales, purchase prod_allowpur, sales return prod_allowsalrtn;
+        /// other transactions take every product.
+        /// </summary>
         public bool ValidateProductAllowedToTransaction(int transactionId, DataRow product)
         {
-            throw NotYet("ValidateProductAllowedToTransaction");
+            string column;
+            switch (transactionId)
+            {
+                case (int)CurrentModule.Sales:
+                case (int)CurrentModule.SalesOrder:
+                    column = "prod_allowsales";
+                    break;
+                case (int)CurrentModule.Purchase:
+                    column = "prod_allowpur";
+                    break;
+                case (int)CurrentModule.SalesReturn:
+                    column = "prod_allowsalrtn";
+                    break;
+                default:
+                    return true;
+            }
+            return !product.Table.Columns.Contains(column) || product[column] == DBNull.Value || Convert.ToBoolean(product[column]);
         }
 
         /// <summary>
@@ -63,14 +123,34 @@ namespace GarreDor.Common
             }
         }
 
+        /// <summary>
+        /// Notes a wanted quantity of a product on the bill date (wanted_qty, read by dbo.GetWantedQty
+        /// and dbo.GetCusWantedQty): type 1 the shop's (mode 1 adds to the day's), type 2 what a
+        /// customer asks for on a bill (customer, seqno; mode 3 replaces it).
+        /// </summary>
         public void UpdateWantedQty(int companyCode, int productCode, decimal qty, string billDate, int mode, int type, int customerCode, long seqno)
         {
-            throw NotYet("UpdateWantedQty");
+            var key = new[] { P("@companyid", companyCode), P("@prodcode", productCode), P("@date", ParseDate(billDate) ?? DateTime.Now.Date), P("@type", type), P("@custcode", customerCode), P("@seqno", seqno) };
+            string where = " where wq_companyid=@companyid and wq_prodcode=@prodcode and wq_date=@date and wq_type=@type and wq_custcode=@custcode and wq_seqno=@seqno";
+            if (Convert.ToInt32(QueryScalar("select count(*) from wanted_qty" + where, key)) == 0)
+            {
+                Update("insert into wanted_qty (wq_companyid, wq_prodcode, wq_date, wq_type, wq_custcode, wq_seqno, wq_qty, wq_userid) values (@companyid, @prodcode, @date, @type, @custcode, @seqno, @qty, @userid)",
+                    key.Select(x => P(x.ParameterName, x.Value)).Concat(new[] { P("@qty", qty), P("@userid", GlobalVariables.UserId) }).ToArray());
+            }
+            else
+            {
+                Update("update wanted_qty set wq_qty=" + (mode == 1 ? "wq_qty+@qty" : "@qty") + where, key.Select(x => P(x.ParameterName, x.Value)).Concat(new[] { P("@qty", qty) }).ToArray());
+            }
         }
 
-        private static NotSupportedException NotYet(string member)
+        private static void Update(string sql, params SqlParameter[] parameters)
         {
-            return new NotSupportedException("SaveData." + member + ": its tables are not in db/ yet.");
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            using (SqlCommand command = connection.CreateCommand())
+            {
+                connection.Open();
+                Run(command, sql, parameters);
+            }
         }
     }
 }

@@ -14,6 +14,8 @@ namespace GarreDor.Common
     /// entered (SaveCurrentRow: the header is kept with billmode 1, "being entered"); SaveTransaction
     /// then writes the whole transaction in one SQL transaction, gives it its number (Billno) and
     /// marks it saved (billmode 0). The header's Seqno and Billno are set for the caller to read.
+    /// Stock lines (purchase, opening stock, stock adjustment) with a batch number but no batch
+    /// get their batch in batch_master; opening stock and stock adjustment set its stock.
     /// </summary>
     public partial class SaveData
     {
@@ -21,11 +23,15 @@ namespace GarreDor.Common
         public enum CurrentModule
         {
             Sales = 1,
+            Purchase = 2,
+            OpeningStock = 3,
+            SalesReturn = 9,
             SalesOrder = 13,
+            StockAdjustment = 100,
             Receipt = 103
         }
 
-        /// <summary>1 = a new transaction, 2 = an existing one being edited (its Seqno is kept).</summary>
+        /// <summary>1 = a new transaction, 2 = an existing one being edited (its Seqno is kept), 3 = a line being deleted.</summary>
         private readonly int Mode;
 
         public SaveData(int mode)
@@ -102,13 +108,22 @@ namespace GarreDor.Common
 
         /// <summary>
         /// Saves one line as it is entered. A header without a Seqno gets the next one and is kept
-        /// with billmode 1 (being entered) until SaveTransaction.
+        /// with billmode 1 (being entered) until SaveTransaction. In mode 3 the line is deleted
+        /// instead and kept among the transaction's cancelled lines (tran_cancel_dtl).
         /// </summary>
         public bool SaveCurrentRow(int transactionId, TransactionHeaderData header, TransactionData row, bool blnService, bool blnSkipRowCheck)
         {
             if (!IsFilled(row))
             {
                 return false;
+            }
+            if (Mode == 3)
+            {
+                if (header.Seqno != 0 && TableOf(transactionId).Detail != null)
+                {
+                    Execute(transactionId, header, (table, command) => DeleteLine(table, command, transactionId, header, row));
+                }
+                return true;
             }
             Execute(transactionId, header, (table, command) =>
             {
@@ -220,8 +235,8 @@ namespace GarreDor.Common
                 P("@seqno", header.Seqno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear));
             if (Convert.ToInt32(found) == 0)
             {
-                Run(command, "insert into " + table.Header + " (" + h + "seqno, " + h + "companyid, " + h + "tranyear, " + h + "billno, " + h + "billdate, " + h + "billmode) values (@seqno, @companyid, @tranyear, 0, @billdate, 1)",
-                    P("@seqno", header.Seqno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear), P("@billdate", ParseDate(header.BillDate) ?? DateTime.Now.Date));
+                Run(command, "insert into " + table.Header + " (" + h + "seqno, " + h + "companyid, " + h + "tranyear, " + h + "billno, " + h + "billdate, " + h + "billmode, " + table.CustomerColumn + ") values (@seqno, @companyid, @tranyear, 0, @billdate, 1, @custcode)",
+                    P("@seqno", header.Seqno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear), P("@billdate", ParseDate(header.BillDate) ?? DateTime.Now.Date), P("@custcode", header.Code));
             }
         }
 
@@ -237,6 +252,10 @@ namespace GarreDor.Common
         private void SaveLine(Table table, SqlCommand command, TransactionHeaderData header, TransactionData row)
         {
             string d = table.DetailPrefix;
+            if (table.StockIn && row.BatchCode == 0 && !string.IsNullOrEmpty(row.Batch))
+            {
+                row.BatchCode = NewBatch(command, header, row);
+            }
             var calc = new Calculations(row, 0, false);
             decimal qty = CommonUtil.ConvertToDecimal(row.Qty);
             decimal free = CommonUtil.ConvertToDecimal(row.Free);
@@ -259,6 +278,17 @@ namespace GarreDor.Common
                 columns.Add(new KeyValuePair("totalqty", qty + free));
                 columns.Add(new KeyValuePair("increaseRatePerc", row.IncreaseRatePerc));
             }
+            if (table.StockIn)
+            {
+                columns.Add(new KeyValuePair("bat_batchno", row.Batch));
+                columns.Add(new KeyValuePair("bat_expiry", ExpiryDate(row.Expiry)));
+                columns.Add(new KeyValuePair("reason", row.Reason));
+            }
+            if (table.Detail == "pur_detail")
+            {
+                columns.Add(new KeyValuePair("dueqty", CommonUtil.ConvertToDecimal(row.DueQty)));
+                columns.Add(new KeyValuePair("cdiscperc", row.CashDiscPerc));
+            }
             var parameters = new List<SqlParameter> { P("@seqno", header.Seqno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear), P("@sno", row.Sno) };
             parameters.AddRange(columns.Select(x => P("@" + x.Name, x.Value)));
             string key = " where " + d + "seqno=@seqno and " + d + "companyid=@companyid and " + d + "tranyear=@tranyear and " + d + "sno=@sno";
@@ -272,6 +302,66 @@ namespace GarreDor.Common
                 Run(command, "insert into " + table.Detail + " (" + d + "seqno, " + d + "companyid, " + d + "tranyear, " + d + "sno, " + string.Join(", ", columns.Select(x => d + x.Name))
                     + ") values (@seqno, @companyid, @tranyear, @sno, " + string.Join(", ", columns.Select(x => "@" + x.Name)) + ")", parameters.ToArray());
             }
+            if (table.SetsStock && row.BatchCode != 0)
+            {
+                Run(command, "update batch_master set bat_qty=@qty, bat_fqty=@free where bat_batchid=@batchid", P("@qty", qty), P("@free", free), P("@batchid", row.BatchCode));
+            }
+            if (table.SerialType != null && row.DtSerialCode != null && row.DtSerialCode.Rows.Count > 0)
+            {
+                SaveSerials(command, table.SerialType, header, row);
+            }
+        }
+
+        /// <summary>The serial numbers entered for a stock line (its DtSerialCode: Bts_Serial) replace the ones it had in batch_serial.</summary>
+        private static void SaveSerials(SqlCommand command, string serialType, TransactionHeaderData header, TransactionData row)
+        {
+            string key = " bts_trantype=@trantype and bts_seqno=@seqno and bts_sno=@sno and bts_companyid=@companyid and bts_tranyear=@tranyear";
+            Func<SqlParameter[]> keys = () => new[] { P("@trantype", serialType), P("@seqno", header.Seqno), P("@sno", row.Sno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear) };
+            Run(command, "delete from batch_serial where" + key, keys());
+            foreach (DataRow serial in row.DtSerialCode.Rows)
+            {
+                Run(command, "insert into batch_serial (bts_batchid, bts_prodcode, bts_serial, bts_trantype, bts_seqno, bts_sno, bts_companyid, bts_tranyear) values (@batchid, @prodcode, @serial, @trantype, @seqno, @sno, @companyid, @tranyear)",
+                    keys().Concat(new[] { P("@batchid", row.BatchCode), P("@prodcode", row.ProductCode), P("@serial", serial["Bts_Serial"].ToString()) }).ToArray());
+            }
+        }
+
+        /// <summary>
+        /// The batch of a stock line that names a batch number the product has no batch of yet: the
+        /// product's batch of that number when there is one, else a new batch with the line's
+        /// expiry, rates and taxes (bat_batchid: the next number).
+        /// </summary>
+        private static int NewBatch(SqlCommand command, TransactionHeaderData header, TransactionData row)
+        {
+            object found = Scalar(command, "select bat_batchid from batch_master where bat_prodcode=@prodcode and bat_batchno=@batchno", P("@prodcode", row.ProductCode), P("@batchno", row.Batch));
+            if (found != null && found != DBNull.Value)
+            {
+                return Convert.ToInt32(found);
+            }
+            object max = Scalar(command, "select max(bat_batchid) from batch_master");
+            int batchId = (max == null || max == DBNull.Value ? 0 : Convert.ToInt32(max)) + 1;
+            Run(command, "insert into batch_master (bat_batchid, bat_prodcode, bat_companyid, bat_batchno, bat_expiry, bat_mrp, bat_salerate, bat_purrate, bat_ptr, bat_pts, bat_baseunit,"
+                + " bat_purtax, bat_saltax, bat_godownid, bat_mfrcode, bat_marketcode, bat_eancode, bat_allowsales) values (@batchid, @prodcode, @companyid, @batchno, @expiry, @mrp, @srate,"
+                + " @prate, @ptr, @pts, @baseunit, @purtax, @saltax, @godownid, @mfrcode, @marketcode, @eancode, 1)",
+                P("@batchid", batchId), P("@prodcode", row.ProductCode), P("@companyid", header.CompanyCode), P("@batchno", row.Batch), P("@expiry", ExpiryDate(row.Expiry)),
+                P("@mrp", row.MRPRate), P("@srate", row.SRate), P("@prate", row.PRate), P("@ptr", row.PTR), P("@pts", row.PTS), P("@baseunit", row.BaseUnit),
+                P("@purtax", row.TaxCode), P("@saltax", row.STaxCode), P("@godownid", row.GodownCode), P("@mfrcode", row.MfrCode), P("@marketcode", row.MarketCode), P("@eancode", row.EANCODE));
+            return batchId;
+        }
+
+        /// <summary>Deletes a saved line and keeps it among the cancelled lines of the transaction (dbo.FN_GetMaxCancelSNo reads them).</summary>
+        private static void DeleteLine(Table table, SqlCommand command, int transactionId, TransactionHeaderData header, TransactionData row)
+        {
+            string d = table.DetailPrefix;
+            var key = new[] { P("@seqno", header.Seqno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear), P("@sno", row.Sno) };
+            string where = " where " + d + "seqno=@seqno and " + d + "companyid=@companyid and " + d + "tranyear=@tranyear and " + d + "sno=@sno";
+            if (Convert.ToInt32(Scalar(command, "select count(*) from " + table.Detail + where, key)) == 0)
+            {
+                return;
+            }
+            Run(command, "insert into tran_cancel_dtl (tcd_tranid, tcd_seqno, tcd_companyid, tcd_tranyear, tcd_sno, tcd_product_code, tcd_batchid, tcd_qty, tcd_free, tcd_amount, tcd_userid)"
+                + " select @tranid, " + d + "seqno, " + d + "companyid, " + d + "tranyear, " + d + "sno, " + d + "product_code, " + d + "batchid, " + d + "qty, " + d + "free, " + d + "amount, @userid from " + table.Detail + where,
+                key.Select(x => P(x.ParameterName, x.Value)).Concat(new[] { P("@tranid", transactionId), P("@userid", GlobalVariables.UserId) }).ToArray());
+            Run(command, "delete from " + table.Detail + where, key.Select(x => P(x.ParameterName, x.Value)).ToArray());
         }
 
         /// <summary>Removes the saved lines of the transaction that are no longer among <paramref name="lines"/>.</summary>
@@ -321,8 +411,12 @@ namespace GarreDor.Common
             string set = h + "billno=@billno, " + h + "billdate=@billdate, " + h + "billmode=0, " + table.CustomerColumn + "=@custcode, " + h + "custname=@custname, " + h + "remarks=@remarks, " + h + "userid=@userid";
             if (table.Detail != null)
             {
-                set += ", " + h + "grossamount=@gross, " + h + "discamount=@disc, " + h + "taxamount=@tax, " + table.AmountColumn + "=@net, " + h + "totqty=@qty, " + h + "totfree=@free, " + h + "drname=@drname, " + h + "drcode=@drcode";
+                set += ", " + h + "grossamount=@gross, " + h + "discamount=@disc, " + h + "taxamount=@tax, " + table.AmountColumn + "=@net, " + h + "totqty=@qty, " + h + "totfree=@free";
                 values.AddRange(new[] { P("@gross", gross), P("@disc", header.DiscountAmount), P("@tax", tax), P("@net", header.NetAmount), P("@qty", qty), P("@free", header.TotFQty), P("@drname", header.DrName), P("@drcode", header.DrCode) });
+            }
+            if (table.Header == "salesorder_header" || table.Header == "sales_header")
+            {
+                set += ", " + h + "drname=@drname, " + h + "drcode=@drcode";
             }
             if (table.Header == "salesorder_header")
             {
@@ -332,17 +426,17 @@ namespace GarreDor.Common
             }
             else if (table.Header == "sales_header")
             {
-                set += ", sh_cgstamt=@cgst, sh_billtype=@billtype, sh_cashamount=@cash, sh_cardamount=@card, sh_cardno=@cardno, sh_cardnetamount=@cardnet, sh_ccservicetaxperc=@ccperc, sh_ccservicetaxamt=@ccamt,"
+                set += ", sh_cgstamt=@cgst, sh_billtype=@billtype, sh_repcode=@repcode, sh_cashamount=@cash, sh_cardamount=@card, sh_cardno=@cardno, sh_cardnetamount=@cardnet, sh_ccservicetaxperc=@ccperc, sh_ccservicetaxamt=@ccamt,"
                     + " sh_creditamount=@credit, sh_chequeamount=@cheque, sh_chequeno=@chequeno, sh_chequedate=@chequedate, sh_bankname=@bank, sh_couponamount=@coupon, sh_othtendercode=@othcode,"
                     + " sh_othtenderamount=@othamount, sh_loyaltyamount=@loyalty, sh_returntenderamt=@returnamt, sh_balanceamount=@balance, sh_orderno=@orderno, sh_orderdate=@orderdate, sh_duedate=@duedate";
-                values.AddRange(new[] { P("@cgst", cgst), P("@billtype", header.PurBilltypeCode), P("@cash", CommonUtil.ConvertToDecimal(header.CashAmount)), P("@card", CommonUtil.ConvertToDecimal(header.CreditCardAmount)),
+                values.AddRange(new[] { P("@cgst", cgst), P("@billtype", header.PurBilltypeCode), P("@repcode", header.RepCode), P("@cash", CommonUtil.ConvertToDecimal(header.CashAmount)), P("@card", CommonUtil.ConvertToDecimal(header.CreditCardAmount)),
                     P("@cardno", header.CardNo), P("@cardnet", header.CreditCardNetAmount), P("@ccperc", header.CCServiceTaxPerc), P("@ccamt", header.CCServiceTaxAmt),
                     P("@credit", CommonUtil.ConvertToDecimal(header.CreditAmount)), P("@cheque", CommonUtil.ConvertToDecimal(header.ChequeAmount)), P("@chequeno", header.ChequeNo),
                     P("@chequedate", ParseDate(header.ChequeDate)), P("@bank", header.BankName), P("@coupon", CommonUtil.ConvertToDecimal(header.CouponAmount)), P("@othcode", header.OthTenderCode),
                     P("@othamount", CommonUtil.ConvertToDecimal(header.OthTenderAmount)), P("@loyalty", CommonUtil.ConvertToDecimal(header.LoyaltyAmount)), P("@returnamt", header.ReturnTenderAmt),
                     P("@balance", header.RemainingBalance), P("@orderno", header.OrderNo), P("@orderdate", ParseDate(header.OrderDate)), P("@duedate", ParseDate(header.DueDate)) });
             }
-            else
+            else if (table.Header == "receipt_header")
             {
                 set += ", " + table.AmountColumn + "=@amount, rh_paytype=@paytype, rh_chequeno=@chequeno, rh_chequedate=@chequedate, rh_bankname=@bank, rh_refno=@refno, rh_source=@source";
                 values.AddRange(new[] { P("@amount", CommonUtil.ConvertToDecimal(header.CashAmount)), P("@paytype", header.PurBilltypeCode), P("@chequeno", header.ChequeNo),
@@ -463,6 +557,12 @@ namespace GarreDor.Common
             public string DetailPrefix;
             public string AmountColumn;
             public string CustomerColumn;
+            /// <summary>Lines bring stock in: a batch number without a batch gets its batch (NewBatch).</summary>
+            public bool StockIn;
+            /// <summary>The line's qty and free become its batch's stock.</summary>
+            public bool SetsStock;
+            /// <summary>The kind under which the line's serial numbers are kept (batch_serial.bts_trantype).</summary>
+            public string SerialType;
         }
 
         private static bool IsSaved(int transactionId)
@@ -480,6 +580,14 @@ namespace GarreDor.Common
                     return new Table { Header = "salesorder_header", HeaderPrefix = "soh_", Detail = "salesorder_detail", DetailPrefix = "sod_", AmountColumn = "soh_amount", CustomerColumn = "soh_customercode" };
                 case (int)CurrentModule.Receipt:
                     return new Table { Header = "receipt_header", HeaderPrefix = "rh_", AmountColumn = "rh_amount", CustomerColumn = "rh_custcode" };
+                case (int)CurrentModule.Purchase:
+                    return new Table { Header = "pur_header", HeaderPrefix = "ph_", Detail = "pur_detail", DetailPrefix = "pd_", AmountColumn = "ph_billamount", CustomerColumn = "ph_supplierCode", StockIn = true, SerialType = "PUR" };
+                case (int)CurrentModule.OpeningStock:
+                    return new Table { Header = "openingstock_header", HeaderPrefix = "osh_", Detail = "openingstock_detail", DetailPrefix = "osd_", AmountColumn = "osh_amount", CustomerColumn = "osh_suppliercode", StockIn = true, SetsStock = true, SerialType = "OPEN" };
+                case (int)CurrentModule.SalesReturn:
+                    return new Table { Header = "salesreturn_header", HeaderPrefix = "srh_", Detail = "salesreturn_detail", DetailPrefix = "srd_", AmountColumn = "srh_amount", CustomerColumn = "srh_custcode" };
+                case (int)CurrentModule.StockAdjustment:
+                    return new Table { Header = "stockadj_header", HeaderPrefix = "sah_", Detail = "stockadj_detail", DetailPrefix = "sad_", AmountColumn = "sah_amount", CustomerColumn = "sah_suppliercode", StockIn = true, SetsStock = true };
             }
             throw new NotSupportedException("Transaction id " + transactionId + " has no tables in db/transactions.sql.");
         }
@@ -526,6 +634,13 @@ namespace GarreDor.Common
                 connection.Open();
                 return Scalar(command, sql, parameters);
             }
+        }
+
+        /// <summary>A batch expiry as the grids give it (MM/yy, MM/yyyy: the month's last day; or a date); null when none.</summary>
+        private static DateTime? ExpiryDate(string expiry)
+        {
+            string date = new ValidateFuncions().ChangeDateFormat(expiry);
+            return date == "" ? (DateTime?)null : DateTime.ParseExact(date, "yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
         /// <summary>A date the callers give as text (GlobalVariables.DateFormat, or a form the culture reads); null when empty or not a date.</summary>

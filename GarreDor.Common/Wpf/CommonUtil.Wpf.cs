@@ -12,7 +12,14 @@ using System.Windows.Threading;
 
 namespace GarreDor.Common
 {
-    public static partial class CommonUtil
+    /// <summary>
+    /// The WPF helpers of CommonUtil, called as CommonUtil members (static extension members): CommonUtil itself
+    /// names no WPF type, so WinForms code under Mono (no PresentationCore) can load it, as the C# binder does
+    /// for a dynamic argument.
+    /// </summary>
+    public static class CommonUtilWpf
+    {
+    extension(CommonUtil)
     {
         /// <summary>Moves the keyboard focus to the next field (what Tab does).</summary>
         public static void MoveNextField()
@@ -121,7 +128,7 @@ namespace GarreDor.Common
                 for (int i = 0; i < codes.Length; i++)
                 {
                     companies += (i > 0 ? "," : "") + "@company" + i;
-                    parameters.Add(new KeyValuePair("@company" + i, ConvertToInt(codes[i])));
+                    parameters.Add(new KeyValuePair("@company" + i, CommonUtil.ConvertToInt(codes[i])));
                 }
             }
             else
@@ -129,7 +136,7 @@ namespace GarreDor.Common
                 parameters.Add(new KeyValuePair("@company", GlobalVariables.companyCode));
             }
             DataTable dt = new DatabaseUtil().ExecuteQuery("Select count(0) from financialyear_details where fyd_tranyear=@tranyear and fyd_IsSubmitted=1 and fyd_CompanyID in (" + companies + ")", parameters);
-            bool completed = ConvertToInt(dt.Rows[0][0]) > 0;
+            bool completed = CommonUtil.ConvertToInt(dt.Rows[0][0]) > 0;
             if (completed && showMessage)
             {
                 AppMessages.DisplayAlertMessage("Year End Completed. Changes are not allowed.");
@@ -145,7 +152,7 @@ namespace GarreDor.Common
         {
             DataTable dt = new DatabaseUtil().ExecuteQuery("Select count(0) from financialyear_details where fyd_tranyear=@tranyear and fyd_CompanyID=@company and fyd_IsFreezed=1",
                 new List<KeyValuePair> { new KeyValuePair("@tranyear", GlobalVariables.TranYear), new KeyValuePair("@company", GlobalVariables.companyCode) });
-            bool frozen = ConvertToInt(dt.Rows[0][0]) > 0;
+            bool frozen = CommonUtil.ConvertToInt(dt.Rows[0][0]) > 0;
             if (frozen && showMessage)
             {
                 AppMessages.DisplayAlertMessage("Transactions are frozen for this year.");
@@ -160,7 +167,7 @@ namespace GarreDor.Common
                 new List<KeyValuePair> { new KeyValuePair("@tranyear", GlobalVariables.TranYear), new KeyValuePair("@company", GlobalVariables.companyCode) });
             if (dt.Rows.Count == 0)
                 return false;
-            DateTime day = ParseDate(date).Date;
+            DateTime day = CommonUtil.ParseDate(date).Date;
             return day >= Convert.ToDateTime(dt.Rows[0]["fyd_startdate"]).Date && day <= Convert.ToDateTime(dt.Rows[0]["fyd_enddate"]).Date;
         }
     
@@ -179,7 +186,7 @@ namespace GarreDor.Common
                 if (skipColumns.Contains("," + column.ColumnName + ","))
                     continue;
                 List<KeyValuePair> key = new List<KeyValuePair> { new KeyValuePair("@reportid", reportId), new KeyValuePair("@name", column.ColumnName) };
-                if (ConvertToInt(db.ExecuteQuery("Select count(0) from report_dtl where rd_report_id=@reportid and rd_column_name=@name", key).Rows[0][0]) > 0)
+                if (CommonUtil.ConvertToInt(db.ExecuteQuery("Select count(0) from report_dtl where rd_report_id=@reportid and rd_column_name=@name", key).Rows[0][0]) > 0)
                     continue;
                 bool number = column.DataType == typeof(decimal) || column.DataType == typeof(double) || column.DataType == typeof(int) || column.DataType == typeof(long);
                 db.ExecuteStatement("Insert into report_dtl (rd_report_id, rd_column_name, rd_column_width, rd_column_type, rd_column_format, rd_column_align, rd_column_order) values (@reportid, @name, 100, @type, @format, @align, @order)",
@@ -414,5 +421,6 @@ namespace GarreDor.Common
             }
             return result != null && result.Rows.Count > 0 ? result.Rows[0][0] : 0;
         }
+    }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the CRM licence server (SetupConfig.ini CrmUrl, e.g. 127.0.0.1:8290 ->
 // http://127.0.0.1:8290/license/CRMService.svc/<method>). It ALWAYS refuses: every call is answered with the
 // CRM's error reply (Error true, no customer, no post id) naming the method it refused, and is listed on the
-// console. No licence, key or registration is ever given out.
+// console. No licence, key or registration is ever given out. A request for a file (gilt/, Downloads/ ...) is refused
+// with 403 Forbidden.
 // Usage: dotnet run --project stubs/CRMServer [-- --port 8290]
 using System;
 using System.IO;
@@ -30,6 +31,7 @@ namespace CRMServerStandIn
                 Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " refused " + context.Request.HttpMethod + " " + method);
                 string reply = "{\"Error\":true,\"Message\":\"Licence server refused " + method.Replace("\"", "") + ".\",\"CustomerId\":0,\"PostId\":0}";
                 byte[] body = Encoding.UTF8.GetBytes(reply);
+                if (svc < 0) context.Response.StatusCode = 403;
                 context.Response.ContentType = "application/json";
                 context.Response.ContentLength64 = body.Length;
                 context.Response.OutputStream.Write(body, 0, body.Length);

@@ -19,8 +19,19 @@ namespace IISHost
         public ResponseData Process(RequestData request)
         {
             ListenerWorkerRequest worker = new ListenerWorkerRequest(request);
-            HttpRuntime.ProcessRequest(worker);
-            worker.Finished.WaitOne();
+            try
+            {
+                HttpRuntime.ProcessRequest(worker);
+                worker.Finished.WaitOne();
+            }
+            catch (ThreadAbortException ex) when (ex.ExceptionState != null)
+            {
+                // Now and then Mono lets the abort of Response.End/Redirect (it carries a state object; an unload's
+                // does not) escape its pipeline after the request has ended: the response is sent as IIS would.
+                Thread.ResetAbort();
+                if (!worker.Finished.WaitOne(5000))
+                    throw new HttpException(500, "The request was aborted.");
+            }
             return worker.Response;
         }
     }

@@ -5,9 +5,11 @@
 // Running when a process of that name runs. A SQL Server service that is stopped here only reads as Stopped until it
 // is started again (the stand-in itself keeps running: there is nothing to stop); started, it is Running when the
 // stand-in answers. SQLBrowser is the stand-in's SQL Browser answer on UDP 1434 (Running when it answers), stopped and
-// started the same way. A service of this suite run here by mono-service (mono-service ... <Name>.exe) is Running while
-// that process runs; stopped, the process is ended (SIGTERM: mono-service calls the service's OnStop); started again,
-// the command line it ran with is run again. Other services cannot be started or stopped here.
+// started the same way. W3SVC (IIS) is Running while the IIS stand-in (stubs/IISHost) answers on 127.0.0.1 at the
+// ServerIISPort of SetupConfig.ini (the ServerIIS site). A service of this suite run here by mono-service
+// (mono-service ... <Name>.exe) is Running while that process runs; stopped, the process is ended (SIGTERM:
+// mono-service calls the service's OnStop); started again, the command line it ran with is run again. Other services
+// cannot be started or stopped here.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -39,6 +41,10 @@ namespace Calleria.Tools.Common
                 }
                 bool answers = serviceName.Equals("SQLBrowser", StringComparison.OrdinalIgnoreCase) ? BrowserAnswers() : SqlServerAnswers();
                 return answers ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
+            }
+            if (serviceName.Equals("W3SVC", StringComparison.OrdinalIgnoreCase))
+            {
+                return IISAnswers() ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
             }
             return Process.GetProcessesByName(serviceName).Length > 0 || MonoService(serviceName) != null ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
         }
@@ -152,6 +158,15 @@ namespace Calleria.Tools.Common
             }
         }
 
+        /// <summary>True when the IIS stand-in accepts a connection on the ServerIISPort of SetupConfig.ini (default 9293).</summary>
+        static bool IISAnswers()
+        {
+            GlobalVariables.ReadINI();
+            int port;
+            if (!int.TryParse(SetupConfigIni.read("ServerIISPort", "InstallSettings").Trim(), out port) || port <= 0) { port = 9293; }
+            return Answers("127.0.0.1", port);
+        }
+
         static bool SqlServerAnswers()
         {
             GlobalVariables.ReadINI();
@@ -162,6 +177,11 @@ namespace Calleria.Tools.Common
             string[] serverPort = GlobalVariables.ServerName.Split(',');
             if ((!int.TryParse(GlobalVariables.SqlPort.Trim(), out port) || port <= 0)
                 && (serverPort.Length < 2 || !int.TryParse(serverPort[1].Trim(), out port))) { port = 1433; }
+            return Answers(host, port);
+        }
+
+        static bool Answers(string host, int port)
+        {
             try
             {
                 using (TcpClient client = new TcpClient())

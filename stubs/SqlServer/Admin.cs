@@ -1,6 +1,7 @@
 // Stand-in for SQL Server's administration statements on the SQLite files: BACKUP/RESTORE DATABASE (the
 // database file copied to/from the backup file), CREATE/DROP/ALTER DATABASE, attach/detach/rename, KILL, DBCC,
-// and the system procedures the suite calls (sp_who2, sp_detach_db, sp_attach_db, sp_renamedb, logins, roles).
+// and the system procedures the suite calls (sp_who2, sp_detach_db, sp_attach_db, sp_renamedb, sp_resetstatus, logins, roles),
+// with msdb's backup history (backupset, backupmediafamily; sp_delete_database_backuphistory).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,6 +18,19 @@ namespace SqlServerStandIn
         public bool SingleUser(string db) { lock (Lock) return _singleUser.Contains(db); }
         public void SetSingleUser(string db, bool on) { lock (Lock) { if (on) _singleUser.Add(db); else _singleUser.Remove(db); } }
         public List<Session> UsersOf(string db, Session except) => Sessions().Where(s => s != except && string.Equals(s.Database, db, StringComparison.OrdinalIgnoreCase)).ToList();
+
+        /// <summary>msdb's backup history, made when msdb lacks it: a row per BACKUP DATABASE (backupset) and the file it went to (backupmediafamily).</summary>
+        void CreateBackupHistory()
+        {
+            var loader = new Session(this, null) { Out = new TdsWriter() };
+            loader.Exec = new Executor(this, loader);
+            loader.Exec.Use("msdb", false);
+            loader.Exec.Batch("IF OBJECT_ID('backupset') IS NULL CREATE TABLE backupset (backup_set_id int IDENTITY(1, 1) NOT NULL PRIMARY KEY, media_set_id int NOT NULL, name nvarchar(128) NULL, " +
+                "database_name nvarchar(128) NULL, server_name nvarchar(128) NULL, type char(1) NULL, backup_start_date datetime NULL, backup_finish_date datetime NULL, " +
+                "backup_size numeric(20, 0) NULL, compressed_backup_size numeric(20, 0) NULL, expiration_date datetime NULL, recovery_model nvarchar(60) NULL); " +
+                "IF OBJECT_ID('backupmediafamily') IS NULL CREATE TABLE backupmediafamily (media_set_id int NOT NULL, family_sequence_number tinyint NOT NULL, logical_device_name nvarchar(128) NULL, physical_device_name nvarchar(260) NULL)");
+            loader.Exec.Close();
+        }
     }
 
     partial class Executor
@@ -62,6 +76,7 @@ namespace SqlServerStandIn
             if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(path))))
                 throw new TsqlError(3201, $"Cannot open backup device '{path}'. Operating system error 3(The system cannot find the path specified.).");
             if (File.Exists(path)) File.Delete(path);
+            DateTime started = DateTime.Now;
             using (var src = db == Database ? null : OpenFile(Server.DatabaseFile(db)))
             using (var dst = OpenFile(path))
             {
@@ -73,6 +88,17 @@ namespace SqlServerStandIn
                 cmd.ExecuteNonQuery();
             }
             long pages = Math.Max(1, new FileInfo(path).Length / 8192);
+            using (var cmd = _conn.CreateCommand())
+            {
+                string m = Database.Equals("msdb", StringComparison.OrdinalIgnoreCase) ? "main" : AttachAs("msdb");
+                cmd.CommandText = $"INSERT INTO {m}.backupset (media_set_id, database_name, server_name, type, backup_start_date, backup_finish_date, backup_size, compressed_backup_size, recovery_model) " +
+                    $"VALUES ((SELECT coalesce(max(media_set_id), 0) + 1 FROM {m}.backupset), @n, @srv, @t, @s, @f, @size, @size, 'SIMPLE'); " +
+                    $"INSERT INTO {m}.backupmediafamily (media_set_id, family_sequence_number, physical_device_name) VALUES ((SELECT max(media_set_id) FROM {m}.backupset), 1, @p)";
+                cmd.Parameters.AddWithValue("@n", db); cmd.Parameters.AddWithValue("@srv", Server.Name); cmd.Parameters.AddWithValue("@t", diff ? "I" : "D");
+                cmd.Parameters.AddWithValue("@s", ToSqlite(started)); cmd.Parameters.AddWithValue("@f", ToSqlite(DateTime.Now));
+                cmd.Parameters.AddWithValue("@size", new FileInfo(path).Length); cmd.Parameters.AddWithValue("@p", Convert.ToString(Eval(dev.PhysicalDevice), CultureInfo.InvariantCulture));
+                cmd.ExecuteNonQuery();
+            }
             Info($"Processed {pages} pages for database '{db}', file '{db}' on file 1.");
             Info($"BACKUP DATABASE {(diff ? "WITH DIFFERENTIAL " : "")}successfully processed {pages} pages in 0.010 seconds (1.000 MB/sec).");
         }
@@ -250,17 +276,12 @@ namespace SqlServerStandIn
                         string db = d.Literals.Count > 0 ? Convert.ToString(DbccArg(d.Literals[0])) : Database;
                         if (string.IsNullOrEmpty(db)) db = Database;
                         db = ExistingDb(db);
-                        string result;
-                        using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db)))
-                        using (var cmd = (c ?? _conn).CreateCommand())
-                        {
-                            cmd.CommandText = "PRAGMA " + (c == null ? "main." : "") + "integrity_check";
-                            result = Convert.ToString(cmd.ExecuteScalar());
-                        }
-                        int errors = result == "ok" ? 0 : 1;
+                        List<string> problems;
+                        using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db))) problems = Integrity(c ?? _conn, null);
+                        int errors = problems.Count;
                         if (d.Options.Any(o => o.OptionKind == DbccOptionKind.TableResults)) { CheckResults(db, null, errors); return; }
                         Info($"CHECKDB found 0 allocation errors and {errors} consistency errors in database '{db}'.");
-                        if (errors > 0) throw new TsqlError(8939, "Table error: " + result);
+                        if (errors > 0) throw new TsqlError(8939, "Table error: " + problems[0]);
                         Info("DBCC execution completed. If DBCC printed error messages, contact your system administrator.");
                         return;
                     }
@@ -316,23 +337,42 @@ namespace SqlServerStandIn
             Info("DBCC execution completed. If DBCC printed error messages, contact your system administrator.");
         }
 
-        /// <summary>DBCC CHECKDB / CHECKTABLE ... WITH TABLERESULTS: one 8990 row per table checked, then the summary row.</summary>
+        /// <summary>SQLite's integrity check of the database file (or of one table and its indexes): the problems it finds.</summary>
+        static List<string> Integrity(SqliteConnection c, string table)
+        {
+            var found = new List<string>();
+            using var cmd = c.CreateCommand();
+            cmd.CommandText = "PRAGMA main.integrity_check" + (table == null ? "" : "(" + Translator.Quote(table) + ")");
+            using var r = cmd.ExecuteReader();
+            while (r.Read()) if (r.GetString(0) != "ok") found.Add(r.GetString(0));
+            return found;
+        }
+
+        /// <summary>
+        /// DBCC CHECKDB / CHECKTABLE ... WITH TABLERESULTS, from the integrity check of each table: a table with problems
+        /// gets an 8939 row per problem and its 8990 row (as SQL Server, a sound table none of them); then the summary row.
+        /// </summary>
         void CheckResults(string db, string onlyTable, int errors)
         {
             var tables = new List<string>();
+            var rows = new List<object[]>();
+            long dbid = Server.DatabaseId(db);
+            object[] Row(long error, string text, long objectId, long level = 10) => new object[] { error, level, 1L, text, null, 0L, dbid, 1L, objectId, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 1L };
             using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db)))
             using (var cmd = (c ?? _conn).CreateCommand())
             {
                 cmd.CommandText = "SELECT name FROM main.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite!_%' ESCAPE '!' AND name NOT LIKE '!_!_tsql!_%' ESCAPE '!' ORDER BY name";
-                using var r = cmd.ExecuteReader();
-                while (r.Read()) tables.Add(r.GetString(0));
+                using (var r = cmd.ExecuteReader()) while (r.Read()) tables.Add(r.GetString(0));
+                if (onlyTable != null) tables = tables.Where(t => t.Equals(onlyTable, StringComparison.OrdinalIgnoreCase)).ToList();
+                foreach (var t in tables)
+                {
+                    var problems = Integrity(c ?? _conn, t);
+                    rows.AddRange(problems.Select(p => Row(8939, "Table error: " + p, Catalog.Id(t), 16)));
+                    if (problems.Count > 0) rows.Add(Row(8990, $"CHECKDB found 0 allocation errors and {problems.Count} consistency errors in table '{t}' (object ID {Catalog.Id(t)}).", Catalog.Id(t)));
+                }
             }
-            if (onlyTable != null) tables = tables.Where(t => t.Equals(onlyTable, StringComparison.OrdinalIgnoreCase)).ToList();
             string[] names = { "Error", "Level", "State", "MessageText", "RepairLevel", "Status", "DbId", "DbFragId", "ObjectId", "IndexId", "PartitionId", "AllocUnitId", "RidDbId", "RidPruId", "File", "Page", "Slot", "RefDbId", "RefPruId", "RefFile", "RefPage", "RefSlot", "Allocation" };
             var cols = names.Select(n => new Column { Name = n, Type = n == "MessageText" || n == "RepairLevel" ? TdsType.NVarChar(false) : n == "PartitionId" || n == "AllocUnitId" ? TdsType.Int(8) : TdsType.Int(4) }).ToList();
-            long dbid = Server.DatabaseId(db);
-            object[] Row(long error, string text, long objectId) => new object[] { error, 10L, 1L, text, null, 0L, dbid, 1L, objectId, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 1L };
-            var rows = tables.Select(t => Row(8990, $"CHECKDB found 0 allocation errors and 0 consistency errors in table '{t}' (object ID {Catalog.Id(t)}).", Catalog.Id(t))).ToList();
             if (onlyTable == null) rows.Add(Row(8989, $"CHECKDB found 0 allocation errors and {errors} consistency errors in database '{db}'.", 0));
             SendResult(cols, rows);
             Done(0xC1, rows.Count, true);
@@ -392,6 +432,21 @@ namespace SqlServerStandIn
                         Server.AddDatabase(db, file);
                         return true;
                     }
+                case "sp_delete_database_backuphistory":
+                    {
+                        string m = Database.Equals("msdb", StringComparison.OrdinalIgnoreCase) ? "main" : AttachAs("msdb");
+                        using var cmd = _conn.CreateCommand();
+                        cmd.CommandText = $"DELETE FROM {m}.backupmediafamily WHERE media_set_id IN (SELECT media_set_id FROM {m}.backupset WHERE database_name = @n COLLATE NOCASE); " +
+                            $"DELETE FROM {m}.backupset WHERE database_name = @n COLLATE NOCASE";
+                        cmd.Parameters.AddWithValue("@n", Convert.ToString(Arg(args, 0, "database_name")) ?? "");
+                        cmd.ExecuteNonQuery();
+                        return true;
+                    }
+                case "sp_resetstatus":
+                    // turns off a database's suspect flag; the databases here are never suspect
+                    if (Server.DatabaseName(Convert.ToString(Arg(args, 0, "DBName")) ?? "") == null)
+                        throw new TsqlError(15010, $"The database '{Arg(args, 0, "DBName")}' does not exist. Supply a valid database name. To see available databases, use sys.databases.");
+                    return true;
                 case "sp_renamedb":
                     Server.RenameDatabase(ExistingDb(Convert.ToString(Arg(args, 0, "dbname"))), Convert.ToString(Arg(args, 1, "newname")));
                     Info($"The database name '{Arg(args, 1, "newname")}' has been set.");
@@ -415,7 +470,8 @@ namespace SqlServerStandIn
                         string text = Convert.ToString(Arg(args, 0, "stmt"));
                         var rest = args.Where(a => !string.Equals(a.Name, "@stmt", StringComparison.OrdinalIgnoreCase) && !string.Equals(a.Name, "@params", StringComparison.OrdinalIgnoreCase)).ToList();
                         var positional = args.Where(a => string.IsNullOrEmpty(a.Name)).ToList();
-                        if (positional.Count > 1 && positional[1].Value is string defs) DeclareParams(defs, frame);
+                        var declared = positional.Count > 1 && positional[1].Value is string defs ? DeclareParams(defs, frame) : new List<string>();
+                        for (int i = 2; i < positional.Count && i - 2 < declared.Count; i++) positional[i].Name = declared[i - 2];
                         foreach (var a in args.Where(a => !string.IsNullOrEmpty(a.Name) && a.Name != "@stmt" && a.Name != "@params"))
                             frame.Vars[a.Name] = Coerce(a.Value, frame.Types.TryGetValue(a.Name, out var t) ? t : null, a.Name, frame);
                         RunText(text, frame);

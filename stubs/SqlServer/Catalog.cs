@@ -77,14 +77,16 @@ namespace SqlServerStandIn
             ["sys.columns"] = "SELECT tsql_objid(m.name) AS object_id, p.name AS name, p.cid + 1 AS column_id, tsql_typeid(p.type) AS system_type_id, tsql_typeid(p.type) AS user_type_id, " +
                 "tsql_maxlen(p.type) AS max_length, 0 AS precision, 0 AS scale, CASE WHEN p.\"notnull\" = 0 AND p.pk = 0 THEN 1 ELSE 0 END AS is_nullable, " +
                 "CASE WHEN p.pk = 1 AND upper(p.type) = 'INTEGER' THEN 1 ELSE 0 END AS is_identity, 0 AS is_computed, NULL AS collation_name " +
-                "FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view') AND " + MInternal,
+                "FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view') AND " + MInternal +
+                " UNION ALL SELECT * FROM temp.\"sys.table_type_columns\"",
             ["sys.all_columns"] = "SELECT * FROM temp.\"sys.columns\"",
             // as in SQL Server, syscolumns also lists the parameters of procedures and functions
             ["dbo.syscolumns"] = "SELECT object_id AS id, name, column_id AS colid, system_type_id AS xtype, user_type_id AS xusertype, max_length AS length, is_nullable AS isnullable FROM temp.\"sys.columns\"" +
                 " UNION ALL SELECT object_id, name, parameter_id, system_type_id, user_type_id, max_length, 1 FROM temp.\"sys.parameters\"",
             ["sys.types"] = null,
             ["dbo.systypes"] = "SELECT name, system_type_id AS xtype, user_type_id AS xusertype, max_length AS length FROM temp.\"sys.types\"",
-            ["sys.table_types"] = "SELECT * FROM temp.\"sys.types\" WHERE is_table_type = 1",
+            // a table type's columns are in sys.columns under its type_table_object_id (here its user_type_id)
+            ["sys.table_types"] = "SELECT *, user_type_id AS type_table_object_id FROM temp.\"sys.types\" WHERE is_table_type = 1",
             ["sys.schemas"] = "SELECT 'dbo' AS name, 1 AS schema_id, 1 AS principal_id UNION ALL SELECT 'sys', 4, 4",
             ["information_schema.tables"] = "SELECT db_name() AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, name AS TABLE_NAME, CASE type WHEN 'table' THEN 'BASE TABLE' ELSE 'VIEW' END AS TABLE_TYPE " +
                 "FROM main.sqlite_master WHERE type IN ('table','view') AND " + Internal,
@@ -121,7 +123,7 @@ namespace SqlServerStandIn
         static readonly Dictionary<string, string> DependsOn = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
             ["sys.all_objects"] = "sys.objects", ["sys.tables"] = "sys.objects", ["sys.views"] = "sys.objects", ["sys.procedures"] = "sys.objects", ["dbo.sysobjects"] = "sys.objects",
-            ["sys.all_columns"] = "sys.columns", ["dbo.syscolumns"] = "sys.columns,sys.parameters", ["dbo.systypes"] = "sys.types", ["sys.table_types"] = "sys.types",
+            ["sys.columns"] = "sys.table_type_columns", ["sys.all_columns"] = "sys.columns", ["dbo.syscolumns"] = "sys.columns,sys.parameters", ["dbo.systypes"] = "sys.types", ["sys.table_types"] = "sys.types",
             ["dbo.syscomments"] = "sys.sql_modules", ["dbo.sysindexes"] = "sys.indexes", ["sys.identity_columns"] = "sys.columns",
             ["sys.sql_logins"] = "sys.server_principals", ["dbo.syslogins"] = "sys.server_principals",
         };
@@ -129,15 +131,21 @@ namespace SqlServerStandIn
         /// <summary>Makes the view exist on this connection and returns the name to use in SQLite.</summary>
         public static string Ensure(Executor ex, string db, string name, HashSet<string> made)
         {
-            string q = "temp." + Translator.Quote(name);
-            if (Dynamic(ex, name)) return q;
+            // a view of another database (calleria.sys.tables on a connection to master) reads that database's file, attached
+            string other = db != null && !db.Equals(ex.Database, StringComparison.OrdinalIgnoreCase) && Views.TryGetValue(name, out var v) && v != null ? ex.AttachAs(db) : null;
+            string key = other == null ? name : other.Trim('"') + "." + name;
+            string q = "temp." + Translator.Quote(key);
+            if (other == null && Dynamic(ex, name)) return q;
             // the views a view reads are made first; the live ones (sessions, parameters ...) are filled again each time
-            if (DependsOn.TryGetValue(name, out var deps)) foreach (var dep in deps.Split(',')) Ensure(ex, db, dep, made);
-            if (made.Contains(name)) return q;
+            var reads = new Dictionary<string, string>();
+            if (DependsOn.TryGetValue(name, out var deps)) foreach (var dep in deps.Split(',')) reads[dep] = Ensure(ex, db, dep, made);
+            if (made.Contains(key)) return q;
             if (name == "sys.types") { Fill(ex, name, TypeRows(ex)); made.Add(name); return q; }
             if (!Views.TryGetValue(name, out var sql)) throw new TsqlError(208, $"Invalid object name '{name}'.");
+            foreach (var r in reads) sql = sql.Replace("temp." + Translator.Quote(r.Key), r.Value);
+            if (other != null) sql = sql.Replace("main.", other + ".").Replace("pragma_table_info(m.name)", "pragma_table_info(m.name, '" + other.Trim('"') + "')");
             ex.Raw("DROP VIEW IF EXISTS " + q + "; CREATE TEMP VIEW " + q + " AS " + sql);
-            made.Add(name);
+            made.Add(key);
             return q;
         }
 
@@ -223,6 +231,10 @@ namespace SqlServerStandIn
                     Fill(ex, name, (new[] { "object_id int", "name nvarchar(128)", "parameter_id int", "system_type_id tinyint", "user_type_id int", "max_length smallint", "precision tinyint", "scale tinyint",
                         "is_output bit", "is_readonly bit", "has_default_value bit" }, Parameters(ex)));
                     return true;
+                case "sys.table_type_columns":
+                    Fill(ex, name, (new[] { "object_id int", "name nvarchar(128)", "column_id int", "system_type_id tinyint", "user_type_id int", "max_length smallint", "precision tinyint",
+                        "scale tinyint", "is_nullable bit", "is_identity bit", "is_computed bit", "collation_name nvarchar(128)" }, TableTypeColumns(ex)));
+                    return true;
                 case "sys.dm_os_sys_info":
                     Fill(ex, name, (new[] { "sqlserver_start_time datetime", "cpu_count int", "physical_memory_kb bigint", "ms_ticks bigint" },
                         new List<object[]> { new object[] { srv.StartTime, (long)Environment.ProcessorCount, GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / 1024, (long)Environment.TickCount64 } }));
@@ -235,14 +247,7 @@ namespace SqlServerStandIn
         static List<object[]> Parameters(Executor ex)
         {
             var rows = new List<object[]>();
-            var modules = new List<(string name, string text)>();
-            using (var cmd = ex.Conn.CreateCommand())
-            {
-                cmd.CommandText = "SELECT name, definition FROM main.__tsql_modules WHERE type IN ('P','FN','IF','TF')";
-                using var r = cmd.ExecuteReader();
-                while (r.Read()) modules.Add((r.GetString(0), r.GetString(1)));
-            }
-            foreach (var m in modules)
+            foreach (var m in Modules(ex, "'P','FN','IF','TF'"))
             {
                 IList<Microsoft.SqlServer.TransactSql.ScriptDom.ProcedureParameter> ps;
                 try
@@ -257,16 +262,55 @@ namespace SqlServerStandIn
                     i++;
                     bool table = !(p.DataType is Microsoft.SqlServer.TransactSql.ScriptDom.SqlDataTypeReference);
                     string type = table ? p.DataType.Name.BaseIdentifier.Value : Translator.TypeText(p.DataType);
-                    int prec = 0, scale = 0;
-                    if (!table && p.DataType is Microsoft.SqlServer.TransactSql.ScriptDom.SqlDataTypeReference sd && (BaseType(type) == "decimal" || BaseType(type) == "numeric"))
-                    {
-                        if (sd.Parameters.Count > 0) int.TryParse(sd.Parameters[0].Value, out prec); else prec = 18;
-                        if (sd.Parameters.Count > 1) int.TryParse(sd.Parameters[1].Value, out scale);
-                    }
-                    else if (!table) prec = Types.FirstOrDefault(t => t.name == BaseType(type)).prec;
+                    var (prec, scale) = table ? (0, 0) : PrecisionScale(p.DataType, type);
                     rows.Add(new object[] { (long)Id(m.name), p.VariableName.Value, (long)i, table ? 243L : (long)TypeId(type), table ? (long)Id(type) : (long)TypeId(type),
                         table ? -1L : (long)MaxLength(type), (long)prec, (long)scale,
                         p.Modifier == Microsoft.SqlServer.TransactSql.ScriptDom.ParameterModifier.Output, p.Modifier == Microsoft.SqlServer.TransactSql.ScriptDom.ParameterModifier.ReadOnly, p.Value != null });
+                }
+            }
+            return rows;
+        }
+
+        /// <summary>The name and text of the modules of the given types (e.g. 'P','FN') stored in the current database.</summary>
+        static List<(string name, string text)> Modules(Executor ex, string types)
+        {
+            var modules = new List<(string name, string text)>();
+            using var cmd = ex.Conn.CreateCommand();
+            cmd.CommandText = "SELECT name, definition FROM main.__tsql_modules WHERE type IN (" + types + ")";
+            using var r = cmd.ExecuteReader();
+            while (r.Read()) modules.Add((r.GetString(0), r.GetString(1)));
+            return modules;
+        }
+
+        /// <summary>The precision and scale of a column or parameter type: decimal(p, s) its own (decimal alone 18, 0), else the type's.</summary>
+        static (int prec, int scale) PrecisionScale(Microsoft.SqlServer.TransactSql.ScriptDom.DataTypeReference dataType, string type)
+        {
+            if (dataType is Microsoft.SqlServer.TransactSql.ScriptDom.SqlDataTypeReference sd && (BaseType(type) == "decimal" || BaseType(type) == "numeric"))
+            {
+                int prec = 18, scale = 0;
+                if (sd.Parameters.Count > 0) int.TryParse(sd.Parameters[0].Value, out prec);
+                if (sd.Parameters.Count > 1) int.TryParse(sd.Parameters[1].Value, out scale);
+                return (prec, scale);
+            }
+            return (Types.FirstOrDefault(t => t.name == BaseType(type)).prec, 0);
+        }
+
+        /// <summary>The columns of the table types (CREATE TYPE ... AS TABLE) stored in the current database.</summary>
+        static List<object[]> TableTypeColumns(Executor ex)
+        {
+            var rows = new List<object[]>();
+            foreach (var t in Modules(ex, "'TT'"))
+            {
+                var ct = (Microsoft.SqlServer.TransactSql.ScriptDom.CreateTypeTableStatement)Executor.Parse(t.text).Batches[0].Statements[0];
+                int i = 0;
+                foreach (var c in ct.Definition.ColumnDefinitions)
+                {
+                    string type = Translator.TypeText(c.DataType);
+                    var (prec, scale) = PrecisionScale(c.DataType, type);
+                    bool notNull = c.Constraints.Any(k => k is Microsoft.SqlServer.TransactSql.ScriptDom.NullableConstraintDefinition n && !n.Nullable ||
+                        k is Microsoft.SqlServer.TransactSql.ScriptDom.UniqueConstraintDefinition u && u.IsPrimaryKey);
+                    rows.Add(new object[] { (long)Id(t.name), c.ColumnIdentifier.Value, (long)++i, (long)TypeId(type), (long)TypeId(type), (long)MaxLength(type), (long)prec, (long)scale,
+                        !notNull && c.IdentityOptions == null, c.IdentityOptions != null, false, null });
                 }
             }
             return rows;

@@ -176,9 +176,11 @@ namespace SqlServerStandIn
             {
                 var frame = new Frame { InProc = true };
                 string text = ps.Count > 0 ? ps[0].Value as string : "";
-                if (ps.Count > 1 && ps[1].Value is string defs && defs.Trim() != "") DeclareParams(defs, frame);
+                var declared = ps.Count > 1 && ps[1].Value is string defs && defs.Trim() != "" ? DeclareParams(defs, frame) : new List<string>();
                 for (int i = 2; i < ps.Count; i++)
                 {
+                    // values after @stmt and @params by name, or unnamed in the order of @params
+                    if (string.IsNullOrEmpty(ps[i].Name) && i - 2 < declared.Count) ps[i].Name = declared[i - 2];
                     string pn = ps[i].Name;
                     frame.Vars[pn] = Coerce(ps[i].Value, frame.Types.TryGetValue(pn, out var t) ? t : null, pn, frame);
                 }
@@ -189,7 +191,7 @@ namespace SqlServerStandIn
             }
             else
             {
-                var args = ps.Select(p => new ProcArg { Name = p.Name, Value = p.Value, Output = p.Output }).ToList();
+                var args = ps.Select(p => new ProcArg { Name = p.Name, Value = p.Default ? DefaultMarker : p.Value, Output = p.Output }).ToList();
                 ret = CallProcedure(name, args, true);
                 for (int i = 0; i < ps.Count; i++) if (ps[i].Output) { ps[i].Value = args[i].Value; outs.Add(ps[i]); }
             }
@@ -600,8 +602,8 @@ namespace SqlServerStandIn
             return Functions.ConvertTo(type, v, null, false);
         }
 
-        /// <summary>@p int, @q nvarchar(50) OUTPUT ... (sp_executesql parameter definitions)</summary>
-        void DeclareParams(string defs, Frame frame)
+        /// <summary>@p int, @q nvarchar(50) OUTPUT ... (sp_executesql parameter definitions); returns their names in order.</summary>
+        List<string> DeclareParams(string defs, Frame frame)
         {
             var script = Parse("CREATE PROCEDURE __p " + defs + " AS RETURN");
             var cp = (CreateProcedureStatement)script.Batches[0].Statements[0];
@@ -610,6 +612,7 @@ namespace SqlServerStandIn
                 frame.Types[p.VariableName.Value] = p.DataType is SqlDataTypeReference ? Translator.TypeText(p.DataType) : null;
                 frame.Vars[p.VariableName.Value] = null;
             }
+            return cp.Parameters.Select(p => p.VariableName.Value).ToList();
         }
 
         public string GlobalVariable(string name)
@@ -636,7 +639,7 @@ namespace SqlServerStandIn
         // ---------- results ----------
 
         /// <summary>Runs a query and sends its rows as one result set.</summary>
-        void Query(string sql, List<string> names, int curCmd = 0xC1, Func<string> isNullAsFirst = null)
+        void Query(string sql, List<string> names, int curCmd = 0xC1, Func<string> isNullAsFirst = null, string[] textCasts = null)
         {
             var bits = isNullAsFirst != null && sql.Contains("ifnull(", StringComparison.OrdinalIgnoreCase) ? BitsOfIsNull(isNullAsFirst()) : null;
             using var cmd = Command(sql);
@@ -648,10 +651,11 @@ namespace SqlServerStandIn
             {
                 // before the first row SQLite gives the declared type, or a storage class for an expression
                 try { declared[i] = r.GetDataTypeName(i); } catch { declared[i] = null; }
-                if (declared[i] == "TEXT" || declared[i] == "BLOB" || declared[i] == "REAL") declared[i] = null;
+                if (declared[i] == "TEXT" || declared[i] == "BLOB" || declared[i] == "REAL" || declared[i] == "INTEGER") declared[i] = null;
+                if (declared[i] == null && textCasts != null && i < textCasts.Length) declared[i] = textCasts[i];
             }
             for (int i = 0; bits != null && i < n && i < bits.Length; i++)
-                if (bits[i] && (declared[i] == null || declared[i] == "INTEGER")) declared[i] = "bit";
+                if (bits[i] && declared[i] == null) declared[i] = "bit";
             if (declared.Any(d => d == "decimal" || d == "numeric" || d == "DECIMAL" || d == "NUMERIC")) FullDecimalTypes(r, declared);
             var browse = BrowseMode ? BrowseInfo(r) : null;
             while (!FmtOnly && r.Read())

@@ -4,8 +4,11 @@
 // --browser-port/SQLSTANDIN_BROWSER_PORT (0 = no browser), --main/SQLSTANDIN_MAIN_DB (database the db/*.sql files
 // without USE go into, default calleria), --keep/SQLSTANDIN_KEEP=1 (keep the data folder of the last run; by
 // default each start begins with a new data folder and loads db/*.sql into it; --fresh is accepted too).
+// Like SQL Server setup, the start writes the instance's network keys and the SQL Browser service key into Mono's file
+// registry (MONO_REGISTRY_PATH, else /etc/mono/registry) when they are absent.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -36,6 +39,7 @@ namespace SqlServerStandIn
             if (fresh && Directory.Exists(data)) Directory.Delete(data, true);
             Directory.CreateDirectory(data);
             server.LoadSchema(schema);
+            SetupKeys(port, browserPort);
 
             var listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
@@ -47,6 +51,35 @@ namespace SqlServerStandIn
                 var session = new Session(server, client);
                 new Thread(session.Run) { IsBackground = true }.Start();
             }
+        }
+
+        /// <summary>
+        /// The registry keys SQL Server setup writes for the instance the suite names (GARBEVAN, version 15: shared memory
+        /// and TCP on, named pipes off, the TCP port) and for the SQL Browser service (2 automatic, 4 disabled).
+        /// </summary>
+        static void SetupKeys(int port, int browserPort)
+        {
+            string machine = Path.Combine(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") ?? "/etc/mono/registry", "LocalMachine");
+            const string server = "software/microsoft/microsoft sql server/", netLib = server + "mssql15.garbevan/mssqlserver/supersocketnetlib/";
+            try
+            {
+                Key(machine, server + "instance names/sql", ("GARBEVAN", "string", "MSSQL15.GARBEVAN"));
+                Key(machine, netLib + "sm", ("Enabled", "int", "1"));
+                Key(machine, netLib + "np", ("Enabled", "int", "0"));
+                Key(machine, netLib + "tcp", ("Enabled", "int", "1"));
+                Key(machine, netLib + "tcp/ipall", ("TcpDynamicPorts", "string", port.ToString()));
+                Key(machine, "system/currentcontrolset/services/sqlbrowser", ("Start", "int", browserPort > 0 ? "2" : "4"));
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { Console.WriteLine("SQL Server setup keys not written: " + e.Message); }
+        }
+
+        /// <summary>A key of Mono's file registry (a folder, its values in values.xml), written when it is absent.</summary>
+        static void Key(string hive, string key, params (string name, string type, string value)[] values)
+        {
+            string file = Path.Combine(hive, key, "values.xml");
+            if (File.Exists(file)) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "<values>\n" + string.Concat(values.Select(v => $"<value name=\"{v.name}\"\ntype=\"{v.type}\">{v.value}</value>\n")) + "</values>\n");
         }
 
         static string FindRepoRoot()

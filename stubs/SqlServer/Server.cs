@@ -110,6 +110,7 @@ namespace SqlServerStandIn
         {
             bool fresh = !File.Exists(RegistryPath);
             LoadRegistry();
+            CreateBackupHistory();
             if (!fresh || schemaDir == null || !Directory.Exists(schemaDir)) return;
             var loader = new Session(this, null);
             loader.Exec = new Executor(this, loader);

@@ -12,7 +12,7 @@ namespace SqlServerStandIn
     class RpcParam
     {
         public string Name;
-        public bool Output;
+        public bool Output, Default;
         public TdsType Type;
         public object Value;
     }
@@ -221,6 +221,7 @@ namespace SqlServerStandIn
                     var prm = new RpcParam { Name = r.BVarChar() };
                     int status = r.U8();
                     prm.Output = (status & 1) != 0;
+                    prm.Default = (status & 2) != 0;
                     prm.Type = TdsType.Read(r);
                     prm.Value = prm.Type.ReadValue(r);
                     ps.Add(prm);

@@ -30,6 +30,7 @@ namespace SqlServerStandIn
             if (q != null && q.SelectElements.Any(e => e is SelectSetVariable))
             {
                 var vars = q.SelectElements.OfType<SelectSetVariable>().ToList();
+                if (CarrySetVariables(s, vars)) return;
                 for (int i = 0; i < vars.Count; i++) tr.SetVars[vars[i]] = "__v" + i;
                 using var cmd = Command(tr.Render(s));
                 using var r = cmd.ExecuteReader();
@@ -90,10 +91,107 @@ namespace SqlServerStandIn
                 ForXml(s, q, xml, tr);
                 return;
             }
-            Query(tr.Render(s), ColumnNames(s.QueryExpression), isNullAsFirst: () => new Translator(this, s) { IsNullAsFirst = true }.Render(s));
+            Query(tr.Render(s), ColumnNames(s.QueryExpression), isNullAsFirst: () => new Translator(this, s) { IsNullAsFirst = true }.Render(s), textCasts: TextCasts(s.QueryExpression));
+        }
+
+        /// <summary>The character type a select column is CAST or CONVERTed to (else null): its type also when no row comes.</summary>
+        static string[] TextCasts(QueryExpression qe)
+        {
+            while (qe is BinaryQueryExpression b) qe = b.FirstQueryExpression;
+            while (qe is QueryParenthesisExpression p) qe = p.QueryExpression;
+            if (!(qe is QuerySpecification q)) return null;
+            return q.SelectElements.Select(e => e is SelectScalarExpression x
+                ? (x.Expression is ConvertCall c ? Translator.TypeText(c.DataType) : x.Expression is CastCall k ? Translator.TypeText(k.DataType) : null) : null)
+                .Select(t => t != null && t.Contains("char") ? t : null).ToArray();
         }
 
         class SkipRange : TSqlFragment { public override void Accept(TSqlFragmentVisitor visitor) { } }
+
+        /// <summary>
+        /// SELECT @x = @x + col FROM ... ORDER BY ...: SQL Server carries the assigned variables from row to row. The parts
+        /// of each expression that name none of them come from the query, in its order; the rest is worked out per row.
+        /// </summary>
+        bool CarrySetVariables(SelectStatement s, List<SelectSetVariable> vars)
+        {
+            var names = new HashSet<string>(vars.Select(v => v.Variable.Name), StringComparer.OrdinalIgnoreCase);
+            if (!vars.Any(v => VariableParts.Uses(v.Expression, names))) return false;
+            var tokens = s.ScriptTokenStream;
+            string Text(int from, int to) => string.Concat(Enumerable.Range(from, Math.Max(0, to - from + 1)).Select(i => tokens[i].Text));
+            var sql = new StringBuilder();
+            var rests = new List<ScalarExpression>();
+            int at = s.FirstTokenIndex, n = 0;
+            foreach (var v in vars)
+            {
+                var finder = new VariableParts(names);
+                v.Expression.Accept(finder);
+                var cols = new List<string>();
+                var rest = new StringBuilder();
+                int r = v.Expression.FirstTokenIndex;
+                foreach (var p in finder.Parts.OrderBy(p => p.FirstTokenIndex))
+                {
+                    cols.Add(Text(p.FirstTokenIndex, p.LastTokenIndex) + " AS __p" + n);
+                    rest.Append(Text(r, p.FirstTokenIndex - 1)).Append("@__p").Append(n++);
+                    r = p.LastTokenIndex + 1;
+                }
+                if (cols.Count == 0) cols.Add("NULL AS __p" + n++);
+                rest.Append(Text(r, v.Expression.LastTokenIndex));
+                sql.Append(Text(at, v.FirstTokenIndex - 1)).Append(string.Join(", ", cols));
+                at = v.LastTokenIndex + 1;
+                var one = (QuerySpecification)((SelectStatement)Parse("SELECT " + rest).Batches[0].Statements[0]).QueryExpression;
+                rests.Add(((SelectScalarExpression)one.SelectElements[0]).Expression);
+            }
+            sql.Append(Text(at, s.LastTokenIndex));
+            var query = (SelectStatement)Parse(sql.ToString()).Batches[0].Statements[0];
+            long count = 0;
+            try
+            {
+                using var cmd = Command(new Translator(this, query).Render(query));
+                using var rd = cmd.ExecuteReader();
+                while (rd.Read())
+                {
+                    count++;
+                    for (int i = 0; i < rd.FieldCount; i++) _frame.Vars["@__p" + i] = rd.IsDBNull(i) ? null : rd.GetValue(i);
+                    for (int i = 0; i < vars.Count; i++)
+                    {
+                        string name = vars[i].Variable.Name;
+                        object v = Eval(rests[i]);
+                        if (vars[i].AssignmentKind == AssignmentKind.AddEquals) v = Functions.Add(_frame.Vars.TryGetValue(name, out var c) ? c : null, v);
+                        _frame.Vars[name] = Coerce(v, _frame.Types.TryGetValue(name, out var t) ? t : null, name, _frame);
+                    }
+                }
+            }
+            finally { for (int i = 0; i < n; i++) _frame.Vars.Remove("@__p" + i); }
+            RowCount = count;
+            return true;
+        }
+
+        /// <summary>The largest parts of an expression that name none of the given variables (DATEADD's day stays a word).</summary>
+        class VariableParts : TSqlFragmentVisitor
+        {
+            readonly HashSet<string> _names;
+            readonly HashSet<TSqlFragment> _words = new HashSet<TSqlFragment>();
+            public readonly List<ScalarExpression> Parts = new List<ScalarExpression>();
+            public VariableParts(HashSet<string> names) { _names = names; }
+
+            class Names : TSqlFragmentVisitor
+            {
+                public readonly HashSet<string> Found = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                public override void Visit(VariableReference v) => Found.Add(v.Name);
+            }
+
+            public static bool Uses(TSqlFragment f, HashSet<string> names) { var u = new Names(); f.Accept(u); return u.Found.Overlaps(names); }
+
+            public override void Visit(FunctionCall f)
+            {
+                if (f.Parameters.Count > 0 && f.FunctionName.Value.ToLowerInvariant() is "dateadd" or "datediff" or "datediff_big" or "datepart" or "datename") _words.Add(f.Parameters[0]);
+            }
+
+            public override void Visit(ScalarExpression e)
+            {
+                if (_words.Contains(e) || Parts.Any(p => p.FirstTokenIndex <= e.FirstTokenIndex && e.LastTokenIndex <= p.LastTokenIndex) || Uses(e, _names)) return;
+                Parts.Add(e);
+            }
+        }
 
         /// <summary>SQL Server's names for the select list: alias, column name, or empty for an unnamed expression.</summary>
         static List<string> ColumnNames(QueryExpression qe)
@@ -481,6 +579,9 @@ namespace SqlServerStandIn
             var body = (ProcedureStatementBody)Parse(text).Batches[0].Statements[0];
             var frame = new Frame { InProc = true, Proc = bare };
             var positional = args.Where(a => string.IsNullOrEmpty(a.Name)).ToList();
+            if (positional.Count > body.Parameters.Count) throw new TsqlError(8144, $"Procedure or function {bare} has too many arguments specified.") { Proc = bare };
+            var unknown = args.FirstOrDefault(x => !string.IsNullOrEmpty(x.Name) && !body.Parameters.Any(p => string.Equals(p.VariableName.Value, x.Name, StringComparison.OrdinalIgnoreCase)));
+            if (unknown != null) throw new TsqlError(8145, $"{unknown.Name} is not a parameter for procedure {bare}.") { Proc = bare };
             int pi = 0;
             var bound = new Dictionary<ProcedureParameter, ProcArg>();
             foreach (var p in body.Parameters)
@@ -501,9 +602,7 @@ namespace SqlServerStandIn
                 object v;
                 if (a != null && a.Value != DefaultMarker) v = a.Value;
                 else if (p.Value != null) v = Eval(p.Value);
-                else if (a == null && p.Modifier != ParameterModifier.Output)
-                    throw new TsqlError(201, $"Procedure or function '{bare}' expects parameter '{pname}', which was not supplied.") { Proc = bare };
-                else v = null;
+                else throw new TsqlError(201, $"Procedure or function '{bare}' expects parameter '{pname}', which was not supplied.") { Proc = bare };
                 frame.Vars[pname] = Coerce(v, type, pname, frame);
                 if (a != null) bound[p] = a;
             }

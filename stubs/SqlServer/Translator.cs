@@ -27,6 +27,8 @@ namespace SqlServerStandIn
         readonly HashSet<TSqlFragment> _setMembers = new HashSet<TSqlFragment>();
         /// <summary>'True'/'False' compared with an expression (bitcol = 'True'): SQL Server compares a bit as 1/0.</summary>
         readonly Dictionary<TSqlFragment, ScalarExpression> _boolTexts = new Dictionary<TSqlFragment, ScalarExpression>();
+        /// <summary>A date in another form than the stored one compared with an expression (billdate >= '2024/05/01'): SQL Server compares it as a datetime.</summary>
+        readonly Dictionary<TSqlFragment, ScalarExpression> _dateTexts = new Dictionary<TSqlFragment, ScalarExpression>();
 
         public Translator(Executor ex, TSqlFragment root, Dictionary<string, string> subst = null)
         {
@@ -50,6 +52,13 @@ namespace SqlServerStandIn
                 {
                     if (bc.SecondExpression is StringLiteral s2 && bool.TryParse(s2.Value, out _)) _t._boolTexts[s2] = bc.FirstExpression;
                     if (bc.FirstExpression is StringLiteral s1 && bool.TryParse(s1.Value, out _)) _t._boolTexts[s1] = bc.SecondExpression;
+                    if (bc.SecondExpression is StringLiteral d2 && DateText(d2.Value) != null) _t._dateTexts[d2] = bc.FirstExpression;
+                    if (bc.FirstExpression is StringLiteral d1 && DateText(d1.Value) != null) _t._dateTexts[d1] = bc.SecondExpression;
+                }
+                if (node is BooleanTernaryExpression bt)
+                {
+                    if (bt.SecondExpression is StringLiteral from && DateText(from.Value) != null) _t._dateTexts[from] = bt.FirstExpression;
+                    if (bt.ThirdExpression is StringLiteral to && DateText(to.Value) != null) _t._dateTexts[to] = bt.FirstExpression;
                 }
                 if (_t.Wants(node))
                 {
@@ -92,7 +101,7 @@ namespace SqlServerStandIn
                 case ColumnDefinition _: return true;
                 case VariableReference v: return Subst != null && Subst.ContainsKey(v.Name);
                 case QueryParenthesisExpression p: return _setMembers.Contains(p);
-                case StringLiteral sl: return _boolTexts.ContainsKey(sl);
+                case StringLiteral sl: return _boolTexts.ContainsKey(sl) || _dateTexts.ContainsKey(sl);
             }
             return false;
         }
@@ -238,10 +247,16 @@ namespace SqlServerStandIn
                 case VariableReference v: return "(" + Subst[v.Name] + ")";
                 // ... UNION ALL (SELECT ...): SQLite takes a compound member in brackets only as a subquery
                 case QueryParenthesisExpression p: return "SELECT * FROM (" + Render(p.QueryExpression) + ")";
+                case StringLiteral sl when _dateTexts.TryGetValue(sl, out var other):
+                    return "(CASE WHEN " + Render(other) + " GLOB '[0-9][0-9][0-9][0-9]-[0-9][0-9]-[0-9][0-9] [0-9][0-9]:*' THEN '" + DateText(sl.Value) + "' ELSE " + RenderTokens(sl) + " END)";
                 case StringLiteral sl: return "(CASE typeof(" + Render(_boolTexts[sl]) + ") WHEN 'integer' THEN " + (bool.Parse(sl.Value) ? "1" : "0") + " ELSE " + RenderTokens(sl) + " END)";
             }
             return RenderTokens(f);
         }
+
+        /// <summary>The stored form of a date literal written otherwise ('2024/05/01', '2024-05-01'), or null.</summary>
+        static string DateText(string v) =>
+            v.Length != 23 && System.Text.RegularExpressions.Regex.IsMatch(v, @"\d{4}") && Functions.TryDate(v, out var d) ? d.ToString("yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture) : null;
 
         static readonly Dictionary<string, string> FunctionNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {

@@ -14,7 +14,6 @@ using Calleria.IISConfig_FolderShare;
 using System.DirectoryServices;
 using Microsoft.Build.Utilities;
 using System.Diagnostics;
-using WOServicePack;
 using System.ServiceProcess;
 using Newtonsoft.Json;
 

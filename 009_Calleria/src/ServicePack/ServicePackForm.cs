@@ -851,6 +851,8 @@ namespace Calleria.ServicePack
                 processInfoCalleriaSoft.UseShellExecute = true;
                 processInfoCalleriaSoft.WorkingDirectory = GlobalVariables.PrimaryInstallationPath + "\\Bin";
                 processInfoCalleriaSoft.FileName = GlobalVariables.PrimaryInstallationPath + "\\Bin\\Calleria.Shortcut.exe";
+                // Mono runs the program by the path as given: through '\' its folder, with the dlls beside it, is not found
+                if (Path.DirectorySeparatorChar == '/') { processInfoCalleriaSoft.FileName = processInfoCalleriaSoft.FileName.Replace('\\', '/'); }
                 if (!osInfo.isXPSystem())
                 {
                     processInfoCalleriaSoft.Verb = "runas";

@@ -14,8 +14,7 @@ using System.ServiceProcess;
 namespace ObsaRen
 {
     /// <summary>
-    /// WCF contract served as plain HTTP with JSON bodies; operations without OperationContract are
-    /// not exposed as service operations.
+    /// WCF contract served as plain HTTP with JSON bodies.
     /// </summary>
     [ServiceContract]
     public interface IServerIIS
@@ -117,6 +116,7 @@ namespace ObsaRen
         /// <summary>
         /// POST with Bare body style takes no parameters, so any request body is ignored.
         /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "CompanyList", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         List<objCompanyList> CompanyList();
 
@@ -124,24 +124,30 @@ namespace ObsaRen
         /// With Bare body style the whole JSON request body is deserialized into the single
         /// parameter.
         /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "ApplicationLoginUsers", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         objApplicationLoginUsers ApplicationLoginUsers(objApplicationLoginUsers oalu);
 
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "ApplicationCounterLoginUsers", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         List<objApplicationCounterLoginUsers> ApplicationCounterLoginUsers(objApplicationCounterLoginUsers oaclu);
 
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "PasswordVerification", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         objPasswordVerification PasswordVerification(objPasswordVerification opv);
 
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "SaveTender", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         objTender SaveTender(objTender ot);
 
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "RegisterDevice", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         objRegisterDevice RegisterDevice(objRegisterDevice ord);
 
         /// <summary>
         /// The request and response share objCompanyRackList, but the reply is a list of them.
         /// </summary>
+        [OperationContract]
         [WebInvoke(Method = "POST", UriTemplate = "CompanyRackList", BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
         List<objCompanyRackList> CompanyRackList(objCompanyRackList ocrl);
 
@@ -149,6 +155,7 @@ namespace ObsaRen
         /// Both path segments bind by name to companyid and deviceid and arrive as strings, so any
         /// conversion is up to the implementation.
         /// </summary>
+        [OperationContract]
         [WebGet(UriTemplate = "RackListWithDeviceMappedStatus/{companyid}/{deviceid}",RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
         List<objRackList> RackListWithDeviceMappedStatus(string companyid, string deviceid);
 

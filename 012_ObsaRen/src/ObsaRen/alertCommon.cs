@@ -47,9 +47,7 @@ namespace ObsaRen
                 bool exists = true;
                 DataRow[] drr = dtAlertSetting.Select("asd_sms=1");
                 exists = drr.Length > 0;
-                // drr is overwritten here, so from now on it holds only the mail-enabled rows. If
-                // only SMS rows exist, drr is empty and drr[0] below throws.
-                drr = dtAlertSetting.Select("asd_mail=1");
+                drr = dtAlertSetting.Select("asd_sms=1 or asd_mail=1");
                 exists = exists || (drr.Length > 0);
                 if (!exists)
                 {

@@ -220,6 +220,7 @@ namespace PrjPrinter
                     Convert.ToInt32(GetPixelValue(double.Parse(dtprintheader.Rows[0]["PPH_PageHeader"].ToString()))) +
                     Convert.ToInt32(GetPixelValue(double.Parse(dtprintheader.Rows[0]["PPH_PageFooter"].ToString())));
             }
+            IntpageNo = 1;
             pdfAddNewpage();
             string billno = "";
             // The file name is the bill number, the sequence number and a second-resolution
@@ -265,7 +266,6 @@ namespace PrjPrinter
             // Backslashes in the bill number would be taken as sub-folders, so they become dashes.
             string OutputFilename = StrDirpath + "\\" + billno.Replace("\\", "-");
 
-            IntpageNo = 1;
             SubLaserfooter(dtprintheddetails, 1);
             SubLaserfooter(dtprintAckDetails, 6);
             linenochk = 0;
@@ -1747,8 +1747,8 @@ namespace PrjPrinter
                         }
                         BlnHasmore = true;
                         subline();
-                        pdfAddNewpage();
                         IntpageNo++;
+                        pdfAddNewpage();
                         BlnHasmore = false;
                         linenochk = 0;
                         SubLaserPageDetail(e, dtsales, StrHeader, IntSalesworddrop, Nextdetailcnt);
@@ -1828,8 +1828,8 @@ namespace PrjPrinter
                         }
                         BlnHasmore = true;
                         subline();
-                        pdfAddNewpage();
                         IntpageNo++;
+                        pdfAddNewpage();
                         BlnHasmore = false;
                         linenochk = 0;
                         SubLaserPageDetail(e, dtsales, StrHeader, IntSalesworddrop, Nextdetailcnt);
@@ -2680,6 +2680,10 @@ namespace PrjPrinter
                 if (row["PPD_ImageData"] != DBNull.Value)
                 {
                     ms = new MemoryStream((byte[])row["PPD_ImageData"]);
+                }
+                else
+                {
+                    ms = new MemoryStream();
                 }
                 // A field name makes the box a generated code from that bill header column. The
                 // field type "QR" gives a QR code; anything else gives a barcode of the type set

@@ -280,6 +280,8 @@ namespace PrjPrinter
             this.TSBXMlpreview.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             this.TSTSeqno.Name = "TSTSeqno";
             this.TSTSeqno.Size = new System.Drawing.Size(60, 25);
+            // Mono sizes a tool-strip text box from its hosted TextBox, which starts 0 wide.
+            this.TSTSeqno.TextBox.MinimumSize = new System.Drawing.Size(60, 0);
             this.TSBEditProfile.Visible = false;
             // 
             // statusStrip1
@@ -345,13 +347,16 @@ namespace PrjPrinter
             // 
             // PanHeaderDetails
             // 
-            this.PanHeaderDetails.AutoScroll = true;
             this.PanHeaderDetails.Name = "PanHeaderDetails";
             this.PanHeaderDetails.Size = new System.Drawing.Size(390, 700);
             this.PanHeaderDetails.Controls.Add(this.PanHdPaperDetails);
             this.PanHdPaperDetails.Location = new System.Drawing.Point(0, 0);
             this.PanHdPaperDetails.Name = "PanHdPaperDetails";
             this.PanHdPaperDetails.Size = new System.Drawing.Size(370, 1000);
+            // The inner panel scrolls: Mono loses the scroll range of a scrolled panel that is hidden
+            // and shown again, as SubWindows does with PanHeaderDetails.
+            this.PanHdPaperDetails.AutoScroll = true;
+            this.PanHdPaperDetails.Dock = System.Windows.Forms.DockStyle.Fill;
             this.PanHdPaperDetails.Controls.Add(this.label1);
             this.PanHdPaperDetails.Controls.Add(this.TxtprofileName);
             this.label1.AutoSize = true;
@@ -884,6 +889,7 @@ namespace PrjPrinter
             this.TSBimport.Click += new System.EventHandler(this.TSBimport_Click);
             this.TSBXMlpreview.Click += new System.EventHandler(this.TSBXMlpreview_Click);
             this.prnDocument.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printDocument1_PrintPage);
+            this.prnDocument.PrintController = new PrjPrinter.PrinterPageUnits();
             this.PrntDocprint.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.PrntDocprint_PrintPage);
             this.prnPreview.Name = "prnPreview";
             this.printDialog1.UseEXDialog = true;

@@ -282,7 +282,7 @@ namespace PrjPrinter
                 if (Blnview)
                 {
                     // The exported file opens in whatever application is associated with its type.
-                    System.Diagnostics.Process.Start(strFile);
+                    ShellOpen.Start(strFile);
                 }
             }
             else

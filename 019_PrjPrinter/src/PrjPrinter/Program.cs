@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Windows.Forms;
 using GarreDor.Common;
 
@@ -27,6 +28,15 @@ namespace PrjPrinter
                 string tranyear = args.Length >= 4 ? args[3] : "";
                 BillPrinter.Instance().Print(args[0], CommonUtil.ConvertToInt(args[1]), true, tranyear);
                 return;
+            }
+            // The designer previews, prints and exports the bills of the first active company in
+            // its default financial year, as the suite's other programs pick them.
+            GlobalVariables.ReadINI();
+            DataTable year = new DatabaseUtil().ExecuteQuery("select top 1 cmp_id, fyd_tranyear from company_master join FinancialYear_details on fyd_CompanyID=cmp_id and fyd_isdefault=1 where cmp_activemode=1 order by cmp_id, fyd_enddate desc");
+            if (year != null && year.Rows.Count > 0)
+            {
+                GlobalVariables.companyCode = CommonUtil.ConvertToInt(year.Rows[0]["cmp_id"].ToString());
+                GlobalVariables.TranYear = year.Rows[0]["fyd_tranyear"].ToString();
             }
             Application.Run(new FrmNewPrintProfile());
         }

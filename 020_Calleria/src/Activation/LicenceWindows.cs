@@ -191,6 +191,9 @@ namespace Calleria.Activation
 
         public CRMLogin(LoginCRM.loginType type, string crmCategoryId, bool showCancel) : this("CRM Login", showCancel)
         {
+            // OK closes the window only once the CRM server accepts: a refused login keeps it open for another try
+            // (under Mono a button's DialogResult closes the dialog as soon as the button is clicked).
+            ((Button)this.AcceptButton).DialogResult = DialogResult.None;
             ((Button)this.AcceptButton).Click += (s, e) =>
             {
                 objCRMLogin ocl = new objCRMLogin()
@@ -214,6 +217,7 @@ namespace Calleria.Activation
                 loginUserName = res.LoginName;
                 loginUserMobileNumber = res.MobileNumber;
                 loginCRMCategoryID = res.CRMCategoryID;
+                this.DialogResult = DialogResult.OK;
             };
         }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Net;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -16,6 +18,45 @@ namespace Backend.Tests.ObsaRen
         public CashierTenderTests(ServerIISSite site)
         {
             this.site = site;
+        }
+
+        [Fact]
+        public void Cashier_logs_in_and_sees_the_untendered_bills_of_the_counter()
+        {
+            site.Execute("insert into user_master (um_id, um_name, um_password, um_roleid) values (41, 'Meena', @pwd, 3)", new System.Data.SqlClient.SqlParameter("@pwd", GarreDor.Utilities.CryptoGraphy.EncryptText("m33na")));
+            site.Execute("insert into user_master (um_id, um_name, um_password, um_roleid) values (42, 'Arun', '', 2)");
+            site.Execute("insert into user_master (um_id, um_name, um_password, um_roleid) values (43, 'Kavi', '', 2)");
+            site.Execute("insert into counter_master (ctr_id, ctr_name, ctr_companyid) values (5, 'Counter A', 1)");
+            site.Execute("insert into counter_master (ctr_id, ctr_name, ctr_companyid) values (6, 'Counter B', 1)");
+            site.Execute("insert into counter_user_mapping (cum_ctr_id, cum_um_id, cum_module_id) values (5, 41, 1)");
+            site.Execute("insert into counter_user_mapping (cum_ctr_id, cum_um_id, cum_module_id) values (5, 42, 0)");
+            site.Execute("insert into counter_user_mapping (cum_ctr_id, cum_um_id, cum_module_id) values (6, 43, 0)");
+            site.Execute("insert into sales_header (sh_seqno, sh_companyid, sh_tranyear, sh_billserial, sh_billno, sh_billdate, sh_userid, sh_billamount, sh_billts) values (51, 1, '2024', 'A', 901, '2024-04-05', 42, 310.5, '2024-04-05 10:42')");
+            site.Execute("insert into sales_header (sh_seqno, sh_companyid, sh_tranyear, sh_billserial, sh_billno, sh_billdate, sh_userid, sh_billamount, sh_cashierid) values (52, 1, '2024', 'A', 902, '2024-04-05', 42, 99, 41)");
+            site.Execute("insert into sales_header (sh_seqno, sh_companyid, sh_tranyear, sh_billserial, sh_billno, sh_billdate, sh_userid, sh_billamount) values (53, 1, '2024', 'B', 903, '2024-04-05', 43, 75)");
+            site.Execute("insert into Tender_Hdr (TNH_ID, TNH_Caption, TNH_Isdefault, TNH_Order) values (2, 'Paytm', 0, 1)");
+            site.Execute("insert into Tender_Hdr (TNH_ID, TNH_Caption, TNH_Isdefault, TNH_Order) values (1, 'GPay', 1, 2)");
+            site.Execute("insert into screen_control_setting (SCS_RoleId, SCS_ScreenId, SCS_ControlName, SCS_ControlID, SCS_Show) values (3, 201, 'ChequeAmount', 'ChequeAmount', 0)");
+            CookieContainer browser = new CookieContainer();
+
+            // login.aspx: the cashiers of the company's counters, then the password check that opens the session
+            string[] cashier = ((JArray)JArray.Parse((string)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/GetCounterlist", "{\"cmpid\":1,\"moduleid\":1}", browser))["d"]))
+                .Single(u => (string)u["label"] == "Meena")["value"].ToString().Split('\u03c6');
+            bool loggedIn = (bool)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/PasswordMatch", new JObject(new JProperty("encryptpassword", cashier[1]), new JProperty("password", "m33na"),
+                new JProperty("roleid", cashier[2]), new JProperty("companyid", "1"), new JProperty("userid", cashier[0]), new JProperty("username", "Meena")).ToString(), browser))["d"];
+            // CashierPage.aspx: its controls, tender types and bills
+            JArray controls = JArray.Parse((string)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/BindTenderDetails", "{}", browser))["d"]);
+            JArray upi = (JArray)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/GetUPIList", "{}", browser))["d"];
+            string bills = (string)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/GetUserBillList", "{\"userid\":" + cashier[0] + "}", browser))["d"];
+
+            Assert.True(loggedIn);
+            Assert.False((bool)Assert.Single(controls)["SCS_Show"]);
+            Assert.Equal(new[] { "GPay", "Paytm" }, upi.Select(t => (string)t["TNH_Caption"]));
+            Assert.Contains(">A901<", bills);
+            Assert.Contains("10:42", bills);
+            Assert.Contains("310.50", bills);
+            Assert.DoesNotContain("A902", bills);
+            Assert.DoesNotContain("B903", bills);
         }
 
         [Fact]

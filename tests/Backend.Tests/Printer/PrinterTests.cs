@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using GarreDor.Common;
 using PrjPrinter;
@@ -48,11 +52,18 @@ namespace Backend.Tests.Printer
             Assert.Equal("12345678", Decode(image));
         }
 
-        /// <summary>FrmNewPrintProfile.Savepdf of a sales bill writes a PDF that holds the bill's text.</summary>
+        /// <summary>
+        /// FrmNewPrintProfile.Savepdf of a sales bill writes a PDF that holds the bill's text; the boxes of
+        /// the paper header, a QR code (QRText) and a plain red one without a picture, stand on the first
+        /// page of the two (two item lines a page) only.
+        /// </summary>
         [Fact]
         public void SavepdfWritesTheBillAsPdf()
         {
             int profile = db.CreateSalesProfile("Bill PDF");
+            new DatabaseUtil().ExecuteStatement("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) values (" + PrinterDatabase.Seqno + ", 1, '2024', 3, 13, 'Bandage', 1, 20, 20)");
+            new DatabaseUtil().ExecuteStatement("update PrePrint_Header set PPH_PaperModel=1, PPH_NoOfRows=2 where PPH_ProfileID=" + profile + "; insert into PrePrint_Details (PPD_ProfileID, PPD_FieldName, PPD_FieldType, PPD_FieldAlaingMent, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName, PPD_textlengh, PPD_width) values (" + profile + ", 'QRText', 'Box', '21x21', 300, 20, 1, 'Arial', 50, 50)");
+            new DatabaseUtil().ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldName, PPD_FieldType, PPD_FieldAlaingMent, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName, PPD_textlengh, PPD_width, PPD_ColorCode) values (" + profile + ", '', 'Box', '', 20, 100, 1, 'Arial', 30, 100, '" + Color.Red.ToArgb() + "')");
             string folder = Path.Combine(Path.GetTempPath(), "printer-pdf-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
 
@@ -63,9 +74,13 @@ namespace Backend.Tests.Printer
             }
 
             byte[] pdf = File.ReadAllBytes(file.Replace('\\', '/'));
+            Bitmap[] pages = RenderedPages(file.Replace('\\', '/'));
             Directory.Delete(folder, true);
+            new DatabaseUtil().ExecuteStatement("delete from sales_detail where sd_sno=3 and sd_seqno=" + PrinterDatabase.Seqno);
             Assert.StartsWith("A77_501_", Path.GetFileName(file.Replace('\\', '/')));
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(pdf, 0, 4));
+            Assert.Equal(new[] { "A77", null }, pages.Select(Decode).ToArray());
+            Assert.Equal(Color.Red.ToArgb(), pages[0].GetPixel(140, 230).ToArgb());
         }
 
         /// <summary>
@@ -135,6 +150,105 @@ namespace Backend.Tests.Printer
             Assert.Equal("1", new DatabaseUtil().GetValue("select sh_isprinted from sales_header where sh_seqno=" + PrinterDatabase.Seqno).ToString());
         }
 
+        /// <summary>A pack slip printed automatically (SalesBillAutoPrint with IsPackslip): its bills (getPackSlipBillNo) are printed.</summary>
+        [Fact]
+        public void SalesBillAutoPrintOfAPackSlipPrintsItsBills()
+        {
+            db.CreateSalesProfile("Bill Pack Slip", 1, "DotMatrix", 1);
+            new DatabaseUtil().ExecuteStatement("delete from packslip_detail; insert into packslip_detail (psd_packslipno, psd_companyid, psd_tranyear, psd_seqno) values (9, 1, '2024', " + PrinterDatabase.Seqno + ")");
+            string device = DotMatrixDevice();
+            if (File.Exists(device))
+            {
+                File.Delete(device);
+            }
+
+            bool printed = BillPrinter.Instance().SalesBillAutoPrint(9, PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, true);
+
+            Assert.True(printed);
+            for (int i = 0; i < 100 && !File.Exists(device); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.Contains("A77", File.ReadAllText(device));
+        }
+
+        /// <summary>
+        /// A bill printed as the desktop program has it done (013's ProfilePrint: PrintFor, SeqNo, company and year for
+        /// &lt;install&gt;\Bin\PrjPrinter.exe): the real program, with its settings beside it (no InstallPath in this
+        /// registry), prints it with the default profile, a dot-matrix one.
+        /// </summary>
+        [Fact]
+        public void ProfilePrintPrintsTheBillThroughThePrinterProgram()
+        {
+            db.CreateSalesProfile("Bill Profile Print", 1, "DotMatrix", 1);
+            string install = Path.Combine(Path.GetTempPath(), "printer-install-" + Guid.NewGuid().ToString("N")), bin = Path.Combine(install, "Bin");
+            Directory.CreateDirectory(bin);
+            foreach (string file in System.Linq.Enumerable.Concat(Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"), Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "PrjPrinter.exe*")))
+            {
+                File.Copy(file, Path.Combine(bin, Path.GetFileName(file)));
+            }
+            System.Data.SqlClient.SqlConnectionStringBuilder connection = new System.Data.SqlClient.SqlConnectionStringBuilder(GlobalVariables.ConnectionString);
+            File.WriteAllText(Path.Combine(bin, "Config.ini"), "[Config]\nServerName=" + connection.DataSource + "\nIsServer=1\nInstance=\nSqlPort=\nSqlDatabaseName=" + connection.InitialCatalog
+                + "\nSqlUserId=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\nSqlPassword=" + GarreDor.Utilities.CryptoGraphy.EncryptText("sa") + "\n");
+            string device = DotMatrixDevice();
+            if (File.Exists(device))
+            {
+                File.Delete(device);
+            }
+            string primary = GlobalVariables.PrimaryInstallationPath;
+            try
+            {
+                // the install folder, as the desktop program's ReadINI finds it in the registry
+                GlobalVariables.PrimaryInstallationPath = install;
+                new ProfilePrint(new System.Collections.Generic.List<string> { "S", PrinterDatabase.Seqno.ToString(), PrinterDatabase.CompanyCode.ToString(), PrinterDatabase.TranYear });
+
+                for (int i = 0; i < 1200 && !(File.Exists(device) && File.ReadAllText(device).Contains("A77")); i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+                Assert.True(File.Exists(device));
+                Assert.Contains("Paracetamol 500", File.ReadAllText(device));
+            }
+            finally
+            {
+                GlobalVariables.PrimaryInstallationPath = primary;
+                try { Directory.Delete(install, true); } catch (IOException) { }
+            }
+        }
+
+        /// <summary>
+        /// The print dialog's mail (FrmPrint.Sendmailbillcopy): the bill goes as PDF over the company's SMTP server
+        /// (stubs/Smtp) to the address given, and the bill is marked mailed (UpdateSalesOtherHeader).
+        /// </summary>
+        [Fact]
+        public void SendmailbillcopyMailsThePdfAndMarksTheBillMailed()
+        {
+            int profile = db.CreateSalesProfile("Bill Mail");
+            string folder = Path.Combine(Path.GetTempPath(), "printer-mail-" + Guid.NewGuid().ToString("N"));
+            int port = Backend.Tests.SqlServer.StandInServer.FreePort();
+            System.Diagnostics.Process smtp = Backend.Tests.SqlServer.StandInServer.Start("dotnet", "\"" + Backend.Tests.SqlServer.StandInServer.BuildStub("Smtp", "printer-tests", "SmtpStandIn.dll") + "\" --port " + port + " --folder \"" + folder + "\"", "listening");
+            try
+            {
+                new DatabaseUtil().ExecuteStatement("delete from configuration where conf_name like 'SMTP%'; insert into configuration (conf_name, Conf_value) values ('SMTPServer', '127.0.0.1'); " +
+                    "insert into configuration (conf_name, Conf_value) values ('SMTPPort', '" + port + "'); insert into configuration (conf_name, Conf_value) values ('SMTPMailId', 'bills@example.com'); " +
+                    "insert into configuration (conf_name, Conf_value) values ('SMTPPassword', 'secret')");
+                bool sent;
+                using (FrmPrint form = new FrmPrint("S", (int)PrinterDatabase.Seqno, null, null, null, "", "", false, PrinterDatabase.TranYear, profile))
+                {
+                    sent = form.Sendmailbillcopy((int)PrinterDatabase.Seqno, PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, true, false, "ravi@example.com", profile);
+                }
+
+                Assert.True(sent);
+                Assert.Contains("x-receiver: ravi@example.com", File.ReadAllText(Directory.GetFiles(folder, "*.eml")[0]));
+                Assert.Equal("1", new DatabaseUtil().GetValue("select sho_mailsent from sales_other_header where sho_seqno=" + PrinterDatabase.Seqno).ToString());
+            }
+            finally
+            {
+                smtp.Kill();
+                Directory.Delete(folder, true);
+            }
+        }
+
         /// <summary>The file the CUPS queue DotMatrix writes to (device dotfile:/path, .ci/printers.sh).</summary>
         private static string DotMatrixDevice()
         {
@@ -182,9 +296,314 @@ namespace Backend.Tests.Printer
             }
         }
 
+        /// <summary>
+        /// D29: the designer as PrjPrinter.exe starts it (no arguments): the Bill No box takes a number, the
+        /// fields of an opened profile show their captions, and the side panel still scrolls to Save after
+        /// it has been scrolled, hidden and shown again (New twice).
+        /// </summary>
+        [Fact]
+        public void DesignerControlsAreUsableAtTheSizeItOpens()
+        {
+            int profile = db.CreateSalesProfile("Designer Layout");
+            WithDesigner(form =>
+            {
+                Ui(form, () => Assert.InRange(Field<ToolStripTextBox>(form, "TSTSeqno").Width, 50, 200));
+                OpenProfile(form, profile);
+                Ui(form, () =>
+                {
+                    foreach (Label item in Field<PictureBox>(form, "PicMain").Controls.OfType<Label>())
+                    {
+                        Assert.True(item.ClientSize.Height >= item.Font.Height, item.Text + " has no room for its caption");
+                    }
+                });
+                Button save = Field<Button>(form, "Cmdsave");
+                Ui(form, () => Invoke(form, "TSBNewProfile_Click"));
+                Ui(form, () => ScrollToEnd(save));
+                Ui(form, () => Invoke(form, "TSBNewProfile_Click"));
+                Ui(form, () => ScrollToEnd(save));
+                Ui(form, () =>
+                {
+                    Panel side = Field<Panel>(form, "PanHeaderDetails");
+                    Assert.True(side.RectangleToScreen(side.ClientRectangle).Contains(save.RectangleToScreen(save.ClientRectangle)));
+                });
+            });
+        }
+
+        /// <summary>
+        /// D29/D30: from the designer's start a bill number is previewed, then printed to the CUPS queue "PDF"
+        /// (the preview leaves the print going to the printer), then exported as PDF and opened.
+        /// </summary>
+        [Fact]
+        public void DesignerPreviewsPrintsAndExportsABill()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            util.ExecuteStatement("delete from company_master; insert into company_master (cmp_id, cmp_name, cmp_activemode) values (1, 'Main Store', 1)");
+            util.ExecuteStatement("delete from financialyear_details; insert into financialyear_details (fyd_companyid, fyd_tranyear, fyd_startdate, fyd_enddate, fyd_isdefault) values (1, '2024', '2024-04-01', '2025-03-31', 1)");
+            int profile = db.CreateSalesProfile("Designer Laser");
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+            WithDesigner(form =>
+            {
+                OpenProfile(form, profile);
+                Ui(form, () => Field<ToolStripTextBox>(form, "TSTSeqno").Text = "77");
+                form.BeginInvoke(new Action(() => Invoke(form, "TSBFieldSelect_Click_1")));
+                CustomPrintPreviewDialog preview = null;
+                for (int i = 0; i < 100 && preview == null; i++)
+                {
+                    Thread.Sleep(100);
+                    preview = OpenForms().OfType<CustomPrintPreviewDialog>().FirstOrDefault(f => f.Visible);
+                }
+                Assert.NotNull(preview);
+                preview.Invoke(new Action(() => { preview.PrintPreviewControl.Refresh(); preview.Close(); }));
+                Ui(form, () => Invoke(form, "TSBprint_Click"));
+                Assert.NotNull(CupsPdfAfter(since));
+                Ui(form, () => Invoke(form, "toolStripButton1_Click"));
+                Assert.Single(Directory.GetFiles(Path.Combine(Environment.CurrentDirectory, "..", "Export"), "A77_501_*.pdf"));
+            });
+        }
+
+        /// <summary>
+        /// D32: the QR / Barcode setting of a box in the designer saves the box's field and size, and the box
+        /// takes the size of the sample QR code (Options QRSampleIRN, QRxdimension), which fits the page.
+        /// </summary>
+        [Fact]
+        public void QRSettingOfABoxSavesAndSizesItsSample()
+        {
+            int profile = db.CreateSalesProfile("Designer QR");
+            new DatabaseUtil().ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldName, PPD_FieldType, PPD_FieldAlaingMent, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName, PPD_textlengh, PPD_width) values (" + profile + ", '', 'Box', '', 300, 20, 1, 'Arial', 50, 50)");
+            WithDesigner(form =>
+            {
+                OpenProfile(form, profile);
+                Ui(form, () => Invoke(form, "BtnEdit_Click"));
+                PictureBox page = Field<PictureBox>(form, "PicMain");
+                Label box = null;
+                Ui(form, () =>
+                {
+                    box = page.Controls.OfType<PrjPrinter.Resources.PrnLabel>().Single(l => l.FieldType == "Box");
+                    // a right click on the box opens its menu (BoxMenu) for it
+                    MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+                    foreach (int message in new[] { 0x0204, 0x0205 })
+                    {
+                        wndProc.Invoke(box, new object[] { Message.Create(box.Handle, message, IntPtr.Zero, (IntPtr)((5 << 16) | 5)) });
+                    }
+                });
+                Exception error = null;
+                bool done = false;
+                form.BeginInvoke(new Action(() =>
+                {
+                    try
+                    {
+                        Invoke(form, "qRCodeSettingToolStripMenuItem_Click");
+                    }
+                    catch (Exception e)
+                    {
+                        error = e;
+                    }
+                    done = true;
+                }));
+                Form setting = null;
+                for (int i = 0; i < 100 && setting == null; i++)
+                {
+                    Thread.Sleep(100);
+                    setting = OpenForms().OfType<FrmQRCodeSetting>().FirstOrDefault(f => f.Visible);
+                }
+                Assert.NotNull(setting);
+                setting.Invoke(new Action(() =>
+                {
+                    Field<ComboBox>(setting, "CmbField").SelectedItem = "QRText";
+                    Field<ComboBox>(setting, "CmbSize").SelectedItem = "21x21";
+                    Field<Button>(setting, "BtnSave").PerformClick();
+                }));
+                for (int i = 0; i < 100 && !done; i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.Null(error);
+                Ui(form, () =>
+                {
+                    Assert.NotEqual(50, box.Width);
+                    Assert.Equal(box.Width, box.Height);
+                    Assert.InRange(box.Right, 0, page.Width);
+                });
+            });
+            DataTable saved = new DatabaseUtil().ExecuteQuery("select PPD_FieldName, PPD_FieldAlaingMent from PrePrint_Details where PPD_FieldType='Box' and PPD_ProfileID=" + profile);
+            Assert.Equal("QRText", saved.Rows[0]["PPD_FieldName"]);
+            Assert.Equal("21x21", saved.Rows[0]["PPD_FieldAlaingMent"]);
+        }
+
+        /// <summary>
+        /// D30: a bill printed with a laser profile (PrjPrinter.exe S SeqNo: BillPrinter.Print) on the CUPS
+        /// queue "PDF" holds every column inside the page, the Amount column at 408 included.
+        /// </summary>
+        [Fact]
+        public void LaserBillPrintHoldsEveryColumnInsideThePage()
+        {
+            int profile = db.CreateSalesProfile("Bill Laser", 0, "PDF", 1);
+            new DatabaseUtil().ExecuteStatement("update PrePrint_Details set PPD_Xpos=408 where PPD_FieldName='Amount' and PPD_ProfileID=" + profile);
+            new DatabaseUtil().ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldName, PPD_FieldType, PPD_FieldAlaingMent, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName, PPD_textlengh, PPD_width) values (" + profile + ", 'FBillno', 'Box', '', 20, 100, 1, 'Arial', 10, 150)");
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+
+            BillPrinter.Instance().Print("S", (int)PrinterDatabase.Seqno, true, PrinterDatabase.TranYear);
+
+            string pdf = CupsPdfAfter(since);
+            Assert.NotNull(pdf);
+            float width = float.Parse(Regex.Match(File.ReadAllText(pdf), @"/MediaBox\s*\[\s*0 0 ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+            List<KeyValuePair<char, float>> chars = PrintedChars(pdf);
+            string text = new string(chars.Select(c => c.Key).ToArray());
+            foreach (string shown in new[] { "A77", "INVOICE", "Paracetamol 500", "150.00", "100.00" })
+            {
+                int at = text.IndexOf(shown);
+                Assert.True(at >= 0, shown + " is not on the page");
+                Assert.InRange(chars[at + shown.Length - 1].Value, 0f, width);
+            }
+            // the barcode of the bill number (Options barxdimension) ends inside the page too
+            Assert.InRange(PrintedRightEdge(pdf), 0f, width - 1);
+        }
+
+        /// <summary>Runs Ghostscript on a PDF with the given device arguments and returns what it writes (output, then errors).</summary>
+        private static string Ghostscript(string arguments, string pdf)
+        {
+            System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo("gs", "-q -dNOPAUSE -dBATCH " + arguments + " \"" + pdf + "\"");
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.RedirectStandardError = true;
+            using (System.Diagnostics.Process gs = System.Diagnostics.Process.Start(info))
+            {
+                System.Threading.Tasks.Task<string> errors = gs.StandardError.ReadToEndAsync();
+                string output = gs.StandardOutput.ReadToEnd();
+                gs.WaitForExit();
+                return output + errors.Result;
+            }
+        }
+
+        /// <summary>The right edge (points) of everything drawn on a printed PDF's page, by Ghostscript's bbox device.</summary>
+        private static float PrintedRightEdge(string pdf)
+        {
+            return float.Parse(Regex.Match(Ghostscript("-sDEVICE=bbox", pdf), @"%%HiResBoundingBox: [\d.-]+ [\d.-]+ ([\d.-]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The characters Ghostscript reads from a printed PDF, each with the right edge of its box (points).</summary>
+        private static List<KeyValuePair<char, float>> PrintedChars(string pdf)
+        {
+            return Regex.Matches(Ghostscript("-sDEVICE=txtwrite -dTextFormat=0 -o -", pdf), "<char bbox=\"[\\d.-]+ [\\d.-]+ ([\\d.-]+) [\\d.-]+\" c=\"(.)\"/>").Cast<Match>()
+                .Select(m => new KeyValuePair<char, float>(m.Groups[2].Value[0], float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture))).ToList();
+        }
+
+        /// <summary>The pages of a PDF as Ghostscript renders them at 144 dpi (two pixels a point).</summary>
+        private static Bitmap[] RenderedPages(string pdf)
+        {
+            string stem = Path.Combine(Path.GetDirectoryName(pdf), "page");
+            Ghostscript("-sDEVICE=png16m -r144 -o \"" + stem + "%d.png\"", pdf);
+            return Directory.GetFiles(Path.GetDirectoryName(pdf), "page*.png").OrderBy(f => f.Length).ThenBy(f => f).Select(f => new Bitmap(new MemoryStream(File.ReadAllBytes(f)))).ToArray();
+        }
+
+        /// <summary>The file cups-pdf writes (~/PDF) for a job of the "PDF" queue sent since the given time, waited for.</summary>
+        private static string CupsPdfAfter(DateTime since)
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+            for (int i = 0; i < 300; i++)
+            {
+                FileInfo file = Directory.Exists(folder) ? new DirectoryInfo(folder).GetFiles("*.pdf").Where(f => f.LastWriteTimeUtc >= since && f.Length > 0).OrderBy(f => f.LastWriteTimeUtc).LastOrDefault() : null;
+                if (file != null)
+                {
+                    Thread.Sleep(500);
+                    return file.FullName;
+                }
+                Thread.Sleep(100);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Runs PrjPrinter.exe's start without arguments (the designer, company and year still unset as in a
+        /// new process) on a thread of its own, in a Bin folder of its own as 013's ProfilePrint starts it,
+        /// gives its window to steps, then closes it.
+        /// </summary>
+        private static void WithDesigner(Action<FrmNewPrintProfile> steps)
+        {
+            GlobalVariables.companyCode = 0;
+            GlobalVariables.TranYear = "";
+            string folder = Environment.CurrentDirectory;
+            string install = Path.Combine(Path.GetTempPath(), "designer-" + Guid.NewGuid().ToString("N"));
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(install, "Bin")).FullName;
+            MethodInfo main = typeof(FrmNewPrintProfile).Assembly.EntryPoint;
+            Thread ui = new Thread(() => main.Invoke(null, new object[] { new string[0] }));
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            FrmNewPrintProfile form = null;
+            try
+            {
+                for (int i = 0; i < 300 && form == null; i++)
+                {
+                    Thread.Sleep(100);
+                    form = OpenForms().OfType<FrmNewPrintProfile>().FirstOrDefault(f => f.Visible);
+                }
+                Assert.NotNull(form);
+                steps(form);
+            }
+            finally
+            {
+                if (form != null)
+                {
+                    form.Invoke(new Action(form.Close));
+                }
+                ui.Join(30000);
+                Application.SetCompatibleTextRenderingDefault(true);
+                Environment.CurrentDirectory = folder;
+                Directory.Delete(install, true);
+                GlobalVariables.companyCode = PrinterDatabase.CompanyCode;
+                GlobalVariables.TranYear = PrinterDatabase.TranYear;
+            }
+        }
+
+        private static Form[] OpenForms()
+        {
+            try
+            {
+                return Application.OpenForms.Cast<Form>().ToArray();
+            }
+            catch (InvalidOperationException)
+            {
+                return new Form[0];
+            }
+        }
+
+        /// <summary>Runs a step on the designer's own thread.</summary>
+        private static void Ui(Control form, Action step)
+        {
+            form.Invoke(step);
+        }
+
+        private static T Ui<T>(Control form, Func<T> read)
+        {
+            return (T)form.Invoke(read);
+        }
+
+        /// <summary>The designer's Open: profile kind "S", the profile, View.</summary>
+        private static void OpenProfile(FrmNewPrintProfile form, int profile)
+        {
+            Ui(form, () => Invoke(form, "TSPOpenProfile_Click"));
+            Ui(form, () =>
+            {
+                Field<ComboBox>(form, "cmdViewProfileFor").SelectedValue = "S";
+                Field<ComboBox>(form, "CmbProfile").SelectedValue = profile;
+                Invoke(form, "CmdView_Click");
+            });
+        }
+
+        /// <summary>Drags the scroll bar of the panel that scrolls the control to its end.</summary>
+        private static void ScrollToEnd(Control control)
+        {
+            Control scroller = control.Parent;
+            while (!(scroller is ScrollableControl) || !((ScrollableControl)scroller).AutoScroll)
+            {
+                scroller = scroller.Parent;
+            }
+            ((ScrollableControl)scroller).AutoScrollPosition = new Point(0, 10000);
+        }
+
         private static T Field<T>(object form, string name)
         {
-            return (T)typeof(FrmNewPrintProfile).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
         private static void Invoke(object form, string handler)

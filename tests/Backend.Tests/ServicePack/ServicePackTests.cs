@@ -1,5 +1,6 @@
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Calleria.Activation;
 using Calleria.ServicePack;
@@ -23,6 +24,8 @@ namespace Backend.Tests.ServicePack
                 string log = File.ReadAllText(install.Path_("ServicePackLog", "ServicePackLog3001.60.log"));
                 Assert.True(completed, log);
                 Assert.Contains("Service Pack Applied Successfully.", log);
+                // the grants of users_securable_setting are applied after the scripts
+                Assert.Contains("Securable Setting Process Check End", log);
                 Assert.Equal(60, install.Query("select id from sp_new").Rows[0]["id"]);
                 Assert.Equal(0, install.Query("select count(*) from sys.tables where name='sp_old'").Rows[0][0]);
                 Assert.Equal("3001.60", install.Query("select rm_version from registration_master").Rows[0]["rm_version"]);
@@ -119,18 +122,12 @@ namespace Backend.Tests.ServicePack
         }
 
         [Fact]
-        public void ApplyDownloadServicePack_AutospAppliesThePackStoredInTheDatabase()
+        public void ApplyDownloadServicePack_AutospStartsTheServicePackProgramOfThePackStoredInTheDatabase()
         {
             using (ServicePackInstall install = new ServicePackInstall())
             {
-                // the program in the install folder (where it finds Config.ini)
-                string bin = Path.GetDirectoryName(new System.Uri(typeof(Calleria.ApplyDownloadServicePack.AutoServicePackDownloadFromDB).Assembly.CodeBase).LocalPath);
-                foreach (string file in new[] { "Calleria.ApplyDownloadServicePack.exe", "Calleria.Common.dll", "GarreDor.Common.dll", "Newtonsoft.Json.dll" })
-                {
-                    File.Copy(Path.Combine(bin, file), install.Path_(file));
-                }
-                // the pack: its service pack program here records how it was started and reports success
-                ServicePackInstall.Executable(install.Write("#!/bin/sh\nhere=\"$(dirname \"$0\")/../..\"\necho \"$@\" > \"$here/started.txt\"\ntouch \"$here/ServicePackLog/ServicePack.suc\"\n", "pack", "Bin", "Calleria.ServicePack.exe"));
+                // the pack: its own service pack program in its Bin
+                CopyProgram(install, "Calleria.ServicePack.exe", "pack", "Bin");
                 install.Write("[AppSettings]\nVersion=3001.60\n", "pack", "PATCHCONFIG.INI");
                 Run("7z", "a -tzip \"" + install.Path_("pack.zip") + "\" -r \"" + install.Path_("pack") + "/*\"");
                 using (System.Data.SqlClient.SqlConnection con = new System.Data.SqlClient.SqlConnection(install.Server.ConnectionString()))
@@ -141,12 +138,167 @@ namespace Backend.Tests.ServicePack
                     cmd.ExecuteNonQuery();
                 }
 
-                Run("mono", "\"" + install.Path_("Calleria.ApplyDownloadServicePack.exe") + "\" autosp 3001.60 3001.50");
-
-                Assert.Equal("autosp", File.ReadAllText(install.Path_("started.txt")).Trim());
-                Assert.True(File.Exists(install.Path_("autopatch", "PATCHCONFIG.INI")));
-                Assert.Contains("ServicePack.suc file deleted", File.ReadAllText(install.Path_("ServicePackLog", "CalleriaApplyDownloadServicePackLog.txt")));
+                // the program ended without its success mark: the pack counts as failed
+                ApplyUntilTheServicePackStopsAtItsSetupCheck(install, "autosp 3001.60 3001.50", "autopatch", "Service Pack Status Is Failed.");
             }
+        }
+
+        [Fact]
+        public void ApplyDownloadServicePack_DownloadspStartsTheServicePackProgramTheDownloadedPackInstalled()
+        {
+            using (ServicePackInstall install = new ServicePackInstall())
+            {
+                // the downloaded pack's installer (Inno Setup, /VERYSILENT) has put the pack into the install's ServicePack folder
+                ServicePackInstall.Executable(install.Write("#!/bin/sh\nexit 0\n", "DownloadServicePack", "3001.60.exe"));
+                CopyProgram(install, "Calleria.ServicePack.exe", "ServicePack", "Bin");
+                install.Write("[AppSettings]\nVersion=3001.60\n", "ServicePack", "PATCHCONFIG.INI");
+
+                // (the pack's failure is a message of ApplyDownloadServicePack's, which keeps no log)
+                ApplyUntilTheServicePackStopsAtItsSetupCheck(install, "downloadsp", "ServicePack", null);
+            }
+        }
+
+        /// <summary>
+        /// The desktop start's version check on a client whose programs are older than the database (behind the licence
+        /// check) starts the real Calleria.ApplyDownloadServicePack.exe of &lt;install&gt;\Bin with autosp, which reads its
+        /// settings beside it (no InstallPath in this registry) and finds no pack stored in the database.
+        /// </summary>
+        [Fact]
+        public void VersionCheck_AClientOlderThanTheDatabaseStartsTheAutoServicePackProgram()
+        {
+            using (ServicePackInstall install = new ServicePackInstall())
+            {
+                CopyProgram(install, "Calleria.ApplyDownloadServicePack.exe", "Bin");
+                File.Copy(install.Path_("Config.ini"), install.Path_("Bin", "Config.ini"));
+                string log = install.Path_("Bin", "ServicePackLog", "CalleriaApplyDownloadServicePackLog.txt");
+                try
+                {
+                    Assert.False(LicenseVerification.versionCheck("3001.60", "3001.50", false));
+                    Assert.True(WaitFor(() => File.Exists(log) && File.ReadAllText(log).Contains("Auto Servicepack files not found in the table.")));
+                }
+                finally
+                {
+                    Kill(Running(install.Path_("Bin", "Calleria.ApplyDownloadServicePack.exe"), null));
+                }
+            }
+        }
+
+        /// <summary>
+        /// A completed mServer service pack (behind the licence check) starts the programs again: the desktop program
+        /// (not in the tree; a script here) and the real Calleria.Shortcut.exe of the primary install's Bin, which runs
+        /// with the libraries beside it.
+        /// </summary>
+        [Fact]
+        public void ServicePack_ACompletedMServerPackStartsTheShortcutOfThePrimaryInstall()
+        {
+            using (ServicePackInstall install = new ServicePackInstall())
+            {
+                ServicePackInstall.Executable(install.Write("#!/bin/sh\nexit 0\n", "Bin", "CalleriaSoft.exe"));
+                CopyProgram(install, "Calleria.Shortcut.exe", "Bin");
+                string shortcut = install.Path_("Bin", "Calleria.Shortcut.exe");
+                try
+                {
+                    using (Calleria.ServicePack.ServicePack form = new Calleria.ServicePack.ServicePack(Calleria.ServicePack.ServicePack.runType.mserversp, Calleria.ServicePack.ServicePack.runType.mserversp, false, install.InstallPath))
+                    {
+                        // the primary install, as the form's ReadINI finds it in the registry
+                        GarreDor.Common.GlobalVariables.PrimaryInstallationPath = install.InstallPath;
+                        Backend.Tests.Tools.ToolsDatabase.Call(form, "runProductExe");
+                    }
+                    Assert.True(WaitFor(() => Running(shortcut, install.Path_("Bin", "GarreDor.Common.dll")).Length > 0));
+                }
+                finally
+                {
+                    Kill(Running(shortcut, null));
+                }
+            }
+        }
+
+        /// <summary>The processes running the program (its path on their command line), with the file loaded when one is given.</summary>
+        private static int[] Running(string program, string loaded)
+        {
+            System.Collections.Generic.List<int> ids = new System.Collections.Generic.List<int>();
+            foreach (string dir in Directory.GetDirectories("/proc"))
+            {
+                int id;
+                try
+                {
+                    if (int.TryParse(Path.GetFileName(dir), out id) && File.ReadAllText(Path.Combine(dir, "cmdline")).Contains(program)
+                        && (loaded == null || File.ReadAllText(Path.Combine(dir, "maps")).Contains(loaded)))
+                    {
+                        ids.Add(id);
+                    }
+                }
+                catch (IOException) { } catch (System.UnauthorizedAccessException) { }
+            }
+            return ids.ToArray();
+        }
+
+        private static void Kill(int[] ids)
+        {
+            foreach (int id in ids)
+            {
+                try { System.Diagnostics.Process.GetProcessById(id).Kill(); } catch (System.ArgumentException) { }
+            }
+        }
+
+        /// <summary>A program of the test's bin with the libraries it loads, copied into a folder of the install.</summary>
+        private static void CopyProgram(ServicePackInstall install, string program, params string[] folder)
+        {
+            string bin = Path.GetDirectoryName(new System.Uri(typeof(Calleria.ApplyDownloadServicePack.AutoServicePackDownloadFromDB).Assembly.CodeBase).LocalPath);
+            Directory.CreateDirectory(install.Path_(folder));
+            foreach (string file in new[] { program, "Calleria.Common.dll", "GarreDor.Common.dll", "Newtonsoft.Json.dll", "System.Resources.Extensions.dll",
+                "System.Memory.dll", "System.Buffers.dll", "System.Numerics.Vectors.dll", "System.Runtime.CompilerServices.Unsafe.dll" })
+            {
+                File.Copy(Path.Combine(bin, file), Path.Combine(install.Path_(folder), file));
+            }
+        }
+
+        /// <summary>
+        /// Runs Calleria.ApplyDownloadServicePack.exe (in the install folder, which the setup's registry value InstallPath names)
+        /// with the arguments until the real Calleria.ServicePack.exe it starts from &lt;install&gt;\&lt;packFolder&gt;\Bin has run up to
+        /// its setup and licence check (this install's setup is not completed), whose message waits for the user; the user
+        /// closes it, the program ends, and ApplyDownloadServicePack's log shows thenLogged (when given).
+        /// </summary>
+        private static void ApplyUntilTheServicePackStopsAtItsSetupCheck(ServicePackInstall install, string arguments, string packFolder, string thenLogged)
+        {
+            CopyProgram(install, "Calleria.ApplyDownloadServicePack.exe");
+            // Mono's file registry, one of the test's own
+            install.Write("<values>\n<value name=\"InstallPath\"\ntype=\"string\">" + install.InstallPath + "</value>\n</values>\n", "registry", "LocalMachine", "software", "calleriasoft", "values.xml");
+            System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("mono", "\"" + install.Path_("Calleria.ApplyDownloadServicePack.exe") + "\" " + arguments) { UseShellExecute = false };
+            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = install.Path_("registry");
+            string servicePackLog = install.Path_("ServicePackLog", "ServicePack.log"), applyLog = install.Path_("ServicePackLog", "CalleriaApplyDownloadServicePackLog.txt");
+            System.Func<string> logs = () => File.Exists(applyLog) ? File.ReadAllText(applyLog) : "";
+            using (System.Diagnostics.Process apply = System.Diagnostics.Process.Start(start))
+            {
+                try
+                {
+                    Assert.True(WaitFor(() => File.Exists(servicePackLog) && File.ReadAllText(servicePackLog).Contains("Please Complete the Setup Process")), logs());
+                    foreach (string dir in Directory.GetDirectories("/proc"))
+                    {
+                        string commandLine = "";
+                        try { commandLine = File.ReadAllText(Path.Combine(dir, "cmdline")); } catch (IOException) { } catch (System.UnauthorizedAccessException) { }
+                        if (commandLine.Contains(install.Path_(packFolder, "Bin", "Calleria.ServicePack.exe")))
+                        {
+                            System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
+                        }
+                    }
+                    Assert.True(thenLogged == null || WaitFor(() => logs().Contains(thenLogged)), logs());
+                }
+                finally
+                {
+                    apply.Kill();
+                }
+            }
+        }
+
+        private static bool WaitFor(System.Func<bool> done)
+        {
+            System.Diagnostics.Stopwatch wait = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && wait.Elapsed.TotalSeconds < 180)
+            {
+                System.Threading.Thread.Sleep(500);
+            }
+            return done();
         }
 
         [Fact]
@@ -178,6 +330,42 @@ namespace Backend.Tests.ServicePack
                 Assert.Equal("calleria_V5", config.GetSetting("Config", "SqlDatabaseName"));
                 Assert.Equal("127.0.0.1," + install.Server.Port, config.GetSetting("Config", "ServerName"));
                 wizard.Dispose();
+            }
+        }
+
+        [Fact]
+        public void MVerticalSetup_ARefusedCrmLoginLeavesTheLoginOpenForAnotherTry()
+        {
+            using (ServicePackInstall install = new ServicePackInstall())
+            {
+                int crmPort = Backend.Tests.SqlServer.StandInServer.FreePort();
+                System.Diagnostics.Process crm = Backend.Tests.SqlServer.StandInServer.Start("dotnet", "\"" + Backend.Tests.SqlServer.StandInServer.BuildStub("CRMServer", "servicepack-tests", "CRMServerStandIn.dll") + "\" --port " + crmPort, "listening");
+                try
+                {
+                    File.WriteAllText(install.Path_("SetupConfig.ini"), File.ReadAllText(install.Path_("SetupConfig.ini")).Replace("CrmUrl=127.0.0.1:8290", "CrmUrl=127.0.0.1:" + crmPort));
+                    // the user: signs in once (the CRM server refuses), closes the refusal, then gives up on the login window
+                    System.Collections.Generic.List<string> seen = new System.Collections.Generic.List<string>();
+                    using (Timer user = new Timer() { Interval = 200 })
+                    {
+                        user.Tick += (s, e) =>
+                        {
+                            Form message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && !(f is CRMLogin));
+                            CRMLogin login = Application.OpenForms.OfType<CRMLogin>().FirstOrDefault();
+                            if (message != null) { seen.Add("refused"); message.Close(); }
+                            // clicked from the message loop, as the user's click comes (Mono's timer does not tick inside its own tick)
+                            else if (login != null && seen.Count == 0) { seen.Add("sign in"); login.BeginInvoke((System.Action)((Button)login.AcceptButton).PerformClick); }
+                            else if (login != null && seen.Count == 2) { seen.Add("still open"); login.Close(); }
+                        };
+                        user.Start();
+                        // as the program's start asks for it
+                        Assert.False(LoginCRM.LoginScreen(LoginCRM.loginType.Setup, "4", false));
+                    }
+                    Assert.Equal(new[] { "sign in", "refused", "still open" }, seen);
+                }
+                finally
+                {
+                    crm.Kill();
+                }
             }
         }
 

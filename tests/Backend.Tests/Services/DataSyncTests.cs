@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using Calleria.DataSync;
 using Calleria.Tools.Common;
 using Xunit;
@@ -34,6 +38,54 @@ namespace Backend.Tests.Services
             foreach (string field in fields)
             {
                 install.Execute("insert into DataSync_Field_List (Dsfl_table_prefix, Dsfl_dstl_id, Dsfl_source_fieldname, Dsfl_destination_fieldname) values ('dstl', " + id + ", '" + field + "', '" + field + "')");
+            }
+        }
+
+        /// <summary>
+        /// The service started by the README's command (S3) where the machine has no display, as a service host: its
+        /// web-order sync builds WinForms controls (dataSync's log box), which need one, so the start gives it one.
+        /// </summary>
+        [Fact]
+        public void ReadmeStartGivesTheServiceADisplay()
+        {
+            string command = File.ReadAllLines(Path.Combine(Backend.Tests.SqlServer.StandInServer.Root, "README.md"))
+                .Single(l => l.StartsWith("| DataSync service IxreVia (S3) |")).Split('`')[1];
+            // the program's folder (the command's -d:) with this install's settings, and a lock file of its own
+            string program = Regex.Match(command, "-d:(\\S+)").Groups[1].Value.Replace("bin/Debug", Path.Combine("bin", Environment.GetEnvironmentVariable("BUILD_SLOT") ?? "", "Debug"));
+            string folder = Path.Combine(install.InstallPath, "DataSyncService");
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(Path.Combine(Backend.Tests.SqlServer.StandInServer.Root, program)))
+            {
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            }
+            File.Copy(Path.Combine(install.InstallPath, "Config.ini"), Path.Combine(folder, "Config.ini"), true);
+            File.Copy(Path.Combine(install.InstallPath, "SetupConfig.ini"), Path.Combine(folder, "SetupConfig.ini"), true);
+            command = Regex.Replace(command, "-d:\\S+", "-d:" + folder);
+            command = Regex.Replace(command, "-l:\\S+", "-l:" + Path.Combine(folder, "ixrevia.lock"));
+
+            ProcessStartInfo start = new ProcessStartInfo("/bin/sh", "-c '" + command + "'") { UseShellExecute = false };
+            start.EnvironmentVariables.Remove("DISPLAY");
+            Process.Start(start).Dispose();
+            int service = 0;
+            try
+            {
+                for (int i = 0; i < 120 && service == 0; i++)
+                {
+                    System.Threading.Thread.Sleep(500);
+                    foreach (string dir in Directory.GetDirectories("/proc"))
+                    {
+                        string commandLine = "";
+                        try { commandLine = File.ReadAllText(Path.Combine(dir, "cmdline")); } catch (Exception) { }
+                        if (commandLine.Contains("mono-service.exe") && commandLine.Contains(folder)) { service = int.Parse(Path.GetFileName(dir)); }
+                    }
+                }
+                Assert.NotEqual(0, service);
+                Assert.Contains(File.ReadAllText("/proc/" + service + "/environ").Split('\0'), v => v.StartsWith("DISPLAY="));
+            }
+            finally
+            {
+                // ended as a mono-service service is (SIGTERM); xvfb-run ends with it
+                if (service != 0) { Process.Start("kill", service.ToString()).WaitForExit(); }
             }
         }
 

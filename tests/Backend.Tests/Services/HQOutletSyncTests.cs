@@ -67,6 +67,24 @@ namespace Backend.Tests.Services
             Assert.Equal(9L, Convert.ToInt64(install.Query("select hodh_last_recived_timestamp_value from hq_outlet_datasync_header where hodh_id=1").Rows[0][0]));
         }
 
+        /// <summary>
+        /// The service's fetch timer (HQOutletDataSyncGet.Start, behind the outlet-licence check) goes on to the HQ setting
+        /// only when the outlet's registered id is the one the HQ data-sync database keeps (Options 'hqoutletdb').
+        /// </summary>
+        [Fact]
+        public void GetTimerTakesTheSettingsIntervalWhenTheOutletIdMatchesTheHQDatabase()
+        {
+            install.Execute("delete from company_master; delete from options where optname = 'hqoutletdb'; delete from hq_outlet_datasync_setting; " +
+                "insert into company_master (cmp_id, cmp_name, cmp_outlet_registered_id) values (1, 'Outlet', 900); insert into options (optname, optid) values ('hqoutletdb', 900); " +
+                "insert into hq_outlet_datasync_setting (hods_id, hods_crm_customer_id, hods_base_url, hods_interval_minute, hods_active) values (1, 900, '" + install.Url(install.HQPort) + "', 5, 0)");
+            System.Threading.Thread thread = null;
+            double interval = 0;
+
+            new HQOutletDataSyncGet().Start(ref thread, ref interval);
+
+            Assert.True(interval == 300000, install.Logs());
+        }
+
         /// <summary>The Get pass saves the HQ rows it has not had yet: a known key is updated, a new one inserted.</summary>
         [Fact]
         public void GetPassUpsertsTheRowsFromHQ()

@@ -10,7 +10,7 @@ namespace Backend.Tests.Shortcut
 {
     public class ShortcutLauncherTests
     {
-        private static Button Entry(Shartcut launcher, string caption)
+        internal static Button Entry(Shartcut launcher, string caption)
         {
             return launcher.Controls[0].Controls.Cast<Button>().Single(b => b.Text == caption);
         }

@@ -71,20 +71,16 @@ namespace Backend.Tests.Shortcut
         [Fact]
         public void PortListenerShowsTheSqlInstanceNetworkSettingsAndAppliesANewTcpPort()
         {
+            // A machine without SQL Server's keys (HKLM is Mono's file registry here): the stand-in's start writes the
+            // instance's network keys and the SQL Browser key as SQL Server setup writes them.
+            const string instance = @"SOFTWARE\Microsoft\Microsoft SQL Server\MSSQL15.GARBEVAN";
+            const string netLib = instance + @"\MSSQLServer\SuperSocketNetLib";
+            const string browser = @"SYSTEM\CurrentControlSet\services\SQLBrowser";
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Microsoft SQL Server", false);
+            Registry.LocalMachine.DeleteSubKeyTree(browser, false);
             // The stand-in's SQL Browser (UDP 1434) tells SqlClient the port of the panel's instance (localhost\garbevan).
             using (ToolsDatabase db = new ToolsDatabase(true, 1434))
             {
-                // The instance's network keys as SQL Server setup writes them (HKLM is Mono's file registry here).
-                const string instance = @"SOFTWARE\Microsoft\Microsoft SQL Server\MSSQL15.GARBEVAN";
-                const string netLib = instance + @"\MSSQLServer\SuperSocketNetLib";
-                const string browser = @"SYSTEM\CurrentControlSet\services\SQLBrowser";
-                bool hadSqlServer = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server") != null;
-                Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\Instance Names\SQL").SetValue("GARBEVAN", "MSSQL15.GARBEVAN");
-                Registry.LocalMachine.CreateSubKey(netLib + @"\Sm").SetValue("Enabled", 1);
-                Registry.LocalMachine.CreateSubKey(netLib + @"\Np").SetValue("Enabled", 0);
-                Registry.LocalMachine.CreateSubKey(netLib + @"\Tcp").SetValue("Enabled", 1);
-                Registry.LocalMachine.CreateSubKey(netLib + @"\Tcp\IPAll").SetValue("TcpDynamicPorts", db.Server.Port.ToString());
-                Registry.LocalMachine.CreateSubKey(browser).SetValue("Start", 2);
                 // Connections to localhost\garbevan that failed before (no browser then) leave SqlClient's pool refusing for a while.
                 System.Data.SqlClient.SqlConnection.ClearAllPools();
                 try
@@ -115,15 +111,7 @@ namespace Backend.Tests.Shortcut
                 }
                 finally
                 {
-                    if (hadSqlServer)
-                    {
-                        Registry.LocalMachine.DeleteSubKeyTree(instance, false);
-                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\Instance Names\SQL").DeleteValue("GARBEVAN", false);
-                    }
-                    else
-                    {
-                        Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Microsoft SQL Server", false);
-                    }
+                    Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Microsoft SQL Server", false);
                     Registry.LocalMachine.DeleteSubKeyTree(browser, false);
                 }
             }

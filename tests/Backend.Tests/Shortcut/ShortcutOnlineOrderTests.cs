@@ -61,6 +61,9 @@ namespace Backend.Tests.Shortcut
                     DataGridViewRow today = channel.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["scriptid"].Value == "1");
                     Assert.Equal("Today Order Status For Billed/Recived", today.HeaderCell.Value);
                     Assert.Equal("1/2", today.Cells["datacount"].Value);
+                    // on screen: the count's cell lies inside its channel's grid
+                    System.Drawing.Rectangle count = channel.GetCellDisplayRectangle(today.Cells["datacount"].ColumnIndex, today.Index, false);
+                    Assert.True(count.Width > 0 && count.Right <= channel.Width, count + " in a grid " + channel.Width + " wide");
 
                     // The double-click runs the row's report for the channel in a detail window.
                     string[] orders = null;

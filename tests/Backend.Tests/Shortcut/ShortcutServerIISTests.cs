@@ -36,6 +36,11 @@ namespace Backend.Tests.Shortcut
             GlobalVariables.SubApplicationInstallationPath = install;
             GlobalVariables.ConnectionString = "";
             GlobalVariables.ReadINI();
+            // the window shows what the site's background collector has published: wait for its first pass
+            for (int i = 0; i < 40 && global::ObsaRen.ServerIISDataContract.json_To_objServerInformation(new global::ObsaRen.ServerIISRequest().ServerInformationDetail()).Version == 0; i++)
+            {
+                System.Threading.Thread.Sleep(1000);
+            }
             try
             {
                 using (Shartcut launcher = new Shartcut())
@@ -50,7 +55,7 @@ namespace Backend.Tests.Shortcut
                         Assert.Equal("SQL Server Version", rows[0].HeaderCell.Value);
                         global::ObsaRen.objServerInformation reported = global::ObsaRen.ServerIISDataContract.json_To_objServerInformation(new global::ObsaRen.ServerIISRequest().ServerInformationDetail());
                         Assert.Equal(reported.Version.ToString(), rows[0].Cells["value"].Value.ToString());
-                        Assert.Equal(site.SitePath, rows[2].Cells["value"].Value.ToString());
+                        Assert.Equal(site.InstallPath, rows[2].Cells["value"].Value.ToString());
                         Assert.StartsWith("SQL service started date ", rows.Last().Cells["value"].Value.ToString());
                     }
                 }

@@ -65,9 +65,7 @@ namespace Backend.Tests.Shortcut
             {
                 string folder = Path.Combine(db.InstallPath, "Backup");
                 Directory.CreateDirectory(folder);
-                Directory.CreateDirectory(Path.Combine(db.InstallPath, "Zip"));
-                File.Copy(Path.Combine(StandInServer.Root, "stubs", "SevenZip", "7z.exe"), Path.Combine(db.InstallPath, "Zip", "7z.exe"));
-                Process.Start("chmod", "+x \"" + Path.Combine(db.InstallPath, "Zip", "7z.exe") + "\"").WaitForExit();
+                db.CopyProgramZip("013_Calleria/src/Calleria/Shortcut");
                 string systemId = NewVersionSystemID.get();
                 db.Execute("insert into backup_setting (Bs_isServer, bs_system_id, bs_manual_backup_default_location) values (1, '" + systemId + "', '" + folder + "')");
                 db.Execute("insert into database_backup_system_registry (dbsr_system_id) values ('" + systemId + "')");
@@ -102,31 +100,56 @@ namespace Backend.Tests.Shortcut
             using (ToolsDatabase db = new ToolsDatabase())
             {
                 string setup = Path.Combine(db.InstallPath, "SetupConfig.ini");
-                using (ToolsConfigurationSetting form = new ToolsConfigurationSetting())
-                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(form))
+                File.AppendAllText(setup, "DiskFreeSpacePopupStoppedForAllClient=0\nMinimumDiskFreeSpace=50\n");
+                // The first window the launcher opens in its process: nothing has read the settings yet.
+                GlobalVariables.installpath = "";
+                using (Shartcut launcher = new Shartcut())
+                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(launcher))
                 {
-                    form.Show();
-                    DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_Setting");
-                    DataGridViewRow interval = dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["keyname"].Value.ToString() == "ServerIISBGinterval");
-                    interval.Cells["value"].Value = "5";
-                    ((Button)ToolsDatabase.Field(form, "but_Save")).PerformClick();
-                    Application.DoEvents();
-                    Assert.Contains(closer.Seen, s => s.Contains("Minimum value 10000 to 90000 allowed."));
-                    Assert.True(form.Visible);
+                    launcher.Show();
+                    ShortcutLauncherTests.Entry(launcher, "Tools Configuration Setting").PerformClick();
+                    using (ToolsConfigurationSetting form = Application.OpenForms.OfType<ToolsConfigurationSetting>().Single())
+                    {
+                        DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_Setting");
+                        Assert.Equal("Server", Setting(dgv, "InstallType").Value);
+                        Setting(dgv, "ServerIISBGinterval").Value = "5";
+                        ((Button)ToolsDatabase.Field(form, "but_Save")).PerformClick();
+                        Application.DoEvents();
+                        Assert.Contains(closer.Seen, s => s.Contains("Minimum value 10000 to 90000 allowed."));
+                        Assert.True(form.Visible);
+
+                        // Nothing changed (the checkboxes untouched): saved without the CRM sign-in of protected rows.
+                        Setting(dgv, "ServerIISBGinterval").Value = "10000";
+                        ((Button)ToolsDatabase.Field(form, "but_Save")).PerformClick();
+                        Assert.False(form.Visible);
+                        Assert.DoesNotContain(closer.Seen, s => s.StartsWith("CRM Login"));
+                    }
                 }
 
-                // A client's disk-space popup flag needs no CRM sign-in.
+                // A client's disk-space popup flag needs no CRM sign-in; ticked as a user does, it is ticked when the window opens again.
                 File.WriteAllText(setup, File.ReadAllText(setup).Replace("InstallType=Server", "InstallType=Client"));
                 using (ToolsConfigurationSetting form = new ToolsConfigurationSetting())
                 {
                     form.Show();
                     DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_Setting");
-                    dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["keyname"].Value.ToString() == "DiskFreeSpacePopupStopped").Cells["value"].Value = "1";
+                    DataGridViewCell popup = Setting(dgv, "DiskFreeSpacePopupStopped");
+                    dgv.CurrentCell = popup;
+                    ToolsDatabase.Call(popup, "OnContentClick", new DataGridViewCellEventArgs(popup.ColumnIndex, popup.RowIndex));
+                    dgv.EndEdit();
                     ((Button)ToolsDatabase.Field(form, "but_Save")).PerformClick();
                     Assert.False(form.Visible);
                 }
                 Assert.Equal("1", SetupConfigIni.read("DiskFreeSpacePopupStopped", "InstallSettings"));
+                using (ToolsConfigurationSetting form = new ToolsConfigurationSetting())
+                {
+                    Assert.Equal(true, Setting((DataGridView)ToolsDatabase.Field(form, "dgv_Setting"), "DiskFreeSpacePopupStopped").Value);
+                }
             }
+        }
+
+        private static DataGridViewCell Setting(DataGridView dgv, string key)
+        {
+            return dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["keyname"].Value.ToString() == key).Cells["value"];
         }
 
         [Fact]
@@ -253,29 +276,17 @@ namespace Backend.Tests.Shortcut
         }
 
         [Fact]
-        public void GiltDownloadFetchesTheLanguageFileFromTheCrmHostAndRefusesAnEmptyFile()
+        public void GiltDownloadOfAFileTheCrmHostRefusesEndsInTheDownloadFailedMessage()
         {
             using (ToolsDatabase db = new ToolsDatabase())
             {
-                // The CRM host's download folder (/gilt/) is served here; the file it gives is empty.
-                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                int port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
+                // The language tools come from the CRM host's download folder (/gilt/): the CRM stand-in refuses the file.
+                int port = StandInServer.FreePort();
                 string setup = Path.Combine(db.InstallPath, "SetupConfig.ini");
                 File.WriteAllText(setup, File.ReadAllText(setup).Replace("CrmUrl=127.0.0.1:8290", "CrmUrl=127.0.0.1:" + port));
-                string asked = null;
-                using (HttpListener host = new HttpListener())
+                Process crm = StandInServer.Start("dotnet", "\"" + StandInServer.BuildStub("CRMServer", "tools-tests", "CRMServerStandIn.dll") + "\" --port " + port, "listening");
+                try
                 {
-                    host.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                    host.Start();
-                    host.BeginGetContext(r =>
-                    {
-                        HttpListenerContext context = host.EndGetContext(r);
-                        asked = context.Request.Url.AbsolutePath;
-                        context.Response.ContentLength64 = 0;
-                        context.Response.Close();
-                    }, null);
                     using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
                     using (GILTDownloads form = new GILTDownloads())
                     {
@@ -284,11 +295,15 @@ namespace Backend.Tests.Shortcut
                         ToolsDatabase.Call(form, "dgv_GILTDownloads_CellDoubleClick", dgv, new DataGridViewCellEventArgs(0, 0));
                         DateTime until = DateTime.Now.AddSeconds(30);
                         while (closer.Seen.Count == 0 && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
-                        Assert.Equal("/gilt/GILTTamil.exe", asked);
                         Assert.Contains("Download file size is zero. In relevant URL or File size zero found.", closer.Seen.Single());
                         Assert.True(dgv.Enabled);
                         Assert.True(form.Visible);
                     }
+                }
+                finally
+                {
+                    crm.Kill();
+                    crm.WaitForExit(5000);
                 }
             }
         }

@@ -83,6 +83,30 @@ namespace Backend.Tests.SqlServer
         }
 
         /// <summary>
+        /// SQL Server binds a procedure's arguments strictly: a name it does not declare fails (8145), so do too many
+        /// values (8144) and a parameter without default left out or sent as null (201); sp_executesql takes its values
+        /// by position after @stmt and @params too.
+        /// </summary>
+        [Fact]
+        public void ProcedureArgumentsBindAsSqlServerBindsThem()
+        {
+            using (System.Data.SqlClient.SqlConnection con = new System.Data.SqlClient.SqlConnection(sql.ConnectionString()))
+            {
+                con.Open();
+                new System.Data.SqlClient.SqlCommand("create procedure usp_test_args @a int, @b varchar(10) = 'none' as select cast(@a as varchar(10)) + @b", con).ExecuteNonQuery();
+                System.Data.SqlClient.SqlCommand call = new System.Data.SqlClient.SqlCommand("usp_test_args", con) { CommandType = CommandType.StoredProcedure };
+                call.Parameters.AddWithValue("@a", 1);
+                call.Parameters.AddWithValue("@c", "x");
+                Assert.Equal(8145, Assert.Throws<System.Data.SqlClient.SqlException>(() => call.ExecuteScalar()).Number);
+                call.Parameters.RemoveAt(1);
+                call.Parameters[0].Value = null;
+                Assert.Equal(201, Assert.Throws<System.Data.SqlClient.SqlException>(() => call.ExecuteScalar()).Number);
+                Assert.Equal(8144, Assert.Throws<System.Data.SqlClient.SqlException>(() => new System.Data.SqlClient.SqlCommand("exec usp_test_args 1, 'b', 3", con).ExecuteScalar()).Number);
+                Assert.Equal("7x", new System.Data.SqlClient.SqlCommand("exec sp_executesql N'exec usp_test_args @p, @q', N'@p int, @q varchar(10)', 7, 'x'", con).ExecuteScalar());
+            }
+        }
+
+        /// <summary>
         /// SQL Server's implicit conversions the code leans on: a datetime minus a number of days is a datetime
         /// (getdate()-1 on the web order home page), and 'True'/'False' strings written to or compared with a bit
         /// column are 1/0 (checkbox values concatenated into the SQL, or passed as nvarchar parameters).

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Backend.Tests.Tools;
 using GarreDor.Common;
@@ -113,6 +114,35 @@ namespace Backend.Tests.Tally
                 Assert.Equal(1500m, CommonUtil.ConvertToDecimal(clear.Rows[0]["Withdrawal"]));
                 Assert.Equal(2500m, CommonUtil.ConvertToDecimal(clear.Rows[1]["Deposit"]));
                 Assert.Equal("NEFT IN", clear.Rows[1]["Description"]);
+            }
+        }
+
+        /// <summary>
+        /// D28: a new sales-order import profile saved on the order mapping screen stores every column with its
+        /// sheet column under the profile id the save hands back (its dynamic read of that id ran under Mono).
+        /// </summary>
+        [Fact]
+        public void OrderMappingSavesEveryColumn()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            using (FrmOrderMap form = new FrmOrderMap())
+            {
+                form.Show();
+                ((ComboBox)ToolsDatabase.Field(form, "CboTransaction")).SelectedValue = "SO";
+                ToolsDatabase.Call(form, "CmdLoad_Click", null, EventArgs.Empty);
+                DataTable columns = (DataTable)((DataGridView)ToolsDatabase.Field(form, "DgvMapColumn")).DataSource;
+                foreach (DataRow dr in columns.Rows)
+                {
+                    dr["MapColumn"] = "Sheet " + dr["PIC_ColumnName"];
+                }
+                ((TextBox)ToolsDatabase.Field(form, "TxtProfileName")).Text = "Chemist orders";
+                List<string> messages = TallyServer.MessagesOf(() => ToolsDatabase.Call(form, "CmdSave_Click", null, EventArgs.Empty));
+
+                Assert.Equal(new[] { "Saved..!" }, messages);
+                Assert.Equal("1", ((TextBox)ToolsDatabase.Field(form, "TxtProfileID")).Text);
+                DataTable saved = db.Query("select OIH_ColumnName, OIH_MapColumn from OrdImt_Mapping where OIH_ProfileID=1 and OIH_ProfileFor='SO'");
+                Assert.Equal(columns.Rows.Count, saved.Rows.Count);
+                Assert.All(saved.Rows.Cast<DataRow>(), r => Assert.Equal("Sheet " + r["OIH_ColumnName"], r["OIH_MapColumn"]));
             }
         }
 

@@ -2,7 +2,6 @@ extern alias backupnotify;
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Data.SqlClient;
 using System.Diagnostics;
@@ -10,6 +9,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Backend.Tests.ObsaRen;
+using Backend.Tests.SqlServer;
 using GarreDor.Common;
 using ObsaRen;
 using Xunit;
@@ -21,43 +21,104 @@ namespace Backend.Tests.Tools
     [Collection("Tools forms")]
     public class BackupNotifyTests
     {
+        /// <summary>ServerIIS (the ObsaRen site) on the install's ServerIISPort, answering each request path with answer(path).</summary>
+        private static HttpListener ServerIIS(ToolsDatabase db, Func<string, string> answer)
+        {
+            int port = StandInServer.FreePort();
+            File.WriteAllText(Path.Combine(db.InstallPath, "SetupConfig.ini"), File.ReadAllText(Path.Combine(db.InstallPath, "SetupConfig.ini")).Replace("ServerIISPort=9293", "ServerIISPort=" + port));
+            HttpListener serverIIS = new HttpListener();
+            serverIIS.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            serverIIS.Start();
+            new Thread(() =>
+            {
+                while (serverIIS.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = serverIIS.GetContext(); } catch { return; }
+                    byte[] body = Encoding.UTF8.GetBytes(answer(context.Request.Url.AbsolutePath));
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            return serverIIS;
+        }
+
         [Fact]
         public void ServerShowsTheDiskSpacePopupEvenWhenStoppedForAllClients()
         {
             using (ToolsDatabase db = new ToolsDatabase(isServer: true))
-            using (HttpListener serverIIS = new HttpListener())
+            // the disk-space check: low space, popup stopped for all clients
+            using (ServerIIS(db, path => path.EndsWith("/ServerDiskFreeSpaceCheck")
+                ? "{\"MinimumDiskFreeSpace\":10,\"DiskFreeSpacePopupStoppedForAllClient\":true,\"PopupMessage\":\"Only 2 GB free on drive C.\",\"Error\":false,\"Message\":\"\"}"
+                : "{}"))
+            using (BackupNotifyForm form = new BackupNotifyForm())
+            using (new ToolsDatabase.DialogCloser(form))
             {
-                // ServerIIS (the ObsaRen site) answers the disk-space check: low space, popup stopped for all clients.
-                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                int port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-                File.WriteAllText(Path.Combine(db.InstallPath, "SetupConfig.ini"), File.ReadAllText(Path.Combine(db.InstallPath, "SetupConfig.ini")).Replace("ServerIISPort=9293", "ServerIISPort=" + port));
-                serverIIS.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                serverIIS.Start();
-                new Thread(() =>
-                {
-                    while (serverIIS.IsListening)
-                    {
-                        HttpListenerContext context;
-                        try { context = serverIIS.GetContext(); } catch { return; }
-                        string json = context.Request.Url.AbsolutePath.EndsWith("/ServerDiskFreeSpaceCheck")
-                            ? "{\"MinimumDiskFreeSpace\":10,\"DiskFreeSpacePopupStoppedForAllClient\":true,\"PopupMessage\":\"Only 2 GB free on drive C.\",\"Error\":false,\"Message\":\"\"}"
-                            : "{}";
-                        byte[] body = Encoding.UTF8.GetBytes(json);
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                        context.Response.Close();
-                    }
-                }) { IsBackground = true }.Start();
+                ToolsDatabase.Call(form, "timer1_Tick", null, EventArgs.Empty);
 
+                Assert.True((bool)ToolsDatabase.Field(form, "ThisIsDiskFreeSpaceCheckPopup"));
+                Assert.Equal("Server Alert Information...", form.Text);
+            }
+        }
+
+        [Fact]
+        public void ServerFindsIISRunningWhileItsSiteAnswers()
+        {
+            using (ToolsDatabase db = new ToolsDatabase(isServer: true))
+            {
+                // no disk-space popup, no backup reminder: the tick goes on to its IIS (W3SVC) check
+                using (ServerIIS(db, path => "{}"))
                 using (BackupNotifyForm form = new BackupNotifyForm())
                 using (new ToolsDatabase.DialogCloser(form))
                 {
                     ToolsDatabase.Call(form, "timer1_Tick", null, EventArgs.Empty);
-
-                    Assert.True((bool)ToolsDatabase.Field(form, "ThisIsDiskFreeSpaceCheckPopup"));
-                    Assert.Equal("Server Alert Information...", form.Text);
                 }
+                string[] logs = Directory.GetFiles(db.InstallPath, "BackupDownloadLog.txt", SearchOption.AllDirectories);
+                Assert.NotEmpty(logs);
+                Assert.DoesNotContain(logs, log => File.ReadAllText(log).Contains("Windows IIS service"));
+            }
+        }
+
+        [Fact]
+        public void ServerManualBackupZipsTheDatabaseIntoItsFolder()
+        {
+            using (ToolsDatabase db = new ToolsDatabase(isServer: true))
+            {
+                db.CopyProgramZip("024_Calleria/src/Calleria/BackupNotify");
+                string folder = Path.Combine(db.InstallPath, "Backup");
+                Directory.CreateDirectory(folder);
+                string systemId = Calleria.Activation.NewVersionSystemID.get();
+                db.Execute("insert into backup_setting (Bs_isServer, bs_system_id, bs_manual_backup_default_location) values (1, '" + systemId + "', '" + folder + "')");
+                db.Execute("insert into database_backup_system_registry (dbsr_system_id) values ('" + systemId + "')");
+
+                using (BackupNotifyForm form = new BackupNotifyForm())
+                using (new ToolsDatabase.DialogCloser(form))
+                {
+                    // The reminder's button on the server: the folder dialog (left at the default folder), then the backup runs on.
+                    ToolsDatabase.Call(form, "butLatter_Click", null, EventArgs.Empty);
+                    Stopwatch wait = Stopwatch.StartNew();
+                    while (!folder.Equals(db.Query("select bs_manual_backup_save_location from backup_setting").Rows[0][0]) && wait.Elapsed.TotalSeconds < 120)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(200);
+                    }
+                }
+                Assert.Single(Directory.GetFiles(folder, "mnu_calleria_*.zip"));
+            }
+        }
+
+        /// <summary>
+        /// The date-changed alert compares the dates the main program recorded with the server's date
+        /// (ApplicationCommon.GetServerDateTime); the alert itself needs the main program running.
+        /// </summary>
+        [Fact]
+        public void ServerDateForTheDateChangedAlertIsTheServersToday()
+        {
+            using (new ToolsDatabase())
+            {
+                string today = Calleria.Tools.Common.ApplicationCommon.GetServerDateTime(Calleria.Tools.Common.ApplicationCommon.ServerDateTimeFormat.ymd);
+
+                Assert.Equal(DateTime.Today, DateTime.Parse(today, System.Globalization.CultureInfo.InvariantCulture).Date);
             }
         }
 
@@ -71,12 +132,10 @@ namespace Backend.Tests.Tools
                 string config = Path.Combine(db.InstallPath, "Config.ini");
                 File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "ServerName=.*", "ServerName=" + new SqlConnectionStringBuilder(site.ConnectionString).DataSource));
                 GlobalVariables.ReadINI();
-                // The setup's IIS virtual directory "backupdb" of the VServerIIS site (<install>\ServerIIS\backupdb).
-                string backupdb = Path.Combine(site.SitePath, "ServerIIS", "backupdb");
-                Directory.CreateDirectory(backupdb);
-                Process.Start("ln", "-s \"" + backupdb + "\" \"" + Path.Combine(site.SitePath, "backupdb") + "\"").WaitForExit();
+                string backupdb = Path.Combine(site.SitePath, "backupdb");
                 // The site's background collector (online orders, disk space) is not part of this job: it stays paused.
-                File.WriteAllText(Path.Combine(site.SitePath, "SetupConfig.ini"), "[InstallSettings]\nServerIISBGStopped=1\n");
+                string setup = Path.Combine(site.InstallPath, "SetupConfig.ini");
+                File.WriteAllText(setup, File.ReadAllText(setup).Replace("ServerIISBGStopped=0", "ServerIISBGStopped=1"));
 
                 using (BackupNotifyForm form = new BackupNotifyForm())
                 using (new ToolsDatabase.DialogCloser(form))

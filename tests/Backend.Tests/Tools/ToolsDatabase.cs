@@ -42,6 +42,17 @@ namespace Backend.Tests.Tools
             GlobalVariables.ReadINI();
         }
 
+        /// <summary>
+        /// The Zip\7z.exe the build puts beside a program (projectFolder: its project's folder in the repository), copied
+        /// into this install folder as the setup lays the program's folder out.
+        /// </summary>
+        public void CopyProgramZip(string projectFolder)
+        {
+            string bin = Path.Combine(StandInServer.Root, projectFolder, "bin", Environment.GetEnvironmentVariable("BUILD_SLOT") ?? "", "Debug");
+            Directory.CreateDirectory(Path.Combine(InstallPath, "Zip"));
+            File.Copy(Path.Combine(bin, "Zip", "7z.exe"), Path.Combine(InstallPath, "Zip", "7z.exe"));
+        }
+
         public void Execute(string sql, string database = "calleria")
         {
             using (SqlConnection con = new SqlConnection(Server.ConnectionString(database)))
@@ -91,6 +102,11 @@ namespace Backend.Tests.Tools
 
             public DialogCloser(Form keep)
             {
+                // Mono's WinForms posts every completion (BackgroundWorker, WebClient) to one control, made on the first
+                // thread that made a control; xunit may run this test on another thread, whose DoEvents would not see them.
+                Control marshal = new Control();
+                marshal.CreateControl();
+                typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, marshal);
                 timer.Tick += (s, e) =>
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())

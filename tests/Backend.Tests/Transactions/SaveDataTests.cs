@@ -125,5 +125,165 @@ namespace Backend.Tests.Transactions
             Assert.Equal("Cough Syrup", new DatabaseUtil().GetValue("select sd_product_name from sales_detail where sd_seqno=" + bill.Seqno + " and sd_sno=1"));
             Assert.Contains("\"Failed\"", new SaveData(2).ValidateEditRow(1, datahelper[0]));
         }
+    
+        /// <summary>
+        /// The grid deletes a saved line as ExtGrid.DeleteItem does (SaveData in row mode 3): the line
+        /// leaves the bill, the other stays, and the bill's cancelled serial is what the grid's next
+        /// line number skips (dbo.FN_GetMaxCancelSNo).
+        /// </summary>
+        [Fact]
+        public void DeletedLineLeavesTheBillAndItsSerialStaysCancelled()
+        {
+            var header = new TransactionHeaderData { BillDate = "06/05/2024", Code = 9 };
+            var first = new TransactionData { ProductCode = 41, Qty = "2", Rate = 10, Sno = 1, RowSerial = 1 };
+            var second = new TransactionData { ProductCode = 42, Qty = "3", Rate = 20, Sno = 2, RowSerial = 2 };
+            new SaveData(1).SaveCurrentRow(1, header, first, false, false);
+            new SaveData(1).SaveCurrentRow(1, header, second, false, false);
+
+            Assert.True(new SaveData(3).SaveCurrentRow(1, header, first, false, false));
+
+            var db = new DatabaseUtil();
+            Assert.Equal(42, db.GetValue("select sd_product_code from sales_detail where sd_seqno=" + header.Seqno + " and sd_companyid=1 and sd_tranyear='2024'"));
+            Assert.Equal(1, db.GetValue("select count(*) from sales_detail where sd_seqno=" + header.Seqno + " and sd_companyid=1 and sd_tranyear='2024'"));
+            Assert.Equal(1, db.GetValue("select dbo.FN_GetMaxCancelSNo('1','2024','" + header.Seqno + "','1')"));
+        }
+
+        /// <summary>
+        /// The sales grid's batch window (transaction 100): a new batch number becomes a batch holding
+        /// the entered stock; saved again for that batch, the stock is set to what was entered.
+        /// </summary>
+        [Fact]
+        public void BatchWindowMakesTheBatchAndSetsItsStock()
+        {
+            var line = new TransactionData { ProductCode = 51, Batch = "NB1", Expiry = "2027-03-01", Qty = "50", Free = "0", BaseUnit = 10, Rate = 8, SRate = 8, PRate = 6, MRPRate = 10, Reason = "NBFS" };
+            Assert.True(new SaveData(1).SaveCurrentRow(100, new TransactionHeaderData { BillDate = "06/05/2024" }, line, false, false));
+
+            var db = new DatabaseUtil();
+            DataTable batch = db.ExecuteQuery("select bat_batchid, bat_qty, bat_mrp, convert(varchar(10), bat_expiry, 103) as expiry from batch_master where bat_prodcode=51 and bat_batchno='NB1'");
+            Assert.Equal(50m, System.Convert.ToDecimal(batch.Rows[0]["bat_qty"]));
+            Assert.Equal("01/03/2027", batch.Rows[0]["expiry"]);
+            Assert.Equal(line.BatchCode, System.Convert.ToInt32(batch.Rows[0]["bat_batchid"]));
+            Assert.Equal("NBFS", db.GetValue("select sad_reason from stockadj_detail where sad_batchid=" + line.BatchCode));
+
+            var adjust = new TransactionData { ProductCode = 51, Batch = "NB1", BatchCode = line.BatchCode, Expiry = "2027-03-01", Qty = "30", Free = "0", BaseUnit = 10, Rate = 8, Reason = "SAFS" };
+            new SaveData(1).SaveCurrentRow(100, new TransactionHeaderData { BillDate = "06/05/2024" }, adjust, false, false);
+            Assert.Equal(30m, System.Convert.ToDecimal(db.GetValue("select bat_qty from batch_master where bat_batchid=" + line.BatchCode)));
+        }
+
+        /// <summary>
+        /// The new-batch panel saves opening stock (transaction 3): the batch gets the stock and the
+        /// purchase grid sees it as stock still pending a purchase (QryTempPurDetail).
+        /// </summary>
+        [Fact]
+        public void NewBatchPanelSavesOpeningStockPendingAPurchase()
+        {
+            var line = new TransactionData { ProductCode = 52, Batch = "OP1", Expiry = "04/27", Qty = "12", Free = "0", Rate = 5, SRate = 5, PRate = 4, MRPRate = 6, CurrentStock = 12 };
+            Assert.True(new SaveData(1).SaveCurrentRow(3, new TransactionHeaderData { BillDate = "06/05/2024" }, line, false, false));
+
+            var db = new DatabaseUtil();
+            Assert.Equal(12m, System.Convert.ToDecimal(db.GetValue("select bat_qty from batch_master where bat_batchid=" + line.BatchCode)));
+            Assert.Equal(12m, System.Convert.ToDecimal(db.GetValue("select sum(osd_qty) From QryTempPurDetail Where isnull(osd_adjStatus,'')='' and osd_product_code='52'")));
+        }
+
+        /// <summary>
+        /// A purchase line keeps the due quantity entered with it; in the grid's view mode F4 saves a new
+        /// one at once (SaveDueQty) without saving the bill again.
+        /// </summary>
+        [Fact]
+        public void PurchaseKeepsItsDueQuantityAndTakesANewOne()
+        {
+            var header = new TransactionHeaderData { BillDate = "06/05/2024", Code = 4 };
+            var line = new TransactionData { ProductCode = 53, Batch = "P1", Expiry = "05/27", Qty = "10", Free = "2", DueQty = "12", Rate = 7, Sno = 1, RowSerial = 1 };
+            new SaveData(1).SaveTransaction(2, header, new ObservableCollection<TransactionData> { line }, false);
+            var db = new DatabaseUtil();
+            string where = " from pur_detail where pd_seqno=" + header.Seqno + " and pd_sno=1 and pd_companyid=1 and pd_tranyear='2024'";
+            Assert.Equal(12m, System.Convert.ToDecimal(db.GetValue("select pd_dueqty" + where)));
+
+            line.DueQty = "5";
+            new SaveData(4).SaveDueQty(line, header);
+
+            Assert.Equal(5m, System.Convert.ToDecimal(db.GetValue("select pd_dueqty" + where)));
+            Assert.Equal(4, db.GetValue("select ph_supplierCode from pur_header where ph_seqno=" + header.Seqno + " and ph_companyid=1"));
+        }
+
+        /// <summary>
+        /// The stock adjustment window saves the batches it changed (SaveStockAdjustments) into
+        /// batch_master, read back the way the window loads them (getProductDataForStockUpdate).
+        /// </summary>
+        [Fact]
+        public void StockAdjustmentWindowSavesTheEditedBatch()
+        {
+            var db = new DatabaseUtil();
+            db.ExecuteStatement("insert into product_master (prod_code, prod_name) values (54, 'Gauze')");
+            db.ExecuteStatement("insert into batch_master (bat_batchid, bat_prodcode, bat_companyid, bat_batchno, bat_qty, bat_mrp, bat_salerate, bat_purrate) values (9054, 54, 1, 'G1', 3, 10, 9, 7)");
+            var parameters = new List<KeyValuePair> { new KeyValuePair("@ProductCode", 54), new KeyValuePair("@companyid", 1) };
+            var rows = new ObservableCollection<TransactionData>();
+            DataClass.SetDataToObject(db.ExecuteProcedure("getProductDataForStockUpdate", parameters), rows);
+            rows[0].Qty = "8";
+            rows[0].Expiry = "06/28";
+            rows[0].MRPRate = 12;
+
+            Assert.True(new SaveData(1).SaveStockAdjustments(rows));
+
+            DataTable saved = db.ExecuteProcedure("getProductDataForStockUpdate", parameters);
+            Assert.Equal("8", saved.Rows[0]["Qty"]);
+            Assert.Equal("06/2028", saved.Rows[0]["Expiry"]);
+            Assert.Equal(12m, System.Convert.ToDecimal(saved.Rows[0]["MRPRate"]));
+        }
+
+        /// <summary>
+        /// The wanted-qty prompt: the shop's wanted quantity of a day adds up; a customer's required
+        /// quantity on a bill is replaced; each is read back by the function the prompt shows it with.
+        /// </summary>
+        [Fact]
+        public void WantedQuantitiesAddUpAndCustomerQuantityIsReplaced()
+        {
+            var save = new SaveData(1);
+            save.UpdateWantedQty(1, 55, 4, "06/05/2024", 1, 1, 0, 0);
+            save.UpdateWantedQty(1, 55, 6, "06/05/2024", 1, 1, 0, 0);
+            save.UpdateWantedQty(1, 55, 3, "06/05/2024", 3, 2, 9, 77);
+            save.UpdateWantedQty(1, 55, 2, "06/05/2024", 3, 2, 9, 77);
+
+            var db = new DatabaseUtil();
+            Assert.Equal(10m, System.Convert.ToDecimal(db.GetValue("select dbo.GetWantedQty(1,55,'2024-05-06')")));
+            Assert.Equal(2m, System.Convert.ToDecimal(db.GetValue("select dbo.GetCusWantedQty(1,55,9,'77','2024-05-06')")));
+        }
+
+        /// <summary>
+        /// The grid asks whether the product it loaded (getProductData) may be used: a product not
+        /// allowed for sale is refused in sales, a purchase takes it.
+        /// </summary>
+        [Fact]
+        public void ProductNotForSaleIsRefusedInSalesOnly()
+        {
+            var db = new DatabaseUtil();
+            db.ExecuteStatement("insert into product_master (prod_code, prod_name, prod_allowsales, prod_allowpur) values (56, 'Sample pack', 0, 1)");
+            var parameters = new List<KeyValuePair> { new KeyValuePair("@ProductCode", "56"), new KeyValuePair("@companyCode", 1) };
+            DataRow product = db.ExecuteDataSetProcedure("getProductData", parameters).Tables[0].Rows[0];
+
+            Assert.False(new SaveData(1).ValidateProductAllowedToTransaction(1, product));
+            Assert.True(new SaveData(1).ValidateProductAllowedToTransaction(2, product));
+        }
+
+        /// <summary>
+        /// An enquiry line is edited only while nothing is adjusted against its bill (by its bill
+        /// prefix); its credit notes are taken back first.
+        /// </summary>
+        [Fact]
+        public void AdjustedBillIsNotEditedAndCreditNotesAreTakenBack()
+        {
+            var db = new DatabaseUtil();
+            db.ExecuteStatement("insert into vouchertype_master (vtm_prefix, vtm_name, vtm_tranid) values ('SEQ', 'Sales enquiry', 1003)");
+            db.ExecuteStatement("insert into creditnote_detail (cnd_companyid, cnd_tranyear, cnd_tranid, cnd_seqno, cnd_sno, cnd_amount) values (1, '2024', 1003, 61, 1, 15)");
+            var accounts = new SaveAccountsData(1003);
+            string prefix = accounts.getBillPrefix(1003);
+            Assert.Equal("SEQ", prefix);
+            Assert.True(accounts.CheckAccountAdjustStatus(1, "2024", 61, 0, prefix, 100, 1, 0, 0));
+            Assert.True(new SaveData(2).RevertCreditNoteRowDetail(1003, new TransactionHeaderData { Seqno = 61, CompanyCode = 1, TranYear = "2024" }, new TransactionData { Seqno = 61, Sno = 1 }));
+            Assert.Equal(0, db.GetValue("select count(*) from creditnote_detail where cnd_seqno=61"));
+
+            db.ExecuteStatement("insert into bill_adjust_detail (bad_companyid, bad_tranyear, bad_billprefix, bad_billseqno, bad_amount) values (1, '2024', 'SEQ', 61, 40)");
+            Assert.False(accounts.CheckAccountAdjustStatus(1, "2024", 61, 0, prefix, 100, 1, 0, 0));
+        }
     }
 }

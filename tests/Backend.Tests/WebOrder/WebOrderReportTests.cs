@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Backend.Tests.WebOrder
@@ -34,8 +37,36 @@ namespace Backend.Tests.WebOrder
         }
 
         [Fact]
+        public void Order_report_row_shows_the_order_lines_and_downloads_them_as_excel()
+        {
+            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_visittype, soh_weborderno, soh_amount) "
+                + "values (910, 1, '2026-2027', 910, convert(date, getdate()), 0, 101, 1, 'R', 'VP', 'RPT-910', 283.50)");
+            site.Execute("insert into salesorder_detail (sod_seqno, sod_companyid, sod_tranyear, sod_sno, sod_billno, sod_product_code, sod_qty, sod_rate) "
+                + "values (910, 1, '2026-2027', 1, 910, 1002, 6, 42), (910, 1, '2026-2027', 2, 910, 1001, 3, 10.5)");
+            Browser browser = site.NewBrowser();
+            browser.LogIn("1", "rep1", "reppass");
+            browser.Get("orderreport.aspx");
+            // the visit type counts: VP orders made by customers and by reps
+            Assert.Contains("<td>VP</td><td>1</td><td>0</td>", browser.Page);
+            string row = Regex.Match(browser.Page, "<tr>(?:(?!</tr>).)*RPT-910.*?</tr>", RegexOptions.Singleline).Value;
+            string[] buttons = Regex.Matches(row, "<input type=\"image\" name=\"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+
+            browser.Submit("orderreport.aspx", new Dictionary<string, string> { { buttons[0] + ".x", "4" }, { buttons[0] + ".y", "4" } });
+            Assert.Contains("AMOXICILLIN 250MG CAP", browser.Page);
+            Assert.Contains("PARACETAMOL 500MG TAB", browser.Page);
+            Assert.Contains("Outstanding: <font color='red'><b>1200.00</b>", WebUtility.HtmlDecode(browser.Page));
+
+            browser.Submit("orderreport.aspx", new Dictionary<string, string> { { buttons[1] + ".x", "4" }, { buttons[1] + ".y", "4" } });
+            Assert.Equal("application/vnd.ms-excel", browser.Headers["Content-Type"]);
+            Assert.Contains("filename=INV910-", browser.Headers["content-disposition"]);
+        }
+
+        [Fact]
         public void Invoice_page_lists_the_bill_and_downloads_it_as_excel()
         {
+            // a second line on bill 501: the download lists both (ufn_xml_sales_invoice_detail builds them up row by row)
+            site.Execute("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_billno, sd_custcode, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) "
+                + "values (1, 1, '2026-2027', 2, 501, 101, 1003, 'CETIRIZINE 10MG TAB', 1, 23.52, 23.52)");
             Browser browser = site.NewBrowser();
             browser.LogIn("0", "cust1", "custpass");
 
@@ -53,6 +84,9 @@ namespace Backend.Tests.WebOrder
                 byte[] bytes = file.ToArray();
                 // an .xls workbook is an OLE compound document
                 Assert.Equal(new byte[] { 0xD0, 0xCF, 0x11, 0xE0 }, new[] { bytes[0], bytes[1], bytes[2], bytes[3] });
+                string text = System.Text.Encoding.GetEncoding(28591).GetString(bytes);
+                Assert.Contains("AMOXICILLIN 250MG CAP", text);
+                Assert.Contains("CETIRIZINE 10MG TAB", text);
             }
         }
 
@@ -66,6 +100,28 @@ namespace Backend.Tests.WebOrder
 
             Assert.Contains(">B/1<", browser.Page);
             Assert.Contains(">1200.0000<", browser.Page);
+        }
+
+        [Fact]
+        public void Rep_bill_summary_counts_the_bills_of_his_customers()
+        {
+            Browser browser = site.NewBrowser();
+            browser.LogIn("1", "rep1", "reppass");
+
+            browser.Get("InvoiceBill.aspx?tag=rbs");
+
+            Assert.Contains("<td>101</td><td>City Medicals</td>", browser.Page);
+        }
+
+        [Fact]
+        public void Outstanding_summary_lists_the_balances_of_the_reps_customers()
+        {
+            Browser browser = site.NewBrowser();
+            browser.LogIn("1", "rep1", "reppass");
+
+            browser.Get("Outstand.aspx?tag=outstandingsummary");
+
+            Assert.Contains("<td>101</td><td>1</td><td>Test Pharma Distributors</td>", browser.Page);
         }
 
         [Fact]
@@ -97,6 +153,48 @@ namespace Backend.Tests.WebOrder
             browser.Get("Today.aspx?tag=TD");
 
             Assert.Contains("TODAY-901", browser.Page);
+        }
+
+        [Fact]
+        public void Todays_order_row_shows_its_lines_and_reorders_the_billed_order()
+        {
+            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_weborderno, soh_amount) "
+                + "values (920, 1, '2026-2027', 920, convert(date, getdate()), 0, 101, 101, 'C', 'TODAY-920', 252)");
+            site.Execute("insert into salesorder_detail (sod_seqno, sod_companyid, sod_tranyear, sod_sno, sod_billno, sod_product_code, sod_qty, sod_rate) values (920, 1, '2026-2027', 1, 920, 1002, 6, 42)");
+            site.Execute("insert into salesorder_billed_detail (sobd_seqno, sobd_companyid, sobd_tranyear, sobd_sno, sobd_product_code, sobd_order_qty, sobd_billed_qty) values ('920', 1, '2026-2027', 1, 1002, 6, 6)");
+            Browser browser = site.NewBrowser();
+            browser.LogIn("0", "cust1", "custpass");
+            browser.Get("Today.aspx?tag=TD");
+            string row = Regex.Match(browser.Page, "<tr>(?:(?!</tr>).)*TODAY-920.*?</tr>", RegexOptions.Singleline).Value;
+            string button = Regex.Match(row, "<input type=\"image\" name=\"([^\"]+)\"").Groups[1].Value;
+
+            browser.Submit("Today.aspx?tag=TD", new Dictionary<string, string> { { button + ".x", "4" }, { button + ".y", "4" } });
+            Assert.Contains("AMOXICILLIN 250MG CAP", browser.Page);
+            Assert.Equal("Order Details Info (OrderNo: 920)", browser.Text("lblgv2Heading"));
+
+            browser.Submit("Today.aspx?tag=TD", new Dictionary<string, string> { { "btndetailReorder", "btndetailReorder" } });
+            Assert.Equal("OrderPage.aspx", browser.Url);
+            JObject cart = (JObject)JArray.Parse(browser.JsonCookies["DORREZO4711"]).Single();
+            Assert.Equal(1002, (int)cart["C"]);
+            Assert.Equal(6.0, (double)cart["Q"]);
+        }
+
+        [Fact]
+        public void Order_report_shows_a_partly_billed_mobile_order_in_its_colour()
+        {
+            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_visittype, soh_weborderno, soh_amount) "
+                + "values (930, 1, '2026-2027', 930, convert(date, getdate()), 0, 101, 1, 'M', 'VD', 'APP-930', 283.50)");
+            site.Execute("insert into salesorder_detail (sod_seqno, sod_companyid, sod_tranyear, sod_sno, sod_billno, sod_product_code, sod_qty, sod_rate) "
+                + "values (930, 1, '2026-2027', 1, 930, 1002, 6, 42), (930, 1, '2026-2027', 2, 930, 1001, 3, 10.5)");
+            // the bill took the first line; a mobile order's bill lines carry its web order number
+            site.Execute("insert into salesorder_billed_detail (sobd_seqno, sobd_companyid, sobd_tranyear, sobd_sno, sobd_product_code, sobd_order_qty, sobd_billed_qty) values ('APP-930', 1, '2026-2027', 1, 1002, 6, 6)");
+            Browser browser = site.NewBrowser();
+            browser.LogIn("1", "rep1", "reppass");
+
+            browser.Get("orderreport.aspx");
+
+            string row = Regex.Match(browser.Page, "<tr>(?:(?!</tr>).)*APP-930.*?</tr>", RegexOptions.Singleline).Value;
+            Assert.Contains("<td style=\"color:Orange;\">Partial Billed</td>", row);
         }
     
         [Fact]

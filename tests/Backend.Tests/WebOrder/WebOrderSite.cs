@@ -68,7 +68,7 @@ namespace Backend.Tests.WebOrder
             CopyWithReferences(typeof(weborder::WebConfigINI).Assembly.Location, bin, Path.Combine(SitePath, "bin"));
             File.WriteAllText(Path.Combine(installFolder, "WebConfig.ini"), "[WOConnection]\r\nServer=127.0.0.1\r\nInstance=\r\nPort=" + sqlPort
                 + "\r\nDatabase=calleria\r\nUserId=" + CryptoGraphy.EncryptText("sa") + "\r\nPassword=" + CryptoGraphy.EncryptText("sa")
-                + "\r\nConnectionTimeOut=30\r\n[WOConfig]\r\nMaintenance=0\r\nWriteLogDataCollection=0\r\n[GeneralConfig]\r\nCrmUrl=http://127.0.0.1:" + crmPort + "\r\n");
+                + "\r\nConnectionTimeOut=30\r\n[WOConfig]\r\nMaintenance=0\r\nWriteLogDataCollection=0\r\nDataSyncMaxRows=500\r\n[GeneralConfig]\r\nCrmUrl=http://127.0.0.1:" + crmPort + "\r\n");
 
             Port = StandInServer.FreePort();
             iisHost = StandInServer.Start("mono", "\"" + Path.Combine(bin, "IISHost.exe") + "\" \"" + SitePath + "\" " + Port, "IISHost: serving");
@@ -162,6 +162,8 @@ namespace Backend.Tests.WebOrder
         public readonly CookieContainer Cookies = new CookieContainer();
         public string Url;
         public string Page;
+        /// <summary>The headers of the last response (a download's content type and file name).</summary>
+        public WebHeaderCollection Headers;
         /// <summary>A cookie the page's script wrote (e.g. the cart's JSON, which CookieContainer refuses): sent as is with
         /// the next request only (not with the redirect it is answered with).</summary>
         public string ScriptCookie;
@@ -294,6 +296,7 @@ namespace Backend.Tests.WebOrder
                     Cookies.Add(new Cookie(name, value, "/", request.RequestUri.Host));
                 }
             }
+            Headers = response.Headers;
             int status = (int)response.StatusCode;
             string location = response.Headers["Location"];
             if (!request.AllowAutoRedirect && status >= 301 && status <= 303 && location != null)

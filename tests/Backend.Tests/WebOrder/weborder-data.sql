@@ -96,3 +96,9 @@ INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, 
 INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'rate', 'Rate', 'Decimal', 4)
 INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'amount', 'Amount', 'Decimal', 5)
 GO
+-- order report download columns (screen 2 = order report: the order's lines)
+INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (2, 'Product_Code', 'Code', 'String', 1)
+INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (2, 'Product_Name', 'Product', 'String', 2)
+INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (2, 'Quantity', 'Qty', 'Decimal', 3)
+INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (2, 'Price', 'Rate', 'Decimal', 4)
+GO

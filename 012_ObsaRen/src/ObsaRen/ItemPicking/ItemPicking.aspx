@@ -36,7 +36,7 @@
             callService('itempicking.asmx/TrayAssign', { headerdata: headerdata({ mtr_id: deviceid, siph_sh_seqno: bill.sh_seqno, siph_sh_companyid: bill.sh_companyid, siph_sh_tranyear: bill.sh_tranyear, siph_sh_billserial_billno: bill.sh_billno, siph_barcode: value('traybarcode'), siph_bdm_id: screenid, sipl_user_id: userid, sipl_start_date: new Date().toISOString().substring(0, 19).replace('T', ' ') }) }, function (r) { alert((r[0] || {}).successmessage || (r[0] || {}).errormessage); });
         }
         function savePicks(hold) {
-            var rows = products.map(function (p, j) { return { seqno: bill.sh_seqno, companyid: bill.sh_companyid, tranyear: bill.sh_tranyear, sno: p.sd_sno, product_code: p.sd_product_code, batchid: p.sd_batchid, qty: value('qty' + j), bdm_id: screenid, userid: userid, hold: hold }; });
+            var rows = products.map(function (p, j) { return { seqno: bill.sh_seqno, companyid: bill.sh_companyid, tranyear: bill.sh_tranyear, sno: p.sd_sno, product_code: p.sd_product_code, batchid: p.sd_batchid, qty: value('qty' + j), psids_id: p.psids_id, bdm_id: screenid, userid: userid, hold: hold }; });
             callService('itempicking.asmx/SavePickerItems', { headerdata: JSON.stringify(rows) }, function (r) { alert((r[0] || {}).successmessage || (r[0] || {}).errormessage); loadBills(); });
         }
         loadBills();

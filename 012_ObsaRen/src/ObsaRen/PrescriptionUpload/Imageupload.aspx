@@ -24,7 +24,7 @@
         function loadImages() {
             if (!value('bill')) return;
             callService(ipUrl + 'LoadImage', { headerdata: headerdata({ Foldername: value('bill') }) }, function (list) {
-                document.getElementById('images').innerHTML = (list || []).map(function (i) { return '<img height="200" src="data:image/png;base64,' + i.Base64String + '" />'; }).join('');
+                document.getElementById('images').innerHTML = (list || []).map(function (i) { return '<img height="200" src="' + i.Base64String + '" />'; }).join('');
             });
         }
         function upload() {

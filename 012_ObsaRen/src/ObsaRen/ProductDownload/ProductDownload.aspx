@@ -17,30 +17,41 @@
     <script type="text/javascript">
         function status(text) { document.getElementById('status').innerText = text; }
         callService('ProductDownload.aspx/VProductType', {}, function (json) {
-            var types = json ? JSON.parse(json) : [];
+            var types = answer(json) || [];
             types = types.XList || types;
-            document.getElementById('producttype').innerHTML = (types || []).map(function (t) { return '<option value="' + (t.Id || t.id) + '">' + (t.Name || t.name) + '</option>'; }).join('');
+            document.getElementById('producttype').innerHTML = (types.map ? types : []).map(function (t) { return '<option value="' + (t.Id || t.id) + '">' + (t.Name || t.name) + '</option>'; }).join('');
         });
-        function request() { return JSON.stringify({ ProductTypeId: value('producttype') }); }
-        function keep(type, json, done) {
+        // the import's filter (objVerticalProductAllInfo: product type, manufacturer, name)
+        function request() { return JSON.stringify({ vpt_id: parseFloat(value('producttype') || '0'), vpmm_code: 0, ProductLikeString: '' }); }
+        // a list kept as the cache files hold it: its rows, comma-separated
+        function rows(list) { return JSON.stringify(list || []).slice(1, -1); }
+        function keep(type, text, done) {
             var file = { type: type, filename: value('producttype') };
             callService('ProductDownload.aspx/EmptySaveJsonFile', { headerdata: '', type: headerdata(file) }, function () {
-                callService('ProductDownload.aspx/SaveJsonFile', { headerdata: json, type: headerdata(file) }, done);
+                callService('ProductDownload.aspx/SaveJsonFile', { headerdata: text, type: headerdata(file) }, done);
             });
         }
+        function read(type, done) { callService('ProductDownload.aspx/ReadJsonFile', { headerdata: headerdata({ type: type, filename: value('producttype') }) }, done); }
+        function answer(json) { var r = json ? JSON.parse(json) : {}; if (r.Error) { status(r.Message); return null; } return r; }
         function loadMFR() {
-            callService('ProductDownload.aspx/VProductMFRMaster', { objdata: request() }, function (json) { keep('mfr', json || '[]', function () { status('Manufacturers kept.'); }); });
+            callService('ProductDownload.aspx/VProductMFRMaster', { objdata: request() }, function (json) {
+                var r = answer(json); if (r) keep('mfr', rows(r), function () { status('Manufacturers kept.'); });
+            });
         }
         function loadProducts() {
             callService('ProductDownload.aspx/VProductAndCategoryMasterList', { objdata: request() }, function (json) {
-                keep('product', json || '[]', function () { status('Products kept.'); showTable('list', JSON.parse(json || '[]').slice ? JSON.parse(json || '[]').slice(0, 100) : []); });
+                var r = answer(json); if (!r) return;
+                keep('product', rows(r.VerticalProductMasterList), function () {
+                    keep('drug', rows(r.VerticalProductDrugList), function () {
+                        keep('hsn', rows(r.VerticalProductHSNList), function () { status('Products kept.'); showTable('list', (r.VerticalProductMasterList || []).slice(0, 100)); });
+                    });
+                });
             });
         }
         function saveProducts() {
-            var file = headerdata({ type: 'product', filename: value('producttype') });
-            callService('ProductDownload.aspx/ReadJsonFile', { headerdata: file }, function (products) {
-                callService('ProductDownload.aspx/ProductSave', { productjsondata: products || '[]', drugjsondata: '[]', hsnjsondata: '[]' }, function (r) { status(r); });
-            });
+            read('product', function (p) { read('drug', function (d) { read('hsn', function (h) {
+                callService('ProductDownload.aspx/ProductSave', { productjsondata: p || '[]', drugjsondata: d || '[]', hsnjsondata: h || '[]' }, function (r) { status(r || 'Saved.'); });
+            }); }); });
         }
     </script>
 </body>

@@ -56,7 +56,7 @@ namespace ObsaRen.ProductDownload
                 client.Headers[HttpRequestHeader.ContentType] = "application/json";
                 client.Encoding = System.Text.Encoding.UTF8;
 
-                string url = @"http://crm.example/crmService.svc/VProductType/" + verticalid.ToString();
+                string url = "http://" + SetupConfigIni.read("CrmUrl", "InstallSettings") + "/crmService.svc/VProductType/" + verticalid.ToString();
                 
                 _data = client.DownloadString(url);
                 client.Dispose();
@@ -81,7 +81,7 @@ namespace ObsaRen.ProductDownload
 
                 client.Encoding = System.Text.Encoding.UTF8;
 
-                string url = @"http://crm.example/crmService.svc/VProductMFRMaster";
+                string url = "http://" + SetupConfigIni.read("CrmUrl", "InstallSettings") + "/crmService.svc/VProductMFRMaster";
                 _data = client.UploadString(url, "POST", objdata);
                 client.Dispose();
             }
@@ -103,7 +103,7 @@ namespace ObsaRen.ProductDownload
                 client.Headers[HttpRequestHeader.ContentType] = "application/json";
                 client.Encoding = System.Text.Encoding.UTF8;
 
-                string url = @"http://crm.example/crmService.svc/VProductAllInfoData";
+                string url = "http://" + SetupConfigIni.read("CrmUrl", "InstallSettings") + "/crmService.svc/VProductAllInfoData";
                 _data = client.UploadString(url, "POST", objdata);
                 client.Dispose();
             }

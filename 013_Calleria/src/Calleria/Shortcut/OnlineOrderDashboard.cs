@@ -518,7 +518,8 @@ namespace Calleria.Shortcut
 
                 this.random = new Random();
 
-                this.EachDBButtonWidth = (this.spc_Main.Panel2.Width - 20) / EachRowDBButtonCount;
+                // Size, not Width: Mono's SplitterPanel.Width reads 0 while the form is hidden (as it is here).
+                this.EachDBButtonWidth = (this.spc_Main.Panel2.Size.Width - 20) / EachRowDBButtonCount;
 
                 this.lstDGV.Clear();
 

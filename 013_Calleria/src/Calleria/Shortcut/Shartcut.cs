@@ -22,6 +22,8 @@ namespace Calleria.Shortcut
 
         public Shartcut()
         {
+            // the settings of the install folder (Config.ini), read before any tool window opens
+            GarreDor.Common.GlobalVariables.ReadINI();
             this.Text = "Calleria Shortcut";
             this.Width = 300;
             this.Height = 560;

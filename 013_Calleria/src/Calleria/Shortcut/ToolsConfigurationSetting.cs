@@ -226,6 +226,13 @@ namespace Calleria.Shortcut
                         valuemaximum = c1.Cells["maximumvalue"].Value.ToString();
                         valuecrmlogin = Convert.ToBoolean(c1.Cells["crmlogin"].Value.ToString());
                         valueoldvalue = c1.Cells["oldvalue"].Value.ToString();
+                        if (valuedatatype.Equals("bool"))
+                        {
+                            // Saved and compared as the load reads them: "1" ticked, "0" not. The cell holds
+                            // the bool it was loaded with, or its TrueValue/FalseValue once ticked ("True" under Mono).
+                            valuevalue = (valuevalue.Equals("1") || valuevalue.Equals("True")) ? "1" : "0";
+                            valueoldvalue = valueoldvalue.Equals("1") ? "1" : "0";
+                        }
                         // Read-only and hidden rows are neither checked nor written.
                         if ((c1.Visible) && (!valueisreadonly))
                         {

@@ -8,6 +8,15 @@ namespace PrjPrinter.Resources
     /// </summary>
     public class PrnLabel : Label
     {
+        /// <summary>
+        /// GDI+ text, as the print draws it. Mono's GDI-style text sizes a bordered, auto-sized label
+        /// without its border and then draws no caption in it.
+        /// </summary>
+        public PrnLabel()
+        {
+            UseCompatibleTextRendering = true;
+        }
+
         /// <summary>"Field", "Label", "Horizontal Line", "Vertical Line", "Box" or "Summary".</summary>
         public string FieldType { get; set; } = "";
         /// <summary>PPD_FieldIndex of the saved item; 0 until it is saved.</summary>

@@ -1714,7 +1714,7 @@ ORDER BY DB_NAME(mf.database_id)";
         /// Maps the server's major version to a year, for example 11 to 2012. The connection is
         /// always closed in finally.
         /// </summary>
-        public static int Version(string sqlServerName, string sqlInstance, string sqlPort, string sqlUserID, string sqlPassword)
+        public static int Version(string sqlServerName, string sqlInstance, string sqlPort, string sqlUserID, string sqlPassword, string WorkstationID = "VSTDBMaintain-")
         {
             System.Data.SqlClient.SqlConnection sqlcon = null;
             int versionNumber = 0;
@@ -1727,7 +1727,7 @@ ORDER BY DB_NAME(mf.database_id)";
                 sqlCon.Password = sqlPassword;
                 sqlCon.DataSource = sqlConnectionString;
                 sqlCon.InitialCatalog = "master";
-                sqlCon.WorkstationID = "VSTDBMaintain-" + System.Environment.MachineName;
+                sqlCon.WorkstationID = (WorkstationID.Equals("VSTDBMaintain-")) ? WorkstationID + System.Environment.MachineName : WorkstationID;
                 sqlCon.ApplicationName = SQLConnection.getConnectionApplicationName();
 
                 sqlcon = SQLConnection.Open(sqlCon.ConnectionString);
@@ -2376,8 +2376,9 @@ ORDER BY DB_NAME(mf.database_id)";
                 dt.Load(sqlCmd.ExecuteReader());
                 sqlCmd.Dispose();
 
-                // Version connects on its own, so this opens a second connection to the server.
-                int DORREZOVersion = Version(sqlServerName, sqlInstance, sqlPort, userId, password);
+                // Version connects on its own, so this opens a second connection to the server, under the
+                // caller's workstation id (the archive's kill loop leaves that one alone).
+                int DORREZOVersion = Version(sqlServerName, sqlInstance, sqlPort, userId, password, WorkstationID);
 
                 if (dt.Rows.Count > 0)
                 {

@@ -172,6 +172,8 @@ namespace Calleria.Tools.Common
         /// </summary>
         public static void excuteRunProcessAsAdministrator(string fileName, string arguments, bool processWithoutWait = false)
         {
+            // Mono runs the program by the path as given: through '\' its folder, with the dlls beside it, is not found
+            if (Path.DirectorySeparatorChar == '/') { fileName = fileName.Replace('\\', '/'); }
             ProcessStartInfo startInfo = new ProcessStartInfo();
             startInfo.UseShellExecute = true;
             startInfo.FileName = fileName;

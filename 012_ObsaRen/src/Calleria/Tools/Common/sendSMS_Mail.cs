@@ -626,10 +626,10 @@ namespace Calleria.Tools.Common
                 string _validMail = "";
                 string _invalidMail = "";
                 // The first out argument receives the rejected addresses and the second the
-                // accepted ones. If nothing is accepted, MailAddress throws and the attempt is
+                // accepted ones. If nothing is accepted, the empty list throws and the attempt is
                 // logged as a general failure.
                 pv_Common.IsValidEmail(toAddress, out _invalidMail, out _validMail);
-                mail.To.Add(new MailAddress(_validMail));
+                mail.To.Add(_validMail);
 
                 _invalidMails = "«" + _invalidMail + "»";
                 _validSuccess = "«" + _validMail + "»";
@@ -640,7 +640,7 @@ namespace Calleria.Tools.Common
                     _invalidMail = "";
                     _validMail = "";
                     pv_Common.IsValidEmail(ccAddress, out _invalidMail, out _validMail);
-                    mail.CC.Add(new MailAddress(_validMail));
+                    mail.CC.Add(_validMail);
 
                     if (_invalidMail.Length > 0)
                         _invalidMails = _invalidMails + ",«" + _invalidMail + "»";
@@ -654,7 +654,7 @@ namespace Calleria.Tools.Common
                     _invalidMail = "";
                     _validMail = "";
                     pv_Common.IsValidEmail(bccAddress, out _invalidMail, out _validMail);
-                    mail.Bcc.Add(new MailAddress(_validMail));
+                    mail.Bcc.Add(_validMail);
                     if (_invalidMail.Length > 0)
                         _invalidMails = _invalidMails + ",«" + _invalidMail + "»";
                     if (_validMail.Length > 0)
