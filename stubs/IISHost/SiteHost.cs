@@ -19,19 +19,25 @@ namespace IISHost
         public ResponseData Process(RequestData request)
         {
             ListenerWorkerRequest worker = new ListenerWorkerRequest(request);
-            try
+            // Each request runs on a thread of its own, as IIS gives it one: now and then Mono lets an abort of
+            // Response.End/Redirect escape its pipeline after the request has ended, which then ends that thread only.
+            bool aborted = false;
+            Thread thread = new Thread(() =>
             {
-                HttpRuntime.ProcessRequest(worker);
-                worker.Finished.WaitOne();
-            }
-            catch (ThreadAbortException ex) when (ex.ExceptionState != null)
-            {
-                // Now and then Mono lets the abort of Response.End/Redirect (it carries a state object; an unload's
-                // does not) escape its pipeline after the request has ended: the response is sent as IIS would.
-                Thread.ResetAbort();
-                if (!worker.Finished.WaitOne(5000))
+                try
+                {
+                    HttpRuntime.ProcessRequest(worker);
+                }
+                catch (ThreadAbortException)
+                {
+                    aborted = true;
+                }
+            });
+            thread.IsBackground = true;
+            thread.Start();
+            while (!worker.Finished.WaitOne(100))
+                if (aborted && !thread.IsAlive)
                     throw new HttpException(500, "The request was aborted.");
-            }
             return worker.Response;
         }
     }

@@ -96,8 +96,10 @@ namespace Backend.Tests.Tools
                 {
                     // The reminder's button on the server: the folder dialog (left at the default folder), then the backup runs on.
                     ToolsDatabase.Call(form, "butLatter_Click", null, EventArgs.Empty);
+                    // The backup runs on the form's worker to its end (a message it shows later would outlive the test).
+                    System.ComponentModel.BackgroundWorker worker = (System.ComponentModel.BackgroundWorker)ToolsDatabase.Field(form, "bgw_BackupTaken");
                     Stopwatch wait = Stopwatch.StartNew();
-                    while (!folder.Equals(db.Query("select bs_manual_backup_save_location from backup_setting").Rows[0][0]) && wait.Elapsed.TotalSeconds < 120)
+                    while ((worker.IsBusy || !folder.Equals(db.Query("select bs_manual_backup_save_location from backup_setting").Rows[0][0])) && wait.Elapsed.TotalSeconds < 120)
                     {
                         Application.DoEvents();
                         Thread.Sleep(200);
