@@ -97,7 +97,7 @@ CREATE TABLE customer_master (
     cus_ledgercode Int,
     cus_contactpersonemail VarChar(50),
     cus_businessinchargeemail VarChar(50),
-    cus_timestamp bigint NOT NULL DEFAULT 0,
+    cus_timestamp timestamp,
     cus_mfrcode int NOT NULL DEFAULT 0,
     cus_gstno varchar(20) NOT NULL DEFAULT '',
     cus_outstand_amount money NOT NULL DEFAULT 0,
@@ -196,7 +196,7 @@ IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_m
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_ledgercode') ALTER TABLE customer_master ADD cus_ledgercode Int
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_contactpersonemail') ALTER TABLE customer_master ADD cus_contactpersonemail VarChar(50)
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_businessinchargeemail') ALTER TABLE customer_master ADD cus_businessinchargeemail VarChar(50)
-IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_timestamp') ALTER TABLE customer_master ADD cus_timestamp bigint NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_timestamp') ALTER TABLE customer_master ADD cus_timestamp timestamp
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_mfrcode') ALTER TABLE customer_master ADD cus_mfrcode int NOT NULL DEFAULT 0
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_gstno') ALTER TABLE customer_master ADD cus_gstno varchar(20) NOT NULL DEFAULT ''
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('customer_master') AND name = 'cus_outstand_amount') ALTER TABLE customer_master ADD cus_outstand_amount money NOT NULL DEFAULT 0
@@ -412,7 +412,7 @@ CREATE TABLE outstanding_detail (
     osd_billdate datetime NULL,
     osd_billamount money NOT NULL DEFAULT 0,
     osd_balance money NOT NULL DEFAULT 0,
-    osd_timestamp bigint NOT NULL DEFAULT 0
+    osd_timestamp timestamp
 )
 GO
 -- when another area made the table first, the columns this site reads are added to it
@@ -424,7 +424,7 @@ IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('outstandin
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('outstanding_detail') AND name = 'osd_billdate') ALTER TABLE outstanding_detail ADD osd_billdate datetime NULL
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('outstanding_detail') AND name = 'osd_billamount') ALTER TABLE outstanding_detail ADD osd_billamount money NOT NULL DEFAULT 0
 IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('outstanding_detail') AND name = 'osd_balance') ALTER TABLE outstanding_detail ADD osd_balance money NOT NULL DEFAULT 0
-IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('outstanding_detail') AND name = 'osd_timestamp') ALTER TABLE outstanding_detail ADD osd_timestamp bigint NOT NULL DEFAULT 0
+IF NOT EXISTS (SELECT 1 FROM sys.columns WHERE object_id = OBJECT_ID('outstanding_detail') AND name = 'osd_timestamp') ALTER TABLE outstanding_detail ADD osd_timestamp timestamp
 GO
 
 CREATE TABLE wo_user_configuration (
@@ -447,6 +447,63 @@ CREATE TABLE wo_user_configuration (
     wuc_mobile_home_screen bit NOT NULL DEFAULT 0,
     wuc_mobile_screen_landscape bit NOT NULL DEFAULT 0
 )
+GO
+
+-- The site's settings and menus. wuc_type 'C': the settings the site reads by id; panel 'A' the site's own, set on the
+-- admin's configuration page (frmadminmenusettings.aspx?tag=config), panel 'U' each login's own, set on
+-- frmusersettings.aspx and kept in wo_user_configuration_detail (wuc_affect_detail_table 1); 16: 2 hides the order
+-- page's stock column. 'UM': the site's menu (frmadminmenusettings.aspx?tag=menu), wuc_ref_key =
+-- MainPage's menu item; MainPage opens the stock order (4), else the order page (3). 'AM': the admin panel's menu
+-- (tag=adminmenu, per admin user in the detail table), wuc_ref_key = the admin master page's item. 'MM': the mobile
+-- app's menu (usp_mobile_menu_list). Control types the pages draw: chk (1/0), txt, tym (a time), ddl (values and texts
+-- from wuc_control_script; @logins: B customers and reps, C customers, E reps, H nobody, as MainPage, Outstand
+-- (33, negative balances shown to) and OrderPage (43, the order value hidden from) read them).
+DECLARE @logins varchar(300) = 'select ''B'' as value, ''Customers and reps'' as text union all select ''C'', ''Customers'' union all select ''E'', ''Reps'' union all select ''H'', ''Nobody'''
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_control_type, wuc_control_script, wuc_panel, wuc_affect_detail_table) VALUES
+(1, 'C', 'Product Entry Descending', '0', 'chk', NULL, 'U', 1),
+(14, 'C', 'Show Only Stock Items In Product LOV', '0', 'chk', NULL, 'A', 0),
+(16, 'C', 'Display Format Of Qty Column In LOV', '1', 'txt', NULL, 'A', 0),
+(17, 'C', 'Show Available Stock Column In Order Page', '1', 'chk', NULL, 'A', 0),
+(18, 'C', 'LOV Search By Alternate Code And Product Name', '0', 'chk', NULL, 'A', 0),
+(19, 'C', 'Is Printed Excel Download', '0', 'chk', NULL, 'A', 0),
+(30, 'C', 'Is Promotion Shown In Login Screen', '0', 'chk', NULL, 'A', 0),
+(31, 'C', 'Show Drug Name In LOV', '0', 'chk', NULL, 'A', 0),
+(33, 'C', 'Show Negative Balance In Outstanding', 'H', 'ddl', @logins, 'A', 0),
+(36, 'C', 'Is MFR Shown In Login Screen', '1', 'chk', NULL, 'A', 0),
+(37, 'C', 'Enable WebOrder Scheduling', '0', 'chk', NULL, 'A', 0),
+(38, 'C', 'Schedule Time', '', 'tym', NULL, 'A', 0),
+(39, 'C', 'Schedule Content', '', 'txt', NULL, 'A', 0),
+(42, 'C', 'Direct Save Cart', '0', 'chk', NULL, 'U', 1),
+(43, 'C', 'Hide Order Value', 'H', 'ddl', @logins, 'A', 0)
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key, wuc_control_type, wuc_control_script, wuc_panel) VALUES
+(101, 'UM', 'Home', 'B', 'homepage', 'ddl', @logins, 'A'),
+(3, 'UM', 'Order', 'B', 'orderpage', 'ddl', @logins, 'A'),
+(4, 'UM', 'Stock Order', 'B', 'stockorder', 'ddl', @logins, 'A'),
+(104, 'UM', 'Order Summary', 'B', 'today', 'ddl', @logins, 'A'),
+(105, 'UM', 'Invoice', 'C', 'invoice', 'ddl', @logins, 'A'),
+(106, 'UM', 'Outstanding', 'B', 'outstand', 'ddl', @logins, 'A'),
+(107, 'UM', 'Unsaved Orders', 'B', 'unsaved', 'ddl', @logins, 'A'),
+(108, 'UM', 'Order Report', 'E', 'orderreport', 'ddl', @logins, 'A'),
+(109, 'UM', 'Expiry', 'B', 'expiry', 'ddl', @logins, 'A'),
+(110, 'UM', 'Import Order', 'C', 'importorder', 'ddl', @logins, 'A'),
+(111, 'UM', 'Bill Summary', 'E', 'repinvoice', 'ddl', @logins, 'A'),
+(112, 'UM', 'Credit Days Exceeded', 'E', 'creditdays', 'ddl', @logins, 'A'),
+(113, 'UM', 'Outstanding Summary', 'E', 'outstandsummary', 'ddl', @logins, 'A')
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key, wuc_control_type, wuc_panel, wuc_affect_detail_table) VALUES
+(201, 'AM', 'Web users', '1', 'adminuser', 'chk', 'A', 1),
+(202, 'AM', 'Scroll messages', '1', 'adminscroll', 'chk', 'A', 1),
+(203, 'AM', 'Menu settings', '1', 'adminsettings', 'chk', 'A', 1),
+(204, 'AM', 'Admin menu settings', '1', 'adminmenu', 'chk', 'A', 1),
+(205, 'AM', 'Mobile sync', '1', 'adminmobilesync', 'chk', 'A', 1),
+(206, 'AM', 'Web customers', '1', 'admincustomerreport', 'chk', 'A', 1),
+(207, 'AM', 'Maintenance mode', '1', 'adminserver', 'chk', 'A', 1),
+(208, 'AM', 'Order sync', '1', 'admindatasync', 'chk', 'A', 1)
+INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_mobile_url, wuc_mobile_url_argument, wuc_mobile_position, wuc_mobile_home_screen) VALUES
+(301, 'MM', 'Order', 'B', 'MobileOrderPage.aspx', 'mview=1', 1, 1),
+(302, 'MM', 'Orders', 'B', 'Today.aspx', 'mview=1&tag=FTD', 2, 0),
+(303, 'MM', 'Bills', 'C', 'InvoiceBill.aspx', 'mview=1&tag=cbs', 3, 0),
+(304, 'MM', 'Bill Summary', 'E', 'InvoiceBill.aspx', 'mview=1&tag=rbs', 3, 0),
+(305, 'MM', 'Outstanding', 'B', 'Outstand.aspx', 'mview=1', 4, 0)
 GO
 
 CREATE TABLE wo_user_configuration_detail (
@@ -852,6 +909,7 @@ GO
 -- @type '0' = saved orders, '1' = orders still being entered (not saved). @usertype/@code '' = everyone; 'RCM' (the
 -- mobile app's rep who sees only his mapped customers) = the orders of the customers mapped to the rep @code.
 -- The dates come either as dates ('yyyy-MM-dd') or as T-SQL date expressions ('convert(date,getdate())').
+-- soh_orderno: the order's number, as the order page tells it (its billno), or the mobile app's own (soh_weborderno).
 CREATE PROCEDURE usp_webOrderStatus
     @type varchar(5),
     @usertype varchar(5),
@@ -874,6 +932,7 @@ BEGIN
         SET @where = @where + ' AND cm.cus_repcode = ' + cast(cast(@code AS int) AS varchar(20))
     SET @sql = 'SELECT soh.soh_seqno, soh.soh_companyid, soh.soh_tranyear, soh.soh_billno, soh.soh_billdate, soh.soh_customercode,'
         + ' cm.cus_name, cm.cus_street, cm.cus_address, cm.cus_place, cm.cus_repcode, cmp.cmp_name, soh.soh_amount, soh.soh_visittype, soh.soh_remarks, soh.soh_weborderno,'
+        + ' isnull(nullif(soh.soh_weborderno, ''''), cast(soh.soh_billno AS varchar(30))) AS soh_orderno,'
         + ' isnull((SELECT sum(o.osd_balance) FROM uvw_outstanding_detail AS o WHERE o.osd_cus_code = soh.soh_customercode AND o.osd_balance > 0), 0) AS cus_outstand_amount,'
         + ' CASE WHEN soh.soh_generatedby = ''C'' THEN ''Customer'' ELSE ''Rep'' END AS generatedBy,'
         + ' CASE WHEN soh.soh_generatedby = ''C'' THEN cm.cus_name ELSE isnull(rm.rep_name, '''') END AS generatedByName,'
@@ -970,7 +1029,7 @@ BEGIN
            cm.cus_mfrcode, cm.cus_webshowoffer, cm.cus_fifo_tran_crdays_count,
            isnull((SELECT sum(osd_balance) FROM uvw_outstanding_detail WHERE osd_cus_code = cm.cus_code AND osd_balance > 0), 0) AS Cus_outstand_amount,
            isnull((SELECT count(*) FROM uvw_outstanding_detail WHERE osd_cus_code = cm.cus_code AND osd_balance > 0), 0) AS Cus_outstand_bill_count,
-           CASE WHEN cm.cus_activemode = 1 THEN 1 ELSE 0 END AS CStatus, cm.cus_timestamp AS Custimestamp
+           CASE WHEN cm.cus_activemode = 1 THEN 1 ELSE 0 END AS CStatus, (cm.cus_timestamp + 0) AS Custimestamp
     FROM customer_master AS cm
     WHERE (@CustId = 0 OR cm.cus_code = @CustId)
       AND (@RepCode = 0 OR cm.cus_repcode = @RepCode)
@@ -990,7 +1049,7 @@ AS
 BEGIN
     IF @getmaxtoprecordcount <= 0 SET @getmaxtoprecordcount = 2147483647
     SELECT TOP (@getmaxtoprecordcount) osd.osd_cus_code AS osd_Cus_code, osd.osd_companycode, cmp.cmp_name, cmp.cmp_shortname,
-           sum(osd.osd_balance) AS Balance, count(*) AS BillCount, max(osd.osd_timestamp) AS osdmaxtimestamp
+           sum(osd.osd_balance) AS Balance, count(*) AS BillCount, max(osd.osd_timestamp + 0) AS osdmaxtimestamp
     FROM uvw_outstanding_detail AS osd
     INNER JOIN customer_master AS cm ON cm.cus_code = osd.osd_cus_code
     LEFT JOIN company_master AS cmp ON cmp.cmp_id = osd.osd_companycode

@@ -12,7 +12,7 @@
     Mobile <asp:Label ID="lblMobile" runat="server" /> Rep <asp:Label ID="lblSalesMan" runat="server" />
     Outstanding <asp:Label ID="lblOutStandingAmt" runat="server" /> Bills <asp:Label ID="lblBillCount" runat="server" /> On account <asp:Label ID="lblonaccount" runat="server" />
     <span style="display:none"><asp:Label ID="lblOSAmt" runat="server" /><asp:Label ID="lblBillCount1" runat="server" /><asp:Label ID="lblonaccounts" runat="server" /><asp:Label ID="lblTotalQty" runat="server" /></span></div>
-  <div id="datehide" runat="server">From <asp:TextBox ID="txtFrom" runat="server" TextMode="Date" /> To <asp:TextBox ID="txtTo" runat="server" TextMode="Date" />
+  <div id="datehide" runat="server">From <asp:TextBox ID="txtFrom" runat="server" /> To <asp:TextBox ID="txtTo" runat="server" />
     <asp:Button ID="btnSearch" runat="server" Text="Show" OnClick="btnSearch_Click" /> <asp:Button ID="btnRefresh" runat="server" Text="Refresh" OnClick="Refresh_Click" />
     Search <asp:TextBox ID="searchText" runat="server" /></div>
 </div>

@@ -13,7 +13,7 @@ CustomerName <asp:TextBox ID="CustomerName" runat="server" />
   <Columns>
     <asp:TemplateField HeaderText="Bill no"><ItemTemplate><asp:Label ID="lbl_b_Billno" runat="server" Text='<%# Eval("soh_billno") %>' /></ItemTemplate></asp:TemplateField>
     <asp:TemplateField HeaderText="Date"><ItemTemplate><asp:Label ID="lbl_billdate" runat="server" Text='<%# Eval("soh_billdate", "{0:dd-MM-yyyy}") %>' /></ItemTemplate></asp:TemplateField>
-    <asp:BoundField DataField="soh_weborderno" HeaderText="Order no" />
+    <asp:BoundField DataField="soh_orderno" HeaderText="Order no" />
     <asp:BoundField DataField="orderstatus" HeaderText="Status" />
     <asp:TemplateField HeaderText="Amount"><ItemTemplate><asp:Label ID="lbl_amount" runat="server" Text='<%# Eval("soh_amount", "{0:0.00}") %>' /></ItemTemplate></asp:TemplateField>
     <asp:BoundField DataField="generatedBy" HeaderText="Ordered by" />

@@ -21,7 +21,7 @@
   <p>Title <asp:TextBox ID="txttitle" runat="server" /></p>
   <p>Message <asp:TextBox ID="txtmessage" runat="server" TextMode="MultiLine" /></p>
   <p>Order <asp:TextBox ID="txtorderby" runat="server" /></p>
-  <p>From <asp:TextBox ID="txtfromdate" runat="server" TextMode="Date" /> To <asp:TextBox ID="txttodate" runat="server" TextMode="Date" /></p>
+  <p>From <asp:TextBox ID="txtfromdate" runat="server" /> To <asp:TextBox ID="txttodate" runat="server" /></p>
   <p><asp:CheckBox ID="chkwebscrollactive" runat="server" Text="Active" /> <asp:Label ID="lbldateerror" runat="server" CssClass="error" /></p>
   <asp:LinkButton ID="lnksave" runat="server" Text="Save" OnClick="Save_click" />
   <input type="button" id="btnscrollclose" value="Close" />

@@ -8,7 +8,7 @@
 <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowDataBound="GridView1_RowDataBound">
   <Columns>
     <asp:TemplateField><ItemTemplate><asp:Label ID="lblrownumber" runat="server" Text='<%# Container.DataItemIndex + 1 %>' /></ItemTemplate></asp:TemplateField>
-    <asp:BoundField DataField="soh_weborderno" HeaderText="Order no" />
+    <asp:BoundField DataField="soh_orderno" HeaderText="Order no" />
     <asp:BoundField DataField="soh_billdate" HeaderText="Date" DataFormatString="{0:dd-MM-yyyy}" />
     <asp:BoundField DataField="cus_name" HeaderText="Customer" />
     <asp:BoundField DataField="orderstatus" HeaderText="Status" />

@@ -60,6 +60,12 @@ namespace Backend.Tests.WebOrder
 
             // only this test orders product 1003
             Assert.Equal(102L, Convert.ToInt64(site.Scalar("select h.soh_customercode from salesorder_detail as d inner join salesorder_header as h on h.soh_seqno = d.sod_seqno and h.soh_companyid = d.sod_companyid where d.sod_product_code = 1003 and h.soh_billmode = 0")));
+            // the order report shows the order under the number the order page tells ("Your Order Number is <billno>")
+            object number = site.Scalar("select h.soh_billno from salesorder_detail as d inner join salesorder_header as h on h.soh_seqno = d.sod_seqno and h.soh_companyid = d.sod_companyid where d.sod_product_code = 1003");
+            Browser rep = site.NewBrowser();
+            rep.LogIn("1", "rep1", "reppass");
+            rep.Get("orderreport.aspx");
+            Assert.Contains("<td>" + number + "</td><td>" + DateTime.Today.ToString("dd-MM-yyyy") + "</td><td>Care Pharmacy</td>", rep.Page);
         }
 
         [Fact]

@@ -109,8 +109,29 @@ namespace Backend.Tests.WebOrder
             browser.LogIn("1", "rep1", "reppass");
 
             browser.Get("InvoiceBill.aspx?tag=rbs");
-
             Assert.Contains("<td>101</td><td>City Medicals</td>", browser.Page);
+
+            // the customer's "Bills", posted with the dates as the page rendered them
+            Dictionary<string, string> form = TextBoxes(browser.Page);
+            form["__EVENTTARGET"] = Regex.Match(browser.Page, @"__doPostBack\((?:&#39;|')([^&']+\$lnkview)").Groups[1].Value;
+            browser.Submit("InvoiceBill.aspx?tag=rbs", form);
+            Assert.Contains("<td>501</td><td>" + DateTime.Today.ToString("dd-MM-yyyy") + "</td><td>City Medicals</td>", browser.Page);
+        }
+
+        /// <summary>The text boxes of a page (inputs of type text or of none) with the values it rendered in them, as a browser
+        /// posts them back.</summary>
+        private static Dictionary<string, string> TextBoxes(string page)
+        {
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            foreach (Match input in Regex.Matches(page, "<input [^>]*>"))
+            {
+                string name = Regex.Match(input.Value, " name=\"([^\"]+)\"").Groups[1].Value;
+                if (name.Length > 0 && (!input.Value.Contains(" type=\"") || input.Value.Contains(" type=\"text\"")))
+                {
+                    form[name] = WebUtility.HtmlDecode(Regex.Match(input.Value, " value=\"([^\"]*)\"").Groups[1].Value);
+                }
+            }
+            return form;
         }
 
         [Fact]
@@ -197,6 +218,65 @@ namespace Backend.Tests.WebOrder
             Assert.Contains("<td style=\"color:Orange;\">Partial Billed</td>", row);
         }
     
+        [Fact]
+        public void Admin_edits_a_scroll_message_and_keeps_its_dates()
+        {
+            site.Execute("insert into web_scroll_setting (wss_id, wss_title, wss_message, wss_from_date, wss_to_date, wss_order, wss_active) values (2, 'Holiday', 'Closed on Friday', '2026-12-20', '2026-12-26', 2, 1)");
+            try
+            {
+                Browser browser = site.NewBrowser();
+                browser.Get("login.aspx");
+                browser.Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "Admin" }, { "txtadminpanelusername", "admin" }, { "txtadminpanelpassword", "adminpass" }, { "btnadminlogin", "Login" } });
+                browser.Get("frmscroll.aspx");
+                string row = Regex.Match(browser.Page, "<tr>(?:(?!</tr>).)*Holiday.*?</tr>", RegexOptions.Singleline).Value;
+                browser.Submit("frmscroll.aspx", new Dictionary<string, string> { { "__EVENTTARGET", Regex.Match(row, @"__doPostBack\((?:&#39;|')([^&']+\$lnkEdit)").Groups[1].Value } });
+                Dictionary<string, string> form = TextBoxes(browser.Page);
+                Assert.Equal("2026-12-20", form["ctl00$ContentPlaceHolder1$txtfromdate"]);
+
+                form["ctl00$ContentPlaceHolder1$txttitle"] = "Holidays";
+                form["ctl00$ContentPlaceHolder1$txtmessage"] = "Closed on Friday";
+                form["ctl00$ContentPlaceHolder1$chkwebscrollactive"] = "on";
+                form["__EVENTTARGET"] = "ctl00$ContentPlaceHolder1$lnksave";
+                browser.Submit("frmscroll.aspx", form);
+
+                Assert.Equal("Holidays", site.Scalar("select wss_title from web_scroll_setting where wss_id = 2"));
+                Assert.Equal(new DateTime(2026, 12, 26), site.Scalar("select wss_to_date from web_scroll_setting where wss_id = 2"));
+            }
+            finally
+            {
+                // the mobile sync test counts the scroll messages
+                site.Execute("delete from web_scroll_setting where wss_id = 2");
+            }
+        }
+
+        [Fact]
+        public void Settings_pages_list_the_rows_of_db_and_a_changed_menu_row_keeps_the_main_menu()
+        {
+            Browser admin = site.NewBrowser();
+            admin.Get("login.aspx");
+            admin.Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "Admin" }, { "txtadminpanelusername", "admin" }, { "txtadminpanelpassword", "adminpass" }, { "btnadminlogin", "Login" } });
+            admin.Get("frmadminmenusettings.aspx?tag=adminmenu");
+            Assert.Contains("name=\"ctl00$ContentPlaceHolder1$chkWeb users\" checked=\"checked\"", admin.Page);
+            Browser customer = site.NewBrowser();
+            customer.LogIn("0", "cust1", "custpass");
+            customer.Get("frmusersettings.aspx");
+            Assert.Contains("name=\"ctl00$ContentPlaceHolder1$chkDirect Save Cart\"", customer.Page);
+
+            // the menu as the page shows it, with the Expiry item for customers only
+            admin.Get("frmadminmenusettings.aspx?tag=menu");
+            Dictionary<string, string> menu = Regex.Matches(admin.Page, "<select name=\"([^\"]+)\"[^>]*>(?:(?!</select>).)*?selected=\"selected\" value=\"([^\"]*)\"", RegexOptions.Singleline)
+                .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+            Assert.Equal("B", menu["ctl00$ContentPlaceHolder1$ddlExpiry"]);
+            menu["ctl00$ContentPlaceHolder1$ddlExpiry"] = "C";
+            menu["ctl00$ContentPlaceHolder1$save"] = "save";
+            admin.Submit("frmadminmenusettings.aspx?tag=menu", menu);
+
+            Browser rep = site.NewBrowser();
+            rep.LogIn("1", "rep1", "reppass");
+            Assert.Contains("id=\"orderreport\"", rep.Page);
+            Assert.DoesNotContain("id=\"expiry\"", rep.Page);
+        }
+
         [Fact]
         public void Admin_maintenance_mode_sends_the_pages_to_the_maintenance_screen()
         {

@@ -42,6 +42,15 @@ namespace Backend.Tests.WebOrder
             JObject customer = (JObject)customers.First(c => (int)c["Cus_Code"] == 101);
             Assert.Equal(1, (int)customer["CStatus"]);
             Assert.Equal(1200.0, (double)customer["Outstanding"]);
+
+            // the next sync, asked with the last timestamp, brings the customer changed since (and not the others)
+            int last = customers.Max(c => (int)c["Custimestamp"]);
+            site.Execute("update customer_master set cus_officephone1 = '044-200200' where cus_code = 102");
+            JArray changed = JArray.Parse(site.NewBrowser().Get("OrderService.svc/GetCustomerDetails/" + last + "/1"));
+            JObject care = (JObject)changed.Single(c => (int)c["Cus_Code"] == 102);
+            Assert.Equal("044-200200", (string)care["Cus_OfficePhone1"]);
+            Assert.True((int)care["Custimestamp"] > last);
+            Assert.DoesNotContain(changed, c => (int)c["Cus_Code"] == 101);
         }
 
         [Fact]
@@ -87,6 +96,9 @@ namespace Backend.Tests.WebOrder
             Assert.Equal(101, (int)balance["Os_Code"]);
             Assert.Equal(1200.0, (double)balance["Outstanding"]);
             Assert.Empty(JArray.Parse(app.Get("OrderService.svc/GetOutstandingSummary/" + ((int)balance["osdTS"] + 1) + "/1/0")));
+            // the balance written again (the desktop's outstanding update) is synced again
+            site.Execute("update outstanding_detail set osd_balance = 1200 where osd_cus_code = 101");
+            Assert.Equal(101, (int)JArray.Parse(app.Get("OrderService.svc/GetOutstandingSummary/" + ((int)balance["osdTS"] + 1) + "/1/0")).Single()["Os_Code"]);
         }
 
         [Fact]

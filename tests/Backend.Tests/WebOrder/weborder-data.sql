@@ -1,5 +1,5 @@
 -- Test data for the web order site: the installation's registration row (no licence data), one company with
--- its open financial year, a rep, two customers, three products with stock, the site's settings and menu rows.
+-- its open financial year, a rep, two customers, three products with stock.
 INSERT INTO registration_master (rm_customerid, rm_name) VALUES (4711, 'Test Pharma Distributors')
 GO
 INSERT INTO company_master (cmp_id, cmp_name, cmp_shortname, cmp_street, cmp_place, cmp_city, cmp_pincode, cmp_mobileno, cmp_officephone1, cmp_activemode)
@@ -38,26 +38,6 @@ GO
 INSERT INTO outstanding_detail (osd_companycode, osd_tranyear, osd_seqno, osd_cus_code, osd_voucherno, osd_billdate, osd_billamount, osd_balance)
 VALUES (1, '2026-2027', 1, 101, 'B/1', '2026-11-01', 1500, 1200)
 GO
--- site settings (wuc_type 'C') and the menu (wuc_type 'UM': wuc_value B = both, C = customers, E = reps; wuc_ref_key = menu item id)
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value) VALUES (30, 'C', 'Is Promotion Shown In Login Screen', '0')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value) VALUES (36, 'C', 'Is MFR Shown In Login Screen', '1')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value) VALUES (37, 'C', 'Enable WebOrder Scheduling', '0')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value) VALUES (38, 'C', 'Schedule Time', '')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value) VALUES (39, 'C', 'Schedule Content', '')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (101, 'UM', 'Home', 'B', 'homepage')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (102, 'UM', 'Order', 'B', 'orderpage')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (103, 'UM', 'Stock Order', 'B', 'stockorder')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (104, 'UM', 'Order Summary', 'B', 'today')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (105, 'UM', 'Invoice', 'C', 'invoice')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (106, 'UM', 'Outstanding', 'B', 'outstand')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (111, 'UM', 'Bill Summary', 'E', 'repinvoice')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (112, 'UM', 'Credit Days Exceeded', 'E', 'creditdays')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (113, 'UM', 'Outstanding Summary', 'E', 'outstandsummary')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (107, 'UM', 'Unsaved Orders', 'B', 'unsaved')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (108, 'UM', 'Order Report', 'E', 'orderreport')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (109, 'UM', 'Expiry', 'B', 'expiry')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (110, 'UM', 'Import Order', 'C', 'importorder')
-GO
 INSERT INTO web_lov_framework_detail (wlfd_id, wlfd_name, wlfd_base_column, wlfd_array_index) VALUES (1, 'Code', 'prod_alternatecode', 1)
 INSERT INTO web_lov_framework_detail (wlfd_id, wlfd_name, wlfd_base_column, wlfd_array_index) VALUES (2, 'Product', 'prod_name', 2)
 INSERT INTO web_lov_framework_detail (wlfd_id, wlfd_name, wlfd_base_column, wlfd_array_index) VALUES (4, 'Price', 'prod_recent_salrate', 4)
@@ -66,25 +46,12 @@ GO
 INSERT INTO configuration (conf_name, Conf_value) VALUES ('WODonotAllowZeroStock', '0')
 INSERT INTO configuration (conf_name, Conf_value) VALUES ('WODonotAllowOrderQtyGreaterThanTotalStock', '0')
 GO
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value) VALUES (16, 'C', 'Display Format Of Qty Column In LOV', '1')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value) VALUES (17, 'C', 'Show Available Stock Column In Order Page', '1')
-GO
 -- a bill made today for customer 101 (invoice report, home page count)
 INSERT INTO sales_header (sh_seqno, sh_companyid, sh_tranyear, sh_billserial, sh_billno, sh_billdate, sh_billmode, sh_custcode, sh_custname, sh_billamount, sh_orderno)
 VALUES (1, 1, '2026-2027', 'A', 501, convert(date, getdate()), 0, 101, 'City Medicals', 117.60, '')
 GO
 INSERT INTO sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_billno, sd_custcode, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount)
 VALUES (1, 1, '2026-2027', 1, 501, 101, 1002, 'AMOXICILLIN 250MG CAP', 2, 42, 94.08)
-GO
--- the admin panel's menu ('AM': wuc_ref_key = menu item id of the admin master page)
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (201, 'AM', 'Web users', '1', 'adminuser')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (202, 'AM', 'Scroll messages', '1', 'adminscroll')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (203, 'AM', 'Menu settings', '1', 'adminsettings')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (204, 'AM', 'Admin menu settings', '1', 'adminmenu')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (205, 'AM', 'Mobile sync', '1', 'adminmobilesync')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (206, 'AM', 'Web customers', '1', 'admincustomerreport')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (207, 'AM', 'Maintenance mode', '1', 'adminserver')
-INSERT INTO wo_user_configuration (wuc_id, wuc_type, wuc_caption, wuc_value, wuc_ref_key) VALUES (208, 'AM', 'Order sync', '1', 'admindatasync')
 GO
 INSERT INTO mobile_data_sync_api_setting (mdsas_id, mdsas_name, mdsas_api_url_name, mdsas_order) VALUES (1, 'Customers', 'GetCustomerDetails', 1)
 INSERT INTO mobile_data_sync_api_setting (mdsas_id, mdsas_name, mdsas_api_url_name, mdsas_order) VALUES (2, 'Products', 'GetProductDetails', 2)
