@@ -53,6 +53,90 @@ BEGIN
 END
 GO
 
+-- The columns of each grid: one row per column the grid binds (TransactionData, LoyaltyModel, Offereligibledtl,
+-- Offerdtl, BillInformation) or its code looks up by name; td_column_order = td_column_position = the column's index
+-- in the grid (0, 1, 2 ... with no gaps: the grids step through columns by it). A width of 0 hides a column; hidden
+-- columns are labels, which the grids' cursor skips.
+-- The entry grids (ExtGrid; TranGrid shows its first 14, Action to Discount, in that order) for the transactions
+-- the save engine saves: 1 sales, 2 purchase, 3 opening stock, 9 sales return, 13 sales order, 100 stock adjustment.
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(1, 'Action', '', 0, 'label', '', 0, 0, 'left'), (1, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (1, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(1, 'Batch', 'Batch', 90, 'lov', 'batch', 3, 3, 'left'), (1, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (1, 'STax', 'S.Tax', 0, 'label', '', 5, 5, 'left'),
+(1, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (1, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (1, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
+(1, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (1, 'PRate', 'P.Rate', 0, 'label', '', 10, 10, 'right'), (1, 'SRate', 'S.Rate', 0, 'label', '', 11, 11, 'right'),
+(1, 'MRPRate', 'MRP', 70, 'unsigdecimal', '', 12, 12, 'right'), (1, 'Discount', 'Disc %', 50, 'unsigdecimal', '', 13, 13, 'right'), (1, 'Amount', 'Amount', 90, 'label', '', 14, 14, 'right'),
+(1, 'DiscountAmount', 'DiscountAmount', 0, 'label', '', 15, 15, 'left'), (1, 'SchDiscount', 'SchDiscount', 0, 'label', '', 16, 16, 'left'), (1, 'SchDiscountAmount', 'SchDiscountAmount', 0, 'label', '', 17, 17, 'left'),
+(1, 'IncreaseRatePerc', 'IncreaseRatePerc', 0, 'label', '', 18, 18, 'left'), (1, 'BatchSerial', 'BatchSerial', 0, 'label', '', 19, 19, 'left'), (1, 'ProfitPercent', 'ProfitPercent', 0, 'label', '', 20, 20, 'left'),
+(1, 'ProfitValue', 'ProfitValue', 0, 'label', '', 21, 21, 'left'), (1, 'AccountName', 'AccountName', 0, 'label', '', 22, 22, 'left')
+GO
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(2, 'Action', '', 0, 'label', '', 0, 0, 'left'), (2, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (2, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(2, 'Batch', 'Batch', 90, 'lovwithtext', 'batch', 3, 3, 'left'), (2, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (2, 'STax', 'S.Tax', 70, 'lov', 'tax', 5, 5, 'left'),
+(2, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (2, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (2, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
+(2, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (2, 'PRate', 'P.Rate', 0, 'label', '', 10, 10, 'right'), (2, 'SRate', 'S.Rate', 70, 'unsigdecimal', '', 11, 11, 'right'),
+(2, 'MRPRate', 'MRP', 70, 'unsigdecimal', '', 12, 12, 'right'), (2, 'Discount', 'Disc %', 50, 'unsigdecimal', '', 13, 13, 'right'), (2, 'Amount', 'Amount', 90, 'label', '', 14, 14, 'right'),
+(2, 'IncreaseRatePerc', 'IncreaseRatePerc', 0, 'label', '', 15, 15, 'left'), (2, 'ManualCostRate', 'ManualCostRate', 0, 'label', '', 16, 16, 'left'), (2, 'MFR', 'MFR', 0, 'label', '', 17, 17, 'left'),
+(2, 'OfferName', 'OfferName', 0, 'label', '', 18, 18, 'left'), (2, 'OfferNetRate', 'OfferNetRate', 0, 'label', '', 19, 19, 'left'), (2, 'PurOfferName', 'PurOfferName', 0, 'label', '', 20, 20, 'left'),
+(2, 'Godown', 'Godown', 0, 'label', '', 21, 21, 'left')
+GO
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(3, 'Action', '', 0, 'label', '', 0, 0, 'left'), (3, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (3, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(3, 'Batch', 'Batch', 90, 'lovwithtext', 'batch', 3, 3, 'left'), (3, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (3, 'STax', 'S.Tax', 70, 'lov', 'tax', 5, 5, 'left'),
+(3, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (3, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (3, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
+(3, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (3, 'PRate', 'P.Rate', 70, 'unsigdecimal', '', 10, 10, 'right'), (3, 'SRate', 'S.Rate', 70, 'unsigdecimal', '', 11, 11, 'right'),
+(3, 'MRPRate', 'MRP', 70, 'unsigdecimal', '', 12, 12, 'right'), (3, 'Discount', 'Disc %', 0, 'label', '', 13, 13, 'right'), (3, 'Amount', 'Amount', 90, 'label', '', 14, 14, 'right'),
+(3, 'Godown', 'Godown', 0, 'label', '', 15, 15, 'left')
+GO
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(9, 'Action', '', 0, 'label', '', 0, 0, 'left'), (9, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (9, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(9, 'Batch', 'Batch', 90, 'lov', 'batch', 3, 3, 'left'), (9, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (9, 'STax', 'S.Tax', 0, 'label', '', 5, 5, 'left'),
+(9, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (9, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (9, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
+(9, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (9, 'PRate', 'P.Rate', 0, 'label', '', 10, 10, 'right'), (9, 'SRate', 'S.Rate', 0, 'label', '', 11, 11, 'right'),
+(9, 'MRPRate', 'MRP', 70, 'unsigdecimal', '', 12, 12, 'right'), (9, 'Discount', 'Disc %', 50, 'unsigdecimal', '', 13, 13, 'right'), (9, 'Amount', 'Amount', 90, 'label', '', 14, 14, 'right'),
+(9, 'OrderNo', 'OrderNo', 0, 'label', '', 15, 15, 'left'), (9, 'MFRDate', 'MFRDate', 0, 'label', '', 16, 16, 'left'), (9, 'BatchSerial', 'BatchSerial', 0, 'label', '', 17, 17, 'left'),
+(9, 'DedutPerc', 'DedutPerc', 0, 'label', '', 18, 18, 'left')
+GO
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(13, 'Action', '', 0, 'label', '', 0, 0, 'left'), (13, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (13, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(13, 'Batch', 'Batch', 90, 'lov', 'batch', 3, 3, 'left'), (13, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (13, 'STax', 'S.Tax', 0, 'label', '', 5, 5, 'left'),
+(13, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (13, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (13, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
+(13, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (13, 'PRate', 'P.Rate', 0, 'label', '', 10, 10, 'right'), (13, 'SRate', 'S.Rate', 0, 'label', '', 11, 11, 'right'),
+(13, 'MRPRate', 'MRP', 70, 'unsigdecimal', '', 12, 12, 'right'), (13, 'Discount', 'Disc %', 50, 'unsigdecimal', '', 13, 13, 'right'), (13, 'Amount', 'Amount', 90, 'label', '', 14, 14, 'right'),
+(13, 'BatchSerial', 'BatchSerial', 0, 'label', '', 15, 15, 'left')
+GO
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(100, 'Action', '', 0, 'label', '', 0, 0, 'left'), (100, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (100, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(100, 'Batch', 'Batch', 90, 'lovwithtext', 'batch', 3, 3, 'left'), (100, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (100, 'STax', 'S.Tax', 70, 'lov', 'tax', 5, 5, 'left'),
+(100, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (100, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (100, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
+(100, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (100, 'PRate', 'P.Rate', 70, 'unsigdecimal', '', 10, 10, 'right'), (100, 'SRate', 'S.Rate', 70, 'unsigdecimal', '', 11, 11, 'right'),
+(100, 'MRPRate', 'MRP', 70, 'unsigdecimal', '', 12, 12, 'right'), (100, 'Discount', 'Disc %', 0, 'label', '', 13, 13, 'right'), (100, 'Amount', 'Amount', 90, 'label', '', 14, 14, 'right'),
+(100, 'Reason', 'Reason', 100, 'text', '', 15, 15, 'left')
+GO
+-- The loyalty slab grid (LoyaltyGrid, 206: amount slabs), the offer grid (OfferGrid, 202: product offers) and the
+-- offer details it holds (OfferApplydetails, 205), and the bill adjustment window (AdjustBillWindow, 421; it starts
+-- a row at column 13, AdjustAmount).
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(206, 'Slno', 'S.No', 40, 'label', '', 0, 0, 'right'), (206, 'StartAmount', 'From amount', 100, 'unsigdecimal', '', 1, 1, 'right'), (206, 'EndAmount', 'To amount', 100, 'unsigdecimal', '', 2, 2, 'right'),
+(206, 'EqualValue', 'Points', 100, 'unsigdecimal', '', 3, 3, 'right')
+GO
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(202, 'Slno', 'S.No', 40, 'label', '', 0, 0, 'right'), (202, 'ProductName', 'Product', 200, 'lov', 'product', 1, 1, 'left'), (202, 'OfferonName', 'Offer on', 120, 'lov', 'Options', 2, 2, 'left'),
+(202, 'ConditionName', 'Condition', 120, 'lov', 'Options', 3, 3, 'left'), (202, 'ItemConditionName', 'Item condition', 120, 'lov', 'Options', 4, 4, 'left'), (202, 'EgbleFrom', 'Value', 80, 'unsigdecimal', '', 5, 5, 'right'),
+(202, 'EgbleTo', 'To value', 80, 'unsigdecimal', '', 6, 6, 'right')
+GO
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(205, 'Slno', 'S.No', 40, 'label', '', 0, 0, 'right'), (205, 'OfferForName', 'Offer for', 120, 'lov', 'Options', 1, 1, 'left'), (205, 'ProductName', 'Product', 200, 'lov', 'product', 2, 2, 'left'),
+(205, 'SpanName', 'Span', 100, 'lov', 'Options', 3, 3, 'left'), (205, 'OfferValue', 'Value', 80, 'unsigdecimal', '', 4, 4, 'right'), (205, 'OfferValue1', 'Rate', 80, 'unsigdecimal', '', 5, 5, 'right')
+GO
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(421, 'Sno', 'S.No', 40, 'label', '', 0, 0, 'right'), (421, 'BillType', 'Type', 50, 'label', '', 1, 1, 'left'), (421, 'InvoiceNo', 'Invoice', 100, 'label', '', 2, 2, 'left'),
+(421, 'PurNo', 'PurNo', 100, 'label', '', 3, 3, 'left'), (421, 'InvoiceDate', 'Date', 80, 'label', '', 4, 4, 'left'), (421, 'NoofDays', 'Days', 50, 'label', '', 5, 5, 'right'),
+(421, 'BillAmount', 'Bill amount', 90, 'label', '', 6, 6, 'right'), (421, 'GoodsValue', 'Goods value', 90, 'label', '', 7, 7, 'right'), (421, 'CashDiscount', 'Cash disc', 80, 'label', '', 8, 8, 'right'),
+(421, 'Balance', 'Balance', 90, 'label', '', 9, 9, 'right'), (421, 'DiscType', 'DiscType', 0, 'label', '', 10, 10, 'left'), (421, 'LedgerCode', 'LedgerCode', 0, 'label', '', 11, 11, 'left'),
+(421, 'DntAllowCash', 'DntAllowCash', 0, 'label', '', 12, 12, 'left'), (421, 'AdjustAmount', 'Adjust', 90, 'unsigdecimal', '', 13, 13, 'right'), (421, 'DiscountPercent', 'Disc %', 60, 'unsigdecimal', '', 14, 14, 'right'),
+(421, 'Discount', 'Discount', 80, 'unsigdecimal', '', 15, 15, 'right'), (421, 'Shortage', 'Shortage', 70, 'unsigdecimal', '', 16, 16, 'right'), (421, 'Excess', 'Excess', 70, 'unsigdecimal', '', 17, 17, 'right')
+GO
+
 -- The rules the sales grid tries, in order, to find a line's rate: SRS_Function names the grid's own
 -- rule (SetQuotationRate, SetPriceLevelRate ...); SRS_EditModeApply 0 skips it while a line is edited.
 -- Each rule also has its own on/off setting in configuration.

@@ -11,6 +11,7 @@ namespace GarreDor.Common
     {
         private string _EndAmount = "";
         private string _EndPoint = "";
+        private string _EqualValue = "";
         private int _OfferonCode;
         private string _OfferonName = "";
         private int _ProductCode;
@@ -22,6 +23,7 @@ namespace GarreDor.Common
 
         public string EndAmount { get { return _EndAmount; } set { _EndAmount = value; OnPropertyChanged("EndAmount"); } }
         public string EndPoint { get { return _EndPoint; } set { _EndPoint = value; OnPropertyChanged("EndPoint"); } }
+        public string EqualValue { get { return _EqualValue; } set { _EqualValue = value; OnPropertyChanged("EqualValue"); } }
         public int OfferonCode { get { return _OfferonCode; } set { _OfferonCode = value; OnPropertyChanged("OfferonCode"); } }
         public string OfferonName { get { return _OfferonName; } set { _OfferonName = value; OnPropertyChanged("OfferonName"); } }
         public int ProductCode { get { return _ProductCode; } set { _ProductCode = value; OnPropertyChanged("ProductCode"); } }

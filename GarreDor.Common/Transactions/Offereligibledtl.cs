@@ -11,6 +11,8 @@ namespace GarreDor.Common
     {
         private int _ConditionCode;
         private string _ConditionName = "";
+        private string _EgbleFrom = "";
+        private string _EgbleTo = "";
         private int _ItemConditionCode;
         private string _ItemConditionName = "";
         private DataTable _Offerdtl;
@@ -23,6 +25,8 @@ namespace GarreDor.Common
 
         public int ConditionCode { get { return _ConditionCode; } set { _ConditionCode = value; OnPropertyChanged("ConditionCode"); } }
         public string ConditionName { get { return _ConditionName; } set { _ConditionName = value; OnPropertyChanged("ConditionName"); } }
+        public string EgbleFrom { get { return _EgbleFrom; } set { _EgbleFrom = value; OnPropertyChanged("EgbleFrom"); } }
+        public string EgbleTo { get { return _EgbleTo; } set { _EgbleTo = value; OnPropertyChanged("EgbleTo"); } }
         public int ItemConditionCode { get { return _ItemConditionCode; } set { _ItemConditionCode = value; OnPropertyChanged("ItemConditionCode"); } }
         public string ItemConditionName { get { return _ItemConditionName; } set { _ItemConditionName = value; OnPropertyChanged("ItemConditionName"); } }
         public DataTable Offerdtl { get { return _Offerdtl; } set { _Offerdtl = value; OnPropertyChanged("Offerdtl"); } }

@@ -15,7 +15,9 @@ namespace GarreDor.Common
     /// then writes the whole transaction in one SQL transaction, gives it its number (Billno) and
     /// marks it saved (billmode 0). The header's Seqno and Billno are set for the caller to read.
     /// Stock lines (purchase, opening stock, stock adjustment) with a batch number but no batch
-    /// get their batch in batch_master; opening stock and stock adjustment set its stock.
+    /// get their batch in batch_master; opening stock and stock adjustment set its stock, purchase and
+    /// sales return lines add to it and sales lines take from it (an edited or deleted line first
+    /// takes back what it moved).
     /// </summary>
     public partial class SaveData
     {
@@ -256,6 +258,7 @@ namespace GarreDor.Common
             {
                 row.BatchCode = NewBatch(command, header, row);
             }
+            MoveStock(table, command, header, row.Sno, -1);
             var calc = new Calculations(row, 0, false);
             decimal qty = CommonUtil.ConvertToDecimal(row.Qty);
             decimal free = CommonUtil.ConvertToDecimal(row.Free);
@@ -306,6 +309,7 @@ namespace GarreDor.Common
             {
                 Run(command, "update batch_master set bat_qty=@qty, bat_fqty=@free where bat_batchid=@batchid", P("@qty", qty), P("@free", free), P("@batchid", row.BatchCode));
             }
+            MoveStock(table, command, header, row.Sno, 1);
             if (table.SerialType != null && row.DtSerialCode != null && row.DtSerialCode.Rows.Count > 0)
             {
                 SaveSerials(command, table.SerialType, header, row);
@@ -361,7 +365,36 @@ namespace GarreDor.Common
             Run(command, "insert into tran_cancel_dtl (tcd_tranid, tcd_seqno, tcd_companyid, tcd_tranyear, tcd_sno, tcd_product_code, tcd_batchid, tcd_qty, tcd_free, tcd_amount, tcd_userid)"
                 + " select @tranid, " + d + "seqno, " + d + "companyid, " + d + "tranyear, " + d + "sno, " + d + "product_code, " + d + "batchid, " + d + "qty, " + d + "free, " + d + "amount, @userid from " + table.Detail + where,
                 key.Select(x => P(x.ParameterName, x.Value)).Concat(new[] { P("@tranid", transactionId), P("@userid", GlobalVariables.UserId) }).ToArray());
+            DropLine(table, command, header, row.Sno);
             Run(command, "delete from " + table.Detail + where, key.Select(x => P(x.ParameterName, x.Value)).ToArray());
+        }
+
+        /// <summary>What a saved line leaves as it goes: its stock moves back and its serial numbers go from batch_serial.</summary>
+        private static void DropLine(Table table, SqlCommand command, TransactionHeaderData header, int sno)
+        {
+            MoveStock(table, command, header, sno, -1);
+            if (table.SerialType != null)
+            {
+                Run(command, "delete from batch_serial where bts_trantype=@trantype and bts_seqno=@seqno and bts_sno=@sno and bts_companyid=@companyid and bts_tranyear=@tranyear",
+                    P("@trantype", table.SerialType), P("@seqno", header.Seqno), P("@sno", sno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear));
+            }
+        }
+
+        /// <summary>
+        /// Moves saved line <paramref name="sno"/>'s qty and free into its batch's stock (sign 1) or back out
+        /// (-1), the way its transaction moves stock (Table.Stock); a line not saved moves nothing.
+        /// </summary>
+        private static void MoveStock(Table table, SqlCommand command, TransactionHeaderData header, int sno, int sign)
+        {
+            if (table.Stock == 0)
+            {
+                return;
+            }
+            string d = table.DetailPrefix;
+            string line = " from " + table.Detail + " where " + d + "seqno=@seqno and " + d + "companyid=@companyid and " + d + "tranyear=@tranyear and " + d + "sno=@sno)";
+            Run(command, "update batch_master set bat_qty=bat_qty+@sign*(select " + d + "qty" + line + ", bat_fqty=bat_fqty+@sign*(select " + d + "free" + line
+                + " where bat_batchid=(select " + d + "batchid" + line,
+                P("@sign", sign * table.Stock), P("@seqno", header.Seqno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear), P("@sno", sno));
         }
 
         /// <summary>Removes the saved lines of the transaction that are no longer among <paramref name="lines"/>.</summary>
@@ -382,6 +415,7 @@ namespace GarreDor.Common
             }
             foreach (int sno in snos.Except(lines.Select(x => x.Sno)))
             {
+                DropLine(table, command, header, sno);
                 Run(command, "delete from " + table.Detail + key + " and " + d + "sno=@sno",
                     P("@seqno", header.Seqno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear), P("@sno", sno));
             }
@@ -561,6 +595,8 @@ namespace GarreDor.Common
             public bool StockIn;
             /// <summary>The line's qty and free become its batch's stock.</summary>
             public bool SetsStock;
+            /// <summary>The line's qty and free go into (1) or out of (-1) its batch's stock.</summary>
+            public int Stock;
             /// <summary>The kind under which the line's serial numbers are kept (batch_serial.bts_trantype).</summary>
             public string SerialType;
         }
@@ -575,17 +611,17 @@ namespace GarreDor.Common
             switch (transactionId)
             {
                 case (int)CurrentModule.Sales:
-                    return new Table { Header = "sales_header", HeaderPrefix = "sh_", Detail = "sales_detail", DetailPrefix = "sd_", AmountColumn = "sh_billamount", CustomerColumn = "sh_custcode" };
+                    return new Table { Header = "sales_header", HeaderPrefix = "sh_", Detail = "sales_detail", DetailPrefix = "sd_", AmountColumn = "sh_billamount", CustomerColumn = "sh_custcode", Stock = -1 };
                 case (int)CurrentModule.SalesOrder:
                     return new Table { Header = "salesorder_header", HeaderPrefix = "soh_", Detail = "salesorder_detail", DetailPrefix = "sod_", AmountColumn = "soh_amount", CustomerColumn = "soh_customercode" };
                 case (int)CurrentModule.Receipt:
                     return new Table { Header = "receipt_header", HeaderPrefix = "rh_", AmountColumn = "rh_amount", CustomerColumn = "rh_custcode" };
                 case (int)CurrentModule.Purchase:
-                    return new Table { Header = "pur_header", HeaderPrefix = "ph_", Detail = "pur_detail", DetailPrefix = "pd_", AmountColumn = "ph_billamount", CustomerColumn = "ph_supplierCode", StockIn = true, SerialType = "PUR" };
+                    return new Table { Header = "pur_header", HeaderPrefix = "ph_", Detail = "pur_detail", DetailPrefix = "pd_", AmountColumn = "ph_billamount", CustomerColumn = "ph_supplierCode", StockIn = true, Stock = 1, SerialType = "PUR" };
                 case (int)CurrentModule.OpeningStock:
                     return new Table { Header = "openingstock_header", HeaderPrefix = "osh_", Detail = "openingstock_detail", DetailPrefix = "osd_", AmountColumn = "osh_amount", CustomerColumn = "osh_suppliercode", StockIn = true, SetsStock = true, SerialType = "OPEN" };
                 case (int)CurrentModule.SalesReturn:
-                    return new Table { Header = "salesreturn_header", HeaderPrefix = "srh_", Detail = "salesreturn_detail", DetailPrefix = "srd_", AmountColumn = "srh_amount", CustomerColumn = "srh_custcode" };
+                    return new Table { Header = "salesreturn_header", HeaderPrefix = "srh_", Detail = "salesreturn_detail", DetailPrefix = "srd_", AmountColumn = "srh_amount", CustomerColumn = "srh_custcode", Stock = 1 };
                 case (int)CurrentModule.StockAdjustment:
                     return new Table { Header = "stockadj_header", HeaderPrefix = "sah_", Detail = "stockadj_detail", DetailPrefix = "sad_", AmountColumn = "sah_amount", CustomerColumn = "sah_suppliercode", StockIn = true, SetsStock = true };
             }

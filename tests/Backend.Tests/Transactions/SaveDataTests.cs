@@ -129,23 +129,48 @@ namespace Backend.Tests.Transactions
         /// <summary>
         /// The grid deletes a saved line as ExtGrid.DeleteItem does (SaveData in row mode 3): the line
         /// leaves the bill, the other stays, and the bill's cancelled serial is what the grid's next
-        /// line number skips (dbo.FN_GetMaxCancelSNo).
+        /// line number skips (dbo.FN_GetMaxCancelSNo). Stock follows the saved lines: a purchase of 22
+        /// (saved line by line, then as a whole) shows 22 in getProductData and the stock-only batch
+        /// list, a sale of 5 leaves 17, its deleted line gives them back, and a deleted purchase line
+        /// takes its stock and serial numbers with it.
         /// </summary>
         [Fact]
         public void DeletedLineLeavesTheBillAndItsSerialStaysCancelled()
         {
+            var db = new DatabaseUtil();
+            db.ExecuteStatement("insert into product_master (prod_code, prod_name) values (41, 'Phone')");
+            var serials = new DataTable();
+            serials.Columns.Add("Bts_Serial");
+            serials.Rows.Add("IMEI-1001");
+            serials.Rows.Add("IMEI-1002");
+            var purchase = new TransactionHeaderData { BillDate = "06/05/2024", Code = 4 };
+            var bought = new TransactionData { ProductCode = 41, Batch = "PH1", Expiry = "05/27", Qty = "22", Free = "0", Rate = 8, Sno = 1, RowSerial = 1, DtSerialCode = serials };
+            new SaveData(1).SaveCurrentRow(2, purchase, bought, false, false);
+            new SaveData(1).SaveTransaction(2, purchase, new ObservableCollection<TransactionData> { bought }, false);
+            System.Func<decimal> stock = () => System.Convert.ToDecimal(db.ExecuteDataSetProcedure("getProductData",
+                new List<KeyValuePair> { new KeyValuePair("@ProductCode", "41"), new KeyValuePair("@companyCode", 1) }).Tables[0].Rows[0]["Currentstock"]);
+            Assert.Equal(22m, stock());
+            string query = db.ExecuteDataSetProcedure("getLovQuery", new List<KeyValuePair> { new KeyValuePair("@lovid", "StockonlyBatch") }, false).Tables[0].Rows[0]["Query"].ToString();
+            Assert.Equal("PH1", db.ExecuteQuery("Select " + query.Replace("<<PRODUCTCODE>>", "41").Replace("<<COMPANYCODE>>", "1").Replace("<<defaultcondition>>", "")).Rows[0]["bat_batchno"]);
+
             var header = new TransactionHeaderData { BillDate = "06/05/2024", Code = 9 };
-            var first = new TransactionData { ProductCode = 41, Qty = "2", Rate = 10, Sno = 1, RowSerial = 1 };
+            var first = new TransactionData { ProductCode = 41, BatchCode = bought.BatchCode, Qty = "5", Rate = 10, Sno = 1, RowSerial = 1 };
             var second = new TransactionData { ProductCode = 42, Qty = "3", Rate = 20, Sno = 2, RowSerial = 2 };
             new SaveData(1).SaveCurrentRow(1, header, first, false, false);
             new SaveData(1).SaveCurrentRow(1, header, second, false, false);
+            Assert.Equal(17m, stock());
 
             Assert.True(new SaveData(3).SaveCurrentRow(1, header, first, false, false));
 
-            var db = new DatabaseUtil();
             Assert.Equal(42, db.GetValue("select sd_product_code from sales_detail where sd_seqno=" + header.Seqno + " and sd_companyid=1 and sd_tranyear='2024'"));
             Assert.Equal(1, db.GetValue("select count(*) from sales_detail where sd_seqno=" + header.Seqno + " and sd_companyid=1 and sd_tranyear='2024'"));
             Assert.Equal(1, db.GetValue("select dbo.FN_GetMaxCancelSNo('1','2024','" + header.Seqno + "','1')"));
+            Assert.Equal(22m, stock());
+
+            Assert.Equal(2, db.GetValue("select count(*) from batch_serial where bts_batchid=" + bought.BatchCode));
+            Assert.True(new SaveData(3).SaveCurrentRow(2, purchase, bought, false, false));
+            Assert.Equal(0, db.GetValue("select count(*) from batch_serial where bts_batchid=" + bought.BatchCode));
+            Assert.Equal(0m, stock());
         }
 
         /// <summary>

@@ -34,14 +34,32 @@ namespace Backend.Tests.Wpf
         [Fact]
         public void EntryGridLoadsColumnsProductBatchAndOfferNotes()
         {
-            Db.ExecuteStatement("insert into tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_order, td_column_position, td_column_decimal) values (1, 'ProductName', 'Product', 1, 1, 0), (1, 'Rate', 'Rate', 2, 2, 2)");
             Db.ExecuteStatement("insert into product_master (prod_code, prod_name, prod_pack, prod_recent_salrate, prod_recent_saltax, prod_baseunit, prod_mustmrp, prod_allowsales) values (71, 'Paracetamol', '10s', 20, 5, 1, 1, 1)");
             Db.ExecuteStatement("insert into batch_master (bat_batchid, bat_prodcode, bat_companyid, bat_batchno, bat_expiry, bat_mrp, bat_salerate, bat_qty, bat_saltax) values (9071, 71, 1, 'PX1', '2027-08-31', 25, 20, 30, 5)");
 
             DataTable columns = Db.ExecuteDataSetProcedure("getTranData", Args("@tranid", 1)).Tables[0];
-            Assert.Equal(new[] { "Product", "Rate" }, columns.Rows.Cast<DataRow>().Select(r => r["langstring"].ToString()));
-            Assert.Equal(100, int.Parse(columns.Rows[1]["td_column_width"].ToString()));
-            Assert.Equal("00.00", Db.GetValue("Select dbo.Fn_GetDeciamlPoints(1)", "00.00").ToString());
+            Assert.Equal("Product", columns.Rows[1]["langstring"]);
+            Assert.Equal(220, int.Parse(columns.Rows[1]["td_column_width"].ToString()));
+            Assert.Equal("00.00", Db.GetValue("Select dbo.Fn_GetDeciamlPoints(1)", "").ToString());
+            // Every grid's columns ship with db/, numbered 0, 1, 2 ... as the grid steps through them, with the
+            // columns its code looks up by name; the entry grids start with TranGrid's 14 in its order.
+            string[] tranGrid = { "Action", "ProductName", "Packing", "Batch", "Tax", "STax", "Expiry", "Qty", "Free", "Rate", "PRate", "SRate", "MRPRate", "Discount" };
+            var byName = new Dictionary<int, string[]>
+            {
+                { 1, new[] { "BatchSerial", "SchDiscount", "ProfitValue", "AccountName" } }, { 2, new[] { "OfferNetRate", "PurOfferName", "ManualCostRate", "Godown" } },
+                { 3, new[] { "Godown" } }, { 9, new[] { "OrderNo", "DedutPerc" } }, { 13, new[] { "BatchSerial" } }, { 100, new[] { "Reason" } },
+                { 206, new[] { "StartAmount", "EqualValue" } }, { 202, new[] { "ConditionName", "EgbleTo" } }, { 205, new[] { "OfferForName", "OfferValue1" } }
+            };
+            foreach (var grid in byName)
+            {
+                DataRow[] rows = Db.ExecuteDataSetProcedure("getTranData", Args("@tranid", grid.Key)).Tables[0].Rows.Cast<DataRow>().ToArray();
+                Assert.Equal(Enumerable.Range(0, rows.Length), rows.Select(r => int.Parse(r["td_column_position"].ToString())));
+                Assert.Subset(new HashSet<string>(rows.Select(r => r["td_column_name"].ToString())), new HashSet<string>(grid.Value));
+                if (grid.Key < 200)
+                {
+                    Assert.Equal(tranGrid, rows.Take(14).Select(r => r["td_column_name"].ToString()));
+                }
+            }
             Assert.Equal("SetQuotationRate", Db.ExecuteProcedure("getSalesRateSetting").Rows[0]["SRS_Function"]);
 
             DataRow product = Db.ExecuteDataSetProcedure("getProductData", Args("@ProductCode", "71", "@companyCode", 1)).Tables[0].Rows[0];
@@ -93,13 +111,13 @@ namespace Backend.Tests.Wpf
         [Fact]
         public void BillAdjustmentLoadsColumnsAndLedgerChecks()
         {
-            Db.ExecuteStatement("insert into tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_order, td_column_align) values (421, 'InvoiceNo', 'Invoice', 1, 'left'), (421, 'AdjustAmount', 'Adjust', 2, 'right')");
             Db.ExecuteStatement("insert into EditedLedgerList (companycode, tranyear, ledgercode) values (1, '2023', 310)");
             Db.ExecuteStatement("insert into Role_menu_map (rmm_role_id, rmm_menu_id, rmm_companycode) values (2, 4206, 1)");
 
             DataTable columns = Db.ExecuteDataSetProcedure("getTranData", Args("@tranid", 421)).Tables[0];
-            Assert.Equal("InvoiceNo", columns.Rows[0]["td_column_name"]);
-            Assert.Equal("right", columns.Rows[1]["td_column_align"]);
+            Assert.Equal("AdjustAmount", columns.Rows[13]["td_column_name"]);
+            Assert.Equal("right", columns.Rows[13]["td_column_align"]);
+            Assert.Subset(new HashSet<string>(columns.Rows.Cast<DataRow>().Select(r => r["td_column_name"].ToString())), new HashSet<string> { "InvoiceNo", "PurNo", "Shortage", "Excess", "Discount" });
             Assert.Equal(1, GarreDor.Common.CommonUtil.ConvertToInt(Db.GetValue("SELECT count(l.ledgercode) FROM EditedLedgerList l  Where l.companycode='1' AND  tranyear!='2024' AND ledgercode='310'", "0").ToString()));
             Assert.Equal("2023", Db.GetValue("SELECT tranyear FROM EditedLedgerList l  Where   l.companycode='1'   AND ledgercode='310'").ToString());
             Assert.Equal(1, GarreDor.Common.CommonUtil.ConvertToInt(Db.GetValue("Select count(0) from Role_menu_map where rmm_menu_id=4206 and rmm_companycode='1'  and rmm_role_id='2'").ToString()));
