@@ -1,11 +1,12 @@
 // Stand-in for the CRM licence server (SetupConfig.ini CrmUrl, e.g. 127.0.0.1:8290 ->
-// http://127.0.0.1:8290/license/CRMService.svc/<method>). It ALWAYS refuses: every call is answered with the
-// CRM's error reply (Error true, no customer, no post id) naming the method it refused, and is listed on the
-// console. No licence, key or registration is ever given out. A request for a file (gilt/, Downloads/ ...) is refused
-// with 403 Forbidden.
+// http://127.0.0.1:8290/license/CRMService.svc/<method>). It ALWAYS refuses: every request, a method or a file (gilt/,
+// Downloads/ ...), is answered with 403 Forbidden, its status text naming what it refused (the callers' WebException
+// message), with the CRM's error reply as body (Error true, no customer, no post id), and is listed on the console.
+// No licence, key or registration is ever given out.
 // Usage: dotnet run --project stubs/CRMServer [-- --port 8290]
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 
@@ -31,7 +32,8 @@ namespace CRMServerStandIn
                 Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " refused " + context.Request.HttpMethod + " " + method);
                 string reply = "{\"Error\":true,\"Message\":\"Licence server refused " + method.Replace("\"", "") + ".\",\"CustomerId\":0,\"PostId\":0}";
                 byte[] body = Encoding.UTF8.GetBytes(reply);
-                if (svc < 0) context.Response.StatusCode = 403;
+                context.Response.StatusCode = 403;
+                context.Response.StatusDescription = "Licence server refused " + new string(method.Where(c => c >= ' ' && c < 127).ToArray());
                 context.Response.ContentType = "application/json";
                 context.Response.ContentLength64 = body.Length;
                 context.Response.OutputStream.Write(body, 0, body.Length);

@@ -103,10 +103,12 @@ namespace SqlServerStandIn
             Info($"BACKUP DATABASE {(diff ? "WITH DIFFERENTIAL " : "")}successfully processed {pages} pages in 0.010 seconds (1.000 MB/sec).");
         }
 
-        static SqliteConnection OpenFile(string path)
+        /// <summary>A database file of its own; with checks, the functions its tables' CHECK constraints call (the integrity check runs them).</summary>
+        static SqliteConnection OpenFile(string path, Executor checks = null)
         {
             var c = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path, Pooling = false }.ToString());
             c.Open();
+            if (checks != null) Functions.Register(checks, c);
             return c;
         }
 
@@ -277,7 +279,7 @@ namespace SqlServerStandIn
                         if (string.IsNullOrEmpty(db)) db = Database;
                         db = ExistingDb(db);
                         List<string> problems;
-                        using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db))) problems = Integrity(c ?? _conn, null);
+                        using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db), this)) problems = Integrity(c ?? _conn, null);
                         int errors = problems.Count;
                         if (d.Options.Any(o => o.OptionKind == DbccOptionKind.TableResults)) { CheckResults(db, null, errors); return; }
                         Info($"CHECKDB found 0 allocation errors and {errors} consistency errors in database '{db}'.");
@@ -358,7 +360,7 @@ namespace SqlServerStandIn
             var rows = new List<object[]>();
             long dbid = Server.DatabaseId(db);
             object[] Row(long error, string text, long objectId, long level = 10) => new object[] { error, level, 1L, text, null, 0L, dbid, 1L, objectId, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L, 1L };
-            using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db)))
+            using (var c = db == Database ? null : OpenFile(Server.DatabaseFile(db), this))
             using (var cmd = (c ?? _conn).CreateCommand())
             {
                 cmd.CommandText = "SELECT name FROM main.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite!_%' ESCAPE '!' AND name NOT LIKE '!_!_tsql!_%' ESCAPE '!' ORDER BY name";

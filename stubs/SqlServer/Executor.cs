@@ -303,6 +303,10 @@ namespace SqlServerStandIn
             if (m.Contains("NOT NULL constraint")) return 515;
             if (m.Contains("syntax error")) return 102;
             if (m.Contains("database is locked")) return 1222;
+            // a conversion the functions (CAST, CONVERT, a numeric column's CHECK) refused
+            if (m.Contains("Error converting data type")) return 8114;
+            if (m.Contains("Conversion failed when converting the")) return 245;
+            if (m.Contains("Cannot convert a char value to")) return 235;
             return 50000;
         }
 
@@ -324,7 +328,7 @@ namespace SqlServerStandIn
                 return "Violation of PRIMARY KEY constraint. Cannot insert duplicate key. (" + m.Substring(m.IndexOf("UNIQUE", StringComparison.Ordinal)).TrimEnd('\'', '.') + ")";
             if (m.Contains("database is locked"))
                 return "Lock request time out period exceeded. (Another session holds a write transaction on this database.)";
-            if (m.StartsWith("SQLite Error ")) { int c = m.IndexOf(": ", StringComparison.Ordinal); if (c > 0) return m.Substring(c + 2).TrimEnd('.').Trim('\'') + "."; }
+            if (m.StartsWith("SQLite Error ")) { int c = m.IndexOf(": ", StringComparison.Ordinal); if (c > 0) return m.Substring(c + 2).TrimEnd('.').Trim('\'').TrimEnd('.') + "."; }
             return m;
         }
 
@@ -707,6 +711,15 @@ namespace SqlServerStandIn
                 }
             }
             return info;
+        }
+
+        /// <summary>The declared type of a table's or view's column, or null when it has none of that name.</summary>
+        public string DeclaredType(string table, string column)
+        {
+            using var cmd = _conn.CreateCommand();
+            cmd.CommandText = "SELECT type FROM pragma_table_info(@t) WHERE name = @c COLLATE NOCASE";
+            cmd.Parameters.AddWithValue("@t", table); cmd.Parameters.AddWithValue("@c", column);
+            return cmd.ExecuteScalar() as string;
         }
 
         /// <summary>SQLite gives declared types without their (precision, scale): read them from the column's table.</summary>

@@ -39,6 +39,8 @@ namespace SqlServerStandIn
             c.CreateFunction("tsql_convert", (object t, object v) => Out(ConvertTo((string)t, N(v), null, false)));
             c.CreateFunction("tsql_convert", (object t, object v, object s) => Out(ConvertTo((string)t, N(v), N(s) == null ? (int?)null : Convert.ToInt32(s), false)));
             c.CreateFunction("tsql_convert", (object t, object v, object s, object tr) => Out(ConvertTo((string)t, N(v), N(s) == null ? (int?)null : Convert.ToInt32(s), true)));
+            c.CreateFunction("tsql_number", (string t, string s) => NumberText(t, s), true);
+            c.CreateFunction("tsql_fixed", (object v, long scale) => N(v) is double || v is long ? Convert.ToDecimal(v, Inv).ToString("F" + scale, Inv) : v);
             c.CreateFunction("tsql_ceiling", (object v) => N(v) == null ? (object)DBNull.Value : Math.Ceiling(Convert.ToDouble(v, Inv)));
             c.CreateFunction("floor", (object v) => N(v) == null ? (object)DBNull.Value : Math.Floor(Convert.ToDouble(v, Inv)));
             c.CreateFunction("power", (object a, object b) => N(a) == null ? (object)DBNull.Value : Math.Pow(Convert.ToDouble(a, Inv), Convert.ToDouble(b, Inv)));
@@ -483,6 +485,24 @@ namespace SqlServerStandIn
                     }
             }
             return v;
+        }
+
+        static readonly string[] NumberTypes = { "int", "bigint", "smallint", "tinyint", "bit", "decimal", "numeric", "money", "smallmoney", "float", "real" };
+
+        public static bool IsNumber(string type) => NumberTypes.Contains(type.Split('(')[0]);
+
+        /// <summary>
+        /// Text written to a numeric column (the CHECK of the column, for text SQLite could not read as a number): SQL Server
+        /// converts it or fails the statement, 245 for int and bit, 235 for money, 8114 otherwise; '' is 0 but for decimal.
+        /// </summary>
+        static long NumberText(string type, string s)
+        {
+            string t = type.Split('(')[0];
+            bool dec = t == "decimal" || t == "numeric";
+            if (s.Trim() == "" ? !dec : ConvertTo(type, s, null, true) != null) return 1;
+            if (t.EndsWith("money")) throw new TsqlError(235, $"Cannot convert a char value to {t}. The char value has incorrect syntax.");
+            if (t == "int" || t == "smallint" || t == "tinyint" || t == "bit") throw new TsqlError(245, $"Conversion failed when converting the varchar value '{s}' to data type {t}.");
+            throw new TsqlError(8114, $"Error converting data type varchar to {(dec ? "numeric" : t)}.");
         }
 
         // ---------- metadata ----------

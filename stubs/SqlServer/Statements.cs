@@ -313,7 +313,9 @@ namespace SqlServerStandIn
                 using var cmd = _conn.CreateCommand();
                 cmd.CommandText = "INSERT INTO temp." + Translator.Quote(real) + " (" + string.Join(",", cols.Take(row.Length).Select(Translator.Quote)) + ") VALUES (" + string.Join(",", row.Select((_, i) => "@c" + i)) + ")";
                 for (int i = 0; i < row.Length; i++) cmd.Parameters.AddWithValue("@c" + i, ToSqlite(row[i]));
-                cmd.ExecuteNonQuery();
+                // a row the table type does not take (a value its column cannot convert) fails the call as on SQL Server
+                try { cmd.ExecuteNonQuery(); }
+                catch (SqliteException e) { throw new TsqlError(MapSqliteError(e), SqliteMessage(e)); }
             }
             return real;
         }

@@ -29,6 +29,8 @@ namespace SqlServerStandIn
         readonly Dictionary<TSqlFragment, ScalarExpression> _boolTexts = new Dictionary<TSqlFragment, ScalarExpression>();
         /// <summary>A date in another form than the stored one compared with an expression (billdate >= '2024/05/01'): SQL Server compares it as a datetime.</summary>
         readonly Dictionary<TSqlFragment, ScalarExpression> _dateTexts = new Dictionary<TSqlFragment, ScalarExpression>();
+        /// <summary>The tables the statement names (the columns a CAST or CONVERT to text reads are looked up in them).</summary>
+        readonly List<NamedTableReference> _tables = new List<NamedTableReference>();
 
         public Translator(Executor ex, TSqlFragment root, Dictionary<string, string> subst = null)
         {
@@ -60,6 +62,7 @@ namespace SqlServerStandIn
                     if (bt.SecondExpression is StringLiteral from && DateText(from.Value) != null) _t._dateTexts[from] = bt.FirstExpression;
                     if (bt.ThirdExpression is StringLiteral to && DateText(to.Value) != null) _t._dateTexts[to] = bt.FirstExpression;
                 }
+                if (node is NamedTableReference nt) _t._tables.Add(nt);
                 if (_t.Wants(node))
                 {
                     if (!_t._ov.TryGetValue(node.FirstTokenIndex, out var l)) _t._ov[node.FirstTokenIndex] = l = new List<TSqlFragment>();
@@ -222,9 +225,9 @@ namespace SqlServerStandIn
                 case FunctionCall fc: return RenderFunction(fc);
                 case LeftFunctionCall l: return "tsql_left(" + string.Join(",", l.Parameters.Select(Render)) + ")";
                 case RightFunctionCall r: return "tsql_right(" + string.Join(",", r.Parameters.Select(Render)) + ")";
-                case ConvertCall c: return "tsql_convert('" + TypeText(c.DataType) + "'," + Render(c.Parameter) + (c.Style != null ? "," + Render(c.Style) : "") + ")";
+                case ConvertCall c: return "tsql_convert('" + TypeText(c.DataType) + "'," + TextOf(c.DataType, c.Parameter) + (c.Style != null ? "," + Render(c.Style) : "") + ")";
                 case TryConvertCall c: return "tsql_convert('" + TypeText(c.DataType) + "'," + Render(c.Parameter) + (c.Style != null ? "," + Render(c.Style) : ",NULL") + ",1)";
-                case CastCall c: return "tsql_convert('" + TypeText(c.DataType) + "'," + Render(c.Parameter) + ")";
+                case CastCall c: return "tsql_convert('" + TypeText(c.DataType) + "'," + TextOf(c.DataType, c.Parameter) + ")";
                 case TryCastCall c: return "tsql_convert('" + TypeText(c.DataType) + "'," + Render(c.Parameter) + ",NULL,1)";
                 case GlobalVariableExpression g: return _ex.GlobalVariable(g.Name);
                 case ParameterlessCall p:
@@ -252,6 +255,26 @@ namespace SqlServerStandIn
                 case StringLiteral sl: return "(CASE typeof(" + Render(_boolTexts[sl]) + ") WHEN 'integer' THEN " + (bool.Parse(sl.Value) ? "1" : "0") + " ELSE " + RenderTokens(sl) + " END)";
             }
             return RenderTokens(f);
+        }
+
+        /// <summary>
+        /// The value a CAST or CONVERT takes: a decimal column going to text is written with its column's scale, as SQL
+        /// Server writes it (2.000 from decimal(18,3)); SQLite keeps the number only.
+        /// </summary>
+        string TextOf(DataTypeReference to, ScalarExpression value)
+        {
+            if (!IsText(TypeText(to)) || !(value is ColumnReferenceExpression c) || c.MultiPartIdentifier == null) return Render(value);
+            var ids = c.MultiPartIdentifier.Identifiers;
+            string owner = ids.Count > 1 ? ids[ids.Count - 2].Value : null;
+            foreach (var t in _tables)
+            {
+                if (owner != null && !owner.Equals(t.Alias?.Value ?? t.SchemaObject.BaseIdentifier.Value, StringComparison.OrdinalIgnoreCase)) continue;
+                string type = _ex.DeclaredType(t.SchemaObject.BaseIdentifier.Value, ids[ids.Count - 1].Value);
+                if (type == null) continue;
+                var scale = System.Text.RegularExpressions.Regex.Match(type, @"^(?:decimal|numeric)\(\s*\d+\s*,\s*(\d+)\s*\)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                return scale.Success ? "tsql_fixed(" + Render(value) + "," + scale.Groups[1].Value + ")" : Render(value);
+            }
+            return Render(value);
         }
 
         /// <summary>The stored form of a date literal written otherwise ('2024/05/01', '2024-05-01'), or null.</summary>
@@ -327,6 +350,8 @@ namespace SqlServerStandIn
             }
             if (cd.DefaultConstraint != null) sb.Append(" DEFAULT (" + Render(cd.DefaultConstraint.Expression) + ")");
             if (IsText(type)) sb.Append(" COLLATE NOCASE");
+            // text SQLite keeps as text in a numeric column (no number in it): SQL Server converts it or fails the statement
+            if (Functions.IsNumber(type)) sb.Append(" CHECK (typeof(" + Quote(cd.ColumnIdentifier.Value) + ") <> 'text' OR tsql_number('" + type + "', " + Quote(cd.ColumnIdentifier.Value) + "))");
             return sb.ToString();
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for a third-party order API (the URLs of api_3Party_setting_properties_head): keeps in memory, per
 // collection (/api/<collection>, e.g. orders, stock), the rows posted to it, each given an increasing "seq", and
-// serves them back newer than ?since=<seq>.
+// serves them back newer than the seq in the path (/api/<collection>/<since>).
 //   POST /api/<collection>   body: one JSON object, an array, or {"<collection>":[...]}  -> {"status":"success","received":n}
 //   GET  /api/<collection>[/<since>]                                           -> {"<collection>":[rows newer]}
 using System;

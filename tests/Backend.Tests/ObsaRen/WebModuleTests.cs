@@ -173,6 +173,8 @@ namespace Backend.Tests.ObsaRen
             JToken product = Assert.Single((JArray)D(site.Post(st + "GetProductList", Args(new { searchtext = "Zinc", companyid = "1", mfrid = "81", rackid = "", pcatid = "" }))));
             JToken batch = Assert.Single((JArray)D(site.Post(st + "GetBatchList", Args(new { productcode = (string)product["prod_code"], batchid = "", userid = user[0] }))));
             JToken saved = Assert.Single((JArray)D(site.Post(st + "SaveOrder", Args(new { transid = "0", userid = user[0], companyid = "1", productcode = (string)product["prod_code"], batchid = (string)batch["bat_batchid"], qty = "38" }))));
+            // a quantity that is no number: SQL Server refuses the row (8114), the page gets no answer and the count keeps its 38
+            JArray refused = (JArray)D(site.Post(st + "SaveOrder", Args(new { transid = (string)saved["stroutput"], userid = user[0], companyid = "1", productcode = (string)product["prod_code"], batchid = (string)batch["bat_batchid"], qty = "abc" })));
             JToken counted = Assert.Single((JArray)D(site.Post(st + "GetBatchList", Args(new { productcode = "8101", batchid = "", userid = user[0] }))));
             JToken report = Assert.Single((JArray)D(site.Post(st + "GetReportHeader", Args(new { userid = user[0] }))));
             JToken row = Assert.Single((JArray)D(site.Post(st + "GetReportDetails", Args(new { transid = (string)report["wsth_id"] }))));
@@ -182,6 +184,7 @@ namespace Backend.Tests.ObsaRen
             Assert.Equal("Zincovit 15s", (string)product["prod_name"]);
             Assert.Equal("03/2026", (string)batch["bat_expiry"]);
             Assert.Equal((string)report["wsth_id"], (string)saved["stroutput"]);
+            Assert.Empty(refused);
             Assert.Equal("38.00", (string)counted["taking_qty"]);
             Assert.Equal("Latha", (string)report["wsth_uname"]);
             Assert.Equal("1", (string)report["totalrows"]);
@@ -274,8 +277,9 @@ namespace Backend.Tests.ObsaRen
             string saved = (string)D(site.Post(page + "ProductSave", new JObject(new JProperty("productjsondata", Read(page, "product")), new JProperty("drugjsondata", Read(page, "drug")),
                 new JProperty("hsnjsondata", Read(page, "hsn"))).ToString()));
 
-            Assert.Contains("refused VProductType", types);
-            Assert.Contains("refused VProductAllInfoData", products);
+            // the CRM refuses (403): the page logs it and answers nothing
+            Assert.Equal("", types);
+            Assert.Equal("", products);
             Assert.Equal("", saved);
             Assert.Equal("Micro Labs", site.Scalar("select vpm_mfrname from vertical_product_master where vpm_code = 90001"));
             Assert.Equal("Paracetamol", site.Scalar("select vpdm_name from vertical_product_drug_master where vpdm_id = 5"));

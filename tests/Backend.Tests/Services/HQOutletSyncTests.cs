@@ -45,7 +45,10 @@ namespace Backend.Tests.Services
             }
         }
 
-        /// <summary>The Post pass sends the outlet rows changed since the last pass to HQ and keeps how far it got.</summary>
+        /// <summary>
+        /// The Post pass sends the outlet rows changed since the last pass to HQ and keeps how far it got; HQ keeps each
+        /// outlet's rows apart (a second outlet's pass).
+        /// </summary>
         [Fact]
         public void PostPassSendsTheChangedRowsToHQ()
         {
@@ -59,12 +62,20 @@ namespace Backend.Tests.Services
             long count;
 
             new HQOutletDataSyncProcess(ref bs, false, out count);
+            long sent = Convert.ToInt64(install.Query("select hodh_last_recived_timestamp_value from hq_outlet_datasync_header where hodh_id=1").Rows[0][0]);
+            install.Execute("insert into outlet_sales (bill_no, amount, ts) values (103, 5.00, 11)");
+            BaseSetting other = Setting("Post");
+            other.RegistrationMaster_CRMCustomerId = 43;
+            new HQOutletDataSyncProcess(ref other, false, out count);
 
-            string atHQ = HQ("GET", "OutletSales/42/0");
+            string atHQ = HQ("GET", "OutletSales/42/0"), ofOther = HQ("GET", "OutletSales/43/0");
             Assert.Contains("101", atHQ);
             Assert.Contains("102", atHQ);
             Assert.DoesNotContain("100", atHQ);
-            Assert.Equal(9L, Convert.ToInt64(install.Query("select hodh_last_recived_timestamp_value from hq_outlet_datasync_header where hodh_id=1").Rows[0][0]));
+            Assert.DoesNotContain("103", atHQ);
+            Assert.Contains("103", ofOther);
+            Assert.DoesNotContain("101", ofOther);
+            Assert.Equal(9L, sent);
         }
 
         /// <summary>
@@ -95,7 +106,8 @@ namespace Backend.Tests.Services
                 "insert into hq_outlet_datasync_header (hodh_id, hodh_name, hodh_process_order, hodh_uri, hodh_uri_method, hodh_table_name) values (2, 'Products', 1, 'HQProducts', 'Get', 'hq_products'); " +
                 "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (2, '$outletcrmcustomercode', 1); " +
                 "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (2, '$hodh_last_recived_timestamp_value', 2)");
-            HQ("POST", "HQProducts/900", "{\"Data\":\"[{\\\"prod_code\\\":1,\\\"prod_name\\\":\\\"Paracetamol 500\\\",\\\"prod_rate\\\":12.5},{\\\"prod_code\\\":2,\\\"prod_name\\\":\\\"Cough syrup\\\",\\\"prod_rate\\\":80}]\"}");
+            // the rows HQ keeps for the outlet
+            HQ("POST", "HQProducts/42", "{\"Data\":\"[{\\\"prod_code\\\":1,\\\"prod_name\\\":\\\"Paracetamol 500\\\",\\\"prod_rate\\\":12.5},{\\\"prod_code\\\":2,\\\"prod_name\\\":\\\"Cough syrup\\\",\\\"prod_rate\\\":80}]\"}");
             BaseSetting bs = Setting("Get");
             long count;
 

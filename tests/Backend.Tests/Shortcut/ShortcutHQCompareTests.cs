@@ -21,11 +21,11 @@ namespace Backend.Tests.Shortcut
                 install.Execute("insert into company_master (cmp_id, cmp_name) values (1, 'Outlet one')");
                 install.Execute("create table outlet_items (id int); insert into outlet_items values (1), (2), (3)");
                 install.Execute("insert into hq_outlet_datasync_header (hodh_id, hodh_name, hodh_uri, hodh_uri_method, hodh_table_name, hodh_last_recived_timestamp_value) values (1, 'Items', 'items', 'GET', 'outlet_items', 2)");
-                // The HQ holds two item rows (posted by the outlets).
+                // The HQ holds two item rows of this outlet (posted by it).
                 using (WebClient web = new WebClient())
                 {
                     web.Headers[HttpRequestHeader.ContentType] = "application/json";
-                    web.UploadString(install.Url(install.HQPort) + "/HQSService.svc/items/500", "{\"Data\":\"[{\\\"id\\\":1},{\\\"id\\\":2}]\"}");
+                    web.UploadString(install.Url(install.HQPort) + "/HQSService.svc/items/77", "{\"Data\":\"[{\\\"id\\\":1},{\\\"id\\\":2}]\"}");
                 }
 
                 using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))

@@ -26,13 +26,17 @@ namespace Backend.Tests.Shortcut
                 iis.Start();
                 string port = ((IPEndPoint)iis.LocalEndpoint).Port.ToString();
                 string setup = Path.Combine(db.InstallPath, "SetupConfig.ini");
-                File.WriteAllText(setup, File.ReadAllText(setup).Replace("ServerIISPort=9293", "ServerIISPort=" + port));
+                // The CRM server tests whether the internet IP is static; the CRM stand-in refuses.
+                int crmPort = StandInServer.FreePort();
+                File.WriteAllText(setup, File.ReadAllText(setup).Replace("ServerIISPort=9293", "ServerIISPort=" + port).Replace("CrmUrl=127.0.0.1:8290", "CrmUrl=127.0.0.1:" + crmPort));
+                System.Diagnostics.Process crm = StandInServer.Start("dotnet", "\"" + StandInServer.BuildStub("CRMServer", "tools-tests", "CRMServerStandIn.dll") + "\" --port " + crmPort, "listening");
                 try
                 {
                     Assert.False(new WindowsFirewall().CheckRuleName("DORREZO_IISTCP", port, WindowsFirewall.RuleType.inBound, WindowsFirewall.RuleProtocol.TCP));
                     using (PortListener form = new PortListener())
                     {
                         form.Show();
+                        Assert.Equal("No", ((Label)ToolsDatabase.Field(form, "lbl_InternetIPIsStatic")).Text);
                         DataTable ports = (DataTable)((DataGridView)ToolsDatabase.Field(form, "dgv_Port")).DataSource;
                         DataRow iisRow = ports.Rows.Cast<DataRow>().Single(r => r["Service Name"].ToString() == "Server IIS");
                         Assert.Equal(port, iisRow["Assign Port"]);
@@ -61,6 +65,8 @@ namespace Backend.Tests.Shortcut
                 }
                 finally
                 {
+                    crm.Kill();
+                    crm.WaitForExit(5000);
                     iis.Stop();
                     new WindowsFirewall().DeleteFirewallRules("DORREZO_IISTCP");
                     new WindowsFirewall().DeleteFirewallRules("DORREZO_IISUDP");

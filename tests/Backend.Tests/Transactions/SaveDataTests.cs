@@ -251,7 +251,8 @@ namespace Backend.Tests.Transactions
             Assert.True(new SaveData(1).SaveStockAdjustments(rows));
 
             DataTable saved = db.ExecuteProcedure("getProductDataForStockUpdate", parameters);
-            Assert.Equal("8", saved.Rows[0]["Qty"]);
+            // cast(bat_qty AS varchar(20)) of a decimal(18, 3), as SQL Server writes it
+            Assert.Equal("8.000", saved.Rows[0]["Qty"]);
             Assert.Equal("06/2028", saved.Rows[0]["Expiry"]);
             Assert.Equal(12m, System.Convert.ToDecimal(saved.Rows[0]["MRPRate"]));
         }

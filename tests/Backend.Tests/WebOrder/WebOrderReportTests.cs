@@ -88,6 +88,14 @@ namespace Backend.Tests.WebOrder
                 Assert.Contains("AMOXICILLIN 250MG CAP", text);
                 Assert.Contains("CETIRIZINE 10MG TAB", text);
             }
+            // the CSV download writes the quantities and rates as SQL Server gives them as text, with their columns' scale
+            request = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + "/downloadhandler.ashx?invoice=1|1|2026-2027&filetype=csv");
+            request.CookieContainer = browser.Cookies;
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            using (StreamReader csv = new StreamReader(response.GetResponseStream()))
+            {
+                Assert.Contains("1002, AMOXICILLIN 250MG CAP, 2.000, 42.0000, 94.08", csv.ReadToEnd());
+            }
         }
 
         [Fact]
