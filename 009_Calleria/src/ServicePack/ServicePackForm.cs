@@ -1339,7 +1339,7 @@ namespace Calleria.ServicePack
         {
             try
             {
-                System.Diagnostics.Process.Start(servicePackPath + @"\ReleaseNote.html");
+                PrjPrinter.ShellOpen.Start(servicePackPath + @"\ReleaseNote.html");
             }
             catch { }
         }

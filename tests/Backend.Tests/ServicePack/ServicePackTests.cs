@@ -77,6 +77,20 @@ namespace Backend.Tests.ServicePack
             }
         }
 
+        [Fact]
+        public void ServicePack_ReleaseNoteOfThePackIsHandedToTheOpener()
+        {
+            using (ServicePackInstall install = new ServicePackInstall())
+            using (Backend.Tests.Tools.ToolsDatabase.Opener opener = new Backend.Tests.Tools.ToolsDatabase.Opener())
+            using (Calleria.ServicePack.ServicePack form = new Calleria.ServicePack.ServicePack(Calleria.ServicePack.ServicePack.runType.innosp, Calleria.ServicePack.ServicePack.runType.innosp, false, ""))
+            {
+                string note = install.Write("<html><body>3001.60</body></html>", "ServicePack", "ReleaseNote.html");
+                Backend.Tests.Tools.ToolsDatabase.SetField(form, "servicePackPath", install.Path_("ServicePack"));
+                Backend.Tests.Tools.ToolsDatabase.Call(form, "but_ReleaseNote_Click", form, System.EventArgs.Empty);
+                Assert.Equal(new[] { note }, opener.Opened());
+            }
+        }
+
         /// <summary>A service pack 3001.60 in the install's ServicePack folder over a database at 3001.50.</summary>
         private static void Pack(ServicePackInstall install, string newScript)
         {

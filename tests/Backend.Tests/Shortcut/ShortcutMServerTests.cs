@@ -19,6 +19,7 @@ namespace Backend.Tests.Shortcut
         {
             using (ToolsDatabase db = new ToolsDatabase())
             {
+                ToolsDatabase.CopyProgramFile(db.InstallPath, "013_Calleria/src/Calleria/Shortcut", "Bin/Calleria.ProcessWindow.exe");
                 // The remote server (the stand-in) has its version but no licence registration.
                 db.Execute("insert into registration_master (rm_customerid, rm_version) values (77, '3002.25')");
                 // As the launcher opens it after the CRM sign-in (the CRM stand-in refuses every sign-in).
@@ -54,8 +55,7 @@ namespace Backend.Tests.Shortcut
         {
             using (ServicesInstall install = new ServicesInstall())
             {
-                Directory.CreateDirectory(Path.Combine(install.InstallPath, "Bin"));
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calleria.ProcessWindow.exe"), Path.Combine(install.InstallPath, "Bin", "Calleria.ProcessWindow.exe"));
+                ToolsDatabase.CopyProgramFile(install.InstallPath, "013_Calleria/src/Calleria/Shortcut", "Bin/Calleria.ProcessWindow.exe");
                 install.Execute("insert into registration_master (rm_customerid, rm_version) values (77, '3002.25')");
                 install.Execute("insert into node_master (nm_secureid, nm_name) values ('" + NewVersionSystemID.get() + "', 'Counter 2')");
                 // What an install behind the CRM registration saved for a location (mServer\<customer>\Config.ini, mserver.ini).

@@ -87,6 +87,8 @@ namespace Backend.Tests.Shortcut
             // The stand-in's SQL Browser (UDP 1434) tells SqlClient the port of the panel's instance (localhost\garbevan).
             using (ToolsDatabase db = new ToolsDatabase(true, 1434))
             {
+                // Apply's "please wait" window, from the install's Bin as the Shortcut's build lays it out
+                ToolsDatabase.CopyProgramFile(db.InstallPath, "013_Calleria/src/Calleria/Shortcut", "Bin/Calleria.ProcessWindow.exe");
                 // Connections to localhost\garbevan that failed before (no browser then) leave SqlClient's pool refusing for a while.
                 System.Data.SqlClient.SqlConnection.ClearAllPools();
                 try

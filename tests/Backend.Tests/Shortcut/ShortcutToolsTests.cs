@@ -65,12 +65,13 @@ namespace Backend.Tests.Shortcut
             {
                 string folder = Path.Combine(db.InstallPath, "Backup");
                 Directory.CreateDirectory(folder);
-                db.CopyProgramZip("013_Calleria/src/Calleria/Shortcut");
+                ToolsDatabase.CopyProgramFile(db.InstallPath, "013_Calleria/src/Calleria/Shortcut", "Zip/7z.exe");
                 string systemId = NewVersionSystemID.get();
                 db.Execute("insert into backup_setting (Bs_isServer, bs_system_id, bs_manual_backup_default_location) values (1, '" + systemId + "', '" + folder + "')");
                 db.Execute("insert into database_backup_system_registry (dbsr_system_id) values ('" + systemId + "')");
                 db.Execute("create table backup_probe (id int); insert into backup_probe values (42)");
 
+                using (ToolsDatabase.Opener opener = new ToolsDatabase.Opener())
                 using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
                 using (TakeManualBackup form = new TakeManualBackup())
                 {
@@ -79,6 +80,9 @@ namespace Backend.Tests.Shortcut
                     DateTime until = DateTime.Now.AddSeconds(60);
                     while (form.Visible && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
                     Assert.False(form.Visible);
+                    // The saved backup's folder is opened, with no error after it.
+                    Assert.Equal(new[] { folder }, opener.Opened());
+                    Assert.Empty(closer.Seen);
                 }
 
                 string zip = Directory.GetFiles(folder, "mnu_calleria_*_15.zip").Single();
@@ -100,7 +104,6 @@ namespace Backend.Tests.Shortcut
             using (ToolsDatabase db = new ToolsDatabase())
             {
                 string setup = Path.Combine(db.InstallPath, "SetupConfig.ini");
-                File.AppendAllText(setup, "DiskFreeSpacePopupStoppedForAllClient=0\nMinimumDiskFreeSpace=50\n");
                 // The first window the launcher opens in its process: nothing has read the settings yet.
                 GlobalVariables.installpath = "";
                 using (Shartcut launcher = new Shartcut())

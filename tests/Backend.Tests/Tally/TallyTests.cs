@@ -90,6 +90,8 @@ namespace Backend.Tests.Tally
             using (ToolsDatabase db = new ToolsDatabase())
             using (TallyServer tally = new TallyServer())
             {
+                // the screen's "please wait" window, in the install's Bin as the host's build (the example's) lays it out
+                ToolsDatabase.CopyProgramFile(db.InstallPath, "examples/TallyExample", "Bin/Calleria.ProcessWindow.exe");
                 db.Execute("update tally_server_setting set tss_server='127.0.0.1', tss_port=" + tally.Port);
                 using (TallyDataTransfer form = new TallyDataTransfer(1, "Demo Pharma"))
                 {

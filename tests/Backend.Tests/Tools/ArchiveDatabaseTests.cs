@@ -12,9 +12,13 @@ namespace Backend.Tests.Tools
     [Collection("Tools forms")]
     public class ArchiveDatabaseTests
     {
-        /// <summary>Four financial years (the last the default), a voucher in each, and the archive list's voucher table.</summary>
+        /// <summary>
+        /// Four financial years (the last the default), a voucher in each, and the archive list's voucher table; the
+        /// archive's "please wait" window in the install's Bin, as the tool's build lays it out.
+        /// </summary>
         private static void AddYearsAndVouchers(ToolsDatabase db)
         {
+            ToolsDatabase.CopyProgramFile(db.InstallPath, "002_CalleriaArchiveDatabase/src", "Bin/Calleria.ProcessWindow.exe");
             string[] years = { "2020-21", "2021-22", "2022-23", "2023-24" };
             db.Execute("create table tools_voucher (tv_tranyear varchar(10), tv_amount int)");
             for (int i = 0; i < years.Length; i++)

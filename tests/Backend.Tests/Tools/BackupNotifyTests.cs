@@ -84,15 +84,16 @@ namespace Backend.Tests.Tools
         {
             using (ToolsDatabase db = new ToolsDatabase(isServer: true))
             {
-                db.CopyProgramZip("024_Calleria/src/Calleria/BackupNotify");
+                ToolsDatabase.CopyProgramFile(db.InstallPath, "024_Calleria/src/Calleria/BackupNotify", "Zip/7z.exe");
                 string folder = Path.Combine(db.InstallPath, "Backup");
                 Directory.CreateDirectory(folder);
                 string systemId = Calleria.Activation.NewVersionSystemID.get();
                 db.Execute("insert into backup_setting (Bs_isServer, bs_system_id, bs_manual_backup_default_location) values (1, '" + systemId + "', '" + folder + "')");
                 db.Execute("insert into database_backup_system_registry (dbsr_system_id) values ('" + systemId + "')");
 
+                using (ToolsDatabase.Opener opener = new ToolsDatabase.Opener())
                 using (BackupNotifyForm form = new BackupNotifyForm())
-                using (new ToolsDatabase.DialogCloser(form))
+                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(form))
                 {
                     // The reminder's button on the server: the folder dialog (left at the default folder), then the backup runs on.
                     ToolsDatabase.Call(form, "butLatter_Click", null, EventArgs.Empty);
@@ -104,6 +105,9 @@ namespace Backend.Tests.Tools
                         Application.DoEvents();
                         Thread.Sleep(200);
                     }
+                    // The saved backup's folder is opened, with no error after it (only the folder dialog was shown).
+                    Assert.Equal(new[] { folder }, opener.Opened());
+                    Assert.All(closer.Seen, s => Assert.StartsWith("Browse For Folder", s));
                 }
                 Assert.Single(Directory.GetFiles(folder, "mnu_calleria_*.zip"));
             }

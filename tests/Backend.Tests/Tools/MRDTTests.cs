@@ -46,7 +46,7 @@ namespace Backend.Tests.Tools
                 db.Execute("insert into company_master (cmp_id, cmp_name, cmp_activemode) values (1, 'Ravi Pharma', 1)");
                 db.Execute("insert into financialyear_details (fyd_companyid, fyd_tranyear, fyd_startdate, fyd_enddate, fyd_isdefault) values (1, '2024-25', '2024-04-01', '2025-03-31', 1)");
                 db.Execute("insert into mrdt_company_master (mcm_id, mcm_name, mcm_short_name, mcm_dorrezo_skew, mcm_delimiter, mcm_folder_name, mcm_from_to_date_format, mcm_with_zip) values (3, 'Market Research Co', 'MRC', 'MRC', '|', 'select ''MRC_#tranYear''', 'MM/yyyy', 1)");
-                db.CopyProgramZip("017_Calleria/src/Calleria/MRDT");
+                ToolsDatabase.CopyProgramFile(db.InstallPath, "017_Calleria/src/Calleria/MRDT", "Zip/7z.exe");
                 db.Execute("insert into mrdt_key_word_setting (mkws_id, mkws_mcm_id, mkws_caption) values (1, 3, 'Manual Process ID')");
                 db.Execute("insert into mrdt_company_map_register_code (mcmrc_mcm_id, mcmrc_companyid, mcmrc_dist_regcode) values (3, 1, 'TN-0042')");
                 db.Execute("insert into mrdt_report_name (mrn_id, mrn_mcm_id, mrn_name, mrn_file_name_with_ext) values (7, 3, 'Manufacturers', 'select ''mfr.txt''')");

@@ -14,6 +14,7 @@ namespace Backend.Tests.Tools
         {
             using (ToolsDatabase db = new ToolsDatabase())
             {
+                ToolsDatabase.CopyProgramFile(db.InstallPath, "022_CalleriaStandbyServer/src", "Bin/Calleria.ProcessWindow.exe");
                 db.Execute("insert into company_master (cmp_id, cmp_name) values (1, 'Ravi Pharma')");
                 // View mode: the backup does not lock the database through the licence.
                 Calleria.StandbyServer.StandbyServer form = new Calleria.StandbyServer.StandbyServer(true);
@@ -41,6 +42,7 @@ namespace Backend.Tests.Tools
         {
             using (ToolsDatabase db = new ToolsDatabase())
             {
+                ToolsDatabase.CopyProgramFile(db.InstallPath, "022_CalleriaStandbyServer/src", "Bin/Calleria.ProcessWindow.exe");
                 db.Execute("insert into company_master (cmp_id, cmp_name) values (1, 'Ravi Pharma')");
                 string backup = Path.Combine(db.InstallPath, "vstss_calleria~server1~server~20240101~1200.bak");
                 db.Execute("backup database calleria to disk = N'" + backup + "'", "master");

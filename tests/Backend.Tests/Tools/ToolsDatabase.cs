@@ -26,9 +26,6 @@ namespace Backend.Tests.Tools
             InstallPath = Path.Combine(Path.GetTempPath(), "tools-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(InstallPath);
             Directory.CreateDirectory(Path.Combine(InstallPath, "Log"));
-            // the "please wait" window the tools start (stubs/ProcessWindow)
-            Directory.CreateDirectory(Path.Combine(InstallPath, "Bin"));
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calleria.ProcessWindow.exe"), Path.Combine(InstallPath, "Bin", "Calleria.ProcessWindow.exe"));
             // The port goes with the server name: some of the tools' SQLDB calls take no port argument.
             string config = File.ReadAllText(Path.Combine(root, "config", "Config.ini"))
                 .Replace("ServerName=127.0.0.1", "ServerName=127.0.0.1," + Server.Port)
@@ -43,14 +40,47 @@ namespace Backend.Tests.Tools
         }
 
         /// <summary>
-        /// The Zip\7z.exe the build puts beside a program (projectFolder: its project's folder in the repository), copied
-        /// into this install folder as the setup lays the program's folder out.
+        /// A file the build puts beside a program (projectFolder: its project's folder in the repository; file: its path
+        /// there, as Zip/7z.exe or Bin/Calleria.ProcessWindow.exe), copied into an install folder as the setup lays the
+        /// program's folder out.
         /// </summary>
-        public void CopyProgramZip(string projectFolder)
+        public static void CopyProgramFile(string installPath, string projectFolder, string file)
         {
             string bin = Path.Combine(StandInServer.Root, projectFolder, "bin", Environment.GetEnvironmentVariable("BUILD_SLOT") ?? "", "Debug");
-            Directory.CreateDirectory(Path.Combine(InstallPath, "Zip"));
-            File.Copy(Path.Combine(bin, "Zip", "7z.exe"), Path.Combine(InstallPath, "Zip", "7z.exe"));
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(installPath, file)));
+            File.Copy(Path.Combine(bin, file), Path.Combine(installPath, file));
+        }
+
+        /// <summary>
+        /// The desktop's opener that stubs/ShellOpen hands files and folders to (xdg-open), for a test: one first on the
+        /// PATH that keeps each path it is given instead of opening it.
+        /// </summary>
+        public sealed class Opener : IDisposable
+        {
+            private readonly string folder = Path.Combine(Path.GetTempPath(), "opener-" + Guid.NewGuid().ToString("N"));
+            private readonly string path = Environment.GetEnvironmentVariable("PATH");
+
+            public Opener()
+            {
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\necho \"$1\" >> \"" + folder + "/opened\"\n");
+                System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(folder, "xdg-open") + "\"").WaitForExit();
+                Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+            }
+
+            /// <summary>The paths handed to the opener (its start does not wait for it: waits a while for the first).</summary>
+            public string[] Opened()
+            {
+                string opened = Path.Combine(folder, "opened");
+                for (int i = 0; i < 100 && !(File.Exists(opened) && File.ReadAllText(opened).EndsWith("\n")); i++) { System.Threading.Thread.Sleep(100); }
+                return File.Exists(opened) ? File.ReadAllLines(opened) : new string[0];
+            }
+
+            public void Dispose()
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                try { Directory.Delete(folder, true); } catch { }
+            }
         }
 
         public void Execute(string sql, string database = "calleria")

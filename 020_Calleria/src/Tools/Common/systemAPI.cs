@@ -189,7 +189,7 @@ namespace Calleria.Tools.Common
 
         public static void OpenFolder(string folderPath)
         {
-            Process.Start(folderPath);
+            PrjPrinter.ShellOpen.Start(folderPath);
         }
 
         /// <summary>Lets the user pick a folder; returns the one given when the dialog is cancelled.</summary>
