@@ -147,8 +147,15 @@ namespace Backend.Tests.Tools
                         {
                             FileDialog dialog = (FileDialog)owner.GetValue(f);
                             Seen.Add(f.Text + ": " + OpenFileName);
-                            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Text = OpenFileName;
-                            ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
+                            ComboBox name = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                            Button open = (Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                            // The folder first, as a user goes to it: Mono's dialog also checks the folder it shows (the last one
+                            // used, else ~/Desktop, which may not be there). The file is opened after this tick, so that a
+                            // message box of the dialog's own is closed by the next one.
+                            name.Text = Path.GetDirectoryName(OpenFileName);
+                            open.PerformClick();
+                            name.Text = OpenFileName;
+                            f.BeginInvoke((Action)open.PerformClick);
                             OpenFileName = null;
                         }
                         else if (f != keep && f.Modal)
