@@ -554,11 +554,7 @@ namespace SqlServerStandIn
 
         static object ColLength(Executor ex, string table, string col)
         {
-            string t = Executor.BareName(table, out _);
-            using var cmd = ex.Conn.CreateCommand();
-            cmd.CommandText = "SELECT type FROM pragma_table_info(@t) WHERE name = @c COLLATE NOCASE";
-            cmd.Parameters.AddWithValue("@t", t); cmd.Parameters.AddWithValue("@c", col);
-            var type = cmd.ExecuteScalar() as string;
+            var type = ex.DeclaredType(Executor.BareName(table, out _), col);
             if (type == null) return DBNull.Value;
             return (long)Catalog.MaxLength(type);
         }
