@@ -713,12 +713,13 @@ namespace SqlServerStandIn
             return info;
         }
 
-        /// <summary>The declared type of a table's or view's column, or null when it has none of that name.</summary>
-        public string DeclaredType(string table, string column)
+        /// <summary>The declared type of a table's or view's column (in the given schema, else the first that has the table), or null when it has none of that name.</summary>
+        public string DeclaredType(string table, string column, string schema = null)
         {
             using var cmd = _conn.CreateCommand();
-            cmd.CommandText = "SELECT type FROM pragma_table_info(@t) WHERE name = @c COLLATE NOCASE";
+            cmd.CommandText = "SELECT type FROM pragma_table_info(@t" + (schema != null ? ", @s" : "") + ") WHERE name = @c COLLATE NOCASE";
             cmd.Parameters.AddWithValue("@t", table); cmd.Parameters.AddWithValue("@c", column);
+            if (schema != null) cmd.Parameters.AddWithValue("@s", schema);
             return cmd.ExecuteScalar() as string;
         }
 
@@ -733,10 +734,7 @@ namespace SqlServerStandIn
                 var row = schema.Rows[i];
                 string table = row["BaseTableName"] as string, col = row["BaseColumnName"] as string, db = row["BaseCatalogName"] as string;
                 if (table == null || col == null) continue;
-                using var cmd = _conn.CreateCommand();
-                cmd.CommandText = "SELECT type FROM pragma_table_info(@t, @s) WHERE name = @c";
-                cmd.Parameters.AddWithValue("@t", table); cmd.Parameters.AddWithValue("@s", db ?? "main"); cmd.Parameters.AddWithValue("@c", col);
-                if (cmd.ExecuteScalar() is string full) declared[i] = full;
+                if (DeclaredType(table, col, db ?? "main") is string full) declared[i] = full;
             }
         }
 
