@@ -60,7 +60,7 @@ GO
 -- The entry grids (ExtGrid; TranGrid shows its first 14, Action to Discount, in that order) for the transactions
 -- the save engine saves: 1 sales, 2 purchase, 3 opening stock, 9 sales return, 13 sales order, 100 stock adjustment.
 INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
-(1, 'Action', '', 0, 'label', '', 0, 0, 'left'), (1, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (1, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(1, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (1, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
 (1, 'Batch', 'Batch', 90, 'lov', 'batch', 3, 3, 'left'), (1, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (1, 'STax', 'S.Tax', 0, 'label', '', 5, 5, 'left'),
 (1, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (1, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (1, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
 (1, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (1, 'PRate', 'P.Rate', 0, 'label', '', 10, 10, 'right'), (1, 'SRate', 'S.Rate', 0, 'label', '', 11, 11, 'right'),
@@ -70,7 +70,7 @@ INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_w
 (1, 'ProfitValue', 'ProfitValue', 0, 'label', '', 21, 21, 'left'), (1, 'AccountName', 'AccountName', 0, 'label', '', 22, 22, 'left')
 GO
 INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
-(2, 'Action', '', 0, 'label', '', 0, 0, 'left'), (2, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (2, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(2, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (2, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
 (2, 'Batch', 'Batch', 90, 'lovwithtext', 'batch', 3, 3, 'left'), (2, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (2, 'STax', 'S.Tax', 70, 'lov', 'tax', 5, 5, 'left'),
 (2, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (2, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (2, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
 (2, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (2, 'PRate', 'P.Rate', 0, 'label', '', 10, 10, 'right'), (2, 'SRate', 'S.Rate', 70, 'unsigdecimal', '', 11, 11, 'right'),
@@ -80,7 +80,7 @@ INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_w
 (2, 'Godown', 'Godown', 0, 'label', '', 21, 21, 'left')
 GO
 INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
-(3, 'Action', '', 0, 'label', '', 0, 0, 'left'), (3, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (3, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(3, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (3, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
 (3, 'Batch', 'Batch', 90, 'lovwithtext', 'batch', 3, 3, 'left'), (3, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (3, 'STax', 'S.Tax', 70, 'lov', 'tax', 5, 5, 'left'),
 (3, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (3, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (3, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
 (3, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (3, 'PRate', 'P.Rate', 70, 'unsigdecimal', '', 10, 10, 'right'), (3, 'SRate', 'S.Rate', 70, 'unsigdecimal', '', 11, 11, 'right'),
@@ -88,7 +88,7 @@ INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_w
 (3, 'Godown', 'Godown', 0, 'label', '', 15, 15, 'left')
 GO
 INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
-(9, 'Action', '', 0, 'label', '', 0, 0, 'left'), (9, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (9, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(9, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (9, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
 (9, 'Batch', 'Batch', 90, 'lov', 'batch', 3, 3, 'left'), (9, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (9, 'STax', 'S.Tax', 0, 'label', '', 5, 5, 'left'),
 (9, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (9, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (9, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
 (9, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (9, 'PRate', 'P.Rate', 0, 'label', '', 10, 10, 'right'), (9, 'SRate', 'S.Rate', 0, 'label', '', 11, 11, 'right'),
@@ -97,7 +97,7 @@ INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_w
 (9, 'DedutPerc', 'DedutPerc', 0, 'label', '', 18, 18, 'left')
 GO
 INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
-(13, 'Action', '', 0, 'label', '', 0, 0, 'left'), (13, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (13, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(13, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (13, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
 (13, 'Batch', 'Batch', 90, 'lov', 'batch', 3, 3, 'left'), (13, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (13, 'STax', 'S.Tax', 0, 'label', '', 5, 5, 'left'),
 (13, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (13, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (13, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
 (13, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (13, 'PRate', 'P.Rate', 0, 'label', '', 10, 10, 'right'), (13, 'SRate', 'S.Rate', 0, 'label', '', 11, 11, 'right'),
@@ -105,12 +105,18 @@ INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_w
 (13, 'BatchSerial', 'BatchSerial', 0, 'label', '', 15, 15, 'left')
 GO
 INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
-(100, 'Action', '', 0, 'label', '', 0, 0, 'left'), (100, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (100, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
+(100, 'ProductName', 'Product', 220, 'lov', 'product', 1, 1, 'left'), (100, 'Packing', 'Pack', 60, 'label', '', 2, 2, 'left'),
 (100, 'Batch', 'Batch', 90, 'lovwithtext', 'batch', 3, 3, 'left'), (100, 'Tax', 'Tax', 70, 'lov', 'tax', 4, 4, 'left'), (100, 'STax', 'S.Tax', 70, 'lov', 'tax', 5, 5, 'left'),
 (100, 'Expiry', 'Expiry', 60, 'monthyear', '', 6, 6, 'left'), (100, 'Qty', 'Qty', 60, 'unsigdecimal', '', 7, 7, 'right'), (100, 'Free', 'Free', 50, 'unsigdecimal', '', 8, 8, 'right'),
 (100, 'Rate', 'Rate', 70, 'unsigdecimal', '', 9, 9, 'right'), (100, 'PRate', 'P.Rate', 70, 'unsigdecimal', '', 10, 10, 'right'), (100, 'SRate', 'S.Rate', 70, 'unsigdecimal', '', 11, 11, 'right'),
 (100, 'MRPRate', 'MRP', 70, 'unsigdecimal', '', 12, 12, 'right'), (100, 'Discount', 'Disc %', 0, 'label', '', 13, 13, 'right'), (100, 'Amount', 'Amount', 90, 'label', '', 14, 14, 'right'),
 (100, 'Reason', 'Reason', 100, 'text', '', 15, 15, 'left')
+GO
+-- Their Action column: TranGrid's Edit / Remove buttons, shown at its width (TranGrid hides a column of width 0);
+-- ExtGrid, which has no such column, hides it by td_column_visible.
+INSERT INTO tran_dtl (td_tran_id, td_column_name, td_column_caption, td_column_width, td_column_visible, td_column_type, td_lov_name, td_column_order, td_column_position, td_column_align) VALUES
+(1, 'Action', '', 70, 0, 'label', '', 0, 0, 'left'), (2, 'Action', '', 70, 0, 'label', '', 0, 0, 'left'), (3, 'Action', '', 70, 0, 'label', '', 0, 0, 'left'),
+(9, 'Action', '', 70, 0, 'label', '', 0, 0, 'left'), (13, 'Action', '', 70, 0, 'label', '', 0, 0, 'left'), (100, 'Action', '', 70, 0, 'label', '', 0, 0, 'left')
 GO
 -- The loyalty slab grid (LoyaltyGrid, 206: amount slabs), the offer grid (OfferGrid, 202: product offers) and the
 -- offer details it holds (OfferApplydetails, 205), and the bill adjustment window (AdjustBillWindow, 421; it starts

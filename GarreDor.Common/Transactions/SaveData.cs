@@ -258,7 +258,7 @@ namespace GarreDor.Common
             {
                 row.BatchCode = NewBatch(command, header, row);
             }
-            MoveStock(table, command, header, row.Sno, -1);
+            MoveStock(table, command, header, row.Sno, -table.Stock);
             var calc = new Calculations(row, 0, false);
             decimal qty = CommonUtil.ConvertToDecimal(row.Qty);
             decimal free = CommonUtil.ConvertToDecimal(row.Free);
@@ -309,7 +309,7 @@ namespace GarreDor.Common
             {
                 Run(command, "update batch_master set bat_qty=@qty, bat_fqty=@free where bat_batchid=@batchid", P("@qty", qty), P("@free", free), P("@batchid", row.BatchCode));
             }
-            MoveStock(table, command, header, row.Sno, 1);
+            MoveStock(table, command, header, row.Sno, table.Stock);
             if (table.SerialType != null && row.DtSerialCode != null && row.DtSerialCode.Rows.Count > 0)
             {
                 SaveSerials(command, table.SerialType, header, row);
@@ -369,10 +369,13 @@ namespace GarreDor.Common
             Run(command, "delete from " + table.Detail + where, key.Select(x => P(x.ParameterName, x.Value)).ToArray());
         }
 
-        /// <summary>What a saved line leaves as it goes: its stock moves back and its serial numbers go from batch_serial.</summary>
+        /// <summary>
+        /// What a saved line leaves as it goes: its stock moves back (a line that set its batch's stock, such as
+        /// opening stock, takes that stock out) and its serial numbers go from batch_serial.
+        /// </summary>
         private static void DropLine(Table table, SqlCommand command, TransactionHeaderData header, int sno)
         {
-            MoveStock(table, command, header, sno, -1);
+            MoveStock(table, command, header, sno, table.SetsStock ? -1 : -table.Stock);
             if (table.SerialType != null)
             {
                 Run(command, "delete from batch_serial where bts_trantype=@trantype and bts_seqno=@seqno and bts_sno=@sno and bts_companyid=@companyid and bts_tranyear=@tranyear",
@@ -381,12 +384,12 @@ namespace GarreDor.Common
         }
 
         /// <summary>
-        /// Moves saved line <paramref name="sno"/>'s qty and free into its batch's stock (sign 1) or back out
-        /// (-1), the way its transaction moves stock (Table.Stock); a line not saved moves nothing.
+        /// Moves saved line <paramref name="sno"/>'s qty and free into its batch's stock (move 1) or out of it
+        /// (-1); a line not saved, or a move of 0, moves nothing.
         /// </summary>
-        private static void MoveStock(Table table, SqlCommand command, TransactionHeaderData header, int sno, int sign)
+        private static void MoveStock(Table table, SqlCommand command, TransactionHeaderData header, int sno, int move)
         {
-            if (table.Stock == 0)
+            if (move == 0)
             {
                 return;
             }
@@ -394,7 +397,7 @@ namespace GarreDor.Common
             string line = " from " + table.Detail + " where " + d + "seqno=@seqno and " + d + "companyid=@companyid and " + d + "tranyear=@tranyear and " + d + "sno=@sno)";
             Run(command, "update batch_master set bat_qty=bat_qty+@sign*(select " + d + "qty" + line + ", bat_fqty=bat_fqty+@sign*(select " + d + "free" + line
                 + " where bat_batchid=(select " + d + "batchid" + line,
-                P("@sign", sign * table.Stock), P("@seqno", header.Seqno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear), P("@sno", sno));
+                P("@sign", move), P("@seqno", header.Seqno), P("@companyid", header.CompanyCode), P("@tranyear", header.TranYear), P("@sno", sno));
         }
 
         /// <summary>Removes the saved lines of the transaction that are no longer among <paramref name="lines"/>.</summary>

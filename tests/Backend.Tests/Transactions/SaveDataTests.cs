@@ -197,17 +197,23 @@ namespace Backend.Tests.Transactions
 
         /// <summary>
         /// The new-batch panel saves opening stock (transaction 3): the batch gets the stock and the
-        /// purchase grid sees it as stock still pending a purchase (QryTempPurDetail).
+        /// purchase grid sees it as stock still pending a purchase (QryTempPurDetail); the line deleted, its
+        /// stock goes from the batch.
         /// </summary>
         [Fact]
         public void NewBatchPanelSavesOpeningStockPendingAPurchase()
         {
+            var header = new TransactionHeaderData { BillDate = "06/05/2024" };
             var line = new TransactionData { ProductCode = 52, Batch = "OP1", Expiry = "04/27", Qty = "12", Free = "0", Rate = 5, SRate = 5, PRate = 4, MRPRate = 6, CurrentStock = 12 };
-            Assert.True(new SaveData(1).SaveCurrentRow(3, new TransactionHeaderData { BillDate = "06/05/2024" }, line, false, false));
+            Assert.True(new SaveData(1).SaveCurrentRow(3, header, line, false, false));
 
             var db = new DatabaseUtil();
             Assert.Equal(12m, System.Convert.ToDecimal(db.GetValue("select bat_qty from batch_master where bat_batchid=" + line.BatchCode)));
             Assert.Equal(12m, System.Convert.ToDecimal(db.GetValue("select sum(osd_qty) From QryTempPurDetail Where isnull(osd_adjStatus,'')='' and osd_product_code='52'")));
+
+            Assert.True(new SaveData(3).SaveCurrentRow(3, header, line, false, false));
+            Assert.Equal(0, db.GetValue("select count(*) from openingstock_detail where osd_product_code=52"));
+            Assert.Equal(0m, System.Convert.ToDecimal(db.GetValue("select bat_qty from batch_master where bat_batchid=" + line.BatchCode)));
         }
 
         /// <summary>

@@ -58,6 +58,8 @@ namespace Backend.Tests.Wpf
                 if (grid.Key < 200)
                 {
                     Assert.Equal(tranGrid, rows.Take(14).Select(r => r["td_column_name"].ToString()));
+                    // TranGrid shows its Edit / Remove column (it hides a width of 0); ExtGrid hides it by td_column_visible
+                    Assert.Equal(new[] { "70", "0" }, new[] { rows[0]["td_column_width"].ToString(), rows[0]["td_column_visible"].ToString() });
                 }
             }
             Assert.Equal("SetQuotationRate", Db.ExecuteProcedure("getSalesRateSetting").Rows[0]["SRS_Function"]);
