@@ -593,16 +593,22 @@ CREATE TABLE mobile_data_sync_api_setting (
 )
 GO
 
--- Columns of the product pick list (LOV) the pages show
+-- Columns of the product pick list (LOV) the pages show: wlfd_column_name the product list's column,
+-- wlfd_base_column 1 a column always shown (the LOV settings page, frmadminmenusettings.aspx?tag=lov, lists the
+-- others to switch); WebCommon reads Price (4) and Box (13) for the order page.
 CREATE TABLE web_lov_framework_detail (
     wlfd_id int NOT NULL PRIMARY KEY,
     wlfd_name varchar(100) NOT NULL DEFAULT '',
-    wlfd_base_column varchar(100) NOT NULL DEFAULT '',
+    wlfd_column_name varchar(100) NOT NULL DEFAULT '',
+    wlfd_base_column bit NOT NULL DEFAULT 0,
     wlfd_array_index int NOT NULL DEFAULT 0,
     wlfd_active bit NOT NULL DEFAULT 1,
     wlfd_always_hiden bit NOT NULL DEFAULT 0,
     wlfd_usertype varchar(5) NOT NULL DEFAULT ''
 )
+GO
+INSERT INTO web_lov_framework_detail (wlfd_id, wlfd_name, wlfd_column_name, wlfd_base_column, wlfd_array_index) VALUES
+(1, 'Code', 'prod_alternatecode', 1, 1), (2, 'Product', 'prod_name', 1, 2), (13, 'Box', 'prod_boxpack', 0, 3), (4, 'Price', 'prod_recent_salrate', 0, 4)
 GO
 
 CREATE TABLE order_import_column_mapped (
@@ -623,14 +629,22 @@ CREATE TABLE order_import_product_mapped (
 )
 GO
 
+-- The columns of a screen's download (ExportToExcel.ExportDT; wofdc_data_type a System type's name without
+-- "System."): 1 the invoice's lines (ufn_xml_sales_invoice_detail), 2 the order report's order lines (OrderItem).
 CREATE TABLE web_order_file_download_columns (
     wofdc_screen_id int NOT NULL,
     wofdc_field_name varchar(100) NOT NULL,
     wofdc_caption varchar(100) NOT NULL DEFAULT '',
-    wofdc_data_type varchar(50) NOT NULL DEFAULT 'System.String',
+    wofdc_data_type varchar(50) NOT NULL DEFAULT 'String',
     wofdc_visible bit NOT NULL DEFAULT 1,
     wofdc_order int NOT NULL DEFAULT 0
 )
+GO
+INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES
+(1, 'sno', 'S.No', 'Int32', 1), (1, 'prod_code', 'Code', 'String', 2), (1, 'prod_name', 'Product', 'String', 3), (1, 'qty', 'Qty', 'Decimal', 4),
+(1, 'free', 'Free', 'Decimal', 5), (1, 'rate', 'Rate', 'Decimal', 6), (1, 'amount', 'Amount', 'Decimal', 7),
+(2, 'Row_Number', 'S.No', 'Int32', 1), (2, 'Product_Code', 'Code', 'String', 2), (2, 'Product_Name', 'Product', 'String', 3),
+(2, 'Quantity', 'Qty', 'Decimal', 4), (2, 'Free', 'Free', 'Decimal', 5), (2, 'Price', 'Rate', 'Decimal', 6), (2, 'total', 'Amount', 'Decimal', 7)
 GO
 
 CREATE TABLE user_order_sequence_master (
@@ -880,7 +894,7 @@ CREATE PROCEDURE usp_get_lov_setting_json_format
     @usertype varchar(5) = ''
 AS
 BEGIN
-    SELECT '[' + isnull(stuff((SELECT ',{"id":' + cast(wlfd_id AS varchar(10)) + ',"name":"' + wlfd_name + '","column":"' + wlfd_base_column
+    SELECT '[' + isnull(stuff((SELECT ',{"id":' + cast(wlfd_id AS varchar(10)) + ',"name":"' + wlfd_name + '","column":"' + wlfd_column_name
               + '","index":' + cast(wlfd_array_index AS varchar(10)) + ',"active":' + cast(cast(wlfd_active AS int) AS varchar(1))
               + ',"hidden":' + cast(cast(wlfd_always_hiden AS int) AS varchar(1)) + '}'
            FROM web_lov_framework_detail

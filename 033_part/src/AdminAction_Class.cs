@@ -190,7 +190,7 @@ public static class ExportToExcel
                 {
                     // Row 0 holds the headers, so data row i is written to sheet row i + 1. DBNull
                     // becomes an empty string.
-                    worksheet.Cells[0, m] = new ExcelLibrary.SpreadSheet.Cell((object)table.Columns[m].ColumnName);
+                    worksheet.Cells[0, m] = new ExcelLibrary.SpreadSheet.Cell((object)table.Columns[m].Caption);
                     for (int i = 0; i < table.Rows.Count; i++)
                     {
                         var value = DBNull.Value.Equals(table.Rows[i][m]) ? string.Empty : table.Rows[i][m];
@@ -236,13 +236,13 @@ public static class ExportToExcel
                 DataTable table = ExportDT(_Dterrorlog, screenid);
                 string appCSVFormat = "";
 
-                // Header names are joined with "," but row values with ", ". Values are written
+                // Header captions are joined with "," but row values with ", ". Values are written
                 // as-is, without quoting.
                 for (int index = 0; index < table.Columns.Count; index++)
                 {
                     if (appCSVFormat.Length > 0)
                         appCSVFormat += ",";
-                    appCSVFormat += table.Columns[index].ColumnName;
+                    appCSVFormat += table.Columns[index].Caption;
                 }
                 foreach (DataRow row in table.Rows)
                 {
@@ -322,7 +322,7 @@ public static class ExportToExcel
             var worksheet = new ExcelLibrary.SpreadSheet.Worksheet(_filename);
             DataTable table = new DataTable();
             // Uses the Outstanding screen's column setup whatever the source of the table. Headers
-            // here use the captions, while ExcelandCsv writes the field names.
+            // use the captions, as in ExcelandCsv.
             table = ExportDT(dt, ScreenID.Outstanding);
             for (int j = 0; j < table.Columns.Count; j++)
             {

@@ -59,6 +59,8 @@ namespace Backend.Tests.WebOrder
             browser.Submit("orderreport.aspx", new Dictionary<string, string> { { buttons[1] + ".x", "4" }, { buttons[1] + ".y", "4" } });
             Assert.Equal("application/vnd.ms-excel", browser.Headers["Content-Type"]);
             Assert.Contains("filename=INV910-", browser.Headers["content-disposition"]);
+            Assert.Contains("AMOXICILLIN 250MG CAP", browser.Page);
+            Assert.Contains("Amount", browser.Page);
         }
 
         [Fact]
@@ -94,7 +96,9 @@ namespace Backend.Tests.WebOrder
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             using (StreamReader csv = new StreamReader(response.GetResponseStream()))
             {
-                Assert.Contains("1002, AMOXICILLIN 250MG CAP, 2.000, 42.0000, 94.08", csv.ReadToEnd());
+                string text = csv.ReadToEnd();
+                Assert.StartsWith("S.No,Code,Product,Qty,Free,Rate,Amount", text);
+                Assert.Contains("1, 1002, AMOXICILLIN 250MG CAP, 2.000, 0.000, 42.0000, 94.08", text);
             }
         }
 
@@ -283,6 +287,42 @@ namespace Backend.Tests.WebOrder
             rep.LogIn("1", "rep1", "reppass");
             Assert.Contains("id=\"orderreport\"", rep.Page);
             Assert.DoesNotContain("id=\"expiry\"", rep.Page);
+        }
+
+        [Fact]
+        public void Lov_settings_switch_off_the_order_page_price_and_box_columns()
+        {
+            Browser admin = site.NewBrowser();
+            admin.Get("login.aspx");
+            admin.Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "Admin" }, { "txtadminpanelusername", "admin" }, { "txtadminpanelpassword", "adminpass" }, { "btnadminlogin", "Login" } });
+            admin.Get("frmadminmenusettings.aspx?tag=lov");
+            // the base columns (Code, Product) are not for switching
+            Assert.Contains("name=\"ctl00$ContentPlaceHolder1$chkPrice\" checked=\"checked\"", admin.Page);
+            Assert.Contains("name=\"ctl00$ContentPlaceHolder1$chkBox\" checked=\"checked\"", admin.Page);
+            Assert.DoesNotContain("chkCode", admin.Page);
+            try
+            {
+                admin.Submit("frmadminmenusettings.aspx?tag=lov", new Dictionary<string, string> { { "ctl00$ContentPlaceHolder1$save", "save" } });
+                Assert.False((bool)site.Scalar("select wlfd_active from web_lov_framework_detail where wlfd_id = 4"));
+
+                Browser browser = site.NewBrowser();
+                browser.LogIn("0", "cust1", "custpass");
+                browser.Get("OrderPage.aspx");
+                JArray rows = (JArray)JObject.Parse(browser.PostJson("AutoCompleteService.asmx/GetAutoCompleteData",
+                    "{\"username\":\"PARA\",\"userType\":\"C\",\"customerCode\":\"101\",\"companyid\":\"\",\"mfrcode\":\"\",\"showstockonly\":\"0\"}"))["d"];
+                string[] f = ((string)rows[0]).Split('\u03c6');
+                browser.Submit("OrderPage.aspx", new Dictionary<string, string> { { "Customer", "City Medicals" }, { "txtCustomerCode", "101" }, { "Product", f[2] },
+                    { "txtProductCode", string.Join("\u03c6", f[0], f[2], f[4], f[5], f[13], f[7], f[8], f[9], f[10], f[11], f[12], f[3], f[15]) }, { "txtQuantity", "1" }, { "btnAdd", "Add" } });
+
+                Assert.Contains("<th scope=\"col\">MRP</th>", browser.Page);
+                Assert.DoesNotContain("<th scope=\"col\">Box</th>", browser.Page);
+                Assert.DoesNotContain("<th scope=\"col\">Rate</th>", browser.Page);
+            }
+            finally
+            {
+                site.Execute("update web_lov_framework_detail set wlfd_active = 1");
+                site.Execute("delete from cookies_data");
+            }
         }
 
         [Fact]

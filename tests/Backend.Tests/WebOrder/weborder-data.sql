@@ -38,11 +38,6 @@ GO
 INSERT INTO outstanding_detail (osd_companycode, osd_tranyear, osd_seqno, osd_cus_code, osd_voucherno, osd_billdate, osd_billamount, osd_balance)
 VALUES (1, '2026-2027', 1, 101, 'B/1', '2026-11-01', 1500, 1200)
 GO
-INSERT INTO web_lov_framework_detail (wlfd_id, wlfd_name, wlfd_base_column, wlfd_array_index) VALUES (1, 'Code', 'prod_alternatecode', 1)
-INSERT INTO web_lov_framework_detail (wlfd_id, wlfd_name, wlfd_base_column, wlfd_array_index) VALUES (2, 'Product', 'prod_name', 2)
-INSERT INTO web_lov_framework_detail (wlfd_id, wlfd_name, wlfd_base_column, wlfd_array_index) VALUES (4, 'Price', 'prod_recent_salrate', 4)
-INSERT INTO web_lov_framework_detail (wlfd_id, wlfd_name, wlfd_base_column, wlfd_array_index) VALUES (13, 'Box', 'prod_boxpack', 3)
-GO
 INSERT INTO configuration (conf_name, Conf_value) VALUES ('WODonotAllowZeroStock', '0')
 INSERT INTO configuration (conf_name, Conf_value) VALUES ('WODonotAllowOrderQtyGreaterThanTotalStock', '0')
 GO
@@ -55,17 +50,4 @@ VALUES (1, 1, '2026-2027', 1, 501, 101, 1002, 'AMOXICILLIN 250MG CAP', 2, 42, 94
 GO
 INSERT INTO mobile_data_sync_api_setting (mdsas_id, mdsas_name, mdsas_api_url_name, mdsas_order) VALUES (1, 'Customers', 'GetCustomerDetails', 1)
 INSERT INTO mobile_data_sync_api_setting (mdsas_id, mdsas_name, mdsas_api_url_name, mdsas_order) VALUES (2, 'Products', 'GetProductDetails', 2)
-GO
--- invoice download columns (ExportToExcel, screen 1 = invoice)
-INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'prod_code', 'Code', 'String', 1)
-INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'prod_name', 'Product', 'String', 2)
-INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'qty', 'Qty', 'Decimal', 3)
-INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'rate', 'Rate', 'Decimal', 4)
-INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (1, 'amount', 'Amount', 'Decimal', 5)
-GO
--- order report download columns (screen 2 = order report: the order's lines)
-INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (2, 'Product_Code', 'Code', 'String', 1)
-INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (2, 'Product_Name', 'Product', 'String', 2)
-INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (2, 'Quantity', 'Qty', 'Decimal', 3)
-INSERT INTO web_order_file_download_columns (wofdc_screen_id, wofdc_field_name, wofdc_caption, wofdc_data_type, wofdc_order) VALUES (2, 'Price', 'Rate', 'Decimal', 4)
 GO
