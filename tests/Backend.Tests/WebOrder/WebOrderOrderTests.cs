@@ -24,7 +24,7 @@ namespace Backend.Tests.WebOrder
         }
 
         /// <summary>The product string the order page's pick list puts in txtProductCode (fields joined by the phi sign).</summary>
-        private static string PickedProduct(string listRow)
+        internal static string PickedProduct(string listRow)
         {
             string[] f = listRow.Split('\u03c6');
             return string.Join("\u03c6", f[0], f[2], f[4], f[5], f[13], f[7], f[8], f[9], f[10], f[11], f[12], f[3], f[15]);

@@ -161,8 +161,7 @@ namespace Backend.Tests.WebOrder
         public void Admin_adds_a_web_user_with_an_encrypted_password()
         {
             Browser browser = site.NewBrowser();
-            browser.Get("login.aspx");
-            browser.Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "Admin" }, { "txtadminpanelusername", "admin" }, { "txtadminpanelpassword", "adminpass" }, { "btnadminlogin", "Login" } });
+            browser.AdminLogIn();
             browser.Get("frmadminuser.aspx");
             browser.Submit("frmadminuser.aspx", new Dictionary<string, string> { { "__EVENTTARGET", "ctl00$ContentPlaceHolder1$lnkaddnew" } });
 
@@ -237,8 +236,7 @@ namespace Backend.Tests.WebOrder
             try
             {
                 Browser browser = site.NewBrowser();
-                browser.Get("login.aspx");
-                browser.Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "Admin" }, { "txtadminpanelusername", "admin" }, { "txtadminpanelpassword", "adminpass" }, { "btnadminlogin", "Login" } });
+                browser.AdminLogIn();
                 browser.Get("frmscroll.aspx");
                 string row = Regex.Match(browser.Page, "<tr>(?:(?!</tr>).)*Holiday.*?</tr>", RegexOptions.Singleline).Value;
                 browser.Submit("frmscroll.aspx", new Dictionary<string, string> { { "__EVENTTARGET", Regex.Match(row, @"__doPostBack\((?:&#39;|')([^&']+\$lnkEdit)").Groups[1].Value } });
@@ -265,8 +263,7 @@ namespace Backend.Tests.WebOrder
         public void Settings_pages_list_the_rows_of_db_and_a_changed_menu_row_keeps_the_main_menu()
         {
             Browser admin = site.NewBrowser();
-            admin.Get("login.aspx");
-            admin.Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "Admin" }, { "txtadminpanelusername", "admin" }, { "txtadminpanelpassword", "adminpass" }, { "btnadminlogin", "Login" } });
+            admin.AdminLogIn();
             admin.Get("frmadminmenusettings.aspx?tag=adminmenu");
             Assert.Contains("name=\"ctl00$ContentPlaceHolder1$chkWeb users\" checked=\"checked\"", admin.Page);
             Browser customer = site.NewBrowser();
@@ -293,8 +290,7 @@ namespace Backend.Tests.WebOrder
         public void Lov_settings_switch_off_the_order_page_price_and_box_columns()
         {
             Browser admin = site.NewBrowser();
-            admin.Get("login.aspx");
-            admin.Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "Admin" }, { "txtadminpanelusername", "admin" }, { "txtadminpanelpassword", "adminpass" }, { "btnadminlogin", "Login" } });
+            admin.AdminLogIn();
             admin.Get("frmadminmenusettings.aspx?tag=lov");
             // the base columns (Code, Product) are not for switching
             Assert.Contains("name=\"ctl00$ContentPlaceHolder1$chkPrice\" checked=\"checked\"", admin.Page);
@@ -310,9 +306,8 @@ namespace Backend.Tests.WebOrder
                 browser.Get("OrderPage.aspx");
                 JArray rows = (JArray)JObject.Parse(browser.PostJson("AutoCompleteService.asmx/GetAutoCompleteData",
                     "{\"username\":\"PARA\",\"userType\":\"C\",\"customerCode\":\"101\",\"companyid\":\"\",\"mfrcode\":\"\",\"showstockonly\":\"0\"}"))["d"];
-                string[] f = ((string)rows[0]).Split('\u03c6');
-                browser.Submit("OrderPage.aspx", new Dictionary<string, string> { { "Customer", "City Medicals" }, { "txtCustomerCode", "101" }, { "Product", f[2] },
-                    { "txtProductCode", string.Join("\u03c6", f[0], f[2], f[4], f[5], f[13], f[7], f[8], f[9], f[10], f[11], f[12], f[3], f[15]) }, { "txtQuantity", "1" }, { "btnAdd", "Add" } });
+                browser.Submit("OrderPage.aspx", new Dictionary<string, string> { { "Customer", "City Medicals" }, { "txtCustomerCode", "101" }, { "Product", "PARACETAMOL 500MG TAB" },
+                    { "txtProductCode", WebOrderOrderTests.PickedProduct((string)rows[0]) }, { "txtQuantity", "1" }, { "btnAdd", "Add" } });
 
                 Assert.Contains("<th scope=\"col\">MRP</th>", browser.Page);
                 Assert.DoesNotContain("<th scope=\"col\">Box</th>", browser.Page);
@@ -329,8 +324,7 @@ namespace Backend.Tests.WebOrder
         public void Admin_maintenance_mode_sends_the_pages_to_the_maintenance_screen()
         {
             Browser admin = site.NewBrowser();
-            admin.Get("login.aspx");
-            admin.Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "Admin" }, { "txtadminpanelusername", "admin" }, { "txtadminpanelpassword", "adminpass" }, { "btnadminlogin", "Login" } });
+            admin.AdminLogIn();
             Browser customer = site.NewBrowser();
             customer.LogIn("0", "cust1", "custpass");
             Dictionary<string, string> settings = new Dictionary<string, string> {

@@ -329,6 +329,13 @@ namespace Backend.Tests.WebOrder
             Get("login.aspx");
             Submit("login.aspx", new Dictionary<string, string> { { "ddlcustomertype", customerType }, { "txtusername", user }, { "txtpassword", password }, { "btnlogin", "Login" } });
         }
+
+        /// <summary>Logs in to the admin panel as the site's admin user.</summary>
+        public void AdminLogIn()
+        {
+            Get("login.aspx");
+            Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "Admin" }, { "txtadminpanelusername", "admin" }, { "txtadminpanelpassword", "adminpass" }, { "btnadminlogin", "Login" } });
+        }
     }
 
     [CollectionDefinition("WebOrder site")]
