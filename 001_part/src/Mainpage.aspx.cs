@@ -35,6 +35,12 @@ public partial class MainPage : System.Web.UI.Page
                 }
             }
 
+            if (Session["uType"] == null)
+            {
+                Response.Redirect("Login.aspx");
+                return;
+            }
+
             if (Session["UType"].ToString() == "C" )
             {
                 lblrepname.Text = LoginName("C", Session["UserID"].ToString());
@@ -131,6 +137,10 @@ public partial class MainPage : System.Web.UI.Page
             userLockCookie.Value = null;
             userLockCookie.Expires = DateTime.Now.AddDays(20);
             Response.Cookies.Add(userLockCookie);
+            HttpCookie sessionCookie = new HttpCookie(cookiesNameSetting.SessionValue);
+            sessionCookie.Value = null;
+            sessionCookie.Expires = DateTime.Now.AddDays(-1);
+            Response.Cookies.Add(sessionCookie);
 
         }
         catch (Exception)
