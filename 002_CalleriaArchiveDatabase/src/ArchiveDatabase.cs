@@ -251,8 +251,16 @@ namespace Calleria.ArchiveDatabase
                     return;
                 }
 
+                if (!lstvFinancialYear.Items.Cast<ListViewItem>().Any(i => i.Checked && i.SubItems["Allow Archive"].Text.Equals("1")))
+                {
+                    writeLog("Please select minimum one financial year.");
+                    return;
+                }
+
                 // writeLog calls Application.DoEvents, so clicks are handled during the run. The
-                // buttons stay disabled until the finally block below re-enables them.
+                // controls stay disabled until the finally block below re-enables them.
+                chk_IAgree.Enabled = false;
+                lstvFinancialYear.Enabled = false;
                 butArchive.Enabled = false;
                 butClearLog.Enabled = false;
                 butClose.Enabled = false;
@@ -326,8 +334,18 @@ namespace Calleria.ArchiveDatabase
 
                 systemAPI.KillTaskFileProcessByID(ProcessID, false);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                writeLog(ex.Message);
+                try
+                {
+                    systemAPI.IISService(systemAPI.serviceAction.start);
+                    new PatchConfigINI(ConfigIniSetting.InstallPath + @"\Bin").StopStartServiceProcess(true);
+                }
+                catch (Exception exstart)
+                {
+                    writeLog("Start service process error. " + exstart.Message);
+                }
                 systemAPI.KillTaskFileProcessByID(ProcessID, false);
             }
             finally
@@ -352,6 +370,8 @@ namespace Calleria.ArchiveDatabase
                 // Unticking raises CheckedChanged, which clears the script rows before the columns
                 // are rebuilt.
                 chk_IAgree.Checked = false;
+                chk_IAgree.Enabled = true;
+                lstvFinancialYear.Enabled = true;
                 butArchive.Enabled = true;
                 StopConnectionCheckThread = false;
                 butClearLog.Enabled = true;
@@ -564,7 +584,7 @@ namespace Calleria.ArchiveDatabase
                                 }
                                 ArchiveTranYear = ArchiveTranYear + "'" + item.SubItems["Financial Year"].Text + "'";
                             }
-                            else
+                            else if (!item.SubItems["Already Archived"].Text.Equals("Yes"))
                             {
                                 if (NonArchiveFromDate.Equals(""))
                                 {
@@ -781,7 +801,7 @@ namespace Calleria.ArchiveDatabase
                             {
                                 writeLog("Live database revert process started.");
 
-                                System.ServiceProcess.ServiceController m_sCtl = new System.ServiceProcess.ServiceController("mssql$vstpl");
+                                System.ServiceProcess.ServiceController m_sCtl = new System.ServiceProcess.ServiceController("mssql$" + ConfigIniSetting.SqlInstanceName);
                                 TimeSpan timeout = TimeSpan.FromMilliseconds(50000);
 
                                 m_sCtl.Stop();
@@ -800,7 +820,7 @@ namespace Calleria.ArchiveDatabase
                                 catch (Exception)
                                 {
                                     writeLog("*******************************************************************************************");
-
+                                    throw;
                                 }
 
                                 writeLog("Live database revert process completed.");
