@@ -96,6 +96,7 @@ public partial class ConfigDBSettings : System.Web.UI.Page
             }
             step2.Visible = false;
             step3.Visible = true;
+            Session["ConfigDBSettingsAuthenticated"] = true;
         }
         lblmessage.Visible = false;
     }
@@ -104,6 +105,11 @@ public partial class ConfigDBSettings : System.Web.UI.Page
     {
         try
         {
+            if (!(Session["ConfigDBSettingsAuthenticated"] is bool && (bool)Session["ConfigDBSettingsAuthenticated"]))
+            {
+                throw new Exception("Please log in first.");
+            }
+
             if (txtServerIP.Text.Trim().Equals(""))
             {
                 throw new Exception("Server IP is empty.");
