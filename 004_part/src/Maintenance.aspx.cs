@@ -14,12 +14,12 @@ public partial class Maintenance : System.Web.UI.Page
             string MaintenancTitle = "";
             if (Request.QueryString["MaintenanceTitle"] != null)
             {
-                MaintenancTitle = Request.QueryString["MaintenanceTitle"].ToString();
+                MaintenancTitle = HttpUtility.HtmlEncode(Request.QueryString["MaintenanceTitle"].ToString());
             }
             string MaintenanceContent = "";
             if (Request.QueryString["MaintenanceContent"] != null)
             {
-                MaintenanceContent = Request.QueryString["MaintenanceContent"].ToString();
+                MaintenanceContent = HttpUtility.HtmlEncode(Request.QueryString["MaintenanceContent"].ToString());
             }
             if (MaintenancTitle.Trim().Equals("") && MaintenanceContent.Trim().Equals(""))
             {
