@@ -31,6 +31,7 @@ public partial class MasterPage : System.Web.UI.MasterPage
             int wodefCmp = converrtint(v.FirstOrDefault());
 
             company_master cmp = (from a in db.company_masters
+                                  where a.cmp_id == wodefCmp
                                   select a).FirstOrDefault();
             if (cmp != null)
             {
