@@ -41,7 +41,7 @@ public partial class MobileOrderPage : System.Web.UI.Page
                 lblcustomername.Text = test.ToLower().Length > 27 ? test.ToUpper().Substring(0, 27) + ".." : test.ToUpper();
                 if (accessdeniedmessage.Length > 0)
                 {
-                    lblcreditdayexceedmessage.Text = accessdeniedmessage.ToString();
+                    lblcreditdayexceedmessage.Text = HttpUtility.HtmlEncode(accessdeniedmessage.ToString());
                     lblcreditdayexceedmessage.Visible = true;
                 }
                 else
