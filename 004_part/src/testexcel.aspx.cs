@@ -21,7 +21,7 @@ public partial class testexcel : System.Web.UI.Page
 
     public static class pageCommonVariable
     {
-        public static string jsonstring = "";
+        public static string jsonstring { get { return (HttpContext.Current.Session["pageJsonString"] as string) ?? ""; } set { HttpContext.Current.Session["pageJsonString"] = value; } }
         public static DataTable dtHeader = new DataTable();
         public static DataTable dtDetail = new DataTable();
     }
@@ -114,11 +114,18 @@ public partial class testexcel : System.Web.UI.Page
             if (fuUploadExcel.HasFile)
             {
                 lblMsg.Text = "";
+                string sExt = Path.GetExtension(fuUploadExcel.FileName).ToLowerInvariant();
+                if (sExt != ".xls" && sExt != ".xlsx" && sExt != ".csv")
+                {
+                    lblMsg.Text = "Please Select Excel File";
+                    lblMsg.ForeColor = System.Drawing.Color.Red;
+                    return;
+                }
                 if (chkUserID <= 0)
                 {
                     lblMsg.Text = "";
                     dvMappingControls.Visible = true;
-                    string sFilename = fuUploadExcel.FileName;
+                    string sFilename = Path.GetFileName(fuUploadExcel.FileName);
                     lblFilename.Text = sFilename;
                     string sFilePath = HttpContext.Current.Request.PhysicalApplicationPath + "\\assets\\uploadfiles\\" + sFilename;
                     if (File.Exists(sFilePath))
@@ -130,7 +137,7 @@ public partial class testexcel : System.Web.UI.Page
                 }
                 else
                 {
-                    string sFilename = fuUploadExcel.FileName;
+                    string sFilename = Path.GetFileName(fuUploadExcel.FileName);
                     lblFilename.Text = sFilename;
                     string sFilePath = HttpContext.Current.Request.PhysicalApplicationPath + "\\assets\\uploadfiles\\" + sFilename;
                     if (File.Exists(sFilePath))
@@ -175,7 +182,14 @@ public partial class testexcel : System.Web.UI.Page
             try
             {
                 dvMappingControls.Visible = false;
-                string sFilename = fuUploadExcel.FileName;
+                string sFilename = Path.GetFileName(fuUploadExcel.FileName);
+                string sExt = Path.GetExtension(sFilename).ToLowerInvariant();
+                if (sExt != ".xls" && sExt != ".xlsx" && sExt != ".csv")
+                {
+                    lblMsg.Text = "Please Select Excel File";
+                    lblMsg.ForeColor = System.Drawing.Color.Red;
+                    return;
+                }
                 lblFilename.Text = sFilename;
                 string sFilePath = HttpContext.Current.Request.PhysicalApplicationPath + "assets\\uploadfiles\\" + sFilename;
                 if (File.Exists(sFilePath))
@@ -209,7 +223,7 @@ public partial class testexcel : System.Web.UI.Page
                         string prodname = dr[0].ToString();
                         if (prodname.Trim().Length > 0)
                         {
-                            DataRow[] drRow = dtDBdata.Select(((dtWithSelectedColumns.Columns.Count.Equals(6)) ? "oipm_imp_prod_code" : "oipm_imp_prod_name") + "='" + prodname + "'");
+                            DataRow[] drRow = dtDBdata.Select(((dtWithSelectedColumns.Columns.Count.Equals(6)) ? "oipm_imp_prod_code" : "oipm_imp_prod_name") + "='" + SqlText(prodname) + "'");
                             foreach (var row in drRow)
                             {
                                 dr["garbevan_prod_name"] = row["dbprod_name"].ToString();
@@ -321,7 +335,7 @@ public partial class testexcel : System.Web.UI.Page
     {
         HttpContext httpContext = HttpContext.Current;
         object comCode = QueryExecuteObject.ExecuteScalar("select Cus_CompanyID from Customer_Master where Cus_Code=" + httpContext.Session["UserID"].ToString() + "");
-        DataTable dtGetProducts = QueryExecuteObject.dataTable("select (pm.Prod_Name + '|' + REPLACE(convert(varchar,cwts_total_stock),'.00','') + '|' + convert(varchar,pm.Prod_Code)) as cname from product_master as pm inner join company_wise_total_stock as cwts on pm.Prod_Code = cwts.cwts_product_code left join QryGetWebProduct as qgwp on qgwp.prod_code=pm.Prod_Code where PStatus <> 0 and cwts_company_code = " + comCode.ToString() + " and pm.prod_name like '" + SqlText(prefixText) + "%' or pm.Prod_Code like '" + SqlText(prefixText) + "%' or cwts_total_stock like '" + SqlText(prefixText) + "%'");
+        DataTable dtGetProducts = QueryExecuteObject.dataTable("select (pm.Prod_Name + '|' + REPLACE(convert(varchar,cwts_total_stock),'.00','') + '|' + convert(varchar,pm.Prod_Code)) as cname from product_master as pm inner join company_wise_total_stock as cwts on pm.Prod_Code = cwts.cwts_product_code left join QryGetWebProduct as qgwp on qgwp.prod_code=pm.Prod_Code where PStatus <> 0 and cwts_company_code = " + comCode.ToString() + " and (pm.prod_name like '" + SqlText(prefixText) + "%' or pm.Prod_Code like '" + SqlText(prefixText) + "%' or cwts_total_stock like '" + SqlText(prefixText) + "%')");
         List<string> itemNames = new List<string>();
         foreach (DataRow dtrow in dtGetProducts.Rows)
         {
@@ -402,7 +416,9 @@ public partial class testexcel : System.Web.UI.Page
             DataTable dt = (DataTable)Session["dtGetColumns"];
             var name = dt.Select("garbevan_prod_code='" + sPCode + "'");
             var index = dt.Rows.IndexOf(name[0]);
-            dt.Rows[index].Delete();
+            dt.Rows[index]["garbevan_prod_name"] = "";
+            dt.Rows[index]["garbevan_prod_code"] = "";
+            dt.Rows[index]["garbevan_prod_qty"] = "";
             dt.AcceptChanges();
         }
         catch (Exception ex)
@@ -479,10 +495,10 @@ public partial class testexcel : System.Web.UI.Page
                             if (dt.Columns.Count.Equals(6)) {
                                 pCode = dt.Rows[i][0].ToString();
                                 pName = dt.Rows[i][1].ToString();
-                                getCon = "oipm_imp_prod_code=" + pCode + "";
+                                getCon = "oipm_imp_prod_code='" + SqlText(pCode) + "'";
                             }else{
                                 pName = dt.Rows[i][0].ToString();
-                                getCon = "oipm_imp_prod_name='" + pName + "'";
+                                getCon = "oipm_imp_prod_name='" + SqlText(pName) + "'";
                             }
                             if (pCode1 > 0)
                             {
@@ -496,7 +512,7 @@ public partial class testexcel : System.Web.UI.Page
                                     long getprodcode = Convert.ToInt64(drRow[0]["oipm_prod_code"].ToString());
                                     if (!getprodcode.Equals(pCode1))
                                     {
-                                        strArray.Add("update order_import_product_mapped set oipm_prod_code=" + pCode1 + ", oipm_modified_date=getdate() where oipm_cust_code=" + Session["UserID"].ToString() + " and oipm_prod_code=" + getprodcode + "");
+                                        strArray.Add("update order_import_product_mapped set oipm_prod_code=" + pCode1 + ", oipm_modified_date=getdate() where oipm_cust_code=" + Session["UserID"].ToString() + " and oipm_prod_code=" + getprodcode + " and " + getCon);
                                     }
                                 }
                                 dr.ImportRow(drrow);
@@ -528,6 +544,10 @@ public partial class testexcel : System.Web.UI.Page
         }
         catch (Exception ex)
         {
+            lblMsg.Text = "Products Not Saved!!" + ex.Message.ToString();
+            lblMsg.ForeColor = System.Drawing.Color.Red;
+            pageCommonVariable.jsonstring = "";
+            btnPlaceOrder.Visible = false;
             Log.writeLog(ex);
         }
     }
@@ -559,7 +579,7 @@ public partial class testexcel : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "alertMessage", "alert('" + ex.Message + "')", true);
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "alertMessage", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "')", true);
         }
     }
 }
