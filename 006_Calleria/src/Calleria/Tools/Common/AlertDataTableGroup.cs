@@ -97,19 +97,17 @@ namespace Calleria.Tools.Common
                     bool asfl_visible = Convert.ToBoolean(drR["asfl_visible"].ToString());
                     if (asfl_cnt_total_group)
                     {
-                        // The comma goes in only while the list is still empty, so the list starts
-                        // with a comma and later names are joined with no separator. Later
-                        // matching uses Contains, so a field whose name is part of another listed
-                        // name also matches.
+                        // The list starts with a comma and every name is followed by one, so later
+                        // matching looks for a whole name with a comma on each side.
                         if (countrows.Equals(""))
                             countrows += ",";
-                        countrows += field_name;
+                        countrows += field_name + ",";
                     }
                     if (asfl_sum_total_group)
                     {
                         if (sumrows.Equals(""))
                             sumrows += ",";
-                        sumrows += field_name;
+                        sumrows += field_name + ",";
                     }
                     if (pv_Filter_Drag_and_Drop_Allowed_Column)
                     {
@@ -195,9 +193,9 @@ namespace Calleria.Tools.Common
 
                 if (pv_Filter_Drag_and_Drop_Allowed_Column)
                 {
-                    // A totals row is written only when at least one sum field and at least one
-                    // count field are both configured. With only one kind, no totals appear.
-                    if (!sumrows.Equals("") && !countrows.Equals(""))
+                    // A totals row is written when at least one sum field or at least one count
+                    // field is configured.
+                    if (!sumrows.Equals("") || !countrows.Equals(""))
                     {
                         // Rows.Count is read before Add, so it is the index of the new row.
                         var rows = writeInDataGridView.Rows.Count;
@@ -205,12 +203,12 @@ namespace Calleria.Tools.Common
                         for (int i = 0; i < writeInDataGridView.ColumnCount; i++)
                         {
                             string colu = writeInDataGridView.Columns[i].Name.ToString();
-                            if (sumrows.Contains(colu))
+                            if (sumrows.Contains("," + colu + ","))
                             {
                                 writeInDataGridView.Rows[rows].Cells[i].Value = pv_Alert_DT.Compute("SUM(" + colu + ")", "");
                                 writeInDataGridView.Rows[rows].Cells[i].Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
                             }
-                            if (countrows.Contains(writeInDataGridView.Columns[i].Name.ToString()))
+                            if (countrows.Contains("," + writeInDataGridView.Columns[i].Name.ToString() + ","))
                             {
                                 writeInDataGridView.Rows[rows].Cells[i].Value = pv_Alert_DT.Compute("COUNT(" + colu + ")", "");
                                 writeInDataGridView.Rows[rows].Cells[i].Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
@@ -310,13 +308,13 @@ namespace Calleria.Tools.Common
 
                         string groupname_format_condition = "";
 
-                        // Detail rows are selected by the detail value alone, or by the header
-                        // value when there is no detail. When neither exists, the condition is
+                        // Detail rows are selected by the header value and the detail value, using
+                        // whichever of the two exist. When neither exists, the condition is
                         // empty and the whole table is selected.
                         if (!r["DetailGroups"].ToString().Equals(""))
                             groupname_format_condition = "DetailGroups='" + r["DetailGroups"].ToString().Replace("'", "''") + "'";
-                        else if (!r["HeaderGroups"].ToString().Equals(""))
-                            groupname_format_condition = "HeaderGroups='" + r["HeaderGroups"].ToString().Replace("'", "''") + "'";
+                        if (!r["HeaderGroups"].ToString().Equals(""))
+                            groupname_format_condition = "HeaderGroups='" + r["HeaderGroups"].ToString().Replace("'", "''") + "'" + (groupname_format_condition.Equals("") ? "" : " and " + groupname_format_condition);
 
                         foreach (DataRow dr in pv_Alert_DT.Select(groupname_format_condition))
                         {
@@ -326,10 +324,10 @@ namespace Calleria.Tools.Common
                             {
                                 string colu = writeInDataGridView.Columns[i].Name;
                                 // DateTime columns are shown as day-month-year. A DBNull value
-                                // turns into an empty string here, and the conversion then throws.
+                                // is shown as an empty cell.
                                 if (pv_Alert_DT.Columns[colu].DataType.Name.Equals("DateTime"))
                                 {
-                                    writeInDataGridView.Rows[rrwro].Cells[colu].Value = Convert.ToDateTime(dr[colu].ToString()).ToString("dd-MM-yyyy");
+                                    writeInDataGridView.Rows[rrwro].Cells[colu].Value = dr[colu] == DBNull.Value ? "" : Convert.ToDateTime(dr[colu].ToString()).ToString("dd-MM-yyyy");
                                 }
                                 else
                                 {
@@ -344,14 +342,14 @@ namespace Calleria.Tools.Common
                         //Group Total
                         if (grouptotalPer)
                         {
-                            if (!sumrows.Equals("") && !countrows.Equals(""))
+                            if (!sumrows.Equals("") || !countrows.Equals(""))
                             {
                                 var rows = writeInDataGridView.Rows.Count;
                                 var rowgrand = writeInDataGridView.Rows.Add();
                                 for (int i = 0; i < writeInDataGridView.ColumnCount; i++)
                                 {
                                     string colu = writeInDataGridView.Columns[i].Name.ToString();
-                                    if (sumrows.Contains(colu))
+                                    if (sumrows.Contains("," + colu + ","))
                                     {
                                         // The total label is put into the first column only, in
                                         // front of its number.
@@ -360,7 +358,7 @@ namespace Calleria.Tools.Common
                                         else
                                             writeInDataGridView.Rows[rows].Cells[i].Value = pv_Alert_DT.Compute("SUM(" + colu + ")", groupname_format_condition);
                                     }
-                                    if (countrows.Contains(writeInDataGridView.Columns[i].Name.ToString()))
+                                    if (countrows.Contains("," + writeInDataGridView.Columns[i].Name.ToString() + ","))
                                     {
                                         if (i.Equals(0))
                                             writeInDataGridView.Rows[rows].Cells[i].Value = "Total  :  " + pv_Alert_DT.Compute("COUNT(" + colu + ")", groupname_format_condition);
@@ -379,21 +377,21 @@ namespace Calleria.Tools.Common
                     // Bottom Total 
                     if (foottotalPer)
                     {
-                        if (!sumrows.Equals("") && !countrows.Equals(""))
+                        if (!sumrows.Equals("") || !countrows.Equals(""))
                         {
                             var rows = writeInDataGridView.Rows.Count;
                             var rowgrand = writeInDataGridView.Rows.Add();
                             for (int i = 0; i < writeInDataGridView.ColumnCount; i++)
                             {
                                 string colu = writeInDataGridView.Columns[i].Name.ToString();
-                                if (sumrows.Contains(colu))
+                                if (sumrows.Contains("," + colu + ","))
                                 {
                                     if (i.Equals(0))
                                         writeInDataGridView.Rows[rows].Cells[i].Value = "Total  :  " + pv_Alert_DT.Compute("SUM(" + colu + ")", "");
                                     else
                                         writeInDataGridView.Rows[rows].Cells[i].Value = pv_Alert_DT.Compute("SUM(" + colu + ")", "");
                                 }
-                                if (countrows.Contains(writeInDataGridView.Columns[i].Name.ToString()))
+                                if (countrows.Contains("," + writeInDataGridView.Columns[i].Name.ToString() + ","))
                                 {
                                     if (i.Equals(0))
                                     {
