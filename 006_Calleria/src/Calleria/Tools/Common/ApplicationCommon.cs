@@ -65,8 +65,8 @@ namespace Calleria.Tools.Common
 
                     string vstlog = "MelteLor backup taken save in backup folder.";
                     sqlQuery = @"update database_backup_system_registry set dbsr_backup_ts=getdate(), dbsr_backup_log='" + vstlog + @"',
-                                dbsr_backup_file_in_server_location='" + sqlBackupFile.Replace("'", "''") + @"',
-                                dbsr_backup_download_ts=getdate(), dbsr_backup_download_location='" + sqlBackupFile.Replace("'", "''") + @"',
+                                dbsr_backup_file_in_server_location='" + (File.Exists(zipFileCompletePath) ? zipFileCompletePath : sqlBackupFile).Replace("'", "''") + @"',
+                                dbsr_backup_download_ts=getdate(), dbsr_backup_download_location='" + (File.Exists(zipFileCompletePath) ? zipFileCompletePath : sqlBackupFile).Replace("'", "''") + @"',
                                 dbsr_backup_download_log='" + vstlog + @"' where dbsr_system_id='" + systemID.Replace("'", "''") + @"'";
                     SQLCMD.executeNonQuery(sqlQuery, SQLConnection.getServerConnection(500));
                     sb.AppendLine(Environment.NewLine + "Status update backup system registry setting");
@@ -164,6 +164,8 @@ namespace Calleria.Tools.Common
 
                     if (mdfFile.Equals("") && ldfFile.Equals(""))
                     { throw new Exception("The selected file extension is not for \"MDF/LDF\"."); }
+                    if (!mdfFile.Equals("")) { FIlist.Add(new FileInfo(mdfFile)); }
+                    if (!ldfFile.Equals("")) { FIlist.Add(new FileInfo(ldfFile)); }
                 }
             }
             return FIlist;
