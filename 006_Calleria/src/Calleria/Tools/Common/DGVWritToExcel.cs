@@ -42,8 +42,8 @@ namespace Calleria.Tools.Common
                 fontSize = dgvColumnHeaderCellStyle1.Font.Size;
                 if (xlSetRowWiseProperties)
                 {
-                    sXLRange.Font.Color = dgvColumnHeaderCellStyle1.ForeColor;
-                    sXLRange.Interior.Color = dgvColumnHeaderCellStyle1.BackColor;
+                    sXLRange.Font.Color = System.Drawing.ColorTranslator.ToOle(dgvColumnHeaderCellStyle1.ForeColor);
+                    sXLRange.Interior.Color = System.Drawing.ColorTranslator.ToOle(dgvColumnHeaderCellStyle1.BackColor);
                 }
                 else
                 {
@@ -57,8 +57,8 @@ namespace Calleria.Tools.Common
                         fontStrikeout = dgvColumnHeaderCellStyle.Font.Strikeout;
                         fontSize = dgvColumnHeaderCellStyle.Font.Size;
                     }
-                    sXLRange.Font.Color = dgvColumnHeaderCellStyle.ForeColor;
-                    sXLRange.Interior.Color = dgvColumnHeaderCellStyle.BackColor;
+                    sXLRange.Font.Color = System.Drawing.ColorTranslator.ToOle(dgvColumnHeaderCellStyle.ForeColor);
+                    sXLRange.Interior.Color = System.Drawing.ColorTranslator.ToOle(dgvColumnHeaderCellStyle.BackColor);
                 }
                 sXLFont.Bold = fontBold;
                 sXLFont.Underline = fontUnderline;
@@ -108,8 +108,14 @@ namespace Calleria.Tools.Common
                         fontStrikeout = dataGridViewRowCellStyle.Font.Strikeout;
                         fontSize = dataGridViewRowCellStyle.Font.Size;
                     }
-                    sXLRange.Font.Color = dataGridViewRowCellStyle.ForeColor;
-                    sXLRange.Interior.Color = dataGridViewRowCellStyle.BackColor;
+                    if (!dataGridViewRowCellStyle.ForeColor.IsEmpty)
+                    {
+                        sXLRange.Font.Color = System.Drawing.ColorTranslator.ToOle(dataGridViewRowCellStyle.ForeColor);
+                    }
+                    if (!dataGridViewRowCellStyle.BackColor.IsEmpty)
+                    {
+                        sXLRange.Interior.Color = System.Drawing.ColorTranslator.ToOle(dataGridViewRowCellStyle.BackColor);
+                    }
                 }
                 else
                 {
@@ -123,8 +129,14 @@ namespace Calleria.Tools.Common
                         fontStrikeout = dataGridViewRowCellStyle.Font.Strikeout;
                         fontSize = dataGridViewRowCellStyle.Font.Size;
                     }
-                    sXLRange.Font.Color = dataGridViewRowCellStyle.ForeColor;
-                    sXLRange.Interior.Color = dataGridViewRowCellStyle.BackColor;
+                    if (!dataGridViewRowCellStyle.ForeColor.IsEmpty)
+                    {
+                        sXLRange.Font.Color = System.Drawing.ColorTranslator.ToOle(dataGridViewRowCellStyle.ForeColor);
+                    }
+                    if (!dataGridViewRowCellStyle.BackColor.IsEmpty)
+                    {
+                        sXLRange.Interior.Color = System.Drawing.ColorTranslator.ToOle(dataGridViewRowCellStyle.BackColor);
+                    }
                 }
                 sXLFont.Bold = fontBold;
                 sXLFont.Underline = fontUnderline;
@@ -168,9 +180,9 @@ namespace Calleria.Tools.Common
                                 setColumnHeaderProperties_GetFromDGVColumnHeader(dgvColIndex, sXLFont, sXLMergeRange);
                             }
                         }
-                        // This runs for every grid column, including hidden ones, and restyles the
-                        // range from A to the last visible column written so far.
-                        if (xlSetRowWiseProperties)
+                        // This runs for every grid column from the first visible one on, including
+                        // hidden ones, and restyles the range from A to the last visible column written so far.
+                        if (xlSetRowWiseProperties && sheetWriteColIndex > 0)
                         {
                             sXLColumnName = pv_common.GetExcelColumnName(sheetWriteColIndex);
                             sXLMergeRange = sXLWorksheet.Range["A" + sheetWriteRow, sXLColumnName + sheetWriteRow];
@@ -299,7 +311,7 @@ namespace Calleria.Tools.Common
                 // column counts are locked. Protection therefore only affects those columns.
                 sXLWorksheet.Columns.Locked = false;
                 sXLWorksheet.Range[sXLWorksheet.Cells[1, 1],
-                   sXLWorksheet.Cells[dataGridView.Rows.Count,
+                   sXLWorksheet.Cells[Math.Max(1, dataGridView.Rows.Count),
                    dataGridView.Columns.Count]].EntireColumn.Locked = true;
                 // allow only unlocked cells to be selected
                 sXLWorksheet.EnableSelection = Excel.XlEnableSelection.xlUnlockedCells;
