@@ -65,9 +65,9 @@ namespace Calleria.Tools.Common
                 conStr.InitialCatalog = GlobalVariables.SqlDatabaseName;
             }
             conStr.WorkstationID = System.Environment.MachineName;
-            // A connect timeout of 0 makes Open wait with no time limit. An unreachable server
-            // blocks the caller instead of failing.
-            conStr.ConnectTimeout = 0;
+            // Uses the provider's default connect timeout, so an unreachable server makes Open
+            // fail instead of blocking the caller.
+            conStr.ConnectTimeout = new SqlConnectionStringBuilder().ConnectTimeout;
             conStr.ApplicationName = SQLConnection.getConnectionApplicationName();
             string retvalue = conStr.ConnectionString;
             // Clear only empties the builder. The returned string keeps its values, password
@@ -389,14 +389,15 @@ namespace Calleria.Tools.Common
             return SQLDT.dataTable("select dbsr_system_name, dbsr_backup_ts, dbsr_backup_download_ts, DATEDIFF(year, dbsr_backup_download_ts, getdate()) as [Year], DATEDIFF(month, dbsr_backup_download_ts, getdate()) % 12  as [Month], DATEDIFF(week, dbsr_backup_download_ts, getdate()) % 4 as [Week], DATEDIFF(day, dbsr_backup_download_ts, getdate()) % 7  as [Day], DATEDIFF(Hour, dbsr_backup_download_ts, getdate()) % 24 as [Hour], DATEDIFF(minute, dbsr_backup_download_ts, getdate()) % 60 as [Minute], case when dbsr_backup_download_ts='1900-01-01 00:00:00.000' then 0 else DATEDIFF(second, dbsr_backup_download_ts, getdate()) % 60 end as [Second], dbsr_backup_file_in_server_location, dbsr_backup_download_location, dbsr_backup_log, dbsr_backup_download_log, dbsr_system_id, dbsc_backup_excluded, dbsc_backup_notify_dnd from database_backup_system_registry with(nolock) order by dbsr_backup_ts,dbsr_backup_download_ts desc", sqlconnectionstring, 500);
         }
         /// <summary>
-        /// Runs the read again after each duplicate cleanup until no system id appears twice. If
-        /// the delete fails, the loop stops and the duplicated rows are returned. Returns null on
+        /// Runs the read again once after a duplicate cleanup. If the delete fails, or duplicates
+        /// still appear after it, the loop stops and the duplicated rows are returned. Returns null on
         /// SqlException.
         /// </summary>
         public DataView getDatabaseBackupSetting(bool fetchAllrecord)
         {
             DataView dvstatus = new DataView();
             DataTable dt_res;
+            bool duplicatesDeleted = false;
             try
             {
                 while (true)
@@ -425,13 +426,14 @@ namespace Calleria.Tools.Common
                     #region | remove duplicate system id from backup setting |
                     List<string> dt_sysid_list = dt_res.AsEnumerable().Select(dr => dr.Field<string>("bs_system_id")).GroupBy(x => x).Where(g => g.Count() > 1).Select(g => g.Key).ToList();
 
-                    if (dt_sysid_list.Count > 0)
+                    if (dt_sysid_list.Count > 0 && !duplicatesDeleted)
                     {
                         try
                         {
                             // Keeps only the highest bs_id for each bs_system_id and deletes the
                             // others.
                             SQLCMD.executeNonQuery("delete from backup_setting where bs_id not in (select max(bs_id) from backup_setting group by bs_system_id)", getConnectionString(false), 500);
+                            duplicatesDeleted = true;
                         }
                         catch
                         {
