@@ -38,7 +38,7 @@ namespace ObsaRen
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objXMLDataToExcel));
             // A null jsonData throws ArgumentNullException from GetBytes before any parsing. An
             // empty or malformed string makes ReadObject throw a SerializationException.
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             // Members absent from the JSON keep their CLR defaults. A missing "Error" reads as
             // false and a missing string as null, so a partial reply can look like a success.
             objXMLDataToExcel objJsonDeSerialized = (objXMLDataToExcel)objJsonDeSerializer.ReadObject(deserStM);
@@ -66,7 +66,7 @@ namespace ObsaRen
         public static objAlert json_To_objAlert(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objAlert));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objAlert objJsonDeSerialized = (objAlert)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -92,7 +92,7 @@ namespace ObsaRen
         public static objSQLService json_To_objSQLService(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objSQLService));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objSQLService objJsonDeSerialized = (objSQLService)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -117,7 +117,7 @@ namespace ObsaRen
         public static objBackupFileAction json_To_objBackupFileAction(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objBackupFileAction));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objBackupFileAction objJsonDeSerialized = (objBackupFileAction)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -142,7 +142,7 @@ namespace ObsaRen
         public static objBackupPendingFile json_To_objBackupPendingFile(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objBackupPendingFile));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objBackupPendingFile objJsonDeSerialized = (objBackupPendingFile)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -180,7 +180,7 @@ namespace ObsaRen
             // The contract type must match the top-level shape of the JSON. Here that is an object
             // holding the list, not List<objBackupPendingFileListProperties> itself.
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objBackupPendingFileList));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objBackupPendingFileList objJsonDeSerialized = (objBackupPendingFileList)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -205,7 +205,7 @@ namespace ObsaRen
         public static objManualBackupRemainder json_To_objManualBackupRemainder(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objManualBackupRemainder));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objManualBackupRemainder objJsonDeSerialized = (objManualBackupRemainder)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -230,7 +230,7 @@ namespace ObsaRen
         public static objOnlineOrderDashboard json_To_objOnlineOrderDashboard(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objOnlineOrderDashboard));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objOnlineOrderDashboard objJsonDeSerialized = (objOnlineOrderDashboard)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -255,7 +255,7 @@ namespace ObsaRen
         public static objOnlineOrderSetting json_To_objOnlineOrderSetting(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objOnlineOrderSetting));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objOnlineOrderSetting objJsonDeSerialized = (objOnlineOrderSetting)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -280,7 +280,7 @@ namespace ObsaRen
         public static objRegistrationMasterData json_To_objRegistrationMasterData(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objRegistrationMasterData));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objRegistrationMasterData objJsonDeSerialized = (objRegistrationMasterData)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -305,7 +305,7 @@ namespace ObsaRen
         public static objServerInformation json_To_objServerInformation(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objServerInformation));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objServerInformation objJsonDeSerialized = (objServerInformation)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -330,7 +330,7 @@ namespace ObsaRen
         public static objDownloadBackupFileResponce json_To_objDownloadBackupFileResponce(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objDownloadBackupFileResponce));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objDownloadBackupFileResponce objJsonDeSerialized = (objDownloadBackupFileResponce)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -355,7 +355,7 @@ namespace ObsaRen
         public static objServerDiskFreeSpaceCheck json_To_objServerDiskFreeSpaceCheck(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objServerDiskFreeSpaceCheck));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objServerDiskFreeSpaceCheck objJsonDeSerialized = (objServerDiskFreeSpaceCheck)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -380,7 +380,7 @@ namespace ObsaRen
         public static objClientBackupDownloadStatus json_To_objClientBackupDownloadStatus(string jsonData)
         {
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objClientBackupDownloadStatus));
-            var deserStM = new MemoryStream(System.Text.ASCIIEncoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(jsonData));
             objClientBackupDownloadStatus objJsonDeSerialized = (objClientBackupDownloadStatus)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
@@ -410,7 +410,7 @@ namespace ObsaRen
             DataContractJsonSerializer objJsonDeSerializer = new DataContractJsonSerializer(typeof(objTender));
             // As in the other readers, the text is turned into bytes before ReadObject parses it.
             // A null string throws before the serializer runs.
-            var deserStM = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            var deserStM = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objTender objJsonDeSerialized = (objTender)objJsonDeSerializer.ReadObject(deserStM);
             deserStM.Close();
 
