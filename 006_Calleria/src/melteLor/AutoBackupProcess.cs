@@ -258,7 +258,7 @@ namespace melteLor
                     // append to an existing file instead of replacing it.
                     if (!deleteBackupFile(filewithPath))
                     {
-                        return;
+                        throw new IOException("Unable to delete existing backup file " + filewithPath);
                     }
                     // The closing brackets in the name are doubled and the quotes in the path and
                     // name are doubled, so the values stay valid T-SQL identifiers and literals.
@@ -353,9 +353,17 @@ namespace melteLor
                     {
                         backupFilename = backupFilename + "_" + DateTime.Now.Day.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Year.ToString();
                     }
-                    if (File.Exists(backupPath + "\\" + backupFilename + ".bak"))
+                    if (File.Exists(backupPath + "\\Full_" + backupFilename + ".bak"))
                     {
-                        Size = Size + (new FileInfo(backupPath + "\\" + backupFilename + ".bak").Length);
+                        Size = Size + (new FileInfo(backupPath + "\\Full_" + backupFilename + ".bak").Length);
+                    }
+                    foreach (string incrementalFile in Directory.GetFiles(backupPath, "Incremental_*_" + backupFilename + ".bak"))
+                    {
+                        string rest = Path.GetFileName(incrementalFile).Substring("Incremental_".Length);
+                        if (rest.Substring(rest.IndexOf('_') + 1).Equals(backupFilename + ".bak", StringComparison.OrdinalIgnoreCase))
+                        {
+                            Size = Size + (new FileInfo(incrementalFile).Length);
+                        }
                     }
                 }
                 return Size / 1024;
