@@ -77,7 +77,17 @@ namespace melteLor
                 // server and not a web host.
                 if (pv_NormalBackupTakenCheckTimer != null)
                 {
-                    pv_NormalBackupTakenCheckTimer_Tick(pv_NormalBackupTakenCheckTimer, null);
+                    ThreadPool.QueueUserWorkItem(state =>
+                    {
+                        try
+                        {
+                            pv_NormalBackupTakenCheckTimer_Tick(pv_NormalBackupTakenCheckTimer, null);
+                        }
+                        catch (Exception ex)
+                        {
+                            pv_Log.WriteErrorLog(ex);
+                        }
+                    });
                 }
                 #endregion
             }
