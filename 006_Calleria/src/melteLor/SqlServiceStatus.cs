@@ -61,8 +61,8 @@ namespace melteLor
                 string str;
                 pv_common.excuteRunProcessAsAdministrator("CMD.exe","/C NET START \"" + serviceArgument + "\"",out str);
 
-                // This call has no timeout, so it blocks until the service reports Running.
-                sc.WaitForStatus(ServiceControllerStatus.Running);
+                // This call waits a bounded time for Running; on timeout the inner catch returns the stopped status.
+                sc.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
 
                 log.WriteInformationLog("The SQL service is now " + sc.Status.ToString());
 
