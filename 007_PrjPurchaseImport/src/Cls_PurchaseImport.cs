@@ -579,8 +579,10 @@ namespace PrjPurchaseImport
                 int i = StrdateFrmt.IndexOf("MMMM");
                 if (i >= 0)
                 {
-                    lblnDtOk = true;
-                    StrDate = StrExpdate.Substring(i, 4);
+                    // Full month names vary in length, so fixed offsets cannot be used; the whole
+                    // value is parsed against the stored format instead.
+                    seed = DateTime.ParseExact(StrExpdate.Trim(), StrdateFrmt, null);
+                    return seed.ToString(ExpiryFormat.Equals("2") ? "dd/MM/yyyy" : "MM/yyyy");
                 }
                 if (!lblnDtOk)
                 {
