@@ -124,7 +124,8 @@ namespace PrjPurchaseImport
             DataGridViewHeaderCell dc = null;
             // The dragged value is the header text of the clicked column, so the file's column
             // name is dropped onto the mapping row, not the cell content.
-            dc = DgvMappexcel.Columns[DgvMappexcel.CurrentCell.ColumnIndex].HeaderCell;
+            if (DgvMappexcel.CurrentCell != null)
+                dc = DgvMappexcel.Columns[DgvMappexcel.CurrentCell.ColumnIndex].HeaderCell;
             if ((e.Button == MouseButtons.Left) && (DgvMappexcel.CurrentCell != null) && DgvMappexcel.CurrentCell.Value != null)
             {
                 DoDragDrop(dc.Value, DragDropEffects.Copy);
@@ -387,9 +388,8 @@ namespace PrjPurchaseImport
             // may carry batch id and barcode columns.
             Scmptype = new DatabaseUtil().GetValue("Select cmp_Type From Company_Master where Cmp_id=1", "", false).ToString();
             // Only the first mapping row is inspected for the file mode, so a mapping must already
-            // be saved. An empty result table would make this index fail before the message is
-            // shown.
-            if (dant.Rows[0]["PIM_FileMode"].ToString() == "")
+            // be saved. An empty result table shows the same message.
+            if (dant.Rows.Count == 0 || dant.Rows[0]["PIM_FileMode"].ToString() == "")
             {
                 MessageBox.Show("Please first mapping the columns...");
                 return;
