@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using GarreDor.Common;
@@ -342,11 +343,11 @@ namespace PrjPurchaseImport
                         if (ISD && CommonUtil.CheckIsNumber(Date) && CommonUtil.CheckIsNumber(Month) && CommonUtil.CheckIsNumber(Year))
                         {
 
-                            // DateTime.Parse uses the current culture, so how this day/month/year
-                            // string is read depends on the machine's regional settings.
-                            StrDateFormat = DateTime.Parse(Date + "/" + Month + "/" + Year);
+                            // The day/month/year string is read with fixed formats, so the result does
+                            // not depend on the machine's regional settings.
+                            StrDateFormat = DateTime.ParseExact(Date + "/" + Month + "/" + Year, new[] { "d/M/yyyy", "d/M/yyy", "d/M/y" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
 
-                            dateFormat = DateTime.Parse(StrDateFormat.ToString()).ToString("dd/MM/yyyy");
+                            dateFormat = StrDateFormat.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                         }
 
                     }
