@@ -192,7 +192,9 @@ namespace Calleria.QueryExecuter
                     }
                     else
                     {
-                        dtresult.Load(sqlcmd.ExecuteReader());
+                        SqlDataReader sqlrdr = sqlcmd.ExecuteReader();
+                        dtresult.Load(sqlrdr);
+                        row_affected = sqlrdr.RecordsAffected;
                     }
                     sqlCommandClose(sqlcmd);
                     sqlConnectionClose(sqlcon);
@@ -232,9 +234,9 @@ namespace Calleria.QueryExecuter
                     }
                     else
                     {
-                        // For reader batches the count is the number of grid rows, so DDL or
-                        // delete without a result set reports 0.
-                        lvrtbmessage[indMessage].Text = "(" + dgv_Result.Rows.Count + " row(s) affected)";
+                        // For reader batches the count is the rows changed by the batch, or the
+                        // number of grid rows when nothing was changed, so DDL reports 0.
+                        lvrtbmessage[indMessage].Text = "(" + (row_affected > -1 ? row_affected : dgv_Result.Rows.Count) + " row(s) affected)";
                     }
                     setExecuteMessage(lvrtbmessage[indMessage]);
                 }
@@ -285,7 +287,7 @@ namespace Calleria.QueryExecuter
             RichTextBox rtb = new RichTextBox();
             for (int i = 0; i < lvtabpage.Count; i++)
             {
-                if (tabc_QueryEditor.SelectedTab.Name.Equals(lvtabpage[i].Name))
+                if (tabc_QueryEditor.SelectedTab != null && tabc_QueryEditor.SelectedTab.Name.Equals(lvtabpage[i].Name))
                 {
                     rtb = lvrtb[i];
                     break;
