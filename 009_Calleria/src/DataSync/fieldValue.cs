@@ -13,7 +13,7 @@ namespace Calleria.DataSync
             {
                 return "";
             }
-            string sql = variableString.ToLower();
+            string sql = variableString;
             return " Where " + bindValues(sql, dr);
         }
 
@@ -27,7 +27,7 @@ namespace Calleria.DataSync
                     return m.Value;
                 }
                 string value = dr[name].ToString().Replace("'", "''");
-                bool quoted = m.Index > 0 && sql[m.Index - 1] == '\'';
+                bool quoted = sql.Take(m.Index).Count(c => c == '\'') % 2 == 1;
                 return quoted ? value : "'" + value + "'";
             });
         }
