@@ -238,7 +238,7 @@ namespace Calleria.DataSync
                     // Each entry is a where-clause fragment covering one batch of keys. For
                     // example, an int key Id with values 5 and 7 gives "Id in (5,7)". With a
                     // composite key, each field gets its own in-list and the lists are joined with
-                    // " and ".
+                    // " and ", then narrowed by an " or " list of per-row key matches.
                     dt_remoteServer_Table_key_values = getPrimaryKeyFieldValueCollection(dt_remoteServer_Table, dt_DataSync_Table_List_dstl_both_uniquevalue_fieldname, everySyncOutBoundGetRecordCount);
 
                     if (dt_DataSync_Table_List_dstl_sync_delete_and_insert)
@@ -269,11 +269,11 @@ namespace Calleria.DataSync
                         DataTable dt_locatServer_filter = SQLDT.dataTable(_query, rs_scsb);
 
                         DataTable dtdestinationFilter;
-                        // Delete-and-insert uses all fetched rows. Otherwise only the rows whose
-                        // keys fall in this batch's clause are used.
-                        if (dt_DataSync_Table_List_dstl_sync_delete_and_insert)
+                        // Delete-and-insert without a key clause uses all fetched rows. Otherwise
+                        // only the rows whose keys fall in this batch's clause are used.
+                        if (dt_DataSync_Table_List_dstl_sync_delete_and_insert && dt_remoteServer_Table_key_values[fvi].Equals("0"))
                         {
-                            dtdestinationFilter = dt_locatServer_Table;
+                            dtdestinationFilter = dt_locatServer_Table.Copy();
                         }
                         else
                         {
@@ -351,9 +351,10 @@ namespace Calleria.DataSync
                         }
                         catch (Exception ex)
                         {
-                            // The match is on the exact exception text, so it depends on the
-                            // framework's message wording and language.
-                            if (ex.Message.Equals("The DataRowComparer does not work with DataRows that have been deleted since it only compares current values."))
+                            // The deleted-row case is recognised by the exception text or by
+                            // deleted rows in the destination set.
+                            if (ex.Message.Equals("The DataRowComparer does not work with DataRows that have been deleted since it only compares current values.") ||
+                                dt_sourceFilterLocal.AsEnumerable().Any(r => r.RowState == DataRowState.Deleted))
                             {
                                 dt_New_Update = dtdestinationFilter.Copy();
                             }
@@ -712,8 +713,8 @@ namespace Calleria.DataSync
         }
 
         /// <summary>
-        /// Splits the rows' key values into in-list clauses. A clause is emitted only when chk rows
-        /// have been gathered, where chk is the lower of the row count and the batch size. For
+        /// Splits the rows' key values into in-list clauses. A clause is emitted when chk rows
+        /// have been gathered or the last row is reached, where chk is the lower of the row count and the batch size. For
         /// example, 3 rows with a batch size of 100 give chk 3 and one clause covering all three
         /// rows.
         /// </summary>
@@ -753,6 +754,7 @@ namespace Calleria.DataSync
             }
 
             int _rc = 0;
+            string _rowConditions = "";
             int dttableCount = dt.Rows.Count;
             int chk = dttableCount;
             if (dttableCount > everySyncOutBoundGetRecordCount)
@@ -767,6 +769,7 @@ namespace Calleria.DataSync
                 string fieldValues = "";
                 string singleCots = "";
                 string _pwhereCondition = "";
+                string _rowTerm = "";
                 _rc += 1;
 
                 foreach (DataRow pdr in p_dt.Rows)
@@ -780,13 +783,15 @@ namespace Calleria.DataSync
                     }
                     fieldValues = fieldValues + singleCots + dr[fieldName].ToString().Replace("'", "''") + singleCots;
                     pdr["FieldValues"] = fieldValues;
+                    _rowTerm += (_rowTerm.Length > 0 ? " and " : "") + fieldName + "=" + singleCots + dr[fieldName].ToString().Replace("'", "''") + singleCots;
                     // AcceptChanges is called only to keep this helper table's row state
                     // unchanged. It has no effect on the database.
                     pdr.AcceptChanges();
                 }
+                _rowConditions += (_rowConditions.Length > 0 ? " or " : "") + "(" + _rowTerm + ")";
 
 
-                if (_rc == chk)
+                if (_rc == chk || dr == dt.Rows[dttableCount - 1])
                 {
                     foreach (DataRow pdr in p_dt.Rows)
                     {
@@ -798,10 +803,15 @@ namespace Calleria.DataSync
                         }
                         _pwhereCondition = _pwhereCondition + fieldName + " in (" + fieldValues + ")";
                     }
+                    if (p_dt.Rows.Count > 1)
+                    {
+                        _pwhereCondition = _pwhereCondition + " and (" + _rowConditions + ")";
+                    }
                     dt_remoteServer_Table_key_values.Add(_pwhereCondition);
                     // The counter and the accumulated values are reset so the next group starts
                     // empty.
                     _rc = 0;
+                    _rowConditions = "";
                     foreach (DataRow pdr in p_dt.Rows)
                     {
                         pdr["FieldValues"] = "";
