@@ -184,43 +184,49 @@ namespace Calleria.ServicePack
 
                 SqlConnection conn2 = new SqlConnection(ServerPatch.getDatabaseConnection(false, "VSTSP"));
                 conn2.Open();
-                // Both tables are emptied on either path, so a hot upload removes the stored
-                // automatic pack, and an automatic upload removes every recorded hot pack. Both
-                // truncates run before the insert, so if the insert fails the database is left
-                // with neither.
-                SqlCommand Com2 = new SqlCommand("truncate table hot_service_pack_applied_system", conn2);
-                Com2.CommandTimeout = 0;
-                Com2.ExecuteNonQuery();
-                Com2.Dispose();
-
-                // A second connection replaces the first without closing it. The truncate and the
-                // insert both run on this new connection.
-                conn2 = new SqlConnection(ServerPatch.getDatabaseConnection(false, "VSTSP"));
-                conn2.Open();
-                Com2 = new SqlCommand("truncate table auto_service_pack_files", conn2);
-                Com2.CommandTimeout = 0;
-                Com2.ExecuteNonQuery();
-                Com2.Dispose();
-
-                if (hotsp)
+                // Both tables are emptied on either path, so only one pack is stored at a time (an
+                // automatic client switches to a stored hot pack). The truncates and the insert share
+                // one transaction, so a failed insert leaves the previous contents in place.
+                SqlTransaction tran2 = conn2.BeginTransaction();
+                SqlCommand Com2 = new SqlCommand("truncate table hot_service_pack_applied_system", conn2, tran2);
+                try
                 {
-                    Com2 = new SqlCommand("insert into hot_service_pack_applied_system(hspas_systemid, hspas_isserver, hspas_applied, hspas_created_date, hspas_files) values(@hspas_systemid,1,1,getdate(),@hspas_files)", conn2);
-                    Com2.Parameters.Add("@hspas_systemid", SqlDbType.VarChar, 500).Value = NewVersionSystemID.get();
-                    Com2.Parameters.Add("@hspas_files", SqlDbType.VarBinary, bdata.Length).Value = bdata;
+                    Com2.CommandTimeout = 0;
+                    Com2.ExecuteNonQuery();
+                    Com2.Dispose();
+
+                    Com2 = new SqlCommand("truncate table auto_service_pack_files", conn2, tran2);
+                    Com2.CommandTimeout = 0;
+                    Com2.ExecuteNonQuery();
+                    Com2.Dispose();
+
+                    if (hotsp)
+                    {
+                        Com2 = new SqlCommand("insert into hot_service_pack_applied_system(hspas_systemid, hspas_isserver, hspas_applied, hspas_created_date, hspas_files) values(@hspas_systemid,1,1,getdate(),@hspas_files)", conn2, tran2);
+                        Com2.Parameters.Add("@hspas_systemid", SqlDbType.VarChar, 500).Value = NewVersionSystemID.get();
+                        Com2.Parameters.Add("@hspas_files", SqlDbType.VarBinary, bdata.Length).Value = bdata;
+                    }
+                    else
+                    {
+                        Com2 = new SqlCommand("insert into auto_service_pack_files(aspf_version, aspf_files) values(@aspf_version, @aspf_files)", conn2, tran2);
+                        // The decimal version is sent as a float. Fractional versions may round, which
+                        // can make the equality check above miss an existing upload.
+                        Com2.Parameters.Add("@aspf_version", SqlDbType.Float, 50).Value = _patchVersion;
+                        Com2.Parameters.Add("@aspf_files", SqlDbType.VarBinary, bdata.Length).Value = bdata;
+                    }
+
+
+                    Com2.CommandTimeout = 0;
+                    Com2.ExecuteNonQuery();
+                    Com2.Dispose();
+                    tran2.Commit();
                 }
-                else
+                catch
                 {
-                    Com2 = new SqlCommand("insert into auto_service_pack_files(aspf_version, aspf_files) values(@aspf_version, @aspf_files)", conn2);
-                    // The decimal version is sent as a float. Fractional versions may round, which
-                    // can make the equality check above miss an existing upload.
-                    Com2.Parameters.Add("@aspf_version", SqlDbType.Float, 50).Value = _patchVersion;
-                    Com2.Parameters.Add("@aspf_files", SqlDbType.VarBinary, bdata.Length).Value = bdata;
+                    tran2.Rollback();
+                    conn2.Dispose();
+                    throw;
                 }
-
-
-                Com2.CommandTimeout = 0;
-                Com2.ExecuteNonQuery();
-                Com2.Dispose();
 
                 conn2.Close();
                 conn2.Dispose();
