@@ -559,10 +559,9 @@ namespace Calleria.ServicePack
                                         }
                                         else
                                         {
-                                            // Here a missing file is only logged and the run
-                                            // continues. Unlike BiznsNowPatch, the version is
-                                            // still updated at the end.
-                                            queryExecuteLog.write(ref rtb_ScriptExecuteProcess, script + " File Not Found ", true, false);
+                                            // Here a missing file stops the run, so the version
+                                            // is not updated at the end.
+                                            throw new Exception(script + " File Not Found ");
                                         }
                                     }
                                 }
@@ -648,7 +647,7 @@ namespace Calleria.ServicePack
                 if (fileLine != "")
                 {
                     // A batch ends only at a line that is just "GO" in any case. Text after the
-                    // last GO is never collected and never runs.
+                    // last GO is collected as a final batch.
                     if (fileLine.ToUpper().Equals("GO"))
                     {
                         sqlScriptCommand.Add(queryString.ToString());
@@ -669,6 +668,10 @@ namespace Calleria.ServicePack
                     }
                 }
                 fileLine = tr.ReadLine();
+            }
+            if (queryString.Length > 0)
+            {
+                sqlScriptCommand.Add(queryString.ToString());
             }
 
             // Maximum is the batch count. When there are no batches, Maximum of 0 is below Minimum
