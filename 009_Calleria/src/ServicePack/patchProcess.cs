@@ -276,6 +276,7 @@ namespace Calleria.ServicePack
                             takeArchiveDatabaseBackup();
                             // Unlike the revert list, only the service-pack IDs are excluded here,
                             // so maintenance sessions are killed too.
+                            Activation.KillSPID.stopKillSPID = false;
                             Activation.KillSPID.excludeWorkstationID = "'VSTSP','" + _SqlWorkstationID_ServicePack + "'";
                             timer = new System.Threading.Timer(Activation.KillSPID.process, null, 0, 1000);
                         }
@@ -1403,7 +1404,7 @@ namespace Calleria.ServicePack
 
             if (isrequire)
             {
-                dblist = _parser.GetSetting("Shrink Database Process Started", "DBLIST");
+                dblist = _parser.GetSetting("DATABASE_SHRINK", "DBLIST");
                 if (dblist.Trim().Length > 0)
                 {
                     try
@@ -1418,7 +1419,7 @@ namespace Calleria.ServicePack
                 }
                 _PatchLog.write("Completed Shrink Database Process", true);
 
-                dblist = _parser.GetSetting("Database Shrink File Process Started", "DBLIST");
+                dblist = _parser.GetSetting("DATABASE_SHRINK", "DBLIST");
                 if (dblist.Trim().Length > 0)
                 {
                     try
@@ -1576,7 +1577,7 @@ namespace Calleria.ServicePack
                 foreach (DataRow dr in dtm.Rows)
                 {
                     decimal Version = Convert.ToDecimal(dr["Version"].ToString());
-                    if (_currentVersion > Version && _patchVersion <= Version)
+                    if (_currentVersion < Version && _patchVersion >= Version)
                     {
                         string Table = dr["Table"].ToString();
                         string PrimaryField = dr["PrimaryField"].ToString();
@@ -1662,8 +1663,8 @@ namespace Calleria.ServicePack
                         if (line != "")
                         {
                             // A batch ends at a line that is exactly GO, in any case and after
-                            // trimming. Only text followed by such a line is run, and blank lines
-                            // are dropped.
+                            // trimming. Text after the last GO is run as a final batch, and blank
+                            // lines are dropped.
                             if (line.ToUpper().Equals("GO"))
                             {
                                 objList.Add(ScriptText.ToString());
@@ -1675,6 +1676,10 @@ namespace Calleria.ServicePack
                             }
                         }
                         line = tr.ReadLine();
+                    }
+                    if (ScriptText.Length > 0)
+                    {
+                        objList.Add(ScriptText.ToString());
                     }
                     tr.Close();
                     tr.Dispose();
