@@ -139,7 +139,7 @@ namespace Calleria.ServicePack{
 					else{
 						cmd.Parameters.Add("@ptcs_satus", SqlDbType.VarChar, 5).Value = "C";
 					}
-					cmd.Parameters.Add("@ptcs_files", SqlDbType.VarBinary, files.Length).Value = files;
+					cmd.Parameters.Add("@ptcs_files", SqlDbType.VarBinary, files != null ? files.Length : -1).Value = files != null ? (object)files : DBNull.Value;
                     cmd.Parameters.Add("@ptcs_data", SqlDbType.VarChar, JSON_Data.Length).Value = JSON_Data;
 					cmd.ExecuteNonQuery();
 					cmd.Dispose();
