@@ -116,7 +116,7 @@ namespace Calleria.Tools.Common
                     ///  DBSR Registry Setting
 
                     string message = "MelteLor backup taken save in backup folder.";
-                    string safeBackupFileFullPath = backupFileFullPath.Replace("'", "''");
+                    string safeBackupFileFullPath = (File.Exists(backupFileZipFullPath) ? backupFileZipFullPath : backupFileFullPath).Replace("'", "''");
                     sql = "update database_backup_system_registry set dbsr_backup_ts=getdate(), dbsr_backup_log='" + message + "', dbsr_backup_file_in_server_location='" + safeBackupFileFullPath + "', dbsr_backup_download_ts=getdate(), dbsr_backup_download_location='" + safeBackupFileFullPath + "', dbsr_backup_download_log='" + message + "' where dbsr_system_id='" + safeSystemID + "'";
                     SQLCMD.executeNonQuery(sql, SQLConnection.getServerConnection(ConnectionNumber._500_, ""), 500);
                     sbMessage.AppendLine(Environment.NewLine + "Status update backup system registry setting");
@@ -260,6 +260,10 @@ namespace Calleria.Tools.Common
                     {
                         throw new Exception("The selected file extension is not for \"MDF/LDF\".");
                     }
+                    if (!tmdf.Equals(""))
+                        _returnMDFandLDFFile.Add(new FileInfo(tmdf));
+                    if (!tldf.Equals(""))
+                        _returnMDFandLDFFile.Add(new FileInfo(tldf));
                 }
 
             }
