@@ -17,6 +17,7 @@ namespace Calleria.Tools.Common
         {
             SqlConnection sqlCon = null;
             SqlConnectionStringBuilder connectionBuilder = new SqlConnectionStringBuilder();
+            string serviceName = sqlInstance.Trim().Length > 0 ? "MSSQL$" + sqlInstance.Trim() : "MSSQLSERVER";
             try
             {
                 if (sqlInstance.Trim().Length > 0)
@@ -47,19 +48,19 @@ namespace Calleria.Tools.Common
                 // copied, but the finally block still issues a start.
                 if (dt.Rows.Count > 0)
                 {
-                    systemAPI.WindowsService("MSSQL$GARBEVAN", systemAPI.serviceAction.stop);
-                    bool serviceStoped = systemAPI.SQLServiceIsStoped("MSSQL$GARBEVAN");
+                    systemAPI.WindowsService(serviceName, systemAPI.serviceAction.stop);
+                    bool serviceStoped = systemAPI.SQLServiceIsStoped(serviceName);
                     int checkCount = 0;
                     // Stop is re-sent every 5 seconds; after more than 20 retries (over 100
                     // seconds) the loop gives up.
                     while (!serviceStoped)
                     {
                         checkCount++;
-                        systemAPI.WindowsService("MSSQL$GARBEVAN", systemAPI.serviceAction.stop);
+                        systemAPI.WindowsService(serviceName, systemAPI.serviceAction.stop);
 
                         Thread.Sleep(5000);
 
-                        serviceStoped = systemAPI.SQLServiceIsStoped("MSSQL$GARBEVAN");
+                        serviceStoped = systemAPI.SQLServiceIsStoped(serviceName);
                         if (!serviceStoped && checkCount > 20)
                         {
                             break;
@@ -97,7 +98,7 @@ namespace Calleria.Tools.Common
             {
                 // Runs on every path, including errors, so the service is always asked to start
                 // again.
-                systemAPI.WindowsService("MSSQL$GARBEVAN", systemAPI.serviceAction.start);
+                systemAPI.WindowsService(serviceName, systemAPI.serviceAction.start);
                 connectionBuilder.Clear();
                 SQLConnection.Close(sqlCon);
             }
