@@ -16,7 +16,7 @@ namespace Calleria.Tools.Common
 
             if (tName.Equals("image"))
             {
-                dc.DataType = typeof(Byte);
+                dc.DataType = typeof(Byte[]);
             }
             else if (tName.Equals("text"))
             {
@@ -28,7 +28,7 @@ namespace Calleria.Tools.Common
             }
             else if (tName.Equals("time"))
             {
-                dc.DataType = typeof(DateTime);
+                dc.DataType = typeof(TimeSpan);
             }
             else if (tName.Equals("datetime2"))
             {
@@ -131,7 +131,7 @@ namespace Calleria.Tools.Common
             DataTable dt = SQLDT.dataTable("select column_name from dbo.ufc_get_user_defined_table_type_column_list('" + (userDefinedTableTypeName ?? "").Replace("'", "''") + "')", SQLConnection.getServerConnection(ConnectionNumber._500_, ""), 500);
             string columnList = string.Join(",", dt.AsEnumerable().Select(s => s.Field<string>("column_name")).ToArray());
 
-            whereCondition = (whereCondition.Trim().ToLower().Contains("where ") ? "" : " where ") + whereCondition;
+            whereCondition = string.IsNullOrWhiteSpace(whereCondition) ? "" : (whereCondition.Trim().ToLower().Contains("where ") ? "" : " where ") + whereCondition;
             DataTable dtRecord = SQLDT.dataTable("select " + columnList + " from " + tableName + whereCondition, SQLConnection.getServerConnection(ConnectionNumber._500_, ""), 500);
 
             return dtRecord;
