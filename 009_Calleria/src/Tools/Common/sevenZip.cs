@@ -104,9 +104,9 @@ namespace Calleria.Tools.Common
                         process.WaitForExit();
                         File.Delete(extractLocation + "\\" + f.Name);
                         d = new DirectoryInfo(extractLocation);
-                        // Only top level files are counted, so an archive holding just folders is
+                        // Top level files and folders are counted, so an empty result is
                         // reported as failed.
-                        if (d.GetFiles().Length.Equals(0))
+                        if (d.GetFileSystemInfos().Length.Equals(0))
                         {
                             throw new Exception("Extract Files Not Found in " + extractLocation);
                         }
