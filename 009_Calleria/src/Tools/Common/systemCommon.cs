@@ -82,10 +82,10 @@ namespace Calleria.Tools.Common
                         // is expected under the Zip folder of the install path.
                         sevenZip.zip(InstallationPath + @"\Zip", DestinationDirectoryName + "\\" + SourceFileName + ".zip", SourceDirectoryName, SourceFileName, false);
                     }else{
-                        // This checks the unprefixed name, so with a prefix an existing prefixed
-                        // target is not deleted and File.Move throws.
-                        if (File.Exists(DestinationDirectoryName + "\\" + SourceFileName)){
-                            File.Delete(DestinationDirectoryName + "\\" + SourceFileName);
+                        // An existing target with the final (prefixed) name is deleted before
+                        // the move.
+                        if (File.Exists(DestinationDirectoryName + "\\" + (AddPrefixInFileName.Trim().Equals("") ? "" : AddPrefixInFileName + "_") + SourceFileName)){
+                            File.Delete(DestinationDirectoryName + "\\" + (AddPrefixInFileName.Trim().Equals("") ? "" : AddPrefixInFileName + "_") + SourceFileName);
                         }
                         File.Move(SourceDirectoryName + @"\" + SourceFileName, DestinationDirectoryName + "\\" + (AddPrefixInFileName.Trim().Equals("") ? "" : AddPrefixInFileName + "_") + SourceFileName);
                     }
