@@ -43,6 +43,7 @@ namespace DistributionProcess
         /// </summary>
         int selectedprocess;
         int selectedcolor;
+        bool SystemSaved;
         #endregion
         public FrmSetting(int Opensetting = 0)
         {
@@ -640,7 +641,10 @@ namespace DistributionProcess
                 else if (_SettingType == "SystemSetting")
                 {
                     btnrtnsave_Click(null, null);
-                    this.Close();
+                    if (SystemSaved)
+                    {
+                        this.Close();
+                    }
                 }
                 else if (_SettingType == "Configuration")
                 {
@@ -683,6 +687,7 @@ namespace DistributionProcess
         {
             try
             {
+                SystemSaved = false;
                 // Interval must be 1 to 60 minutes inclusive.
                 if (CommonUtil.ConvertToInt(txtinterval.Text) < 1 || CommonUtil.ConvertToInt(txtinterval.Text) > 60)
                 {
@@ -693,13 +698,9 @@ namespace DistributionProcess
                 RegistryClass rcls = new RegistryClass();
                 string filepath;
                 filepath = rcls.Read("InstallPath");
-                // The file sits in the install folder read from the registry. It is deleted here
-                // and written again below.
+                // The file sits in the install folder read from the registry. It is deleted and
+                // written again below.
                 filepath = System.IO.Path.Combine(filepath, "DORREZODistribution.ini");
-                if (System.IO.File.Exists(filepath))
-                {
-                    System.IO.File.Delete(filepath);
-                }
                 string CompanyCode = "";
                 string GodownCode = "";
                 string ProcessId = "";
@@ -745,6 +746,15 @@ namespace DistributionProcess
                     }
                 }
 
+                if ((AllinOne != 1 && cbosysdepartment.SelectedValue == null) || cbocolor.SelectedValue == null)
+                {
+                    AppMessages.DisplayAlertMessage("Please Select Department and Colour");
+                    return;
+                }
+                if (System.IO.File.Exists(filepath))
+                {
+                    System.IO.File.Delete(filepath);
+                }
                 System.IO.StreamWriter sw = System.IO.File.CreateText(filepath);
                 using (sw)
                 {
@@ -795,14 +805,16 @@ namespace DistributionProcess
                     // file. They are shared through BillDistribution_Config.
                     new DatabaseUtil().ExecuteStatement($"Update BillDistribution_Config set BDC_LorryProfile='{cboLorryProfile.SelectedValue}',BDC_SkipLocalPacking={checklocal},BDC_AutoPrint={chkAutoprint}");
                 }
+                SystemSaved = true;
                 AppMessages.DisplayAlertMessage("Saved...");
 
 
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                CommonUtil.WriteErrorLog(ex);
+                AppMessages.DisplayAlertMessage(ex.Message);
             }
         }
         private void SystemDetailloading()
