@@ -806,6 +806,8 @@ namespace DistributionProcess
             // The date is read on the UI thread before the worker starts, because the DatePicker
             // cannot be touched from DoWork. SelectedDate must already be set, which ResetScreen
             // does before the first refresh.
+            if (!dtdate.SelectedDate.HasValue)
+                return;
             string strDate = dtdate.SelectedDate.Value.ToString("dd/MM/yyyy");
             try
             {
@@ -1085,12 +1087,12 @@ namespace DistributionProcess
                 string strCompanyids = "";
                 string strTranYears = "";
                 // Builds three parallel comma lists with one entry per bill. Every entry uses
-                // GlobalVariables.companyCode and the current TranYear. Example: bills 101 and 102
+                // the clicked row's company and the current TranYear. Example: bills 101 and 102
                 // with company 1 give '101,102', '1,1' and the year twice.
                 foreach (DataRow drbill in billno.Rows)
                 {
                     strDocnos = strDocnos + drbill["sh_Seqno"].ToString() + ",";
-                    strCompanyids = strCompanyids + GlobalVariables.companyCode + ",";
+                    strCompanyids = strCompanyids + Companyid + ",";
                     strTranYears = strTranYears + GlobalVariables.TranYear + ",";
                 }
                 // Printing is offered only when GetCustbillno returns at least one bill, and runs
