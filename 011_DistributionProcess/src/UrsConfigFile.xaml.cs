@@ -179,6 +179,11 @@ namespace DistributionProcess
                     AppMessages.DisplayAlertMessage("Invalid Interval Minutes... \n(min Value 1 Man 60)");
                     return;
                 }
+                if (cboCompanyName.SelectedValue == null || cbodepartment.SelectedValue == null || (CommonUtil.ConvertToInt(cbodepartment.SelectedValue.ToString()) == 1 && cbogodown.SelectedValue == null))
+                {
+                    AppMessages.DisplayAlertMessage("Please Select Company, Department and Godown");
+                    return;
+                }
 
                 string fileName;
                 RegistryClass reg = new RegistryClass();
@@ -194,8 +199,8 @@ namespace DistributionProcess
                 using (System.IO.StreamWriter outputFile =
               System.IO.File.CreateText(fileName))
                 {
-                    // A missing selection makes SelectedValue null and throws; the empty catch
-                    // then leaves the dialog open with no file written.
+                    // A missing selection is refused above, before the file is deleted; any
+                    // other error is reported by the catch, which leaves the dialog open.
                     outputFile.Write("CompanyCode:"+this.cboCompanyName.SelectedValue.ToString());
                     // Entries are separated by "\n" only, with no trailing newline; ReadLine
                     // accepts this.
@@ -237,6 +242,7 @@ namespace DistributionProcess
             {
 
 
+                AppMessages.DisplayAlertMessage("Unable to save settings... \nCheck the selections and try again.");
             }
         }
         public void validate_KeyDown(object sender, KeyEventArgs e)
