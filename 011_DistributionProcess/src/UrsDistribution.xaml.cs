@@ -204,6 +204,11 @@ namespace DistributionProcess
                     }
 
                 }
+                else
+                {
+                    BtnLabelPrint.Visibility = Visibility.Hidden;
+                    BtnLorryCopy.Visibility = Visibility.Hidden;
+                }
                 DateTime bildate;
                 bildate = CommonUtil.ParseDate(DtRow.Rows[0]["PackSlipDate"].ToString());
                 txtbildate.SelectedDate = bildate;
@@ -259,6 +264,8 @@ namespace DistributionProcess
 
                 // On a miss the bill number field is cleared, so the next entry starts empty.
                 txtbillno.Text = "";
+                BtnLabelPrint.Visibility = Visibility.Hidden;
+                BtnLorryCopy.Visibility = Visibility.Hidden;
                 txtbildate.SelectedDate = DateTime.Today;
                 txtparty.Content = "";
                 txtamount.Content = "";
@@ -366,8 +373,8 @@ namespace DistributionProcess
                     txtparty.Content = "";
                     txtamount.Content = "";
                     txtstatus.Content = "";
-                    // SelectedDate.Value throws if the date picker was cleared.
-                    string trdate = txtbildate.SelectedDate.Value.ToString("dd/MM/yyyy");
+                    // Today's date is used if the date picker was cleared.
+                    string trdate = (txtbildate.SelectedDate ?? DateTime.Today).ToString("dd/MM/yyyy");
                     List<GarreDor.Common.KeyValuePair> spParams1 = new List<GarreDor.Common.KeyValuePair>();
                     spParams1.Add(new GarreDor.Common.KeyValuePair("@TranYear", GlobalVariables.TranYear));
                     spParams1.Add(new GarreDor.Common.KeyValuePair("@CustCode", txtCustomerName.Tag.ToString()));
