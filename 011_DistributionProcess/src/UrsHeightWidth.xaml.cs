@@ -91,8 +91,8 @@ namespace DistributionProcess {
             if (e.Key == System.Windows.Input.Key.Escape)
             {
                 e.Handled = true;
-                // Escape here leaves _result as it was, so a value from an earlier save can be
-                // returned.
+                // Escape here clears _result, so an empty string is returned.
+                _result = "";
                 HideHandlerDialog();
             }
         }
