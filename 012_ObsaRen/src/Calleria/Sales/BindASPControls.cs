@@ -52,11 +52,11 @@ namespace Calleria.Sales
                         if (wmfd_script != "")
                         {
                             DataTable dts = QueryExecuteObject.dataTable(wmfd_script);
-                            script_value = dts.Rows[0][0].ToString();
+                            script_value = dts.Rows.Count > 0 ? dts.Rows[0][0].ToString() : "";
                         }
                         if (script_value != "")
                         {
-                            HTMLControl = "<input type='text' class='form-control  border-0 p-0 textboxheight txtfocus border0 " + mandatory + "' data-columnname='" + wmfd_utytable_column_name + "' " + readonly_ + " value='" + script_value + "' id='" + wmfd_id + "' maxlength='" + wmfd_length + "' autocomplete='off'/>";
+                            HTMLControl = "<input type='text' class='form-control  border-0 p-0 textboxheight txtfocus border0 " + mandatory + "' data-columnname='" + wmfd_utytable_column_name + "' " + readonly_ + " value='" + System.Net.WebUtility.HtmlEncode(script_value) + "' id='" + wmfd_id + "' maxlength='" + wmfd_length + "' autocomplete='off'/>";
                         }
                         else
                         {
@@ -71,12 +71,12 @@ namespace Calleria.Sales
                     if (wmfd_script != "")
                     {
                         DataTable dts = QueryExecuteObject.dataTable(wmfd_script);
-                        script_value = dts.Rows[0][0].ToString();
+                        script_value = dts.Rows.Count > 0 ? dts.Rows[0][0].ToString() : "";
                     }
 
                     if (script_value != "")
                     {
-                        HTMLControl = "<input type='text' class='form-control border-0 p-0 textboxheight txtfocus border0 " + mandatory + "' value='" + script_value + "' data-format='" + wmfd_format + "' data-columnname='" + wmfd_utytable_column_name + "' " + readonly_ + " id='" + wmfd_id + "' maxlength='" + wmfd_length + "' autocomplete='off'/>";
+                        HTMLControl = "<input type='text' class='form-control border-0 p-0 textboxheight txtfocus border0 " + mandatory + "' value='" + System.Net.WebUtility.HtmlEncode(script_value) + "' data-format='" + wmfd_format + "' data-columnname='" + wmfd_utytable_column_name + "' " + readonly_ + " id='" + wmfd_id + "' maxlength='" + wmfd_length + "' autocomplete='off'/>";
                     }
                     else if (wmfd_lov_name == "" && wmfd_get_value_wmfd_id != "0")
                     {
@@ -124,7 +124,7 @@ namespace Calleria.Sales
                     if (wmfd_script != "")
                     {
                         DataTable dts = QueryExecuteObject.dataTable(wmfd_script);
-                        script_value = Convert.ToDateTime(dts.Rows[0][0]).ToString("yyyy-MM-dd");
+                        script_value = dts.Rows.Count > 0 ? Convert.ToDateTime(dts.Rows[0][0]).ToString("yyyy-MM-dd") : "";
                     }
                     if (script_value != "")
                     {
@@ -142,7 +142,7 @@ namespace Calleria.Sales
                     if (wmfd_script != "")
                     {
                         DataTable dts = QueryExecuteObject.dataTable(wmfd_script);
-                        string value = dts.Rows[0][0].ToString();
+                        string value = dts.Rows.Count > 0 ? dts.Rows[0][0].ToString() : "";
                         script_value = value == "1" ? "checked" : "";
                     }
                     HTMLControl = "<input type='checkbox' class='checkboxsettings txtfocus " + mandatory + "' style='margin-left:5px;' data-columnname='" + wmfd_utytable_column_name + "' " + readonly_ + " " + script_value + " id='" + wmfd_id + "'>";
