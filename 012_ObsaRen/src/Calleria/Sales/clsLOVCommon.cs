@@ -77,6 +77,10 @@ namespace Calleria.Sales
                     string strquery = string.Empty;
                     string footeropt = (lovParameters.paramfiltercolumn == "") ? dtColumnDetails.AsEnumerable().Where(s => s.Field<Int16>("ColumnVisible") == 1 && s.Field<string>("rd_column_position") == "D").OrderBy(k => k.Field<int>("rd_column_order")).Select(k => k.Field<string>("rd_column_name")).First() : lovParameters.paramfiltercolumn;                  
                     HQCompanyName.GetCompanyIDS();
+                    if (lovParameters.paramfiltercolumn != "" && !System.Text.RegularExpressions.Regex.IsMatch(footeropt, @"^[A-Za-z0-9_.\[\]]+$"))
+                    {
+                        throw new ArgumentException("Invalid filter column");
+                    }
                     strfiltercolumn = footeropt;
                     strLovTitle = dt.Rows[0]["LOVTitle"].ToString();
                     lovdisplayvalue = dt.Rows[0]["uniqueclm"].ToString();
@@ -84,7 +88,7 @@ namespace Calleria.Sales
                     strquery += dt.Rows[0]["Query"].ToString();
                     if (lovParameters.cmpid != "")
                     {
-                        strquery = strquery.ToLower().Replace("<<companycode>>", "0," + lovParameters.cmpid);
+                        strquery = strquery.ToLower().Replace("<<companycode>>", "0," + string.Join(",", lovParameters.cmpid.Split(',').Select(s => int.Parse(s.Trim()))));
                     }
 
 
@@ -165,7 +169,7 @@ namespace Calleria.Sales
                                 strng.AppendLine("<td style='" + display + "width:" + dr["rd_column_width"].ToString() + "px;box-sizing:unset;'>");
                                 string fieldname = dr["rd_column_name"].ToString();
                                 string djh = (dr["rd_column_type"].ToString().ToLower() == "decimal") ? String.Format("{0:0.00}", Convert.ToDecimal(der[fieldname].ToString())) : der[fieldname].ToString();
-                                strng.AppendLine(djh);
+                                strng.AppendLine(System.Net.WebUtility.HtmlEncode(djh));
                                 strng.AppendLine("</td>");
                             }
                             strng.AppendLine("</tr>");
@@ -370,7 +374,7 @@ namespace Calleria.Sales
             {
                 WebLog.writeLog(exp);
             }
-            return cmpname.ToString();
+            return cmpname == null ? string.Empty : cmpname.ToString();
         }
     }
     /// <summary>
