@@ -53,12 +53,14 @@ namespace Calleria.Tools.Common
         public static DateTime GetDateTime()
         {
             var myHttpWebRequest = (HttpWebRequest)WebRequest.Create("http://www.microsoft.com");
-            var response = myHttpWebRequest.GetResponse();
-            string todaysDates = response.Headers["date"];
-            return DateTime.ParseExact(todaysDates,
-                                       "ddd, dd MMM yyyy HH:mm:ss 'GMT'",
-                                       CultureInfo.InvariantCulture.DateTimeFormat,
-                                       DateTimeStyles.AssumeUniversal);
+            using (var response = myHttpWebRequest.GetResponse())
+            {
+                string todaysDates = response.Headers["date"];
+                return DateTime.ParseExact(todaysDates,
+                                           "ddd, dd MMM yyyy HH:mm:ss 'GMT'",
+                                           CultureInfo.InvariantCulture.DateTimeFormat,
+                                           DateTimeStyles.AssumeUniversal);
+            }
         }
 
         /// <summary>
