@@ -54,7 +54,7 @@ namespace Calleria.Tools.Common
             // percentage negative.
             double bytesIn = double.Parse(e.BytesReceived.ToString());
             double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
-            double percentage = bytesIn / totalBytes * 100;
+            double percentage = totalBytes > 0 ? bytesIn / totalBytes * 100 : 0;
 
             int percrntageProgress = int.Parse(Math.Truncate(percentage).ToString());
         }
@@ -91,9 +91,10 @@ namespace Calleria.Tools.Common
                 request.Timeout = RequestTimeOut.Equals(0) ? -1 : RequestTimeOut;// Default timeout value
                 request.ReadWriteTimeout = RequestTimeOut.Equals(0) ? -1 : RequestTimeOut;// Default ReadWriteTimeOut
 
-                // The response is never closed, so each successful check leaves its connection
-                // open.
+                // The response is closed at once, so each successful check releases its
+                // connection.
                 var response = (HttpWebResponse)request.GetResponse();
+                response.Close();
             }
 
             catch (WebException)
