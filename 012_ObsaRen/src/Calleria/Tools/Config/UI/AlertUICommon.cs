@@ -253,8 +253,9 @@ namespace Calleria.Tools.Config.UI
                     da.SelectCommand = new SqlCommand(selectScript, scon, tran);
 
                     SqlCommandBuilder cb = new SqlCommandBuilder(da);
-                    // Fill merges current database values into the change set by primary key
-                    // before the update.
+                    // Fill merges current database values into the original values of the change
+                    // set by primary key before the update, keeping the edited values.
+                    da.FillLoadOption = LoadOption.PreserveChanges;
                     da.Fill(dtChanges);
                     da.UpdateCommand = cb.GetUpdateCommand();
 
