@@ -43,7 +43,7 @@ namespace ObsaRen.BillStatus
                 string todate = Newtonsoft.Json.Linq.JObject.Parse(getheaderdata)["todate"].ToString();
                 string tablename = Newtonsoft.Json.Linq.JObject.Parse(getheaderdata)["tablename"].ToString();
                 string defaultcondition = Newtonsoft.Json.Linq.JObject.Parse(getheaderdata)["defaultcondition"].ToString();                     
-                if (dashboardid.Length > 0 && IsIdList(dashboardid))
+                if (dashboardid.Length > 0 && IsIdList(dashboardid) && IsIdList(cmpid))
                 {
                     string getheadercondition = "select * from DashBoard_column where dbc_dtlid in(" + dashboardid + ") and dbc_show=1 order by DBC_Order";
                     DataTable dtheadercondition = SQLDT.dataTable(getheadercondition, SQLConnection.getServerConnection(500, ""), 500);
@@ -56,7 +56,7 @@ namespace ObsaRen.BillStatus
                         {
                             Dictionary<string, string> dic1 = new Dictionary<string, string>();
                             dic1.Add("<<COMPANYCODE>>", cmpid);
-                            dic1.Add("<<TRANYEAR>>", tranyear);
+                            dic1.Add("<<TRANYEAR>>", tranyear.Replace("'", "''"));
                             dic1.Add("<<FromDate>>", Convert.ToDateTime(fromdate).ToString("yyyy/MM/dd"));
                             dic1.Add("<<ToDate>>", Convert.ToDateTime(todate).ToString("yyyy/MM/dd"));
                             dic1.Add("<<DefaultCondition>>", defaultcondition.Replace("`", "'"));
@@ -274,7 +274,7 @@ namespace ObsaRen.BillStatus
                 string todate = Newtonsoft.Json.Linq.JObject.Parse(getheaderdata)["todate"].ToString();
                 string defaultcondition = Newtonsoft.Json.Linq.JObject.Parse(getheaderdata)["defaultcondition"].ToString();
 
-                if (!IsIdList(dashboardid))
+                if (!IsIdList(dashboardid) || !IsIdList(cmpid))
                 {
                     return listob;
                 }
@@ -284,7 +284,7 @@ namespace ObsaRen.BillStatus
                 {
                     Dictionary<string, string> dic1 = new Dictionary<string, string>();
                     dic1.Add("<<COMPANYCODE>>", cmpid);
-                    dic1.Add("<<TRANYEAR>>", tranyear);
+                    dic1.Add("<<TRANYEAR>>", tranyear.Replace("'", "''"));
                     dic1.Add("<<FromDate>>", Convert.ToDateTime(fromdate).ToString("yyyy/MM/dd"));
                     dic1.Add("<<ToDate>>", Convert.ToDateTime(todate).ToString("yyyy/MM/dd"));
                     dic1.Add("<<DefaultCondition>>", defaultcondition.Replace("`", "'"));
@@ -373,7 +373,7 @@ namespace ObsaRen.BillStatus
                         mbs.detail_data=dr["detail_data"].ToString();
                         mbs.sh_billdate= Convert.ToDateTime(dr["sh_billdate"]).ToString("dd/MM/yyyy");
                         mbs.salestotalitem = dr["salestotalitem"].ToString();
-                        mbs.sh_billts = Convert.ToDateTime(dr["sh_billts"]).ToString("yyyy-MM-dd hh:mm:ss");
+                        mbs.sh_billts = Convert.ToDateTime(dr["sh_billts"]).ToString("yyyy-MM-dd HH:mm:ss");
 
                         listob.Add(mbs);
                     }
