@@ -30,10 +30,10 @@ namespace ObsaRen
                 var productRows = Convertion.nRowsJSONToDataTable(productjsondata);
                 String productRowsString = String.Join(",", productRows.Columns.Cast<DataColumn>().Select(x => x.ColumnName).ToArray());
                
-                var drugRows = Convertion.nRowsJSONToDataTable(drugjsondata);
+                var drugRows = Convertion.nRowsJSONToDataTable(drugjsondata) ?? new DataTable();
                 String drugRowsString = String.Join(",", drugRows.Columns.Cast<DataColumn>().Select(x => x.ColumnName).ToArray());
                
-                var hsnRows = Convertion.nRowsJSONToDataTable(hsnjsondata);
+                var hsnRows = Convertion.nRowsJSONToDataTable(hsnjsondata) ?? new DataTable();
                 String hsnRowsString = String.Join(",", hsnRows.Columns.Cast<DataColumn>().Select(x => x.ColumnName).ToArray());
 
 
@@ -49,10 +49,10 @@ namespace ObsaRen
              
                 productTable = productRows.Copy();
                 var uniqueValues = drugRows.AsEnumerable().Distinct(DataRowComparer.Default);
-                drugTable = uniqueValues.CopyToDataTable();
+                drugTable = uniqueValues.Any() ? uniqueValues.CopyToDataTable() : drugTable;
                
                 uniqueValues = hsnRows.AsEnumerable().Distinct(DataRowComparer.Default);
-                hsnTable = uniqueValues.CopyToDataTable();
+                hsnTable = uniqueValues.Any() ? uniqueValues.CopyToDataTable() : hsnTable;
              
                 
                 var pList = new List<object>();
