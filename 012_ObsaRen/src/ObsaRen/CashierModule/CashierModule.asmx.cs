@@ -195,7 +195,7 @@ namespace ObsaRen.CashierModule
                             jstr.AppendLine("<div class='row row-cols-3  m-1'>");
                             jstr.AppendLine("<div class='col p-0' style='text-align:left;'>");
                             jstr.AppendLine("<span style='color:darkred;'>#:</span>");
-                            jstr.AppendLine("<span style='color:blue;'>" + objtenderbill.sh_billno + "</span>");
+                            jstr.AppendLine("<span style='color:blue;'>" + HttpUtility.HtmlEncode(objtenderbill.sh_billno) + "</span>");
                             jstr.AppendLine("</div>");
                             jstr.AppendLine("<div class='col p-0' style='text-align:left;'>");
                             jstr.AppendLine("<span style='color:darkred;'>Time:</span>");
@@ -209,11 +209,11 @@ namespace ObsaRen.CashierModule
                             jstr.AppendLine("<div class='row m-1'>");
                             jstr.AppendLine("<div class='col p-0' style='text-align:left;'>");
                             jstr.AppendLine("<span style=';color:darkred;'>User:</span>");
-                            jstr.AppendLine("<span style='color:blue;'>" + objtenderbill.um_name + "</span>");
+                            jstr.AppendLine("<span style='color:blue;'>" + HttpUtility.HtmlEncode(objtenderbill.um_name) + "</span>");
                             jstr.AppendLine("</div>");
                             jstr.AppendLine("<div class='col p-0' style='text-align:right;'>");
                             jstr.AppendLine("<span style='color:darkred;'>Counter:</span>");
-                            jstr.AppendLine("<span style='color:blue;'>" + objtenderbill.countername + "</span>");
+                            jstr.AppendLine("<span style='color:blue;'>" + HttpUtility.HtmlEncode(objtenderbill.countername) + "</span>");
                             jstr.AppendLine("</div>");
                             jstr.AppendLine("</div>");
                             jstr.AppendLine("</div>");
