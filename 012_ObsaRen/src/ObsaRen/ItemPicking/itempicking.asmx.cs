@@ -38,6 +38,10 @@ namespace ObsaRen.ItemPicking
             }
             return number.ToString(CultureInfo.InvariantCulture);
         }
+        private static bool IsSafeFolderName(string name)
+        {
+            return name.Length > 0 && name != "." && name != ".." && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && name.IndexOf('\\') < 0;
+        }
         [WebMethod]
         public List<ItemPickingMenu> GetItemPickingMenu(string headerdata)
         {
@@ -114,7 +118,7 @@ namespace ObsaRen.ItemPicking
                 string filtervalues = JObject.Parse(data)["filtervalues"].ToString();
                 string isascending = JObject.Parse(data)["isascending"].ToString();
                 string spname = GetProcedureName(headerdata);
-                string query = spname.Replace("#QS_deviceid", "'" + SqlString(deviceid) + "'").Replace("#QS_isascending", isascending).ToString();
+                string query = spname.Replace("#QS_deviceid", "'" + SqlString(deviceid) + "'").Replace("#QS_isascending", "'" + SqlString(isascending) + "'").ToString();
 
                 string cmd = "exec " + query;
                 DataTable dt = SQLDT.dataTable(cmd, SQLConnection.getServerConnection(500, ""), 500);
@@ -742,6 +746,10 @@ namespace ObsaRen.ItemPicking
                     string Base64String = item["Base64String"].ToString();
                     string Foldername = item["Foldername"].ToString();
                     string[] op = Foldername.Split('φ');
+                    if (!IsSafeFolderName(op[2].Trim()))
+                    {
+                        throw new ArgumentException("Invalid folder name.");
+                    }
                     CreateFolder(op[2].Trim());
                     string location = path + "\\" + op[2].Trim() + "\\";
                     string[] splitting = Base64String.Split(',');
@@ -768,7 +776,7 @@ namespace ObsaRen.ItemPicking
                 string data = headerdata.Replace("[", "").Replace("]", "");
                 string Foldername = JObject.Parse(data)["Foldername"].ToString();
                 string[] op = Foldername.Split('φ');
-                if (op[2].Trim().Length > 0)
+                if (op[2].Trim().Length > 0 && IsSafeFolderName(op[2].Trim()))
                 {
                     var path1 = path + "\\" + op[2].Trim();
                     string[] filePaths = System.IO.Directory.GetFiles(path1); ;
@@ -853,6 +861,7 @@ namespace ObsaRen.ItemPicking
             catch (Exception ex)
             {
                 (new Log()).WriteErrorLog(Log.LogFileName.PrescriptionUpload, ex.Message);
+                throw;
             }
         }
         public static void DeleteExistingImage(string path)
