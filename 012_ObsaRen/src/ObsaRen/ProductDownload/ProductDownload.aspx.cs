@@ -153,7 +153,11 @@ namespace ObsaRen.ProductDownload
                         {
                             retValue += "\"" + dc.ColumnName.ToString() + "\"";
                             retValue += ":";
-                            if ((typeof(int) == dc.DataType) || (typeof(Int64) == dc.DataType) || (typeof(decimal) == dc.DataType))
+                            if (dr[dc.ColumnName] == DBNull.Value && typeof(string) != dc.DataType)
+                            {
+                                retValue += "null";
+                            }
+                            else if ((typeof(int) == dc.DataType) || (typeof(Int64) == dc.DataType) || (typeof(decimal) == dc.DataType))
                             {
                                 retValue += dr[dc.ColumnName].ToString();
                             }
@@ -164,6 +168,10 @@ namespace ObsaRen.ProductDownload
                                 string q3 = "\"";
                                 string q4 = "";
                                 retValue += "\"" + dr[dc.ColumnName].ToString().Replace(q1, q2).Replace(q3, q4) + "\"";
+                            }
+                            else
+                            {
+                                retValue += "\"" + dr[dc.ColumnName].ToString().Replace(@"\", @"/").Replace("\"", "") + "\"";
                             }
                             retValue += ",";
                         }
@@ -353,12 +361,12 @@ namespace ObsaRen.ProductDownload
                 string retJsoinFile = "";
                 string path = HostingEnvironment.ApplicationPhysicalPath;
                 string filename = "Pharmacy_ProductDownload";
-                string getPath = path + "\\ProductDownload\\" + filename + "";
+                string getPath = path + "\\ProductDownload\\" + filename + ".json";
                 if (File.Exists(getPath))
                 {
                     retJsoinFile = File.ReadAllText(getPath);
                 }
-                JsonConvert.DeserializeObject(retJsoinFile, (typeof(DataTable)));
+                retTable = (DataTable)JsonConvert.DeserializeObject(retJsoinFile, (typeof(DataTable))) ?? retTable;
             }
             catch (Exception ex)
             {
