@@ -28,13 +28,13 @@ namespace ObsaRen
             return json;
         }
         /// <summary>
-        /// The text is turned into bytes with ASCII encoding, so any character above 127 reaches
-        /// the serializer as '?'. Malformed JSON throws a SerializationException.
+        /// The text is turned into bytes with UTF-8 encoding. Malformed JSON throws a
+        /// SerializationException.
         /// </summary>
         public static objXMLDataToExcel json_To_objXMLDataToExcel(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objXMLDataToExcel));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objXMLDataToExcel response = (objXMLDataToExcel)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -52,13 +52,13 @@ namespace ObsaRen
             return json;
         }
         /// <summary>
-        /// Same ASCII byte conversion as the other readers. Members missing from the JSON keep
+        /// Same UTF-8 byte conversion as the other readers. Members missing from the JSON keep
         /// their defaults, such as 0, false or null.
         /// </summary>
         public static objAlert json_To_objAlert(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objAlert));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objAlert response = (objAlert)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -81,7 +81,7 @@ namespace ObsaRen
         public static objSQLService json_To_objSQLService(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objSQLService));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objSQLService response = (objSQLService)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -105,7 +105,7 @@ namespace ObsaRen
         public static objBackupFileAction json_To_objBackupFileAction(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objBackupFileAction));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objBackupFileAction response = (objBackupFileAction)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -128,7 +128,7 @@ namespace ObsaRen
         public static objBackupPendingFile json_To_objBackupPendingFile(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objBackupPendingFile));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objBackupPendingFile response = (objBackupPendingFile)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -157,7 +157,7 @@ namespace ObsaRen
         public static objBackupPendingFileList json_To_objBackupPendingFileList(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objBackupPendingFileList));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objBackupPendingFileList response = (objBackupPendingFileList)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -180,7 +180,7 @@ namespace ObsaRen
         public static objManualBackupRemainder json_To_objManualBackupRemainder(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objManualBackupRemainder));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objManualBackupRemainder response = (objManualBackupRemainder)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -205,7 +205,7 @@ namespace ObsaRen
         public static objOnlineOrderDashboard json_To_objOnlineOrderDashboard(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objOnlineOrderDashboard));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objOnlineOrderDashboard response = (objOnlineOrderDashboard)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -228,7 +228,7 @@ namespace ObsaRen
         public static objOnlineOrderSetting json_To_objOnlineOrderSetting(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objOnlineOrderSetting));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objOnlineOrderSetting response = (objOnlineOrderSetting)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -252,7 +252,7 @@ namespace ObsaRen
         public static objRegistrationMasterData json_To_objRegistrationMasterData(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objRegistrationMasterData));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objRegistrationMasterData response = (objRegistrationMasterData)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -276,7 +276,7 @@ namespace ObsaRen
         public static objServerInformation json_To_objServerInformation(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objServerInformation));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objServerInformation response = (objServerInformation)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -299,7 +299,7 @@ namespace ObsaRen
         public static objDownloadBackupFileResponce json_To_objDownloadBackupFileResponce(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objDownloadBackupFileResponce));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objDownloadBackupFileResponce response = (objDownloadBackupFileResponce)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -323,7 +323,7 @@ namespace ObsaRen
         public static objServerDiskFreeSpaceCheck json_To_objServerDiskFreeSpaceCheck(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objServerDiskFreeSpaceCheck));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objServerDiskFreeSpaceCheck response = (objServerDiskFreeSpaceCheck)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -346,7 +346,7 @@ namespace ObsaRen
         public static objClientBackupDownloadStatus json_To_objClientBackupDownloadStatus(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objClientBackupDownloadStatus));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objClientBackupDownloadStatus response = (objClientBackupDownloadStatus)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
@@ -369,7 +369,7 @@ namespace ObsaRen
         public static objTender json_To_objTender(string jsonData)
         {
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(objTender));
-            MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(jsonData));
+            MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonData));
             objTender response = (objTender)serializer.ReadObject(memoryStream);
             memoryStream.Close();
             return response;
