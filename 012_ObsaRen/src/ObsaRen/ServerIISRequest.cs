@@ -43,9 +43,9 @@ namespace ObsaRen
             string serverName = "";
             string[] temp = GlobalVariables.ServerName.Split(new char[] { '\\' });
             int n = temp.Length;
-            if (n.Equals(0))
+            if (n > 0)
             {
-                temp = GlobalVariables.ServerName.Split(new char[] { ',' });
+                temp = temp[0].Split(new char[] { ',' });
             }
             if (temp.Length > 0)
             {
