@@ -178,7 +178,7 @@ namespace ObsaRen.StockTracking {
                 string userid = Newtonsoft.Json.Linq.JObject.Parse(StrRequest)["userid"].ToString();
                 string tid = Newtonsoft.Json.Linq.JObject.Parse(StrRequest)["transid"].ToString();
 
-                string query1 = "delete from  web_stock_taking_detail where  wstd_wsth_id=" + SqlNumber(tid);
+                string query1 = "delete from  web_stock_taking_detail where  wstd_wsth_id=" + SqlNumber(tid) + " and wstd_wsth_id in (select wsth_id from web_stock_taking_header where wsth_userid=" + SqlNumber(userid) + " and wsth_companyid=" + SqlNumber(cmpid) + ")";
                 Calleria.Tools.Common.SQLDT.dataTable(query1, Calleria.Tools.Common.SQLConnection.getServerConnection(), 500);
 
                 string query = " delete from web_stock_taking_header where wsth_userid=" + SqlNumber(userid) + " and wsth_companyid=" + SqlNumber(cmpid) + " and wsth_id=" + SqlNumber(tid);
