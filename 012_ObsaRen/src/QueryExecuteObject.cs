@@ -327,7 +327,7 @@ public static class QueryExecuteObject
                 string outputText = "";
                 string errorMsg = "";
                 string paramValue = outputParam.Value.ToString();
-                if (outputvalue != null) {
+                {
                     DataTable dt_params = null;
                     dt_params = webcommon.nRowsJSONToDataTable("[" + paramValue + "]");
                     if (dt_params != null) {
@@ -449,9 +449,7 @@ public static class QueryExecuteObject
             }//end while loop
 
             if (stringBuilderDynamicScript.Length > 0) {
-                if (getScriptRunnerLogic.Count.Equals(0)) {
-                    getScriptRunnerLogic.Add(stringBuilderDynamicScript.ToString());
-                }
+                getScriptRunnerLogic.Add(stringBuilderDynamicScript.ToString());
             }
             foreach (string scriptSep in getScriptRunnerLogic) {
                 failureScript = "";
