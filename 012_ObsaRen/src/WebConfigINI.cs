@@ -38,8 +38,8 @@ public static class WebConfigINI
         long cusId = 0;
         long.TryParse(db.CustomerID, out cusId);
         result = cusId > 0;
-        result = db.DatabaseCreated.Equals("Yes");
-        result = db.InstallProcess.Equals("Completed");
+        result = result && db.DatabaseCreated.Equals("Yes");
+        result = result && db.InstallProcess.Equals("Completed");
         return result;
     }
 
