@@ -804,13 +804,13 @@ public static class crmCommon
         proper.CurrentSecondHalfYear = DateTime.Today.Year + ((DateTime.Today.Month < 4) ? 0 : 1);
         //get previous year
         proper.PreviouseFirstHalfYear = proper.CurrentFirstHalfYear - 1;
-        proper.PreviouseSecondHalfYear = proper.CurrentFirstHalfYear - 1;
+        proper.PreviouseSecondHalfYear = proper.CurrentFirstHalfYear;
 
         //get NextYear
         proper.NextFirstHalfYear = proper.CurrentSecondHalfYear;
         proper.NextSecondHalfYear = proper.CurrentSecondHalfYear + 1;
 
-        proper.PreviouseFinancialYear = proper.PreviouseFirstHalfYear + "_" + proper.CurrentSecondHalfYear;
+        proper.PreviouseFinancialYear = proper.PreviouseFirstHalfYear + "_" + proper.PreviouseSecondHalfYear;
         proper.PreviouseFinancialStartDate = proper.PreviouseFirstHalfYear + "-04-01";
         proper.PreviouseFinancialEndtDate = proper.PreviouseSecondHalfYear + "-03-31";
 
