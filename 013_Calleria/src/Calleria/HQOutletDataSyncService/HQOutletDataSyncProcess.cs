@@ -155,7 +155,8 @@ namespace Calleria.HQOutletDataSyncService
                                             hodh_join_query_script +
                                             " where  (" + hodh_timestamp_field + "+0)>" + hodh_last_recived_timestamp_value +
                                             (hodh_post_method_table_where_condition.Trim().Length > 0 ? " and " : "") +
-                                            hodh_post_method_table_where_condition;
+                                            hodh_post_method_table_where_condition +
+                                            " order by (" + hodh_timestamp_field + "+0)";
                                         DataTable dtHQServerPostData = SQLDT.dataTable(SQLCommand, SQLConnection.getServerConnection(500));
                                         Int64 last_timestampvalue = 0;
                                         Int64 first_timestampvalue = 0;
@@ -307,7 +308,7 @@ namespace Calleria.HQOutletDataSyncService
                                         {
                                             if (bs.hodh_id > 0)
                                             {
-                                                if (getResponceRecordNo.Equals(0))
+                                                if (getResponceRecordNo > 0)
                                                 {
                                                     throw new Exception("HQOutletDataSyncSaveRecivedData Log write from HQOutletDataSyncProcess" +
                                                            Environment.NewLine + "Table name : " + hodh_table_name + ". URL : " + uri + "/" + arguments +
@@ -488,8 +489,8 @@ namespace Calleria.HQOutletDataSyncService
                         // Exclude statements are grouped with their field names joined by commas,
                         // one row per statement, for SplitUpdateInsertDataTable.
                         i = 11; DataTable dtNotInclude = SQLDT.dataTable("select hodsec_exclude_statement, stuff((select distinct ', ' + hodsec_field_name " +
-                        " from hq_outlet_data_sync_exclude_column where hodsec_hodh_id=" + hodh_id + " for xml path('')),1,1,'') as hodsec_field_name from hq_outlet_data_sync_exclude_column" +
-                        " group by hodsec_exclude_statement", SQLConnection.getServerConnection(500));
+                        " from hq_outlet_data_sync_exclude_column where hodsec_hodh_id=" + hodh_id + " and hodsec_exclude_statement=o.hodsec_exclude_statement for xml path('')),1,1,'') as hodsec_field_name from hq_outlet_data_sync_exclude_column o where o.hodsec_hodh_id=" + hodh_id +
+                        " group by o.hodsec_exclude_statement", SQLConnection.getServerConnection(500));
                         i = 12; List<Tuple<string, List<Tuple<string, Object>>>> cmd = HQOutletDatasyncCommon.SplitUpdateInsertDataTable(ref dtINCopy, ref dtTableValue, ref primaryKeyfield, ref dtNotInclude);
                         // The header timestamp update is added last, after the data commands for
                         // this batch.
