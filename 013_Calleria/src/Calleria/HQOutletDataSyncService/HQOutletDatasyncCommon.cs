@@ -55,13 +55,12 @@ namespace Calleria.HQOutletDataSyncService
                     // exclusion and never reaches the insert branch.
                     if ("B,U".Contains(exclude_statement))
                     {
-                        // Only the field name of the last matching row is kept. When the list has
-                        // several exclusions, the earlier ones are overwritten.
-                        excludeColUpdate = col["hodsec_field_name"].ToString();
+                        // Every matching field name is kept, each preceded by a comma.
+                        excludeColUpdate += "," + col["hodsec_field_name"].ToString();
                     }
-                    else if ("B,I".Contains(exclude_statement))
+                    if (exclude_statement.Length > 0 && "B,I".Contains(exclude_statement))
                     {
-                        excludeColInsert = col["hodsec_field_name"].ToString();
+                        excludeColInsert += "," + col["hodsec_field_name"].ToString();
                     }
                 }
 
