@@ -138,6 +138,14 @@ namespace Calleria.Shortcut
         private void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
             this.progBarPlus1.TextFormat = "Completed";
+            this.but_Download.Enabled = true;
+            this.but_NoIHaveFile.Enabled = true;
+            this.but_Close.Enabled = true;
+            if (e.Error != null || e.Cancelled)
+            {
+                MessageBox.Show(e.Error != null ? e.Error.Message : "Download cancelled.", "Calleria Soft", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
+            }
             try
             {
                 if (File.Exists(_downloadTemp + @"\" + _downloadFileName))
@@ -193,8 +201,11 @@ namespace Calleria.Shortcut
             this.but_Close.Enabled = false;
             double num = double.Parse(e.BytesReceived.ToString());
             double num2 = double.Parse(e.TotalBytesToReceive.ToString());
-            double num3 = (num / num2) * 100.0;
-            this.progBarPlus1.Value = int.Parse(Math.Truncate(num3).ToString());
+            if (num2 > 0)
+            {
+                double num3 = (num / num2) * 100.0;
+                this.progBarPlus1.Value = int.Parse(Math.Truncate(num3).ToString());
+            }
         }
 
         protected override void Dispose(bool disposing)
