@@ -45,7 +45,7 @@ namespace Calleria.Shortcut
             }
             catch (Exception exception)
             {
-                throw new Exception(exception.Message);
+                MessageBox.Show(this, exception.Message, this._downloadFileName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -57,7 +57,7 @@ namespace Calleria.Shortcut
         {
             double num = double.Parse(e.BytesReceived.ToString());
             double num2 = double.Parse(e.TotalBytesToReceive.ToString());
-            double num3 = (num / num2) * 100.0;
+            double num3 = (num2 > 0) ? ((num / num2) * 100.0) : 0.0;
             this.progBarPlus1.Value = int.Parse(Math.Truncate(num3).ToString());
         }
 
