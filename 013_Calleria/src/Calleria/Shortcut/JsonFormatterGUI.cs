@@ -54,6 +54,7 @@ namespace Calleria.Shortcut
 
                         // The tables are built from the indented text, not the raw input.
                         List<DataTable> dtList = new Calleria.Tools.Common.DynamicJsonArray().ToDatatable(rtb_JsonFormatter.Text);
+                        tabctl_dgv.TabPages.Clear();
                         foreach (DataTable dt in dtList) {
                             // The Parent tab is added only while the tab control has no pages.
                             if (tabctl_dgv.TabPages.Count.Equals(0)) {
@@ -68,7 +69,7 @@ namespace Calleria.Shortcut
                                 tb.Controls.Add(dgv);
                                 tabctl_dgv.TabPages.Add(tb);
 
-                            } else {
+                            } else if (dt == dtList[1]) {
                                 // One Child tab is made for each parent row whose LinkId matches
                                 // rows in the second table.
                                 foreach (DataRow dr in dtList[0].Rows) {
