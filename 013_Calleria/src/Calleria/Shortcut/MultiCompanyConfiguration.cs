@@ -150,6 +150,9 @@ namespace Calleria.Shortcut {
                     // Success is detected only by the text "Success" appearing in the returned
                     // message. Any other result is rethrown and shown as an error.
                     if (_errorMsg.Contains("Success")) {
+                        foreach (DataGridViewRow _savedRow in dgv_Config.Rows) {
+                            _savedRow.Cells["value"].Tag = _savedRow.Cells["value"].Value;
+                        }
                         MessageBox.Show("Configuration Saved.", aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     } else {
                         throw new Exception(_errorMsg);
