@@ -58,6 +58,19 @@ namespace Calleria.Shortcut
 
         #region Local Function
 
+        // One icon is made for each image and kept, so the polls reuse it instead of making a new
+        // native icon handle each time.
+        private Icon[] trayIcons = new Icon[7];
+
+        private void SetTrayIcon(int index)
+        {
+            if (this.trayIcons[index] == null)
+            {
+                this.trayIcons[index] = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList1.Images[index]).GetHicon());
+            }
+            this.noi_TrayIcon_oodd.Icon = this.trayIcons[index];
+        }
+
         private void loadDashboardButtons(string DashboardButtonTitle, bool Enabled, string ApiID)
         {
             this.spc_Main.Refresh();
@@ -274,8 +287,8 @@ namespace Calleria.Shortcut
                 this.txt_Log.Clear();
                 this.isShow = false;
                 this.Hide();
-                // Closing only hides the form, so it stays alive behind the tray icon.
-                e.Cancel = true;
+                // A user close only hides the form, so it stays alive behind the tray icon.
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
             }
             catch (Exception ex)
             {
@@ -329,7 +342,7 @@ namespace Calleria.Shortcut
             if (this.objOOS.ServerIISBGPStopped.Equals(1))
             {
                 this.noi_TrayIcon_oodd.Text = "CalleriaSoft OOD Background Process Stopped In ServerIIS.";
-                this.noi_TrayIcon_oodd.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList1.Images[6]).GetHicon());
+                SetTrayIcon(6);
                 return;
             }
 
@@ -417,7 +430,7 @@ namespace Calleria.Shortcut
                     if (!isInternetUp)
                     {
                         this.but_title.Image = this.imageList1.Images[4];
-                        this.noi_TrayIcon_oodd.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList1.Images[4]).GetHicon());
+                        SetTrayIcon(4);
                         this.noi_TrayIcon_oodd.Text = "CalleriaSoft OOD [Internet down]";
                     }
                     else
@@ -461,18 +474,18 @@ namespace Calleria.Shortcut
                                             if (scriptid.Equals(4))
                                             {
                                                 flag = false;
-                                                this.noi_TrayIcon_oodd.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList1.Images[2]).GetHicon());
+                                                SetTrayIcon(2);
                                             }
                                             else if (scriptid.Equals(1))
                                             {
                                                 flag = false;
-                                                this.noi_TrayIcon_oodd.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList1.Images[0]).GetHicon());
+                                                SetTrayIcon(0);
                                             }
                                         }
                                         else if (!Previousdatacount.Equals(datacount) && scriptid.Equals(1))
                                         {
                                             flag = false;
-                                            this.noi_TrayIcon_oodd.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList1.Images[0]).GetHicon());
+                                            SetTrayIcon(0);
                                         }
 
                                         DGRow.Cells["datacount"].Value = dr[0]["datacount"].ToString();
@@ -483,14 +496,14 @@ namespace Calleria.Shortcut
 
                             if (flag)
                             {
-                                this.noi_TrayIcon_oodd.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList1.Images[1]).GetHicon());
+                                SetTrayIcon(1);
                             }
                         }
                         else
                         {
                             // Reached when the order data is missing or failed to parse.
                             this.noi_TrayIcon_oodd.Text = "CalleriaSoft OOD [Error in geting data.]";
-                            this.noi_TrayIcon_oodd.Icon = System.Drawing.Icon.FromHandle(((Bitmap)this.imageList1.Images[5]).GetHicon());
+                            SetTrayIcon(5);
                         }
                     }
                 }
