@@ -66,7 +66,7 @@ namespace Calleria.Shortcut
             // its message is shown.
             try
             {
-                ((DataTable)(dgv_DetailReport.DataSource)).DefaultView.RowFilter = string.Format(" [" + cb_ColumnNameSearch.Text + "] like '%{0}%'", txt_Search.Text.Trim().Replace("'", "''"));
+                ((DataTable)(dgv_DetailReport.DataSource)).DefaultView.RowFilter = string.Format(" Convert([" + cb_ColumnNameSearch.Text + "], 'System.String') like '%{0}%'", txt_Search.Text.Trim().Replace("'", "''"));
             }
             catch (Exception ex)
             {
