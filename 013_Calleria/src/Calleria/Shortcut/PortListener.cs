@@ -178,6 +178,7 @@ namespace Calleria.Shortcut
         private void dgv_Port_MouseClick(object sender, MouseEventArgs e)
         {
             DataGridView dgv = (DataGridView)sender;
+            if (dgv.CurrentRow == null) return;
             // Tag holds the last port-forwarding failure message and is empty after a success or
             // before any check.
             string s_PortForwarding = (dgv.CurrentRow.Cells["Port Forwarding"].Tag == null) ? "" : dgv.CurrentRow.Cells["Port Forwarding"].Tag.ToString();
@@ -186,6 +187,7 @@ namespace Calleria.Shortcut
         private void dgv_Port_KeyDown(object sender, KeyEventArgs e)
         {
             DataGridView dgv = (DataGridView)sender;
+            if (dgv.CurrentRow == null) return;
             // Keyboard navigation shows only the error log, not the port-forwarding message.
             txtLog.Text = dgv.CurrentRow.Cells["ErrorLog"].Value.ToString();
         }
@@ -249,7 +251,7 @@ namespace Calleria.Shortcut
         {
             // Clicks are ignored unless the internet IP was found static. The Open or Close result
             // lives only in the grid, and the next reload rebinds the grid and drops it.
-            if (dgv_Port.Columns[e.ColumnIndex].Name.Equals("Port Forwarding") && lbl_InternetIPIsStatic.Text.Equals("Yes"))
+            if (e.RowIndex >= 0 && dgv_Port.Columns[e.ColumnIndex].Name.Equals("Port Forwarding") && lbl_InternetIPIsStatic.Text.Equals("Yes"))
             {
                 try
                 {
