@@ -205,6 +205,7 @@ namespace Calleria.Shortcut
             this.bgw.ProgressChanged += new ProgressChangedEventHandler(bgw_ProgressChanged);
             this.bgw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgw_RunWorkerCompleted);
             bgw.WorkerReportsProgress = true;
+            backupProcessGoingOn = true;
             bgw.RunWorkerAsync();
         }
 
@@ -213,12 +214,13 @@ namespace Calleria.Shortcut
             try
             {
                 backupProcessGoingOn = true;
-                // The manualBackup constructor does the whole backup. Errors are swallowed so
-                // completion still clears the flag and closes the dialog.
+                // The manualBackup constructor does the whole backup. Errors are passed on to
+                // completion, which still clears the flag and closes the dialog.
                 new manualBackup(BackupSavePath, false, "", true, this.chk_BackupWithArchiveDB.Checked);
             }
             catch
             {
+                throw;
             }
         }
 
@@ -232,6 +234,10 @@ namespace Calleria.Shortcut
         {
             // Completion runs on the UI thread whether the backup succeeded or failed.
             backupProcessGoingOn = false;
+            if (e.Error != null)
+            {
+                MessageBox.Show("Backup failed: " + e.Error.Message, aboutCalleria.messageBoxCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             this.Close();
         }
         #region "Windows Form Designer generated code "
