@@ -128,7 +128,8 @@ namespace Calleria.Tools.Common
                     sb.AppendLine(Environment.NewLine + "Status update backup setting table");
 
                     string backupLog = "MelteLor backup taken save in backup folder.";
-                    cmdText = "update database_backup_system_registry set dbsr_backup_ts=getdate(), dbsr_backup_log='" + backupLog + "', dbsr_backup_file_in_server_location='" + filepath.Replace("'", "''") + "', dbsr_backup_download_ts=getdate(), dbsr_backup_download_location='" + filepath.Replace("'", "''") + "', dbsr_backup_download_log='" + backupLog + "' where dbsr_system_id='" + systemIDSql + "'";
+                    string registryFile = File.Exists(zipFileWithPath) ? zipFileWithPath : filepath;
+                    cmdText = "update database_backup_system_registry set dbsr_backup_ts=getdate(), dbsr_backup_log='" + backupLog + "', dbsr_backup_file_in_server_location='" + registryFile.Replace("'", "''") + "', dbsr_backup_download_ts=getdate(), dbsr_backup_download_location='" + registryFile.Replace("'", "''") + "', dbsr_backup_download_log='" + backupLog + "' where dbsr_system_id='" + systemIDSql + "'";
                     SQLCMD.executeNonQuery(cmdText, SQLConnection.getServerConnection(500, ""), 500);
                     sb.AppendLine(Environment.NewLine + "Status update backup system registry setting");
 
@@ -152,9 +153,13 @@ namespace Calleria.Tools.Common
             }
             catch (Exception exp)
             {
-                // If this update itself fails, the exception escapes the method and the log
-                // collected so far is lost.
-                SQLCMD.executeNonQuery("update backup_setting set bs_meltelor_backup_log_ts=getdate(), bs_meltelor_backup_log='" + exp.Message.Replace("'", "''") + "' where Bs_isServer=1 and bs_system_id='" + systemIDSql + "'", SQLConnection.getServerConnection(500, ""), 500);
+                // If this update itself fails, that failure is ignored so the log collected so
+                // far is still returned.
+                try
+                {
+                    SQLCMD.executeNonQuery("update backup_setting set bs_meltelor_backup_log_ts=getdate(), bs_meltelor_backup_log='" + exp.Message.Replace("'", "''") + "' where Bs_isServer=1 and bs_system_id='" + systemIDSql + "'", SQLConnection.getServerConnection(500, ""), 500);
+                }
+                catch { }
                 sb.AppendLine(Environment.NewLine + "Error : " + ExceptionTrace.Trace(exp));
             }     
             return sb.ToString();
@@ -282,11 +287,14 @@ namespace Calleria.Tools.Common
                     {
                         throw new Exception("The selected file extension is not for \"MDF/LDF\".");
                     }
+                    if (!MDF_path.Equals(""))
+                        fileInfoList.Add(new FileInfo(MDF_path));
+                    if (!LDF_path.Equals(""))
+                        fileInfoList.Add(new FileInfo(LDF_path));
                 }
             }
             #endregion
 
-            // The list is always returned empty; the selected paths are not added to it.
             return fileInfoList;
         }
     }
