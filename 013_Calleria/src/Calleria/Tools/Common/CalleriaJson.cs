@@ -34,8 +34,8 @@ namespace Calleria.Tools.Common
             }
 
             JObject json = JObject.Parse(jsonData);
-            // First() throws if the document holds no array at all.
-            JToken objJson = json.Descendants().Where(d => d is JArray).First();
+            // A document that holds no array at all becomes a single row.
+            JToken objJson = json.Descendants().Where(d => d is JArray).FirstOrDefault() ?? new JArray(json);
 
             JArray serializedJson = new JArray();
             List<Tuple<String, Object>> listSubTable = new List<Tuple<String, Object>>();
@@ -102,12 +102,13 @@ namespace Calleria.Tools.Common
             {
                 DataTable dtMerge = null;
 
-                foreach (DataRow dr in td.Item1.Rows)
+                foreach (Tuple<String, Object> subTable in td.Item2)
                 {
-                    Int32 linkIDValue = Convert.ToInt32(dr["LinkId"].ToString());
-                    // The link ID numbers the parent rows from 1, and listSubTable is indexed by
-                    // it. This lines up only when each parent object has exactly one nested array.
-                    String _jsonData = "{ \"data\":" + td.Item2[linkIDValue - 1].Item2.ToString() + "}";
+                    JToken parentObject = ((JToken)subTable.Item2).Parent.Parent;
+                    Int32 linkIDValue = parentObject.Parent.Children<JObject>().ToList().IndexOf((JObject)parentObject) + 1;
+                    // The link ID is the position, counting from 1, of the parent object that holds
+                    // this nested array, which matches that parent's row.
+                    String _jsonData = "{ \"data\":" + subTable.Item2.ToString() + "}";
                     Tuple<DataTable, List<Tuple<String, Object>>> _td = DataTableConvert(_jsonData, linkIDValue, dtMerge);
 
                     dtMerge = _td.Item1;
@@ -140,6 +141,18 @@ namespace Calleria.Tools.Common
                 String primaryValue = "";
                 var jss1 = new JavaScriptSerializer();
                 var dict1 = jss1.Deserialize<Dictionary<String, dynamic>>(node.ToString());
+                isPrimaryValue = false;
+
+                foreach (var keyItem in dict1)
+                {
+                    if (keyItem.Value != null)
+                    {
+                        if (headerPrimaryKeyName.ToLower().Trim().Equals(keyItem.Key.ToLower().Trim()))
+                        {
+                            primaryValue = keyItem.Value.ToString();
+                        }
+                    }
+                }
 
                 foreach (var item1 in dict1)
                 {
@@ -168,10 +181,13 @@ namespace Calleria.Tools.Common
                             // EmptyDataFound.
                             Boolean isEmptyDataFound = (subDataTable.Columns.Count.Equals(0) ? true : false);
                             subDataTable.Columns.Add("EmptyDataFound", typeof(Boolean));
-                            subDataTable.Columns.Add(headerPrimaryKeyName, typeof(String));
+                            if (!subDataTable.Columns.Contains(headerPrimaryKeyName))
+                            {
+                                subDataTable.Columns.Add(headerPrimaryKeyName, typeof(String));
+                            }
 
-                            // The primary value is stamped only if the key property comes before
-                            // the array in the object; otherwise the rows get "".
+                            // The primary value is read before the arrays, so it is stamped
+                            // wherever the key property appears in the object.
                             if (primaryValue.Trim().Length > 0)
                             {
                                 isPrimaryValue = true;
@@ -215,8 +231,8 @@ namespace Calleria.Tools.Common
                     }
                 }
 
-                // isPrimaryValue is never reset per object, so once a key has been seen this
-                // backfill no longer runs for later objects.
+                // isPrimaryValue is reset for each object, so this backfill runs for any object
+                // without a key value.
                 if (!isPrimaryValue)
                 {
                     if (lstJsonTable.Count > 0)
@@ -266,9 +282,8 @@ namespace Calleria.Tools.Common
 
                 if (token.Type == JTokenType.Object)
                 {
-                    // For an object, only its first property's value is wrapped in an array; with
-                    // {"rows":[...]} this gives a nested array, not the rows.
-                    token = new JArray(token.First);
+                    // An object is wrapped in an array, so it becomes a single row.
+                    token = new JArray(token);
                 }
 
                 DataTable table = token.ToObject<DataTable>();
