@@ -50,10 +50,13 @@ namespace Calleria.Tools.Common
         public static DateTime GetDateTime()
         {
             // The time comes from the HTTP Date header, which is RFC 1123 format in GMT. The
-            // response is not closed here.
+            // response is closed once the header is read.
             HttpWebRequest webRequest = ((HttpWebRequest)WebRequest.Create("http://www.microsoft.com"));
-            WebResponse webResponse = webRequest.GetResponse();
-            string dateResponse = webResponse.Headers["date"];
+            string dateResponse;
+            using (WebResponse webResponse = webRequest.GetResponse())
+            {
+                dateResponse = webResponse.Headers["date"];
+            }
 
             // AssumeUniversal treats the value as UTC, and the result is converted to local time.
             return DateTime.ParseExact(dateResponse, "ddd, dd MMM yyyy HH:mm:ss 'GMT'", CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.AssumeUniversal
