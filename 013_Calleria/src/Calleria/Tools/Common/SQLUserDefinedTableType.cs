@@ -26,9 +26,8 @@ namespace Calleria.Tools.Common
 
             if (databaseColumnType.Equals("image"))
             {
-                // Maps image to a single byte, unlike varbinary and binary below, which map to
-                // byte[].
-                newCol.DataType = typeof(byte);
+                // Maps image to byte[], like varbinary and binary below.
+                newCol.DataType = typeof(byte[]);
             }
             else if (databaseColumnType.Equals("text"))
             {
@@ -40,7 +39,7 @@ namespace Calleria.Tools.Common
             }
             else if (databaseColumnType.Equals("time"))
             {
-                newCol.DataType = typeof(DateTime);
+                newCol.DataType = typeof(TimeSpan);
             }
             else if (databaseColumnType.Equals("datetime2"))
             {
@@ -149,9 +148,9 @@ namespace Calleria.Tools.Common
         {
             DataTable dt_colList = SQLDT.dataTable("select column_name from dbo.ufc_get_user_defined_table_type_column_list('" + userDefinedTableTypeName.Replace("'", "''") + "')", SQLConnection.getServerConnection(500, ""), 500);
             string cols = String.Join(",", dt_colList.AsEnumerable().Select(s => s.Field<string>("column_name")).ToArray());
-            // Adds " where " unless the text already contains "where ", so an empty condition
-            // gives a trailing " where " and invalid SQL.
-            whereCondition = (whereCondition.Trim().ToLower().Contains("where ") ? "" : " where ") + whereCondition;
+            // Adds " where " unless the text already contains "where "; an empty condition
+            // adds nothing, so all records are read.
+            whereCondition = whereCondition.Trim().Length == 0 ? "" : (whereCondition.Trim().ToLower().Contains("where ") ? "" : " where ") + whereCondition;
             // The table name and condition are placed into the SQL as given, so the caller must
             // supply valid SQL fragments.
             DataTable dt = SQLDT.dataTable("select " + cols + " from " + tableName + whereCondition, SQLConnection.getServerConnection(500, ""), 500);
