@@ -52,7 +52,7 @@ namespace Calleria.Tools.Common
             // The percentage is computed but not used. When the server sends no length,
             // TotalBytesToReceive is -1, which gives a negative value.
             Double percentage = bytesIn / totalBytes * 100;
-            int var = int.Parse(Math.Truncate(percentage).ToString());
+            int var = (totalBytes > 0) ? (int)Math.Truncate(percentage) : 0;
         }
 
         void client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
