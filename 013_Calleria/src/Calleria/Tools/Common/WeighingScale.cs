@@ -291,9 +291,9 @@ namespace Calleria.Tools.Common
                         }
                         else if (valueNone.Length.Equals(1))
                         {
-                            // Every character except digits and '.' is removed. For example,
+                            // Every character except digits, '.' and '-' is removed. For example,
                             // "ST,+001.250kg" becomes "001.250", which parses to 1.25.
-                            value = System.Text.RegularExpressions.Regex.Replace(valueNone[0].ToString(), @"[^0-9\.]+", string.Empty);
+                            value = System.Text.RegularExpressions.Regex.Replace(valueNone[0].ToString(), @"[^0-9\.\-]+", string.Empty);
                             _PortResponceDataLog = _PortResponceDataLog + "FinalValue Variable Value : " + value.ToString() + Environment.NewLine;
                         }
                         else
@@ -305,34 +305,34 @@ namespace Calleria.Tools.Common
                             _PortResponceDataLog = _PortResponceDataLog + "value[] Using [StringSplitOptions.RemoveEmptyEntries In Split] Variable Value : " + string.Join(",", valueNone) + Environment.NewLine;
                             valueNone = valueNone.Except(new List<string> { string.Empty }).ToArray();
                             _PortResponceDataLog = _PortResponceDataLog + "value[]  Variable Remove Empty Value : " + string.Join(",", valueNone) + Environment.NewLine;
-                            value = System.Text.RegularExpressions.Regex.Replace(valueNone[0].ToString(), @"[^0-9\.]+", string.Empty);
+                            value = System.Text.RegularExpressions.Regex.Replace(valueNone[0].ToString(), @"[^0-9\.\-]+", string.Empty);
                             _PortResponceDataLog = _PortResponceDataLog + "FinalValue Variable Value : " + value.ToString() + Environment.NewLine;
                         }
                         double actuleWeightValue = 0.00;
                         // If parsing fails, actuleWeightValue stays 0, so the conversion below is
                         // skipped and _getValue keeps its previous value.
-                        double.TryParse(value, out actuleWeightValue);
+                        double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out actuleWeightValue);
                         if (actuleWeightValue > 0)
                         {
                             if (_WeightType.Equals("KG"))
                             {
-                                // The '.' search depends on double.ToString in the current
-                                // culture. Whole numbers such as 2 contain no '.', so they fall
-                                // through without updating _getValue.
-                                int decimalPointLocation = actuleWeightValue.ToString().IndexOf('.');
+                                // The '.' search uses double.ToString in the invariant
+                                // culture. Whole numbers such as 2 contain no '.', so the point
+                                // is taken to sit after the last digit.
+                                string weightText = actuleWeightValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                int decimalPointLocation = weightText.IndexOf('.');
+                                if (decimalPointLocation < 0)
+                                {
+                                    decimalPointLocation = weightText.Length;
+                                }
                                 if (decimalPointLocation > 0)
                                 {
                                     if (_MaximumWeight < actuleWeightValue)
                                     {
-                                        int totalLength = actuleWeightValue.ToString().Length;
-                                        // totalLength works out to decimalPointLocation plus the
-                                        // length of the max-weight text. For 12.345 with max 5:
-                                        // dot at 2, length 1, so Substring(3, 3) gives "45", which
-                                        // becomes 45.
-                                        totalLength = actuleWeightValue.ToString().Length - (actuleWeightValue.ToString().Length - (decimalPointLocation + _MaximumWeight.ToString().Length));
-                                        _getValue = Convert.ToDouble(((actuleWeightValue.ToString()).Substring(decimalPointLocation + _MaximumWeight.ToString().Length, totalLength)));
+                                        // Readings above the maximum are clamped to the maximum, as for Grams.
+                                        _getValue = _MaximumWeight;
                                     }
-                                    else if (actuleWeightValue < _MaximumWeight)
+                                    else if (actuleWeightValue <= _MaximumWeight)
                                     {
                                         _getValue = actuleWeightValue;
                                     }
