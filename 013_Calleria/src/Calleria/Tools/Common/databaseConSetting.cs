@@ -133,8 +133,8 @@ namespace Calleria.Tools.Common
                 sqlConStrBuilder.InitialCatalog = GlobalVariables.SqlDatabaseName;
             }
             sqlConStrBuilder.WorkstationID = System.Environment.MachineName;
-            // Zero means opening the connection waits with no time limit.
-            sqlConStrBuilder.ConnectTimeout = 0;
+            // Uses the default time limit of a fresh builder for opening the connection.
+            sqlConStrBuilder.ConnectTimeout = new SqlConnectionStringBuilder().ConnectTimeout;
             sqlConStrBuilder.ApplicationName = SQLConnection.getConnectionApplicationName();
             string ReturnString = sqlConStrBuilder.ConnectionString;
             // The string was already taken, so clearing the builder does not affect the returned
@@ -512,7 +512,8 @@ namespace Calleria.Tools.Common
             try
             {
                 DataTable dt = null;
-                // Repeats until no bs_system_id appears twice in the loaded rows.
+                bool cleanupDone = false;
+                // Reloads once after a cleanup when a bs_system_id appears twice in the loaded rows.
                 while (true)
                 {
                     DataView dtView = new DataView();
@@ -544,7 +545,7 @@ namespace Calleria.Tools.Common
                              .Where(g => g.Count() > 1)
                              .Select(g => g.Key)
                              .ToList();
-                    if (duplicateIds.Count <= 0)
+                    if (duplicateIds.Count <= 0 || cleanupDone)
                     {
                         break;
                     }
@@ -555,6 +556,7 @@ namespace Calleria.Tools.Common
                             // Keeps only the highest bs_id per system across the whole table,
                             // inactive rows included, then the loop reloads.
                             SQLCMD.executeNonQuery("delete from backup_setting where bs_id not in (select max(bs_id) from backup_setting group by bs_system_id)", getConnectionString(false), 500);
+                            cleanupDone = true;
                         }
                         catch
                         {
