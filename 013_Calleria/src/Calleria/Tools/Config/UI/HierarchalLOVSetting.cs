@@ -127,8 +127,7 @@ namespace Calleria.Tools.Config.UI
       }
 
         /// <summary>
-        /// This assumes the combo box has a selected item. With an empty head table, SelectedItem
-        /// is null and the cast fails.
+        /// With an empty head table, SelectedItem is null and the grid is left empty.
         /// </summary>
         private void loadGrid()
         {
@@ -136,6 +135,8 @@ namespace Calleria.Tools.Config.UI
             _dgv_Setting.Rows.Clear();
             _dgv_Setting.Columns.Clear();
             DataRowView dr = (DataRowView)_cmb_SettingCaption.SelectedItem;
+            if (dr == null)
+                return;
             // The head id is concatenated straight into the detail query. It comes from an int
             // conversion, so only a number can appear there.
             _hlsh_id = Convert.ToInt32(dr["hlsh_id"].ToString());
@@ -244,10 +245,11 @@ namespace Calleria.Tools.Config.UI
                 }
                 catch (Exception)
                 {
-                    // The rollback path shows no message and leaves the connection open. The outer
-                    // catch is not reached from here.
+                    // The rollback path leaves the connection open. The error is passed on to the
+                    // outer catch, which shows it.
                     if (trans != null)
                         trans.Rollback();
+                    throw;
                 }
                 
                 
