@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Calleria.Tools.Common;
 using System.ComponentModel;
+using System.Text.RegularExpressions;
 
 public class ProfilePrint
 {
@@ -42,9 +43,9 @@ public class ProfilePrint
             string Arguments = string.Empty;
             foreach (string s in l)
             {
-                // Joins the items with single spaces and adds no quotes, so an item that contains
-                // a space reaches the program as several arguments.
-                Arguments = Arguments + (Arguments.Trim().Length > 0 ? " " : "") + s;
+                // Joins the items with single spaces; an item that contains a space is quoted so it
+                // reaches the program as one argument.
+                Arguments = Arguments + (Arguments.Trim().Length > 0 ? " " : "") + QuoteArgument(s);
             }
 
             ProcessStartInfo startInfo = new ProcessStartInfo();
@@ -75,6 +76,16 @@ public class ProfilePrint
         {
         }
 
+    }
+
+    private static string QuoteArgument(string s)
+    {
+        if (s == null || (s.IndexOf(' ') < 0 && s.IndexOf('\t') < 0)
+            || (s.Length > 1 && s.StartsWith("\"") && s.EndsWith("\"")))
+            return s;
+        string q = Regex.Replace(s, @"(\\*)""", @"$1$1\""");
+        q = Regex.Replace(q, @"(\\+)$", @"$1$1");
+        return "\"" + q + "\"";
     }
 
     private void bgw_print_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
