@@ -90,7 +90,7 @@ public partial class InvoiceBill : System.Web.UI.Page
     {
         string Search_Str = searchText.Text;
         // Setup the regular expression and add the Or operator.
-        Regex RegExp = new Regex(Search_Str.Replace(" ", "|").Trim(), RegexOptions.IgnoreCase);
+        Regex RegExp = new Regex(string.Join("|", Search_Str.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(Regex.Escape)), RegexOptions.IgnoreCase);
 
         // Highlight keywords by calling the 
         //delegate each time a keyword is found.
@@ -108,9 +108,22 @@ public partial class InvoiceBill : System.Web.UI.Page
     #region Class Variables
     public static class pageCommonVariable
     {
-        public static string fromDate = "01/01/1900";
-        public static string toDate = "01/01/1900";
-        public static DataTable dtHeader = new DataTable();
+        public static string fromDate { get { return (string)GetItem("fromDate", "01/01/1900"); } set { SetItem("fromDate", value); } }
+        public static string toDate { get { return (string)GetItem("toDate", "01/01/1900"); } set { SetItem("toDate", value); } }
+        public static DataTable dtHeader { get { return (DataTable)GetItem("dtHeader", new DataTable()); } set { SetItem("dtHeader", value); } }
+
+        private static object GetItem(string key, object defaultValue)
+        {
+            var items = HttpContext.Current.Items;
+            if (!items.Contains("InvoiceBill." + key))
+                items["InvoiceBill." + key] = defaultValue;
+            return items["InvoiceBill." + key];
+        }
+
+        private static void SetItem(string key, object value)
+        {
+            HttpContext.Current.Items["InvoiceBill." + key] = value;
+        }
         public static string jsonstring = "";
         public static string downloadFileName = "";
         public static DataTable dtDetail = null;
@@ -214,13 +227,13 @@ public partial class InvoiceBill : System.Web.UI.Page
                 }
                 catch (Exception ex)
                 {
-                    ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "alertMessage", "alert('" + ex.Message + "')", true);
+                    ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "alertMessage", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "')", true);
                 }
             }
         }
         catch (Exception ex)
         {
-            ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "alertMessage", "alert('" + ex.Message + "')", true);
+            ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "alertMessage", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "')", true);
         }
     }
 
@@ -275,7 +288,7 @@ public partial class InvoiceBill : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-            ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "alertMessage", "alert('" + ex.Message + "')", true);
+            ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "alertMessage", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "')", true);
         }
     }
 
