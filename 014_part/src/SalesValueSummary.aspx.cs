@@ -25,11 +25,28 @@ public partial class Today : System.Web.UI.Page
     public static class pageCommonVariable
     {
 
-        public static string fromDate = "01/01/1900";
-        public static string toDate = "01/01/1900";
-        public static String jsonstring = "";
-        public static DataTable dtHeader = new DataTable();
-        public static DataTable dtDetail = new DataTable();
+        public static string fromDate { get { return Get("fromDate", () => "01/01/1900"); } set { Set("fromDate", value); } }
+        public static string toDate { get { return Get("toDate", () => "01/01/1900"); } set { Set("toDate", value); } }
+        public static String jsonstring { get { return Get("jsonstring", () => ""); } set { Set("jsonstring", value); } }
+        public static DataTable dtHeader { get { return Get("dtHeader", () => new DataTable()); } set { Set("dtHeader", value); } }
+        public static DataTable dtDetail { get { return Get("dtDetail", () => new DataTable()); } set { Set("dtDetail", value); } }
+
+        private const string KeyPrefix = "Today.pageCommonVariable.";
+
+        private static T Get<T>(string name, Func<T> init)
+        {
+            var items = HttpContext.Current.Items;
+            if (!items.Contains(KeyPrefix + name))
+            {
+                items[KeyPrefix + name] = init();
+            }
+            return (T)items[KeyPrefix + name];
+        }
+
+        private static void Set(string name, object value)
+        {
+            HttpContext.Current.Items[KeyPrefix + name] = value;
+        }
     }
 
     private static string SqlEscape(object value)
@@ -441,7 +458,7 @@ public partial class Today : System.Web.UI.Page
                 }
                 catch (Exception ex)
                 {
-                    ScriptManager.RegisterClientScriptBlock(this, GetType(), "alertMessage", "alert('" + ex.Message + "')", true);
+                    ScriptManager.RegisterClientScriptBlock(this, GetType(), "alertMessage", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "')", true);
                 }
 
 
@@ -449,7 +466,7 @@ public partial class Today : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "alertMessage", "alert('" + ex.Message + "')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "alertMessage", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "')", true);
         }
     }
 
@@ -507,7 +524,7 @@ public partial class Today : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "alertMessage", "alert('" + ex.Message + "')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "alertMessage", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "')", true);
         }
     }
 
@@ -546,7 +563,7 @@ public partial class Today : System.Web.UI.Page
     {
         // Setup the regular expression and add the Or operator.
         String SearchData = searchText.Text;
-        Regex RegExp = new Regex(SearchData.Replace(" ", "|").Trim(),RegexOptions.IgnoreCase);
+        Regex RegExp = new Regex(string.Join("|", SearchData.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(Regex.Escape)), RegexOptions.IgnoreCase);
 
         // Replace the original value with 
         // the found value highlighted
@@ -559,7 +576,7 @@ public partial class Today : System.Web.UI.Page
 
     public string ReplaceKeywords(Match m)
     {
-        return "<span class=highlight>" + m.Value + "</span>";
+        return "<span class=highlight>" + HttpUtility.HtmlEncode(m.Value) + "</span>";
     }
 
 
@@ -758,7 +775,8 @@ public partial class Today : System.Web.UI.Page
             catch (Exception ex)
             {
                 Panel2.Visible = false;
-                ScriptManager.RegisterClientScriptBlock(this, GetType(), "alertMessage", "alert('" + ex.Message + "')", true);
+                ScriptManager.RegisterClientScriptBlock(this, GetType(), "alertMessage", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "')", true);
+                return;
             }
 
 
@@ -789,7 +807,7 @@ public partial class Today : System.Web.UI.Page
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(this, GetType(), "alertMessage", "alert('" + ex.Message + "')", true);
+                ScriptManager.RegisterClientScriptBlock(this, GetType(), "alertMessage", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "')", true);
             }
         }
 
