@@ -228,12 +228,12 @@ public class frmadminmenusettings : System.Web.UI.Page
                     _panel = "C";
                     break;
             }
+            List<string> query = new List<string>();
             if (_panel.Equals("AM")) {
                 string deletequery = "Delete from wo_user_configuration_detail where " +
                               "wucd_user_id=" + SelectedUserId() + " and wucd_type='AM'";
-                QueryExecuteObject.ExecuteQuery(deletequery);
+                query.Add(deletequery);
             }
-            List<string> query = new List<string>();
             string querys = "select wuc_id,wuc_caption," +
                 "wuc_value,wuc_control_type,wuc_control_script,wuc_affect_detail_table " +
                 "from wo_user_configuration where wuc_panel='A' and wuc_type='" + _panel + "'";
