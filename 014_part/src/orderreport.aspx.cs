@@ -19,10 +19,15 @@ public partial class OrderReport : System.Web.UI.Page
     public static class pageCommonVariable
     {
 
+        [ThreadStatic]
         public static string fromDate = "01/01/1900";
+        [ThreadStatic]
         public static string toDate = "01/01/1900";
+        [ThreadStatic]
         public static string jsonstring = "";
+        [ThreadStatic]
         public static DataTable dtHeader = new DataTable();
+        [ThreadStatic]
         public static DataTable dtDetail = new DataTable();
 
     }
@@ -116,9 +121,9 @@ public partial class OrderReport : System.Web.UI.Page
                 DataSet dsDetail = objOrderItem.getList(Command, WebConfigINI.DatabaseConnetion(WebConfigINI.SectionName.WebOrderConnection));
                 pageCommonVariable.dtDetail = dsDetail.Tables[0];
 
-                lblorderdetails.Text = "Order Details Info ( Order No: <font color='red'><b>" + pageCommonVariable.dtDetail.Rows[0]["sod_billno"].ToString() + "</b></font>)";
-                lbloutstanding.Text = "Outstanding: <font color='red'><b>" + temp[6].ToString() + "</b></font>";
-                lblcustinfo.Text = "<b>Customer Info</b> ( Address: " + temp[3] + temp[4] + temp[5] + ")";
+                lblorderdetails.Text = "Order Details Info ( Order No: <font color='red'><b>" + HttpUtility.HtmlEncode(pageCommonVariable.dtDetail.Rows[0]["sod_billno"].ToString()) + "</b></font>)";
+                lbloutstanding.Text = "Outstanding: <font color='red'><b>" + HttpUtility.HtmlEncode(temp[6].ToString()) + "</b></font>";
+                lblcustinfo.Text = "<b>Customer Info</b> ( Address: " + HttpUtility.HtmlEncode(temp[3] + temp[4] + temp[5]) + ")";
                 GridView2.DataSource = dsDetail;
                 GridView2.DataBind();
                 mp1.Show();
