@@ -34,6 +34,12 @@ public partial class MainPage : System.Web.UI.Page
                 }
             }
 
+            if (Session["UType"] == null)
+            {
+                Response.Redirect("login.aspx");
+                return;
+            }
+
             if (Session["UType"].ToString() == "C")
             {
                 lblrepname.Text = LoginName("C", Session["UserID"].ToString());
@@ -140,6 +146,10 @@ public partial class MainPage : System.Web.UI.Page
             cookieUserId.Value = null;
             cookieUserId.Expires = DateTime.Now.AddDays(20);
             Response.Cookies.Add(cookieUserId);
+            HttpCookie cookieSession = new HttpCookie(cookiesNameSetting.SessionValue);
+            cookieSession.Value = null;
+            cookieSession.Expires = DateTime.Now.AddDays(-1);
+            Response.Cookies.Add(cookieSession);
         }
         catch (Exception) { }
         Response.Redirect("Login.aspx");   
