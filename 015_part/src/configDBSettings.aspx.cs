@@ -78,6 +78,7 @@ public partial class ConfigDBSettings : System.Web.UI.Page
 
             this.step2.Visible = false;
             this.step3.Visible = true;
+            Session["ConfigDBSettingsAuthenticated"] = true;
         }
 
         lblmessage.Visible = false;
@@ -86,6 +87,10 @@ public partial class ConfigDBSettings : System.Web.UI.Page
     {
         try
         {
+            if (!(Session["ConfigDBSettingsAuthenticated"] is bool && (bool)Session["ConfigDBSettingsAuthenticated"]))
+            {
+                throw (new Exception("Please log in first."));
+            }
 
             if (this.txtServerIP.Text.Trim().Equals(""))
             {
@@ -127,7 +132,7 @@ public partial class ConfigDBSettings : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "alertMessage", "alert('" + ex.Message + "')", true);
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "alertMessage", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "')", true);
         }
         
     }
