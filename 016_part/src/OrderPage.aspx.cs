@@ -1293,7 +1293,7 @@ public partial class OrderPage : System.Web.UI.Page, System.Web.SessionState.IRe
 
                 foreach (DataRow Rrow in dt.Rows)
                 {
-                    TextBox txtQuantity = (TextBox)gvProducts.Rows[r].Cells[4].FindControl("txtQuantity");
+                    TextBox txtQuantity = (TextBox)gvProducts.Rows[WebCommon.WOCProductEntryDescending_1.Equals(1) ? dt.Rows.Count - 1 - r : r].Cells[4].FindControl("txtQuantity");
                     int iOrderQty = int.Parse(txtQuantity.Text);
                     decimal dtTotalStock = decimal.Parse(dt.Rows[r]["Stock"].ToString());
 
@@ -1568,11 +1568,11 @@ public partial class OrderPage : System.Web.UI.Page, System.Web.SessionState.IRe
                 hfWODisplayFormatOfQtyColumninLOV.Value = dtCustomer.Rows[0][0].ToString();
                 gvProducts.Columns[3].Visible = false;
             }
-            if (dtCustomer.Rows[1][0].ToString().Equals("1"))
+            if (dtCustomer.Rows.Count > 1 && dtCustomer.Rows[1][0].ToString().Equals("1"))
             {
                 gvProducts.Columns[3].Visible = true;
             }
-            else if (dtCustomer.Rows[1][0].ToString().Equals("0") && hfWODonotAllowOrderQtyGreaterThanTotalStock.Value.Equals("1"))
+            else if (dtCustomer.Rows.Count > 1 && dtCustomer.Rows[1][0].ToString().Equals("0") && hfWODonotAllowOrderQtyGreaterThanTotalStock.Value.Equals("1"))
             {
                 gvProducts.Columns[3].Visible = true;
             }
