@@ -147,7 +147,7 @@ namespace Calleria.MRDT
                 //Set Company For MRDT Registration Code.
 
                 //Set MRDT Register ID for the Selected Companies.
-                DataTable dtCompanyAndRegsiterID = SQLDT.dataTable("select cmp_name, isnull(mcmrc_dist_regcode,'') as mcmrc_dist_regcode, isnull(mcmrc_dist_regcode,'') as oldmcmrc_dist_regcode, cmp_id, isnull(mcmrc_id,0) as mcmrc_id, isnull(mcmrc_mcm_id,0) as mcmrc_mcm_id, isnull(mcmrc_companyid,0) as mcmrc_companyid, isnull(mcmrc_created_date,'1900-01-01') as mcmrc_created_date from company_master as cm left join mrdt_company_map_register_code as mcmrc on mcmrc.mcmrc_companyid=cm.cmp_id and isnull(mcmrc_mcm_id,0)=" + MRC_ID + " where cmp_ActiveMode=1", SQLConnection.getServerConnection(500, ""), 500);
+                DataTable dtCompanyAndRegsiterID = SQLDT.dataTable("select cmp_name, isnull(mcmrc_dist_regcode,'') as mcmrc_dist_regcode, isnull(mcmrc_dist_regcode,'') as oldmcmrc_dist_regcode, cmp_id, isnull(mcmrc_id,0) as mcmrc_id, isnull(mcmrc_mcm_id,0) as mcmrc_mcm_id, isnull(mcmrc_companyid,0) as mcmrc_companyid, isnull(mcmrc_created_date,'1900-01-01') as mcmrc_created_date from company_master as cm left join mrdt_company_map_register_code as mcmrc on mcmrc.mcmrc_companyid=cm.cmp_id and isnull(mcmrc_mcm_id,0)=" + Convert.ToInt32(dr["mcm_id"]) + " where cmp_ActiveMode=1", SQLConnection.getServerConnection(500, ""), 500);
                 // Widened from the designer value so company names fit in the row headers.
                 dgv_CompanySetting.RowHeadersWidth = 300;
                 // One grid column per query column, under the same name, so cells can be addressed
