@@ -75,6 +75,7 @@ namespace Calleria.MRDT
             cbLoading = false;
 
             // Same pattern as the company list: the direct call loads the first report's columns.
+            if (dt.Rows.Count == 0) { dgv_ColumnSetting.DataSource = null; dtRptDtl = null; return; }
             cb_ReportName.SelectedIndex = 0;
             cb_ReportName_SelectedIndexChanged(cb_ReportName, new EventArgs());
         }
@@ -87,8 +88,7 @@ namespace Calleria.MRDT
 
         /// <summary>
         /// Joins the section head ids into a list for the IN clause, e.g. heads 4, 7 and 9 give
-        /// "4,7,9". With no heads it returns early, and the grid and dtRptDtl keep the previous
-        /// report's rows.
+        /// "4,7,9". With no heads it clears the grid and dtRptDtl and returns early.
         /// </summary>
         private void loadReportColumnDetails()
         {
@@ -108,7 +108,7 @@ namespace Calleria.MRDT
                     header_id += dr["mrsh_id"].ToString();
                 }
 
-                if (header_id.Equals("")) { return; }
+                if (header_id.Equals("")) { dgv_ColumnSetting.DataSource = null; dtRptDtl = null; return; }
 
                 // The aliases Column Name, Column Type and Visible are the grid column names used
                 // below and in the toggle. The save query repeats them. Type codes Q, C and F show
@@ -149,7 +149,7 @@ namespace Calleria.MRDT
         {
             try
             {
-                DataTable dtChanges = dtRptDtl.GetChanges();
+                DataTable dtChanges = dtRptDtl == null ? null : dtRptDtl.GetChanges();
                 if (dtChanges != null)
                 {
                     System.Data.SqlClient.SqlConnection strConnection = new System.Data.SqlClient.SqlConnection(SQLConnection.getServerConnection(500, ""));
@@ -160,7 +160,7 @@ namespace Calleria.MRDT
                     // map back by name.
                     dataAdapter.SelectCommand = new System.Data.SqlClient.SqlCommand("select mrsd_caption as [Column Name], " +
                                                 "case when mrsd_fieldname_type='Q' then 'Query' else case when mrsd_fieldname_type='C' then 'Caption' else case when mrsd_fieldname_type='F' then 'Field' else 'None' end end end as [Column Type], " +
-                                                "mrsd_visible as Visible, mrsd_xml_json_key_name, mrsd_id, mrsd_mcm_id, mrsd_mrsh_id from mrdt_report_section_detail", strConnection);
+                                                "mrsd_visible as Visible, mrsd_xml_json_key_name, mrsd_id, mrsd_mcm_id, mrsd_mrsh_id from mrdt_report_section_detail where 1=0", strConnection);
                     System.Data.SqlClient.SqlCommandBuilder cmdBuilder = new System.Data.SqlClient.SqlCommandBuilder(dataAdapter);
                     dataAdapter.Fill(dtRptDtl);
                     dataAdapter.UpdateCommand = cmdBuilder.GetUpdateCommand();
@@ -202,6 +202,7 @@ namespace Calleria.MRDT
         /// </summary>
         private void ReportListStatusChanged()
         {
+            if (dgv_ColumnSetting.CurrentRow == null) { return; }
             if (Convert.ToBoolean(dgv_ColumnSetting.CurrentRow.Cells["Visible"].Value.ToString()))
                 dgv_ColumnSetting.CurrentRow.Cells["Visible"].Value = false;
             else
