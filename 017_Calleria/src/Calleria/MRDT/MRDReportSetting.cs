@@ -87,6 +87,11 @@ namespace Calleria.MRDT
 
             // This chains to loadReportDetails, so picking a company refreshes both the report
             // list and the field grid.
+            if (cb_ReportName.Items.Count == 0)
+            {
+                lv_ReportSetting.Items.Clear();
+                return;
+            }
             cb_ReportName.SelectedIndex = 0;
             cb_ReportName_SelectedIndexChanged(cb_ReportName, new EventArgs());
         }
