@@ -302,7 +302,7 @@ namespace Calleria.MRDT
                 foreach (DataRow dr in drsMfr)
                 {
                     ListViewItem lvi = new ListViewItem(new string[] { dr["mfr_name"].ToString(), dr["mfr_code"].ToString() });
-                    ListViewItem lviGet = lv_MfrSelected.FindItemWithText(lvi.Text);
+                    ListViewItem lviGet = findSelectedMfr(lvi.Text);
 
                     if (lviGet != null)
                     {
@@ -346,6 +346,18 @@ namespace Calleria.MRDT
             }
         }
 
+        private ListViewItem findSelectedMfr(string text)
+        {
+            foreach (ListViewItem item in lv_MfrSelected.Items)
+            {
+                if (item.Text.Equals(text))
+                {
+                    return item;
+                }
+            }
+            return null;
+        }
+
         void txt_MfrSearch_TextChanged(object sender, EventArgs e)
         {
             try
@@ -383,7 +395,7 @@ namespace Calleria.MRDT
 
                 if (!e.Item.Checked)
                 {
-                    ListViewItem lvi = lv_MfrSelected.FindItemWithText(e.Item.Text);
+                    ListViewItem lvi = findSelectedMfr(e.Item.Text);
                     if (lvi != null)
                     {
                         lvi.Remove();
@@ -452,7 +464,7 @@ namespace Calleria.MRDT
                     DataRowView drv = (DataRowView)cb_MfrGroupList.SelectedItem;
                     txt_Group.Text = "";
                     but_AddUpdateGroup.Text = "Create Group";
-                    bool alwaysSelectStatus = drv["mmm_selection_type"].ToString().Equals("1") ? true : false;
+                    bool alwaysSelectStatus = drv["mmm_selection_type"].ToString().Equals(bool.TrueString) ? true : false;
                     chk_AlwaysGetInMFRList.Checked = false;
                     if (!(drv["mmm_id"].ToString().Equals("0")))
                     {
@@ -681,6 +693,10 @@ namespace Calleria.MRDT
 
         void ReportListStatusChanged()
         {
+            if (dgv_ReportList.CurrentRow == null)
+            {
+                return;
+            }
             if (dgv_ReportList.CurrentRow.Cells["status"].Value == null)
             {
                 dgv_ReportList.CurrentRow.Cells["status"].Value = true;
@@ -1023,6 +1039,10 @@ namespace Calleria.MRDT
                             DataTable dtSection = SQLDT.dataTable("select mrsh_id, mrsh_mcm_id, mrsh_section, mrsh_row_order, mrsh_execute_type, mrsh_execute_name, mrsh_arg_name_for_code_variable from mrdt_report_section_head where mrsh_mcm_id=" + _mcm_id + " and mrsh_mrn_id=" + dr.Cells["mrn_id"].Value.ToString() + " order by mrsh_row_order", SQLConnection.getServerConnection(500),500);
                             DataTable dtSectionDetails = SQLDT.dataTable("select mrsd_id, mrsd_mcm_id, mrsd_mrsh_id, mrsd_caption, mrsd_fieldname, mrsd_fieldname_type, mrsd_length, mrsd_datatype, mrsd_format, mrsd_col_order, mrsd_one_time_excute_value, mrsd_xml_json_key_name from mrdt_report_section_detail where mrsd_visible=1 and mrsd_mcm_id=" + _mcm_id + " order by mrsd_mrsh_id,mrsd_col_order", SQLConnection.getServerConnection(500),500);
 
+                            if (excel != null)
+                            {
+                                excel.exitExcel();
+                            }
                             excel = new ExcelUtlity();
                             if (ProcessType.excel.Equals(processType))
                             {
@@ -1061,20 +1081,31 @@ namespace Calleria.MRDT
                                 {
                                     SqlCommand sqlcmd = new SqlCommand();
                                     SqlConnection connection = SQLConnection.Open(SQLConnection.getServerConnection(5000));
-                                    sqlcmd.Connection = connection;
-                                    sqlcmd.CommandTimeout = 0;
-                                    sqlcmd.CommandText = drSection_mrsh_execute_name;
+                                    try
+                                    {
+                                        sqlcmd.Connection = connection;
+                                        sqlcmd.CommandTimeout = 0;
+                                        sqlcmd.CommandText = drSection_mrsh_execute_name;
 
-                                    if (drSection_mrsh_execute_type.ToLower().Equals("usp"))
-                                    {
-                                        sqlcmd.CommandType = CommandType.StoredProcedure;
-                                        sqlCommandAddParameters(_cmp_id, _mcm_id, _tranYear, _dateRangeFromDate, _dateRangeToDate, _mfrCode, _mkws_id, drSection_mrsh_arg_name_for_code_variable, sqlcmd);
+                                        if (drSection_mrsh_execute_type.ToLower().Equals("usp"))
+                                        {
+                                            sqlcmd.CommandType = CommandType.StoredProcedure;
+                                            sqlCommandAddParameters(_cmp_id, _mcm_id, _tranYear, _dateRangeFromDate, _dateRangeToDate, _mfrCode, _mkws_id, drSection_mrsh_arg_name_for_code_variable, sqlcmd);
+                                        }
+                                        else if (drSection_mrsh_execute_type.ToLower().Equals("uvw"))
+                                        {
+                                            sqlcmd.CommandType = CommandType.Text;
+                                        }
+                                        using (SqlDataReader reader = sqlcmd.ExecuteReader())
+                                        {
+                                            dtResult.Load(reader);
+                                        }
                                     }
-                                    else if (drSection_mrsh_execute_type.ToLower().Equals("uvw"))
+                                    finally
                                     {
-                                        sqlcmd.CommandType = CommandType.Text;
+                                        sqlcmd.Dispose();
+                                        connection.Dispose();
                                     }
-                                    dtResult.Load(sqlcmd.ExecuteReader());
                                 }
 
                                 DataRow[] dr_mrd_clm = dtSectionDetails.Select("mrsd_mrsh_id=" + drSection_mrsh_id, " mrsd_mrsh_id,mrsd_col_order");
