@@ -951,7 +951,7 @@ namespace Calleria.Activation
                     string pingStatus = Calleria.Tools.Common.systemAPI.PingStatus(aar.IP);
                     if (!pingStatus.Equals("No reply"))
                     {
-                        System.Net.Sockets.Socket socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetworkV6, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
+                        System.Net.Sockets.Socket socket = new System.Net.Sockets.Socket(IP_addr.AddressFamily, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
                         socket.Connect(IP_addr, aar.PORT);
                         portOpened = socket.Connected;
                         socket.Close();
