@@ -196,7 +196,7 @@ namespace Calleria.DataSync
                                 }
                                 else
                                 {
-                                    jsonColValue = dr_data[responceDataKeyname].ToString();
+                                    jsonColValue = ifEmptyDefaultValue;
                                 }
                                 dr_data[fieldName] = jsonColValue;
                             }
