@@ -464,7 +464,7 @@ namespace Calleria.DataSync
                     DataTable dtRegister = new DataTable();
                     if (executeRegisterProcess)
                     {
-                        dtRegister = reRegister(apiId, apiName, removeSpecialLettersCollections);
+                        dtRegister = reRegister(apiId, apiName, removeSpecialLettersCollections) ?? new DataTable();
                     }
 
                     //argument
@@ -805,7 +805,7 @@ namespace Calleria.DataSync
                                     if (headCaptionWhereCondition.Length > 0) { headCaptionWhereCondition += " and "; }
                                     // The child rows for one heading are filtered by matching
                                     // every heading column as a quoted string value.
-                                    headCaptionWhereCondition += dc.ColumnName + "='" + dr[dc.ColumnName].ToString() + "'";
+                                    headCaptionWhereCondition += dc.ColumnName + "='" + dr[dc.ColumnName].ToString().Replace("'", "''") + "'";
                                 }
 
                                 //Create Heading JSON
@@ -923,7 +923,7 @@ namespace Calleria.DataSync
                                 // fresh registration values.
                                 if (executeRegisterProcess)
                                 {
-                                    dtRegister = reRegister(apiId, apiName, removeSpecialLettersCollections);
+                                    dtRegister = reRegister(apiId, apiName, removeSpecialLettersCollections) ?? new DataTable();
                                 }
                                 string returnUrlArgument = "";
                                 //Argument Check
