@@ -164,8 +164,8 @@ namespace Calleria.DataSync
                     string Dsfl_destination_fieldname = dataSyncFieldList.get(dt_DataSync_Field_List_dstl, dataSyncFieldList.getFieldName.destination);
                     List<string> PKFieldValueCollection = new List<string>();
                     // Each entry is a where clause covering one batch of key values, for example
-                    // "Id in (1,2,3)". Rows left over after the last full batch produce no entry,
-                    // so they wait for a later run.
+                    // "Id in (1,2,3)". Rows left over after the last full batch get an entry of
+                    // their own.
                     PKFieldValueCollection = getPrimaryKeyFieldValueCollection(dt_Source, Dstl_Both_UniqueValue_Fieldname, everySyncOutBoundGetRecordCount);
                     // Delete-and-insert still needs one pass through the loop. "0" as the whole
                     // where clause is false in SQL Server, so this pass reads no destination rows.
@@ -196,9 +196,10 @@ namespace Calleria.DataSync
                         DataTable dtFilter_Dt_Destination_FilterData;
                         if (Dstl_Sync_DeleteAndInsert)
                         {
-                            // Delete-and-insert uses the whole source batch, because "0" cannot be
-                            // used as a DataTable filter.
-                            dtFilter_Dt_Destination_FilterData = dt_source_convert;
+                            // Delete-and-insert takes a copy of the whole source when the clause is
+                            // "0", because "0" cannot be used as a DataTable filter. Otherwise it
+                            // takes only this batch's rows.
+                            dtFilter_Dt_Destination_FilterData = PKFieldValueCollection[p].Equals("0") ? dt_source_convert.Copy() : dt_source_convert.Select(PKFieldValueCollection[p]).CopyToDataTable();
                         }
                         else
                         {
@@ -275,9 +276,9 @@ namespace Calleria.DataSync
                         catch (Exception ex)
                         {
                             // Except throws when the destination holds deleted rows. In the delete
-                            // modes every source row then counts as pending. The check relies on
-                            // the exact wording of the framework's message.
-                            if (ex.Message.Equals("The DataRowComparer does not work with DataRows that have been deleted since it only compares current values."))
+                            // modes every source row then counts as pending. The check looks for
+                            // deleted rows in the destination table.
+                            if (dtFilter_Source_Data.AsEnumerable().Any(r => r.RowState == DataRowState.Deleted))
                             {
                                 dtCheckingDataPending = dtFilter_Dt_Destination_FilterData.Copy();
                             }
@@ -620,7 +621,7 @@ namespace Calleria.DataSync
         /// <summary>
         /// Groups the source rows into batches of everySyncOutBoundGetRecordCount. Each batch
         /// becomes one clause per key field, such as "Id in (1,2) and Code in ('A','B')". With a
-        /// composite key, the in-lists match any combination of values, not only the exact pairs.
+        /// composite key, the in-lists are narrowed by an " or " list of the exact pairs.
         /// </summary>
         private static List<string> getPrimaryKeyFieldValueCollection(DataTable dt, string primaryKeyFieldName, int everySyncOutBoundGetRecordCount)
         {
@@ -650,13 +651,14 @@ namespace Calleria.DataSync
             int primaryKeyMaxCount = dt.Rows.Count;
             if (primaryKeyMaxCount > everySyncOutBoundGetRecordCount) primaryKeyMaxCount = everySyncOutBoundGetRecordCount;
             int i_ts = 0;
-            string pkfn_ts = "", pkfv_ts = "", pkscol_ts = "", pkvac_ts = "";
+            string pkfn_ts = "", pkfv_ts = "", pkscol_ts = "", pkvac_ts = "", pkrows_ts = "";
             foreach (DataRow dsRow in dt.Rows)
             {
                 pkfn_ts = "";
                 pkfv_ts = "";
                 pkscol_ts = "";
                 pkvac_ts = "";
+                string pkrow_ts = "";
 
                 i_ts += 1;
                 foreach (DataRow dr_ts in dtPK.Rows)
@@ -671,14 +673,16 @@ namespace Calleria.DataSync
                     string keyValue = dsRow[pkfn_ts].ToString();
                     if (pkscol_ts.Length > 0) { keyValue = keyValue.Replace("'", "''"); }
                     pkfv_ts += pkscol_ts + keyValue + pkscol_ts;
+                    pkrow_ts += (pkrow_ts.Length > 0 ? " and " : "") + pkfn_ts + "=" + pkscol_ts + keyValue + pkscol_ts;
                     dr_ts["FieldValues"] = pkfv_ts;
                     dr_ts.AcceptChanges();
                 }
 
-                // An entry is added only when a batch is full or equals the row count. With 250
-                // rows and a size of 100, this gives 2 entries, and the last 50 rows wait for a
-                // later run.
-                if (i_ts == primaryKeyMaxCount)
+                pkrows_ts += (pkrows_ts.Length > 0 ? " or " : "") + "(" + pkrow_ts + ")";
+
+                // An entry is added when a batch is full or the last row is reached. With 250
+                // rows and a size of 100, this gives 3 entries.
+                if (i_ts == primaryKeyMaxCount || dsRow == dt.Rows[dt.Rows.Count - 1])
                 {
                     foreach (DataRow dr_ts in dtPK.Rows)
                     {
@@ -687,8 +691,10 @@ namespace Calleria.DataSync
                         if (pkvac_ts.Length > 0) { pkvac_ts += " and "; }
                         pkvac_ts += pkfn_ts + " in (" + pkfv_ts + ")";
                     }
+                    if (dtPK.Rows.Count > 1) { pkvac_ts += " and (" + pkrows_ts + ")"; }
                     primaryKeyValueCollection.Add(pkvac_ts);
                     i_ts = 0;
+                    pkrows_ts = "";
                     foreach (DataRow dr_ts in dtPK.Rows)
                     {
                         dr_ts["FieldValues"] = "";
