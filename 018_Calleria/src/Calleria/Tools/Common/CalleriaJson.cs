@@ -40,14 +40,19 @@ namespace Calleria.Tools.Common
                     var jsonObject = jsonResult.Deserialize<Dictionary<string, object>>(group.ToString());
                     foreach (var child in jsonObject)
                     {
+                        if (child.Value != null && headerPrimaryKeyName.ToLower().Trim().Equals(child.Key.ToLower().Trim()))
+                        { LinkId = child.Value.ToString(); }
+                    }
+                    foreach (var child in jsonObject)
+                    {
                         string childName = child.Key.ToString();
                         ArrayList arJson = null;
                         if (child.Value != null)
                         {
 
                             // Key names match ignoring case and surrounding spaces; the link value
-                            // is taken only if the key comes before the child arrays in the
-                            // object.
+                            // is also read before the loop, so it is taken wherever the key
+                            // appears in the object.
                             if (headerPrimaryKeyName.ToLower().Trim().Equals(childName.ToLower().Trim()))                            
                             {
                                 LinkId = child.Value.ToString();
@@ -76,7 +81,10 @@ namespace Calleria.Tools.Common
                                 TempData.Columns.Add("EmptyDataFound", typeof(Boolean));
 
                                 // Linkid Add
-                                TempData.Columns.Add(headerPrimaryKeyName, typeof(string));
+                                if (!TempData.Columns.Contains(headerPrimaryKeyName))
+                                {
+                                    TempData.Columns.Add(headerPrimaryKeyName, typeof(string));
+                                }
 
                                 if (LinkId.Trim().Length > 0)
                                 {
@@ -177,9 +185,9 @@ namespace Calleria.Tools.Common
                 JToken jsonToken = JToken.Parse(jsonString);
                 if (jsonToken.Type == JTokenType.Object)
                 {
-                    // For an object, only its first property is wrapped in an array before
-                    // conversion.
-                    jsonToken = new JArray(jsonToken.First);
+                    // An object is wrapped in an array before conversion, so it becomes a
+                    // single row.
+                    jsonToken = new JArray(jsonToken);
 
                 }
                 //Convert JSon to DataTable
