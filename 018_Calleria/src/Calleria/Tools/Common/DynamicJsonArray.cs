@@ -27,9 +27,9 @@ namespace Calleria.Tools.Common
                 jsonData = "{ \"data\":" + jsonData + "}";
             }
             JObject jObject = JObject.Parse(jsonData);
-            // Only the first array found in document order is converted; First throws when the
-            // JSON holds no array.
-            JToken token = jObject.Descendants().Where(d => d is JArray).First();
+            // Only the first array found in document order is converted; JSON that holds no
+            // array becomes a single row.
+            JToken token = jObject.Descendants().Where(d => d is JArray).FirstOrDefault() ?? new JArray(jObject);
 
             // Separate those fields that are JValue and those which are JArray
             JArray jArray = new JArray();
@@ -37,6 +37,8 @@ namespace Calleria.Tools.Common
             foreach (JObject jO in token.Children<JObject>())
             {
                 JObject tempObject = new JObject();
+                JArray rowNested = null;
+                string rowNestedName = null;
 
                 foreach (JProperty jP in jO.Properties())
                 {
@@ -46,13 +48,22 @@ namespace Calleria.Tools.Common
                     }
                     else if (jP.Value is JArray)
                     {
-                        // Nested arrays are collected across all rows in row order, so index i
-                        // belongs to the parent row with LinkID i+1, provided each row holds
-                        // exactly one nested array.
-                        nestedArray.Add(new Tuple<string, object>(jP.Name, jP.Value));                       
+                        // Nested arrays of one row are combined into a single entry, so index i
+                        // belongs to the parent row with LinkID i+1.
+                        if (rowNested == null)
+                        {
+                            rowNested = new JArray();
+                            rowNestedName = jP.Name;
+                        }
+                        foreach (JToken item in (JArray)jP.Value)
+                        {
+                            rowNested.Add(item);
+                        }
                     }
                 }
 
+                // Every row adds one entry, null when it holds no nested array.
+                nestedArray.Add(new Tuple<string, object>(rowNestedName, rowNested));
                 jArray.Add(tempObject);
             }// Seperated Group Created Over
             
@@ -109,12 +120,16 @@ namespace Calleria.Tools.Common
             dtManager.Add(dtParent.Item1);
 
 
-            if (dtParent.Item2.Count > 0)
+            if (dtParent.Item2.Any(n => n.Item2 != null))
             {
                 DataTable dtConvertNested = null;
                 foreach (DataRow dr in dtParent.Item1.Rows)                
                 {                    
                     Int32 linkIDVal = Convert.ToInt32(dr["LinkId"].ToString());
+                    if (dtParent.Item2[linkIDVal - 1].Item2 == null)
+                    {
+                        continue;
+                    }
                     // LinkID minus one indexes the nested list, e.g. the row with LinkID 2 reads
                     // the array at index 1.
                     string convert = "{ \"data\":" + dtParent.Item2[linkIDVal - 1].Item2.ToString() + "}";                    
