@@ -11,7 +11,7 @@ using ZXing.QrCode.Internal;
 
 namespace AxCyriTra
 {
-    public class AxRenlaLia
+    public class AxRenlaLia : IDisposable
     {
         // Dots per inch of the picture; the control drew at screen resolution.
         private const float Dpi = 96f;
@@ -29,6 +29,11 @@ namespace AxCyriTra
 
         /// <summary>The ActiveX control needed its window before use; nothing to create here.</summary>
         public void CreateControl()
+        {
+        }
+
+        /// <summary>The control (an AxHost) released its window and COM object here; nothing to release.</summary>
+        public void Dispose()
         {
         }
 

@@ -60,12 +60,13 @@ namespace Calleria.PrintDesign
         /// <param name="data">Print for Data</param>
         public SetPrintDesignBarcodeSettingVariables(DataRow dr, string data)
         {
+            AxRenlaLia objBarcode = null;
             try
             {
                 // The ActiveX wrapper cannot be used until CreateControl runs further down. Any
                 // property set before that call may be lost, so the column reads come first and
                 // configuration comes after.
-                AxRenlaLia objBarcode = new AxRenlaLia();
+                objBarcode = new AxRenlaLia();
                 string barcodeType = dr["pdbs_type"].ToString();
                 string QRSize = dr["pdbs_qr_size"].ToString();
                 // Convert.ToSingle parses using the current culture. A stored "0.33" can fail or
@@ -322,6 +323,13 @@ namespace Calleria.PrintDesign
             {
                 // Rethrowing with throw ex resets the stack trace to this line.
                 throw ex;
+            }
+            finally
+            {
+                if (objBarcode != null)
+                {
+                    objBarcode.Dispose();
+                }
             }
         }
         
