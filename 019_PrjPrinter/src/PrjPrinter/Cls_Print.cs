@@ -209,7 +209,7 @@ namespace PrjPrinter
                 Ackwidth = Convert.ToInt32(GetPixelValue(double.Parse(dr["PPH_AckWidth"].ToString())));
                 // Line height is fixed at 4.3 mm whatever the profile says: 4.3 / 0.2646 ≈ 16.25,
                 // which rounds to 16 px.
-                lineheight = Convert.ToInt32(GetPixelValue(double.Parse(("4.3").ToString())));
+                lineheight = Convert.ToInt32(GetPixelValue(double.Parse(("4.3").ToString(), System.Globalization.CultureInfo.InvariantCulture)));
                 PrintType = Convert.ToInt32(dr["PPH_printerType"].ToString());
                 Printwin = Convert.ToInt32(dr["PPH_WinPrint"].ToString());
                 // PrinterName is the one stored on the profile; GetPrnHeader also returns the
