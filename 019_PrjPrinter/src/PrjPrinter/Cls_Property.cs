@@ -293,10 +293,11 @@ namespace PrjPrinter
                     IntXpos = GetMMValue(value.Left);
                     IntYpos = GetMMValue(value.Top);
                     // Because ObjCurrent is already set, each value that differs from the previous
-                    // element fires its setter, which writes it back and saves again.
+                    // element fires its setter, which writes it back and saves again. The max length
+                    // is copied to its field directly so the element's width is kept.
                     Intwidth = value.Width;
                     IntHeight = value.Height;
-                    IntchrLenght = value.Length;
+                    _IntchrLenght = value.Length;
                     decimalvalue = value.NumFormat;
                     Inputtext = value.Text;
                     StrSkipPrint = value.SkipPrint;
