@@ -382,9 +382,9 @@ namespace PrjPrinter
                 string outPath = Strpath;
                 if (string.IsNullOrEmpty(StrfName))
                 {
-                    // Without an explicit name, the file is named after the combo text, which is
-                    // not sanitised, unlike the backup name.
-                    fname = outPath + "//" + CmbProfile.Text + ".xml";
+                    // Without an explicit name, the file is named after the combo text, with
+                    // characters not allowed in file names removed.
+                    fname = outPath + "//" + string.Concat(CmbProfile.Text.Split(Path.GetInvalidFileNameChars())) + ".xml";
                 }
                 else
                 {
@@ -487,7 +487,10 @@ namespace PrjPrinter
 
         private void editProfileToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ShowDialog();
+            if (!Visible)
+            {
+                ShowDialog();
+            }
         }
 
         /// <summary>
