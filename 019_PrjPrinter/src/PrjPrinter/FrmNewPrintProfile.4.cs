@@ -142,7 +142,14 @@ namespace PrjPrinter
             Objlab.Section = section;
             Objlab.SkipPrint = "0";
             Objlab.FrontSpace = 0;
-            Objlab.BringToFront();
+            if (dtControl.Rows[0][0].ToString() == "Box" || dtControl.Rows[0][0].ToString() == "Summary")
+            {
+                Objlab.SendToBack();
+            }
+            else
+            {
+                Objlab.BringToFront();
+            }
 
             if (dtControl.Rows[0][0].ToString() == "Field")
             {
@@ -729,6 +736,8 @@ namespace PrjPrinter
         #endregion
 
         #region TextDocprint
+        private int printedLines = 0;
+
         private void PrntDocprint_PrintPage(object sender, PrintPageEventArgs e)
         {
             Font Font = new Font("Arial", 10);
@@ -750,6 +759,10 @@ namespace PrjPrinter
             // The number of lines per page comes from the margin height. For example, a 900 px
             // margin area with a 15 px line height gives 60 lines.
             LinesPerPage = e.MarginBounds.Height / Font.GetHeight(e.Graphics);
+            count = 0;
+            for (int skip = 0; skip < printedLines && objectReader.ReadLine() != null; skip++)
+            {
+            }
 
             while (count < LinesPerPage && ((Line = objectReader.ReadLine()) != null))
             {
@@ -759,6 +772,7 @@ namespace PrjPrinter
                 e.Graphics.DrawString(Line, Font, System.Drawing.Brushes.Black, leftMargin, YPosition, new StringFormat());
 
                 count++;
+                printedLines++;
             }
             objectReader.Close();
             // A non-null last line means the page filled before the file ended, so another page is
@@ -770,6 +784,7 @@ namespace PrjPrinter
             else
             {
                 e.HasMorePages = false;
+                printedLines = 0;
             }
 
         }
