@@ -550,12 +550,20 @@ namespace PrjPrinter
               
                string filename = openFileDialog1.FileName.ToString();
                  DataSet openxml = new DataSet();
-                 openxml.ReadXml(filename);
+                 try
+                 {
+                     openxml.ReadXml(filename);
+                 }
+                 catch (Exception)
+                 {
+                     MessageBox.Show("Select The Valid  Profile");
+                     return;
+                 }
 
                  // A valid profile file must have Prnt_Header as its first table and Prnt_Details
-                 // as its second; any other layout is rejected. A file with fewer than two tables
-                 // throws when Tables[1] is read, because nothing guards it.
-                 if (openxml.Tables[0].TableName == "Prnt_Header" && openxml.Tables[1].TableName == "Prnt_Details")
+                 // as its second; any other layout, or a file with fewer than two tables, is
+                 // rejected.
+                 if (openxml.Tables.Count >= 2 && openxml.Tables[0].TableName == "Prnt_Header" && openxml.Tables[1].TableName == "Prnt_Details")
                  {
                      // Header rows and detail rows are passed separately so the header fields and
                      // the field placements are loaded together.
@@ -595,9 +603,15 @@ namespace PrjPrinter
 
         private void toolStripButton1_Click(object sender, EventArgs e)
         {
-            // The bill number is neither checked nor validated here; a sequence number of 0 is
-            // passed straight to Savepdf.
-            int IntPrintSeqno = objprint.GetSeqno(System.Convert.ToInt32(TSTSeqno.Text.ToString()), this.strPrintFor);
+            // A bill number that is not numeric, or has no matching bill, gets the message instead
+            // of being passed to Savepdf.
+            int IntPrintSeqno = objprint.GetSeqno(CommonUtil.ConvertToInt(TSTSeqno.Text.ToString()), this.strPrintFor);
+            if (IntPrintSeqno == 0)
+            {
+                MessageBox.Show("Enter the Valid Bill No");
+                TSTSeqno.Focus();
+                return;
+            }
             Savepdf(IntProfileID, IntPrintSeqno, strPrintFor, GarreDor.Common.GlobalVariables.companyCode, GarreDor.Common.GlobalVariables.TranYear, true, "", "", "");
         }
 
@@ -619,11 +633,11 @@ namespace PrjPrinter
 
         private void TSBFieldSelect_Click_1(object sender, EventArgs e)
         {
-            // Unlike the print button, Convert.ToInt32 is used here, so text that is not a number
-            // throws instead of showing the message.
-            if (!String.IsNullOrEmpty(TSTSeqno.Text) && System.Convert.ToInt32(TSTSeqno.Text.ToString()) != 0)
+            // As with the print button, ConvertToInt is used here, so text that is not a number
+            // gets the message instead of an exception.
+            if (!String.IsNullOrEmpty(TSTSeqno.Text) && CommonUtil.ConvertToInt(TSTSeqno.Text.ToString()) != 0)
             {
-                int s = objprint.GetSeqno(System.Convert.ToInt32(TSTSeqno.Text.ToString()), this.strPrintFor);
+                int s = objprint.GetSeqno(CommonUtil.ConvertToInt(TSTSeqno.Text.ToString()), this.strPrintFor);
                 if (s != 0)
                 {
                     DisplayInvoice(IntProfileID, s, strPrintFor, GarreDor.Common.GlobalVariables.companyCode, GarreDor.Common.GlobalVariables.TranYear, 1, "", "", false, "", 0, 0, 0);
