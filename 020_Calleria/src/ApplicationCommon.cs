@@ -132,9 +132,10 @@ namespace Calleria
                             sb_log.AppendLine(Environment.NewLine + "Status update backup setting table");
                             
                             string backupLogMessage="MelteLor backup taken save in backup folder.";
+                            string registryBackupFilePath = File.Exists(zipDBBackupFilePath) ? zipDBBackupFilePath : out_dbBackupFilePath;
                             query = "update database_backup_system_registry set dbsr_backup_ts=getdate(), dbsr_backup_log='" + backupLogMessage + "', "
-                                    + "dbsr_backup_file_in_server_location='" + out_dbBackupFilePath.Replace("'", "''") + "', "
-                                    + "dbsr_backup_download_ts=getdate(), dbsr_backup_download_location='" + out_dbBackupFilePath.Replace("'", "''") + "', dbsr_backup_download_log='"+backupLogMessage+"' where dbsr_system_id='" + systemID.Replace("'", "''") + "'";
+                                    + "dbsr_backup_file_in_server_location='" + registryBackupFilePath.Replace("'", "''") + "', "
+                                    + "dbsr_backup_download_ts=getdate(), dbsr_backup_download_location='" + registryBackupFilePath.Replace("'", "''") + "', dbsr_backup_download_log='"+backupLogMessage+"' where dbsr_system_id='" + systemID.Replace("'", "''") + "'";
                             SQLCMD.executeNonQuery(query, SQLConnection.getServerConnection(500, ""), 500);
                             sb_log.AppendLine(Environment.NewLine + "Status update backup system registry setting");
                             #endregion "Update to table"
@@ -266,6 +267,10 @@ namespace Calleria
                             {
                                 throw new Exception("The selected file extension is not for \"MDF/LDF\".");
                             }
+                            if (!mdf_fullpath.Equals(""))
+                                l_fi.Add(new FileInfo(mdf_fullpath));
+                            if (!ldf_fullpath.Equals(""))
+                                l_fi.Add(new FileInfo(ldf_fullpath));
                         }
                     }
                     return l_fi;
