@@ -26,8 +26,8 @@ namespace Calleria.DataSync
             if (dtData.TableName == null) { dtData.TableName = "xmlData"; }
             if (dtData.TableName.Equals("")) { dtData.TableName = "xmlData"; }
             MemoryStream ms = new MemoryStream();
-            // Passing true writes the schema inline, so XMLDataToDataTable can read the column
-            // types back.
+            // Passing true writes the hierarchy without a schema; the XML stored by the sync keeps
+            // this form, so its readers take every column back as text.
             dtData.WriteXml(ms, true);
             ms.Seek(0, SeekOrigin.Begin);
             StreamReader reader = new StreamReader(ms);
@@ -528,6 +528,11 @@ namespace Calleria.DataSync
                     }
                 }
                 DataRow headerDataRow = listDataTable[0].NewRow();
+                foreach (KeyValuePair<string, object> keyItem in objDictionary)
+                {
+                    if (headerPrimaryKeyName.ToLower().Trim().Equals(keyItem.Key.ToLower().Trim()))
+                    { headerKeyValue = keyItem.Value.ToString(); }
+                }
 
                 //Convert Header Data with Details
                 foreach (KeyValuePair<string, object> items in objDictionary)
