@@ -40,11 +40,11 @@ namespace Calleria.DataSync
                 foreach (Tuple<string, string> tpl in RequestHeaders)
                 {
                     if (tpl.Item1.Trim().ToLower().Equals("Content-type".ToLower()))
-                    { isContentTypeAdded = true; }
+                    { isContentTypeAdded = true; webRequest.ContentType = tpl.Item2; }
                     // Headers.Add throws for restricted headers such as Content-Type on
-                    // HttpWebRequest, so supplying Content-type here fails before the request is
-                    // sent.
-                    webRequest.Headers.Add(tpl.Item1, tpl.Item2);
+                    // HttpWebRequest, so Content-type is set through the ContentType property
+                    // instead.
+                    else webRequest.Headers.Add(tpl.Item1, tpl.Item2);
                 }
             }
             if (!isContentTypeAdded)
@@ -68,10 +68,10 @@ namespace Calleria.DataSync
 
             if (conType == contentType.XML)
             {
-                // Apostrophes are escaped before ampersands, so "&apos;" becomes "&amp;apos;".
+                // Ampersands are escaped before apostrophes, so "&apos;" is not escaped again.
                 // Changing this order changes the output.
-                postData = postData.Replace("'", "&apos;");
                 postData = postData.Replace("&", "&amp;");
+                postData = postData.Replace("'", "&apos;");
             }
 
             // With an empty body, no method is set, so the request goes as the default GET.
@@ -132,8 +132,8 @@ namespace Calleria.DataSync
                 foreach (Tuple<string, string> tpl in RequestHeaders)
                 {
                     if (tpl.Item1.Trim().ToLower().Equals("Content-type".ToLower()))
-                    { isContentTypeAdded = true; }
-                    webRequest.Headers.Add(tpl.Item1, tpl.Item2);
+                    { isContentTypeAdded = true; webRequest.ContentType = tpl.Item2; }
+                    else webRequest.Headers.Add(tpl.Item1, tpl.Item2);
                 }
             }
             if (!isContentTypeAdded)
@@ -157,8 +157,8 @@ namespace Calleria.DataSync
 
             if (conType == contentType.XML)
             {
-                postData = postData.Replace("'", "&apos;");
                 postData = postData.Replace("&", "&amp;");
+                postData = postData.Replace("'", "&apos;");
             }
 
             webRequest.Method = requestMethod.Equals(RequestMethod.Post) ? "POST" : "GET";
@@ -222,8 +222,8 @@ namespace Calleria.DataSync
 
             if (conType == contentType.XML)
             {
-                postContent = postContent.Replace("'", "&apos;");
                 postContent = postContent.Replace("&", "&amp;");
+                postContent = postContent.Replace("'", "&apos;");
             }
 
             if (argumentData.Trim().Length > 0)
