@@ -103,7 +103,7 @@ namespace Calleria.HQOutletDataSyncService
                                     while (true)
                                     {
                                         string v_selectScript = "select top " + bs.hods_datasync_max_records_count + " " + v_fields + ", (" + v_timestamp_column + "+0) as timestampvalue from " + v_table_name + v_hodh_join_query_script + " where  (" + v_timestamp_column + "+0)>" + v_hodh_last_send_timestamp_value +
-                                        (v_hodh_post_method_table_where_condition.Trim().Length > 0 ? " and " : "") + v_hodh_post_method_table_where_condition;
+                                        (v_hodh_post_method_table_where_condition.Trim().Length > 0 ? " and " : "") + v_hodh_post_method_table_where_condition + " order by (" + v_timestamp_column + "+0)";
                                         DataTable v_dt6 = SQLDT.dataTable(v_selectScript, SQLConnection.getServerConnection(500));
                                         Int64 v_minvalue_of_timestampvalue = 0;
                                         Int64 v_maxvalue_of_timestampvalue = 0;
@@ -196,7 +196,7 @@ namespace Calleria.HQOutletDataSyncService
                                             {
                                                 if (bs.hodh_id > 0)
                                                 {
-                                                    if (data_save_count.Equals(0))
+                                                    if (data_save_count > 0)
                                                         throw new Exception("HQOutletDataSyncSaveRecivedData Log write from HQOutletDataSyncProcess" + System.Environment.NewLine + "Table name : " + v_table_name + ". URL : " + v_url + "/" + v_url_argument + System.Environment.NewLine + "Responce Json Data : " + v_result + System.Environment.NewLine + "Responce Exception : " + v_Exception + System.Environment.NewLine + "Exception " + ex.Message);
                                                 }
                                                 else
@@ -337,7 +337,7 @@ namespace Calleria.HQOutletDataSyncService
                     }
 
                     v_linenumber = 11;
-                    DataTable v_dt7 = SQLDT.dataTable("select hodsec_exclude_statement, stuff((select distinct ', ' + hodsec_field_name  from hq_outlet_data_sync_exclude_column where hodsec_hodh_id=" + hodh_id + " for xml path('')),1,1,'') as hodsec_field_name from hq_outlet_data_sync_exclude_column group by hodsec_exclude_statement", SQLConnection.getServerConnection(500));
+                    DataTable v_dt7 = SQLDT.dataTable("select hodsec_exclude_statement, stuff((select distinct ', ' + hodsec_field_name  from hq_outlet_data_sync_exclude_column where hodsec_hodh_id=" + hodh_id + " and hodsec_exclude_statement=o.hodsec_exclude_statement for xml path('')),1,1,'') as hodsec_field_name from hq_outlet_data_sync_exclude_column o where o.hodsec_hodh_id=" + hodh_id + " group by o.hodsec_exclude_statement", SQLConnection.getServerConnection(500));
                     v_linenumber = 12;
                     List<Tuple<string, List<Tuple<string, object>>>> recordToUpdate = HQOutletDatasyncCommon.SplitUpdateInsertDataTable(ref v_dt6, ref v_dt4, ref v_cust_split_fields, ref v_dt7);
                     v_linenumber = 13;
