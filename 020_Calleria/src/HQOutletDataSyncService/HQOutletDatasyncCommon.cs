@@ -37,15 +37,15 @@ namespace Calleria.HQOutletDataSyncService
                 }
                 string str4 = "";
                 string str5 = "";
-                // Only the last exclude row of each kind is kept; "B" counts for both update and
-                // insert, because both string tests contain it.
+                // The field names of every exclude row of each kind are kept; "B" counts for both
+                // update and insert, because both string tests contain it.
                 foreach (DataRow row2 in dtExcludeColumn.Rows)
                 {
                     string str3 = row2["hodsec_exclude_statement"].ToString();
                     if ("B,U".Contains(str3))
-                        str4 = row2["hodsec_field_name"].ToString();
-                    else if ("B,I".Contains(str3))
-                        str5 = row2["hodsec_field_name"].ToString();
+                        str4 += "," + row2["hodsec_field_name"].ToString();
+                    if ("B,I".Contains(str3))
+                        str5 += "," + row2["hodsec_field_name"].ToString();
                 }
                 DataRow[] dataRowArray = FromDatabaseDataTable.Select(str1, str2);
                 if (dataRowArray.Length != 0)
