@@ -16,13 +16,13 @@ namespace Calleria
                     string type = typeName.ToLower();
                     DataColumn dc = new DataColumn();
                     if (type.Equals("image"))
-                        dc.DataType = typeof(byte);
+                        dc.DataType = typeof(byte[]);
                     else if (type.Equals("text"))
                         dc.DataType = typeof(string);
                     else if (type.Equals("date"))
                         dc.DataType = typeof(DateTime);
                     else if (type.Equals("time"))
-                        dc.DataType = typeof(DateTime);
+                        dc.DataType = typeof(TimeSpan);
                     else if (type.Equals("datetime2"))
                         dc.DataType = typeof(DateTime);
                     else if (type.Equals("tinyint"))
@@ -75,7 +75,7 @@ namespace Calleria
                 {
                     DataTable dt = SQLDT.dataTable("select column_name from dbo.ufc_get_user_defined_table_type_column_list('" + userDefinedTableTypeName.Replace("'", "''") + "')", SQLConnection.getServerConnection(500,""), 500);
                     string columns = string.Join(",", dt.AsEnumerable().Select(s => s.Field<string>("column_name")).ToArray());
-                    whereCondition = (whereCondition.Trim().ToLower().Contains("where ") ? "" : " where ") + whereCondition;
+                    whereCondition = whereCondition.Trim().Length == 0 ? "" : (whereCondition.Trim().ToLower().Contains("where ") ? "" : " where ") + whereCondition;
                     DataTable dt_SELECT_data = SQLDT.dataTable("select " + columns + " from " + tableName + whereCondition, SQLConnection.getServerConnection(500,""), 500);
                     return dt_SELECT_data;
                 }
