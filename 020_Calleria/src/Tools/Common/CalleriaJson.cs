@@ -28,6 +28,11 @@ namespace Calleria.Tools.Common
                 string mainPrimaryId = "";
                 var javaScriptSerializer = new JavaScriptSerializer();
                 var deserializedJson = javaScriptSerializer.Deserialize<Dictionary<string, object>>(fields.ToString());
+                foreach (var item in deserializedJson)
+                {
+                    if (item.Value != null && headerPrimaryKeyName.ToLower().Trim().Equals(item.Key.ToLower().Trim()))
+                    { mainPrimaryId = item.Value.ToString(); }
+                }
 
                 foreach (var item in deserializedJson)
                 {
@@ -36,9 +41,8 @@ namespace Calleria.Tools.Common
                     ArrayList objValue = null;
                     if (item.Value != null)
                     {
-                        // The key match ignores case and surrounding spaces; the header id must
-                        // come before the array properties in the object to be stamped on their
-                        // rows.
+                        // The key match ignores case and surrounding spaces; the header id is
+                        // also read before the loop, so it is stamped wherever it appears.
                         if (headerPrimaryKeyName.ToLower().Trim().Equals(objName.ToLower().Trim()))
                         {
                             mainPrimaryId = item.Value.ToString();
@@ -60,7 +64,10 @@ namespace Calleria.Tools.Common
                             bool EmptyDatatFound = (dtChildData.Columns.Count.Equals(0) ? true : false);
 
                             dtChildData.Columns.Add("EmptyDataFound", typeof(Boolean));
-                            dtChildData.Columns.Add(headerPrimaryKeyName, typeof(String));
+                            if (!dtChildData.Columns.Contains(headerPrimaryKeyName))
+                            {
+                                dtChildData.Columns.Add(headerPrimaryKeyName, typeof(String));
+                            }
 
                             if (mainPrimaryId.Trim().Length > 0)
                             {
@@ -101,7 +108,7 @@ namespace Calleria.Tools.Common
 
 
                         }
-                        catch (Exception ex)
+                        catch (Exception ex) when (!(ex is DataException))
                         {
                             string strError = ex.Message;
                         }
@@ -153,9 +160,8 @@ namespace Calleria.Tools.Common
                 JToken jt = JToken.Parse(jsonString);
                 if (jt.Type == JTokenType.Object)
                 {
-                    // For a single object only its first property is wrapped in an array before
-                    // conversion.
-                    jt = new JArray(jt.First);
+                    // A single object is wrapped in an array before conversion.
+                    jt = new JArray(jt);
                 }
 
                 DataTable dt = jt.ToObject<DataTable>();
