@@ -25,7 +25,7 @@ namespace Calleria.Tools.Common
             JObject objJsonTable = JObject.Parse(jsonData);
             // Only the first array anywhere in the document is read; its order of discovery
             // decides which array becomes the table rows.
-            var insideData = objJsonTable.Descendants().Where(d => d is JArray).First();
+            var insideData = objJsonTable.Descendants().Where(d => d is JArray).FirstOrDefault() ?? new JArray(objJsonTable);
 
             JArray selectedDataTable = new JArray();
             List<Tuple<string, object>> sbList = new List<Tuple<string, object>>();
@@ -33,8 +33,10 @@ namespace Calleria.Tools.Common
             foreach (JObject d in insideData.Children<JObject>())
             {
                 var content = new JObject();
-                // Scalar properties become columns of this row; array properties are set aside in
-                // sbList in row order, and nested objects are dropped.
+                var rowArrays = new JArray();
+                string rowArrayName = null;
+                // Scalar properties become columns of this row; the array properties of each row are
+                // combined into one sbList entry in row order, and nested objects are dropped.
                 foreach (JProperty prop in d.Properties())
                 {
                     if (prop.Value is JValue)
@@ -43,10 +45,19 @@ namespace Calleria.Tools.Common
                     }
                     else if (prop.Value is JArray)
                     {
-                        sbList.Add(new Tuple<string, object>(prop.Name, prop.Value));
+                        rowArrayName = rowArrayName ?? prop.Name;
+                        foreach (var item in prop.Value)
+                        {
+                            rowArrays.Add(item);
+                        }
                     }
                 }
+                sbList.Add(new Tuple<string, object>(rowArrayName, rowArrays));
                 selectedDataTable.Add(content);
+            }
+            if (sbList.All(t => t.Item1 == null))
+            {
+                sbList.Clear();
             }
 
             DataTable dtInputRunAlone = JsonConvert.DeserializeObject<DataTable>(selectedDataTable.ToString());
@@ -109,8 +120,8 @@ namespace Calleria.Tools.Common
                 {
                     int ilinkid = Convert.ToInt32(dr["LinkId"].ToString());
 
-                    // Index ilinkid - 1 assumes exactly one array per top-level row, in the same
-                    // order as the rows; a row without an array shifts or overruns the list.
+                    // Index ilinkid - 1 relies on one set-aside entry per top-level row, in the same
+                    // order as the rows.
                     var modifiedJsonString = "{ \"data\":" + returnDt.Item2[ilinkid - 1].Item2.ToString() + "}"; ;
 
                     var promotionDt = DataTableConvert(modifiedJsonString, ilinkid, mergedDt);
