@@ -429,9 +429,15 @@ namespace Calleria.Tools.Common
                 parameterCount++;
             }
 
-            // An exception from here on skips the Close call and leaves the connection open.
-            mySqlCommand.ExecuteNonQuery();//execute the sql
-            SQLConnection.Close(SQL_Connection);
+            // The connection is closed whether or not the execution succeeds.
+            try
+            {
+                mySqlCommand.ExecuteNonQuery();//execute the sql
+            }
+            finally
+            {
+                SQLConnection.Close(SQL_Connection);
+            }
 
             //if empty return empty value
             if (outputParameterName.Trim().Equals(""))
@@ -479,8 +485,14 @@ namespace Calleria.Tools.Common
                 parameterCount++;
             }
 
-            mySqlCommand.ExecuteNonQuery();//execute the sql
-            SQLConnection.Close(SQL_Connection);
+            try
+            {
+                mySqlCommand.ExecuteNonQuery();//execute the sql
+            }
+            finally
+            {
+                SQLConnection.Close(SQL_Connection);
+            }
 
             //if empty return empty value
             if (outputParameterName.Trim().Equals(""))
