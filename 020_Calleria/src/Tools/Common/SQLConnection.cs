@@ -219,15 +219,15 @@ namespace Calleria.Tools.Common
                     port = "0";
                 }
                 // Example: server "srv", instance "sql1", port "1433" gives "srv\sql1,1433"; port
-                // 0 gives "srv\sql1". An empty instance always yields "srv\" with a trailing
-                // backslash.
+                // 0 gives "srv\sql1". An empty instance gives "srv,1433", or "srv" when the port
+                // is 0.
                 if (instance.Trim().Length > 0 && !port.Trim().Equals("0"))
                 {
                     scsb.DataSource = server + "\\" + instance + "," + port;
                 }
                 else
                 {
-                    scsb.DataSource = server + "\\" + instance;
+                    scsb.DataSource = server + (instance.Trim().Length > 0 ? "\\" + instance : "") + (port.Trim().Equals("0") ? "" : "," + port);
                 }
                 scsb.ApplicationName = getConnectionApplicationName();
                 string databasename = dt.Rows[0]["woss_databasename"].ToString();
