@@ -106,15 +106,11 @@ namespace Calleria.Tools.Common
 
                 try
                 {
-                    // This block and the next one both write Enabled under the Np key. The second
-                    // block always runs afterwards, so the value left in place is the one from the
-                    // NamedPipes argument.
-                    objKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\" + sqlVersion + @"\MSSQLServer\SuperSocketNetLib\Np", true);
+                    // This block writes Enabled under the Sm key from the SharedMemory argument.
+                    // The next block writes Enabled under the Np key from the NamedPipes argument.
+                    objKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\" + sqlVersion + @"\MSSQLServer\SuperSocketNetLib\Sm", true);
 
-                    if (!(bool)SharedMemory)
-                    {
-                        objKey.SetValue("Enabled", 1);
-                    }
+                    objKey.SetValue("Enabled", (bool)SharedMemory ? 1 : 0);
                 }
                 catch (System.Exception exp)
                 {
