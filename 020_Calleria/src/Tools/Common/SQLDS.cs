@@ -28,6 +28,7 @@ namespace Calleria.Tools.Common
                 SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
                 DataSet myDataSet = new DataSet();
                 mySqlCommand = new SqlCommand(query, mySqlConnection);
+                mySqlCommand.CommandTimeout = commandTimeout;
                 mySqlDataAdapter.SelectCommand = mySqlCommand;
                 // The adapter runs the query on the already open connection and leaves it open;
                 // results land in one table named "Create DataView".
