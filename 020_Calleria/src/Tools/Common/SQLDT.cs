@@ -39,6 +39,9 @@ namespace Calleria.Tools.Common
                     // selectScript must read a single table that has a primary key.
                     SqlCommandBuilder cb = new SqlCommandBuilder(SDA);
 
+                    // PreserveChanges keeps the pending current values and row states while the
+                    // database values become the original versions.
+                    SDA.FillLoadOption = LoadOption.PreserveChanges;
                     SDA.Fill(dtChanged);
                     //Set the Update Command.
                     SDA.UpdateCommand = cb.GetUpdateCommand();
