@@ -186,7 +186,7 @@ namespace Calleria.Tools.Common
 
             // The server is always localhost. A blank or whitespace instance name targets the
             // default instance, otherwise it becomes localhost\name.
-            string SQLStr = "osql -U " + SQLUser + " -P " + SQLPassword + " -S localhost";
+            string SQLStr = "osql -U " + SQLUser + " -S localhost";
             if (SQLInstanceName.Trim().Length > 0)
             {
                 SQLStr = SQLStr + "\\" + SQLInstanceName;
@@ -229,6 +229,8 @@ namespace Calleria.Tools.Common
             start = new System.Diagnostics.ProcessStartInfo("cmd.exe", "/c \"" + outputExec + "\"");
             start.CreateNoWindow = true;
             start.UseShellExecute = false;
+            // osql reads the password from OSQLPASSWORD when -P is not given.
+            start.EnvironmentVariables["OSQLPASSWORD"] = SQLPassword;
             System.Diagnostics.Process process = System.Diagnostics.Process.Start(start);
             // Blocks until the batch and osql finish, so the mode change is done when this method
             // returns.
