@@ -621,7 +621,7 @@ namespace Calleria.Tools.Common
 
                 if (txt.TextLength > 0)
                 {
-                    if (!(txt.Text.Trim().Split(',').Length <= 0 && !checkMailId))
+                    if (!(txt.Text.Trim().Split(',').Length <= 1 && !checkMailId))
                     {
                         string validMailIds = "";
                         string invalidMailIds = "";
