@@ -42,6 +42,10 @@ public partial class Logout : System.Web.UI.Page
             user.Value = "";
             user.Expires = DateTime.Now.AddDays(20d);
             Response.Cookies.Add(user);
+            HttpCookie sessionCookie = new HttpCookie(cookiesNameSetting.SessionValue);
+            sessionCookie.Value = null;
+            sessionCookie.Expires = DateTime.Now.AddDays(-1);
+            Response.Cookies.Add(sessionCookie);
 
         }
         catch (Exception ex) {

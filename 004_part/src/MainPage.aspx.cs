@@ -30,6 +30,11 @@ public partial class MainPage : System.Web.UI.Page
                     Session["isactive"] = cookievalues[2];
                 }
             }
+            if (Session["UType"] == null)
+            {
+                Response.Redirect("Login.aspx");
+                return;
+            }
             if (Session["UType"].ToString() == "C")
             {
                 lblrepname.Text = LoginName("C", Session["UserID"].ToString());
@@ -114,6 +119,10 @@ public partial class MainPage : System.Web.UI.Page
             user.Value = null; 
               user.Expires = DateTime.Now.AddDays(20d);
                 Response.Cookies.Add(user);
+            HttpCookie sessionCookie = new HttpCookie(cookiesNameSetting.SessionValue);
+            sessionCookie.Value = null;
+            sessionCookie.Expires = DateTime.Now.AddDays(-1);
+            Response.Cookies.Add(sessionCookie);
         }
         catch (Exception ex) { }
         Response.Redirect("Login.aspx");

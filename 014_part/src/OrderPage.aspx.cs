@@ -1614,11 +1614,11 @@ public partial class OrderPage : System.Web.UI.Page
                 hfWODisplayFormatOfQtyColumninLOV.Value = dtMyQuery.Rows[0][0].ToString();
                 gvProducts.Columns[3].Visible = false;
             }
-            if (dtMyQuery.Rows[1][0].ToString().Equals("1"))
+            if (dtMyQuery.Rows.Count > 1 && dtMyQuery.Rows[1][0].ToString().Equals("1"))
             {
                 gvProducts.Columns[3].Visible = true;
             }
-            else if (dtMyQuery.Rows[1][0].ToString().Equals("0") && hfWODonotAllowOrderQtyGreaterThanTotalStock.Value.Equals("1"))
+            else if (dtMyQuery.Rows.Count > 1 && dtMyQuery.Rows[1][0].ToString().Equals("0") && hfWODonotAllowOrderQtyGreaterThanTotalStock.Value.Equals("1"))
             {
                 gvProducts.Columns[3].Visible = true;
             }
