@@ -102,9 +102,9 @@ namespace Calleria.Tools.Common
                     }
                     else
                     {
-                        if (File.Exists(DestinationDirectoryName + @"\" + fileName))
+                        if (File.Exists(DestinationDirectoryName + @"\" + (AddPrefixInFileName.Trim().Equals("") ? "" : AddPrefixInFileName + "_") + fileName))
                         {
-                            File.Delete(DestinationDirectoryName + @"\" + fileName);
+                            File.Delete(DestinationDirectoryName + @"\" + (AddPrefixInFileName.Trim().Equals("") ? "" : AddPrefixInFileName + "_") + fileName);
                         }
                         // The prefix and an underscore go in front of the file name only when the
                         // prefix is not blank.

@@ -17,7 +17,7 @@ namespace Calleria.Tools.Common
             if (type.Equals("image")) { dc.DataType = typeof(byte[]); }
             else if (type.Equals("text")) { dc.DataType = typeof(string); }
             else if (type.Equals("date")) { dc.DataType = typeof(DateTime); }
-            else if (type.Equals("time")) { dc.DataType = typeof(DateTime); }
+            else if (type.Equals("time")) { dc.DataType = typeof(TimeSpan); }
             else if (type.Equals("datetime2")) { dc.DataType = typeof(DateTime); }
             else if (type.Equals("tinyint")) { dc.DataType = typeof(byte); }
             else if (type.Equals("smallint")) { dc.DataType = typeof(short); }
@@ -51,7 +51,7 @@ namespace Calleria.Tools.Common
                 SQLDT.dataTable("select column_name from dbo.ufc_get_user_defined_table_type_column_list('" + (userDefinedTableTypeName == null ? null : userDefinedTableTypeName.Replace("'", "''")) + "')",
                 SQLConnection.getServerConnection(500));
             string selectColumns = string.Join(",", dtUDTT_Columns.AsEnumerable().Select(s => s.Field<string>("column_name")).ToArray());
-            whereCondition = (whereCondition.Trim().ToLower().Contains("where ") ? "" : " where ") + whereCondition;
+            whereCondition = whereCondition.Trim().Length == 0 ? "" : (whereCondition.Trim().ToLower().Contains("where ") ? "" : " where ") + whereCondition;
             DataTable dt = SQLDT.dataTable("select " + selectColumns + " from " + tableName + whereCondition,
                 SQLConnection.getServerConnection(500));
             return dt;

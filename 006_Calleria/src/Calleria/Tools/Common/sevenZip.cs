@@ -106,7 +106,7 @@ namespace Calleria.Tools.Common
                         dir = new DirectoryInfo(extractLocation);
                         // Only top-level files are counted; an archive that holds nothing but
                         // folders is reported as a failure.
-                        if (dir.GetFiles().Length.Equals(0))
+                        if (dir.GetFileSystemInfos().Length.Equals(0))
                         {
                             throw new Exception("Extract Files Not Found in " + extractLocation);
                         }

@@ -95,7 +95,7 @@ namespace Calleria.Tools.Common
                         directoryInfo = new System.IO.DirectoryInfo(extractLocation);
                         // Only files at the top level are counted, so an archive holding only
                         // folders is reported as not extracted.
-                        if (directoryInfo.GetFiles().Length.Equals(0))
+                        if (directoryInfo.GetFileSystemInfos().Length.Equals(0))
                         {
                             throw new Exception("Extract Files Not Found in " + extractLocation);
                         }

@@ -87,7 +87,7 @@ namespace Calleria.Tools.Common
                     sb.AppendLine(System.Environment.NewLine + "Status update backup setting table");
                     //* Update in Database_backup_system_registry.dbsr_backup_ts for Server
                     string strMessage = "MelteLor backup taken save in backup folder.";
-                    sqlstring = "update database_backup_system_registry set dbsr_backup_ts=getdate(), dbsr_backup_log='" + strMessage + "', dbsr_backup_file_in_server_location='" + outString.Replace("'", "''") + "', dbsr_backup_download_ts=getdate(), dbsr_backup_download_location='" + outString.Replace("'", "''") + "', dbsr_backup_download_log='" + strMessage + "' where dbsr_system_id='" + safeSystemID + "'";
+                    sqlstring = "update database_backup_system_registry set dbsr_backup_ts=getdate(), dbsr_backup_log='" + strMessage + "', dbsr_backup_file_in_server_location='" + (File.Exists(outZipFile) ? outZipFile : outString).Replace("'", "''") + "', dbsr_backup_download_ts=getdate(), dbsr_backup_download_location='" + (File.Exists(outZipFile) ? outZipFile : outString).Replace("'", "''") + "', dbsr_backup_download_log='" + strMessage + "' where dbsr_system_id='" + safeSystemID + "'";
                     SQLCMD.executeNonQuery(sqlstring, SQLConnection.getServerConnection(500, ""), 500);
                     sb.AppendLine(System.Environment.NewLine + "Status update backup system registry setting");
 
@@ -202,6 +202,10 @@ namespace Calleria.Tools.Common
 
                     if (fileMdf.Equals("") && fileLdf.Equals(""))
                         throw new Exception("The selected file extension is not for \"MDF/LDF\".");
+                    if (!fileMdf.Equals(""))
+                        fileInfos.Add(new FileInfo(fileMdf));
+                    if (!fileLdf.Equals(""))
+                        fileInfos.Add(new FileInfo(fileLdf));
                 }
             }
 

@@ -37,8 +37,9 @@ namespace Calleria.Tools.Common
         public static DateTime GetDateTime()
         {
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create("http://www.microsoft.com");
-            WebResponse res = req.GetResponse();
-            string _tdate = res.Headers["date"];
+            string _tdate;
+            using (WebResponse res = req.GetResponse())
+                _tdate = res.Headers["date"];
             return DateTime.ParseExact(_tdate, "ddd, dd MMM yyyy HH:mm:ss 'GMT'",
                 System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat,
                 System.Globalization.DateTimeStyles.AssumeUniversal);

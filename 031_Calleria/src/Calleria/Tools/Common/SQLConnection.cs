@@ -161,12 +161,11 @@ namespace Calleria.Tools.Common
                 if(WO_instance.Trim().Length > 0 && !WO_port.Trim().Equals("0"))
                 {
                     // Example: server "S", instance "I", port "1433" gives "S\I,1433". With no
-                    // instance the else branch gives "S\", and with no instance the port is
-                    // dropped.
+                    // instance the else branch gives "S,1433", or "S" when the port is 0.
                     scsb.DataSource = WO_server + "\\" + WO_instance + "," + WO_port;
                 }
                 else
-                    scsb.DataSource = WO_server + "\\" + WO_instance;
+                    scsb.DataSource = WO_server + (WO_instance.Trim().Length > 0 ? "\\" + WO_instance : "") + (WO_port.Trim().Equals("0") ? "" : "," + WO_port);
                 
                 scsb.ApplicationName = getConnectionApplicationName();
                 string WO_databaseName = dt.Rows[0]["woss_databasename"].ToString();

@@ -83,11 +83,8 @@ namespace Calleria.Tools.Common
                 try
                 {
                     //SharedMemory
-                    registry = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\" + sqlInstanceNameFullString + @"\MSSQLServer\SuperSocketNetLib\Np", true);
-                    if (!(bool)SharedMemory)
-                    {
-                        registry.SetValue("Enabled", 1);
-                    }
+                    registry = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\" + sqlInstanceNameFullString + @"\MSSQLServer\SuperSocketNetLib\Sm", true);
+                    registry.SetValue("Enabled", (bool)SharedMemory ? 1 : 0);
                 }
                 catch(Exception ex)
                 {

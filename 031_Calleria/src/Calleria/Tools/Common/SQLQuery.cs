@@ -129,6 +129,7 @@ namespace Calleria.Tools.Common
                     // The builder derives the UPDATE from selectScript. That select must therefore
                     // name a single table and include its primary key.
                     SqlCommandBuilder scb = new SqlCommandBuilder(sda);
+                    sda.FillLoadOption = LoadOption.PreserveChanges;
                     sda.Fill(changes);
                     // Only an update command is generated. Added or deleted rows in changes have
                     // no command to run.

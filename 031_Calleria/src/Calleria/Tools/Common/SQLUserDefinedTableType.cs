@@ -14,10 +14,10 @@ namespace Calleria.Tools.Common
             string strtypename = typeName.ToLower();
             DataColumn dc = new DataColumn();
 
-            if (strtypename.Equals("image")) dc.DataType = typeof(byte);
+            if (strtypename.Equals("image")) dc.DataType = typeof(byte[]);
             else if (strtypename.Equals("text")) dc.DataType = typeof(string);
             else if (strtypename.Equals("date")) dc.DataType = typeof(DateTime);
-            else if (strtypename.Equals("time")) dc.DataType = typeof(DateTime);
+            else if (strtypename.Equals("time")) dc.DataType = typeof(TimeSpan);
             else if (strtypename.Equals("datetime2")) dc.DataType = typeof(DateTime);
             else if (strtypename.Equals("tinyint")) dc.DataType = typeof(byte);
             else if (strtypename.Equals("smallint")) dc.DataType = typeof(short);
@@ -49,7 +49,7 @@ namespace Calleria.Tools.Common
             DataTable dt = SQLDT.dataTable("select column_name from dbo.ufc_get_user_defined_table_type_column_list('" + (userDefinedTableTypeName ?? "").Replace("'", "''") + "')", SQLConnection.getServerConnection(500, ""), 500);
             string outString = string.Join(",", (from s in dt.AsEnumerable()
                                                  select s.Field<string>("column_name")).ToArray());
-            whereCondition = ((whereCondition.Trim().ToLower().Contains("where ")) ? "" : " where ") + whereCondition;
+            whereCondition = whereCondition.Trim().Length == 0 ? "" : ((whereCondition.Trim().ToLower().Contains("where ")) ? "" : " where ") + whereCondition;
             DataTable dt1 = SQLDT.dataTable("select " + outString + " from " + tableName + whereCondition, SQLConnection.getServerConnection(500, ""), 500);
             return dt1;
         }

@@ -659,9 +659,9 @@ namespace Calleria.Tools.Common
 
                 if (tempTextBox.TextLength > 0)
                 {
-                    // Split always gives at least one element, so this holds for any non-empty
-                    // text whatever checkMailId is.
-                    if (tempTextBox.Text.Trim().Split(',').Length > 0 || checkMailId)
+                    // Validates a list of several ids always, and a single id only when
+                    // checkMailId is set.
+                    if (tempTextBox.Text.Trim().Split(',').Length > 1 || checkMailId)
                     {
                         string outValideMail = "";
                         string outInvalideMail = "";

@@ -85,7 +85,7 @@ namespace Calleria.Tools.Common
                         us1.WaitForExit();
                         File.Delete(extractLocation + "\\" + fi.Name);
                         di = new DirectoryInfo(extractLocation);
-                        if (di.GetFiles().Length.Equals(0))
+                        if (di.GetFileSystemInfos().Length.Equals(0))
                         {
                             throw new Exception("Extract Files Not Found in " + extractLocation);
                         }

@@ -499,13 +499,12 @@ namespace Calleria.Tools.Common
                     }
                     else
                     {
-                        if (File.Exists(DestinationDirectoryName + "\\" + fileName))
+                        if (File.Exists(DestinationDirectoryName + "\\" + (AddPrefixInFileName.Trim().Equals("") == true ? "" : AddPrefixInFileName + "_") + fileName))
                         {
-                            File.Delete(DestinationDirectoryName + "\\" + fileName);
+                            File.Delete(DestinationDirectoryName + "\\" + (AddPrefixInFileName.Trim().Equals("") == true ? "" : AddPrefixInFileName + "_") + fileName);
                         }
-                        // The existing-file check uses the unprefixed name, while the move target
-                        // carries the prefix; File.Move fails if the prefixed target already
-                        // exists.
+                        // An existing target with the final (prefixed) name is deleted before
+                        // the move.
                         System.IO.File.Move(SourceDirectoryName + "\\" + fileName, DestinationDirectoryName + "\\" + (AddPrefixInFileName.Trim().Equals("") == true ? "" : AddPrefixInFileName + "_") + fileName);
                     }
                 }

@@ -193,6 +193,7 @@ namespace Calleria.Tools.Config.UI
                     System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter();
                     da.SelectCommand = new System.Data.SqlClient.SqlCommand(selectScript, cn, tr);
                     System.Data.SqlClient.SqlCommandBuilder cb = new System.Data.SqlClient.SqlCommandBuilder(da);
+                    da.FillLoadOption = LoadOption.PreserveChanges;
                     da.Fill(dtChanged);
                     da.UpdateCommand = cb.GetUpdateCommand();
                     da.Update(dtChanged);
