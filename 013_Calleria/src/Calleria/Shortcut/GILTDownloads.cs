@@ -89,7 +89,7 @@ namespace Calleria.Shortcut
         {
             double bytesIn = double.Parse(e.BytesReceived.ToString());
             double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
-            double percentage = bytesIn / totalBytes * 100;
+            double percentage = totalBytes > 0 ? bytesIn / totalBytes * 100 : 0;
             progBarPlus1.Value = int.Parse(Math.Truncate(percentage).ToString());
         }
 

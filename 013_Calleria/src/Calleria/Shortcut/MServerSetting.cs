@@ -620,6 +620,7 @@ namespace Calleria.Shortcut
         private void dgv_mServerSetting_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             DataGridView dgv = (DataGridView)sender;
+            if (e.RowIndex < 0) return;
             dgv.Rows[e.RowIndex].Cells["value"].ErrorText = "";
             this.toolTip1.Hide(this);
         }
@@ -835,7 +836,7 @@ namespace Calleria.Shortcut
         {
             double bytesIn = double.Parse(e.BytesReceived.ToString());
             double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
-            double percentage = bytesIn / totalBytes * 100;
+            double percentage = totalBytes > 0 ? bytesIn / totalBytes * 100 : 0;
             this.progBarPlus1.Value = int.Parse(Math.Truncate(percentage).ToString());
         }
         private void client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)

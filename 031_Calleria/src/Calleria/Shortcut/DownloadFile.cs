@@ -84,13 +84,21 @@ namespace Calleria.Shortcut
             long kk = e.BytesReceived;
             bytesIn = double.Parse(kk.ToString());
             totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
-            percentage = bytesIn / totalBytes * 100;
+            percentage = totalBytes > 0 ? bytesIn / totalBytes * 100 : 0;
             progBarPlus1.Value = int.Parse(Math.Truncate(percentage).ToString());
         }
 
         void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
             progBarPlus1.TextFormat = "Completed";
+            but_Download.Enabled = true;
+            but_NoIHaveFile.Enabled = true;
+            but_Close.Enabled = true;
+            if (e.Error != null || e.Cancelled)
+            {
+                MessageBox.Show(e.Error != null ? e.Error.Message : "Download cancelled.", "Calleria Soft", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             try
             {
                 if (File.Exists(_downloadTemp + "\\" + _downloadFileName))
