@@ -204,24 +204,24 @@ public static class UploadServicePack
             con = new SqlConnection(sqlconnection);
             con.Open();
             // Both tables are cleared on every upload, whichever mode is chosen, so only one pack
-            // is ever stored at a time. A failure after this point leaves them empty.
-            cmd = new SqlCommand("truncate table hot_service_pack_applied_system", con);
+            // is ever stored at a time. The truncates and the insert share one transaction, so a
+            // failed insert leaves the previous pack in place.
+            SqlTransaction tran = con.BeginTransaction();
+            try
+            {
+            cmd = new SqlCommand("truncate table hot_service_pack_applied_system", con, tran);
             cmd.CommandTimeout = 0;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
 
-            // A second connection is opened here and the insert runs on it; the first connection
-            // is not closed.
-            con = new SqlConnection(sqlconnection);
-            con.Open();
-            cmd = new SqlCommand("truncate table auto_service_pack_files", con);
+            cmd = new SqlCommand("truncate table auto_service_pack_files", con, tran);
             cmd.CommandTimeout = 0;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
 
             if (hotsp)
             {
-                cmd = new SqlCommand("insert into hot_service_pack_applied_system(hspas_systemid, hspas_isserver, hspas_applied, hspas_created_date, hspas_files) values(@hspas_systemid,1,1,getdate(),@hspas_files)", con);
+                cmd = new SqlCommand("insert into hot_service_pack_applied_system(hspas_systemid, hspas_isserver, hspas_applied, hspas_created_date, hspas_files) values(@hspas_systemid,1,1,getdate(),@hspas_files)", con, tran);
                 // An empty ServerSystemID falls back to the ID that NewVersionSystemID.get
                 // returns.
                 cmd.Parameters.Add("@hspas_systemid", SqlDbType.VarChar, 500).Value = (_ServerSystemID.Equals(String.Empty) ? NewVersionSystemID.get() : _ServerSystemID);
@@ -229,7 +229,7 @@ public static class UploadServicePack
             }
             else
             {
-                cmd = new SqlCommand("insert into auto_service_pack_files(aspf_version, aspf_files) values(@aspf_version, @aspf_files)", con);
+                cmd = new SqlCommand("insert into auto_service_pack_files(aspf_version, aspf_files) values(@aspf_version, @aspf_files)", con, tran);
                 // The decimal version is stored as a float, which the version check above reads
                 // back and compares with Equals.
                 cmd.Parameters.Add("@aspf_version", SqlDbType.Float, 50).Value = _patchVersion;
@@ -239,6 +239,14 @@ public static class UploadServicePack
             cmd.CommandTimeout = 0;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
+            tran.Commit();
+            }
+            catch
+            {
+                tran.Rollback();
+                con.Dispose();
+                throw;
+            }
             con.Close();
             con.Dispose();
             _PatchLog.write("Process Completed", true, false);
