@@ -39,12 +39,13 @@ namespace Calleria.DataSync
                     // counts and suppresses the default content type below.
                     if(headVal.Item1.Trim().ToLower().Equals("Content-type".ToLower())){
                         contentTypeSpecified = true;
+                        webrequest.ContentType = headVal.Item2;
                     }
 
                     // Headers.Add throws ArgumentException for restricted headers such as
-                    // Content-Type on HttpWebRequest, so passing one here fails before any request
-                    // is sent.
-                    webrequest.Headers.Add(headVal.Item1, headVal.Item2);
+                    // Content-Type on HttpWebRequest, so Content-type is set through the
+                    // ContentType property instead.
+                    else webrequest.Headers.Add(headVal.Item1, headVal.Item2);
                 }
             }
                
@@ -152,9 +153,9 @@ namespace Calleria.DataSync
                     if (headVal.Item1.Trim().ToLower().Equals("Content-type".ToLower()))
                     {
                         contentTypeSpecified = true;
+                        webrequest.ContentType = headVal.Item2;
                     }
-
-                    webrequest.Headers.Add(headVal.Item1, headVal.Item2);
+                    else webrequest.Headers.Add(headVal.Item1, headVal.Item2);
                 }
             }
 
