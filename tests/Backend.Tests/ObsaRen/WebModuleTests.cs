@@ -152,6 +152,20 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Prescription_image_that_cannot_be_read_is_reported_as_not_saved()
+        {
+            site.Execute("insert into sales_header (sh_seqno, sh_companyid, sh_tranyear, sh_billserial, sh_billno, sh_custname, sh_billamount) values (72, 1, '2024', 'RZ', 1702, 'Siva', 10)");
+            string folder = (string)Assert.Single(JArray.Parse((string)D(site.Post("ItemPicking/itempicking.asmx/GetPrescriptionBillList", "{\"searchterm\":\"RZ17\"}"))))["value"];
+            // a photo cut off in transfer: its base64 text stops short
+            JArray images = new JArray(new JObject(new JProperty("Base64String", "data:image/png;base64,iVBORw0KGgo"), new JProperty("Foldername", folder)));
+
+            JToken saved = D(site.Post("ItemPicking/itempicking.asmx/SavePrescriptionImage", new JObject(new JProperty("headerdata", images.ToString(Newtonsoft.Json.Formatting.None))).ToString()));
+
+            Assert.NotEqual("", (string)saved[0]["errormessage"]);
+            Assert.Equal("", (string)saved[0]["successmessage"]);
+        }
+
+        [Fact]
         public void Stock_taker_counts_a_batch_found_by_name_and_reports_the_count()
         {
             site.Execute("insert into user_master (um_id, um_name, um_password) values (81, 'Latha', @pwd)", new System.Data.SqlClient.SqlParameter("@pwd", GarreDor.Utilities.CryptoGraphy.EncryptText("l4tha")));
@@ -245,6 +259,18 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Live_bill_status_gives_an_afternoon_bill_its_24_hour_time()
+        {
+            site.Execute("insert into customer_master (cus_code, cus_name, cus_repcode) values (93, 'Bala', 6)");
+            site.Execute("insert into sales_header (sh_seqno, sh_companyid, sh_tranyear, sh_billserial, sh_billno, sh_billdate, sh_custcode, sh_billamount, sh_billts) values (93, 1, '2024', 'L', 93, '2024-04-08', 93, 200, '2024-04-08 15:20')");
+            site.Execute("insert into sales_item_picking_head (siph_sh_seqno, siph_sh_companyid, siph_sh_tranyear, siph_sh_billserial_billno, siph_barcode, siph_itemcount) values (93, 1, '2024', 'L93', 'T-93', 1)");
+
+            JToken bill = Assert.Single((JArray)D(site.Post("BillStatus/BillStatusService.asmx/GetLiveBillStatus", Args(new { fromdate = "2024-04-01", todate = "2024-04-30", repcode = "6" }))));
+
+            Assert.Equal("2024-04-08 15:20:00", (string)bill["sh_billts"]);
+        }
+
+        [Fact]
         public void Lookup_list_shows_the_rows_starting_with_the_typed_text()
         {
             site.Execute("insert into lov_hdr (lh_id, lh_title, lh_query, lh_orderby) values ('customer', 'Customers', 'cust_id, cust_name from (select 1 as cust_id, ''Mani'' as cust_name union all select 2, ''Kala'') c where 1 = 1 <<defaultcondition>>', 'cust_name')");
@@ -284,6 +310,21 @@ namespace Backend.Tests.ObsaRen
             Assert.Equal("Micro Labs", site.Scalar("select vpm_mfrname from vertical_product_master where vpm_code = 90001"));
             Assert.Equal("Paracetamol", site.Scalar("select vpdm_name from vertical_product_drug_master where vpdm_id = 5"));
             Assert.Equal(12.0, Convert.ToDouble(site.Scalar("select vphm_taxrate from vertical_product_hsn_master where vphm_id = 3004")));
+        }
+
+        [Fact]
+        public void Product_import_saves_the_products_when_the_crm_sends_no_drugs()
+        {
+            string page = "ProductDownload/ProductDownload.aspx/";
+            Keep(page, "product", new List<objVerticalProductMasterList> { new objVerticalProductMasterList { vpm_code = 90002, vpm_name = "Cough syrup", vpm_pack = "100ml", vpm_mfrcode = 77, vpm_mfrname = "Micro Labs", vpm_hsncode = 3004, vpm_drugid = "" } });
+            Keep(page, "drug", new List<objVerticalProductDrugList>());
+            Keep(page, "hsn", new List<objVerticalProductHSNList> { new objVerticalProductHSNList { vphm_id = 3004, vphm_code = "3004", vphm_desc = "Medicaments", vphm_taxrate = 12 } });
+
+            string saved = (string)D(site.Post(page + "ProductSave", new JObject(new JProperty("productjsondata", Read(page, "product")), new JProperty("drugjsondata", Read(page, "drug")),
+                new JProperty("hsnjsondata", Read(page, "hsn"))).ToString()));
+
+            Assert.Equal("", saved);
+            Assert.Equal("Cough syrup", site.Scalar("select vpm_name from vertical_product_master where vpm_code = 90002"));
         }
 
         [Fact]

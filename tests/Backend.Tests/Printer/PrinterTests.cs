@@ -431,6 +431,26 @@ namespace Backend.Tests.Printer
         }
 
         /// <summary>
+        /// D29: selecting one element after another in the designer's property panel (Cls_Property.ObjCurrent)
+        /// keeps the width of the element selected when its max length differs from the previous one's.
+        /// </summary>
+        [Fact]
+        public void SelectingAnElementKeepsItsWidth()
+        {
+            int profile = db.CreateSalesProfile("Designer Select");
+            object panel = Activator.CreateInstance(typeof(FrmNewPrintProfile).Assembly.GetType("PrjPrinter.Cls_Property"), true);
+            panel.GetType().GetProperty("Intprofile").SetValue(panel, profile);
+            using (PrjPrinter.Resources.PrnLabel first = new PrjPrinter.Resources.PrnLabel { FieldType = "Field", Text = "FBillno", Section = 1, Length = 10, Width = 100 })
+            using (PrjPrinter.Resources.PrnLabel second = new PrjPrinter.Resources.PrnLabel { FieldType = "Field", Text = "CustName", Section = 1, Length = 20, Width = 150 })
+            {
+                panel.GetType().GetProperty("ObjCurrent").SetValue(panel, first);
+                panel.GetType().GetProperty("ObjCurrent").SetValue(panel, second);
+                Assert.Equal(150, second.Width);
+                Assert.Equal(20, second.Length);
+            }
+        }
+
+        /// <summary>
         /// D30: a bill printed with a laser profile (PrjPrinter.exe S SeqNo: BillPrinter.Print) on the CUPS
         /// queue "PDF" holds every column inside the page, the Amount column at 408 included.
         /// </summary>

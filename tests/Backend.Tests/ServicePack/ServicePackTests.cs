@@ -33,6 +33,21 @@ namespace Backend.Tests.ServicePack
         }
 
         [Fact]
+        public void PatchProcess_RunsTheStatementsAfterTheLastGoOfAScript()
+        {
+            using (ServicePackInstall install = new ServicePackInstall())
+            {
+                Pack(install, "create table sp_new (id int)\nGO\ninsert into sp_new (id) values (60)\n");
+                bool enableApply;
+
+                bool completed = Start(install, false, out enableApply);
+
+                Assert.True(completed, File.ReadAllText(install.Path_("ServicePackLog", "ServicePackLog3001.60.log")));
+                Assert.Equal(1, install.Query("select id from sp_new").Rows.Count);
+            }
+        }
+
+        [Fact]
         public void PatchProcess_AFailedScriptRevertsTheDatabaseToItsBackup()
         {
             using (ServicePackInstall install = new ServicePackInstall())

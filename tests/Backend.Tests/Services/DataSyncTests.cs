@@ -107,6 +107,29 @@ namespace Backend.Tests.Services
             Assert.Equal(12L, Convert.ToInt64(install.Query("select Dstl_LastTSValue from DataSync_Table_List where Dstl_Id=1").Rows[0][0]));
         }
 
+        /// <summary>
+        /// A manual outbound pass in delete-and-insert mode with more changed rows than one batch: each batch replaces
+        /// its own rows in the web-order database, and the rows after the last full batch arrive too.
+        /// </summary>
+        [Fact]
+        public void ManualDeleteAndInsertPassReplacesTheRowsBatchByBatch()
+        {
+            install.Execute("if object_id('wo_price') is null create table wo_price (price_code int primary key, price_rate decimal(18,2), ts timestamp)");
+            install.Execute("if object_id('wo_price') is null create table wo_price (price_code int primary key, price_rate decimal(18,2))", "weborder_sync");
+            install.Execute("delete from wo_price; insert into wo_price (price_code, price_rate, ts) values (1, 10, 21); insert into wo_price (price_code, price_rate, ts) values (2, 20, 22); " +
+                "insert into wo_price (price_code, price_rate, ts) values (3, 30, 23); insert into wo_price (price_code, price_rate, ts) values (4, 40, 24); insert into wo_price (price_code, price_rate, ts) values (5, 50, 25)");
+            install.Execute("delete from wo_price; insert into wo_price (price_code, price_rate) values (1, 1); insert into wo_price (price_code, price_rate) values (2, 2); " +
+                "insert into wo_price (price_code, price_rate) values (3, 3); insert into wo_price (price_code, price_rate) values (4, 4); insert into wo_price (price_code, price_rate) values (5, 5)", "weborder_sync");
+            TableToSync(3, "out", "wo_price", "wo_price", "price_code", "price_code", "price_rate");
+            install.Execute("update DataSync_Table_List set Dstl_Sync_DeleteAndInsert=1 where Dstl_Id=3");
+
+            new dataSync(null, 3, dataSync.InOutBound.outBound, dataSync.DataSyncProcess.webOrder, null, null, 2, true);
+
+            DataTable moved = install.Query("select price_code, price_rate from wo_price order by price_code", "weborder_sync");
+            Assert.True(moved.Rows.Count == 5, install.Logs());
+            Assert.Equal(new[] { 10m, 20m, 30m, 40m, 50m }, moved.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["price_rate"])).ToArray());
+        }
+
         /// <summary>The inbound pass (timerDataSyncInBound): orders placed on the web come into this database.</summary>
         [Fact]
         public void InboundPassMovesWebOrdersIntoThisDatabase()

@@ -119,5 +119,32 @@ namespace Backend.Tests.Services
             Assert.Equal(80m, Convert.ToDecimal(products.Rows[1]["prod_rate"]));
             Assert.True(Convert.ToInt64(install.Query("select hodh_last_recived_timestamp_value from hq_outlet_datasync_header where hodh_id=2").Rows[0][0]) > 0);
         }
+
+        /// <summary>
+        /// A column excluded for both statements (hq_outlet_data_sync_exclude_column, kind B) keeps the outlet's value on
+        /// an update and is left out of an insert.
+        /// </summary>
+        [Fact]
+        public void GetPassLeavesAColumnExcludedForBothStatementsOutOfUpdatesAndInserts()
+        {
+            install.Execute("if object_id('hq_stock') is null create table hq_stock (prod_code int primary key, prod_name varchar(100), prod_rate decimal(18,2))");
+            install.Execute("delete from hq_stock; delete from hq_outlet_datasync_header where hodh_id=3; delete from hq_outlet_datasync_url_argument where hodua_hodh_id=3; delete from hq_outlet_data_sync_exclude_column where hodsec_hodh_id=3; " +
+                "insert into hq_stock (prod_code, prod_name, prod_rate) values (1, 'Old name', 5.00); " +
+                "insert into hq_outlet_datasync_header (hodh_id, hodh_name, hodh_process_order, hodh_uri, hodh_uri_method, hodh_table_name) values (3, 'Stock', 1, 'HQStock', 'Get', 'hq_stock'); " +
+                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (3, '$outletcrmcustomercode', 1); " +
+                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (3, '$hodh_last_recived_timestamp_value', 2); " +
+                "insert into hq_outlet_data_sync_exclude_column (hodsec_hodh_id, hodsec_field_name, hodsec_exclude_statement) values (3, 'prod_rate', 'B')");
+            HQ("POST", "HQStock/42", "{\"Data\":\"[{\\\"prod_code\\\":1,\\\"prod_name\\\":\\\"Paracetamol 500\\\",\\\"prod_rate\\\":12.5},{\\\"prod_code\\\":2,\\\"prod_name\\\":\\\"Cough syrup\\\",\\\"prod_rate\\\":80}]\"}");
+            BaseSetting bs = Setting("Get");
+            long count;
+
+            new HQOutletDataSyncProcess(ref bs, false, out count);
+
+            DataTable stock = install.Query("select prod_code, prod_name, prod_rate from hq_stock order by prod_code");
+            Assert.True(stock.Rows.Count == 2, install.Logs());
+            Assert.Equal("Paracetamol 500", stock.Rows[0]["prod_name"]);
+            Assert.Equal(5m, Convert.ToDecimal(stock.Rows[0]["prod_rate"]));
+            Assert.Equal(DBNull.Value, stock.Rows[1]["prod_rate"]);
+        }
     }
 }

@@ -96,5 +96,24 @@ namespace Backend.Tests.Shortcut
                 }
             }
         }
+
+        [Fact]
+        public void DetailReportSearchFiltersANumberColumn()
+        {
+            DataTable orders = new DataTable();
+            orders.Columns.Add("Bill No", typeof(int));
+            orders.Columns.Add("Customer Name", typeof(string));
+            orders.Rows.Add(601, "Asha Stores");
+            orders.Rows.Add(702, "Asha Stores");
+            using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+            using (OnlineOrderDashboardDetailReport report = new OnlineOrderDashboardDetailReport(orders))
+            {
+                report.Show();
+                ((TextBox)ToolsDatabase.Field(report, "txt_Search")).Text = "60";
+                Application.DoEvents();
+                Assert.Empty(closer.Seen);
+                Assert.Equal(new[] { 601 }, orders.DefaultView.Cast<DataRowView>().Select(r => (int)r["Bill No"]));
+            }
+        }
     }
 }

@@ -177,6 +177,25 @@ namespace Backend.Tests.Shortcut
         }
 
         [Fact]
+        public void JsonFormatterShowsOnlyTheNewJsonOnASecondView()
+        {
+            using (JsonFormatterGUI form = new JsonFormatterGUI())
+            {
+                form.Show();
+                RichTextBox input = (RichTextBox)ToolsDatabase.Field(form, "rtb_JsonData");
+                Button view = (Button)ToolsDatabase.Field(form, "but_View");
+                TabControl tabs = (TabControl)ToolsDatabase.Field(form, "tabctl_dgv");
+                input.Text = "[{\"code\":7,\"name\":\"Tea\"}]";
+                view.PerformClick();
+                input.Text = "[{\"code\":8,\"name\":\"Milk\"}]";
+                view.PerformClick();
+                Assert.Equal(new[] { "Parent" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Text));
+                System.Data.DataTable parent = (System.Data.DataTable)((DataGridView)tabs.TabPages[0].Controls[0]).DataSource;
+                Assert.Equal("Milk", parent.Rows[0]["name"].ToString());
+            }
+        }
+
+        [Fact]
         public void MultiCompanyConfigurationSavesTheChangedCheckbox()
         {
             using (ToolsDatabase db = new ToolsDatabase())
@@ -199,6 +218,28 @@ namespace Backend.Tests.Shortcut
                 Assert.Equal("1", db.Query("select value from vstplconfig where id = 1").Rows[0][0]);
             }
         }
+        [Fact]
+        public void MultiCompanyConfigurationSavesACheckboxTickedBackAfterASave()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            {
+                db.Execute("insert into vstplconfig (id, name, caption, value, type, menuid) values (1, 'multicompany', 'Multi company', '0', 'checkbox', 3)");
+                using (MultiCompanyConfiguration form = new MultiCompanyConfiguration())
+                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(form))
+                {
+                    form.Show();
+                    DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_Config");
+                    Button save = (Button)ToolsDatabase.Field(form, "but_Save");
+                    dgv.Rows[0].Cells["value"].Value = true;
+                    save.PerformClick();
+                    dgv.Rows[0].Cells["value"].Value = false;
+                    save.PerformClick();
+                    Assert.Contains("Configuration Saved.", closer.Seen.Last());
+                }
+                Assert.Equal("0", db.Query("select value from vstplconfig where id = 1").Rows[0][0]);
+            }
+        }
+
             [Fact]
         public void HierarchicalLovSavesTheOrderAndRefusesADuplicateOrder()
         {
@@ -231,6 +272,19 @@ namespace Backend.Tests.Shortcut
                 Assert.Equal(true, db.Query("select hlsh_status from Hierarchal_LOV_Setting_Head").Rows[0][0]);
             }
         }
+        [Fact]
+        public void HierarchicalLovOpensWithNoSettingHead()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+            using (SettingScreen form = new SettingScreen(SettingScreen.screenSettingFor.HierarchalLOVSetting, true))
+            {
+                form.Show();
+                Assert.Empty(closer.Seen);
+                Assert.Equal(0, ((DataGridView)ToolsDatabase.Field(form, "dgv_Setting")).Rows.Count);
+            }
+        }
+
             [Fact]
         public void HQOutletDatasyncListCountsLocalRowsResetsATimestampAndSyncStopsAtTheLicence()
         {
@@ -305,6 +359,41 @@ namespace Backend.Tests.Shortcut
                 }
                 finally
                 {
+                    crm.Kill();
+                    crm.WaitForExit(5000);
+                }
+            }
+        }
+
+        [Fact]
+        public void DownloadFileOfAFileTheHostRefusesShowsTheErrorAndSavesNothing()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            {
+                int port = StandInServer.FreePort();
+                Process crm = StandInServer.Start("dotnet", "\"" + StandInServer.BuildStub("CRMServer", "tools-tests", "CRMServerStandIn.dll") + "\" --port " + port, "listening");
+                string temp = Environment.GetEnvironmentVariable("TEMP");
+                string save = Path.Combine(db.InstallPath, "Save");
+                Directory.CreateDirectory(save);
+                try
+                {
+                    Environment.SetEnvironmentVariable("TEMP", Path.Combine(db.InstallPath, "Temp"));
+                    using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+                    using (Form form = (Form)Activator.CreateInstance(typeof(Shartcut).Assembly.GetType("Calleria.Shortcut.DownloadFile"), "http://127.0.0.1:" + port + "/gilt/", "GILTHindi.exe", "GILTHindi.exe", save, false, "", save, "Select the file", "exe", new[] { "Select file (GILTHindi.exe)|GILTHindi.exe" }, false, false))
+                    {
+                        form.Show();
+                        ((Button)ToolsDatabase.Field(form, "but_Download")).PerformClick();
+                        DateTime until = DateTime.Now.AddSeconds(30);
+                        while (closer.Seen.Count == 0 && form.Visible && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+                        Assert.Contains("The remote server returned an error", closer.Seen.Single());
+                        Assert.True(form.Visible);
+                        Assert.True(((Button)ToolsDatabase.Field(form, "but_Download")).Enabled);
+                    }
+                    Assert.False(File.Exists(Path.Combine(save, "GILTHindi.exe")));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("TEMP", temp);
                     crm.Kill();
                     crm.WaitForExit(5000);
                 }

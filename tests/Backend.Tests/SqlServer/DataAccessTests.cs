@@ -57,6 +57,62 @@ namespace Backend.Tests.SqlServer
             Assert.Equal(0, Convert.ToInt32(SQLCMD.executeScalar("select count(*) from company_master where cmp_id = 20", sql.ConnectionString())));
         }
 
+        /// <summary>
+        /// SQLDT.DataTableRowAffectToSQLTable (a settings grid's save, on the server Config.ini names): a row edited in a
+        /// table with a primary key reaches the database.
+        /// </summary>
+        [Fact]
+        public void DataTableRowAffectToSQLTableWritesTheEditedRow()
+        {
+            WithServerConfig(() =>
+            {
+                SQLCMD.executeNonQuery("create table save_test (id int primary key, name varchar(20)); insert into save_test (id, name) values (1, 'old'); insert into save_test (id, name) values (2, 'kept')", sql.ConnectionString());
+                DataTable dt = SQLDT.dataTable("select id, name from save_test", sql.ConnectionString());
+                dt.PrimaryKey = new[] { dt.Columns["id"] };
+                dt.Rows.Find(1)["name"] = "new";
+                SQLDT.DataTableRowAffectToSQLTable("select id, name from save_test", ref dt);
+                Assert.Equal("new", SQLCMD.getFieldValue("select name from save_test where id = 1", sql.ConnectionString()));
+                Assert.Equal("kept", SQLCMD.getFieldValue("select name from save_test where id = 2", sql.ConnectionString()));
+            });
+        }
+
+        /// <summary>
+        /// SQLConnection.getWOServerConnection (the web-order sync's connection): a web-order server that is a default
+        /// instance (no instance name) on a port is reached as "server,port".
+        /// </summary>
+        [Fact]
+        public void WebOrderServerWithoutInstanceIsReachedOnItsPort()
+        {
+            WithServerConfig(() =>
+            {
+                SQLCMD.executeNonQuery("delete from WebOrder_Server_Setting; insert into WebOrder_Server_Setting (woss_local, woss_name, woss_server, woss_instance, woss_port, woss_user, woss_password, woss_databasename, woss_active) " +
+                    "values (0, 'Web order', '127.0.0.1', '', '" + sql.Port + "', 'sa', 'sa', 'calleria', 1)", sql.ConnectionString());
+                string connection = SQLConnection.getWOServerConnection(5, "");
+                Assert.Equal("127.0.0.1," + sql.Port, new System.Data.SqlClient.SqlConnectionStringBuilder(connection).DataSource);
+            });
+        }
+
+        /// <summary>Runs the case with the install's Config.ini naming this stand-in (getServerConnection's server).</summary>
+        private void WithServerConfig(Action test)
+        {
+            string install = Path.Combine(Path.GetTempPath(), "dataaccess-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(install);
+            File.WriteAllText(Path.Combine(install, "Config.ini"), File.ReadAllText(Path.Combine(StandInServer.Root, "config", "Config.ini")).Replace("SqlPort=1433", "SqlPort=" + sql.Port));
+            GarreDor.Common.GlobalVariables.SubApplicationName = GarreDor.Common.GlobalVariables.SubApplicationPropertiesName.Calleria_Server;
+            GarreDor.Common.GlobalVariables.SubApplicationInstallationPath = install;
+            try
+            {
+                test();
+            }
+            finally
+            {
+                GarreDor.Common.GlobalVariables.SubApplicationName = GarreDor.Common.GlobalVariables.SubApplicationPropertiesName.None;
+                GarreDor.Common.GlobalVariables.SubApplicationInstallationPath = "";
+                GarreDor.Common.GlobalVariables.ReadINI();
+                Directory.Delete(install, true);
+            }
+        }
+
         [Fact]
         public void NormalTakeBackupWritesAFileThatRestoreReadsBack()
         {

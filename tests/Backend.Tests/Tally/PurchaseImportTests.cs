@@ -146,6 +146,52 @@ namespace Backend.Tests.Tally
             }
         }
 
+        /// <summary>
+        /// A supplier expiry format with the full month name (MMMM/yyyy, accepted by the format check) reads its
+        /// expiry dates, whatever the length of the month name.
+        /// </summary>
+        [Fact]
+        public void FullMonthNameExpiryIsRead()
+        {
+            object objmain = typeof(FrmPurImpt).Assembly.GetType("PrjPurchaseImport.Cls_PurchaseImport").GetMethod("Instance").Invoke(null, null);
+            SetProperty(objmain, "StrdateFrmt", "MMMM/yyyy");
+            string expiry = null;
+            List<string> messages = TallyServer.MessagesOf(() => expiry = (string)objmain.GetType().GetMethod("GetExpDate").Invoke(objmain, new object[] { "December/2030" }));
+            Assert.Empty(messages);
+            Assert.Equal("12/2030", expiry);
+        }
+
+        /// <summary>
+        /// A statement in a format of its own (dd.MM.yyyy) keeps day before month in its dates, whatever the
+        /// machine's culture reads first, and keeps the rows whose day is above 12.
+        /// </summary>
+        [Fact]
+        public void BankStatementInItsOwnDateFormatKeepsDayAndMonth()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            {
+                ClsBRSMapping brs = ClsBRSMapping.Instance();
+                brs.LedgerCode = 12;
+                brs.DateFormat = "dd.MM.yyyy";
+                brs.StartRow = 0;
+                DataTable columns = brs.GetColumnName();
+                Dictionary<string, string> map = new Dictionary<string, string>() { { "ClearanceDate", "Value Date" }, { "ChequeNumber", "Chq No" },
+                    { "Description", "Narration" }, { "Withdrawal", "Debit" }, { "Deposit", "Credit" } };
+                foreach (DataRow dr in columns.Rows)
+                {
+                    dr["MapColumn"] = map[dr["BIC_ColumnName"].ToString()];
+                }
+                brs.SaveMapdetails(columns);
+
+                string csv = Path.Combine(db.InstallPath, "statement.csv");
+                File.WriteAllText(csv, "Value Date,Narration,Chq No,Debit,Credit\n"
+                    + "05.03.2024,CHQ PAID,123,1500.00,\n"
+                    + "25.03.2024,NEFT IN,,,2500\n");
+                DataTable clear = ClsBRSMapping.Instance().GetClearData(12, csv);
+                Assert.Equal(new[] { "05/03/2024", "25/03/2024" }, clear.Rows.Cast<DataRow>().Select(r => r["ClearanceDate"].ToString()).ToArray());
+            }
+        }
+
         /// <summary>A statement file that cannot be read gives no data (null), not an empty statement.</summary>
         [Fact]
         public void UnreadableBankStatementGivesNoData()

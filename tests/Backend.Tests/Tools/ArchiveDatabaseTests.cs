@@ -87,6 +87,32 @@ namespace Backend.Tests.Tools
             }
         }
 
+        /// <summary>A year ticked for the agree box, then unticked again: Archive stops before any backup or restore.</summary>
+        [Fact]
+        public void ArchiveWithNoYearTickedLeavesNoArchiveDatabase()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            {
+                AddYearsAndVouchers(db);
+
+                using (ArchiveDatabase form = new ArchiveDatabase())
+                using (new ToolsDatabase.DialogCloser(form))
+                {
+                    form.Show();
+                    ListView list = (ListView)ToolsDatabase.Field(form, "lstvFinancialYear");
+                    list.Items[0].Checked = true;
+                    ToolsDatabase.SetField(form, "LoginCRMSuccess", true);
+                    ((CheckBox)ToolsDatabase.Field(form, "chk_IAgree")).Checked = true;
+                    list.Items[0].Checked = false;
+                    ToolsDatabase.Call(form, "butArchive_Click", null, null);
+                    string log = ((RichTextBox)ToolsDatabase.Field(form, "rtb_Log")).Text;
+                    Assert.True(log.Contains("Please select minimum one financial year."), log);
+                }
+                Assert.Equal(0, db.Query("select name from sys.databases where name like 'Calleria_Arch%'", "master").Rows.Count);
+                Assert.Equal(4, db.Query("select tv_tranyear from tools_voucher").Rows.Count);
+            }
+        }
+
         [Fact]
         public void ArchiveStopsBeforeAnyChangeWhenTheConsistencyCheckFindsADamagedTable()
         {

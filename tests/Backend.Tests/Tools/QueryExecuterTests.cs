@@ -36,5 +36,28 @@ namespace Backend.Tests.Tools
                 }
             }
         }
+
+        [Fact]
+        public void ExecuteOfADeleteShowsTheRowsItDeleted()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            {
+                db.Execute("insert into Query_Hdr (Qry_Name, Qry_Query) values ('stock', 'select 1')");
+                db.Execute("insert into Query_Hdr (Qry_Name, Qry_Query) values ('stock', 'select 2')");
+                using (sqlEditer form = new sqlEditer(true, "127.0.0.1," + db.Server.Port, "sa", "sa"))
+                using (new ToolsDatabase.DialogCloser(form))
+                {
+                    ToolsDatabase.SetField(form, "_loginAccept", true);
+                    form.Show();
+                    RichTextBox editor = ((List<RichTextBox>)ToolsDatabase.Field(form, "lvrtb"))[0];
+                    editor.Text = "delete from Query_Hdr where Qry_Name='stock'";
+
+                    ToolsDatabase.Call(form, "tsb_Execute_Click", null, null);
+
+                    Assert.Equal(0, db.Query("select Qry_Name from Query_Hdr").Rows.Count);
+                    Assert.Equal("(2 row(s) affected)", ((RichTextBox)ToolsDatabase.Field(form, "rtb_Message")).Text);
+                }
+            }
+        }
     }
 }

@@ -69,6 +69,25 @@ namespace Backend.Tests.WebOrder
         }
 
         [Fact]
+        public void Order_page_opens_with_only_one_of_its_qty_column_settings_active()
+        {
+            site.Execute("update wo_user_configuration set wuc_active = 0 where wuc_id = 17");
+            try
+            {
+                Browser browser = site.NewBrowser();
+                browser.LogIn("0", "cust1", "custpass");
+
+                browser.Get("OrderPage.aspx");
+
+                Assert.Contains("id=\"btnPlaceOrder\"", browser.Page);
+            }
+            finally
+            {
+                site.Execute("update wo_user_configuration set wuc_active = 1 where wuc_id = 17");
+            }
+        }
+
+        [Fact]
         public void Stock_order_places_the_cart_kept_in_the_cookie()
         {
             Browser browser = site.NewBrowser();

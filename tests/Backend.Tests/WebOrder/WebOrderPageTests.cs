@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Backend.Tests.WebOrder
@@ -26,6 +28,34 @@ namespace Backend.Tests.WebOrder
 
             Assert.Equal("Enter a Valid Username and Password", browser.Text("lblError"));
             Assert.DoesNotContain("txtServerIP", browser.Page);
+        }
+
+        [Fact]
+        public void Database_settings_are_not_saved_without_the_CRM_login()
+        {
+            string ini = File.ReadAllText(Path.Combine(site.SitePath, "..", "WebConfig.ini"));
+            Browser browser = site.NewBrowser();
+            browser.Get("ConfigDBSettings.aspx");
+
+            browser.Submit("ConfigDBSettings.aspx", new Dictionary<string, string> { { "txtServerIP", "127.0.0.1" }, { "txtInstanceName", "" },
+                { "txtPort", Regex.Match(ini, @"Port=(\d+)").Groups[1].Value }, { "txtDatabaseName", "calleria" }, { "txtSQLUserId", "sa" }, { "txtSQLPassword", "sa" }, { "btnLoginWO", "Save" } });
+
+            Assert.Equal("ConfigDBSettings.aspx", browser.Url);
+            Assert.Contains("Please log in first.", browser.Page);
+        }
+
+        [Fact]
+        public void Logout_ends_the_login_and_the_main_page_then_goes_to_the_login()
+        {
+            Browser browser = site.NewBrowser();
+            browser.LogIn("0", "cust1", "custpass");
+            browser.Submit("MainPage.aspx", new Dictionary<string, string> { { "__EVENTTARGET", "LinkLogout" } });
+
+            browser.Get("Outstand.aspx?tag=outstanding");
+            Assert.DoesNotContain(">B/1<", browser.Page);
+
+            browser.Get("MainPage.aspx");
+            Assert.Equal("login.aspx", browser.Url.ToLower());
         }
 
         [Fact]
