@@ -87,19 +87,7 @@ namespace Backend.Tests.Tally
         {
             using (ToolsDatabase db = new ToolsDatabase())
             {
-                ClsBRSMapping brs = ClsBRSMapping.Instance();
-                brs.LedgerCode = 12;
-                brs.DateFormat = "dd/MM/yyyy";
-                brs.StartRow = 1;
-                DataTable columns = brs.GetColumnName();
-                Dictionary<string, string> map = new Dictionary<string, string>() { { "ClearanceDate", "Value Date" }, { "ChequeNumber", "Chq No" },
-                    { "Description", "Narration" }, { "Withdrawal", "Debit" }, { "Deposit", "Credit" } };
-                foreach (DataRow dr in columns.Rows)
-                {
-                    dr["MapColumn"] = map[dr["BIC_ColumnName"].ToString()];
-                }
-                brs.SaveMapdetails(columns);
-                Assert.True(brs.BankMapped(12));
+                Assert.True(SaveBankMapping("dd/MM/yyyy", 1).BankMapped(12));
 
                 string csv = Path.Combine(db.InstallPath, "statement.csv");
                 File.WriteAllText(csv, "Value Date,Narration,Chq No,Debit,Credit\n"
@@ -170,18 +158,7 @@ namespace Backend.Tests.Tally
         {
             using (ToolsDatabase db = new ToolsDatabase())
             {
-                ClsBRSMapping brs = ClsBRSMapping.Instance();
-                brs.LedgerCode = 12;
-                brs.DateFormat = "dd.MM.yyyy";
-                brs.StartRow = 0;
-                DataTable columns = brs.GetColumnName();
-                Dictionary<string, string> map = new Dictionary<string, string>() { { "ClearanceDate", "Value Date" }, { "ChequeNumber", "Chq No" },
-                    { "Description", "Narration" }, { "Withdrawal", "Debit" }, { "Deposit", "Credit" } };
-                foreach (DataRow dr in columns.Rows)
-                {
-                    dr["MapColumn"] = map[dr["BIC_ColumnName"].ToString()];
-                }
-                brs.SaveMapdetails(columns);
+                SaveBankMapping("dd.MM.yyyy", 0);
 
                 string csv = Path.Combine(db.InstallPath, "statement.csv");
                 File.WriteAllText(csv, "Value Date,Narration,Chq No,Debit,Credit\n"
@@ -190,6 +167,24 @@ namespace Backend.Tests.Tally
                 DataTable clear = ClsBRSMapping.Instance().GetClearData(12, csv);
                 Assert.Equal(new[] { "05/03/2024", "25/03/2024" }, clear.Rows.Cast<DataRow>().Select(r => r["ClearanceDate"].ToString()).ToArray());
             }
+        }
+
+        /// <summary>Saves ledger 12's statement mapping (its columns, date format and first row).</summary>
+        private static ClsBRSMapping SaveBankMapping(string dateFormat, int startRow)
+        {
+            ClsBRSMapping brs = ClsBRSMapping.Instance();
+            brs.LedgerCode = 12;
+            brs.DateFormat = dateFormat;
+            brs.StartRow = startRow;
+            DataTable columns = brs.GetColumnName();
+            Dictionary<string, string> map = new Dictionary<string, string>() { { "ClearanceDate", "Value Date" }, { "ChequeNumber", "Chq No" },
+                { "Description", "Narration" }, { "Withdrawal", "Debit" }, { "Deposit", "Credit" } };
+            foreach (DataRow dr in columns.Rows)
+            {
+                dr["MapColumn"] = map[dr["BIC_ColumnName"].ToString()];
+            }
+            brs.SaveMapdetails(columns);
+            return brs;
         }
 
         /// <summary>A statement file that cannot be read gives no data (null), not an empty statement.</summary>
