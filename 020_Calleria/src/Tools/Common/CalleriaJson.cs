@@ -28,6 +28,8 @@ namespace Calleria.Tools.Common
                 string mainPrimaryId = "";
                 var javaScriptSerializer = new JavaScriptSerializer();
                 var deserializedJson = javaScriptSerializer.Deserialize<Dictionary<string, object>>(fields.ToString());
+                // The header id is read before the arrays (the key match ignores case and surrounding spaces), so it is
+                // stamped on their rows wherever it appears in the object.
                 foreach (var item in deserializedJson)
                 {
                     if (item.Value != null && headerPrimaryKeyName.ToLower().Trim().Equals(item.Key.ToLower().Trim()))
@@ -41,13 +43,6 @@ namespace Calleria.Tools.Common
                     ArrayList objValue = null;
                     if (item.Value != null)
                     {
-                        // The key match ignores case and surrounding spaces; the header id is
-                        // also read before the loop, so it is stamped wherever it appears.
-                        if (headerPrimaryKeyName.ToLower().Trim().Equals(objName.ToLower().Trim()))
-                        {
-                            mainPrimaryId = item.Value.ToString();
-                        }
-
                         // Values that are not arrays fail the ArrayList cast and are skipped by
                         // the catch below, so only array properties yield child tables.
                         try

@@ -161,11 +161,6 @@ namespace Calleria.Tools.Common
 
                     if(item1.Value != null)
                     {
-                        if (headerPrimaryKeyName.ToLower().Trim().Equals(itemKey.ToLower().Trim()))
-                        {
-                            primaryValue = item1.Value.ToString();
-                        }
-                        
                         // A value that is not an array fails the ArrayList cast; that error is
                         // caught and the property is skipped.
                         try

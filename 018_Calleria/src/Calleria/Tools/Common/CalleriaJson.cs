@@ -38,6 +38,8 @@ namespace Calleria.Tools.Common
                     // JavaScriptSerializer yields nested JSON arrays as ArrayList, which the cast
                     // below relies on.
                     var jsonObject = jsonResult.Deserialize<Dictionary<string, object>>(group.ToString());
+                    // Key names match ignoring case and surrounding spaces; the link value is read before the child
+                    // arrays, so it is taken wherever the key appears in the object.
                     foreach (var child in jsonObject)
                     {
                         if (child.Value != null && headerPrimaryKeyName.ToLower().Trim().Equals(child.Key.ToLower().Trim()))
@@ -49,14 +51,6 @@ namespace Calleria.Tools.Common
                         ArrayList arJson = null;
                         if (child.Value != null)
                         {
-
-                            // Key names match ignoring case and surrounding spaces; the link value
-                            // is also read before the loop, so it is taken wherever the key
-                            // appears in the object.
-                            if (headerPrimaryKeyName.ToLower().Trim().Equals(childName.ToLower().Trim()))                            
-                            {
-                                LinkId = child.Value.ToString();
-                            }
 
                             // Values that are not arrays fail the cast and are skipped silently by
                             // the catch below.
