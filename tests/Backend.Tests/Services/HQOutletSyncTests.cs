@@ -101,13 +101,9 @@ namespace Backend.Tests.Services
         public void GetPassUpsertsTheRowsFromHQ()
         {
             install.Execute("if object_id('hq_products') is null create table hq_products (prod_code int primary key, prod_name varchar(100), prod_rate decimal(18,2))");
-            install.Execute("delete from hq_products; delete from hq_outlet_datasync_header where hodh_id=2; delete from hq_outlet_datasync_url_argument where hodua_hodh_id=2; " +
-                "insert into hq_products (prod_code, prod_name, prod_rate) values (1, 'Old name', 5.00); " +
-                "insert into hq_outlet_datasync_header (hodh_id, hodh_name, hodh_process_order, hodh_uri, hodh_uri_method, hodh_table_name) values (2, 'Products', 1, 'HQProducts', 'Get', 'hq_products'); " +
-                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (2, '$outletcrmcustomercode', 1); " +
-                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (2, '$hodh_last_recived_timestamp_value', 2)");
+            install.Execute("delete from hq_products; insert into hq_products (prod_code, prod_name, prod_rate) values (1, 'Old name', 5.00); " + GetHeader(2, "Products", "HQProducts", "hq_products"));
             // the rows HQ keeps for the outlet
-            HQ("POST", "HQProducts/42", "{\"Data\":\"[{\\\"prod_code\\\":1,\\\"prod_name\\\":\\\"Paracetamol 500\\\",\\\"prod_rate\\\":12.5},{\\\"prod_code\\\":2,\\\"prod_name\\\":\\\"Cough syrup\\\",\\\"prod_rate\\\":80}]\"}");
+            HQ("POST", "HQProducts/42", TwoProducts);
             BaseSetting bs = Setting("Get");
             long count;
 
@@ -120,6 +116,19 @@ namespace Backend.Tests.Services
             Assert.True(Convert.ToInt64(install.Query("select hodh_last_recived_timestamp_value from hq_outlet_datasync_header where hodh_id=2").Rows[0][0]) > 0);
         }
 
+        /// <summary>Two product rows as HQ posts them (the second new to the outlet).</summary>
+        private const string TwoProducts = "{\"Data\":\"[{\\\"prod_code\\\":1,\\\"prod_name\\\":\\\"Paracetamol 500\\\",\\\"prod_rate\\\":12.5},{\\\"prod_code\\\":2,\\\"prod_name\\\":\\\"Cough syrup\\\",\\\"prod_rate\\\":80}]\"}";
+
+        /// <summary>The statements that make header <paramref name="id"/> a Get of the HQ's <paramref name="uri"/> into
+        /// <paramref name="table"/>, with the outlet's code and the last timestamp as its arguments.</summary>
+        private static string GetHeader(int id, string name, string uri, string table)
+        {
+            return "delete from hq_outlet_datasync_header where hodh_id=" + id + "; delete from hq_outlet_datasync_url_argument where hodua_hodh_id=" + id + "; " +
+                "insert into hq_outlet_datasync_header (hodh_id, hodh_name, hodh_process_order, hodh_uri, hodh_uri_method, hodh_table_name) values (" + id + ", '" + name + "', 1, '" + uri + "', 'Get', '" + table + "'); " +
+                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (" + id + ", '$outletcrmcustomercode', 1); " +
+                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (" + id + ", '$hodh_last_recived_timestamp_value', 2)";
+        }
+
         /// <summary>
         /// A column excluded for both statements (hq_outlet_data_sync_exclude_column, kind B) keeps the outlet's value on
         /// an update and is left out of an insert.
@@ -128,13 +137,10 @@ namespace Backend.Tests.Services
         public void GetPassLeavesAColumnExcludedForBothStatementsOutOfUpdatesAndInserts()
         {
             install.Execute("if object_id('hq_stock') is null create table hq_stock (prod_code int primary key, prod_name varchar(100), prod_rate decimal(18,2))");
-            install.Execute("delete from hq_stock; delete from hq_outlet_datasync_header where hodh_id=3; delete from hq_outlet_datasync_url_argument where hodua_hodh_id=3; delete from hq_outlet_data_sync_exclude_column where hodsec_hodh_id=3; " +
-                "insert into hq_stock (prod_code, prod_name, prod_rate) values (1, 'Old name', 5.00); " +
-                "insert into hq_outlet_datasync_header (hodh_id, hodh_name, hodh_process_order, hodh_uri, hodh_uri_method, hodh_table_name) values (3, 'Stock', 1, 'HQStock', 'Get', 'hq_stock'); " +
-                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (3, '$outletcrmcustomercode', 1); " +
-                "insert into hq_outlet_datasync_url_argument (hodua_hodh_id, hodua_script, hodua_order) values (3, '$hodh_last_recived_timestamp_value', 2); " +
+            install.Execute("delete from hq_stock; insert into hq_stock (prod_code, prod_name, prod_rate) values (1, 'Old name', 5.00); " + GetHeader(3, "Stock", "HQStock", "hq_stock") +
+                "; delete from hq_outlet_data_sync_exclude_column where hodsec_hodh_id=3; " +
                 "insert into hq_outlet_data_sync_exclude_column (hodsec_hodh_id, hodsec_field_name, hodsec_exclude_statement) values (3, 'prod_rate', 'B')");
-            HQ("POST", "HQStock/42", "{\"Data\":\"[{\\\"prod_code\\\":1,\\\"prod_name\\\":\\\"Paracetamol 500\\\",\\\"prod_rate\\\":12.5},{\\\"prod_code\\\":2,\\\"prod_name\\\":\\\"Cough syrup\\\",\\\"prod_rate\\\":80}]\"}");
+            HQ("POST", "HQStock/42", TwoProducts);
             BaseSetting bs = Setting("Get");
             long count;
 

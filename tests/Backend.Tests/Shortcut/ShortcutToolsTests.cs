@@ -170,28 +170,16 @@ namespace Backend.Tests.Shortcut
                 TabControl tabs = (TabControl)ToolsDatabase.Field(form, "tabctl_dgv");
                 Assert.Equal("Parent", tabs.TabPages[0].Text);
 
-                input.Text = "{\"code\":";
-                view.PerformClick();
-                Assert.Contains("Unexpected end", output.Text);
-            }
-        }
-
-        [Fact]
-        public void JsonFormatterShowsOnlyTheNewJsonOnASecondView()
-        {
-            using (JsonFormatterGUI form = new JsonFormatterGUI())
-            {
-                form.Show();
-                RichTextBox input = (RichTextBox)ToolsDatabase.Field(form, "rtb_JsonData");
-                Button view = (Button)ToolsDatabase.Field(form, "but_View");
-                TabControl tabs = (TabControl)ToolsDatabase.Field(form, "tabctl_dgv");
-                input.Text = "[{\"code\":7,\"name\":\"Tea\"}]";
-                view.PerformClick();
+                // a second View shows only the new JSON
                 input.Text = "[{\"code\":8,\"name\":\"Milk\"}]";
                 view.PerformClick();
                 Assert.Equal(new[] { "Parent" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Text));
                 System.Data.DataTable parent = (System.Data.DataTable)((DataGridView)tabs.TabPages[0].Controls[0]).DataSource;
                 Assert.Equal("Milk", parent.Rows[0]["name"].ToString());
+
+                input.Text = "{\"code\":";
+                view.PerformClick();
+                Assert.Contains("Unexpected end", output.Text);
             }
         }
 
@@ -214,24 +202,9 @@ namespace Backend.Tests.Shortcut
                     Assert.Equal(2, closer.Seen.Count);
                     Assert.Contains("You have not any changes now.", closer.Seen[0]);
                     Assert.Contains("Configuration Saved.", closer.Seen[1]);
-                }
-                Assert.Equal("1", db.Query("select value from vstplconfig where id = 1").Rows[0][0]);
-            }
-        }
-        [Fact]
-        public void MultiCompanyConfigurationSavesACheckboxTickedBackAfterASave()
-        {
-            using (ToolsDatabase db = new ToolsDatabase())
-            {
-                db.Execute("insert into vstplconfig (id, name, caption, value, type, menuid) values (1, 'multicompany', 'Multi company', '0', 'checkbox', 3)");
-                using (MultiCompanyConfiguration form = new MultiCompanyConfiguration())
-                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(form))
-                {
-                    form.Show();
-                    DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_Config");
-                    Button save = (Button)ToolsDatabase.Field(form, "but_Save");
-                    dgv.Rows[0].Cells["value"].Value = true;
-                    save.PerformClick();
+                    Assert.Equal("1", db.Query("select value from vstplconfig where id = 1").Rows[0][0]);
+
+                    // ticked back after that save: a change again
                     dgv.Rows[0].Cells["value"].Value = false;
                     save.PerformClick();
                     Assert.Contains("Configuration Saved.", closer.Seen.Last());

@@ -32,13 +32,15 @@ namespace Backend.Tests.Tools
 
         /// <summary>
         /// Ticks the oldest year, agrees (the agree box asks for the CRM support login, which refuses here: the tests
-        /// are behind it), archives, and returns the form's log.
+        /// are behind it), unticks the year again when asked, archives, and returns the form's log.
         /// </summary>
-        private static string ArchiveFirstYear(ArchiveDatabase form)
+        private static string ArchiveFirstYear(ArchiveDatabase form, bool untickAfterAgreeing = false)
         {
-            ((ListView)ToolsDatabase.Field(form, "lstvFinancialYear")).Items[0].Checked = true;
+            ListView list = (ListView)ToolsDatabase.Field(form, "lstvFinancialYear");
+            list.Items[0].Checked = true;
             ToolsDatabase.SetField(form, "LoginCRMSuccess", true);
             ((CheckBox)ToolsDatabase.Field(form, "chk_IAgree")).Checked = true;
+            if (untickAfterAgreeing) { list.Items[0].Checked = false; }
             ToolsDatabase.Call(form, "butArchive_Click", null, null);
             return ((RichTextBox)ToolsDatabase.Field(form, "rtb_Log")).Text;
         }
@@ -99,13 +101,7 @@ namespace Backend.Tests.Tools
                 using (new ToolsDatabase.DialogCloser(form))
                 {
                     form.Show();
-                    ListView list = (ListView)ToolsDatabase.Field(form, "lstvFinancialYear");
-                    list.Items[0].Checked = true;
-                    ToolsDatabase.SetField(form, "LoginCRMSuccess", true);
-                    ((CheckBox)ToolsDatabase.Field(form, "chk_IAgree")).Checked = true;
-                    list.Items[0].Checked = false;
-                    ToolsDatabase.Call(form, "butArchive_Click", null, null);
-                    string log = ((RichTextBox)ToolsDatabase.Field(form, "rtb_Log")).Text;
+                    string log = ArchiveFirstYear(form, true);
                     Assert.True(log.Contains("Please select minimum one financial year."), log);
                 }
                 Assert.Equal(0, db.Query("select name from sys.databases where name like 'Calleria_Arch%'", "master").Rows.Count);

@@ -33,24 +33,10 @@ namespace Backend.Tests.Tools
                     Assert.Equal(1, shown.Rows.Count);
                     Assert.Equal("stock list", shown.Rows[0]["Qry_Name"]);
                     Assert.Equal("(1 row(s) affected)", ((RichTextBox)ToolsDatabase.Field(form, "rtb_Message")).Text);
-                }
-            }
-        }
 
-        [Fact]
-        public void ExecuteOfADeleteShowsTheRowsItDeleted()
-        {
-            using (ToolsDatabase db = new ToolsDatabase())
-            {
-                db.Execute("insert into Query_Hdr (Qry_Name, Qry_Query) values ('stock', 'select 1')");
-                db.Execute("insert into Query_Hdr (Qry_Name, Qry_Query) values ('stock', 'select 2')");
-                using (sqlEditer form = new sqlEditer(true, "127.0.0.1," + db.Server.Port, "sa", "sa"))
-                using (new ToolsDatabase.DialogCloser(form))
-                {
-                    ToolsDatabase.SetField(form, "_loginAccept", true);
-                    form.Show();
-                    RichTextBox editor = ((List<RichTextBox>)ToolsDatabase.Field(form, "lvrtb"))[0];
-                    editor.Text = "delete from Query_Hdr where Qry_Name='stock'";
+                    // a delete shows the rows it deleted
+                    db.Execute("insert into Query_Hdr (Qry_Name, Qry_Query) values ('stock list', 'select 2')");
+                    editor.Text = "delete from Query_Hdr where Qry_Name='stock list'";
 
                     ToolsDatabase.Call(form, "tsb_Execute_Click", null, null);
 
