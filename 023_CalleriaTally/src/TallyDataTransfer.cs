@@ -151,6 +151,17 @@ namespace Calleria.Tally
         }
 
         /// <summary>
+        /// Runs the action on the thread that owns this form's controls.
+        /// </summary>
+        private void RunOnUI(MethodInvoker action)
+        {
+            if (InvokeRequired)
+                Invoke(action);
+            else
+                action();
+        }
+
+        /// <summary>
         /// Refreshes one row of the status grid: row 0 is group, 1 is ledger, 2 is voucher.
         /// Non-zero counts use the link font because clicking them filters the grid. Re-export is
         /// enabled only when some voucher is Success or Modified, since New and Failed vouchers go
@@ -720,9 +731,8 @@ namespace Calleria.Tally
                 dgv_GroupView.ReadOnly = true;
 
 
-                // dtGrp is a copy sorted by gm_tsdate, and it is what the grid shows. Statuses are
-                // written to dtAccGrp, so the parent lookup below reads the copy's values from
-                // load time.
+                // dtGrp is a copy sorted by gm_tsdate. Statuses are written to dtAccGrp, which the
+                // grid shows in the same order, and the parent lookup reads them once all are set.
                 DataTable dtGrp = new DataTable();
                 if (dtAccGrp.Rows.Count > 0)
                     dtGrp = dtAccGrp.Select("", "gm_tsdate").CopyToDataTable();
@@ -761,18 +771,27 @@ namespace Calleria.Tally
                         }
                     }
                         
+                    // ParentCreated is filled in a second pass below, once every status is set.
+                    
+                }
+
+                foreach (DataRow dr in dtAccGrp.Rows)
+                {
+                    grpName = dr["tgm_group_name"].ToString();
+                    grpParentName = dr["tgm_parent_group_name"].ToString();
+
                     // A group that is its own parent keeps ParentCreated as "NA". Any other group
                     // takes its parent's response status, and the parent must exist in the list.
                     if (!grpName.Equals(grpParentName))
                     {
-                        drParent = dtGrp.Select("tgm_group_name='" + grpParentName + "'");
+                        drParent = dtAccGrp.Select("tgm_group_name='" + grpParentName + "'");
                         dr["ParentCreated"] = drParent[0]["trl_responce_status"].ToString();
                     }
-                    
                 }
 
                 dtAccGrp.AcceptChanges();
-                dgv_GroupView.DataSource = dtGrp;
+                dtAccGrp.DefaultView.Sort = "gm_tsdate";
+                dgv_GroupView.DataSource = dtAccGrp.DefaultView;
 
                 foreach (DataColumn dc in dtAccGrp.Columns)
                 {
@@ -1241,7 +1260,7 @@ namespace Calleria.Tally
                     TallyCommon.TotalProcessRecordCount = drAccGrp.Length;
                     if (drAccGrp.Length > 0)
                     {
-                        dgv_TallyProcessStatus.Columns["Tally Export Status"].HeaderText = "Tally Export Status For Group";
+                        RunOnUI(() => dgv_TallyProcessStatus.Columns["Tally Export Status"].HeaderText = "Tally Export Status For Group");
 
                         listDataRowAccountGroup = SplitDataRow(drAccGrp, 0);
 
@@ -1280,7 +1299,7 @@ namespace Calleria.Tally
                     TallyCommon.TotalProcessRecordCount = drAccLedger.Length;
                     if (drAccLedger.Length > 0)
                     {
-                        dgv_TallyProcessStatus.Columns["Tally Export Status"].HeaderText = "Tally Export Status For Ledger";
+                        RunOnUI(() => dgv_TallyProcessStatus.Columns["Tally Export Status"].HeaderText = "Tally Export Status For Ledger");
 
                         listDataRowAccountLedger = SplitDataRow(drAccLedger, 10);
 
@@ -1305,6 +1324,10 @@ namespace Calleria.Tally
                             }
                             else
                             {
+                                foreach (Thread running in workerList)
+                                {
+                                    running.Join();
+                                }
                                 throw new Exception("Company Mismatch" + Environment.NewLine + "From Tally Currently Selected Company Name Is " + _runningTallyCmpName + Environment.NewLine + "Before Export From Tally Selected Company Name Is " + TallyCommon.tallyConnectedCompany + Environment.NewLine + "Please Change Company Name From Tally Then Try Again.");
                             }
                         }
@@ -1327,7 +1350,7 @@ namespace Calleria.Tally
                     TallyCommon.TotalProcessRecordCount = drAccVouGrp.Length;
                     if (drAccVouGrp.Length > 0)
                     {
-                        dgv_TallyProcessStatus.Columns["Tally Export Status"].HeaderText = "Tally Export Status For Voucher";
+                        RunOnUI(() => dgv_TallyProcessStatus.Columns["Tally Export Status"].HeaderText = "Tally Export Status For Voucher");
 
                         listDataRowAccountVoucherGroup = SplitDataRow(drAccVouGrp, 10);
                         workerList = new List<Thread>();
@@ -1350,6 +1373,10 @@ namespace Calleria.Tally
                             }
                             else
                             {
+                                foreach (Thread running in workerList)
+                                {
+                                    running.Join();
+                                }
                                 throw new Exception("Company Mismatch" + Environment.NewLine + "From Tally Currently Selected Company Name Is " + _runningTallyCmpName + Environment.NewLine + "Before Export From Tally Selected Company Name Is " + TallyCommon.tallyConnectedCompany + Environment.NewLine + "Please Change Company Name From Tally Then Try Again.");
                             }
                         }
@@ -1575,19 +1602,19 @@ namespace Calleria.Tally
             {
                 _dbLock = SQLDB.LockDB(GlobalVariables.ServerName, GlobalVariables.SqlInstanceName, GlobalVariables.SqlPort, GlobalVariables.SqlUserId, GlobalVariables.SqlPassword, "TallyExport-" + Environment.MachineName);
 
-                GridView_SetBackFront("group");
+                RunOnUI(() => GridView_SetBackFront("group"));
                 DataExportToTally(1);
-                saveTallyResponceLogTable("group");
+                RunOnUI(() => saveTallyResponceLogTable("group"));
                 OpenGrp = true;
 
-                GridView_SetBackFront("ledger");
+                RunOnUI(() => GridView_SetBackFront("ledger"));
                 DataExportToTally(2);
-                saveTallyResponceLogTable("ledger");
+                RunOnUI(() => saveTallyResponceLogTable("ledger"));
                 OpenLed = true;
 
-                GridView_SetBackFront("voucher");
+                RunOnUI(() => GridView_SetBackFront("voucher"));
                 DataExportToTally(3);
-                saveTallyResponceLogTable("voucher");
+                RunOnUI(() => saveTallyResponceLogTable("voucher"));
                 OpenVou = true;
             }
             catch (Exception ex)
@@ -1600,25 +1627,28 @@ namespace Calleria.Tally
                 // A stage that did not reach its flag, because it threw or never started, is still
                 // saved here. That way results already written by its threads reach the response
                 // log.
-                if (!OpenGrp)
+                RunOnUI(() =>
                 {
-                    saveTallyResponceLogTable("group");
-                    displayStatusCount("group");
-                }
+                    if (!OpenGrp)
+                    {
+                        saveTallyResponceLogTable("group");
+                        displayStatusCount("group");
+                    }
 
-                if (!OpenLed)
-                {
-                    saveTallyResponceLogTable("ledger");
-                    displayStatusCount("ledger");
-                }
+                    if (!OpenLed)
+                    {
+                        saveTallyResponceLogTable("ledger");
+                        displayStatusCount("ledger");
+                    }
 
-                if (!OpenVou)
-                {
-                    saveTallyResponceLogTable("voucher");
-                    displayStatusCount("voucher");
-                }
+                    if (!OpenVou)
+                    {
+                        saveTallyResponceLogTable("voucher");
+                        displayStatusCount("voucher");
+                    }
 
-                dgvResetFilter("");
+                    dgvResetFilter("");
+                });
 
                 // The export lock is released here and again in RunWorkerCompleted, so it is freed
                 // once the work ends whatever the outcome.
@@ -1626,14 +1656,17 @@ namespace Calleria.Tally
 
                 bgWorker_Group.CancelAsync();
                 
-                timer_Ledger_Voucher_Count_Process.Enabled = false;
-                timer_Ledger_Voucher_Count_Process.Stop();
-                dgv_TallyProcessStatus.Columns["Tally Export Status"].HeaderText = "Tally Export Status";
-                TallyCommon.RunningDispalyGroupLedgerVoucherName = "";
-                TallyCommon.ProcessSuccessCount = 0;
-                TallyCommon.ProcessFailedCount = 0;
-                TallyCommon.TotalProcessRecordCount = 0;
-                showProcessStatus();
+                RunOnUI(() =>
+                {
+                    timer_Ledger_Voucher_Count_Process.Enabled = false;
+                    timer_Ledger_Voucher_Count_Process.Stop();
+                    dgv_TallyProcessStatus.Columns["Tally Export Status"].HeaderText = "Tally Export Status";
+                    TallyCommon.RunningDispalyGroupLedgerVoucherName = "";
+                    TallyCommon.ProcessSuccessCount = 0;
+                    TallyCommon.ProcessFailedCount = 0;
+                    TallyCommon.TotalProcessRecordCount = 0;
+                    showProcessStatus();
+                });
             }
         }
 
