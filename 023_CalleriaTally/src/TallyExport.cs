@@ -51,7 +51,8 @@ namespace Calleria.Tally
                                 // drGrp[0] assumes the name and parent pair still matches a row;
                                 // an empty result throws and aborts the whole batch through the
                                 // outer catch.
-                                DataRow[] drGrp = drParentsCreate.CopyToDataTable().Select("tgm_group_name='" + drV["GroupName"].ToString().Replace("'", "''") + "' and tgm_parent_group_name='" + drV["GroupParentName"].ToString().Replace("'", "''")  + "'");
+                                DataTable dtGrp = drs.CopyToDataTable();
+                                DataRow[] drGrp = dtGrp.Select("tgm_group_name='" + drV["GroupName"].ToString().Replace("'", "''") + "' and tgm_parent_group_name='" + drV["GroupParentName"].ToString().Replace("'", "''")  + "'").Select(r => drs[dtGrp.Rows.IndexOf(r)]).ToArray();
                                 string GroupCodecs = drGrp[0]["gm_groupcode"].ToString();
                                 string ParentCodecs = drGrp[0]["gm_parentcode"].ToString();
                                 string GroupNamecs = drGrp[0]["tgm_group_name"].ToString();
@@ -59,9 +60,8 @@ namespace Calleria.Tally
                                 string ParentCreatedcs = drGrp[0]["ParentCreated"].ToString();
                                 string gm_trl_table_pk_valuecs = drGrp[0]["gm_trl_table_pk_value"].ToString();
                                 string trl_responce_statuscs = drGrp[0]["trl_responce_status"].ToString();
-                                // Unlike the main group path, there is no fallback to today here;
-                                // an empty gm_tsdate makes Convert.ToDateTime throw.
-                                string accTsDatecs = Convert.ToDateTime(drGrp[0]["gm_tsdate"].ToString()).ToString("yyyy-MM-dd");
+                                // As in the main group path, an empty gm_tsdate falls back to today.
+                                string accTsDatecs = drGrp[0]["gm_tsdate"].ToString().Trim().Length > 0 ? Convert.ToDateTime(drGrp[0]["gm_tsdate"].ToString()).ToString("yyyy-MM-dd") : DateTime.Now.ToString("yyyy-MM-dd");
 
                                 if (!trl_responce_statuscs.Equals("Success"))
                                 {
