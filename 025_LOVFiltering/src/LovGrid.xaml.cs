@@ -613,7 +613,7 @@ namespace LOVFiltering
                     foreach (KeyValuesDataView rows in DtMulti)
                     {
                         System.Data.DataRowView r = rows.ObjValue;
-                        System.Data.DataRow[] dr = dtLovData.Select(UniqueClm + " = " + r[UniqueClm].ToString());
+                        System.Data.DataRow[] dr = dtLovData.Select(UniqueClm + " = " + (r[UniqueClm] is string ? "'" + r[UniqueClm].ToString().Replace("'", "''") + "'" : r[UniqueClm].ToString()));
                         if (dr.Length > 0)
                         {
                             dr[0]["Select"] = "1";
@@ -844,7 +844,7 @@ namespace LOVFiltering
             {
                 FullMatch = false;
             }
-            if (!(CurrentColumtype == "varchar" || CurrentColumtype == "text" || CurrentColumtype == "date"))
+            if (!(CurColumntype == "varchar" || CurColumntype == "text" || CurColumntype == "date"))
             {
                 FullMatch = false;
             }
