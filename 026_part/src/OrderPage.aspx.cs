@@ -1241,6 +1241,10 @@ public partial class OrderPage : System.Web.UI.Page, System.Web.SessionState.IRe
         try
         {
             int index = Convert.ToInt32(e.RowIndex);
+            if (!WebCommon.WOProductEntryDescending.Equals(0))
+            {
+                index = int.Parse(((Label)gvProducts.Rows[e.RowIndex].FindControl("lblRowNo")).Text) - 1;
+            }
             DataTable dt = (DataTable)Session["CurrentTable"];
             if (dt.Rows.Count > 0)
             {
@@ -1349,7 +1353,8 @@ public partial class OrderPage : System.Web.UI.Page, System.Web.SessionState.IRe
                 {
                     TextBox txtqty = (TextBox)gvProducts.Rows[irowcount].Cells[4].FindControl("txtQuantity");
                     int _orderqty = Int32.Parse(txtqty.Text);
-                    Decimal _totalstock = Decimal.Parse(dt.Rows[irowcount]["Stock"].ToString()); 
+                    int idataindex = WebCommon.WOProductEntryDescending.Equals(0) ? irowcount : int.Parse(((Label)gvProducts.Rows[irowcount].FindControl("lblRowNo")).Text) - 1;
+                    Decimal _totalstock = Decimal.Parse(dt.Rows[idataindex]["Stock"].ToString()); 
                     irowcount++;
                     if (_orderqty > _totalstock)
                     {
@@ -1576,14 +1581,16 @@ public partial class OrderPage : System.Web.UI.Page, System.Web.SessionState.IRe
 
     private void DefaultCheckForStock()
     {
-        string query = @"select conf_value from configuration where conf_name in ('WODonotAllowZeroStock','WODonotAllowOrderQtyGreaterThanTotalStock')";
+        string query = @"select conf_name, conf_value from configuration where conf_name in ('WODonotAllowZeroStock','WODonotAllowOrderQtyGreaterThanTotalStock')";
         DataTable dt = QueryExecuteObject.dataTable(query);
         if (dt.Rows.Count > 0)
         {
-            hfWODonotAllowZeroStock.Value = dt.Rows[0][0].ToString();
-            hfWODonotAllowOrderQtyGreaterThanTotalStock.Value = dt.Rows[1][0].ToString();
+            DataRow[] zeroStockRows = dt.Select("conf_name='WODonotAllowZeroStock'");
+            DataRow[] qtyStockRows = dt.Select("conf_name='WODonotAllowOrderQtyGreaterThanTotalStock'");
+            hfWODonotAllowZeroStock.Value = zeroStockRows.Length > 0 ? zeroStockRows[0]["conf_value"].ToString() : "0";
+            hfWODonotAllowOrderQtyGreaterThanTotalStock.Value = qtyStockRows.Length > 0 ? qtyStockRows[0]["conf_value"].ToString() : "0";
 
-            if (dt.Rows[1][0].ToString().Equals("0"))
+            if (hfWODonotAllowOrderQtyGreaterThanTotalStock.Value.Equals("0"))
             {
                 gvProducts.Columns[2].Visible = false;
             }
