@@ -13,6 +13,7 @@ public partial class Outstand : System.Web.UI.Page
     dbDataContext db = new dbDataContext();
     public static class pageCommonVariable
     {
+        [ThreadStatic]
         public static DataTable dtHeader = new DataTable();
         public static DataTable dtDetail = new DataTable();
     }
@@ -39,6 +40,11 @@ public partial class Outstand : System.Web.UI.Page
 
         if (!Page.IsPostBack)
         {
+            if (Session["uType"] == null)
+            {
+                FormsAuthentication.RedirectToLoginPage();
+                return;
+            }
 
             bool check = Request.QueryString.HasKeys();
             var custid = check == true ? (Request.QueryString["cusid"] ?? "0") : "0";
@@ -203,7 +209,12 @@ public partial class Outstand : System.Web.UI.Page
     {
         string Search_Str = searchText.Text;
         // Setup the regular expression and add the Or operator.
-        Regex RegExp = new Regex(Search_Str.Replace(" ", "|").Trim(), RegexOptions.IgnoreCase);
+        string pattern = string.Join("|", Search_Str.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(Regex.Escape));
+        if (pattern.Length == 0)
+        {
+            return InputText;
+        }
+        Regex RegExp = new Regex(pattern, RegexOptions.IgnoreCase);
         // Highlight keywords by calling the   delegate each time a keyword is found.
         return RegExp.Replace(InputText, new MatchEvaluator(ReplaceKeywords));
     }
@@ -251,7 +262,7 @@ public partial class Outstand : System.Web.UI.Page
             int.TryParse(myopvalueStatus, out outstand_opval);
             outstand_opval = outstand_opval > 1 ? 1 : outstand_opval;
 
-            pageCommonVariable.dtHeader = QueryExecuteObject.dataTable("usp_outstanding_detail " + SqlQuote(txtCustomerCode.Text) + "," + outstand_opval);
+            pageCommonVariable.dtHeader = QueryExecuteObject.dataTable("usp_outstanding_detail " + SqlQuote(Convert.ToString(Session["uType"]) == "C" ? Session["UserID"] : (object)txtCustomerCode.Text) + "," + outstand_opval);
 
             if (pageCommonVariable.dtHeader.Rows.Count > 0)
             {
@@ -412,7 +423,7 @@ public partial class Outstand : System.Web.UI.Page
                 int.TryParse(myopvalueStatus, out outstand_opval);
                 outstand_opval = outstand_opval > 1 ? 1 : outstand_opval;
 
-                pageCommonVariable.dtHeader = QueryExecuteObject.dataTable("usp_outstanding_detail " + SqlQuote(Session["UserID"]) + "," + outstand_opval);
+                pageCommonVariable.dtHeader = QueryExecuteObject.dataTable("usp_outstanding_detail " + SqlQuote(Convert.ToString(Session["uType"]) == "C" ? Session["UserID"] : (object)txtCustomerCode.Text) + "," + outstand_opval);
 
                 if (pageCommonVariable.dtHeader.Rows.Count > 0)
                 {
