@@ -20,11 +20,22 @@ public partial class Today : System.Web.UI.Page
 
     public static class pageCommonVariable
     {
-        public static string fromDate = "01/01/1900";
-        public static string toDate = "01/01/1900";
-        public static string jsonstring = "";
-        public static DataTable dtHeader = new DataTable();
-        public static DataTable dtDetail = new DataTable();
+        public static string fromDate { get { return (string)Get("fromDate", "01/01/1900"); } set { Set("fromDate", value); } }
+        public static string toDate { get { return (string)Get("toDate", "01/01/1900"); } set { Set("toDate", value); } }
+        public static string jsonstring { get { return (string)Get("jsonstring", ""); } set { Set("jsonstring", value); } }
+        public static DataTable dtHeader { get { return (DataTable)Get("dtHeader", new DataTable()); } set { Set("dtHeader", value); } }
+        public static DataTable dtDetail { get { return (DataTable)Get("dtDetail", new DataTable()); } set { Set("dtDetail", value); } }
+
+        private static object Get(string key, object def)
+        {
+            object v = HttpContext.Current.Session["pageCommonVariable." + key];
+            return v ?? def;
+        }
+
+        private static void Set(string key, object value)
+        {
+            HttpContext.Current.Session["pageCommonVariable." + key] = value;
+        }
     }
 
    
