@@ -178,7 +178,8 @@ public partial class frmadminmenusettings : System.Web.UI.Page
                             ddl.DataTextField = tdt.Columns[1].ToString();
                             ddl.DataBind();
                         }
-                        ddl.SelectedValue = ddl.Items.FindByValue(menuvalue).Value;
+                        if (ddl.Items.FindByValue(menuvalue) != null)
+                            ddl.SelectedValue = menuvalue;
                     }
 
                     tr.Cells.Add(tccnt);
@@ -250,10 +251,10 @@ public partial class frmadminmenusettings : System.Web.UI.Page
                     break;
             }
 
+            string delquery = string.Empty;
             if (configtype.Equals("AM"))
             {
-                string delquery = "Delete from wo_user_configuration_detail where wucd_user_id=" + this.ddluserid.SelectedItem.Value + " and wucd_type='AM'";
-                QueryExecuteObject.ExecuteQuery(delquery);
+                delquery = "Delete from wo_user_configuration_detail where wucd_user_id=" + this.ddluserid.SelectedItem.Value + " and wucd_type='AM'";
             
             }
 
@@ -298,6 +299,9 @@ public partial class frmadminmenusettings : System.Web.UI.Page
                     }
 
                     phid = controltype + maincaption.Trim();
+
+                    if (ph.FindControl(phid) == null)
+                        continue;
 
                     if (controltype.ToLower().Equals("chk"))
                     {
@@ -349,8 +353,11 @@ public partial class frmadminmenusettings : System.Web.UI.Page
                     }
                 }
 
+                if (delquery.Length > 0)
+                    sqllst.Insert(0, delquery);
                 QueryExecuteObject.BeginCommit(sqllst);
             }
+            ScriptManager.RegisterStartupScript(this, this.GetType(), "message", "showmessage()", true);
       
         }
         catch (Exception ex)
@@ -358,7 +365,6 @@ public partial class frmadminmenusettings : System.Web.UI.Page
             Log.writeLog(ex);
 
         }
-        ScriptManager.RegisterStartupScript(this, this.GetType(), "message", "showmessage()", true);
     }
     // Pop up message close click
     public void modalclose_click(object sender, EventArgs e)
