@@ -86,8 +86,8 @@ public class frmadminuser : System.Web.UI.Page
                 mpuserinfo.Show();
                 hfuserid.Value = s[0].ToString();
                 txtwebusername.Text = s[1].ToString();
-                txtwebuserpassword.Text = CryptoGraphy.DecryptText(s[2].ToString());
-                txtwebuserpassword.Attributes.Add("value", txtwebuserpassword.Text.Trim());
+                txtwebuserpassword.Text = "";
+                txtwebuserpassword.Attributes.Add("value", "");
                 chkwebuseractive.Checked = bool.Parse(s[4].ToString());
 
                 if (hfuserid.Value.Equals("1"))
@@ -152,11 +152,11 @@ public class frmadminuser : System.Web.UI.Page
             try
             {
                 List<string> _list = new List<string>();
-                if (txtwebusername.Text.Length > 0 && txtwebuserpassword.Text.Length > 0)
+                if (txtwebusername.Text.Length > 0 && (txtwebuserpassword.Text.Length > 0 || userid > 0))
                 {
                     string password = CryptoGraphy.EncryptText(txtwebuserpassword.Text.Trim()).Replace("'", "''");
                     string username = txtwebusername.Text.Trim().Replace("'", "''");
-                    string updqr = "Update weborder_users set wa_user='" + username + "',wa_password='" + password + "',wa_active='" + chkwebuseractive.Checked + "',wa_modified_date='" + DateTime.Now + "' Where wa_id=" + userid;
+                    string updqr = "Update weborder_users set wa_user='" + username + "'" + (txtwebuserpassword.Text.Trim().Length > 0 ? ",wa_password='" + password + "'" : "") + ",wa_active='" + chkwebuseractive.Checked + "',wa_modified_date='" + DateTime.Now + "' Where wa_id=" + userid;
                     string insqr = "insert into weborder_users(wa_id,wa_user,wa_password,wa_active,wa_allow_edit,wa_created_date,wa_modified_date)" +
                                    "values((select isnull(max(wa_id),0)+1 from weborder_users),'" + username + "','" + password + "','" + chkwebuseractive.Checked + "','1',getdate(),getdate())";
                     string qr = userid == 0 ? insqr : updqr;
@@ -198,7 +198,7 @@ public class frmadminuser : System.Web.UI.Page
                 txtwebusername.BorderColor = Color.Red;
                 strmessage.AppendLine("Username Is Empty");
             }
-            if (txtwebuserpassword.Text.Length == 0 || txtwebuserpassword.Text == "")
+            if ((txtwebuserpassword.Text.Length == 0 || txtwebuserpassword.Text == "") && hfuserid.Value == "0")
             {
                 txtwebuserpassword.BorderColor = Color.Red;
                 strmessage.AppendLine("Password Is Empty");
