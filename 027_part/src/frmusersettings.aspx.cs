@@ -108,7 +108,11 @@ public class frmusersettings : System.Web.UI.Page
                         }
                         if (dtrow.Length>0)
                         {
-                            ddl.SelectedValue = ddl.Items.FindByValue(dtrow[0]["wucd_value"].ToString()).Value;
+                            ListItem selitem = ddl.Items.FindByValue(dtrow[0]["wucd_value"].ToString());
+                            if (selitem != null)
+                            {
+                                ddl.SelectedValue = selitem.Value;
+                            }
                         }
                     }
                     row.Cells.Add(cell1);
