@@ -117,10 +117,14 @@ namespace TransactionsModel
                     if (txtFreight.Text != "-")
                     {
                         // PreviewTextInput runs before the typed character reaches Text, so the
-                        // text and the new character are joined to get the value as it will be.
-                        // For example, "12" plus "5" gives 125; with Rate 100 and expenses 10, the
+                        // new character replaces the selection at the caret to get the value as it will be.
+                        // For example, "12" plus "5" at the end gives 125; with Rate 100 and expenses 10, the
                         // cost rate shows 235.
-                        lfreight = CommonUtil.ConvertToDecimal(txtFreight.Text.ToString() + e.Text.ToString());
+                        System.Windows.Controls.TextBox ltb = tx as System.Windows.Controls.TextBox;
+                        string lnewText = ltb != null
+                            ? ltb.Text.Remove(ltb.SelectionStart, ltb.SelectionLength).Insert(ltb.SelectionStart, e.Text)
+                            : txtFreight.Text.ToString() + e.Text.ToString();
+                        lfreight = CommonUtil.ConvertToDecimal(lnewText);
                     }
                     else
                     {
