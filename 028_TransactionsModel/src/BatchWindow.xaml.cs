@@ -26,8 +26,8 @@ namespace TransactionsModel
         int Batchid;
         string Batch;
         /// <summary>
-        /// MustMRP is reset by Loaddetails only for a new batch; for an existing batch it keeps its
-        /// earlier value, which starts as true.
+        /// MustMRP is set by Loaddetails from the product, for a new or an existing batch; it
+        /// starts as true.
         /// </summary>
         bool MustMRP = true;
         public delegate void BatchFinishedEventHandler();
@@ -202,6 +202,13 @@ namespace TransactionsModel
                     data.STaxCode = Int32.Parse(Dset.Tables[0].Rows[0]["bat_saltax"].ToString());
                     data.MarketCode = Int32.Parse(Dset.Tables[0].Rows[0]["Bat_MarketCode"].ToString());
                     data.MfrCode = Int32.Parse(Dset.Tables[0].Rows[0]["bat_mfrcode"].ToString());
+
+                    List<GarreDor.Common.KeyValuePair> prodparams = new List<GarreDor.Common.KeyValuePair>();
+                    prodparams.Add(new GarreDor.Common.KeyValuePair("@productcode", int.Parse(Dset.Tables[0].Rows[0]["Prod_code"].ToString())));
+                    prodparams.Add(new GarreDor.Common.KeyValuePair("@companyCode", GlobalVariables.companyCode));
+                    DataSet PSet = dbutil.ExecuteDataSetProcedure("getProductData", prodparams, false);
+                    if (PSet.Tables[0].Rows.Count > 0)
+                        MustMRP = PSet.Tables[0].Rows[0]["Prod_MustMRP"].ToString() == "1";
                 }                
             }
         }
@@ -248,6 +255,12 @@ namespace TransactionsModel
             this.txtStock.Text = Stock.ToString();
             this.txtUnits.Text = Unit.ToString();
 
+            if (ProductCode == 0)
+            {
+                ValidFields = false;
+                AppMessages.DisplayErrorMessage(this, "Select a Product");
+                return ValidFields;
+            }
             if (string.IsNullOrEmpty(this.txtBatch.Text) && this.txtBatch.Visibility == Visibility.Visible)
             {
                 ValidFields = false;
@@ -516,12 +529,13 @@ namespace TransactionsModel
 
         private void txtExpiry_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            e.Handled = !IsValidMonthYear(txtExpiry, e.Text, "MONTHYEAR");
+            e.Handled = !IsValidMonthYear(txtExpiry, e.Text, "DATE".Equals(txtExpiry.InputType) ? "DATE" : "MONTHYEAR");
         }
 
         /// <summary>
         /// Checks typed expiry text while it is being entered. After the first digit, if the two
-        /// digits make a month from 1 to 12, the code inserts "/" itself and returns false, so the
+        /// digits make a month from 1 to 12 (a day up to 31 for date entry), the code inserts "/"
+        /// itself and returns false, so the
         /// typed character is not added a second time. After the slash, the text may be at most 7
         /// characters for month/year ("MM/yyyy"), or 10 otherwise.
         /// </summary>
@@ -536,8 +550,9 @@ namespace TransactionsModel
             }
             else if (caretpos == 1)
             {
-                // If the text held a "/" or was not a number here, int.Parse would throw.
-                if (vNewTxt.Length > 0 && int.Parse(vNewTxt) > 12)
+                // If the text held a "/" or was not a number here, the input is rejected.
+                int vFirstPart;
+                if (vNewTxt.Length > 0 && (!int.TryParse(vNewTxt, out vFirstPart) || vFirstPart > (inputType.ToUpper().Equals("MONTHYEAR") ? 12 : 31)))
                 {
                     bretvl = false;
                 }
