@@ -15,8 +15,7 @@ namespace TransactionsModel
     {
         /// <summary>
         /// Saves the line being edited and returns true when the grid may move on. Any exception is
-        /// logged and the method returns whatever result held at that point, so a throw after a
-        /// successful helper call can still report true.
+        /// logged and the method returns false.
         /// </summary>
         private bool SaveData(TransactionData data, bool IsKeyEnter = true)
         {
@@ -120,6 +119,11 @@ namespace TransactionsModel
                                 AppMessages.DisplayAlertMessage("Stock Details Not Found (Batch id zero Data Not Found).");
                                 return result;
                             }
+                        }
+                        else
+                        {
+                            AppMessages.DisplayAlertMessage("Stock Details Not Found (Batch Data Not Found).");
+                            return false;
                         }
                     }
                     else
@@ -391,6 +395,7 @@ namespace TransactionsModel
             catch (Exception ex)
             {
                 CommonUtil.WriteErrorLog(ex);
+                result = false;
             }
 
             return result;
@@ -498,14 +503,13 @@ namespace TransactionsModel
                         CurrentSno = CancelSno;
                     }
 
-                    // Max throws when TransDetailData is empty, unlike the Sno line above, which
-                    // checks the count first.
-                    RowSerialNo = TransDetailData.Max(m => m.RowSerial) + 1;
+                    // Like the Sno line above, the count is checked first.
+                    RowSerialNo = TransDetailData.Count > 0 ? (TransDetailData.Max(m => m.RowSerial) + 1) : 1;
 
                     TranData.Add(new TransactionData
                     {
                         Sno = CurrentSno,
-                        RowSerial = TransDetailData.Max(m => m.RowSerial) + 1
+                        RowSerial = RowSerialNo
                     });
                     RowSerialNo++;
                     RowNavaigationActivated = false;
