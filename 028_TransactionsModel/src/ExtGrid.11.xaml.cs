@@ -44,8 +44,8 @@ namespace TransactionsModel
                         }
                         else
                             myGrid.Columns[DataProperty.CurrentProperty("Packing").ColumnPosition].IsReadOnly = false;
-                        // Both Batch blocks below run for every case in this group, and each
-                        // writes IsReadOnly in both branches. For tranid 8 the column ends up
+                        // The first Batch block below runs for every case in this group; the
+                        // second writes IsReadOnly only for tranid 8. For tranid 8 the column ends up
                         // following AllowAutoBatchDC.
                         if (GlobalVariables.GetConfiguration("AllowAutoBatch").Equals("1") && tranid != 8)
                             myGrid.Columns[DataProperty.CurrentProperty("Batch").ColumnPosition].IsReadOnly = true;
@@ -53,7 +53,7 @@ namespace TransactionsModel
                             myGrid.Columns[DataProperty.CurrentProperty("Batch").ColumnPosition].IsReadOnly = false;
                         if (GlobalVariables.GetConfiguration("AllowAutoBatchDC").Equals("1") && tranid == 8)
                             myGrid.Columns[DataProperty.CurrentProperty("Batch").ColumnPosition].IsReadOnly = true;
-                        else
+                        else if (tranid == 8)
                             myGrid.Columns[DataProperty.CurrentProperty("Batch").ColumnPosition].IsReadOnly = false;
                         if (GlobalVariables.GetConfiguration("AllowTaxChange").Equals("0"))
                             myGrid.Columns[DataProperty.CurrentProperty("Tax").ColumnPosition].IsReadOnly = true;
