@@ -50,9 +50,9 @@ namespace TransactionsModel
 
                 ds = new DatabaseUtil().ExecuteDataSetProcedure("GetOfferMaster", parameters);
 
-                DataRow dr = ds.Tables[0].Rows[0];
-                if (ds != null && ds.Tables.Count == 2 && ds.Tables[1] != null && ds.Tables[1].Rows.Count > 0)
+                if (ds != null && ds.Tables.Count == 2 && ds.Tables[0].Rows.Count > 0 && ds.Tables[1] != null && ds.Tables[1].Rows.Count > 0)
                 {
+                    DataRow dr = ds.Tables[0].Rows[0];
                     OfferMasterDetails = ds.Tables[1];
                     DataView view = new DataView(OfferMasterDetails);
                     DataTable distinctValues = view.ToTable(true, "OffMasD_OffID");
@@ -78,7 +78,7 @@ namespace TransactionsModel
                     parameters.Add(new KeyValuePair("@ConfigCmpID", GlobalVariables.companyCode));
 
                     ds = new DatabaseUtil().ExecuteDataSetProcedure("GetStockInfo", parameters);
-                    DataRow tbl0Dr = ds.Tables[0].Rows[0];
+                    DataRow tbl0Dr = (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0) ? ds.Tables[0].Rows[0] : null;
 
                     if (tbl0Dr != null)
                     {
@@ -203,6 +203,8 @@ namespace TransactionsModel
 
 
                 }
+                qty = CommonUtil.ConvertToDecimal(Qty);
+                isValidfreeQty = true;
                 //Scheme
                 foreach (DataRow dr in ProductProp.Rows)
                 {
