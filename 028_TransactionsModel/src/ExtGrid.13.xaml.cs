@@ -489,9 +489,9 @@ namespace TransactionsModel
 
         public static IEnumerable<TransactionData> WhereQuery(IEnumerable<TransactionData> source, string columnName, string propertyValue)
         {
-            // Prefix match on the property's ToString. Because the caller upper-cases the search
-            // text, stored values in lower case do not match.
-            return source.Where(m => m.GetType().GetProperty(columnName).GetValue(m, null).ToString().StartsWith(propertyValue));
+            // Prefix match on the property's ToString, ignoring case, so upper-cased search text
+            // still matches stored values in lower case.
+            return source.Where(m => m.GetType().GetProperty(columnName).GetValue(m, null).ToString().StartsWith(propertyValue, StringComparison.OrdinalIgnoreCase));
         }
 
         private void Btnfind_Click(object sender, RoutedEventArgs e)
