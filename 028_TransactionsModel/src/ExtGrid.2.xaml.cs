@@ -47,7 +47,7 @@ namespace TransactionsModel
                     {
                         // The Batch column must be a list-of-values column and the label must be
                         // enabled. Otherwise the user sees "Permission Denied".
-                        if (DataProperty.CurrentProperty("Batch").ColumnType.Equals("lov") && LabCtrlN.IsEnabled)
+                        if ((DataProperty.CurrentProperty("Batch") == null || DataProperty.CurrentProperty("Batch").ColumnType.Equals("lov")) && LabCtrlN.IsEnabled)
                         {
                             TransactionData trwpro = myGrid.Items[CurrentRowIndex] as TransactionData;
                             // Producttype 3 is a service product. It carries no stock, so no batch
@@ -475,9 +475,9 @@ namespace TransactionsModel
 
                         // The row is flagged when available stock is below the typed quantity or
                         // free quantity. For example, StkQty "5" with Qty "8" is flagged.
-                        // decimal.Parse throws on an empty or non-numeric Qty or Free.
-                        if (decimal.Parse(tr.StkQty) < decimal.Parse(tr.Qty) ||
-                            decimal.Parse(tr.StkFreeQty) < decimal.Parse(tr.Free))
+                        // Qty and Free are read with ConvertToDecimal, so an empty value does not throw.
+                        if (decimal.Parse(tr.StkQty) < CommonUtil.ConvertToDecimal(tr.Qty) ||
+                            decimal.Parse(tr.StkFreeQty) < CommonUtil.ConvertToDecimal(tr.Free))
                         {
                             e.Row.Background = this.FindResource("Stkdiff") as Brush;
                         }
