@@ -263,7 +263,7 @@ namespace TransactionsModel
                         // The quantity still to repack, in units: (total stock × PTS − entered Qty
                         // × PTR) / PTS. With ProfitPercent 10, PTS 500, Qty 4 and PTR 250, this is
                         // (5000 − 1000) / 500 = 8.
-                        decimal aRemain = ((atotalrepack - b) / selectedRow.PTS);
+                        decimal aRemain = selectedRow.PTS == 0 ? 0 : ((atotalrepack - b) / selectedRow.PTS);
                         selectedRow.lessQty = aRemain.ToString();
                     this.HeaderData.TotFQty = aRemain;
                     this.HeaderData.ReturnTenderAmt = selectedRow.ProfitPercent;
