@@ -600,7 +600,7 @@ namespace TransactionsModel
 
                     // In a delivery challan the row's ReasonCode holds another product code. Any
                     // rate or tax still 0 is filled from that product. The rates are divided by
-                    // PTS/PTR, so a PTS of 0 or a PTR of 0 causes a divide-by-zero exception. For
+                    // PTS/PTR, or left undivided when PTS or PTR is 0. For
                     // example, a sales rate of 100 with PTS 2 and PTR 1 gives 50.
                     if (TransactionId == 19)     //dc
                     {
@@ -615,17 +615,18 @@ namespace TransactionsModel
                         DataTable DCProddt = (new DatabaseUtil().ExecuteDataSetProcedure("getProductData", QueryKeyValue1)).Tables[0];
                         if (DCProddt.Rows.Count > 0)
                         {
+                            decimal DcRatio = (selectedRow.PTS != 0 && selectedRow.PTR != 0) ? selectedRow.PTS / selectedRow.PTR : 1;
                             if (selectedRow.Rate == 0)
                             {
-                                selectedRow.Rate = decimal.Parse(DCProddt.Rows[0]["PROD_Recent_salrate"].ToString()) / (selectedRow.PTS / selectedRow.PTR);
+                                selectedRow.Rate = decimal.Parse(DCProddt.Rows[0]["PROD_Recent_salrate"].ToString()) / DcRatio;
                                 selectedRow.SRate = selectedRow.Rate;
 
                             }
 
                             if (selectedRow.PRate == 0)
-                                selectedRow.PRate = decimal.Parse(DCProddt.Rows[0]["PROD_Recent_purrate"].ToString()) / (selectedRow.PTS / selectedRow.PTR);
+                                selectedRow.PRate = decimal.Parse(DCProddt.Rows[0]["PROD_Recent_purrate"].ToString()) / DcRatio;
                             if (selectedRow.MRPRate == 0)
-                                selectedRow.MRPRate = decimal.Parse(DCProddt.Rows[0]["prod_recent_MRP"].ToString()) / (selectedRow.PTS / selectedRow.PTR);
+                                selectedRow.MRPRate = decimal.Parse(DCProddt.Rows[0]["prod_recent_MRP"].ToString()) / DcRatio;
 
                             if (selectedRow.STaxCode == 0)
                                 selectedRow.STaxCode = int.Parse(DCProddt.Rows[0]["Prod_recent_SalTax"].ToString());
