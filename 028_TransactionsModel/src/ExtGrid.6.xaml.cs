@@ -118,9 +118,9 @@ namespace TransactionsModel
                 }
                 else if (BillingOn.Equals("NetRate"))
                 {
-                    // The test reads Rate but the computation uses SRate. The result is SRate plus
+                    // The test and the computation both use SRate. The result is SRate plus
                     // tax rounded to 2 places, for example SRate 100 at 9% + 9% gives 118.
-                    if (selectedRow.Rate > 0)
+                    if (selectedRow.SRate > 0)
                     {
                         Decimal taxamount = Math.Round(selectedRow.SRate * (selectedRow.TaxPercentage + selectedRow.CGSTPercentage) / 100, 2);
                         StrRateFrom = "Rate Taken from Category(NetRate)";
