@@ -297,12 +297,21 @@ namespace TransactionsModel
                     selectedRow.Expiry = dr["Bat_Expiry"].ToString();
 
                     // When tax is taken from HSN code and no HSN tax is found, the row is skipped.
-                    // It is neither saved nor removed, so an added row stays in the grid partly
-                    // filled.
+                    // An added row is removed and the first row is cleared, as for an expired
+                    // batch.
                     if (GlobalVariables.GetConfiguration("TaxTakenBasedOnHSNCode").Equals("1"))
                     {
                         if (!SetTaxHSNCode(selectedRow))
                         {
+                            if (Count != 1)
+                            {
+                                TransDetailData.Remove(selectedRow);
+                            }
+                            else
+                            {
+                                selectedRow.ResetCurrentData();
+                            }
+                            Count--;
                             continue;
                         }
                         if (this.HeaderData.IsCstCustomer)
