@@ -228,9 +228,9 @@ namespace TransactionsModel
                         tc.Visibility = System.Windows.Visibility.Hidden;
                     }
                     // The cell style is looked up through GetStyleName, so a key that is not found
-                    // gives a null style. It is found with FindResource, which throws when the
-                    // resource is missing.
-                    tc.CellStyle = this.FindResource(GetStyleName(tc)) as Style;
+                    // gives a null style. It is found with TryFindResource, which returns null when
+                    // the resource is missing.
+                    tc.CellStyle = this.TryFindResource(GetStyleName(tc)) as Style;
                     if (dr["td_column_type"].ToString().Equals("monthyear"))
                     {
                         ((DataGridBoundColumn)tc).Binding = new Binding(dr["td_column_name"].ToString()) { Converter = new MonthYearFormat() };
