@@ -347,7 +347,7 @@ namespace TransactionsModel
                                 e.Handled = true;
                                 var cell = GarreDor.Common.DataGridUtil.GetCell(myGrid.CurrentCell);
                                 TextBox txtProductName = CommonUtil.FindChild<TextBox>(cell, "txtItem");
-                                if (string.IsNullOrEmpty(txtProductName.Text.Trim()))
+                                if (txtProductName != null && string.IsNullOrEmpty(txtProductName.Text.Trim()))
                                 {
                                     TransactionData objTranRowData = (TransactionData)myGrid.Items[CurrentRowIndex];
                                     TransactionData objTranprevRowData = (TransactionData)myGrid.Items[CurrentRowIndex - 1];
@@ -573,7 +573,7 @@ namespace TransactionsModel
                         {
                             var cell = GarreDor.Common.DataGridUtil.GetCell(myGrid.CurrentCell);
                             TextBox txtProductName = CommonUtil.FindChild<TextBox>(cell, "txtItem");
-                            if (string.IsNullOrEmpty(txtProductName.Text.Trim()))
+                            if (txtProductName != null && string.IsNullOrEmpty(txtProductName.Text.Trim()))
                             {
                                 TransactionData objTranRowDataCurrent = (TransactionData)myGrid.Items[CurrentRowIndex];
                                 TransactionData objTranRowDataPrevious = (TransactionData)myGrid.Items[CurrentRowIndex - 1];
