@@ -529,6 +529,8 @@ namespace TransactionsModel
                                     break;
                                 }
                             }
+                            if (Succ == false)
+                                break;
                         }
                     }
                 }
