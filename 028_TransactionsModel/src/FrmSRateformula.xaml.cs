@@ -7,6 +7,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using GarreDor.Common;
 using System.Data;
+using System.Globalization;
 
 namespace TransactionsModel
 {
@@ -122,7 +123,7 @@ namespace TransactionsModel
                         if (Match != null)
                         {
                             System.Reflection.PropertyInfo propertyInfo = type.GetProperty(Match.Name.ToString());
-                            formulastr = formulastr.Replace(propertyInfo.Name, propertyInfo.GetValue(Trandata, null).ToString());
+                            formulastr = formulastr.Replace(propertyInfo.Name, ToSqlLiteral(propertyInfo.GetValue(Trandata, null)));
                         }
                     }
                     string strQry1 = "Select " + Res["SRF_FunctionName"].ToString() + "(" + formulastr + ")";
@@ -164,6 +165,16 @@ namespace TransactionsModel
                 return null;
             }
 
+        }
+
+        private static string ToSqlLiteral(object value)
+        {
+            if (value == null) return "NULL";
+            if (value is decimal || value is double || value is float || value is int || value is long || value is short || value is byte)
+                return ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
+            if (value is DateTime)
+                return "'" + ((DateTime)value).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
+            return "N'" + value.ToString().Replace("'", "''") + "'";
         }
 
         private void StockAdjWindow_ContentRendered(object sender, EventArgs e)
