@@ -354,6 +354,8 @@ namespace TransactionsModel
                 DGVDetails.CommitEdit(DataGridEditingUnit.Row, true);
                 e.Handled = true;
                 DataRowView rowSelected = DGVDetails.CurrentItem as DataRowView; //returns selected row
+                if (rowSelected == null)
+                    return;
                 string pCode = rowSelected.Row[0].ToString();
                 int index = DGVDetails.Items.IndexOf(DGVDetails.CurrentItem);
                 // Display index 2 is the Rate column. Pressing Enter here replaces whatever was
@@ -394,11 +396,13 @@ namespace TransactionsModel
                 DGVDetails.CommitEdit(DataGridEditingUnit.Row, true);
                 e.Handled = true;
                 DataRowView rowSelected = DGVDetails.CurrentItem as DataRowView; //returns selected row
+                if (rowSelected == null)
+                    return;
                 string pCode = rowSelected.Row[0].ToString();
                 int index = DGVDetails.Items.IndexOf(DGVDetails.CurrentItem);
-                // index is a position in the grid but is used as a row index into StkData. The two
-                // match only while the grid shows rows in table order.
-                StkData.Rows[index]["Rate"] = "0";                
+                // index is a position in the grid. The rate is cleared on the selected row itself,
+                // so the grid's sort order does not matter.
+                rowSelected["Rate"] = "0";                
                 if (DGVDetails.Items.Count - 1 != index)
                 {
                     // After Delete, the cursor moves to the Inc % column of the next row.
