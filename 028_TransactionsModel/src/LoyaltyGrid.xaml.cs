@@ -1203,8 +1203,8 @@ namespace TransactionsModel
                     {
                         switch (prop.PropertyType.Name)
                         {
-                            case "int":
-                                val = (value != null && value.ToString().Length > 0) ? Convert.ToInt64(value.ToString()) : 0;
+                            case "Int32":
+                                val = (value != null && value.ToString().Length > 0) ? Convert.ToInt32(value.ToString()) : 0;
                                 break;
                             case "Decimal":
                                 val = (value != null && value.ToString().Length > 0) ? Convert.ToDecimal(value.ToString()) : 0;
