@@ -449,6 +449,8 @@ namespace TransactionsModel
         private void DataGridKeyMove(Key key)
         {
             DataRowView row_selected = DGVDetails.CurrentItem as DataRowView;
+            if (row_selected == null || DGVDetails.CurrentColumn == null)
+                return;
             string firstColValue = row_selected.Row[0].ToString();
             int RowIndex = DGVDetails.Items.IndexOf(DGVDetails.CurrentItem);
             int Currentlyselecteditem = DGVDetails.CurrentColumn.DisplayIndex;
@@ -715,6 +717,11 @@ namespace TransactionsModel
 
         private void BnReset_Click(object sender, RoutedEventArgs e)
         {
+            foreach (UrsMatrixMapping urs in LstCtrl)
+            {
+                urs.RowCompleted -= new EventHandler(tran_RowCompleted);
+                MainGrid.Children.Remove(urs);
+            }
             LoadData();
         }
 
@@ -749,7 +756,7 @@ namespace TransactionsModel
                 // message is the one shown.
                 if (CommonUtil.ConvertToDecimal(row["Qty"].ToString()) + CommonUtil.ConvertToDecimal(row["Free"].ToString())> 0)
                 {
-                    DataRowView DR = StkData.DefaultView[StkData.Rows.IndexOf(row)];
+                    DataRowView DR = StkData.DefaultView.Cast<DataRowView>().First(v => v.Row == row);
                     if (!ValidatecellValue("Pur Rate", DR))
                     {
                         IsValid = false;
