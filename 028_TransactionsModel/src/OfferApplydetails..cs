@@ -332,7 +332,7 @@ namespace TransactionsModel
                             SetIntialFocus();
                         }
                     }
-                    else if (key == Key.F8)
+                    else if (key == Key.F8 && CurrentRowIndex < myGrid.Items.Count - 1)
                     {
                         if (rValue)
                         {
@@ -1322,7 +1322,7 @@ namespace TransactionsModel
                     // Continues numbering after the highest Slno already loaded, so the blank
                     // entry row added for editing never repeats a number. For example, loaded rows
                     // with Slno 1 to 5 give the new row 6, and RowSerialNo then moves on to 7.
-                    RowSerialNo = TransDetailData.Max(m => m.Slno) + 1;
+                    RowSerialNo = (TransDetailData.Count > 0 ? TransDetailData.Max(m => m.Slno) : 0) + 1;
                     TranData.Add(new Offerdtl { Slno = RowSerialNo });
                     RowSerialNo++;
                     CurrentRowIndex = myGrid.Items.Count - 1;
