@@ -307,13 +307,14 @@ namespace TransactionsModel
 
             row.Offerdtl = dtAdj;
 
-            // Every row is pointed at the same adjusted table. Each property is set to null first
+            // Every row keeps its own adjustment table. Each property is set to null first
             // and then reassigned, so a change notification fires even when a row already held
-            // this table.
+            // its table.
             foreach (Offereligibledtl r in this.TranData)
             {
+                var own = r.Offerdtl;
                 r.Offerdtl = null;
-                r.Offerdtl = dtAdj;
+                r.Offerdtl = own;
             }
         }
 
@@ -1336,7 +1337,7 @@ namespace TransactionsModel
 
                     // Any other column writes the typed text straight to the row property of the
                     // same name. Property type names are compared as Type.Name ("Decimal",
-                    // "Int32"), so only "Decimal" matches here and every other type gets the raw
+                    // "Int32"), so only "Int32" and "Decimal" match here and every other type gets the raw
                     // string. A failed conversion or assignment is swallowed, and the cell still
                     // counts as valid.
                     System.Reflection.PropertyInfo info = row.GetType()
@@ -1348,8 +1349,8 @@ namespace TransactionsModel
                     {
                         switch (info.PropertyType.Name)
                         {
-                            case "int":
-                                varVal = colValue != null && colValue.ToString().Length > 0 ? Convert.ToInt64(colValue.ToString()) : 0;
+                            case "Int32":
+                                varVal = colValue != null && colValue.ToString().Length > 0 ? Convert.ToInt32(colValue.ToString()) : 0;
                                 break;
                             case "Decimal":
                                 varVal = colValue != null && colValue.ToString().Length > 0 ? Convert.ToDecimal(colValue.ToString()) : 0;
