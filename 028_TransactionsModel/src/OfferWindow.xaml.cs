@@ -303,12 +303,27 @@ namespace TransactionsModel
         /// <summary>
         /// Values are parsed again after validation. ValidateValue has already rewritten the
         /// quantity boxes as normalised decimals. Blank or whitespace fields count as zero. Text
-        /// that is not numeric makes decimal.Parse throw, and that exception comes out of
-        /// ValidateValue itself.
+        /// that is not numeric makes decimal.Parse throw inside ValidateValue, and that exception
+        /// is caught here and shown as an error message.
         /// </summary>
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            if (ValidateValue() == false)
+            bool valid;
+            try
+            {
+                valid = ValidateValue();
+            }
+            catch (FormatException)
+            {
+                AppMessages.DisplayErrorMessage(this, "Enter valid Offer Qty/Scheme Discount % /Discount Amount");
+                return;
+            }
+            catch (OverflowException)
+            {
+                AppMessages.DisplayErrorMessage(this, "Enter valid Offer Qty/Scheme Discount % /Discount Amount");
+                return;
+            }
+            if (valid == false)
                 return;
             decimal off1qty = String.IsNullOrEmpty(txtoff1qty.Text) || String.IsNullOrWhiteSpace(txtoff1qty.Text) ? 0 : decimal.Parse(txtoff1qty.Text);
             decimal off1fqty = String.IsNullOrEmpty(txtoff1fqty.Text) || String.IsNullOrWhiteSpace(txtoff1fqty.Text) ? 0 : decimal.Parse(txtoff1fqty.Text);
