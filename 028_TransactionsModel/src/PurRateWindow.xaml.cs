@@ -97,11 +97,14 @@ namespace TransactionsModel
             txtbatch.Text = data.Batch;
             this.txtUnits.Text = data.ProdWeight;
 
+            if (CommonUtil.ConvertToDecimal(data.ProdWeight) == 0)
+                return;
+
             if (TransactionID == 7)
             {
                 // Per-unit rate is the pack rate divided by the unit count, e.g. a pack rate of
-                // 120 over 12 units with 2 places gives 10.00. A unit count of zero would make
-                // this division fail.
+                // 120 over 12 units with 2 places gives 10.00. A unit count of zero leaves the
+                // rates blank.
                 txtSrate.Text = Math.Round((data.Rate / CommonUtil.ConvertToDecimal(data.ProdWeight)), SRateDecimalPlace).ToString();
                 TSRate.Text = Math.Round(CommonUtil.ConvertToDecimal(txtSrate.Text) * CommonUtil.ConvertToDecimal(txtUnits.Text), SRateDecimalPlace).ToString();
             }
