@@ -83,7 +83,7 @@ namespace TransactionsModel
             kvp.Add(new KeyValuePair("@fromdate", CommonUtil.GetDate(dtfrom.Text)));
             kvp.Add(new KeyValuePair("@todate", CommonUtil.GetDate(dtto.Text)));
             kvp.Add(new KeyValuePair("@CustCode", Customerid));
-            StkData = new DatabaseUtil().ExecuteProcedure("getSRAdjSalesDetail", kvp);
+            StkData = new DatabaseUtil().ExecuteProcedure("getSRAdjSalesDetail", kvp) ?? new DataTable();
             if (StkData != null && StkData.Rows.Count > 0)
             {
                 // The first editable column sits at display index 10. Editing starts on row 0
