@@ -165,6 +165,8 @@ namespace TransactionsModel
                 && e.Key != Key.Escape
                 && e.Key != Key.F3)
             {
+                if (DGVRtn.CurrentColumn == null)
+                    return;
                 // Ignore readonly columns.
                 if (DGVRtn.CurrentColumn.IsReadOnly)
                 {
