@@ -88,6 +88,7 @@ namespace TransactionsModel
         {
             TranData = new ObservableCollection<TransactionData>();
             HeaderDataList = new TransactionHeaderData(DecimalPlace);
+            RowSerialNo = 1;
             TranData.Add(new TransactionData(DecimalPlace) { Sno = RowSerialNo });
             RowSerialNo++;            
             myGrid.ItemsSource = TranData;
@@ -96,7 +97,6 @@ namespace TransactionsModel
             CurrentItemIndex = 0;
             LovOpened = false;
             BatchWindowOpened = false;
-            RowSerialNo = 1;
             CurrentRowIndex = 0;
             IsEditingRow = false;
         }
@@ -609,14 +609,20 @@ namespace TransactionsModel
             { row = DataGridUtil.GetRow(myGrid, DataGridUtil.GetRowIndex(myGrid, myGrid.CurrentCell));}
             else
             { row = CommonUtil.FindVisualParent<DataGridRow>(sender as UIElement); }
+            int previousRowMode = RowMode;
             ChangeActionTemplete(row, 2);            
             RowMode = 2;
             myGrid.Items.MoveCurrentToPosition(row.GetIndex());
             TransactionData selectedRow = myGrid.Items[row.GetIndex()] as TransactionData;
            
-            // The server is asked whether the row may be changed; on refusal the method returns
-            // after the other rows have already been locked and RowMode set to 2.
-            if (!ValidateEditCheck(selectedRow)) { return; }
+            // The server is asked whether the row may be changed; on refusal the rows are unlocked
+            // and RowMode restored before returning.
+            if (!ValidateEditCheck(selectedRow))
+            {
+                ChangeActionTemplete(null, 1);
+                RowMode = previousRowMode;
+                return;
+            }
             
             CurrentRowIndex = row.GetIndex();
             DataGridCell CurrentCell = DataGridHelper.GetNextEditCell(myGrid, row, 1, DataProperty);
