@@ -38,7 +38,7 @@ namespace TransactionsModel
             set { SetValue(CaptionProperty, value); NotifyPropertyChanged("Caption"); }
         }
 
-        public static readonly DependencyProperty ConfigIDProperty = DependencyProperty.Register("ConfigID", typeof(int), typeof(UrsMatrixMapping), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty ConfigIDProperty = DependencyProperty.Register("ConfigID", typeof(int), typeof(UrsMatrixMapping), new UIPropertyMetadata(0));
 
         public int ConfigID
         {
@@ -46,7 +46,7 @@ namespace TransactionsModel
             set { SetValue(ConfigIDProperty, value); }
         }
 
-        public static readonly DependencyProperty GroupIDProperty = DependencyProperty.Register("GroupID", typeof(int), typeof(UrsMatrixMapping), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty GroupIDProperty = DependencyProperty.Register("GroupID", typeof(int), typeof(UrsMatrixMapping), new UIPropertyMetadata(0));
 
         public int GroupID
         {
@@ -54,7 +54,7 @@ namespace TransactionsModel
             set { SetValue(GroupIDProperty, value); }
         }
 
-        public static readonly DependencyProperty ProdCodeProperty = DependencyProperty.Register("ProdCode", typeof(int), typeof(UrsMatrixMapping), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty ProdCodeProperty = DependencyProperty.Register("ProdCode", typeof(int), typeof(UrsMatrixMapping), new UIPropertyMetadata(0));
 
         public int ProdCode
         {
