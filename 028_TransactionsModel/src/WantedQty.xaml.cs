@@ -5,6 +5,7 @@ using System.Windows.Input;
 using LOVFiltering;
 using GarreDor.Common;
 using System.Data;
+using System.Linq;
 
 namespace TransactionsModel
 {
@@ -218,8 +219,7 @@ namespace TransactionsModel
         {
             if (!String.IsNullOrEmpty(e.Text))
             {
-                char ch = Convert.ToChar(e.Text);
-                if (Char.IsNumber(ch))
+                if (e.Text.All(Char.IsNumber))
                 {
                     e.Handled = false;
                 }
