@@ -109,6 +109,11 @@ namespace Calleria.ApplyDownloadServicePack
                             dgv_Details.Refresh();
                             Thread.Sleep(1000);
 
+                            if (File.Exists(InstallPath + @"\ServicePackLog\ServicePack.suc"))
+                            {
+                                File.Delete(InstallPath + @"\ServicePackLog\ServicePack.suc");
+                            }
+
                             WindowState = FormWindowState.Minimized;
                             using (Process extracting = new Process())
                             {
