@@ -236,7 +236,7 @@ namespace Calleria.ApplyDownloadServicePack
                     {
                         colIndex = dataReader.GetOrdinal("aspf_files");
 
-                        FileStream fs = new FileStream(zipFilePath, FileMode.OpenOrCreate, FileAccess.Write);
+                        FileStream fs = new FileStream(zipFilePath, FileMode.Create, FileAccess.Write);
                         BinaryWriter bw = new BinaryWriter(fs);
                         // Reset the starting byte for a new BLOB. 
                         DataIndex = 0;
