@@ -338,7 +338,7 @@ namespace DetailGridView
                         {                            
                             // Drill-down parameters are overwritten column by column, so only the
                             // last linked column in grid order decides what a double-click opens.
-                            if (foundRows[0]["rd_column_link"] != null && !foundRows[0]["rd_column_link"].Equals(""))
+                            if (foundRows[0]["rd_column_link"] != DBNull.Value && !foundRows[0]["rd_column_link"].Equals(""))
                             {
                                 Paramcolumn = foundRows[0]["rd_column_paramcolumn"].ToString();
                                 Paramlink = foundRows[0]["rd_column_link"].ToString();
@@ -353,7 +353,7 @@ namespace DetailGridView
                                 }
                             }
 
-                            if (foundRows[0]["rd_column_width"] != null && !foundRows[0]["rd_column_width"].Equals(""))
+                            if (!string.IsNullOrEmpty(foundRows[0]["rd_column_width"].ToString()))
                             {
                                 tempDataGridCol.Width = new DataGridLength(double.Parse(foundRows[0]["rd_column_width"].ToString()));
                             }
@@ -362,11 +362,11 @@ namespace DetailGridView
                             {
                                 tempDataGridCol.Width = new DataGridLength(1, DataGridLengthUnitType.Auto);
                             }
-                            // The width column is parsed again here even when it was empty above.
+                            // The width column is parsed again here when it is not empty.
                             // A width of 0 or column_isvisible of "0" hides the column. A parse
                             // failure jumps to the catch and leaves the columns after this one
                             // unstyled.
-                            if(double.Parse(foundRows[0]["rd_column_width"].ToString())==0 || foundRows[0]["column_isvisible"].ToString()=="0")
+                            if((!string.IsNullOrEmpty(foundRows[0]["rd_column_width"].ToString()) && double.Parse(foundRows[0]["rd_column_width"].ToString())==0) || foundRows[0]["column_isvisible"].ToString()=="0")
                             {
                                 tempDataGridCol.Visibility = Visibility.Collapsed;
                             }
@@ -621,11 +621,12 @@ namespace DetailGridView
                         string[] arrPara = Paramcolumn.Split(',');
                         string[] arrParaText = Paramnames.Split(',');
                         // The first entry carries the link target. Each later entry pairs a row
-                        // value with its parameter name, position for position, so Paramnames
-                        // needs at least as many entries as Paramcolumn.
+                        // value with its parameter name, position for position; an empty
+                        // column or one with no matching name is skipped.
                         ObjLink.Add(new KeyValues(Paramlink, "Link"));
-                        for (int i = 0; i < arrPara.Length; i++)
+                        for (int i = 0; i < arrPara.Length && i < arrParaText.Length; i++)
                         {
+                            if (arrPara[i] == "") continue;
                             ObjLink.Add(new KeyValues(row[arrPara[i]].ToString(), arrParaText[i].ToString()));
                         }
                         // The parameter list is passed as the event sender, and the
