@@ -223,7 +223,7 @@ namespace DetailGridView
                 CboOffer.SelectedValuePath = "OffMasH_OffID";
                 // The stored Bat_OfferID is matched as a string. If it is unknown, the selection
                 // falls back to the first item.
-                CboOffer.SelectedValue = ds1.Tables[0].Rows[0]["Bat_OfferID"].ToString();
+                CboOffer.SelectedValue = ds1.Tables[0].Rows.Count > 0 ? ds1.Tables[0].Rows[0]["Bat_OfferID"].ToString() : null;
                 if (CboOffer.SelectedValue == null)
                 {
                     CboOffer.SelectedIndex = 0;
@@ -413,7 +413,7 @@ namespace DetailGridView
 
                 // A godown change is audited by name, with the current combo text as the new value
                 // and the stored Godown_Name as the old value.
-                if (cbogodown.SelectedValue.ToString() != ds1.Tables[0].Rows[0]["Bat_Godownid"].ToString())
+                if ((cbogodown.SelectedValue == null ? "1" : cbogodown.SelectedValue.ToString()) != ds1.Tables[0].Rows[0]["Bat_Godownid"].ToString())
                 {
                     _AuditDetail.Add(new KeyValuePair("BatchGodownID", cbogodown.Text.ToString(),  ds1.Tables[0].Rows[0]["Godown_Name"].ToString(), "",0));
                     InsertopeningStock = true;
