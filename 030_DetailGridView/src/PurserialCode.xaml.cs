@@ -282,10 +282,10 @@ namespace DetailGridView
                 e.Handled = true;
                 DataRowView dRowView = this.DGVDetails.CurrentItem as DataRowView;
                 string strDelvCode = dRowView.Row[0].ToString();
-                // This index is used on StkData.Rows as well, which relies on the grid showing the
-                // rows unsorted in table order.
+                // This index is the row's position in the grid's current view, used for moving
+                // the cursor; the serial itself is read from the row behind the current item.
                 int intRowidx = DGVDetails.Items.IndexOf(DGVDetails.CurrentItem);
-                if (StkData.Rows[intRowidx]["Serial"].ToString() == "")
+                if (dRowView.Row["Serial"].ToString() == "")
                 {
                     DataGridColumn firstColumn = DGVDetails.ColumnFromDisplayIndex(1);
                     DGVDetails.CurrentCell = new DataGridCellInfo(DGVDetails.Items[intRowidx], firstColumn);
@@ -320,7 +320,7 @@ namespace DetailGridView
                 DataRowView dRowView = this.DGVDetails.CurrentItem as DataRowView;
                 string strDelvCode = dRowView.Row[0].ToString();
                 int intRowidx = DGVDetails.Items.IndexOf(DGVDetails.CurrentItem);
-                StkData.Rows[intRowidx]["Serial"] = "";
+                dRowView.Row["Serial"] = "";
                 Qtyupdate();
                 if (DGVDetails.Items.Count - 1 != intRowidx)
                 {
