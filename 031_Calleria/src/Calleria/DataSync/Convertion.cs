@@ -308,14 +308,13 @@ namespace Calleria.DataSync
             {
                 josnSingleString = jsonData;
             }
-            // The checks look at the second character and at the text from index 1 onward, not at
-            // the first and last characters, so brackets can be added to text that already has
-            // them.
-            if (!josnSingleString.Trim().Substring(1, 1).Equals("["))
+            // The checks look at the first and last characters, so brackets are added only when
+            // the text does not already have them.
+            if (!josnSingleString.Trim().Substring(0, 1).Equals("["))
             {
                 josnSingleString = "[" + josnSingleString;
             }
-            if (!josnSingleString.Trim().Substring(1, josnSingleString.Length - 1).Equals("]"))
+            if (!josnSingleString.Trim().Substring(josnSingleString.Trim().Length - 1, 1).Equals("]"))
             {
                 josnSingleString = josnSingleString + "]";
             }
