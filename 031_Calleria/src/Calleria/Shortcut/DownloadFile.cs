@@ -90,15 +90,16 @@ namespace Calleria.Shortcut
 
         void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            progBarPlus1.TextFormat = "Completed";
             but_Download.Enabled = true;
             but_NoIHaveFile.Enabled = true;
             but_Close.Enabled = true;
             if (e.Error != null || e.Cancelled)
             {
+                progBarPlus1.TextFormat = "Download failed";
                 MessageBox.Show(e.Error != null ? e.Error.Message : "Download cancelled.", "Calleria Soft", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
+            progBarPlus1.TextFormat = "Completed";
             try
             {
                 if (File.Exists(_downloadTemp + "\\" + _downloadFileName))
