@@ -115,7 +115,7 @@ namespace Calleria.Tools.Common
                     //TcpDynamicPorts
                     registry = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\" + sqlInstanceNameFullString + @"\MSSQLServer\SuperSocketNetLib\Tcp\IPAll", true);
                     object oldTcpDynamicPorts = registry.GetValue("TcpDynamicPorts");
-                    oldTcpDynamicPorts = oldTcpDynamicPorts.Equals(1433) ? oldTcpDynamicPorts : (oldTcpDynamicPorts.Equals(6263) ? oldTcpDynamicPorts : TcpDynamicPorts);
+                    oldTcpDynamicPorts = Equals(oldTcpDynamicPorts, 1433) ? oldTcpDynamicPorts : (Equals(oldTcpDynamicPorts, 6263) ? oldTcpDynamicPorts : TcpDynamicPorts);
                     if (affectTcpDynamicPort)
                     {
                         registry.SetValue("TcpDynamicPorts", oldTcpDynamicPorts.ToString());
@@ -766,7 +766,7 @@ namespace Calleria.Tools.Common
                 //change database
                 cmd.AppendLine("use [" + escapeSQLName(userAccessDatabase) + "];");
                 //call drop user
-                cmd.AppendLine("if exists(select name from sys.server_principals WHERE TYPE = 'S' and name='" + escapeSQLText(accessUserName) + "')");
+                cmd.AppendLine("if exists(select name from sys.database_principals WHERE TYPE = 'S' and name='" + escapeSQLText(accessUserName) + "')");
                 cmd.AppendLine("begin");
                 cmd.AppendLine(" drop user [" + escapeSQLName(accessUserName) + "];");
                 cmd.AppendLine("end");
