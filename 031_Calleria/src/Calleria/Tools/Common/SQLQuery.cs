@@ -21,7 +21,7 @@ namespace Calleria.Tools.Common
 
         /// <summary>
         /// Runs the query and returns every result set in one DataSet. The commandTimeout argument
-        /// is never applied to the command, so the provider's default timeout is used.
+        /// is applied to the command.
         /// </summary>
         public static DataSet DataSet(string query, string sqlConnection, int commandTimeout = 50)
         {
@@ -32,6 +32,7 @@ namespace Calleria.Tools.Common
 
                 // ' Creation object for Sqcommands
                 SqlCommand sqlcommand1 = new SqlCommand(query, sqlcon); //'Commands
+                sqlcommand1.CommandTimeout = commandTimeout;
 
                 //' Creation of Adapter to hold the record set in disconnected mode.
                 SqlDataAdapter sqldataadapter1 = new SqlDataAdapter();
@@ -68,8 +69,8 @@ namespace Calleria.Tools.Common
     public static class SQLDV
     {
         /// <summary>
-        /// Same as dataTable but wraps the result in a view. Unlike SQLDS.DataSet, this method does
-        /// apply commandTimeout.
+        /// Same as dataTable but wraps the result in a view. Like SQLDS.DataSet, this method
+        /// applies commandTimeout.
         /// </summary>
         public static DataView DataView(string query, string sqlConnection, int commandTimeout = 50)
         {
@@ -752,6 +753,8 @@ namespace Calleria.Tools.Common
                                                     ""
                                                     )
                                                     );
+            try
+            {
             SqlCommand cmd = SQLStoredProcedure.getParameterName(StoredProcedureName, out PARAMETER_NAME);
 
             cmd.Connection = sqlcon;
@@ -769,7 +772,11 @@ namespace Calleria.Tools.Common
             }
             cmd.ExecuteNonQuery();
             objOutput = PARAMETER_NAME.Trim().Equals("") ? "" : cmd.Parameters[PARAMETER_NAME].Value;
-            SQLConnection.Close(sqlcon);
+            }
+            finally
+            {
+                SQLConnection.Close(sqlcon);
+            }
             return objOutput;
         }
 
