@@ -128,7 +128,7 @@ namespace Calleria.Tools.Common
                 List<string> li = new List<string>(splitMobileNumber);
                 for (int i = 0; i < splitDNDMobileNumber.Length; i++)
                 {
-                    li.Remove(splitDNDMobileNumber[i]);
+                    li.RemoveAll(x => x == splitDNDMobileNumber[i]);
                 }
                 splitMobileNumber = li.ToArray();
                 outMobileNumber = string.Join(",", splitMobileNumber);
@@ -693,6 +693,7 @@ namespace Calleria.Tools.Common
                 SqlDataAdapter da;
                 DataSet ds;
                 DataTable dt;
+                bool deleteTried = false;
 
                 while (true)
                 {
@@ -718,8 +719,9 @@ namespace Calleria.Tools.Common
                     ds.Dispose();
 
                     List<string> strRepeatSystemIDs = dt.AsEnumerable().Select(dr => dr.Field<string>("bs_system_id")).GroupBy(x => x).Where(g => g.Count() > 1).Select(g => g.Key).ToList();
-                    if (strRepeatSystemIDs.Count > 0)
+                    if (strRepeatSystemIDs.Count > 0 && !deleteTried)
                     {
+                        deleteTried = true;
                         try
                         {
                             SQLCMD.executeNonQuery("delete from backup_setting where bs_id not in (select max(bs_id) from backup_setting group by bs_system_id)", this.getConnectionString(false), 500);
