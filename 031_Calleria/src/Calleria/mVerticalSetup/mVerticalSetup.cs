@@ -104,10 +104,10 @@ namespace Calleria.mVerticalSetup
                 cb_Database_Restore_Attached_Type.Enabled = false;
 
                 //Financial year Select.
-                dtp_FinancialYear.Value = DateTime.Parse("01-04-" + DateTime.Now.Year.ToString());
+                dtp_FinancialYear.Value = new DateTime(DateTime.Now.Year, 4, 1);
                 if (DateTime.Now.Month < 4)
                 {
-                    dtp_FinancialYear.Value = DateTime.Parse("01-04-" + DateTime.Now.AddYears(-1).Year.ToString());
+                    dtp_FinancialYear.Value = new DateTime(DateTime.Now.AddYears(-1).Year, 4, 1);
                 }
 
                 //Server type select.
