@@ -204,6 +204,7 @@ namespace ReportControl
                         i++;
                     }
                 } 
+                FilterConditions = strFinCond.ToString();
             }
             this.Close();
         }
