@@ -69,6 +69,10 @@ namespace ReportControl
             LovFilterData = new ObservableCollection<LovFilterData>();
             DateFilterData = new ObservableCollection<LovFilterData>();
             ReportParamaterData = new ObservableCollection<ReportParamater>();
+            SetValue(ParamProperty, new List<KeyValuePair>());
+            SetValue(ProcedureParamProperty, new List<KeyValuePair>());
+            SetValue(DateParamProperty, new List<KeyValuePair>());
+            SetValue(LOVParamProperty, new ObservableCollection<LovFilterData>());
             LovMail = "";
             this.Loaded += new RoutedEventHandler(ExtendedReportControl_Loaded);
             this.KeyDown += new KeyEventHandler(ExtendedReportControl_KeyDown);
