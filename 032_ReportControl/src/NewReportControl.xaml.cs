@@ -485,6 +485,7 @@ namespace ReportControl
             }
             catch (Exception ex)
             {
+                this.IsDataGenerationInProgress = false;
                 AppMessages.DisplayAlertMessage(null, ex.Message, 2);
                 CommonUtil.WriteErrorLog(ex);
             }
