@@ -573,6 +573,8 @@ namespace ReportControl
                                             // Cancels the PageNo++ above, because a split slice is
                                             // not counted as a new page number.
                                             PageNo--;
+                                            DrawRow(GridRow);
+                                            tmpTop += CellHeight;
                                         }
                                         else
                                         {
@@ -664,8 +666,6 @@ namespace ReportControl
                                                     {
                                                         DrawHeader(false, false);
                                                     }
-                                                    DrawRow(GridRow);
-                                                    tmpTop += CellHeight;
                                                 }
 
                                             }
@@ -681,8 +681,6 @@ namespace ReportControl
                                                     {
                                                         DrawHeader(false, false);
                                                     }
-                                                    DrawRow(GridRow);
-                                                    tmpTop += CellHeight;
                                                 }
 
                                             }
@@ -728,8 +726,6 @@ namespace ReportControl
                                                         {
                                                             DrawHeader(false, false);
                                                         }
-                                                        DrawRow(GridRow);
-                                                        tmpTop += CellHeight;
                                                     }
 
                                                 }
@@ -853,7 +849,7 @@ namespace ReportControl
                 {
                     return;
                 }
-                if (_PrintAllPages || (!_PrintAllPages && _FromPage >= PageNo && _ToPage <= PageNo))
+                if (!NewPage && (_PrintAllPages || (!_PrintAllPages && _FromPage <= PageNo && _ToPage >= PageNo)))
                 {
                     DrawFooter(RowsPerPage);
                 }
@@ -937,7 +933,7 @@ namespace ReportControl
                         }
                         else
                         {
-                            if (_PrintAllPages || (!_PrintAllPages && _FromPage >= PageNo && _ToPage <= PageNo))
+                            if (_PrintAllPages || (!_PrintAllPages && _FromPage <= PageNo && _ToPage >= PageNo))
                             {
                                 if (NewPage)
                                 {
@@ -1774,7 +1770,7 @@ namespace ReportControl
                         decimal NValue = 0;
                         if (!string.IsNullOrEmpty(text)&&text.Length>0){NValue = Convert.ToDecimal(text);}
                         ColumnContent = String.Format(GlobalVariables.DecimalFormat, NValue);
-                        if (CommonUtil.ConvertToInt(ColumnContent) == 0)
+                        if (CommonUtil.ConvertToDecimal(ColumnContent) == 0)
                         {
                             ColumnContent = GlobalVariables.GetConfiguration("IfvalueZeroprintcharater");
                         }
