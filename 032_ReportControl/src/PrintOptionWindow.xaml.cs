@@ -152,7 +152,7 @@ namespace ReportControl
                     RptHdr.Rows[0]["Report_Title"] = this.pom.ReportTitle;
                     RptHdr.Rows[0]["SubTilte"] = this.pom.SubTitle;
                     RptHdr.Rows[0]["FooterText"] = this.pom.StrFooter;
-                    RptHdr.Rows[0]["FooterText1"] = this.pom.Footertile;
+                    RptHdr.Rows[0]["FooterText1"] = (this.pom.Footertile != null) ? string.Join(Environment.NewLine, this.pom.Footertile) : "";
                 }
                 // The grid's ItemsSource must be a DataView; any other source makes this cast
                 // throw.
