@@ -53,6 +53,7 @@ namespace ReportControl
         bool UseColumnIndex;
         bool PrintContinuePage = false;
         int FromPageNo = 0, ToPageNo = 0;
+        bool FromPageReached = false;
         int IntEmptyline;
         bool ExitPage;
         string ColumnDataType = "string";
@@ -185,6 +186,7 @@ namespace ReportControl
             ColumnProperties = Properties;
             this.UseColumnIndex = UseColumnIndex;
             IntpageNo = 1;
+            FromPageReached = FromPageNo == 1;
             // ESC @ resets the printer, and writing with append false truncates the spool file, so
             // every job starts from an empty file that holds only this run's output.
             WriteErrorLog((char)27 + "@", false);
@@ -1148,11 +1150,12 @@ namespace ReportControl
 
             IntpageNo = IntpageNo + 1;
 
-            // When a start page is set, the spool file is truncated at that page with a fresh ESC
-            // @, so earlier pages are never sent. With FromPageNo 3, pages 1 and 2 are written and
-            // then discarded when page 3 begins.
-            if (FromPageNo > 0 && FromPageNo == IntpageNo)
+            // When a start page is set, the spool file is truncated the first time that page
+            // begins, with a fresh ESC @, so earlier pages are never sent. With FromPageNo 3, pages
+            // 1 and 2 are written and then discarded when page 3 begins.
+            if (FromPageNo > 0 && FromPageNo == IntpageNo && !FromPageReached)
             {
+                FromPageReached = true;
                 WriteErrorLog((char)27 + "@", false);
             }
             else
