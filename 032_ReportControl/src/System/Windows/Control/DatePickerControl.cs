@@ -48,6 +48,7 @@ namespace System.Windows.Control
 			// only in that case.
 			_tabInvoked = true;
 			datePicker.IsDropDownOpen = !datePicker.IsDropDownOpen;
+			e.Handled = true;
 		}
 
 		private void DatePickerCalendarClosed(object sender, RoutedEventArgs e)
