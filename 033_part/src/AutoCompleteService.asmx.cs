@@ -179,7 +179,7 @@ public class AutoCompleteService : System.Web.Services.WebService
     }
 
     [WebMethod]
-    public static string[] GetProducts(string keyword)
+    public string[] GetProducts(string keyword)
     {
         List<string> res = new List<string>();
 
@@ -194,7 +194,7 @@ public class AutoCompleteService : System.Web.Services.WebService
                 SqlDataReader sdr = cmd.ExecuteReader();
                 while (sdr.Read())
                 {
-                    res.Add(sdr.GetString(0));
+                    res.Add(sdr["Prod_Name"].ToString());
                 }
             }
         }
