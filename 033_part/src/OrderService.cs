@@ -426,9 +426,9 @@ public class OrderService : IOrderService
                 tHD.OrderNo = "MB";
 
                 iProcessStatus = sD1.SaveTransaction(103, tHD, null, true);
-                if (iProcessStatus)
+                if (!iProcessStatus)
                 {
-                    sProcessMess = "";
+                    sProcessMess = sProcessMess + ((sProcessMess.Length > 0) ? "," : "Receipt not saved: ") + rpt.MRRNo.ToString();
                 }
 
                 tHD.ClearData();
