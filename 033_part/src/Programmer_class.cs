@@ -138,7 +138,7 @@ public static class Log
                 sw.WriteLine(exc.StackTrace);
                 sw.WriteLine();
             }
-            if (information.Trim().Length > 0)
+            if (information != null && information.Trim().Length > 0)
             {
                 sw.WriteLine("Information : " + information);
                 sw.WriteLine();
