@@ -54,7 +54,8 @@ public static class SessionValueSetting
         {
             HttpCookie getCookies = null;
             getCookies = HttpContext.Current.Request.Cookies[cookiesNameSetting.cookieName];
-            getCookies = HttpContext.Current.Response.Cookies[cookiesNameSetting.cookieName];
+            if (getCookies == null || Array.IndexOf(HttpContext.Current.Response.Cookies.AllKeys, cookiesNameSetting.cookieName) >= 0)
+                getCookies = HttpContext.Current.Response.Cookies[cookiesNameSetting.cookieName];
 
             HttpCookie cookieCompanyName = null;
             WebPlaceOrder objplaceorder = new WebPlaceOrder();
