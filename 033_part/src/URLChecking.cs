@@ -13,6 +13,7 @@ public class URLChecking
         {
             HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
+            myHttpWebResponse.Close();
         }
         catch (Exception ex)
         {
