@@ -575,21 +575,23 @@ public static class WebCommon
         {
             if (MyFileInfo.Extension.ToString().Equals(".csv"))
             {
-                StreamReader sr = new StreamReader(ExcelCSVFiles);
-                string[] headers = sr.ReadLine().Split(',');
-                foreach (string header in headers)
+                using (StreamReader sr = new StreamReader(ExcelCSVFiles))
                 {
-                    ExcelCSVData.Columns.Add(header);
-                }
-                while (!sr.EndOfStream)
-                {
-                    string[] rows = Regex.Split(sr.ReadLine(), ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
-                    DataRow dr = ExcelCSVData.NewRow();
-                    for (int i = 0; i < headers.Length; i++)
+                    string[] headers = sr.ReadLine().Split(',');
+                    foreach (string header in headers)
                     {
-                        dr[i] = rows[i];
+                        ExcelCSVData.Columns.Add(header);
                     }
-                    ExcelCSVData.Rows.Add(dr);
+                    while (!sr.EndOfStream)
+                    {
+                        string[] rows = Regex.Split(sr.ReadLine(), ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
+                        DataRow dr = ExcelCSVData.NewRow();
+                        for (int i = 0; i < headers.Length; i++)
+                        {
+                            dr[i] = rows[i];
+                        }
+                        ExcelCSVData.Rows.Add(dr);
+                    }
                 }
             }
             else
@@ -802,7 +804,7 @@ public static class WebCommon
             {
                 if (gdf == WebCommon.givenDateFormat.mdy)
                 {
-                    changedDate = inputDateArray[0] + InputDateSeparator + inputDateArray[1] + InputDateSeparator + inputDateArray[2];
+                    changedDate = inputDateArray[1] + InputDateSeparator + inputDateArray[0] + InputDateSeparator + inputDateArray[2];
                 }
                 else if (gdf == WebCommon.givenDateFormat.myd)
                 {
