@@ -325,14 +325,14 @@ public static class WebConfigINI
             setNameVal = "DataSyncMaxRows";
 
         var str = ini.GetSetting(sectNameVal, setNameVal);
-        // Throws if the CrmUrl key is missing and GetSetting returns null.
-        if(settingName == SettingName.CrmUrl && str.Equals(""))
+        // A missing or empty CrmUrl falls back to the default URL.
+        if(settingName == SettingName.CrmUrl && (str == null || str.Equals("")))
             str = "http://www.crm-portal.example";       
         if (settingName == SettingName.DataSyncMaxRows)
         {
             // An empty or 0 DataSyncMaxRows becomes 2000; any other text is returned unchanged and
             // unchecked.
-            str = (str.ToString().Trim().Equals("") ? "0" : str).Equals("0") ? "2000" : str;
+            str = ((str == null || str.ToString().Trim().Equals("")) ? "0" : str).Equals("0") ? "2000" : str;
         }
         return str;
     }
