@@ -194,6 +194,7 @@ public class WebPlaceOrder
             bool saveResult = true;
             int totitems = 0;
             string orderGroup = "";
+            string unsavedOrderFilter = "";
             foreach (List<OrderContract> myOrderItem in myOrder)
             {
                 int companyid = myOrderItem[0].prodcompanyid;
@@ -287,10 +288,15 @@ public class WebPlaceOrder
                     companyDatatable.AcceptChanges();
 
                     //update unsaved order with session
-                    DataRow[] drUnsavedOrder = dtCurrentTable.Select("CompanyID<>" + h.CompanyCode);
+                    unsavedOrderFilter = unsavedOrderFilter + ((unsavedOrderFilter.Length > 0) ? " and " : "") + "CompanyID<>" + h.CompanyCode;
+                    DataRow[] drUnsavedOrder = dtCurrentTable.Select(unsavedOrderFilter);
                     if (drUnsavedOrder.Length > 0)
                     {
                         SessionDatatable = drUnsavedOrder.CopyToDataTable();
+                    }
+                    else
+                    {
+                        SessionDatatable = dtCurrentTable.Clone();
                     }
 
                     if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.WriteLogDataCollection).Equals("1"))
