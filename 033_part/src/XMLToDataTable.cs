@@ -27,11 +27,14 @@ public static class XMLToDatatable
                 string temp = str.ReadLine();
                 if (temp == null)
                     break;
-                // Keeps only the first line naming both version and encoding as the declaration,
-                // so it stays ahead of the new root element.
-                if(first.Trim().Equals("") && temp.ToLower().Contains("version") && temp.ToLower().Contains("encoding"))
+                // Keeps only the first XML declaration, so it stays ahead of the new root element;
+                // anything after it on the same line goes into the body.
+                string trimmed = temp.Trim();
+                if(first.Trim().Equals("") && trimmed.StartsWith("<?xml", StringComparison.Ordinal) && trimmed.ToLower().Contains("version") && trimmed.Contains("?>"))
                 {
-                    first = temp;
+                    int end = trimmed.IndexOf("?>", StringComparison.Ordinal) + 2;
+                    first = trimmed.Substring(0, end);
+                    second += trimmed.Substring(end).Trim();
                 }
                 else
                     second += temp.Trim();
