@@ -45,7 +45,7 @@ public partial class Homepage : System.Web.UI.Page
             lblyesterday.Text = "0";
             try
             {
-                DataTable dt1 = QueryExecuteObject.dataTable("usp_webOrderStatus '0','" + Session["uType"].ToString().Replace("'", "''") + "','" + Session["UserID"].ToString().Replace("'", "''") + "',' convert(varchar(15),getdate()-1,111)',' convert(varchar(15),getdate(),111)'");
+                DataTable dt1 = QueryExecuteObject.dataTable("usp_webOrderStatus '0','" + Session["uType"].ToString().Replace("'", "''") + "','" + Session["UserID"].ToString().Replace("'", "''") + "',' convert(varchar(15),getdate()-1,111)',' convert(varchar(15),getdate()-1,111)'");
                 lblyesterday.Text = dt1.Rows.Count.ToString();
             }
             catch (Exception er)
