@@ -78,8 +78,11 @@ public partial class InvoiceBill : System.Web.UI.Page
     public string HighlightText(string InputText)
     {
         string Search_Str = searchText.Text;
+        string[] words = Search_Str.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return InputText;
         // Setup the regular expression and add the Or operator.  
-        Regex RegExp = new Regex(Search_Str.Replace(" ", "|").Trim(), RegexOptions.IgnoreCase);
+        Regex RegExp = new Regex(string.Join("|", words.Select(Regex.Escape)), RegexOptions.IgnoreCase);
         // Highlight keywords by calling the  
         //delegate each time a keyword is found.  
         return RegExp.Replace(InputText, new MatchEvaluator(ReplaceKeywords));
@@ -129,8 +132,8 @@ public partial class InvoiceBill : System.Web.UI.Page
                 txtTo.Text = pageCommonVariable.toDate;
             }
 
-            DateTime fDt = WebCommon.DateStringToDate(pageCommonVariable.fromDate);
-            DateTime tDt = WebCommon.DateStringToDate(pageCommonVariable.toDate);
+            DateTime fDt = WebCommon.DateStringToDate(txtFrom.Text);
+            DateTime tDt = WebCommon.DateStringToDate(txtTo.Text);
 
             pageCommonVariable.dtHeader = new DataTable();
             if (tDt >= fDt)
@@ -144,19 +147,21 @@ public partial class InvoiceBill : System.Web.UI.Page
                     if (Qt.ToLower().Equals("rbs"))
                     {
                         spName = "usp_Sales_Invoice_Detail " + sqlNumber(Session["UserID"].ToString()) + ",0,'" + fDt.ToString("yyyy-MM-dd") + "','" + tDt.ToString("yyyy-MM-dd") + "',1";//1 to show header total name wise
-                        pageCommonVariable.dtHeader = QueryExecuteObject.dataTable(spName);
+                        DataTable hdt = QueryExecuteObject.dataTable(spName);
+                        pageCommonVariable.dtHeader = hdt;
 
                         ControlsVisible(true, false, false);
                         lblpagetitle.Text = "Bill Summary";
-                        GridviewBind(gvrepbillsummary, pageCommonVariable.dtHeader);
+                        GridviewBind(gvrepbillsummary, hdt);
                         hfgridvalue.Value = "gvrepbillsummary";
                     }
                     else if (Qt.ToLower().Equals("cbs"))
                     {
                         ControlsVisible(false, true, false);
                         spName = "usp_Sales_Invoice_Detail 0," + sqlNumber(Session["UserID"].ToString()) + ",'" + fDt.ToString("yyyy-MM-dd") + "','" + tDt.ToString("yyyy-MM-dd") + "',0";//0 to show description name wise
-                        pageCommonVariable.dtHeader = QueryExecuteObject.dataTable(spName);
-                        GridviewBind(GridView1, pageCommonVariable.dtHeader);
+                        DataTable hdt = QueryExecuteObject.dataTable(spName);
+                        pageCommonVariable.dtHeader = hdt;
+                        GridviewBind(GridView1, hdt);
                         hfgridvalue.Value = "GridView1";
                     }
                     else if (Qt.ToLower().Equals("rcs"))
@@ -341,7 +346,7 @@ public partial class InvoiceBill : System.Web.UI.Page
                     csvText += Environment.NewLine;
                 }
 
-                csvText += String.Join(", ", dr.ItemArray);
+                csvText += String.Join(",", dr.ItemArray.Select(csvField));
             }
             Response.Write(csvText);
             Response.End();
@@ -408,17 +413,18 @@ public partial class InvoiceBill : System.Web.UI.Page
         pageCommonVariable.fromDate = txtFrom.Text;
         pageCommonVariable.toDate = txtTo.Text;
 
-        DateTime fDt = WebCommon.DateStringToDate(pageCommonVariable.fromDate);
-        DateTime tDt = WebCommon.DateStringToDate(pageCommonVariable.toDate);
+        DateTime fDt = WebCommon.DateStringToDate(txtFrom.Text);
+        DateTime tDt = WebCommon.DateStringToDate(txtTo.Text);
         string spName = "usp_Sales_Invoice_Detail 0," + sqlNumber(argms) + ",'" + fDt.ToString("yyyy-MM-dd") + "','" + tDt.ToString("yyyy-MM-dd") + "',0";//0 to show description name wise
-        pageCommonVariable.dtHeader = QueryExecuteObject.dataTable(spName);
+        DataTable hdt = QueryExecuteObject.dataTable(spName);
+        pageCommonVariable.dtHeader = hdt;
 
         ControlsVisible(false, true, false);
         getCustData(argms);
         lblCustName.Enabled = true;
         lblCustName.Text = (string)QueryExecuteObject.ExecuteScalar("select cus_name from customer_master with(nolock) where cus_code=" + sqlNumber(argms));
 
-        GridviewBind(GridView1, pageCommonVariable.dtHeader);
+        GridviewBind(GridView1, hdt);
     }
 
     public void creditview_click(object sender, EventArgs e)
@@ -443,6 +449,12 @@ public partial class InvoiceBill : System.Web.UI.Page
     {
         long number;
         return long.TryParse(value, out number) ? number.ToString() : "0";
+    }
+
+    private static string csvField(object value)
+    {
+        string s = Convert.ToString(value);
+        return s.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + s.Replace("\"", "\"\"") + "\"" : s;
     }
 
     static string sqlText(string value)
