@@ -129,14 +129,14 @@ public partial class frmscroll : System.Web.UI.Page
                 string strQuery = ID == 0 ? strInsertQuery : strupdateQuery;
                 queryList.Add(strQuery);
                 QueryExecuteObject.BeginCommit(queryList);
+                Response.Redirect("frmscroll.aspx", false);
             }
             catch (Exception ex)
             {
                 GarreDor.Common.Log.writeLog(ex);
-            }
-            finally
-            {
-                Response.Redirect("frmscroll.aspx", false);
+                lbldateerror.Text = "Record Not Saved.";
+                txttitle.Focus();
+                mpscrollinfo.Show();
             }
         }
         else
@@ -205,7 +205,7 @@ public partial class frmscroll : System.Web.UI.Page
         {
             GarreDor.Common.Log.writeLog(ex);
         }
-        return true;
+        return false;
     }
 
 }
