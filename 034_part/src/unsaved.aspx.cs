@@ -109,7 +109,8 @@ public partial class unsaved : System.Web.UI.Page
         try
         {
             ImageButton3.Visible = true;
-            string queryUnsavedOrders = "usp_webOrderStatus '1','C','" + txtCustomerCode.Text.Replace("'", "''") + "','',''";
+            string viewCustomerCode = Session["uType"].ToString() == "C" ? Session["UserID"].ToString() : txtCustomerCode.Text;
+            string queryUnsavedOrders = "usp_webOrderStatus '1','C','" + viewCustomerCode.Replace("'", "''") + "','',''";
             DataTable dt = QueryExecuteObject.dataTable(queryUnsavedOrders);
 
             GridView1.DataSource = dt;
