@@ -145,7 +145,7 @@ namespace Calleria.Tools.Common
                     // by the TcpDynamicPorts argument. The value is written only when
                     // affectTcpDynamicPort is true, so passing false leaves the registry as it
                     // was.
-                    tcpip_dynamicports = tcpip_dynamicports.Equals(1433) ? tcpip_dynamicports : tcpip_dynamicports.Equals(6263) ? tcpip_dynamicports : TcpDynamicPorts;
+                    tcpip_dynamicports = Equals(tcpip_dynamicports, 1433) ? tcpip_dynamicports : Equals(tcpip_dynamicports, 6263) ? tcpip_dynamicports : TcpDynamicPorts;
 
                     if (affectTcpDynamicPort)
                     {
@@ -1050,9 +1050,9 @@ namespace Calleria.Tools.Common
                 queryString.AppendLine(@"exec (@kill);");
 
                 queryString.AppendLine(@"use " + quoteSQLName(userAccessDatabase) + ";");
-                // The database user is dropped only when the server login exists, and then in
-                // userAccessDatabase only. Users of that name in other databases stay.
-                queryString.AppendLine(@"if exists(select name from sys.server_principals WHERE TYPE = 'S' and name='" + escapeSQLString(accessUserName) + "')");
+                // The database user is dropped only when it exists in userAccessDatabase. Users
+                // of that name in other databases stay.
+                queryString.AppendLine(@"if exists(select name from sys.database_principals WHERE TYPE = 'S' and name='" + escapeSQLString(accessUserName) + "')");
                 queryString.AppendLine(@"begin");
                 queryString.AppendLine(@" drop user " + quoteSQLName(accessUserName) + ";");
                 queryString.AppendLine(@"end");
