@@ -411,10 +411,8 @@ namespace Calleria.Tools.Common
 
             // Reloads the INI settings so getServerConnection below reads current values.
             GlobalVariables.ReadINI();
-            SqlConnection SQL_Connection = SQLConnection.Open(SQLConnection.getServerConnection());
             SqlCommand mySqlCommand = SQLStoredProcedure.getParameterName(StoredProcedureName, out outputParameterName);
 
-            mySqlCommand.Connection = SQL_Connection;
             mySqlCommand.CommandTimeout = commandTimeout;
             //pass the execution to sql command.
             int parameterCount = 0;
@@ -430,6 +428,8 @@ namespace Calleria.Tools.Common
             }
 
             // The connection is closed whether or not the execution succeeds.
+            SqlConnection SQL_Connection = SQLConnection.Open(SQLConnection.getServerConnection());
+            mySqlCommand.Connection = SQL_Connection;
             try
             {
                 mySqlCommand.ExecuteNonQuery();//execute the sql
@@ -467,10 +467,8 @@ namespace Calleria.Tools.Common
             string outputParameterName = "";//is used to pass the output parameter name into string varable.
 
             GlobalVariables.ReadINI();
-            SqlConnection SQL_Connection = SQLConnection.Open(sqlConnection);
             SqlCommand mySqlCommand = SQLStoredProcedure.getParameterName(StoredProcedureName, out outputParameterName);
 
-            mySqlCommand.Connection = SQL_Connection;
             mySqlCommand.CommandTimeout = commandTimeout;
             //pass the execution to sql command.
             int parameterCount = 0;
@@ -485,6 +483,8 @@ namespace Calleria.Tools.Common
                 parameterCount++;
             }
 
+            SqlConnection SQL_Connection = SQLConnection.Open(sqlConnection);
+            mySqlCommand.Connection = SQL_Connection;
             try
             {
                 mySqlCommand.ExecuteNonQuery();//execute the sql
