@@ -48,7 +48,7 @@ namespace Calleria.Tools.Common
                     // Compares the file's date at midnight with the current time shifted back.
                     // With a value of 1 at 15:00, any file written yesterday or earlier qualifies,
                     // whatever its time of day.
-                    fn = from f in dinfor.GetFiles(FileExtension.Trim().Equals("") ? "" : "*." + FileExtension)
+                    fn = from f in dinfor.GetFiles(FileExtension.Trim().Equals("") ? "*" : "*." + FileExtension)
                          where f.LastWriteTime.Date <= DateTime.Now.AddDays(Duration_DMYValue * -1)
                          orderby f.LastWriteTime descending
                          select f;
@@ -62,7 +62,7 @@ namespace Calleria.Tools.Common
                 }
                 else if (oft == OldFileType.WithInMonth)
                 {
-                    fn = from f in dinfor.GetFiles(FileExtension.Trim().Equals("") ? "" : "*." + FileExtension)
+                    fn = from f in dinfor.GetFiles(FileExtension.Trim().Equals("") ? "*" : "*." + FileExtension)
                     where f.LastWriteTime.Date <= DateTime.Now.AddMonths(Duration_DMYValue * -1)
                          orderby f.LastWriteTime descending
                          select f;
@@ -74,7 +74,7 @@ namespace Calleria.Tools.Common
                 }
                 else if (oft == OldFileType.WithInYear)
                 {
-                    fn = from f in dinfor.GetFiles(FileExtension.Trim().Equals("") ? "" : "*." + FileExtension)
+                    fn = from f in dinfor.GetFiles(FileExtension.Trim().Equals("") ? "*" : "*." + FileExtension)
                        where f.LastWriteTime.Date <= DateTime.Now.AddYears(Duration_DMYValue * -1)
                          orderby f.LastWriteTime descending
                          select f;
@@ -337,14 +337,14 @@ namespace Calleria.Tools.Common
                     {
                         try
                         {
-                            // A copy is kept only when the CopyOfLog folder is first created.
-                            // Later rollovers delete the log without copying it.
+                            // CopyOfLog is created when missing, and the log is copied into it
+                            // at every rollover, replacing the earlier copy.
                             string oldPath = logFileInfo.DirectoryName + "\\CopyOfLog";
                             if (!Directory.Exists(oldPath))
                             {
                                 Directory.CreateDirectory(oldPath);
-                                logFileInfo.CopyTo(oldPath + "\\" + logFileInfo.Name, true);
                             }
+                            logFileInfo.CopyTo(oldPath + "\\" + logFileInfo.Name, true);
                         }
                         catch (Exception ex1)
                         {

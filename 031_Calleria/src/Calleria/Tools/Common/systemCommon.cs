@@ -246,13 +246,13 @@ namespace Calleria.Tools.Common
                         try
                         {
                             string tempFolderName = objFileInfo.DirectoryName + "\\CopyOfLog";
-                            // The copy is made only when CopyOfLog is first created; once that
-                            // folder exists the log is deleted with no copy.
+                            // CopyOfLog is created when missing, and the log is copied into it
+                            // every time, replacing any earlier copy.
                             if (!Directory.Exists(tempFolderName))
                             {
                                 Directory.CreateDirectory(tempFolderName);
-                                objFileInfo.CopyTo(tempFolderName + "\\" + objFileInfo.Name, true);
                             }
+                            objFileInfo.CopyTo(tempFolderName + "\\" + objFileInfo.Name, true);
                         }
                         catch (Exception) { }
                     }
@@ -445,10 +445,10 @@ namespace Calleria.Tools.Common
                 String fileName = "";
                 if (oft == OldFileType.WithInDay)
                 {
-                    // An empty extension passes an empty search pattern. Otherwise "*.ext" is
+                    // An empty extension searches every file ("*"). Otherwise "*.ext" is
                     // used, given without its dot. The date part is compared with the full current
                     // time, so a file dated on the cutoff day still counts as old.
-                    var latestFile = from f in source.GetFiles(FileExtension.Trim().Equals("") == true ? "" : "*." + FileExtension)
+                    var latestFile = from f in source.GetFiles(FileExtension.Trim().Equals("") == true ? "*" : "*." + FileExtension)
                                      where f.LastWriteTime.Date <= DateTime.Now.AddDays(Duration_DMYValue * -1)
                                      orderby f.LastWriteTime descending
                                      select f;
@@ -460,7 +460,7 @@ namespace Calleria.Tools.Common
                 }
                 else if (oft == OldFileType.WithInMonth)
                 {
-                    var latestFile = from f in source.GetFiles(FileExtension.Trim().Equals("") == true ? "" : "*." + FileExtension)
+                    var latestFile = from f in source.GetFiles(FileExtension.Trim().Equals("") == true ? "*" : "*." + FileExtension)
                                      where f.LastWriteTime.Date <= DateTime.Now.AddMonths(Duration_DMYValue * -1)
                                      orderby f.LastWriteTime descending
                                      select f;
@@ -472,7 +472,7 @@ namespace Calleria.Tools.Common
                 }
                 else if (oft == OldFileType.WithInYear)
                 {
-                    var latestFile = from f in source.GetFiles(FileExtension.Trim().Equals("") == true ? "" : "*." + FileExtension)
+                    var latestFile = from f in source.GetFiles(FileExtension.Trim().Equals("") == true ? "*" : "*." + FileExtension)
                                      where f.LastWriteTime.Date <= DateTime.Now.AddYears(Duration_DMYValue * -1)
                                      orderby f.LastWriteTime descending
                                      select f;
