@@ -217,6 +217,7 @@ using Newtonsoft.Json.Linq;
                         }
                         dtExcel.Rows.Add(dr);
                     }
+                    sr.Close();
                 }
                 else
                 {
