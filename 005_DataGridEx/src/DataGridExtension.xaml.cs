@@ -103,6 +103,7 @@ namespace DataGridEx
         {
             InitializeComponent();
             DataContext = this;
+            SetValue(ParamProperty, new List<GarreDor.Common.KeyValuePair>());
 
             myGrid.RefreshDataEvent += setRefreshedData;
             SizeChanged += DataGridExtension_SizeChanged;
