@@ -134,7 +134,10 @@ namespace TransactionsModel
                 case "txExpenses":
                     if (txExpenses.Text != "-")
                     {
-                        lexp = CommonUtil.ConvertToDecimal(txExpenses.Text.ToString() + e.Text.ToString());
+                        System.Windows.Controls.TextBox ltb = tx as System.Windows.Controls.TextBox;
+                        lexp = CommonUtil.ConvertToDecimal(ltb != null
+                            ? ltb.Text.Remove(ltb.SelectionStart, ltb.SelectionLength).Insert(ltb.SelectionStart, e.Text)
+                            : txExpenses.Text.ToString() + e.Text.ToString());
                     }
                     else
                     {
