@@ -488,7 +488,7 @@ namespace TransactionsModel
                 {
                     if (!string.IsNullOrEmpty(tr.StkQty) && !string.IsNullOrEmpty(tr.StkFreeQty) && tr.Producttype != 3)
                     {
-                        if (decimal.Parse(tr.StkQty) < decimal.Parse(tr.Qty) || decimal.Parse(tr.StkFreeQty) < decimal.Parse(tr.Free))
+                        if (decimal.Parse(tr.StkQty) < CommonUtil.ConvertToDecimal(tr.Qty) || decimal.Parse(tr.StkFreeQty) < CommonUtil.ConvertToDecimal(tr.Free))
                         {
                             e.Row.Background = this.FindResource("Stkdiff") as Brush;
                         }
@@ -523,8 +523,8 @@ namespace TransactionsModel
                             String SS = (new DatabaseUtil().GetValue("Select IsStockAffect from options where optid=" + tr.ReasonCode + " and optname='SalRtnType'", "Y", false)).ToString();
                             if(SS.Equals("Y") && tr.BulkItemCode==0)
                             {
-                            if (decimal.Parse(tr.StkQty) < decimal.Parse(tr.Qty) ||
-                                decimal.Parse(tr.StkFreeQty) < decimal.Parse(tr.Free))
+                            if (decimal.Parse(tr.StkQty) < CommonUtil.ConvertToDecimal(tr.Qty) ||
+                                decimal.Parse(tr.StkFreeQty) < CommonUtil.ConvertToDecimal(tr.Free))
                             {
                                 e.Row.Background = this.FindResource("Stkdiff") as Brush;
                             }
