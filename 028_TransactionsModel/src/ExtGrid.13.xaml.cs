@@ -482,9 +482,9 @@ namespace TransactionsModel
 
         public static IEnumerable<TransactionData> WhereQueryEquals(IEnumerable<TransactionData> source, string columnName, string propertyValue)
         {
-            // Compares the property's ToString against the value exactly, so it is case-sensitive.
-            // A null property value or an unknown column name throws.
-            return source.Where(m => m.GetType().GetProperty(columnName).GetValue(m, null).ToString().Equals(propertyValue));
+            // Compares the property's ToString against the whole value, ignoring case, as the caller
+            // upper-cases the search text. A null property value or an unknown column name throws.
+            return source.Where(m => m.GetType().GetProperty(columnName).GetValue(m, null).ToString().Equals(propertyValue, StringComparison.OrdinalIgnoreCase));
         }
 
         public static IEnumerable<TransactionData> WhereQuery(IEnumerable<TransactionData> source, string columnName, string propertyValue)
