@@ -734,10 +734,8 @@ namespace TransactionsModel
             {
                 switch (stuProp.PropertyType.Name)
                 {
-                    // A property type's Name is "Int32", not "int", so integer columns fall
-                    // through to default and the text is passed unconverted.
-                    case "int":
-                        value = (CellContent != null && CellContent.ToString().Length > 0 ? Convert.ToInt64(CellContent.ToString()) : 0);
+                    case "Int32":
+                        value = (CellContent != null && CellContent.ToString().Length > 0 ? Convert.ToInt32(CellContent.ToString()) : 0);
                         break;
                     case "Decimal":
                         value = (CellContent != null && CellContent.ToString().Length > 0 ? Convert.ToDecimal(CellContent.ToString()) : 0);

@@ -906,8 +906,8 @@ namespace TransactionsModel
                             {
                                 switch (prop.PropertyType.Name)
                                 {
-                                    case "int":
-                                        val = (!string.IsNullOrEmpty(content) && content.ToString().Length > 0) ? Convert.ToInt64(content.ToString()) : 0;
+                                    case "Int32":
+                                        val = (!string.IsNullOrEmpty(content) && content.ToString().Length > 0) ? Convert.ToInt32(content.ToString()) : 0;
                                         break;
                                     case "Decimal":
                                         val = (!string.IsNullOrEmpty(content) && content.ToString().Length > 0) ? Convert.ToDecimal(content.ToString()) : 0;
@@ -989,8 +989,8 @@ namespace TransactionsModel
             {
                 switch (prop.PropertyType.Name)
                 {
-                    case "int":
-                        val = (!string.IsNullOrEmpty(CellContent) && CellContent.ToString().Length > 0) ? Convert.ToInt64(CellContent.ToString()) : 0;
+                    case "Int32":
+                        val = (!string.IsNullOrEmpty(CellContent) && CellContent.ToString().Length > 0) ? Convert.ToInt32(CellContent.ToString()) : 0;
                         break;
                     case "Decimal":
                         val = (!string.IsNullOrEmpty(CellContent) && CellContent.ToString().Length > 0) ? Convert.ToDecimal(CellContent.ToString()) : 0;
