@@ -261,7 +261,22 @@ namespace DetailGridView
         /// </summary>
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            if (ValidateValue() == false)
+            bool valid;
+            try
+            {
+                valid = ValidateValue();
+            }
+            catch (FormatException)
+            {
+                AppMessages.DisplayErrorMessage(this, "Enter valid Offer Qty/Scheme Discount % /Discount Amount/Rate");
+                return;
+            }
+            catch (OverflowException)
+            {
+                AppMessages.DisplayErrorMessage(this, "Enter valid Offer Qty/Scheme Discount % /Discount Amount/Rate");
+                return;
+            }
+            if (valid == false)
                 return;
 
 
