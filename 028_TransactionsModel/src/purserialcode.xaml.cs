@@ -260,7 +260,7 @@ namespace TransactionsModel
                 DataRowView selectedRow = DGVDetails.CurrentItem as DataRowView;
                 string x = selectedRow.Row[0].ToString();
                 int index = DGVDetails.Items.IndexOf(DGVDetails.CurrentItem);
-                if (StkData.Rows[index]["Serial"].ToString() == "")
+                if (selectedRow.Row["Serial"].ToString() == "")
                 {
                     DataGridColumn myColumn = DGVDetails.ColumnFromDisplayIndex(1);
                     DGVDetails.CurrentCell = new DataGridCellInfo(DGVDetails.Items[index], myColumn);
@@ -292,7 +292,7 @@ namespace TransactionsModel
                 DataRowView selectedRow = DGVDetails.CurrentItem as DataRowView;
                 string x = selectedRow.Row[0].ToString();
                 int index = DGVDetails.Items.IndexOf(DGVDetails.CurrentItem);
-                StkData.Rows[index]["Serial"] = "";
+                selectedRow.Row["Serial"] = "";
                 Qtyupdate();
                 if (DGVDetails.Items.Count - 1 != index)
                 {
