@@ -1476,10 +1476,9 @@ namespace TransactionsModel
             if (value == 2)
             {
                 // Mode 2 appends a blank row numbered after the highest existing Sno and
-                // RowSerial, and focuses it. TransDetailData must not be empty, since Max throws
-                // on an empty collection.
-                RowSerialNo = TransDetailData.Max(m => m.Sno) + 1;
-                TranData.Add(new BillInformation() { Sno = RowSerialNo, RowSerial = TransDetailData.Max(m => m.RowSerial) + 1 });
+                // RowSerial (1 in an empty grid), and focuses it.
+                RowSerialNo = (TransDetailData.Count > 0 ? TransDetailData.Max(m => m.Sno) : 0) + 1;
+                TranData.Add(new BillInformation() { Sno = RowSerialNo, RowSerial = (TransDetailData.Count > 0 ? TransDetailData.Max(m => m.RowSerial) : 0) + 1 });
                 RowSerialNo++;
                 CurrentRowIndex = myGrid.Items.Count - 1;
                 DataGridCell firstCell = DataGridHelper.GetNextEditCell(myGrid, CurrentRowIndex, 0, DataProperty);

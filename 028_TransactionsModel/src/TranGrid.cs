@@ -1161,7 +1161,7 @@ namespace TransactionsModel
                     ChangeActionTemplete(null, 1);
                     // Serial numbers continue from the highest loaded one, e.g. rows numbered 1 to
                     // 4 give the new row 5 and leave the counter at 6.
-                    RowSerialNo = TransDetailData.Max(m => m.Sno) + 1;                    
+                    RowSerialNo = (TransDetailData.Count > 0 ? TransDetailData.Max(m => m.Sno) : 0) + 1;                    
                     TranData.Add(new TransactionData { Sno = RowSerialNo });
                     RowSerialNo++;                                        
                     CurrentItemIndex = TransDetailData.Count - 1;
