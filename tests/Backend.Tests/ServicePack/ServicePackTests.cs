@@ -341,10 +341,16 @@ namespace Backend.Tests.ServicePack
                 install.Execute("BACKUP DATABASE calleria TO DISK = N'" + backup + "'");
                 Calleria.mVerticalSetup.mVerticalSetup wizard;
                 // the wizard's lists come from the CRM licence server, which refuses: its message is closed
+                System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
                 using (new Backend.Tests.Tools.ToolsDatabase.DialogCloser(null))
                 {
-                    wizard = new Calleria.mVerticalSetup.mVerticalSetup(1, "support", "", 4);
+                    // a month-first culture (US English): the financial year still starts on 1 April
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                    try { wizard = new Calleria.mVerticalSetup.mVerticalSetup(1, "support", "", 4); }
+                    finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
                 }
+                System.DateTime start = ((DateTimePicker)Backend.Tests.Tools.ToolsDatabase.Field(wizard, "dtp_FinancialYear")).Value;
+                Assert.Equal(new System.DateTime(System.DateTime.Now.Month < 4 ? System.DateTime.Now.Year - 1 : System.DateTime.Now.Year, 4, 1), start.Date);
                 Calleria.mVerticalSetup.LocalVariable.DatabaseName = "calleria_V5";
                 Calleria.mVerticalSetup.LocalVariable.DatabaseMDFName = "calleria_V5.mdf";
                 Calleria.mVerticalSetup.LocalVariable.DatabaseLDFName = "calleria_V5_log.ldf";
