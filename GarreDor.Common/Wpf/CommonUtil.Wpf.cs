@@ -303,7 +303,8 @@ namespace GarreDor.Common
             }
             else if (caretpos == 1)
             {
-                if (vNewTxt.Length > 0 && int.Parse(vNewTxt) > 12)
+                int vMonth;
+                if (vNewTxt.Length > 0 && (!int.TryParse(vNewTxt, out vMonth) || vMonth > 12))
                 {
                     bretvl = false;
                 }
