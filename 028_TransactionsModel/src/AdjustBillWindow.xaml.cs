@@ -1932,15 +1932,14 @@ namespace TransactionsModel
         }
         public static IEnumerable<BillInformation> WhereQueryEquals(IEnumerable<BillInformation> source, string columnName, string propertyValue)
         {
-            // Values are matched against their ToString text. The search text is upper-cased, so
-            // mixed-case values never match. A null property value throws, and Btnfind_Click
-            // catches it.
-            return source.Where(m => m.GetType().GetProperty(columnName).GetValue(m, null).ToString().Equals(propertyValue));
+            // Values are matched against their ToString text, ignoring case, as the search text is
+            // upper-cased. A null property value throws, and Btnfind_Click catches it.
+            return source.Where(m => m.GetType().GetProperty(columnName).GetValue(m, null).ToString().Equals(propertyValue, StringComparison.OrdinalIgnoreCase));
         }
 
         public static IEnumerable<BillInformation> WhereQuery(IEnumerable<BillInformation> source, string columnName, string propertyValue)
         {
-            return source.Where(m => m.GetType().GetProperty(columnName).GetValue(m, null).ToString().StartsWith(propertyValue));
+            return source.Where(m => m.GetType().GetProperty(columnName).GetValue(m, null).ToString().StartsWith(propertyValue, StringComparison.OrdinalIgnoreCase));
         }
         int FindRowNumber = 0;
         int FindTotalRowCount = 0;

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Data;
+using System.Linq;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System.ComponentModel;
@@ -241,8 +242,7 @@ namespace TransactionsModel
         {
             if (!string.IsNullOrEmpty(e.Text))
             {
-                char inputChar = Convert.ToChar(e.Text);
-                if (Char.IsNumber(inputChar))
+                if (e.Text.All(Char.IsNumber))
                 {
                     e.Handled = false;
                 }
