@@ -43,6 +43,8 @@ namespace Backend.Tests.WebOrder
             Assert.Equal("AMOXICILLIN 250MG CAP", fields[2]);
             Assert.Equal("42.00", fields[4]);
             Assert.Equal("120", fields[13]);
+            // the product search web method gives the names of the products found
+            Assert.Equal("AMOXICILLIN 250MG CAP", (string)Assert.Single((JArray)JObject.Parse(browser.PostJson("AutoCompleteService.asmx/GetProducts", "{\"keyword\":\"AMOX\"}"))["d"]));
         }
 
         [Fact]

@@ -51,6 +51,18 @@ namespace Backend.Tests.WebOrder
             Assert.Equal("044-200200", (string)care["Cus_OfficePhone1"]);
             Assert.True((int)care["Custimestamp"] > last);
             Assert.DoesNotContain(changed, c => (int)c["Cus_Code"] == 101);
+
+            // a WebConfig.ini without DataSyncMaxRows syncs with the default of 2000 rows
+            string ini = System.IO.Path.Combine(site.SitePath, "..", "WebConfig.ini"), text = System.IO.File.ReadAllText(ini);
+            System.IO.File.WriteAllText(ini, text.Replace("DataSyncMaxRows=500\r\n", ""));
+            try
+            {
+                Assert.Contains(JArray.Parse(site.NewBrowser().Get("OrderService.svc/GetCustomerDetails/0/1")), c => (int)c["Cus_Code"] == 101);
+            }
+            finally
+            {
+                System.IO.File.WriteAllText(ini, text);
+            }
         }
 
         [Fact]
