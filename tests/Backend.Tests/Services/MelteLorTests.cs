@@ -27,12 +27,13 @@ namespace Backend.Tests.Services
         {
             string location = Path.Combine(install.InstallPath, "AutoBackupTest");
             install.Execute("delete from backup_setting; delete from backup_setting_db_name_list; delete from database_backup_system_registry; " +
-                "insert into database_backup_system_registry (dbsr_system_id) values ('" + NewVersionSystemID.get() + "'); " +
+                "insert into database_backup_system_registry (dbsr_system_id) values ('" + NewVersionSystemID.get() + "'), ('" + NewVersionSystemID.get() + "'); " +
                 "insert into backup_setting (Bs_isServer, bs_system_id, Bs_autobackup, bs_autobackup_location) values (1, '" + NewVersionSystemID.get() + "', 1, '" + location + "'); " +
                 "insert into backup_setting_db_name_list (bsdnl_dbname) values ('calleria')");
             var timer = new System.Timers.Timer(30000) { AutoReset = true };
 
-            new melteLor.AutoBackupProcess().checkAutoBackupProcess(timer);
+            // two registry rows of this system repeat its settings row in the join: the settings are read all the same
+            Assert.True(System.Threading.Tasks.Task.Run(() => new melteLor.AutoBackupProcess().checkAutoBackupProcess(timer)).Wait(120000), "the backup settings were never read");
 
             string folder = Path.Combine(location, DateTime.Now.DayOfWeek.ToString());
             for (int i = 0; i < 100 && !timer.Enabled; i++) { System.Threading.Thread.Sleep(200); }
