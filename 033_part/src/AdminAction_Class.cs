@@ -236,8 +236,8 @@ public static class ExportToExcel
                 DataTable table = ExportDT(_Dterrorlog, screenid);
                 string appCSVFormat = "";
 
-                // Header captions are joined with "," but row values with ", ". Values are written
-                // as-is, without quoting.
+                // Captions and values are joined with ","; a value holding a comma, a quote or a line
+                // break is quoted.
                 for (int index = 0; index < table.Columns.Count; index++)
                 {
                     if (appCSVFormat.Length > 0)
@@ -248,7 +248,7 @@ public static class ExportToExcel
                 {
                     if (appCSVFormat.Length > 0)
                         appCSVFormat += Environment.NewLine;
-                    appCSVFormat += string.Join(", ", row.ItemArray);
+                    appCSVFormat += string.Join(",", row.ItemArray.Select(CsvField));
                 }
 
                 HttpContext.Current.Response.Clear();
@@ -269,6 +269,12 @@ public static class ExportToExcel
         {
             Log.writeLog(ex);
         }
+    }
+
+    private static string CsvField(object value)
+    {
+        string s = Convert.ToString(value);
+        return s.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + s.Replace("\"", "\"\"") + "\"" : s;
     }
 
     public static DataSet LoadXml(string xml)

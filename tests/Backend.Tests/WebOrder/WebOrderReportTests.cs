@@ -98,7 +98,7 @@ namespace Backend.Tests.WebOrder
             {
                 string text = csv.ReadToEnd();
                 Assert.StartsWith("S.No,Code,Product,Qty,Free,Rate,Amount", text);
-                Assert.Contains("1, 1002, AMOXICILLIN 250MG CAP, 2.000, 0.000, 42.0000, 94.08", text);
+                Assert.Contains("1,1002,AMOXICILLIN 250MG CAP,2.000,0.000,42.0000,94.08", text);
             }
         }
 
