@@ -31,7 +31,7 @@ public partial class Homepage : System.Web.UI.Page
             lblyesterday.Text = "0";
             try
             {
-                DataTable dt = QueryExecuteObject.dataTable("usp_webOrderStatus '0','" + Session["uType"].ToString() + "','" + Session["UserID"].ToString() + "',' convert(varchar(15),getdate()-1,111)',' convert(varchar(15),getdate(),111)'");
+                DataTable dt = QueryExecuteObject.dataTable("usp_webOrderStatus '0','" + Session["uType"].ToString() + "','" + Session["UserID"].ToString() + "',' convert(varchar(15),getdate()-1,111)',' convert(varchar(15),getdate()-1,111)'");
                 lblyesterday.Text = dt.Rows.Count.ToString();
             }
             catch (Exception ex) { Log.writeLog(ex); }

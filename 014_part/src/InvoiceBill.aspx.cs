@@ -89,6 +89,8 @@ public partial class InvoiceBill : System.Web.UI.Page
     public string HighlightText(string InputText)
     {
         string Search_Str = searchText.Text;
+        if (Search_Str.Trim().Length == 0)
+            return InputText;
         // Setup the regular expression and add the Or operator.
         Regex RegExp = new Regex(string.Join("|", Search_Str.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(Regex.Escape)), RegexOptions.IgnoreCase);
 

@@ -1588,13 +1588,13 @@ public partial class OrderPage : System.Web.UI.Page
         if (dtStock.Rows.Count > 0)
         {
             DataRow[] drZeroStock = dtStock.Select("conf_name='WODonotAllowZeroStock'");
-            hfWODonotAllowZeroStock.Value = drZeroStock[0]["conf_value"].ToString();
+            hfWODonotAllowZeroStock.Value = drZeroStock.Length > 0 ? drZeroStock[0]["conf_value"].ToString() : "0";
 
             DataRow[] drOrderQtyMorethenStock = dtStock.Select("conf_name='WODonotAllowOrderQtyGreaterThanTotalStock'");
-            hfWODonotAllowOrderQtyGreaterThanTotalStock.Value = drOrderQtyMorethenStock[0]["conf_value"].ToString();
+            hfWODonotAllowOrderQtyGreaterThanTotalStock.Value = drOrderQtyMorethenStock.Length > 0 ? drOrderQtyMorethenStock[0]["conf_value"].ToString() : "0";
 
 
-            if (dtStock.Rows[1][0].ToString().Equals("0"))
+            if (hfWODonotAllowOrderQtyGreaterThanTotalStock.Value.Equals("0"))
             {
                 gvProducts.Columns[3].Visible = false;
             }

@@ -14,6 +14,7 @@ public partial class Outstand : System.Web.UI.Page
 {
     public static class pageCommonVariable
 	{
+        [ThreadStatic]
         public static System.Data.DataTable dtHeader = new System.Data.DataTable();
         public static System.Data.DataTable dtDetail = new System.Data.DataTable();
     }
@@ -196,7 +197,9 @@ public partial class Outstand : System.Web.UI.Page
     {
         string Search_Str = searchText.Text;
         // Setup the regular expression and add the Or operator.
-        Regex RegExp = new Regex(Regex.Escape(Search_Str).Replace("\\ ", "|").Trim(), RegexOptions.IgnoreCase);
+        if (Search_Str.Trim().Length == 0)
+            return InputText;
+        Regex RegExp = new Regex(string.Join("|", Search_Str.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(Regex.Escape)), RegexOptions.IgnoreCase);
 
         // Highlight keywords by calling the 
         //delegate each time a keyword is found.
@@ -222,7 +225,7 @@ public partial class Outstand : System.Web.UI.Page
     }
     protected void btnViewData_Click(object sender, EventArgs e)
     {
-        View(txtCustomerCode.Text);
+        View(Session["uType"].ToString().ToLower().Equals("c") ? Session["UserId"].ToString() : txtCustomerCode.Text);
         GridViewFixedHeader(GridView1);
     }
 

@@ -563,6 +563,8 @@ public partial class Today : System.Web.UI.Page
     {
         // Setup the regular expression and add the Or operator.
         String SearchData = searchText.Text;
+        if (SearchData.Trim().Length == 0)
+            return InputText;
         Regex RegExp = new Regex(string.Join("|", SearchData.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(Regex.Escape)), RegexOptions.IgnoreCase);
 
         // Replace the original value with 

@@ -267,6 +267,8 @@ public class frmadminmenusettings : System.Web.UI.Page
                         origcaption = dr["wlfd_active"].ToString();                       
                     }
                     key = controltype + caption.Trim();
+                    if (ph.FindControl(key) == null)
+                        continue;
                     if (controltype.ToLower().Equals("chk"))
                     {
                         bool selected = ((CheckBox)ph.FindControl(key)).Checked;
@@ -307,12 +309,12 @@ public class frmadminmenusettings : System.Web.UI.Page
                 }
                 QueryExecuteObject.BeginCommit(query);
             }
+            ScriptManager.RegisterStartupScript(this, this.GetType(), "message", "showmessage()", true);
         }
         catch (Exception ex)
         {
             Log.writeLog(ex);
         }
-        ScriptManager.RegisterStartupScript(this, this.GetType(), "message", "showmessage()", true);
     }
     public void modalclose_click(object sender, System.EventArgs e)
     {

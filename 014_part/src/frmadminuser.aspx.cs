@@ -67,8 +67,8 @@ public partial class frmadminuser : System.Web.UI.Page
                 mpuserinfo.Show();
                 hfuserid.Value = values[0].ToString();
                 txtwebusername.Text = values[1].ToString();
-                txtwebuserpassword.Text = CryptoGraphy.DecryptText(values[2].ToString());                
-                txtwebuserpassword.Attributes.Add("value", txtwebuserpassword.Text.Trim());
+                txtwebuserpassword.Text = "";
+                txtwebuserpassword.Attributes.Add("value", "");
                 chkwebuseractive.Checked = Boolean.Parse(values[4].ToString());
                 if (hfuserid.Value.Equals("1"))  // for super user cant edit
                 {
@@ -123,11 +123,11 @@ public partial class frmadminuser : System.Web.UI.Page
             try
             {
                 List<string> list = new List<string>();
-               if (txtwebusername.Text.Length > 0 && txtwebuserpassword.Text.Length > 0)
+               if (txtwebusername.Text.Length > 0 && (txtwebuserpassword.Text.Length > 0 || webuserid > 0))
                     {
                         // update
                         string strPwdEncrypt = CryptoGraphy.EncryptText(txtwebuserpassword.Text.Trim());
-                        string strsql = "Update weborder_users set wa_user='" + txtwebusername.Text.Trim().Replace("'", "''") + "',wa_password='" + strPwdEncrypt + "',wa_active='" + chkwebuseractive.Checked + "',wa_modified_date='" + DateTime.Now + "' Where wa_id=" + webuserid;
+                        string strsql = "Update weborder_users set wa_user='" + txtwebusername.Text.Trim().Replace("'", "''") + "'" + (txtwebuserpassword.Text.Trim().Length > 0 ? ",wa_password='" + strPwdEncrypt + "'" : "") + ",wa_active='" + chkwebuseractive.Checked + "',wa_modified_date='" + DateTime.Now + "' Where wa_id=" + webuserid;
                         //insert
                         string strsqlcheck = "insert into weborder_users(wa_id,wa_user,wa_password,wa_active,wa_allow_edit,wa_created_date,wa_modified_date)values((select isnull(max(wa_id),0)+1 from weborder_users),'" + txtwebusername.Text.Trim().Replace("'", "''") + "','" + strPwdEncrypt + "','" + chkwebuseractive.Checked + "','1',getdate(),getdate())";
                         string strsqlcmd = Convert.ToString(webuserid == 0 ? strsqlcheck : strsql);
@@ -166,7 +166,7 @@ public partial class frmadminuser : System.Web.UI.Page
                 result.AppendLine("Username Is Empty");
 
             }
-            if (txtwebuserpassword.Text.Length == 0 || txtwebuserpassword.Text == "")
+            if ((txtwebuserpassword.Text.Length == 0 || txtwebuserpassword.Text == "") && hfuserid.Value == "0")
             {
                 txtwebuserpassword.BorderColor = System.Drawing.Color.Red;
                 result.AppendLine("Password Is Empty");

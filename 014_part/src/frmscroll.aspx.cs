@@ -118,12 +118,15 @@ public partial class frmscroll : System.Web.UI.Page
                 string strsqlcmd = Convert.ToString(webuserid == 0 ? strsqlcheck : strsql);
                 list.Add(strsqlcmd);              
                 QueryExecuteObject.BeginCommit(list);
-            }
-            catch (Exception ex) { Log.writeLog(ex); }
-            finally
-            {
                 Response.Redirect("frmscroll.aspx", false);
-            }            
+            }
+            catch (Exception ex)
+            {
+                Log.writeLog(ex);
+                lbldateerror.Text = "Record Not Saved.";
+                txttitle.Focus();
+                mpscrollinfo.Show();
+            }
         }
         else
         {
@@ -184,7 +187,7 @@ public partial class frmscroll : System.Web.UI.Page
                 return false;
             }
         }
-        catch (Exception ex) { Log.writeLog(ex); }
+        catch (Exception ex) { Log.writeLog(ex); return false; }
         return true;
 
     }

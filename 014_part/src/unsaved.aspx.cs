@@ -111,7 +111,7 @@ public partial class unsaved : System.Web.UI.Page
         try
         {
             ImageButton3.Visible = true;
-            string query = "usp_webOrderStatus '1','C','" + SqlText(txtCustomerCode.Text) + "','',''";
+            string query = "usp_webOrderStatus '1','C','" + SqlText(Session["uType"].ToString() == "C" ? Session["UserID"].ToString() : txtCustomerCode.Text) + "','',''";
             DataTable dt = QueryExecuteObject.dataTable(query);
             this.GridView1.DataSource = dt;
             GridView1.DataBind();
