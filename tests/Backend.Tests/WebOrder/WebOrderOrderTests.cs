@@ -74,6 +74,8 @@ namespace Backend.Tests.WebOrder
         public void Order_page_opens_with_only_one_of_its_qty_column_settings_active()
         {
             site.Execute("update wo_user_configuration set wuc_active = 0 where wuc_id = 17");
+            // and only one of the two stock settings in configuration
+            site.Execute("delete from configuration where conf_name = 'WODonotAllowZeroStock'");
             try
             {
                 Browser browser = site.NewBrowser();
@@ -86,6 +88,7 @@ namespace Backend.Tests.WebOrder
             finally
             {
                 site.Execute("update wo_user_configuration set wuc_active = 1 where wuc_id = 17");
+                site.Execute("insert into configuration (conf_name, Conf_value) values ('WODonotAllowZeroStock', '0')");
             }
         }
 

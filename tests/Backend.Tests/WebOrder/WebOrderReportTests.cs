@@ -112,6 +112,31 @@ namespace Backend.Tests.WebOrder
 
             Assert.Contains(">B/1<", browser.Page);
             Assert.Contains(">1200.0000<", browser.Page);
+
+            // another customer who posts this customer's code with the view button sees his own (no) bills
+            Browser other = site.NewBrowser();
+            other.LogIn("0", "cust2", "custpass2");
+            other.Get("Outstand.aspx?tag=outstanding");
+            other.Submit("Outstand.aspx?tag=outstanding", new Dictionary<string, string> { { "txtCustomerCode", "101" }, { "btnViewData", "btnViewData" } });
+            Assert.Contains("Records not Found", other.Page);
+            Assert.DoesNotContain(">B/1<", other.Page);
+        }
+
+        [Fact]
+        public void Unsaved_orders_page_lists_only_the_customers_own_orders()
+        {
+            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_weborderno, soh_amount) "
+                + "values (950, 1, '2026-2027', 950, convert(date, getdate()), 1, 101, 101, 'C', 'UNSAVED-950', 42)");
+            Browser browser = site.NewBrowser();
+            browser.LogIn("0", "cust1", "custpass");
+            browser.Get("unsaved.aspx");
+            Assert.Contains("UNSAVED-950", browser.Page);
+
+            Browser other = site.NewBrowser();
+            other.LogIn("0", "cust2", "custpass2");
+            other.Get("unsaved.aspx");
+            other.Submit("unsaved.aspx", new Dictionary<string, string> { { "txtCustomerCode", "101" }, { "btnViewData", "btnViewData" } });
+            Assert.DoesNotContain("UNSAVED-950", other.Page);
         }
 
         [Fact]
@@ -172,6 +197,18 @@ namespace Backend.Tests.WebOrder
                 { "ctl00$ContentPlaceHolder1$chkwebuseractive", "on" } });
 
             Assert.Equal(GarreDor.Utilities.CryptoGraphy.EncryptText("clerkpass"), site.Scalar("select wa_password from weborder_users where wa_user = 'clerk'"));
+
+            // the edit box leaves the password out of the page, and a save with the box left empty keeps it
+            string row = Regex.Match(browser.Page, "<tr>(?:(?!</tr>).)*clerk.*?</tr>", RegexOptions.Singleline).Value;
+            browser.Submit("frmadminuser.aspx", new Dictionary<string, string> { { "__EVENTTARGET", Regex.Match(row, @"__doPostBack\((?:&#39;|')([^&']+\$lnkEdit)").Groups[1].Value } });
+            Assert.Equal("clerk", TextBoxes(browser.Page)["ctl00$ContentPlaceHolder1$txtwebusername"]);
+            Assert.DoesNotContain("clerkpass", browser.Page);
+            browser.Submit("frmadminuser.aspx", new Dictionary<string, string> {
+                { "__EVENTTARGET", "ctl00$ContentPlaceHolder1$lnksave" },
+                { "ctl00$ContentPlaceHolder1$txtwebusername", "clerk" },
+                { "ctl00$ContentPlaceHolder1$txtwebuserpassword", "" } });
+            Assert.Equal(GarreDor.Utilities.CryptoGraphy.EncryptText("clerkpass"), site.Scalar("select wa_password from weborder_users where wa_user = 'clerk'"));
+            Assert.False((bool)site.Scalar("select wa_active from weborder_users where wa_user = 'clerk'"));
         }
     
         [Fact]
