@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -101,6 +102,61 @@ namespace Backend.Tests.Tally
                     Assert.Contains("TallyGroup.vxml", messages[0]);
                     Assert.False(((Button)ToolsDatabase.Field(form, "butExportToTally")).Enabled);
                 }
+            }
+        }
+
+        /// <summary>
+        /// D26's group export (the screen's group load, then its export of groups): a parent group not yet in Tally is
+        /// created once, not sent again before each of its child groups.
+        /// </summary>
+        [Fact]
+        public void GroupExportCreatesAParentGroupOnce()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            using (TallyServer tally = new TallyServer("Demo Pharma 24-25"))
+            {
+                ToolsDatabase.CopyProgramFile(db.InstallPath, "examples/TallyExample", "Bin/Calleria.ProcessWindow.exe");
+                db.Execute("update tally_server_setting set tss_server='127.0.0.1', tss_port=" + tally.Port);
+                db.Execute("insert into group_master (gm_companyid, gm_groupcode, gm_groupname, gm_parentcode) values (1, 1, 'Trade Debtors', 0), (1, 2, 'Retail Debtors', 1), (1, 3, 'Wholesale Debtors', 1)");
+                using (TallyDataTransfer form = new TallyDataTransfer(1, "Demo Pharma"))
+                {
+                    TallyServer.MessagesOf(() => form.Show());
+                    TallyCommon.selectedCompanyId = "1";
+                    TallyCommon.selectedFinancialYear = "2024";
+                    TallyCommon.tallyConnectedCompany = TallyCommon.getCurrentCompanyName();
+                    TallyCommon.tallyConnectedCompanyGUID = TallyCommon.getCurrentCompanyNameGUID();
+                    TallyCommon.TallyGroupXML = "<ENVELOPE><HEADER><TALLYREQUEST>Import Data</TALLYREQUEST></HEADER><BODY><IMPORTDATA><REQUESTDESC><REPORTNAME>All Masters</REPORTNAME><STATICVARIABLES><SVCURRENTCOMPANY>TallyCompany</SVCURRENTCOMPANY>"
+                        + "</STATICVARIABLES></REQUESTDESC><REQUESTDATA><TALLYMESSAGE><GROUP NAME=\"tgm_group_name\" ACTION=\"Create\"><PARENT>tgm_parent_group_name</PARENT></GROUP></TALLYMESSAGE></REQUESTDATA></IMPORTDATA></BODY></ENVELOPE>";
+                    DataTable groups = SQLDT.dataTable("exec dbo.get_tally_group 1,'" + TallyCommon.tallyConnectedCompanyGUID + "','2024'", SQLConnection.getServerConnection(5000), 500);
+                    groups.Columns.Add("ParentCreated", typeof(string));
+                    groups.Columns.Add(new DataColumn("Transferred", typeof(bool)) { DefaultValue = false });
+                    ToolsDatabase.SetField(form, "dtAccGrp", groups);
+                    // no ledger to send, and the month's one voucher already sent
+                    DataTable ledgers = new DataTable(), vouchers = new DataTable();
+                    ledgers.Columns.Add("TallyStatus"); ledgers.Columns.Add("Transferred", typeof(bool));
+                    vouchers.Columns.Add("TallyStatus"); vouchers.Columns.Add("Transferred", typeof(bool)); vouchers.Rows.Add("Success", false);
+                    ToolsDatabase.SetField(form, "dtAccLedger", ledgers);
+                    ToolsDatabase.SetField(form, "dtAccVoucherGroup", vouchers);
+                    BackgroundWorker export = (BackgroundWorker)ToolsDatabase.Field(form, "bgWorker_Group");
+                    List<string> messages = TallyServer.MessagesOf(() =>
+                    {
+                        ToolsDatabase.Call(form, "loadAccountGroup");
+                        ToolsDatabase.Call(form, "butExportToTally_Click", null, EventArgs.Empty);
+                        while (export.IsBusy)
+                        {
+                            Application.DoEvents();
+                        }
+                    });
+                    Assert.Single(messages);
+                    Assert.Equal(3, db.Query("select trl_id from tally_responce_log where trl_type='group' and trl_responce_status=1").Rows.Count);
+                    // the group view shows a child group's parent as not yet created
+                    DataGridView view = (DataGridView)ToolsDatabase.Field(form, "dgv_GroupView");
+                    Assert.Equal("New", view.Rows.Cast<DataGridViewRow>().Single(r => "Retail Debtors".Equals(r.Cells["tgm_group_name"].Value)).Cells["ParentCreated"].Value);
+                }
+                Thread.Sleep(1000);
+                List<string> imports = tally.Requests.Where(r => r.Contains("<CREATED>")).ToList();
+                Assert.Equal(3, imports.Count);
+                Assert.All(imports, r => Assert.Contains("<CREATED>1</CREATED>", r));
             }
         }
 
