@@ -42,7 +42,7 @@ namespace Calleria.Tools.Common
 
                     // An empty extension passes "" as the pattern, which matches no files, so
                     // nothing is moved.
-                    var allFiles1 =  di.GetFiles(FileExtension.Trim().Equals("")  ? "" : ("*." + FileExtension)).Where(f =>  f.LastWriteTime.Date <= DateTime.Now.AddDays(((Duration_DMYValue) * -1))).OrderByDescending(f => f.LastWriteTime);
+                    var allFiles1 =  di.GetFiles(FileExtension.Trim().Equals("")  ? "*" : ("*." + FileExtension)).Where(f =>  f.LastWriteTime.Date <= DateTime.Now.AddDays(((Duration_DMYValue) * -1))).OrderByDescending(f => f.LastWriteTime);
                     var allFiles = allFiles1.ToList();
                     foreach (FileInfo fil in allFiles)
                     {
@@ -52,7 +52,7 @@ namespace Calleria.Tools.Common
                 }
                 else if (oft.Equals(OldFileType.WithInMonth))
                 {
-                    var allFiles = di.GetFiles(FileExtension.Trim().Equals("")  ? "" : ("*." + FileExtension)).Where(f =>  f.LastWriteTime.Date <= DateTime.Now.AddMonths((Duration_DMYValue * (-1)))).OrderByDescending(f => f.LastWriteTime);
+                    var allFiles = di.GetFiles(FileExtension.Trim().Equals("")  ? "*" : ("*." + FileExtension)).Where(f =>  f.LastWriteTime.Date <= DateTime.Now.AddMonths((Duration_DMYValue * (-1)))).OrderByDescending(f => f.LastWriteTime);
                     foreach (FileInfo fil in allFiles)
                     {
                         SourceFileName = fil.Name;
@@ -62,7 +62,7 @@ namespace Calleria.Tools.Common
                 }
                 else if (oft.Equals(OldFileType.WithInYear))
                 {
-                    var allFiles = di.GetFiles(FileExtension.Trim().Equals("")  ? "" : ("*." + FileExtension)).Where(f =>  f.LastWriteTime.Date <= DateTime.Now.AddYears((Duration_DMYValue * (-1)))).OrderByDescending(f => f.LastWriteTime);
+                    var allFiles = di.GetFiles(FileExtension.Trim().Equals("")  ? "*" : ("*." + FileExtension)).Where(f =>  f.LastWriteTime.Date <= DateTime.Now.AddYears((Duration_DMYValue * (-1)))).OrderByDescending(f => f.LastWriteTime);
                     foreach (FileInfo fil in allFiles)
                     {
                         SourceFileName = fil.Name;
@@ -300,13 +300,13 @@ namespace Calleria.Tools.Common
                         try
                         {
                             string CopyOflogDirectoryName = file.DirectoryName + @"\CopyOfLog";
-                            // The copy into CopyOfLog is made only when that folder is first
-                            // created, so later runs delete the log with no copy.
+                            // CopyOfLog is created when missing, and the log is copied into it
+                            // every time, replacing any earlier copy.
                             if (!Directory.Exists(CopyOflogDirectoryName))
                             {
                                 Directory.CreateDirectory(CopyOflogDirectoryName);
-                                file.CopyTo(CopyOflogDirectoryName + @"\" + file.Name, true);
                             }
+                            file.CopyTo(CopyOflogDirectoryName + @"\" + file.Name, true);
                         }
                         catch (Exception e1)
                         {
