@@ -164,6 +164,11 @@ public partial class Outstand : System.Web.UI.Page
         btnShowCustInfo.Visible = false;
         if (WebConfigINI.value(WebConfigINI.SectionName.WebOrderConfig, WebConfigINI.SettingName.Maintenance).Equals("1"))
             Response.Redirect("Maintenance.aspx");
+        if (Session["uType"] == null)
+        {
+            Response.Redirect("Login.aspx");
+            return;
+        }
         if (Session["uType"].ToString() == "C")
         {
             lblOSAmtText.Visible = true;

@@ -53,6 +53,7 @@ namespace Backend.Tests.WebOrder
 
             browser.Get("Outstand.aspx?tag=outstanding");
             Assert.DoesNotContain(">B/1<", browser.Page);
+            Assert.Equal("login.aspx", browser.Url.ToLower());
 
             browser.Get("MainPage.aspx");
             Assert.Equal("login.aspx", browser.Url.ToLower());
