@@ -731,14 +731,8 @@ namespace Calleria.Tally
                 dgv_GroupView.ReadOnly = true;
 
 
-                // dtGrp is a copy sorted by gm_tsdate. Statuses are written to dtAccGrp, which the
-                // grid shows in the same order, and the parent lookup reads them once all are set.
-                DataTable dtGrp = new DataTable();
-                if (dtAccGrp.Rows.Count > 0)
-                    dtGrp = dtAccGrp.Select("", "gm_tsdate").CopyToDataTable();
-                else
-                    dtGrp = dtAccGrp.Clone();
-
+                // Statuses are written to dtAccGrp, which the grid shows sorted by gm_tsdate, and
+                // the parent lookup reads them once all are set.
                 string grpTableValue, grpName, grpParentName;
                 DataRow[] drTally;
                 long transactionTimeStamp_timestampvalue, respTimeStamp_timestampvalue;
@@ -748,8 +742,6 @@ namespace Calleria.Tally
                 foreach (DataRow dr in dtAccGrp.Rows)
                 {
                     grpTableValue = dr["gm_trl_table_pk_value"].ToString();
-                    grpName = dr["tgm_group_name"].ToString();
-                    grpParentName = dr["tgm_parent_group_name"].ToString();
 
                     drTally = TallyCommon.dtTallyGroupResponceLog.Select("trl_table_pk_value='" + grpTableValue + "'");
                     dr["trl_responce_status"] = "New";
@@ -770,9 +762,6 @@ namespace Calleria.Tally
                             dr["TallyStatus"] = trl_responce_status == false ? "Failed" : respTimeStamp_timestampvalue.Equals(transactionTimeStamp_timestampvalue) ? "Success" : "Modified";
                         }
                     }
-                        
-                    // ParentCreated is filled in a second pass below, once every status is set.
-                    
                 }
 
                 foreach (DataRow dr in dtAccGrp.Rows)

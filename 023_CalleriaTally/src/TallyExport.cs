@@ -48,11 +48,11 @@ namespace Calleria.Tally
                             dv.Sort = "Sno desc";
                             foreach (DataRowView drV in dv)
                             {
-                                // drGrp[0] assumes the name and parent pair still matches a row;
-                                // an empty result throws and aborts the whole batch through the
+                                // drs holds every row of the batch's own table, which the save merges
+                                // back. drGrp[0] assumes the name and parent pair still matches a
+                                // row; an empty result throws and aborts the whole batch through the
                                 // outer catch.
-                                DataTable dtGrp = drs.CopyToDataTable();
-                                DataRow[] drGrp = dtGrp.Select("tgm_group_name='" + drV["GroupName"].ToString().Replace("'", "''") + "' and tgm_parent_group_name='" + drV["GroupParentName"].ToString().Replace("'", "''")  + "'").Select(r => drs[dtGrp.Rows.IndexOf(r)]).ToArray();
+                                DataRow[] drGrp = drs[0].Table.Select("tgm_group_name='" + drV["GroupName"].ToString().Replace("'", "''") + "' and tgm_parent_group_name='" + drV["GroupParentName"].ToString().Replace("'", "''")  + "'");
                                 string GroupCodecs = drGrp[0]["gm_groupcode"].ToString();
                                 string ParentCodecs = drGrp[0]["gm_parentcode"].ToString();
                                 string GroupNamecs = drGrp[0]["tgm_group_name"].ToString();
