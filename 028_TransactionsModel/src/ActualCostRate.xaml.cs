@@ -120,11 +120,7 @@ namespace TransactionsModel
                         // new character replaces the selection at the caret to get the value as it will be.
                         // For example, "12" plus "5" at the end gives 125; with Rate 100 and expenses 10, the
                         // cost rate shows 235.
-                        System.Windows.Controls.TextBox ltb = tx as System.Windows.Controls.TextBox;
-                        string lnewText = ltb != null
-                            ? ltb.Text.Remove(ltb.SelectionStart, ltb.SelectionLength).Insert(ltb.SelectionStart, e.Text)
-                            : txtFreight.Text.ToString() + e.Text.ToString();
-                        lfreight = CommonUtil.ConvertToDecimal(lnewText);
+                        lfreight = CommonUtil.ConvertToDecimal(txtFreight.Text.Remove(txtFreight.SelectionStart, txtFreight.SelectionLength).Insert(txtFreight.SelectionStart, e.Text));
                     }
                     else
                     {
@@ -134,10 +130,7 @@ namespace TransactionsModel
                 case "txExpenses":
                     if (txExpenses.Text != "-")
                     {
-                        System.Windows.Controls.TextBox ltb = tx as System.Windows.Controls.TextBox;
-                        lexp = CommonUtil.ConvertToDecimal(ltb != null
-                            ? ltb.Text.Remove(ltb.SelectionStart, ltb.SelectionLength).Insert(ltb.SelectionStart, e.Text)
-                            : txExpenses.Text.ToString() + e.Text.ToString());
+                        lexp = CommonUtil.ConvertToDecimal(txExpenses.Text.Remove(txExpenses.SelectionStart, txExpenses.SelectionLength).Insert(txExpenses.SelectionStart, e.Text));
                     }
                     else
                     {
