@@ -98,8 +98,7 @@ namespace Backend.Tests.WebOrder
         public void Home_page_counts_todays_invoices_and_the_outstanding()
         {
             // an order of today is not one of yesterday's
-            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_weborderno, soh_amount) "
-                + "values (960, 1, '2026-2027', 960, convert(date, getdate()), 0, 101, 101, 'C', 'TODAY-960', 42)");
+            site.AddOrderOfToday(960, 0, 101, 101, "C", "TODAY-960", 42m);
             Browser browser = site.NewBrowser();
             browser.LogIn("0", "cust1", "custpass");
 

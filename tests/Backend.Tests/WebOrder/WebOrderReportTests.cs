@@ -25,8 +25,7 @@ namespace Backend.Tests.WebOrder
         [Fact]
         public void Order_report_lists_the_orders_of_the_period_with_their_status()
         {
-            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_weborderno, soh_amount) "
-                + "values (900, 1, '2026-2027', 900, convert(date, getdate()), 0, 102, 1, 'R', 'RPT-900', 250)");
+            site.AddOrderOfToday(900, 0, 102, 1, "R", "RPT-900", 250m);
             Browser browser = site.NewBrowser();
             browser.LogIn("1", "rep1", "reppass");
 
@@ -39,8 +38,7 @@ namespace Backend.Tests.WebOrder
         [Fact]
         public void Order_report_row_shows_the_order_lines_and_downloads_them_as_excel()
         {
-            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_visittype, soh_weborderno, soh_amount) "
-                + "values (910, 1, '2026-2027', 910, convert(date, getdate()), 0, 101, 1, 'R', 'VP', 'RPT-910', 283.50)");
+            site.AddOrderOfToday(910, 0, 101, 1, "R", "RPT-910", 283.50m, "VP");
             site.Execute("insert into salesorder_detail (sod_seqno, sod_companyid, sod_tranyear, sod_sno, sod_billno, sod_product_code, sod_qty, sod_rate) "
                 + "values (910, 1, '2026-2027', 1, 910, 1002, 6, 42), (910, 1, '2026-2027', 2, 910, 1001, 3, 10.5)");
             Browser browser = site.NewBrowser();
@@ -125,8 +123,7 @@ namespace Backend.Tests.WebOrder
         [Fact]
         public void Unsaved_orders_page_lists_only_the_customers_own_orders()
         {
-            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_weborderno, soh_amount) "
-                + "values (950, 1, '2026-2027', 950, convert(date, getdate()), 1, 101, 101, 'C', 'UNSAVED-950', 42)");
+            site.AddOrderOfToday(950, 1, 101, 101, "C", "UNSAVED-950", 42m);
             Browser browser = site.NewBrowser();
             browser.LogIn("0", "cust1", "custpass");
             browser.Get("unsaved.aspx");
@@ -214,8 +211,7 @@ namespace Backend.Tests.WebOrder
         [Fact]
         public void Todays_order_summary_shows_the_customers_orders_of_today()
         {
-            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_weborderno, soh_amount) "
-                + "values (901, 1, '2026-2027', 901, convert(date, getdate()), 0, 101, 101, 'C', 'TODAY-901', 99)");
+            site.AddOrderOfToday(901, 0, 101, 101, "C", "TODAY-901", 99m);
             Browser browser = site.NewBrowser();
             browser.LogIn("0", "cust1", "custpass");
 
@@ -227,8 +223,7 @@ namespace Backend.Tests.WebOrder
         [Fact]
         public void Todays_order_row_shows_its_lines_and_reorders_the_billed_order()
         {
-            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_weborderno, soh_amount) "
-                + "values (920, 1, '2026-2027', 920, convert(date, getdate()), 0, 101, 101, 'C', 'TODAY-920', 252)");
+            site.AddOrderOfToday(920, 0, 101, 101, "C", "TODAY-920", 252m);
             site.Execute("insert into salesorder_detail (sod_seqno, sod_companyid, sod_tranyear, sod_sno, sod_billno, sod_product_code, sod_qty, sod_rate) values (920, 1, '2026-2027', 1, 920, 1002, 6, 42)");
             site.Execute("insert into salesorder_billed_detail (sobd_seqno, sobd_companyid, sobd_tranyear, sobd_sno, sobd_product_code, sobd_order_qty, sobd_billed_qty) values ('920', 1, '2026-2027', 1, 1002, 6, 6)");
             Browser browser = site.NewBrowser();
@@ -251,8 +246,7 @@ namespace Backend.Tests.WebOrder
         [Fact]
         public void Order_report_shows_a_partly_billed_mobile_order_in_its_colour()
         {
-            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_visittype, soh_weborderno, soh_amount) "
-                + "values (930, 1, '2026-2027', 930, convert(date, getdate()), 0, 101, 1, 'M', 'VD', 'APP-930', 283.50)");
+            site.AddOrderOfToday(930, 0, 101, 1, "M", "APP-930", 283.50m, "VD");
             site.Execute("insert into salesorder_detail (sod_seqno, sod_companyid, sod_tranyear, sod_sno, sod_billno, sod_product_code, sod_qty, sod_rate) "
                 + "values (930, 1, '2026-2027', 1, 930, 1002, 6, 42), (930, 1, '2026-2027', 2, 930, 1001, 3, 10.5)");
             // the bill took the first line; a mobile order's bill lines carry its web order number

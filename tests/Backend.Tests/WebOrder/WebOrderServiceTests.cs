@@ -145,8 +145,8 @@ namespace Backend.Tests.WebOrder
         {
             site.Execute("insert into rep_master (rep_code, rep_name, rep_pwd, rep_activemode, rep_mapcustonly) values (7, 'rep7', 'rep7pass', 1, 1)");
             site.Execute("insert into customer_master (cus_code, cus_name, cus_repcode, cus_companyid, cus_activemode) values (170, 'Hill Chemists', 7, 1, 1)");
-            site.Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_weborderno, soh_amount) "
-                + "values (940, 1, '2026-2027', 940, convert(date, getdate()), 0, 170, 170, 'C', 'MAP-940', 80), (941, 1, '2026-2027', 941, convert(date, getdate()), 0, 101, 1, 'R', 'MAP-941', 90)");
+            site.AddOrderOfToday(940, 0, 170, 170, "C", "MAP-940", 80m);
+            site.AddOrderOfToday(941, 0, 101, 1, "R", "MAP-941", 90m);
 
             JArray orders = JArray.Parse(site.NewBrowser().Get("OrderService.svc/GetOrderList/R/7/2000-01-01/2099-12-31"));
 

@@ -116,6 +116,15 @@ namespace Backend.Tests.WebOrder
             }
         }
 
+        /// <summary>Adds the header of a sales order dated today; its bill number is its sequence number.</summary>
+        public void AddOrderOfToday(int seqNo, int billMode, int customer, int user, string generatedBy, string webOrderNo, decimal amount, string visitType = null)
+        {
+            Execute("insert into salesorder_header (soh_seqno, soh_companyid, soh_tranyear, soh_billno, soh_billdate, soh_billmode, soh_customercode, soh_userid, soh_generatedby, soh_visittype, soh_weborderno, soh_amount) "
+                + "values (@seq, 1, '2026-2027', @seq, convert(date, getdate()), @mode, @customer, @user, @by, @visit, @webno, @amount)",
+                new SqlParameter("@seq", seqNo), new SqlParameter("@mode", billMode), new SqlParameter("@customer", customer), new SqlParameter("@user", user),
+                new SqlParameter("@by", generatedBy), new SqlParameter("@visit", (object)visitType ?? DBNull.Value), new SqlParameter("@webno", webOrderNo), new SqlParameter("@amount", amount));
+        }
+
         public object Scalar(string sql)
         {
             using (SqlConnection con = new SqlConnection(ConnectionString))
