@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Backend.Tests.Wpf
 {
-    // The entry grid (ExtGrid.7) and the LOV grid reject/mark a batch when
+    // The entry grid (ExtGrid.SalesToSR) and the LOV grid reject/mark a batch when
     // ChangeDateFormat(expiry) <= today + allowed days: a month/year expiry must mean
     // the month's last day, and a text that is no expiry must give "" (no check).
     public class ExpiryDateTests
