@@ -73,7 +73,7 @@ namespace TransactionsModel
             {
                 // The general permission check runs before the manufacturer, rack and customer
                 // checks, so its message wins when several apply.
-                if (!new SaveData(1).ValidateProductAllowedToTransaction((int)TransactionId, dt.Rows[0]))
+                if (!new SaveData(1).ValidateProductAllowedToTransaction(TransactionId, dt.Rows[0]))
                 {
                     AppMessages.DisplayAlertMessage("Product Not Allowed to do " + TransactionScreen.ScreenCaption[TransactionId]);
                     selectedRow.ProductCode = 0;

@@ -109,7 +109,7 @@ namespace TransactionsModel
 
                         if (dsv != null && dsv.Rows.Count > 0)
                         {
-                            DataRowView dr = (DataRowView)dsv.DefaultView[dsv.Rows.IndexOf(dsv.Rows[0])];
+                            DataRowView dr = dsv.DefaultView[dsv.Rows.IndexOf(dsv.Rows[0])];
                             SetLovValue(dr, "Batch", null);
                             // SetLovValue is expected to fill BatchCode. If it is still zero, the
                             // save is refused, and the same happens when the batch query returns

@@ -202,7 +202,7 @@ namespace TransactionsModel
                         // The SaveData built from OperationMode is replaced straight away by one
                         // built from RowMode. Only the RowMode instance is used to calculate the
                         // total.
-                        objSave = new SaveData((int)RowMode);
+                        objSave = new SaveData(RowMode);
                         // CurrentRowIndex must point at a row that exists in myGrid.Items. This
                         // cast fails if the item is not a TransactionData, such as a new-item
                         // placeholder.
@@ -229,7 +229,7 @@ namespace TransactionsModel
                         if (CommonUtil.ConvertToDecimal(txtRate.Text.ToString()) > 0)
                         {
                             var objSave = new SaveData(OperationMode);
-                            objSave = new SaveData((int)RowMode);
+                            objSave = new SaveData(RowMode);
                             TransactionData objTran = (TransactionData)myGrid.Items[CurrentRowIndex];
                             objTran.Rate = GarreDor.Common.CommonUtil.ConvertToDecimal(txtRate.Text.ToString());
                             ShowProfit(objTran);

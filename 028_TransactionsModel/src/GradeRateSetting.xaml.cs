@@ -92,7 +92,7 @@ namespace TransactionsModel
             sqlParams.Add(new GarreDor.Common.KeyValuePair("@productcode", lcltrans.ProductCode));
             sqlParams.Add(new GarreDor.Common.KeyValuePair("@CompanyCode", GlobalVariables.companyCode));           
             DatabaseUtil objdatabaseutil = new DatabaseUtil();
-            DataSet ds = (DataSet)objdatabaseutil.ExecuteDataSetProcedure("GetGradeRateForPur", sqlParams,false);
+            DataSet ds = objdatabaseutil.ExecuteDataSetProcedure("GetGradeRateForPur", sqlParams,false);
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
                 int slno = 0;

@@ -165,7 +165,7 @@ namespace TransactionsModel
 
         public static readonly DependencyProperty EditingRowProperty =
              DependencyProperty.Register("IsEditingRow", typeof(bool), typeof(TranGrid),
-             new FrameworkPropertyMetadata((bool)false));
+             new FrameworkPropertyMetadata(false));
 
         public bool IsEditingRow
         {
@@ -175,7 +175,7 @@ namespace TransactionsModel
 
         public static readonly DependencyProperty EditingCellProperty =
              DependencyProperty.Register("IsEditingCell", typeof(bool), typeof(TranGrid),
-             new FrameworkPropertyMetadata((bool)false));
+             new FrameworkPropertyMetadata(false));
 
         public bool IsEditingCell
         {
@@ -186,7 +186,7 @@ namespace TransactionsModel
        
        public static readonly DependencyProperty EditEnabledProperty =
             DependencyProperty.Register("EditEnabled", typeof(bool), typeof(TranGrid),
-            new FrameworkPropertyMetadata((bool)false));
+            new FrameworkPropertyMetadata(false));
 
         public bool EditEnabled
         {
