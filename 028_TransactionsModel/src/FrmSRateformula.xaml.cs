@@ -273,8 +273,7 @@ namespace TransactionsModel
 
         private bool ValidateValue()
         {
-            bool isValid = false;
-            return isValid;
+            return false;
         }
 
         private void txtExpiry_PreviewTextInput(object sender, TextCompositionEventArgs e)

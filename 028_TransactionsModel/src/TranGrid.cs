@@ -913,8 +913,7 @@ namespace TransactionsModel
 
         bool ValidateDeletePreCheck(int currentindex)
         {
-            bool ret = true;
-            return ret;
+            return true;
         }
 
         #endregion

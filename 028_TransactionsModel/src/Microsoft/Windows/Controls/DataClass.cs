@@ -146,8 +146,7 @@ namespace TransactionsModel
         {
             if (ColumnProp == null)
                 return null;
-            DataModel obj = ColumnProp.Where(z => z.ColumnName.Equals(columnName)).FirstOrDefault();
-            return obj;
+            return ColumnProp.Where(z => z.ColumnName.Equals(columnName)).FirstOrDefault();
         }
         /// <summary>
         /// This matches on ColumnOrder, not the list position, and returns null when no column has
@@ -157,18 +156,15 @@ namespace TransactionsModel
         {
             if (ColumnProp == null)
                 return null;
-            DataModel obj = ColumnProp.Where(z => z.ColumnOrder.Equals(index)).FirstOrDefault();
-            return obj;
+            return ColumnProp.Where(z => z.ColumnOrder.Equals(index)).FirstOrDefault();
         }
         public DataModel NextColumn(int index, DataGrid grid)
         {
-            DataModel obj = CheckIsReadOnly(index, grid, false);
-            return obj;
+            return CheckIsReadOnly(index, grid, false);
         }
         public DataModel PreviousColumn(int index, DataGrid grid)
         {
-            DataModel obj = CheckIsReadOnly(index, grid, true);
-            return obj;
+            return CheckIsReadOnly(index, grid, true);
         }
 
         public void LastColumn( DataGrid grid)
