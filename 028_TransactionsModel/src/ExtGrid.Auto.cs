@@ -12,7 +12,7 @@ namespace TransactionsModel
         /// Copies the values of a lookup row the user picked into one grid row, choosing source
         /// columns by ColumnName and TransactionId. Returns false when the pick is rejected; a
         /// rejected pick usually also blanks the fields it would have set. Any exception is shown
-        /// as a warning and logged, and the method then returns the flag as it stood, which may
+        /// as a warning and logged, and the method then returns accepted as it stood, which may
         /// still be true.
         /// </summary>
         public bool SetLovValue(System.Data.DataRowView dr, string ColumnName, TransactionData TData = null)
@@ -20,7 +20,7 @@ namespace TransactionsModel
             // Starts true so a column with no checks counts as accepted. Many branches overwrite
             // it, and later assignments replace earlier ones, so only the last check run decides
             // the result.
-            bool flag = true;
+            bool accepted = true;
             try
             {
                 // A null row means the lookup was closed with nothing chosen. That case is handled
@@ -47,7 +47,7 @@ namespace TransactionsModel
                                     selectedRow.PTR = decimal.Parse(dr["Prod_weightperunit"].ToString());
                                 // The product lookup only supplies the code. SetProductValue fills
                                 // the rest of the row, and its result becomes the return value.
-                                flag = SetProductValue(selectedRow, dr["prod_code"].ToString());
+                                accepted = SetProductValue(selectedRow, dr["prod_code"].ToString());
                                 // For transactions 2 and 23, the AutoLoadLastBatch setting "1"
                                 // preloads the last batch right after the product is set.
                                 if (TransactionId == 2 || TransactionId == 23)
@@ -174,7 +174,7 @@ namespace TransactionsModel
                                     selectedRow.OrderNo = dr["Billno"].ToString();
                                     if (!ValidateSRInvDateValidate(selectedRow.MFRDate))
                                     {
-                                        flag = false;
+                                        accepted = false;
                                         selectedRow.OrderNo = "";
                                         selectedRow.MFRDate = "";
                                         break;
@@ -264,7 +264,7 @@ namespace TransactionsModel
                                         if (!AutoScreen) {
                                             AppMessages.DisplayAlertMessage(null, "Batch is Inactive , please select another one");
                                         }
-                                        flag = false;
+                                        accepted = false;
                                         selectedRow.BatchCode = 0;
                                         selectedRow.Batch = "";
                                         break;
@@ -279,7 +279,7 @@ namespace TransactionsModel
                                             if (!AutoScreen) {
                                                 AppMessages.DisplayAlertMessage(null, "Godown is Inactive, please select another one");
                                             }
-                                            flag = false;
+                                            accepted = false;
                                             selectedRow.BatchCode = 0;
                                             selectedRow.Batch = "";
                                             break;
@@ -329,7 +329,7 @@ namespace TransactionsModel
                                             int days = variation.Days;
                                             if (days > CommonUtil.ConvertToInt(GlobalVariables.GetConfiguration("SRonlyAllowDays"))) {
                                                 AppMessages.DisplayAlertMessage(null, "Sales Date is above " + GlobalVariables.GetConfiguration("SRonlyAllowDays").ToString() + " , Can't Return This Batch");
-                                                flag = false;
+                                                accepted = false;
                                                 selectedRow.BatchCode = 0;
                                                 selectedRow.Batch = "";
                                                 break;
@@ -392,7 +392,7 @@ namespace TransactionsModel
                                                         {
                                                             AppMessages.DisplayAlertMessage(null, "Batch is Expired , Can't Bill This Batch");
                                                         }
-                                                        flag = false;
+                                                        accepted = false;
                                                         selectedRow.BatchCode = 0;
                                                         selectedRow.Batch = "";
                                                         break;
@@ -437,7 +437,7 @@ namespace TransactionsModel
                                                         }
                                                         if (GlobalVariables.GetConfiguration("SkipExpiryDaysSA").Equals("0"))
                                                         {
-                                                            flag = false;
+                                                            accepted = false;
                                                             selectedRow.BatchCode = 0;
                                                             selectedRow.Batch = "";
                                                             break;
@@ -604,7 +604,7 @@ namespace TransactionsModel
                                             selectedRow.MFRDate = dr["Billdate"].ToString();
                                             if (!ValidateSRInvDateValidate(selectedRow.MFRDate))
                                             {
-                                                flag = false;
+                                                accepted = false;
                                                 selectedRow.BatchCode = 0;
                                                 selectedRow.OrderNo = "";
                                                 selectedRow.Batch = "";
@@ -616,7 +616,7 @@ namespace TransactionsModel
                                             // always compares to itself.
                                             if (GlobalVariables.GetConfiguration("SRDifferentInvoiceBatch").Equals("0") && selectedRow.OrderNo != TranData[0].OrderNo)
                                             {
-                                                flag = false;
+                                                accepted = false;
                                                 selectedRow.BatchCode = 0;
                                                 selectedRow.OrderNo = "";
                                                 selectedRow.Batch = "";
@@ -742,10 +742,10 @@ namespace TransactionsModel
                                     }
                                 }
                                 // Multi-unit and rate setup run after every batch field is in
-                                // place. SetRate's result then replaces the flag, so a pick
+                                // place. SetRate's result then replaces accepted, so a pick
                                 // rejected by SetRate still keeps its batch.
                                 SetMultiUnitRate(selectedRow);
-                                flag = SetRate(selectedRow);
+                                accepted = SetRate(selectedRow);
                                 if (ShowAddtionDetail)
                                 {
                                     ShowAddtionalData(selectedRow);
@@ -754,21 +754,21 @@ namespace TransactionsModel
                                 // batch is cleared.
                                 if (GlobalVariables.GetConfiguration("TaxTakenBasedOnHSNCode").Equals("1"))
                                 {
-                                    flag = SetTaxHSNCode(selectedRow);
-                                    if (!flag)
+                                    accepted = SetTaxHSNCode(selectedRow);
+                                    if (!accepted)
                                     {
                                         selectedRow.BatchCode = 0;
                                         selectedRow.Batch = "";
                                     }
                                 }
-                                // The CST and GST-exempt overrides each replace the flag again.
+                                // The CST and GST-exempt overrides each replace accepted again.
                                 // The last one run decides the result.
                                 if (HeaderData.IsCstCustomer)
                                 {
-                                    flag = SetCstTax(selectedRow);
+                                    accepted = SetCstTax(selectedRow);
                                 }
                                 if (HeaderData.IsGSTExempted) {
-                                    flag = SetGSTExempted(selectedRow);
+                                    accepted = SetGSTExempted(selectedRow);
                                 }
                                 // Zero-tax overrides run last, so they win over every earlier tax.
                                 // "P" looks up a purchase-side zero tax, "S" a sales-side one. An
@@ -848,8 +848,8 @@ namespace TransactionsModel
                                 selectedRow.BatchCode = int.Parse(dr["VCM_ID"].ToString());
                                 selectedRow.SACCode = dr["VCM_Code"].ToString();
                                 selectedRow.Packing = "S";
-                                flag = SetTaxSACCode(selectedRow);
-                                if (!flag)
+                                accepted = SetTaxSACCode(selectedRow);
+                                if (!accepted)
                                 {
                                     selectedRow.BatchCode = 0;
                                     selectedRow.SACCode = "";
@@ -879,8 +879,8 @@ namespace TransactionsModel
                                     selectedRow.BatchCode = CommonUtil.ConvertToInt(HeaderData.MFRCode);
                                     selectedRow.SACCode = HeaderData.MFRName;
                                 }
-                                // A failed SAC tax clears the SAC but keeps the ledger, and the
-                                // flag stays unchanged.
+                                // A failed SAC tax clears the SAC but keeps the ledger, and
+                                // accepted stays unchanged.
                                 if (selectedRow.BatchCode > 0 && !SetTaxSACCode(selectedRow))
                                 {
                                     selectedRow.BatchCode = 0;
@@ -924,7 +924,7 @@ namespace TransactionsModel
                                         selectedRow.PTS = 0;
                                         selectedRow.ProfitValue = 0;
                                         selectedRow.ProfitPercent = 0;
-                                        flag = false;
+                                        accepted = false;
                                         break;
                                     }
                                     SetrepackValue(selectedRow);
@@ -959,12 +959,12 @@ namespace TransactionsModel
                                         selectedRow.PTS = 0;
                                         selectedRow.ProfitValue = 0;
                                         selectedRow.ProfitPercent = 0;
-                                        flag = false;
+                                        accepted = false;
                                         break;
                                     }
                                     if (myGrid.Columns[DataProperty.CurrentProperty("RefNo").ColumnOrder].Visibility == System.Windows.Visibility.Collapsed)
                                         SetrepackValue(selectedRow);
-                                    flag = SetProductValue(selectedRow, selectedRow.ProductCode.ToString());
+                                    accepted = SetProductValue(selectedRow, selectedRow.ProductCode.ToString());
                                 }
                                 else if (TransactionId == 32)
                                 {
@@ -979,7 +979,7 @@ namespace TransactionsModel
                                             AppMessages.DisplayAlertMessage("This Executive Already Entered in Row " + RepExists.RowSerial + "\n Billed Quantity " + RepExists.Qty);
                                             selectedRow.ReasonCode = 0;
                                             selectedRow.Reason = "";
-                                            flag = false;
+                                            accepted = false;
                                             break;
                                         }
                                     }
@@ -1046,7 +1046,7 @@ namespace TransactionsModel
                                                 AppMessages.DisplayAlertMessage("This Godown Already Entered in Row " + TranExists.RowSerial);
                                                 selectedRow.MfrCode = 0;
                                                 selectedRow.MFR = "";
-                                                flag = false;
+                                                accepted = false;
                                                 break;
                                             }
                                         }
@@ -1068,7 +1068,7 @@ namespace TransactionsModel
                                                 AppMessages.DisplayAlertMessage("This MFR Already Entered in Row " + TranExists.RowSerial);
                                                 selectedRow.MfrCode = 0;
                                                 selectedRow.MFR = "";
-                                                flag = false;
+                                                accepted = false;
                                                 break;
                                             }
                                         }
@@ -1154,13 +1154,13 @@ namespace TransactionsModel
                                 // afterwards, and if it fails the fields are cleared as well.
                                 if (GlobalVariables.GetConfiguration("TaxTakenBasedOnHSNCode").Equals("1"))
                                 {
-                                    flag = SetTaxHSNCode(selectedRow);
-                                    if (!flag)
+                                    accepted = SetTaxHSNCode(selectedRow);
+                                    if (!accepted)
                                     {
                                         selectedRow.HSNid = 0;
                                         selectedRow.StrHSN = "";
                                         selectedRow.HSNCode = "0";
-                                        flag = false;
+                                        accepted = false;
                                     }
                                     if (HeaderData.IsCstCustomer)
                                     {
@@ -1169,7 +1169,7 @@ namespace TransactionsModel
                                             selectedRow.HSNid = 0;
                                             selectedRow.StrHSN = "";
                                             selectedRow.HSNCode = "0";
-                                            flag = false;
+                                            accepted = false;
                                         }
                                     }
                                 }
@@ -1188,17 +1188,17 @@ namespace TransactionsModel
                                 if (TransactionId == 9 && GlobalVariables.GetConfiguration("SRSplitSaveINV").Equals("1"))
                                 {
                                     AppMessages.DisplayAlertMessage("Empty Invoice number Not allowed....!");
-                                    flag = false;
+                                    accepted = false;
                                 }
                                 else
                                 {
-                                    flag = true;
+                                    accepted = true;
                                 }
                                 break;
                             }
                         default:
                             {
-                                flag = false;
+                                accepted = false;
                                 break;
                             }
                     }
@@ -1206,12 +1206,12 @@ namespace TransactionsModel
             }
             catch (Exception Ex)
             {
-                // The message is shown and the error logged. The method then returns the flag as
+                // The message is shown and the error logged. The method then returns accepted as
                 // it stood when the exception occurred.
                 AppMessages.DisplayMessage("Warning", "Warning", Ex.Message);
                 CommonUtil.WriteErrorLog(Ex);
             }
-            return flag;
+            return accepted;
         }
     }
 }
