@@ -784,7 +784,7 @@ namespace TransactionsModel
                     {
                         DataGridCell prevgridcell = DataGridUtil.GetPreviousCell(myGrid, CurrentRowIndex, CurrentColumnIndex - 1);                        
                         SetFocusToCell(prevgridcell);
-                       // Transaction id 23 is compared as a raw number here, alongside purchase.
+                       // Purchase and consignment purchase (23) show the margin of the row.
                        if (TransactionId == (int)Transactions.Purchase || TransactionId == 23)
                              Showmargin();
                         if (RowMode == 4)
