@@ -171,7 +171,7 @@ namespace TransactionsModel
 
         private void myGrid_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            if (RowMode != 4)
+            if (RowMode != (int)RowOperations.NoOperation)
             {               
                 // Text input is filtered by the column type from DataProperty. MONTHYEAR input is
                 // checked in full, and numeric types are refused when the value would exceed the
@@ -195,7 +195,7 @@ namespace TransactionsModel
 
         private void myGrid_PreviewKeyUp(object sender, KeyEventArgs e)
         {
-            if (OperationMode != 4)
+            if (OperationMode != (int)ScreenMode.ViewOnly)
             {
                 // Key Works based on OperationMode
                 if (!RowOperationFinished)
@@ -389,7 +389,7 @@ namespace TransactionsModel
             {
                 // Edit and Delete are shown only for filled rows. The last row is always the blank
                 // entry row, and view-only screens never show them.
-                if (OperationMode != 4 && CurrentRowIndex < myGrid.Items.Count - 1) { rValue = true; }
+                if (OperationMode != (int)ScreenMode.ViewOnly && CurrentRowIndex < myGrid.Items.Count - 1) { rValue = true; }
                 else { rValue = false; }
             }
             else
@@ -419,7 +419,7 @@ namespace TransactionsModel
                 e.Handled = true;
                 // The cell must validate before the cursor leaves it. View-only screens never
                 // advance.
-                if (ValidateCell(myGrid.CurrentColumn) && OperationMode != 4)
+                if (ValidateCell(myGrid.CurrentColumn) && OperationMode != (int)ScreenMode.ViewOnly)
                     MoveNextColumn(myGrid.CurrentColumn, e.Key == Key.Left ? true : false);
             }
             else if (e.Key == Key.Up || e.Key == Key.Down || e.Key == Key.Right || (e.Key == Key.Left && RowMode == (int)RowOperations.NoOperation))
@@ -1052,7 +1052,7 @@ namespace TransactionsModel
                     RowNavaigationActivated = false;
                     RowOperationFinished = true;
                     CurrentRowIndex += 1;
-                    if (OperationMode != 4) { RowMode = (int)RowOperations.AddNew; }
+                    if (OperationMode != (int)ScreenMode.ViewOnly) { RowMode = (int)RowOperations.AddNew; }
                     SetIntialFocus();
                 }
                 else if (e == Key.Down && CurrentRowIndex < myGrid.Items.Count - 1)
@@ -1243,7 +1243,7 @@ namespace TransactionsModel
             bool rValue = false;
             try
             {
-                if (!OperationMode.Equals(4))
+                if (!OperationMode.Equals((int)ScreenMode.ViewOnly))
                 {
                     if (!RowMode.Equals((int)RowOperations.NoOperation))
                     {
