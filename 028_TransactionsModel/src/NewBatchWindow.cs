@@ -310,8 +310,7 @@ namespace TransactionsModel
 			try
 			{
 				string text = (ctl as TextBoxWatermarked.TextBoxWatermarked).Text;
-				string s;
-				switch (s = colName)
+				switch (colName)
 				{
 				default:
 					result = true;
