@@ -242,7 +242,7 @@ namespace TransactionsModel
 				{
 					textBoxWatermarked.Focus();
 				}
-				else if ((e.Key == Key.Return || e.Key == Key.Return) && !LovOpened)
+				else if ((e.Key == Key.Enter || e.Key == Key.Return) && !LovOpened)
 				{
 					string[] source = new string[3]
 					{

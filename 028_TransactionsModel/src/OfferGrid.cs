@@ -665,7 +665,7 @@ namespace TransactionsModel
                     }
                 }
             }
-            else if (e.Key == Key.Return || e.Key == Key.Return || (e.Key == Key.Left && RowMode != 4))
+            else if (e.Key == Key.Enter || e.Key == Key.Return || (e.Key == Key.Left && RowMode != 4))
             {
                 e.Handled = true;
                 if (ValidateCell(this.myGrid.CurrentColumn) && this.OperationMode != IntModes.ViewMode)

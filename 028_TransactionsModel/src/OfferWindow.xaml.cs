@@ -360,7 +360,7 @@ namespace TransactionsModel
 
         private void txt_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Enter || e.Key == Key.Return)
             {
                 CommonUtil.MoveNextField();
                 

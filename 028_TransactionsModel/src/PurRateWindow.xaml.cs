@@ -231,7 +231,7 @@ namespace TransactionsModel
         /// </summary>
         private void txt_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
-            if (e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Enter || e.Key == Key.Return)
             {
                 e.Handled = true;
                 TextBox Txtbx = (TextBox)sender;

@@ -45,7 +45,7 @@ namespace TransactionsModel
 
         private void txt_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Enter || e.Key == Key.Return)
             {
                 CommonUtil.MoveNextField();
             }
@@ -103,7 +103,7 @@ namespace TransactionsModel
         /// </summary>
         private void DGVDetails_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if ((e.Key == Key.Return || e.Key == Key.Return))
+            if ((e.Key == Key.Enter || e.Key == Key.Return))
             {
                 e.Handled = true;
                 DataRowView dr = DGVDetails.CurrentItem as DataRowView;

@@ -233,7 +233,7 @@ namespace TransactionsModel
                         // Return passes through so the grid can commit and move on. Any other key
                         // opens the tax lookup instead of typing, which keeps the tax text
                         // matching a chosen code.
-                        if (e.Key == Key.Return || e.Key == Key.Return)
+                        if (e.Key == Key.Enter || e.Key == Key.Return)
                         {
                             e.Handled = false;
                             return;

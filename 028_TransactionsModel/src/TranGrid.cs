@@ -254,7 +254,7 @@ namespace TransactionsModel
                         return;
                     }                
                 }
-                if (e.Key == Key.Return || e.Key == Key.Return) {
+                if (e.Key == Key.Enter || e.Key == Key.Return) {
                     // RowMode 4 is the read-only browse state set after a saved row is left; Enter
                     // there walks down one row at a time and never starts editing.
                     if (RowMode == 4) {                    
@@ -397,7 +397,7 @@ namespace TransactionsModel
                 {
                     tb.Focus();                   
                 }
-                else if (e.Key == Key.Return || e.Key == Key.Return)
+                else if (e.Key == Key.Enter || e.Key == Key.Return)
                 {                    
                     if (LovOpened == false)
                     {                        

@@ -58,7 +58,7 @@ namespace TransactionsModel
         }
         private void txt_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Enter || e.Key == Key.Return)
             {
                 // Enter moves to the next field rather than saving. F3 is the save key.
                 CommonUtil.MoveNextField();
