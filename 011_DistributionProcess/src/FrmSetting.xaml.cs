@@ -318,7 +318,7 @@ namespace DistributionProcess
         private void txt_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             string name = ((Control)sender).Name;
-            if (e.Key == Key.Back || e.Key == Key.Delete || e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Back || e.Key == Key.Delete || e.Key == Key.Enter || e.Key == Key.Return)
             {
             }
             else
@@ -336,7 +336,7 @@ namespace DistributionProcess
         {
 
             string name = ((Control)sender).Name;
-            if (e.Key == Key.Return || e.Key == Key.Return)
+            if (e.Key == Key.Enter || e.Key == Key.Return)
             {
                 e.Handled = true;
                 btnSaveSetting.Focus();
