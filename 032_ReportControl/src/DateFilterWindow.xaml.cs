@@ -226,7 +226,7 @@ private void DatePicker_KeyDown(object sender, KeyEventArgs e)
     {
     // Enter on FromDate moves to the next field, and Enter on ToDate goes straight to Ok. Both
     // save the typed text first.
-    if (e.Key == Key.Return || e.Key == Key.Return)
+    if (e.Key == Key.Enter || e.Key == Key.Return)
         {
         if ((sender as DateControl).Name.Equals("FromDate"))
             {

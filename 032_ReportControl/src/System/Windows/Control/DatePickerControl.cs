@@ -26,7 +26,7 @@ namespace System.Windows.Control
 			var datePicker = sender as DatePicker;
 
 			// A sender that is not a DatePicker also takes this branch and only moves focus.
-			if (datePicker == null || e.Key == Key.Return || e.Key == Key.Return)
+			if (datePicker == null || e.Key == Key.Enter || e.Key == Key.Return)
 			{
 				var keyboardFocus = Keyboard.FocusedElement as UIElement;
 
