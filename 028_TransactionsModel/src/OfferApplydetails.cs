@@ -896,7 +896,7 @@ namespace TransactionsModel
                 default:
                     if (col != null)
                     {
-                            PropertyInfo prop = ((Offerdtl)CurrentRowData).GetType().GetProperties()
+                            PropertyInfo prop = CurrentRowData.GetType().GetProperties()
                               .FirstOrDefault(x => x.Name.Equals(ColName));
                             // The cell text is stored as it is unless a numeric conversion
                             // succeeds. A failed conversion or a failed SetValue is swallowed, and
@@ -923,7 +923,7 @@ namespace TransactionsModel
                             }
                             try
                             {
-                                prop.SetValue(((Offerdtl)CurrentRowData), val, null);
+                                prop.SetValue(CurrentRowData, val, null);
                             }
                             catch
                             {
@@ -982,7 +982,7 @@ namespace TransactionsModel
         /// <param name="CurrentRowData"></param>
         private void SetTextBoxValueToCell(string CellContent, string ColName, Offerdtl CurrentRowData)
         {
-            PropertyInfo prop = ((Offerdtl)CurrentRowData).GetType().GetProperties()
+            PropertyInfo prop = CurrentRowData.GetType().GetProperties()
                               .FirstOrDefault(x => x.Name.Equals(ColName));
             object val = CellContent;
             try
