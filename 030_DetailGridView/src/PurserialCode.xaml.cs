@@ -179,7 +179,7 @@ namespace DetailGridView
                 DataRow[] dr = StkData.Select("Serial<>''");
                 for (int i = 0; i < dr.Length; i++)
                 {
-                    drRcdDetail = (DataRow)dr[i];
+                    drRcdDetail = dr[i];
 
                     // Counts other stored records with the same product and serial. The row's own
                     // TSID is excluded so that re-saving an existing serial does not count as a
