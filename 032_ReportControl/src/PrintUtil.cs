@@ -1745,8 +1745,7 @@ namespace ReportControl
                                                       });
 
             PrintQueue pq = new LocalPrintServer().DefaultPrintQueue;
-            String str = pq.FullName;
-            return str;
+            return pq.FullName;
         }
         void WriteErrorLog(string message, bool Blnappend = true)
         {
