@@ -111,7 +111,7 @@ namespace TransactionsModel
                     int i = 0;
                     // Case-insensitive substring match on ProductName; only the first matching row
                     // in TranData order is used.
-                    var linqser = from x in TranData where x.ProductName.ToUpper().Contains(this.txtSearch.Text.ToUpper().ToString()) select x;
+                    var linqser = from x in TranData where x.ProductName.ToUpper().Contains(this.txtSearch.Text.ToUpper()) select x;
                     foreach (TransactionData Tempitem in linqser)
                     {
                         // The box is cleared only on a match; on no match it is cleared by the

@@ -35,7 +35,7 @@ namespace TransactionsModel
             {
                 if (GlobalVariables.GetConfiguration("BillingMode").Equals("Godown"))
                 {
-                    if (lovname.ToUpper().ToString() == "BATCH" || lovname.ToUpper().ToString() == "PRODUCT")
+                    if (lovname.ToUpper() == "BATCH" || lovname.ToUpper() == "PRODUCT")
                     {
                         if (GlobalVariables.GetConfiguration("UserwiseGodown").Equals("1"))
                         {
@@ -45,13 +45,13 @@ namespace TransactionsModel
                                 {
                                     param = new Dictionary<string, string>();
                                 }
-                                if (lovname.ToUpper().ToString() == "BATCH")
+                                if (lovname.ToUpper() == "BATCH")
                                 {
                                     // With user-wise godown on, batch lists are limited to the
                                     // user's godown.
                                     param.Add("<<defaultcondition>>", " and Bat_GodownId = " + GlobalVariables.UserGodownID);
                                 }
-                                else if (lovname.ToUpper().ToString() == "PRODUCT")
+                                else if (lovname.ToUpper() == "PRODUCT")
                                 {
                                     // Product lookups switch to the godown product list, and the
                                     // placeholders that list expects are filled in. Adding a key
@@ -90,7 +90,7 @@ namespace TransactionsModel
             // original name.
             if (selectedRow.Producttype == 2)
             {
-                if(lovname.ToUpper().ToString() == "BATCH" || lovname.ToUpper()=="SALESBATCH" || lovname.ToUpper()=="SOLDBATCH" || lovname.ToUpper()== "STOCKONLYBATCH")
+                if(lovname.ToUpper() == "BATCH" || lovname.ToUpper()=="SALESBATCH" || lovname.ToUpper()=="SOLDBATCH" || lovname.ToUpper()== "STOCKONLYBATCH")
                 {
                     if (param == null)
                     {
