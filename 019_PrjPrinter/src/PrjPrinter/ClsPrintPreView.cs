@@ -163,8 +163,8 @@ namespace PrjPrinter
             }
             PdfPage page = pdf.AddPage();
             page.Orientation = PageOrientation.Portrait;
-            page.Height = (int)pdfpaperheight;
-            page.Width = (int)Convert.ToInt32(GetPixelValue(double.Parse(dtprintheader.Rows[0]["PPH_PaperWidth"].ToString())));
+            page.Height = pdfpaperheight;
+            page.Width = Convert.ToInt32(GetPixelValue(double.Parse(dtprintheader.Rows[0]["PPH_PaperWidth"].ToString())));
 
             XGraphics g = XGraphics.FromPdfPage(page);
             Pgraph = g;
@@ -214,7 +214,7 @@ namespace PrjPrinter
                 // getdetailheight reloads all data through SubDataLoad. This is harmless here only
                 // because the same bill and profile are passed again.
                 pdfpaperheight = Convert.ToInt32(getdetailheight(Lgraph, IntProfile, IntSeqno, strprntfor, intcompanyid, tranyear, FrmDate, Tdate));
-                pdfpaperheight = Convert.ToInt32(pdfpaperheight) +
+                pdfpaperheight = pdfpaperheight +
                     Convert.ToInt32(GetPixelValue(double.Parse(dtprintheader.Rows[0]["PPH_PaperHeader"].ToString()))) +
                     Convert.ToInt32(GetPixelValue(double.Parse(dtprintheader.Rows[0]["PPH_PaperFooter"].ToString()))) +
                     Convert.ToInt32(GetPixelValue(double.Parse(dtprintheader.Rows[0]["PPH_PageHeader"].ToString()))) +

@@ -554,22 +554,22 @@ namespace PrjPrinter
             if (objprint.Header != 0)
             {
                 PEHeader.Color = Color.Red;
-                GRline.DrawLine(PEHeader, 0, Convert.ToInt32(objprint.Header), intAcknwlinelength, Convert.ToInt32(objprint.Header));
+                GRline.DrawLine(PEHeader, 0, objprint.Header, intAcknwlinelength, objprint.Header);
             }
             if (objprint.pageHeader != 0)
             {
                 PEHeader.Color = Color.Blue;
-                GRline.DrawLine(PEHeader, 0, Convert.ToInt32(objprint.Header + objprint.pageHeader), intAcknwlinelength, Convert.ToInt32(objprint.Header + objprint.pageHeader));
+                GRline.DrawLine(PEHeader, 0, objprint.Header + objprint.pageHeader, intAcknwlinelength, objprint.Header + objprint.pageHeader);
             }
             if (objprint.footer != 0)
             {
                 PEFooter.Color = Color.Red;
-                GRline.DrawLine(PEFooter, 0, PicMain.Height - Convert.ToInt32(objprint.footer), intAcknwlinelength, PicMain.Height - Convert.ToInt32(objprint.footer));
+                GRline.DrawLine(PEFooter, 0, PicMain.Height - objprint.footer, intAcknwlinelength, PicMain.Height - objprint.footer);
             }
             if (objprint.pagefooter != 0)
             {
                 PEFooter.Color = Color.Blue;
-                GRline.DrawLine(PEFooter, 0, PicMain.Height - Convert.ToInt32(objprint.pagefooter + objprint.footer), intAcknwlinelength, PicMain.Height - Convert.ToInt32(objprint.pagefooter + objprint.footer));
+                GRline.DrawLine(PEFooter, 0, PicMain.Height - (objprint.pagefooter + objprint.footer), intAcknwlinelength, PicMain.Height - (objprint.pagefooter + objprint.footer));
             }
            
 

@@ -499,7 +499,7 @@ namespace PrjPrinter
                 return;
             }
             // New summary fields go at x 50, just above the footer.
-            LoadSummaryData(dtSummary, 3, 50, PicMain.Height - Convert.ToInt32(objprint.footer), objprint.footer, PicMain.Width - objprint.Ackwidth);
+            LoadSummaryData(dtSummary, 3, 50, PicMain.Height - objprint.footer, objprint.footer, PicMain.Width - objprint.Ackwidth);
         }
 
         private void LoadSummaryData(DataTable Dt, int section = 3, int defaultxpos = 0, int defaultypos = 0, int footerhight = 0, int footerwidth = 0)

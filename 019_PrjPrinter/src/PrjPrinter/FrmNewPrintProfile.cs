@@ -280,7 +280,7 @@ namespace PrjPrinter
             // default, and FillOrderby and FillGroupby use the same default.
             if (!String.IsNullOrEmpty(ObjPrntSave.StrPPH_ProfileFor.ToString()))
             {
-                CmbProfileFor.SelectedValue = (string)ObjPrntSave.StrPPH_ProfileFor.ToString();
+                CmbProfileFor.SelectedValue = ObjPrntSave.StrPPH_ProfileFor.ToString();
             }
             else
             {
@@ -312,27 +312,27 @@ namespace PrjPrinter
 
             // The stored flags are integers where 1 means checked; every other value leaves the
             // box unchecked.
-            chksetdefault.Checked = System.Convert.ToInt32(ObjPrntSave.IntPPH_Default) == 1 ? true : false;
-            ChkwinPrint.Checked = System.Convert.ToInt32(ObjPrntSave.IntPPH_Winprint) == 1 ? true : false;
-            ChkGroupTotal.Checked = System.Convert.ToInt32(ObjPrntSave.IntPPH_GroupbyTotal) == 1 ? true : false;
-            chkmail.Checked = System.Convert.ToInt32(ObjPrntSave.IntPPH_Automail) == 1 ? true : false;
+            chksetdefault.Checked = ObjPrntSave.IntPPH_Default == 1 ? true : false;
+            ChkwinPrint.Checked = ObjPrntSave.IntPPH_Winprint == 1 ? true : false;
+            ChkGroupTotal.Checked = ObjPrntSave.IntPPH_GroupbyTotal == 1 ? true : false;
+            chkmail.Checked = ObjPrntSave.IntPPH_Automail == 1 ? true : false;
             // The stored integer is used directly as a list index, so it has to fall inside the
             // range of items in the combo box.
             CboCopyAs.SelectedIndex = ObjPrntSave.IntPPH_CopyTobottom;
             txtcopySpace.Text = ObjPrntSave.DblPPH_CopySpace.ToString();
-            ChkActive.Checked = System.Convert.ToInt32(ObjPrntSave.IntPPH_Active) == 1 ? true : false;
-            chkmanualspace.Checked = System.Convert.ToInt32(ObjPrntSave.IntPPH_manualSpc) == 1 ? true : false;
+            ChkActive.Checked = ObjPrntSave.IntPPH_Active == 1 ? true : false;
+            chkmanualspace.Checked = ObjPrntSave.IntPPH_manualSpc == 1 ? true : false;
             cmbPaperMode.SelectedIndex = ObjPrntSave.IntPPH_PaperModel;
             CmbPrinterType.SelectedIndex = ObjPrntSave.IntPPH_PrinterType;
 
-            PrinterName.SelectedValue = (string)ObjPrntSave.StrPPH_PrinterName.ToString();
+            PrinterName.SelectedValue = ObjPrntSave.StrPPH_PrinterName.ToString();
             if (!String.IsNullOrEmpty(ObjPrntSave.StrPPH_OrderName.ToString()))
             {
-                CboOrderby.SelectedValue = (string)ObjPrntSave.StrPPH_OrderName.ToString();
+                CboOrderby.SelectedValue = ObjPrntSave.StrPPH_OrderName.ToString();
             }
             if (!String.IsNullOrEmpty(ObjPrntSave.StrPPH_GroupbyName.ToString()))
             {
-                cbogroupby.SelectedValue = (string)ObjPrntSave.StrPPH_GroupbyName.ToString();
+                cbogroupby.SelectedValue = ObjPrntSave.StrPPH_GroupbyName.ToString();
             }
 
             int aa = ObjPrntSave.IntPPH_rawkind;
@@ -340,7 +340,7 @@ namespace PrjPrinter
             // gets the raw paper kind as a string value.
             if (!String.IsNullOrEmpty(aa.ToString()))
             {
-                CboSize.SelectedValue = (string)ObjPrntSave.IntPPH_rawkind.ToString();
+                CboSize.SelectedValue = ObjPrntSave.IntPPH_rawkind.ToString();
             }
             // Only "L" selects landscape (index 1); any other value, including an empty one, falls
             // back to portrait (index 0).
