@@ -247,8 +247,7 @@ namespace PrjPrinter
 
         public DataTable GetProfileFor()
         {
-            DataTable ds = new DatabaseUtil().ExecuteQuery("select PPF_desc,PPF_sht from PrePrint_ProfileFor",false);
-            return ds;
+            return new DatabaseUtil().ExecuteQuery("select PPF_desc,PPF_sht from PrePrint_ProfileFor",false);
         }
 
         public DataTable Getdefaultvalue(string Strdefault)
@@ -279,8 +278,7 @@ namespace PrjPrinter
             strwhr += " Order by PPH_Default desc,PPH_ProfileID";
 
             string strsql = "select PPH_ProfileID,PPH_ProfileName,PPH_Active From PrePrint_Header " + strwhr;
-            DataTable ds = new DatabaseUtil().ExecuteQuery(strsql,false);
-            return ds;
+            return new DatabaseUtil().ExecuteQuery(strsql,false);
         }
 
         /// <summary>
@@ -332,9 +330,7 @@ namespace PrjPrinter
             try
             {
                 string StrPrinter = new DatabaseUtil().GetValue("select IsStockAffect from Options where optname='DraftFont'", "N", false).ToString();
-                DataTable dt = new DatabaseUtil().ExecuteQuery("Select UPPER([pdf_FontName]) [pdf_FontName], [pdf_OpenFontCmd], [pdf_OpenFontFunc], [pdf_CloseFontCmd], [pdf_CloseFontFunc], [pdf_PrinterType]  from prePrint_DraftFont where [pdf_PrinterType]='" + SqlText(StrPrinter.ToString()) + "'",false);
-                
-                return dt;
+                return new DatabaseUtil().ExecuteQuery("Select UPPER([pdf_FontName]) [pdf_FontName], [pdf_OpenFontCmd], [pdf_OpenFontFunc], [pdf_CloseFontCmd], [pdf_CloseFontFunc], [pdf_PrinterType]  from prePrint_DraftFont where [pdf_PrinterType]='" + SqlText(StrPrinter.ToString()) + "'",false);
             }
 
             catch (Exception ex)
@@ -350,8 +346,7 @@ namespace PrjPrinter
         /// </summary>
         public DataTable GetPrnHeader(int IntProfile)
         {
-            DataTable dtHeader = new DatabaseUtil().ExecuteQuery("Select * From PrePrint_Header As H left join PrePrint_systemdt As S On H.PPH_ProfileID=S.PPS_ProfileID and PPS_systemName='" + SqlText(System.Environment.MachineName) + "' where PPH_ProfileID='" + IntProfile + "'",false);
-            return dtHeader;
+            return new DatabaseUtil().ExecuteQuery("Select * From PrePrint_Header As H left join PrePrint_systemdt As S On H.PPH_ProfileID=S.PPS_ProfileID and PPS_systemName='" + SqlText(System.Environment.MachineName) + "' where PPH_ProfileID='" + IntProfile + "'",false);
         }
 
         /// <summary>
@@ -575,8 +570,7 @@ namespace PrjPrinter
         {
             List<KeyValuePair> tpara = new List<KeyValuePair>();
             tpara.Add(new KeyValuePair("@Profileid", IntProfile));
-            DataSet dss= new DatabaseUtil().ExecuteDataSetProcedure("GetPrintHeader",tpara,false);
-            return dss;
+            return new DatabaseUtil().ExecuteDataSetProcedure("GetPrintHeader",tpara,false);
         }
 
         public  DataSet GetDSPrnDetails(int IntProfile, int Getsection)
@@ -586,8 +580,7 @@ namespace PrjPrinter
             tpara.Add(new KeyValuePair("@gettype", Getsection));
             tpara.Add(new KeyValuePair("@fldonly", 0));
             tpara.Add(new KeyValuePair("@ChildField", 0));
-            DataSet dss = new DatabaseUtil().ExecuteDataSetProcedure("GetPrintDetails", tpara, false);
-            return dss;
+            return new DatabaseUtil().ExecuteDataSetProcedure("GetPrintDetails", tpara, false);
         }
 
         /// <summary>
@@ -745,14 +738,12 @@ namespace PrjPrinter
 
         public DataTable GetPrintField(int IntType,string Seaction)
         {
-            DataTable ds = new DatabaseUtil().ExecuteQuery(" Select (Case  when PPD_Section=1  then 'Paper Header' when PPD_Section=2  then 'Details' 	  when PPD_Section=3  then 'Paper Footer' 	  when PPD_Section=4  then 'Page Header' 	 when PPD_Section=5  then 'Page Footer' 	 when PPD_Section=6  then 'Acknowledgement' 	else 'Other' End)  HeaderNode, PPD_FieldType + case when PPD_FieldType='Label' then ' ['+ PPD_FieldText +']'  when PPD_FieldType='Field' then ' ['+ PPD_FieldName +']' else '' end DetailNode,PPD_FieldIndex,PPD_Section from PrePrint_details where PPD_ProfileID=" + IntType.ToString() + " and PPD_Section='" + SqlText(Seaction) + "'  Order by PPD_Section,PPD_Xpos,PPD_YPos",false);
-            return ds;
+            return new DatabaseUtil().ExecuteQuery(" Select (Case  when PPD_Section=1  then 'Paper Header' when PPD_Section=2  then 'Details' 	  when PPD_Section=3  then 'Paper Footer' 	  when PPD_Section=4  then 'Page Header' 	 when PPD_Section=5  then 'Page Footer' 	 when PPD_Section=6  then 'Acknowledgement' 	else 'Other' End)  HeaderNode, PPD_FieldType + case when PPD_FieldType='Label' then ' ['+ PPD_FieldText +']'  when PPD_FieldType='Field' then ' ['+ PPD_FieldName +']' else '' end DetailNode,PPD_FieldIndex,PPD_Section from PrePrint_details where PPD_ProfileID=" + IntType.ToString() + " and PPD_Section='" + SqlText(Seaction) + "'  Order by PPD_Section,PPD_Xpos,PPD_YPos",false);
         }
 
         public DataTable GetPrintSeaction(int IntType)
         {
-            DataTable ds = new DatabaseUtil().ExecuteQuery(" Select distinct (Case  when PPD_Section=1  then 'Paper Header' when PPD_Section=2  then 'Details' 	  when PPD_Section=3  then 'Paper Footer' 	  when PPD_Section=4  then 'Page Header' 	 when PPD_Section=5  then 'Page Footer' 	 when PPD_Section=6  then 'Acknowledgement' 	else 'Other' End)  HeaderNode,PPD_Section  from PrePrint_details where PPD_ProfileID=" + IntType.ToString() + " ",false);
-            return ds;
+            return new DatabaseUtil().ExecuteQuery(" Select distinct (Case  when PPD_Section=1  then 'Paper Header' when PPD_Section=2  then 'Details' 	  when PPD_Section=3  then 'Paper Footer' 	  when PPD_Section=4  then 'Page Header' 	 when PPD_Section=5  then 'Page Footer' 	 when PPD_Section=6  then 'Acknowledgement' 	else 'Other' End)  HeaderNode,PPD_Section  from PrePrint_details where PPD_ProfileID=" + IntType.ToString() + " ",false);
         }
         /// <summary>
         /// Used when the kind has a report id. Type 0 reads column names from a top-1 select on the
@@ -1050,8 +1041,7 @@ namespace PrjPrinter
                 DataTable dt1 = new DatabaseUtil().ExecuteQuery("select * from PrePrint_Footer_Qry where PFQ_Sht='" + SqlText(ProfileFor) + "'  and PFQ_ID='" + QryID + "' ",false);
                 if (dt1 != null)
                 {
-                    DataTable dtreport = new DatabaseUtil().ExecuteQuery(GetQuerydataReplace(dt1.Rows[0]["PFQ_Qry"].ToString(), dt1.Rows[0]["PFQ_HdrClm"].ToString(), dt1.Rows[0]["PFQ_DtlClm"].ToString(),dtHeader, Dtdetail),false);
-                    dt = dtreport;
+                    dt = new DatabaseUtil().ExecuteQuery(GetQuerydataReplace(dt1.Rows[0]["PFQ_Qry"].ToString(), dt1.Rows[0]["PFQ_HdrClm"].ToString(), dt1.Rows[0]["PFQ_DtlClm"].ToString(),dtHeader, Dtdetail),false);
                 }
                 if (dt == null)
                 {

@@ -335,10 +335,9 @@ namespace PrjPrinter
                 cbogroupby.SelectedValue = ObjPrntSave.StrPPH_GroupbyName.ToString();
             }
 
-            int aa = ObjPrntSave.IntPPH_rawkind;
             // The string of an int is never empty, so this test always passes and CboSize always
             // gets the raw paper kind as a string value.
-            if (!String.IsNullOrEmpty(aa.ToString()))
+            if (!String.IsNullOrEmpty(ObjPrntSave.IntPPH_rawkind.ToString()))
             {
                 CboSize.SelectedValue = ObjPrntSave.IntPPH_rawkind.ToString();
             }

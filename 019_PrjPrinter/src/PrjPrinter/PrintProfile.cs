@@ -30,8 +30,7 @@ namespace PrjPrinter
             try
             {
                 String ss = new DatabaseUtil().GetValue("select IsStockAffect from Options where optname='DraftFont'", "N").ToString();
-                DataTable dt = new DatabaseUtil().ExecuteQuery("Select [pdf_FontName], [pdf_OpenFontCmd], [pdf_OpenFontFunc], [pdf_CloseFontCmd], [pdf_CloseFontFunc], [pdf_PrinterType]  from prePrint_DraftFont where [pdf_PrinterType]='" + ss.Replace("'", "''") + "'");
-                return dt;
+                return new DatabaseUtil().ExecuteQuery("Select [pdf_FontName], [pdf_OpenFontCmd], [pdf_OpenFontFunc], [pdf_CloseFontCmd], [pdf_CloseFontFunc], [pdf_PrinterType]  from prePrint_DraftFont where [pdf_PrinterType]='" + ss.Replace("'", "''") + "'");
             }
             catch (Exception ec)
             {

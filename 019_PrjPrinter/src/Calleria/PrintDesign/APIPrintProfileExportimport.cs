@@ -198,8 +198,7 @@ public class WEBPrintProfileUploadDownload
         DataContractJsonSerializer ser = new DataContractJsonSerializer(typeof(objPrintProfile));
         MemoryStream stream = new MemoryStream();
         ser.WriteObject(stream, opp);
-        string jsonString = Encoding.UTF8.GetString(stream.ToArray(), 0, (int)stream.Length);
-        return jsonString;
+        return Encoding.UTF8.GetString(stream.ToArray(), 0, (int)stream.Length);
     }
 
     private objPrintProfile json_To_objPrintProfile(string jsonData)
@@ -251,8 +250,7 @@ public class WEBPrintProfileUploadDownload
 
     public string List()
     {
-        string rString = new HttpURL().Request(url.ToString() + "/printprofilelist", string.Empty);
-        return rString;
+        return new HttpURL().Request(url.ToString() + "/printprofilelist", string.Empty);
     }
 }
 internal class HttpURL

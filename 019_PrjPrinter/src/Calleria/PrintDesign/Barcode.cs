@@ -23,8 +23,7 @@ namespace Calleria.PrintDesign
             // "QR" is compared case-insensitively by the settings class. The CODE128 variants and
             // CODE93 are compared case-sensitively after trimming. Any other value falls back to
             // plain CODE128.
-            List<string> data = new List<string> { "QR", "CODE128", "CODE128A", "CODE128B", "CODE128C", "CODE93" };
-            return data;
+            return new List<string> { "QR", "CODE128", "CODE128A", "CODE128B", "CODE128C", "CODE93" };
         }
 
         /// <summary>
@@ -36,8 +35,7 @@ namespace Calleria.PrintDesign
             // Sizes step by 4 modules from 21x21 to 177x177, which gives 40 entries. Each entry
             // must appear character for character in the QR branch, or no size is set and the
             // control keeps its own default.
-            List<string> data = new List<string> {"21x21","25x25","29x29","33x33","37x37","41x41","45x45","49x49","53x53","57x57","61x61","65x65","69x69","73x73","77x77","81x81","85x85","89x89","93x93","97x97","101x101","105x105","109x109","113x113","117x117","121x121","125x125","129x129","133x133","137x137","141x141","145x145","149x149","153x153","157x157","161x161","165x165","169x169","173x173","177x177"};
-            return data;
+            return new List<string> {"21x21","25x25","29x29","33x33","37x37","41x41","45x45","49x49","53x53","57x57","61x61","65x65","69x69","73x73","77x77","81x81","85x85","89x89","93x93","97x97","101x101","105x105","109x109","113x113","117x117","121x121","125x125","129x129","133x133","137x137","141x141","145x145","149x149","153x153","157x157","161x161","165x165","169x169","173x173","177x177"};
         }
     }
 
