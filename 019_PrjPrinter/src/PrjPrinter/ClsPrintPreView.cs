@@ -661,15 +661,15 @@ namespace PrjPrinter
 
             foreach (var group in Group)
             {
-                DataRow val = NewTable.NewRow();
-                val[StrGroupColumnName] = group.Key.ToString();
-                val["GroupOrder"] = "1";
-                val["GroupValue"] = group.Key.ToString();
+                DataRow drGrouptitle = NewTable.NewRow();
+                drGrouptitle[StrGroupColumnName] = group.Key.ToString();
+                drGrouptitle["GroupOrder"] = "1";
+                drGrouptitle["GroupValue"] = group.Key.ToString();
                 // An empty group key gets no header row, but its members and total row are still
                 // added.
                 if (!string.IsNullOrEmpty(group.Key.ToString()))
                 {
-                    NewTable.Rows.Add(val);
+                    NewTable.Rows.Add(drGrouptitle);
                 }
 
                 foreach (DataRow subrow in group)
@@ -684,10 +684,10 @@ namespace PrjPrinter
                 {
                     try
                     {
-                        DataRow val1 = NewTable.NewRow();
-                        val1[StrGroupColumnName] = "Group Total";
-                        val1["GroupOrder"] = "3";
-                        val1["GroupValue"] = group.Key.ToString();
+                        DataRow drGroupTotal = NewTable.NewRow();
+                        drGroupTotal[StrGroupColumnName] = "Group Total";
+                        drGroupTotal["GroupOrder"] = "3";
+                        drGroupTotal["GroupValue"] = group.Key.ToString();
 
                         // Only layout fields marked PPD_Total=1 are summed. Any failure, such as a
                         // non-numeric column or a quote in the key, drops the total row for that
@@ -695,10 +695,10 @@ namespace PrjPrinter
                         foreach (DataRow row in dtprintdtdetails.Select("PPD_Total=1"))
                         {
                             string groupsum = Dtable.Compute("Sum([" + row["PPD_FieldName"] + "])", GroupByColumnName + "='" + group.Key.ToString() + "'").ToString();
-                            val1[row["PPD_FieldName"].ToString()] = groupsum.ToString();
+                            drGroupTotal[row["PPD_FieldName"].ToString()] = groupsum.ToString();
                         }
 
-                        NewTable.Rows.Add(val1);
+                        NewTable.Rows.Add(drGroupTotal);
                     }
                     catch
                     {
@@ -2586,8 +2586,8 @@ namespace PrjPrinter
                 DataRow[] Bdr = dtprintSummaryDetails.Select("Ppd_ParentId='" + row["PPD_FieldIndex"] + "'");
 
                 DataTable btscopy = Bdr.CopyToDataTable();
-                DataTable test = new DataTable();
-                test = btscopy.DefaultView.ToTable(true, new string[] { "PPD_Ypos" });
+                DataTable YposdrowTable = new DataTable();
+                YposdrowTable = btscopy.DefaultView.ToTable(true, new string[] { "PPD_Ypos" });
                 foreach (DataRow dtrow in dts.Rows)
                 {
                     float targetvalue = CommonUtil.ConvertTofloat(row["PPD_textlengh"].ToString()) + CommonUtil.ConvertTofloat(row["PPD_YPos"].ToString()) - CurYplusHeight;
@@ -2596,7 +2596,7 @@ namespace PrjPrinter
                         break;
                     }
 
-                    foreach (DataRow rowdetailype in test.Rows)
+                    foreach (DataRow rowdetailype in YposdrowTable.Rows)
                     {
                         DataRow[] result1 = btscopy.Select("PPD_Ypos=" + rowdetailype[0]);
                         if (intinnheaderdiff == 0)

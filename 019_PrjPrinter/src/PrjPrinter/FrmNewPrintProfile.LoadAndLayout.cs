@@ -652,14 +652,14 @@ namespace PrjPrinter
                 {
                     int NewLeft = Ctrl.Left + Xpos - this.startx;
                     int NewTop = Ctrl.Top + Ypos - this.starty;
-                    int ActivityType = Ctrl.Width;
-                    int ActivitySubType = Ctrl.Height;
+                    int CtrlWidth = Ctrl.Width;
+                    int CtrlHeight = Ctrl.Height;
 
                     // Clamps the new position so the whole item stays on the page. For example, on
                     // a page 800 wide, an item 100 wide dropped at X 750 lands at 700, and one
                     // dropped at -20 lands at 0.
-                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + ActivityType > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - ActivityType : NewLeft;
-                    NewTop = (NewTop < 0) ? 0 : (NewTop + ActivitySubType > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - ActivitySubType : NewTop;
+                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + CtrlWidth > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - CtrlWidth : NewLeft;
+                    NewTop = (NewTop < 0) ? 0 : (NewTop + CtrlHeight > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - CtrlHeight : NewTop;
 
                     Ctrl.Left = NewLeft;
                     Ctrl.Top = NewTop;
@@ -669,10 +669,10 @@ namespace PrjPrinter
                 {
                     int NewLeft = Ctrl.Left + Xpos - this.startx;
                     int NewTop = Ctrl.Top + Ypos - this.starty;
-                    int ActivityType = Ctrl.Width;
-                    int ActivitySubType = Ctrl.Height;
-                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + ActivityType > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - ActivityType : NewLeft;
-                    NewTop = (NewTop < 0) ? 0 : (NewTop + ActivitySubType > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - ActivitySubType : NewTop;
+                    int CtrlWidth = Ctrl.Width;
+                    int CtrlHeight = Ctrl.Height;
+                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + CtrlWidth > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - CtrlWidth : NewLeft;
+                    NewTop = (NewTop < 0) ? 0 : (NewTop + CtrlHeight > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - CtrlHeight : NewTop;
                     if (NewLeft < 0)
                     {
                         NewLeft = 0;
@@ -714,11 +714,11 @@ namespace PrjPrinter
                 {
                     int NewLeft = Ctrl.Left + Xpos - this.startx;
                     int NewTop = Ctrl.Top + Ypos - this.starty;
-                    int ActivityType = Ctrl.Width;
-                    int ActivitySubType = Ctrl.Height;
+                    int CtrlWidth = Ctrl.Width;
+                    int CtrlHeight = Ctrl.Height;
 
-                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + ActivityType > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - ActivityType : NewLeft;
-                    NewTop = (NewTop < 0) ? 0 : (NewTop + ActivitySubType > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - ActivitySubType : NewTop;
+                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + CtrlWidth > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - CtrlWidth : NewLeft;
+                    NewTop = (NewTop < 0) ? 0 : (NewTop + CtrlHeight > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - CtrlHeight : NewTop;
 
                     Ctrl.Left = NewLeft;
                     Ctrl.Top = NewTop;
@@ -731,11 +731,11 @@ namespace PrjPrinter
                 {
                     int NewLeft = Ctrl.Left + Xpos - this.startx;
                     int NewTop = Ctrl.Top + Ypos - this.starty;
-                    int ActivityType = Ctrl.Width;
-                    int ActivitySubType = Ctrl.Height;
+                    int CtrlWidth = Ctrl.Width;
+                    int CtrlHeight = Ctrl.Height;
 
-                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + ActivityType > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - ActivityType : NewLeft;
-                    NewTop = (NewTop < 0) ? 0 : (NewTop + ActivitySubType > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - ActivitySubType : NewTop;
+                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + CtrlWidth > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - CtrlWidth : NewLeft;
+                    NewTop = (NewTop < 0) ? 0 : (NewTop + CtrlHeight > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - CtrlHeight : NewTop;
 
                     Ctrl.Left = NewLeft;
                     Ctrl.Top = NewTop;
@@ -748,11 +748,11 @@ namespace PrjPrinter
                 {
                     int NewLeft = Ctrl.Left + Xpos - this.startx;
                     int NewTop = Ctrl.Top + Ypos - this.starty;
-                    int ActivityType = Ctrl.Width;
-                    int ActivitySubType = Ctrl.Height;
+                    int CtrlWidth = Ctrl.Width;
+                    int CtrlHeight = Ctrl.Height;
 
-                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + ActivityType > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - ActivityType : NewLeft;
-                    NewTop = (NewTop < 0) ? 0 : (NewTop + ActivitySubType > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - ActivitySubType : NewTop;
+                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + CtrlWidth > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - CtrlWidth : NewLeft;
+                    NewTop = (NewTop < 0) ? 0 : (NewTop + CtrlHeight > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - CtrlHeight : NewTop;
 
                     Ctrl.Left = NewLeft;
                     Ctrl.Top = NewTop;
@@ -765,11 +765,11 @@ namespace PrjPrinter
                 {
                     int NewLeft = Ctrl.Left + Xpos - this.startx;
                     int NewTop = Ctrl.Top + Ypos - this.starty;
-                    int ActivityType = Ctrl.Width;
-                    int ActivitySubType = Ctrl.Height;
+                    int CtrlWidth = Ctrl.Width;
+                    int CtrlHeight = Ctrl.Height;
 
-                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + ActivityType > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - ActivityType : NewLeft;
-                    NewTop = (NewTop < 0) ? 0 : (NewTop + ActivitySubType > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - ActivitySubType : NewTop;
+                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + CtrlWidth > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - CtrlWidth : NewLeft;
+                    NewTop = (NewTop < 0) ? 0 : (NewTop + CtrlHeight > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - CtrlHeight : NewTop;
 
                     Ctrl.Left = NewLeft;
                     Ctrl.Top = NewTop;
@@ -782,11 +782,11 @@ namespace PrjPrinter
                 {
                     int NewLeft = Ctrl.Left + Xpos - this.startx;
                     int NewTop = Ctrl.Top + Ypos - this.starty;
-                    int ActivityType = Ctrl.Width;
-                    int ActivitySubType = Ctrl.Height;
+                    int CtrlWidth = Ctrl.Width;
+                    int CtrlHeight = Ctrl.Height;
 
-                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + ActivityType > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - ActivityType : NewLeft;
-                    NewTop = (NewTop < 0) ? 0 : (NewTop + ActivitySubType > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - ActivitySubType : NewTop;
+                    NewLeft = (NewLeft < 0) ? 0 : (NewLeft + CtrlWidth > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - CtrlWidth : NewLeft;
+                    NewTop = (NewTop < 0) ? 0 : (NewTop + CtrlHeight > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - CtrlHeight : NewTop;
 
                     Ctrl.Left = NewLeft;
                     Ctrl.Top = NewTop;
@@ -797,11 +797,11 @@ namespace PrjPrinter
             {
                 int NewLeft = Ctrl.Left + Xpos - this.startx;
                 int NewTop = Ctrl.Top + Ypos - this.starty;
-                int ActivityType = Ctrl.Width;
-                int ActivitySubType = Ctrl.Height;
+                int CtrlWidth = Ctrl.Width;
+                int CtrlHeight = Ctrl.Height;
 
-                NewLeft = (NewLeft < 0) ? 0 : (NewLeft + ActivityType > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - ActivityType : NewLeft;
-                NewTop = (NewTop < 0) ? 0 : (NewTop + ActivitySubType > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - ActivitySubType : NewTop;
+                NewLeft = (NewLeft < 0) ? 0 : (NewLeft + CtrlWidth > Ctrl.Parent.ClientRectangle.Width) ? Ctrl.Parent.ClientRectangle.Width - CtrlWidth : NewLeft;
+                NewTop = (NewTop < 0) ? 0 : (NewTop + CtrlHeight > Ctrl.Parent.ClientRectangle.Height) ? Ctrl.Parent.ClientRectangle.Height - CtrlHeight : NewTop;
 
                 Ctrl.Left = NewLeft;
                 Ctrl.Top = NewTop;

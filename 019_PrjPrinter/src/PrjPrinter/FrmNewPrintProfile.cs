@@ -471,12 +471,12 @@ namespace PrjPrinter
             {
                 // The bill number typed by the user is mapped to its internal sequence number; 0
                 // means no bill exists for this profile type.
-                int s = objprint.GetSeqno(CommonUtil.ConvertToInt(TSTSeqno.Text.ToString()), this.strPrintFor);
-                if (s != 0)
+                int IntSeqno = objprint.GetSeqno(CommonUtil.ConvertToInt(TSTSeqno.Text.ToString()), this.strPrintFor);
+                if (IntSeqno != 0)
                 {
                     // The true argument is what sets this call apart from the field-select
                     // preview, which passes false; the other arguments are the same in both.
-                    DisplayInvoice(this.IntProfileID, s, strPrintFor, GarreDor.Common.GlobalVariables.companyCode, GarreDor.Common.GlobalVariables.TranYear, 1, "", "", true, "", 0, 0, 0);
+                    DisplayInvoice(this.IntProfileID, IntSeqno, strPrintFor, GarreDor.Common.GlobalVariables.companyCode, GarreDor.Common.GlobalVariables.TranYear, 1, "", "", true, "", 0, 0, 0);
                 }
                 else
                 {
@@ -636,10 +636,10 @@ namespace PrjPrinter
             // gets the message instead of an exception.
             if (!String.IsNullOrEmpty(TSTSeqno.Text) && CommonUtil.ConvertToInt(TSTSeqno.Text.ToString()) != 0)
             {
-                int s = objprint.GetSeqno(CommonUtil.ConvertToInt(TSTSeqno.Text.ToString()), this.strPrintFor);
-                if (s != 0)
+                int IntSeqno = objprint.GetSeqno(CommonUtil.ConvertToInt(TSTSeqno.Text.ToString()), this.strPrintFor);
+                if (IntSeqno != 0)
                 {
-                    DisplayInvoice(IntProfileID, s, strPrintFor, GarreDor.Common.GlobalVariables.companyCode, GarreDor.Common.GlobalVariables.TranYear, 1, "", "", false, "", 0, 0, 0);
+                    DisplayInvoice(IntProfileID, IntSeqno, strPrintFor, GarreDor.Common.GlobalVariables.companyCode, GarreDor.Common.GlobalVariables.TranYear, 1, "", "", false, "", 0, 0, 0);
                 }
                 else
                 {

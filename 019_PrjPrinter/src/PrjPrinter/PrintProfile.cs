@@ -29,8 +29,8 @@ namespace PrjPrinter
         {
             try
             {
-                String ss = new DatabaseUtil().GetValue("select IsStockAffect from Options where optname='DraftFont'", "N").ToString();
-                return new DatabaseUtil().ExecuteQuery("Select [pdf_FontName], [pdf_OpenFontCmd], [pdf_OpenFontFunc], [pdf_CloseFontCmd], [pdf_CloseFontFunc], [pdf_PrinterType]  from prePrint_DraftFont where [pdf_PrinterType]='" + ss.Replace("'", "''") + "'");
+                String StrPrinter = new DatabaseUtil().GetValue("select IsStockAffect from Options where optname='DraftFont'", "N").ToString();
+                return new DatabaseUtil().ExecuteQuery("Select [pdf_FontName], [pdf_OpenFontCmd], [pdf_OpenFontFunc], [pdf_CloseFontCmd], [pdf_CloseFontFunc], [pdf_PrinterType]  from prePrint_DraftFont where [pdf_PrinterType]='" + StrPrinter.Replace("'", "''") + "'");
             }
             catch (Exception ec)
             {
