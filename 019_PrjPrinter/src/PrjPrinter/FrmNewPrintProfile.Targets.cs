@@ -94,10 +94,9 @@ namespace PrjPrinter
                     if (header["PPH_PaperModel"].ToString() != "2")
                     {
                         // The paper length is taken from the width column in landscape and from
-                        // the height column otherwise. Above 297 it becomes raw kind 5, otherwise
-                        // 9, which are the PaperKind values for Legal and A4.
+                        // the height column otherwise. Above 297 it becomes Legal, otherwise A4.
                         double paperLength = double.Parse((landscape ? header["PPH_PaperWidth"] : header["PPH_PaperHeight"]).ToString());
-                        paper.RawKind = paperLength > 297d ? 5 : 9;
+                        paper.RawKind = paperLength > 297d ? (int)PaperKind.Legal : (int)PaperKind.A4;
                     }
 
                     if (header["PPH_PaperModel"].ToString() == "2")
@@ -412,7 +411,7 @@ namespace PrjPrinter
                     if (header["PPH_PaperModel"].ToString() != "2")
                     {
                         double paperLength = double.Parse((landscape ? header["PPH_PaperWidth"] : header["PPH_PaperHeight"]).ToString());
-                        paper.RawKind = paperLength > 297d ? 5 : 9;
+                        paper.RawKind = paperLength > 297d ? (int)PaperKind.Legal : (int)PaperKind.A4;
                     }
                     // Unlike the invoice path, the stored raw kind here applies even for paper
                     // model 2, and the page height is never measured from the detail.
