@@ -20,61 +20,61 @@ namespace Calleria.HQOutletDataSyncService
         {
             DataTable dataTable = FromDatabaseDataTable.Clone();
             List<Tuple<string, List<Tuple<string, object>>>> tupleList = new List<Tuple<string, List<Tuple<string, object>>>>();
-            foreach (DataRow row1 in JsonDataTable.Rows)
+            foreach (DataRow jsonRow in JsonDataTable.Rows)
             {
-                string str1 = "";
+                string selectFilter = "";
                 string sqlWhere = "";
                 List<Tuple<string, object>> whereParams = new List<Tuple<string, object>>();
-                string str2 = string.Join(",", pkc_fields_array);
-                foreach (string index in pkc_fields_array)
+                string keySort = string.Join(",", pkc_fields_array);
+                foreach (string keyField in pkc_fields_array)
                 {
-                    string str3 = row1[index].ToString();
-                    // str1 is a DataTable.Select filter, so quotes are doubled here; sqlWhere is
-                    // the parameterised form of the same key match for SQL Server.
-                    str1 = str1 + (str1.Length > 0 ? " and " : "") + index + "='" + str3.Replace("'", "''") + "'";
-                    sqlWhere = sqlWhere + (sqlWhere.Length > 0 ? " and " : "") + index + "=@pk_" + index;
-                    whereParams.Add(new Tuple<string, object>("@pk_" + index, str3));
+                    string keyValue = jsonRow[keyField].ToString();
+                    // selectFilter is a DataTable.Select filter, so quotes are doubled here;
+                    // sqlWhere is the parameterised form of the same key match for SQL Server.
+                    selectFilter = selectFilter + (selectFilter.Length > 0 ? " and " : "") + keyField + "='" + keyValue.Replace("'", "''") + "'";
+                    sqlWhere = sqlWhere + (sqlWhere.Length > 0 ? " and " : "") + keyField + "=@pk_" + keyField;
+                    whereParams.Add(new Tuple<string, object>("@pk_" + keyField, keyValue));
                 }
-                string str4 = "";
-                string str5 = "";
+                string updateExcludeFields = "";
+                string insertExcludeFields = "";
                 // The field names of every exclude row of each kind are kept; "B" counts for both
                 // update and insert, because both string tests contain it.
-                foreach (DataRow row2 in dtExcludeColumn.Rows)
+                foreach (DataRow excludeRow in dtExcludeColumn.Rows)
                 {
-                    string str3 = row2["hodsec_exclude_statement"].ToString();
-                    if ("B,U".Contains(str3))
-                        str4 += "," + row2["hodsec_field_name"].ToString();
-                    if ("B,I".Contains(str3))
-                        str5 += "," + row2["hodsec_field_name"].ToString();
+                    string excludeStatement = excludeRow["hodsec_exclude_statement"].ToString();
+                    if ("B,U".Contains(excludeStatement))
+                        updateExcludeFields += "," + excludeRow["hodsec_field_name"].ToString();
+                    if ("B,I".Contains(excludeStatement))
+                        insertExcludeFields += "," + excludeRow["hodsec_field_name"].ToString();
                 }
-                DataRow[] dataRowArray = FromDatabaseDataTable.Select(str1, str2);
+                DataRow[] dataRowArray = FromDatabaseDataTable.Select(selectFilter, keySort);
                 if (dataRowArray.Length != 0)
                 {
                     foreach (DataRow dataRow in dataRowArray)
                     {
                         // Rows whose item arrays are equal need no statement; otherwise only the
                         // columns whose string form differs are set.
-                        if (!dataRow.ItemArray.SequenceEqual(row1.ItemArray))
+                        if (!dataRow.ItemArray.SequenceEqual(jsonRow.ItemArray))
                         {
                             List<string> stringList = new List<string>();
-                            List<Tuple<string, object>> tupleList1 = new List<Tuple<string, object>>();
+                            List<Tuple<string, object>> statementParams = new List<Tuple<string, object>>();
                             foreach (DataColumn column in FromDatabaseDataTable.Columns)
                             {
-                                string str3 = dataRow[column.ColumnName].ToString();
-                                string str6 = row1[column.ColumnName].ToString();
+                                string databaseValue = dataRow[column.ColumnName].ToString();
+                                string jsonValue = jsonRow[column.ColumnName].ToString();
                                 // Exclusion uses substring matching, so a column whose name sits
                                 // inside the excluded name is also skipped.
-                                if (!str3.Equals(str6) && !str4.ToLower().Contains(column.ColumnName.ToLower()))
+                                if (!databaseValue.Equals(jsonValue) && !updateExcludeFields.ToLower().Contains(column.ColumnName.ToLower()))
                                 {
                                     stringList.Add(column.ColumnName + "= @" + column.ColumnName);
-                                    tupleList1.Add(new Tuple<string, object>("@" + column.ColumnName, str6));
+                                    statementParams.Add(new Tuple<string, object>("@" + column.ColumnName, jsonValue));
                                 }
                             }
                             if (stringList.Count > 0)
                             {
-                                tupleList1.AddRange(whereParams);
-                                string str3 = "update " + FromDatabaseDataTable.TableName + " set " + string.Join(",", stringList) + (sqlWhere.Trim().Length > 0 ? " where " + sqlWhere : "");
-                                tupleList.Add(new Tuple<string, List<Tuple<string, object>>>(str3, tupleList1));
+                                statementParams.AddRange(whereParams);
+                                string updateSql = "update " + FromDatabaseDataTable.TableName + " set " + string.Join(",", stringList) + (sqlWhere.Trim().Length > 0 ? " where " + sqlWhere : "");
+                                tupleList.Add(new Tuple<string, List<Tuple<string, object>>>(updateSql, statementParams));
                             }
                         }
                     }
@@ -82,20 +82,20 @@ namespace Calleria.HQOutletDataSyncService
                 else
                 {
                     List<string> stringList = new List<string>();
-                    List<Tuple<string, object>> tupleList1 = new List<Tuple<string, object>>();
+                    List<Tuple<string, object>> statementParams = new List<Tuple<string, object>>();
                     // Inserts take every database column except the excluded ones; the JSON table
                     // must contain each of those columns, or the lookup throws.
                     foreach (DataColumn column in FromDatabaseDataTable.Columns)
                     {
-                        string str3 = row1[column.ColumnName].ToString();
-                        if (!str5.ToLower().Contains(column.ColumnName.ToLower()))
+                        string jsonValue = jsonRow[column.ColumnName].ToString();
+                        if (!insertExcludeFields.ToLower().Contains(column.ColumnName.ToLower()))
                         {
                             stringList.Add(column.ColumnName);
-                            tupleList1.Add(new Tuple<string, object>("@" + column.ColumnName, str3));
+                            statementParams.Add(new Tuple<string, object>("@" + column.ColumnName, jsonValue));
                         }
                     }
-                    string str6 = "insert into " + FromDatabaseDataTable.TableName + " (" + string.Join(",", stringList) + ") values(@" + string.Join(",@", stringList) + ")";
-                    tupleList.Add(new Tuple<string, List<Tuple<string, object>>>(str6, tupleList1));
+                    string insertSql = "insert into " + FromDatabaseDataTable.TableName + " (" + string.Join(",", stringList) + ") values(@" + string.Join(",@", stringList) + ")";
+                    tupleList.Add(new Tuple<string, List<Tuple<string, object>>>(insertSql, statementParams));
                 }
             }
             return new List<Tuple<string, List<Tuple<string, object>>>>(tupleList);
@@ -111,70 +111,70 @@ namespace Calleria.HQOutletDataSyncService
             SqlConnection sqlConnection = new SqlConnection(sqlconnection);
             sqlConnection.Open();
             SqlTransaction transaction = sqlConnection.BeginTransaction();
-            string str1 = "";
-            string str2 = "";
+            string query = "";
+            string queryValues = "";
             try
             {
                 foreach (Tuple<string, List<Tuple<string, object>>> tuple in listUpdateInsert)
                 {
-                    str1 = tuple.Item1;
-                    SqlCommand selectCommand1 = new SqlCommand(str1, sqlConnection, transaction);
-                    selectCommand1.CommandTimeout = 500;
-                    str2 = "";
-                    foreach (Tuple<string, object> tuple1 in tuple.Item2)
+                    query = tuple.Item1;
+                    SqlCommand command = new SqlCommand(query, sqlConnection, transaction);
+                    command.CommandTimeout = 500;
+                    queryValues = "";
+                    foreach (Tuple<string, object> parameter in tuple.Item2)
                     {
-                        str2 = str2 + (str2.Trim().Equals("") ? "" : ",");
+                        queryValues = queryValues + (queryValues.Trim().Equals("") ? "" : ",");
                         // Parameter names are mapped back to column names to find datetime columns
                         // in dtSysColumns.
-                        DataRow[] dataRowArray = dtSysColumns.Select("name='" + tuple1.Item1.Replace("@", "") + "'");
-                        bool flag = false;
+                        DataRow[] dataRowArray = dtSysColumns.Select("name='" + parameter.Item1.Replace("@", "") + "'");
+                        bool isDateTime = false;
                         foreach (DataRow dataRow in dataRowArray)
                         {
                             if (dataRowArray[0]["typename"].ToString().ToLower().Equals("datetime"))
                             {
-                                flag = true;
+                                isDateTime = true;
                                 break;
                             }
                         }
                         DateTime result;
-                        if (flag && DateTime.TryParse(tuple1.Item2.ToString(), out result))
+                        if (isDateTime && DateTime.TryParse(parameter.Item2.ToString(), out result))
                         {
                             // Dates are sent as "yyyy-MM-dd HH:mm:ss", e.g. 2024-03-05 09:07:02,
                             // dropping milliseconds so the server does not depend on local
                             // culture.
-                            string str3 = result.Year.ToString("000#") + "-" + result.Month.ToString("0#") + "-" + result.Day.ToString("0#") + " " + result.Hour.ToString("0#") + ":" + result.Minute.ToString("0#") + ":" + result.Second.ToString("0#");
-                            str2 = str2 + tuple1.Item1 + "=" + str3;
-                            selectCommand1.Parameters.AddWithValue(tuple1.Item1, str3);
+                            string dateText = result.Year.ToString("000#") + "-" + result.Month.ToString("0#") + "-" + result.Day.ToString("0#") + " " + result.Hour.ToString("0#") + ":" + result.Minute.ToString("0#") + ":" + result.Second.ToString("0#");
+                            queryValues = queryValues + parameter.Item1 + "=" + dateText;
+                            command.Parameters.AddWithValue(parameter.Item1, dateText);
                         }
                         else
                         {
-                            str2 = str2 + tuple1.Item1 + "=" + tuple1.Item2;
+                            queryValues = queryValues + parameter.Item1 + "=" + parameter.Item2;
                             // An empty string for a column whose type is not varchar is sent as 0,
                             // so numeric columns do not fail conversion.
-                            if (dtSysColumnNameType.Columns.Count > 0 && tuple1.Item2.ToString().Trim().Equals(string.Empty))
+                            if (dtSysColumnNameType.Columns.Count > 0 && parameter.Item2.ToString().Trim().Equals(string.Empty))
                             {
                                 if (dtSysColumnNameType.Columns.Contains("fieldname"))
                                 {
-                                    DataRow[] dataRowArray1 = dtSysColumnNameType.Select("fieldname='" + tuple1.Item1 + "'");
-                                    if (dataRowArray1.Length > 0)
+                                    DataRow[] fieldTypeRows = dtSysColumnNameType.Select("fieldname='" + parameter.Item1 + "'");
+                                    if (fieldTypeRows.Length > 0)
                                     {
-                                        if (!dataRowArray1[0]["typename"].ToString().Equals("varchar"))
-                                            selectCommand1.Parameters.AddWithValue(tuple1.Item1, 0);
+                                        if (!fieldTypeRows[0]["typename"].ToString().Equals("varchar"))
+                                            command.Parameters.AddWithValue(parameter.Item1, 0);
                                         else
-                                            selectCommand1.Parameters.AddWithValue(tuple1.Item1, tuple1.Item2);
+                                            command.Parameters.AddWithValue(parameter.Item1, parameter.Item2);
                                     }
                                     else
-                                        selectCommand1.Parameters.AddWithValue(tuple1.Item1, tuple1.Item2);
+                                        command.Parameters.AddWithValue(parameter.Item1, parameter.Item2);
                                 }
                                 else
-                                    selectCommand1.Parameters.AddWithValue(tuple1.Item1, tuple1.Item2);
+                                    command.Parameters.AddWithValue(parameter.Item1, parameter.Item2);
                             }
                             else
-                                selectCommand1.Parameters.AddWithValue(tuple1.Item1, tuple1.Item2);
+                                command.Parameters.AddWithValue(parameter.Item1, parameter.Item2);
                         }
                     }
-                    selectCommand1.ExecuteNonQuery();
-                    selectCommand1.Dispose();
+                    command.ExecuteNonQuery();
+                    command.Dispose();
                 }
                 transaction.Commit();
             }
@@ -184,7 +184,7 @@ namespace Calleria.HQOutletDataSyncService
                     transaction.Rollback();
                 // The failing query and its parameter values are added to the message; the
                 // transaction is rolled back before rethrowing.
-                throw new Exception(ex.Message + Environment.NewLine + "Query :: " + str1 + Environment.NewLine + "Query Value :: " + str2);
+                throw new Exception(ex.Message + Environment.NewLine + "Query :: " + query + Environment.NewLine + "Query Value :: " + queryValues);
             }
             try
             {
