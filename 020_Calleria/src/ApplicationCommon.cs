@@ -207,8 +207,7 @@ namespace Calleria
                         dataFileDialog.Title = "Please select SQL backup File";
                         dataFileDialog.DefaultExt = "bak";
                         dataFileDialog.Filter = "SQL Backup Files (*.bak)|*.bak";
-                        bool? flag = dataFileDialog.ShowDialog();
-                        if (flag.Value)
+                        if (dataFileDialog.ShowDialog().Value)
                         {
                             fi = new FileInfo(dataFileDialog.FileName.ToString());
                             if (!fi.Extension.ToLower().Equals(".bak"))
@@ -238,8 +237,7 @@ namespace Calleria
                     dataFileDialog.Filter = "SQL MDF and LDF Files |*.mdf;*.ldf";
                     dataFileDialog.Multiselect = true;
                     string mdf_fullpath = "", ldf_fullpath = "";
-                    bool? flag = dataFileDialog.ShowDialog();
-                    if (flag.Value)
+                    if (dataFileDialog.ShowDialog().Value)
                     {
                         if (!dataFileDialog.SafeFileNames.Length.Equals(2))
                             throw new Exception("Please select the file for \"MDF/LDF\" which is a must.");
