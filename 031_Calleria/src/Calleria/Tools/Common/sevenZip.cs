@@ -29,10 +29,10 @@ namespace Calleria.Tools.Common
                 processStartInfo.UseShellExecute = false;
                 processStartInfo.CreateNoWindow = true;
                 processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                Process us1 = Process.Start(processStartInfo);
-                us1.WaitForExit();
-                us1.Close();
-                us1.Dispose();
+                Process sevenZipProcess = Process.Start(processStartInfo);
+                sevenZipProcess.WaitForExit();
+                sevenZipProcess.Close();
+                sevenZipProcess.Dispose();
                 if (!File.Exists(zipFileNameWithLocation))
                 {
                     throw new Exception("Zip File Not Created");
@@ -81,8 +81,8 @@ namespace Calleria.Tools.Common
                         processStartInfo.UseShellExecute = false;
                         processStartInfo.CreateNoWindow = true;
                         processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                        Process us1 = Process.Start(processStartInfo);
-                        us1.WaitForExit();
+                        Process sevenZipProcess = Process.Start(processStartInfo);
+                        sevenZipProcess.WaitForExit();
                         File.Delete(extractLocation + "\\" + fi.Name);
                         di = new DirectoryInfo(extractLocation);
                         if (di.GetFileSystemInfos().Length.Equals(0))
