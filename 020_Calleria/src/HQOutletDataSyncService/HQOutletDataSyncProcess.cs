@@ -98,7 +98,7 @@ namespace Calleria.HQOutletDataSyncService
                                     para.Add("from sys.columns where type_name(system_type_id)<>'timestamp' and object_id=object_id('" + v_table_name + "') order by column_id");
 
                                     Object v_fields = SQLCMD.executeStoreProcedure(ref para, "usp_get_field_value_collection_with_comma");
-                                    Int64 v_hodh_last_send_timestamp_value = Convert.ToInt64(v_hodh_last_recived_timestamp_value);
+                                    Int64 v_hodh_last_send_timestamp_value = v_hodh_last_recived_timestamp_value;
 
                                     while (true)
                                     {
