@@ -272,9 +272,9 @@ namespace Calleria.HQOutletDataSyncService
                     }
                     string[] columns = tabletype.Columns.Cast<DataColumn>().Select(x => x.ColumnName).ToArray();
                     tabletype = new DataView(v_dt).ToTable(false, columns);
-                    List<object> listObject1 = new List<object>();
-                    listObject1.Add(tabletype);
-                    Tuple<object, object> v_result = SQLCMD.StoreProcedureReturnOutputWithException(hodh_procedure_name_for_data_save, listObject1, SQLConnection.getServerConnection(500));
+                    List<object> procedureParameters = new List<object>();
+                    procedureParameters.Add(tabletype);
+                    Tuple<object, object> v_result = SQLCMD.StoreProcedureReturnOutputWithException(hodh_procedure_name_for_data_save, procedureParameters, SQLConnection.getServerConnection(500));
                 }
                 else
                 {
