@@ -487,10 +487,10 @@ namespace melteLor
                     backup_path = (backup_path == null) ? "" : backup_path;
                     // An empty backup location falls back to a Backup folder under the install
                     // path.
-                    backup_path = backup_path.ToString().Trim().Equals("") ? GarreDor.Common.GlobalVariables.installpath + "\\Backup" : backup_path;
-                    if (!Directory.Exists(backup_path.ToString()))
+                    backup_path = backup_path.Trim().Equals("") ? GarreDor.Common.GlobalVariables.installpath + "\\Backup" : backup_path;
+                    if (!Directory.Exists(backup_path))
                     {
-                        Directory.CreateDirectory(backup_path.ToString());
+                        Directory.CreateDirectory(backup_path);
                     }
 
                     string dirpath = "";
@@ -506,9 +506,9 @@ namespace melteLor
                         dirpath = backup_path + "\\" + DateTime.Now.DayOfWeek;
                     }
 
-                    if (!Directory.Exists(dirpath.ToString()))
+                    if (!Directory.Exists(dirpath))
                     {
-                        Directory.CreateDirectory(dirpath.ToString());
+                        Directory.CreateDirectory(dirpath);
                     }
 
                     pv_Log.WriteBackupTakenErrorLog("iisbackuptakenworkingnow is : " + iiscompleted);
