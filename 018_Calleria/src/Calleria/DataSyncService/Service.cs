@@ -548,23 +548,23 @@ namespace Calleria.DataSyncService
                             if (woss_datasync_OB_interval.Trim().Contains("Minute"))
                             {
                                 woss_datasync_OB_interval = woss_datasync_OB_interval.Trim().Replace("Minute", "");
-                                v_woss_datasync_OB_interval = Convert.ToInt32(woss_datasync_OB_interval.ToString()) * 60 * 1000;
+                                v_woss_datasync_OB_interval = Convert.ToInt32(woss_datasync_OB_interval) * 60 * 1000;
                             }
                             else if (woss_datasync_OB_interval.Trim().Contains("Seconds"))
                             {
                                 woss_datasync_OB_interval = woss_datasync_OB_interval.Trim().Replace("Seconds", "");
-                                v_woss_datasync_OB_interval = Convert.ToInt32(woss_datasync_OB_interval.ToString()) * 1000;
+                                v_woss_datasync_OB_interval = Convert.ToInt32(woss_datasync_OB_interval) * 1000;
                             }
 
                             if (woss_datasync_IB_interval.Trim().Contains("Minute"))
                             {
                                 woss_datasync_IB_interval = woss_datasync_IB_interval.Trim().Replace("Minute", "");
-                                v_woss_datasync_IB_interval = Convert.ToInt32(woss_datasync_IB_interval.ToString()) * 60 * 1000;
+                                v_woss_datasync_IB_interval = Convert.ToInt32(woss_datasync_IB_interval) * 60 * 1000;
                             }
                             else if (woss_datasync_IB_interval.Trim().Contains("Seconds"))
                             {
                                 woss_datasync_IB_interval = woss_datasync_IB_interval.Trim().Replace("Seconds", "");
-                                v_woss_datasync_IB_interval = Convert.ToInt32(woss_datasync_IB_interval.ToString()) * 1000;
+                                v_woss_datasync_IB_interval = Convert.ToInt32(woss_datasync_IB_interval) * 1000;
                             }
 
                             if (timerDataSyncOutBound == null)
@@ -1158,12 +1158,12 @@ namespace Calleria.DataSyncService
                     if (a3is_request_interval.Trim().Contains("Minute"))
                     {
                         a3is_request_interval = a3is_request_interval.Trim().Replace("Minute", "");
-                        v_a3is_request_interval = Convert.ToInt32(a3is_request_interval.ToString()) * 60 * 1000;
+                        v_a3is_request_interval = Convert.ToInt32(a3is_request_interval) * 60 * 1000;
                     }
                     else if (a3is_request_interval.Trim().Contains("Seconds"))
                     {
                         a3is_request_interval = a3is_request_interval.Trim().Replace("Seconds", "");
-                        v_a3is_request_interval = Convert.ToInt32(a3is_request_interval.ToString()) * 1000;
+                        v_a3is_request_interval = Convert.ToInt32(a3is_request_interval) * 1000;
                     }
 
                     if (verticalId.Equals("")) { setVerticalId(); }
