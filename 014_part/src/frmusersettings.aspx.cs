@@ -21,18 +21,18 @@ public partial class frmusersettings : System.Web.UI.Page
         {
             ph.Controls.Clear();
 
-            string str1 = "select wuc_id,wuc_caption,wuc_value,wuc_control_type,wuc_control_script,wuc_affect_detail_table,wuc_description,wuc_description_image_script from wo_user_configuration where wuc_panel='U' and wuc_type='C' and wuc_active=1";
-            DataTable dt1 = QueryExecuteObject.dataTable(str1);
+            string qry = "select wuc_id,wuc_caption,wuc_value,wuc_control_type,wuc_control_script,wuc_affect_detail_table,wuc_description,wuc_description_image_script from wo_user_configuration where wuc_panel='U' and wuc_type='C' and wuc_active=1";
+            DataTable dtDefaultValue = QueryExecuteObject.dataTable(qry);
 
-            string str2 = "select wucd_wuc_id,wucd_user_id,wucd_value from wo_user_configuration_detail where wucd_user_id=" + Session["UserID"].ToString();
-            DataTable dt2 = QueryExecuteObject.dataTable(str2);
+            string qryuserdetail = "select wucd_wuc_id,wucd_user_id,wucd_value from wo_user_configuration_detail where wucd_user_id=" + Session["UserID"].ToString();
+            DataTable dtUserDetail = QueryExecuteObject.dataTable(qryuserdetail);
 
-            if (dt1.Rows.Count > 0)
+            if (dtDefaultValue.Rows.Count > 0)
             {
                 Table tbl = new Table();
                 tbl.ID = "tbluser";
 
-                foreach (DataRow row in dt1.Rows)
+                foreach (DataRow row in dtDefaultValue.Rows)
                 {
                     string type = row["wuc_control_type"].ToString();
                     string id = row["wuc_id"].ToString();
@@ -52,7 +52,7 @@ public partial class frmusersettings : System.Web.UI.Page
                     
                     tdnote.Text=img_script;
 
-                   DataRow[] dr= dt2.Select("wucd_wuc_id=" + id);
+                   DataRow[] dr= dtUserDetail.Select("wucd_wuc_id=" + id);
 
                     if (type.ToLower().Equals("chk"))
                     {
@@ -138,16 +138,16 @@ public partial class frmusersettings : System.Web.UI.Page
         try
         {
             var getqueryList = new List<string>();
-            string str1 = "select wuc_id,wuc_caption,wuc_value,wuc_control_type,wuc_control_script,wuc_affect_detail_table from wo_user_configuration where wuc_panel='U' and wuc_type='C' and wuc_active=1";
-            DataTable dt1 = QueryExecuteObject.dataTable(str1);
+            string qry = "select wuc_id,wuc_caption,wuc_value,wuc_control_type,wuc_control_script,wuc_affect_detail_table from wo_user_configuration where wuc_panel='U' and wuc_type='C' and wuc_active=1";
+            DataTable dtDefaultValue = QueryExecuteObject.dataTable(qry);
 
-            if (dt1.Rows.Count > 0 && bool.Parse(dt1.Rows[0]["wuc_affect_detail_table"].ToString()) == true)
+            if (dtDefaultValue.Rows.Count > 0 && bool.Parse(dtDefaultValue.Rows[0]["wuc_affect_detail_table"].ToString()) == true)
             {
 
-                string str2 = "select wucd_wuc_id,wucd_user_id,wucd_value from wo_user_configuration_detail where wucd_user_id=" + Session["UserID"].ToString();
-                DataTable dt2 = QueryExecuteObject.dataTable(str2);
+                string qryuserdetail = "select wucd_wuc_id,wucd_user_id,wucd_value from wo_user_configuration_detail where wucd_user_id=" + Session["UserID"].ToString();
+                DataTable dtUserDetail = QueryExecuteObject.dataTable(qryuserdetail);
 
-                foreach (DataRow row in dt1.Rows)
+                foreach (DataRow row in dtDefaultValue.Rows)
                 {
                     string query = string.Empty;
                     string value = string.Empty;
@@ -156,7 +156,7 @@ public partial class frmusersettings : System.Web.UI.Page
                     string control_id = type + caption.Trim();
                     string id = row["wuc_id"].ToString();
 
-                    DataRow[] dr = dt2.Select("wucd_wuc_id=" + id);
+                    DataRow[] dr = dtUserDetail.Select("wucd_wuc_id=" + id);
 
                     if (type.ToLower().Equals("chk"))
                     {
