@@ -91,7 +91,7 @@ public partial class testexcel : System.Web.UI.Page
             ddlQty.DataSource = columnName;
             ddlQty.DataBind();
             ddlQty.Items.Insert(0, new ListItem("NA", "0"));
-            Session["GetExcelTable"] = (DataTable)dtTable;
+            Session["GetExcelTable"] = dtTable;
             lblMsg.ForeColor = Color.Green;
             lblMsg.Text = "File Uploaded Sucessfully";
         }
@@ -253,7 +253,7 @@ public partial class testexcel : System.Web.UI.Page
                         GetOrderQty=cols[2].ToString();
                     }
                     dtWithSelectedColumns.Columns[GetOrderQty].ColumnName = "garbevan_order_qty";
-                    Session["dtGetColumns"] = (DataTable)dtWithSelectedColumns;
+                    Session["dtGetColumns"] = dtWithSelectedColumns;
 
                 }
                 else
@@ -295,7 +295,7 @@ public partial class testexcel : System.Web.UI.Page
             DataTable dtWithSelectedColumns = new DataView(dt).ToTable(false, columns);
             gvDetails.DataSource = dtWithSelectedColumns;
             gvDetails.DataBind();
-            Session["dtGetColumns"] = (DataTable)dtWithSelectedColumns;
+            Session["dtGetColumns"] = dtWithSelectedColumns;
 
             if (getUserCode <= 0)
             {
@@ -374,7 +374,7 @@ public partial class testexcel : System.Web.UI.Page
                 dt.Rows[rowIndex].SetField<string>("garbevan_prod_qty", GetQty.Value);
                 dt.AcceptChanges();
 
-                Session["dtGetColumns"] = (DataTable)dt;
+                Session["dtGetColumns"] = dt;
             }
             else
             {

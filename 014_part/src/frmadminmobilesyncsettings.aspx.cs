@@ -63,7 +63,7 @@ public partial class frmadminmobilesyncsettings : System.Web.UI.Page
                         CheckBox chk = new CheckBox();
                         chk.ID = keyval;
                         chk.Checked = bool.Parse(row["mdsas_sync_active"].ToString());
-                        chk.Enabled = (row["Access"].ToString().ToString() == "1" ? true : false);                      
+                        chk.Enabled = (row["Access"].ToString() == "1" ? true : false);                      
                         
                         
 

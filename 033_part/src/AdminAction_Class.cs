@@ -190,7 +190,7 @@ public static class ExportToExcel
                 {
                     // Row 0 holds the headers, so data row i is written to sheet row i + 1. DBNull
                     // becomes an empty string.
-                    worksheet.Cells[0, m] = new ExcelLibrary.SpreadSheet.Cell((object)table.Columns[m].Caption);
+                    worksheet.Cells[0, m] = new ExcelLibrary.SpreadSheet.Cell(table.Columns[m].Caption);
                     for (int i = 0; i < table.Rows.Count; i++)
                     {
                         var value = DBNull.Value.Equals(table.Rows[i][m]) ? string.Empty : table.Rows[i][m];
@@ -332,7 +332,7 @@ public static class ExportToExcel
             table = ExportDT(dt, ScreenID.Outstanding);
             for (int j = 0; j < table.Columns.Count; j++)
             {
-                worksheet.Cells[0, j] = new ExcelLibrary.SpreadSheet.Cell((object)table.Columns[j].Caption);
+                worksheet.Cells[0, j] = new ExcelLibrary.SpreadSheet.Cell(table.Columns[j].Caption);
                 for (int i = 0; i < table.Rows.Count; i++)
                 {
                     var value = DBNull.Value.Equals(table.Rows[i][j]) ? string.Empty : table.Rows[i][j];

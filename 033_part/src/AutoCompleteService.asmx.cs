@@ -600,7 +600,7 @@ public class AutoCompleteService : System.Web.Services.WebService
                     var MP = new MobileProductDetails();
 
                     MP.Product_Code = dr["Product_Code"].ToString();
-                    MP.Product_Name = dr["Product_Name"].ToString().ToString().Replace("'", "`");
+                    MP.Product_Name = dr["Product_Name"].ToString().Replace("'", "`");
                     MP.Quantity = decimal.Parse(dr["Quantity"].ToString());
                     MP.Free = "";
                     MP.Offer = dr["offer"].ToString();
@@ -614,7 +614,7 @@ public class AutoCompleteService : System.Web.Services.WebService
                     MP.Cmp_Shortname = dr["cmp_shortname"].ToString();
                     MP.Prod_Alternatecode = dr["prod_alternatecode"].ToString();
                     MP.Prod_Minbillqty = dr["prod_minbillqty"].ToString();
-                    MP.Boxpack = dr["Boxpk"].ToString().ToString().Replace("'", "`");
+                    MP.Boxpack = dr["Boxpk"].ToString().Replace("'", "`");
                     MP.ConfigQty = dr["ConfigQty"].ToString();
                     MP.MFR = dr["MFR"].ToString();
 

@@ -173,7 +173,7 @@ public class WebPlaceOrder
                     {
                         throw new Exception("Transaction year not found for the company of " + tCompanies[0].prodcompanyid);
                     }
-                    object tranyear = (object)drCompanyDetails[0]["fyd_tranyear"].ToString();
+                    object tranyear = drCompanyDetails[0]["fyd_tranyear"].ToString();
                     if (tranyear.ToString().Trim().Length == 0)
                     {
                         throw new Exception("Getting transaction year is empty for the company of " + tCompanies[0].prodcompanyid);
