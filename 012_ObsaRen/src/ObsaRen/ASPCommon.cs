@@ -45,8 +45,7 @@ namespace ObsaRen
         {
             try
             {
-                DataTable dt = SQLDT.dataTable("exec usp_company_with_rack_list '" + SqlText(ocrl.DeviceId) + "'", SQLConnection.getServerConnection(), 500);
-                return dt;
+                return SQLDT.dataTable("exec usp_company_with_rack_list '" + SqlText(ocrl.DeviceId) + "'", SQLConnection.getServerConnection(), 500);
             }
             catch (Exception ex)
             {
@@ -59,8 +58,7 @@ namespace ObsaRen
         {
             try
             {
-                DataTable dt = SQLDT.dataTable("exec usp_rack_list_device_mapped_status " + SqlNumber(companyid) + ",'" + SqlText(deviceid) + "'", SQLConnection.getServerConnection(), 500);
-                return dt;
+                return SQLDT.dataTable("exec usp_rack_list_device_mapped_status " + SqlNumber(companyid) + ",'" + SqlText(deviceid) + "'", SQLConnection.getServerConnection(), 500);
             }
             catch (Exception ex)
             {
@@ -73,8 +71,7 @@ namespace ObsaRen
         {
             try
             {
-                DataTable dt = SQLDT.dataTable("exec usp_counter_user_list " + companyid + "," + moduleid, SQLConnection.getServerConnection(), 500);
-                return dt;
+                return SQLDT.dataTable("exec usp_counter_user_list " + companyid + "," + moduleid, SQLConnection.getServerConnection(), 500);
             }
             catch (Exception ex)
             {
@@ -87,8 +84,7 @@ namespace ObsaRen
         {
             try
             {
-                DataTable dt = SQLDT.dataTable("exec GetLogin '" + SqlText(username) + "'", SQLConnection.getServerConnection(), 500);
-                return dt;
+                return SQLDT.dataTable("exec GetLogin '" + SqlText(username) + "'", SQLConnection.getServerConnection(), 500);
             }
             catch (Exception ex)
             {
@@ -118,8 +114,7 @@ namespace ObsaRen
         {
             try
             {
-                DataTable dt = SQLDT.dataTable("exec usp_get_web_configuration " + roleid + "," + companyid, SQLConnection.getServerConnection(), 500);
-                return dt;
+                return SQLDT.dataTable("exec usp_get_web_configuration " + roleid + "," + companyid, SQLConnection.getServerConnection(), 500);
             }
             catch (Exception ex)
             {
@@ -214,8 +209,7 @@ namespace ObsaRen
                 DataRow jsondr = jsondt.Rows[0];
                 List<object> x = new List<object>();
                 x.Add(jsondt);
-                object result = SQLCMD.StoreProcedure("usp_save_web_stock_taking", x, SQLConnection.getServerConnection(), 5000);
-                return result;
+                return SQLCMD.StoreProcedure("usp_save_web_stock_taking", x, SQLConnection.getServerConnection(), 5000);
             }
             catch (Exception ex)
             {

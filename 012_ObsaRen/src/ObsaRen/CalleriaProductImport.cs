@@ -17,8 +17,7 @@ namespace ObsaRen
         {
             object mySite = SQLCMD.executeScalar("select optdesc from options with(nolock) where optname='APIProfileExpImpURL'", SQLConnection.getServerConnection(500, ""), 500);
             string urlPath = mySite + "/";
-            string webserviceresult = new WEBAPI().Request(urlPath.ToString(),string.Empty);
-            return webserviceresult;
+            return new WEBAPI().Request(urlPath,string.Empty);
         }
         public string DataSaveToCalleria(string productjsondata, string drugjsondata, string hsnjsondata)
         {
@@ -76,8 +75,7 @@ namespace ObsaRen
             catch (Exception ex)
             {
 
-                string msg =  ex.Message;
-                return msg;
+                return ex.Message;
             }
         }
     }

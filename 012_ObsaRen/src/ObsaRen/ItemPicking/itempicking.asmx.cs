@@ -836,8 +836,7 @@ namespace ObsaRen.ItemPicking
                 objfilestream.Read(imageArray, 0, Convert.ToInt32(objfilestream.Length));
                 objfilestream.Close();
                 string strbaseString = Convert.ToBase64String(imageArray, 0, imageArray.Length);
-                string strconvertedstring = "data:image/png;base64," + strbaseString;
-                return strconvertedstring;
+                return "data:image/png;base64," + strbaseString;
             }
             catch (Exception ex)
             {
