@@ -335,8 +335,7 @@ public partial class InvoiceBill : System.Web.UI.Page
 
     private DataTable ExcelandCsv(string[] argument)
     {
-        DataTable dtexcel = new DataTable();
-        return dtexcel;
+        return new DataTable();
     }
 
     protected void lnkcsv_click(object sender, EventArgs e)

@@ -28,8 +28,7 @@ public static class CRMDataContract
         // Decodes the whole stream as UTF-8, matching the encoding DataContractJsonSerializer
         // writes by default. ms.Length is cast to int, so output of more than int.MaxValue bytes
         // cannot be handled here.
-        string retVal = Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
-        return retVal;
+        return Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
     }
     public static objCRMLogin json_To_objCRMLogin(string jsonData)
     {
@@ -48,8 +47,7 @@ public static class CRMDataContract
         System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(CRMDataContract.objWebServerSettingDetail));
         MemoryStream ms = new System.IO.MemoryStream();
         ser.WriteObject(ms, owssd);
-        string retVal = Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
-        return retVal;
+        return Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
     }
     public static objWebServerSettingDetail json_To_objWebServerSettingDetail(string jsonData)
     {
@@ -63,8 +61,7 @@ public static class CRMDataContract
         System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(CRMDataContract.objWebOrderSummary));
         MemoryStream ms = new System.IO.MemoryStream();
         ser.WriteObject(ms, owos);
-        string retVal = Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
-        return retVal;
+        return Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
     }
     public static objWebOrderSummary json_To_objWebOrderSummary(string jsonData)
     {
@@ -78,8 +75,7 @@ public static class CRMDataContract
         System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(CRMDataContract.objActivationResponce));
         MemoryStream ms = new System.IO.MemoryStream();
         ser.WriteObject(ms, oar);
-        string retVal = Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
-        return retVal;
+        return Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
     }
     public static objActivationResponce json_To_objActivationResponce(string jsonData)
     {
