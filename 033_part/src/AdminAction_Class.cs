@@ -162,7 +162,7 @@ public static class ExportToExcel
             string _FileName = string.Empty;
             DataTable _Dterrorlog = new DataTable();
             string ext = type == "excel" ? ".xls" : ".csv";
-            if (screenid == 1)//SalesDetails
+            if (screenid == ScreenID.Invoice)//SalesDetails
             {
                 // For sales details the first row carries the invoice lines as XML. Its first
                 // table is what gets exported.
@@ -172,7 +172,7 @@ public static class ExportToExcel
                 _FileName = "INV" + _Dt.Rows[0]["sid_billno"].ToString().Replace("/", "") + "-" + _Dt.Rows[0]["sid_billdate"].ToString().Replace("/", "") + ext;
                 _Dterrorlog = _finalds.Tables[0];
             }
-            else if (screenid == 2)//OutstandingDetails
+            else if (screenid == ScreenID.Orderreport)//OutstandingDetails
             {
                 _Dterrorlog = _Dt;
                 // Outstanding files take today's date in ddMMyyyy form, with the slashes removed.

@@ -425,7 +425,7 @@ public class OrderService : IOrderService
                 tHD.InvNo = rpt.MRRNo.ToString();
                 tHD.OrderNo = "MB";
 
-                iProcessStatus = sD1.SaveTransaction(103, tHD, null, true);
+                iProcessStatus = sD1.SaveTransaction((int)SaveData.CurrentModule.Receipt, tHD, null, true);
                 if (!iProcessStatus)
                 {
                     sProcessMess = sProcessMess + ((sProcessMess.Length > 0) ? "," : "Receipt not saved: ") + rpt.MRRNo.ToString();
@@ -602,7 +602,7 @@ public class OrderService : IOrderService
 
 
                         Trans.Add(tD);
-                        sD1.SaveCurrentRow(13, tHD, tD, true, true);
+                        sD1.SaveCurrentRow((int)SaveData.CurrentModule.SalesOrder, tHD, tD, true, true);
 
                         iSeqNo = tHD.Seqno;
                         iCustomerTransactionCompanyid = tHD.CompanyCode;
@@ -611,8 +611,8 @@ public class OrderService : IOrderService
                     }
                     #endregion
 
-                    sD1.CalculateTotal(13, tHD, Trans, true, true);
-                    bool result = sD1.SaveTransaction(13, tHD, Trans, true);
+                    sD1.CalculateTotal((int)SaveData.CurrentModule.SalesOrder, tHD, Trans, true, true);
+                    bool result = sD1.SaveTransaction((int)SaveData.CurrentModule.SalesOrder, tHD, Trans, true);
 
                     #region Order Number 
                     try
