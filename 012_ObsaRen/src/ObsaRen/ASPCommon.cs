@@ -190,7 +190,7 @@ namespace ObsaRen
                 new Log().WriteErrorLog(Log.LogFileName.TenderModule, "headerdata.DueDate:" + headerdata.DueDate);
                 headerdata.DueDate = headerdata.DueDate.Replace('-', GlobalVariables.DateSeperator);
                 new Log().WriteErrorLog(Log.LogFileName.TenderModule, "headerdata.DueDate:" + headerdata.DueDate);
-                _SaveData.SaveTransaction(1, headerdata, datahelper, true);
+                _SaveData.SaveTransaction((int)SaveData.CurrentModule.Sales, headerdata, datahelper, true);
                 SQLCMD.executeScalar("update sales_header set sh_cashierid=" + SqlNumber(tenderuserid) + " where sh_seqno=" + SqlNumber(seqno) + " and sh_companyid=" + SqlNumber(companyid) + " and sh_tranyear='" + SqlText(tranyear) + "'", SQLConnection.getServerConnection());
                 return true;
             }
