@@ -209,10 +209,10 @@ public partial class OrderReport : System.Web.UI.Page
                     dtSummary.Columns.Add("orderstatus", typeof(string));
                     foreach (var group in OrderCountGroup)
                     {
-                        DataRow dr11 = dtSummary.NewRow();
-                        dr11["countvalue"] = group.CountOfClients;
-                        dr11["orderstatus"] = group.Name;
-                        dtSummary.Rows.Add(dr11);
+                        DataRow drSummary = dtSummary.NewRow();
+                        drSummary["countvalue"] = group.CountOfClients;
+                        drSummary["orderstatus"] = group.Name;
+                        dtSummary.Rows.Add(drSummary);
                     }
 
                     if (dtSummary.Rows.Count > 0)

@@ -225,8 +225,8 @@ public class WebPlaceOrder
                     TransactionData tblrow = new TransactionData();
                     GarreDor.Common.GlobalVariables.companyCode = order.prodcompanyid;
                     h.TranYear = "";
-                    DataRow[] drSels11 = companyDatatable.Select("fyd_companyid=" + order.prodcompanyid);
-                    foreach (DataRow drtranyear in drSels11) { h.TranYear = drtranyear["fyd_tranyear"].ToString(); }
+                    DataRow[] drCompanyDetails = companyDatatable.Select("fyd_companyid=" + order.prodcompanyid);
+                    foreach (DataRow drtranyear in drCompanyDetails) { h.TranYear = drtranyear["fyd_tranyear"].ToString(); }
 
                     h.Code = order.CustomerCode;
                     h.Remarks = order.OrderRemark;
@@ -273,16 +273,16 @@ public class WebPlaceOrder
                     SaveToDatabase.CalculateTotal((Int16)SaveData.CurrentModule.SalesOrder, h, DocumentData, true, true, false);
                     saveResult = SaveToDatabase.SaveTransaction((Int16)SaveData.CurrentModule.SalesOrder, h, DocumentData, true);
 
-                    DataRow[] drSels12 = companyDatatable.Select("fyd_companyid=" + h.CompanyCode);
-                    foreach (DataRow drSels13 in drSels12)
+                    DataRow[] drCompanyDetails = companyDatatable.Select("fyd_companyid=" + h.CompanyCode);
+                    foreach (DataRow drCompany in drCompanyDetails)
                     {
                         if (saveResult == true)
                         {
                             orderGroup = (orderGroup.Trim().Length == 0) ? h.Seqno + "~" + h.CompanyCode + "~" + h.TranYear : orderGroup;
-                            drSels13["Saved"] = 1;
-                            drSels13["soh_group_seqno"] = orderGroup;
+                            drCompany["Saved"] = 1;
+                            drCompany["soh_group_seqno"] = orderGroup;
                             String soh_group_seqno_condition = companyDatatable.Columns["soh_group_seqno_condition"].DefaultValue.ToString() + "'" + h.Seqno + "~" + h.CompanyCode + "~" + h.TranYear + "~" + h.Code + "')";
-                            drSels13["soh_group_seqno_condition"] = soh_group_seqno_condition;
+                            drCompany["soh_group_seqno_condition"] = soh_group_seqno_condition;
                         }
                     }
                     companyDatatable.AcceptChanges();
