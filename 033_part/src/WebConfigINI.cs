@@ -207,10 +207,10 @@ public static class WebConfigINI
         string Instance = ini.GetSetting(sectNameVal, "Instance");
         Instance = Instance == null ? "" : Instance;
 
-        string v1 = ini.GetSetting(sectNameVal, "Port");
-        v1 = v1 == null ? "" : v1;
+        string PortSetting = ini.GetSetting(sectNameVal, "Port");
+        PortSetting = PortSetting == null ? "" : PortSetting;
         // A port of 0 counts as no port, so the data source uses the default.
-        string Port = v1.Equals("0")? "": v1;
+        string Port = PortSetting.Equals("0")? "": PortSetting;
 
         string Database = ini.GetSetting(sectNameVal, "Database");
         Database = Database == null ? "" : Database;
@@ -219,16 +219,16 @@ public static class WebConfigINI
             return val;
         }
 
-        string v = ini.GetSetting(sectNameVal, "UserId");
+        string EncryptUserId = ini.GetSetting(sectNameVal, "UserId");
         // UserId and Password are stored encrypted in the INI and decrypted here; the encrypted
         // forms are kept on the member too.
-        string UserId = CryptoGraphy.DecryptText(v);
+        string UserId = CryptoGraphy.DecryptText(EncryptUserId);
         UserId = UserId == null ? "" : UserId;
         if (UserId.Trim().Equals(""))
         { return val; }
 
-        string v2 = ini.GetSetting(sectNameVal, "Password");
-        string Password = CryptoGraphy.DecryptText(v2);
+        string EncryptPassword = ini.GetSetting(sectNameVal, "Password");
+        string Password = CryptoGraphy.DecryptText(EncryptPassword);
         Password = Password == null ? "" : Password;
         if (Password.Trim().Equals(""))
         {
@@ -255,8 +255,8 @@ public static class WebConfigINI
         val = new SQLConnectionMember
         {
             Database = Database,
-            EncryptPassword = v2,
-            EncryptUserId = v,
+            EncryptPassword = EncryptPassword,
+            EncryptUserId = EncryptUserId,
             Instance = Instance,
             Port = Port,
             Password = Password,
