@@ -67,8 +67,8 @@ public partial class login : System.Web.UI.Page
 
     private void MFRLOAD()
     {
-        string text = "exec usp_mfr_list 1,0,0,1";
-        DataTable DtContent = QueryExecuteObject.dataTable(text);
+        string queryText = "exec usp_mfr_list 1,0,0,1";
+        DataTable DtContent = QueryExecuteObject.dataTable(queryText);
         TextInfo tx = new CultureInfo("en-US", false).TextInfo;
 
         DtContent.AsEnumerable()
@@ -157,11 +157,11 @@ public partial class login : System.Web.UI.Page
         {
             string pwd = CryptoGraphy.EncryptText(txtadminpanelpassword.Text.Trim().Replace("'", ""));
             username = txtadminpanelusername.Text.Trim().Replace("'", "");
-            string text = "Select * from weborder_users Where wa_user='" + username + "' and wa_password='" + pwd.Replace("'", "''") + "' and wa_active=1";
+            string queryText = "Select * from weborder_users Where wa_user='" + username + "' and wa_password='" + pwd.Replace("'", "''") + "' and wa_active=1";
 
 
 
-            DataTable dt = QueryExecuteObject.dataTable(text);
+            DataTable dt = QueryExecuteObject.dataTable(queryText);
 
 
 
@@ -351,7 +351,7 @@ public partial class login : System.Web.UI.Page
     {
         try
         {
-            string text = "";
+            string queryText = "";
             bool userLogin = ddlcustomertype.SelectedItem.Value == "0" ? false : true;
             string userName = txtusername.Text.Trim();
             string passWord = txtpassword.Text.Trim();
@@ -360,17 +360,17 @@ public partial class login : System.Web.UI.Page
             string fetchCodeFrom = string.Empty;
             if (userLogin)
             {
-                text = "Select code, name, pwd, Utype, isactive, companyid from QryGetWebUser where Utype<>'C' and name='" + safeUserName + "' and pwd='" + safePassWord + "'";
+                queryText = "Select code, name, pwd, Utype, isactive, companyid from QryGetWebUser where Utype<>'C' and name='" + safeUserName + "' and pwd='" + safePassWord + "'";
                 fetchCodeFrom = "'R',@code";
             }
             else
             {
-                text = "Select code, name, pwd, Utype, isactive, isnull(rm.rep_code,0) as rep_code, isnull(cm.cus_repcode,0) as cus_repcode, companyid from QryGetWebUser as qgwu left join customer_master as cm on cm.cus_code = qgwu.code left join rep_master as rm on rm.rep_code = cm.cus_repcode where Utype='C' and name='" + safeUserName + "' and pwd='" + safePassWord + "'";
+                queryText = "Select code, name, pwd, Utype, isactive, isnull(rm.rep_code,0) as rep_code, isnull(cm.cus_repcode,0) as cus_repcode, companyid from QryGetWebUser as qgwu left join customer_master as cm on cm.cus_code = qgwu.code left join rep_master as rm on rm.rep_code = cm.cus_repcode where Utype='C' and name='" + safeUserName + "' and pwd='" + safePassWord + "'";
                 fetchCodeFrom = "'C',@code";
             }
 
 
-            DataTable dt = QueryExecuteObject.dataTable(text);
+            DataTable dt = QueryExecuteObject.dataTable(queryText);
 
             if (dt.Rows.Count > 0)
             {

@@ -44,27 +44,27 @@ public partial class frmwebcustomerreport : System.Web.UI.Page
         {
             lblcount.Text = "0";
 
-            string str = string.Empty;
+            string strselect = string.Empty;
 
             if (ddluserstype.SelectedItem.Value == "1")
             {
-                str = "select Rep_Code as Cus_Code,REp_Name as Cus_Name,(Rep_street + Rep_Address + Rep_Place) Address,Rep_Mobile as Cus_Mobile,rep_pwd as cus_webpassword from Rep_Master";
+                strselect = "select Rep_Code as Cus_Code,REp_Name as Cus_Name,(Rep_street + Rep_Address + Rep_Place) Address,Rep_Mobile as Cus_Mobile,rep_pwd as cus_webpassword from Rep_Master";
 
-                str = ddlstatus.SelectedItem.Value == "0" ? str + " where Rep_ActiveMode=1" : ddlstatus.SelectedItem.Value == "2" ? str : str + " where Rep_ActiveMode=0";
+                strselect = ddlstatus.SelectedItem.Value == "0" ? strselect + " where Rep_ActiveMode=1" : ddlstatus.SelectedItem.Value == "2" ? strselect : strselect + " where Rep_ActiveMode=0";
 
-                str = str + " Order by Rep_Code";
+                strselect = strselect + " Order by Rep_Code";
             }
             else
             {
-                str = "select Cus_Code,Cus_Name,(Cus_Street+ Cus_Address + Cus_Place) Address,Cus_Mobile,cus_webpassword from Customer_Master";
+                strselect = "select Cus_Code,Cus_Name,(Cus_Street+ Cus_Address + Cus_Place) Address,Cus_Mobile,cus_webpassword from Customer_Master";
 
-                str = ddlstatus.SelectedItem.Value == "0" ? str + " where Cus_ActiveMode=1" : ddlstatus.SelectedItem.Value == "2" ? str : str + " where Cus_ActiveMode=0";
+                strselect = ddlstatus.SelectedItem.Value == "0" ? strselect + " where Cus_ActiveMode=1" : ddlstatus.SelectedItem.Value == "2" ? strselect : strselect + " where Cus_ActiveMode=0";
 
-                str = str + " Order by Cus_Code";
+                strselect = strselect + " Order by Cus_Code";
             }
 
 
-            System.Data.DataTable dt = QueryExecuteObject.dataTable(str);
+            System.Data.DataTable dt = QueryExecuteObject.dataTable(strselect);
             gvcustomerreport.DataSource = dt;
             gvcustomerreport.DataBind();
 
