@@ -430,7 +430,7 @@ public class AutoCompleteService : System.Web.Services.WebService
                     {
                         stock = "<span style='color:red !important;'>" + stock + "</span>";
                     }
-                    string isStockPresent = WebCommon.WODonotAllowZeroStock.ToString() == "1" && MP.Stock > 0 ? " onclick='mpshow(" + serializedpl.ToString() + "," + qtyis + ",\"" + flag + "\"," + rowcount + ");'" : (WebCommon.WODonotAllowZeroStock.ToString() == "0" ? " onclick='mpshow(" + serializedpl.ToString() + "," + qtyis + ",\"" + flag + "\"," + rowcount + ");'" : "onclick=alertmsg('zerostock');");
+                    string isStockPresent = WebCommon.WODonotAllowZeroStock.ToString() == "1" && MP.Stock > 0 ? " onclick='mpshow(" + serializedpl + "," + qtyis + ",\"" + flag + "\"," + rowcount + ");'" : (WebCommon.WODonotAllowZeroStock.ToString() == "0" ? " onclick='mpshow(" + serializedpl + "," + qtyis + ",\"" + flag + "\"," + rowcount + ");'" : "onclick=alertmsg('zerostock');");
                     string expirymessage = ExpiryAlert(int.Parse(MP.Prod_Expiry_Age), MP.Product_Name);
                     isStockPresent = expirymessage.Length > 0 ? " onclick='Expiryalert(\"" + expirymessage + "\");'" : isStockPresent;
 
@@ -631,7 +631,7 @@ public class AutoCompleteService : System.Web.Services.WebService
                         stock = "<span style='color:red !important;'>" + stock + "</span>";
                     }
                     string flag = "SE";
-                    string isStockPresent = " onclick='mpshow(" + serializedpl1.ToString() + "," + MP.Quantity + ",\"" + flag + "\");'";
+                    string isStockPresent = " onclick='mpshow(" + serializedpl1 + "," + MP.Quantity + ",\"" + flag + "\");'";
 
                     sb.AppendLine("<tr>");
                     sb.AppendLine("<td style='" + padding + " color:#0d6efd !important;font-size:11pt !important;' colspan='5'>" + MP.Product_Name + "</td>");
