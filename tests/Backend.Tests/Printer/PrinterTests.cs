@@ -297,7 +297,7 @@ namespace Backend.Tests.Printer
         }
 
         /// <summary>
-        /// D29: the designer as PrjPrinter.exe starts it (no arguments): the Bill No box takes a number, the
+        /// The designer as PrjPrinter.exe starts it (no arguments): the Bill No box takes a number, the
         /// fields of an opened profile show their captions, and the side panel still scrolls to Save after
         /// it has been scrolled, hidden and shown again (New twice).
         /// </summary>
@@ -330,7 +330,7 @@ namespace Backend.Tests.Printer
         }
 
         /// <summary>
-        /// D29/D30: from the designer's start a bill number is previewed, then printed to the CUPS queue "PDF"
+        /// From the designer's start a bill number is previewed, then printed to the CUPS queue "PDF"
         /// (the preview leaves the print going to the printer), then exported as PDF and opened.
         /// </summary>
         [Fact]
@@ -362,7 +362,7 @@ namespace Backend.Tests.Printer
         }
 
         /// <summary>
-        /// D32: the QR / Barcode setting of a box in the designer saves the box's field and size, and the box
+        /// The QR / Barcode setting of a box in the designer saves the box's field and size, and the box
         /// takes the size of the sample QR code (Options QRSampleIRN, QRxdimension), which fits the page.
         /// </summary>
         [Fact]
@@ -431,7 +431,7 @@ namespace Backend.Tests.Printer
         }
 
         /// <summary>
-        /// D29: selecting one element after another in the designer's property panel (Cls_Property.ObjCurrent)
+        /// Selecting one element after another in the designer's property panel (Cls_Property.ObjCurrent)
         /// keeps the width of the element selected when its max length differs from the previous one's.
         /// </summary>
         [Fact]
@@ -451,7 +451,7 @@ namespace Backend.Tests.Printer
         }
 
         /// <summary>
-        /// D30: a bill printed with a laser profile (PrjPrinter.exe S SeqNo: BillPrinter.Print) on the CUPS
+        /// A bill printed with a laser profile (PrjPrinter.exe S SeqNo: BillPrinter.Print) on the CUPS
         /// queue "PDF" holds every column inside the page, the Amount column at 408 included.
         /// </summary>
         [Fact]

@@ -42,14 +42,14 @@ namespace Backend.Tests.Services
         }
 
         /// <summary>
-        /// The service started by the README's command (S3) where the machine has no display, as a service host: its
+        /// The service started by the README's command where the machine has no display, as a service host: its
         /// web-order sync builds WinForms controls (dataSync's log box), which need one, so the start gives it one.
         /// </summary>
         [Fact]
         public void ReadmeStartGivesTheServiceADisplay()
         {
             string command = File.ReadAllLines(Path.Combine(Backend.Tests.SqlServer.StandInServer.Root, "README.md"))
-                .Single(l => l.StartsWith("| DataSync service IxreVia (S3) |")).Split('`')[1];
+                .Single(l => l.StartsWith("| DataSync service IxreVia |")).Split('`')[1];
             // the program's folder (the command's -d:) with this install's settings, and a lock file of its own
             string program = Regex.Match(command, "-d:(\\S+)").Groups[1].Value.Replace("bin/Debug", Path.Combine("bin", Environment.GetEnvironmentVariable("BUILD_SLOT") ?? "", "Debug"));
             string folder = Path.Combine(install.InstallPath, "DataSyncService");

@@ -20,7 +20,7 @@ namespace Backend.Tests.Tally
         }
 
         /// <summary>
-        /// D27: a supplier's column mapping is saved on the import screen, and its CSV invoice is read, matched to
+        /// A supplier's column mapping is saved on the import screen, and its CSV invoice is read, matched to
         /// the products its lines were saved as before, and saved into the purchase import table.
         /// </summary>
         [Fact]
@@ -79,7 +79,7 @@ namespace Backend.Tests.Tally
         }
 
         /// <summary>
-        /// D28: a bank's statement mapping is saved, and its statement file comes back cleaned: the title row
+        /// A bank's statement mapping is saved, and its statement file comes back cleaned: the title row
         /// skipped, rows with no amount left out, cheque numbers without leading zeros, dates as dd/MM/yyyy.
         /// </summary>
         [Fact]
@@ -106,7 +106,7 @@ namespace Backend.Tests.Tally
         }
 
         /// <summary>
-        /// D28: a new sales-order import profile saved on the order mapping screen stores every column with its
+        /// A new sales-order import profile saved on the order mapping screen stores every column with its
         /// sheet column under the profile id the save hands back (its dynamic read of that id ran under Mono).
         /// </summary>
         [Fact]

@@ -17,7 +17,7 @@ namespace Backend.Tests.Tally
     public class TallyTests
     {
         /// <summary>
-        /// D25: the server typed on the mapping screen is tried against Tally and saved.
+        /// The server typed on the mapping screen is tried against Tally and saved.
         /// </summary>
         [Fact]
         public void TallyServerIsTestedAgainstTallyAndSaved()
@@ -42,7 +42,7 @@ namespace Backend.Tests.Tally
         }
 
         /// <summary>
-        /// D25: the screen reads the company open in Tally (through the Tally ODBC driver), a company's year is
+        /// The mapping screen reads the company open in Tally (through the Tally ODBC driver), a company's year is
         /// mapped to it by its row's button, and the mapping is shown again when the screen is opened anew.
         /// </summary>
         [Fact]
@@ -82,7 +82,7 @@ namespace Backend.Tests.Tally
         }
 
         /// <summary>
-        /// D26: the export screen takes its screen lock, finds Tally running and then stops where it reads its
+        /// The export screen takes its screen lock, finds Tally running and then stops where it reads its
         /// encrypted XML templates (TallyXml\*.vxml, not in the tree), with export left disabled.
         /// </summary>
         [Fact]
@@ -106,7 +106,7 @@ namespace Backend.Tests.Tally
         }
 
         /// <summary>
-        /// D26's group export (the screen's group load, then its export of groups): a parent group not yet in Tally is
+        /// The group export (the export screen's group load, then its export of groups): a parent group not yet in Tally is
         /// created once, not sent again before each of its child groups.
         /// </summary>
         [Fact]
@@ -161,7 +161,7 @@ namespace Backend.Tests.Tally
         }
 
         /// <summary>
-        /// D26 past the templates: the export screen's data calls in its order, each read as the screen reads it: the
+        /// Past the templates: the export screen's data calls in its order, each read as the screen reads it: the
         /// groups (a primary group its own parent, every parent listed), the ledgers (group, parent group, opening balance,
         /// party details), the month's vouchers with an abstract voucher type's rows replaced by its day totals, and a
         /// voucher's lines, detailed as the voucher view asks and abstract as the post asks.
