@@ -237,7 +237,7 @@ namespace SqlServerStandIn
                     return true;
                 case "sys.dm_os_sys_info":
                     Fill(ex, name, (new[] { "sqlserver_start_time datetime", "cpu_count int", "physical_memory_kb bigint", "ms_ticks bigint" },
-                        new List<object[]> { new object[] { srv.StartTime, (long)Environment.ProcessorCount, GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / 1024, (long)Environment.TickCount64 } }));
+                        new List<object[]> { new object[] { srv.StartTime, (long)Environment.ProcessorCount, GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / 1024, Environment.TickCount64 } }));
                     return true;
             }
             return false;

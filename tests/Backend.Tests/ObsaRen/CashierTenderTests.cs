@@ -40,7 +40,7 @@ namespace Backend.Tests.ObsaRen
             CookieContainer browser = new CookieContainer();
 
             // login.aspx: the cashiers of the company's counters, then the password check that opens the session
-            string[] cashier = ((JArray)JArray.Parse((string)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/GetCounterlist", "{\"cmpid\":1,\"moduleid\":1}", browser))["d"]))
+            string[] cashier = JArray.Parse((string)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/GetCounterlist", "{\"cmpid\":1,\"moduleid\":1}", browser))["d"])
                 .Single(u => (string)u["label"] == "Meena")["value"].ToString().Split('\u03c6');
             bool loggedIn = (bool)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/PasswordMatch", new JObject(new JProperty("encryptpassword", cashier[1]), new JProperty("password", "m33na"),
                 new JProperty("roleid", cashier[2]), new JProperty("companyid", "1"), new JProperty("userid", cashier[0]), new JProperty("username", "Meena")).ToString(), browser))["d"];
