@@ -68,7 +68,7 @@ namespace SqlServerStandIn
                         case 0x03: Request(() => Rpc(payload), true); break;
                         case 0x0E: Request(() => TransactionManager(payload)); break;
                         case 0x06: Out.Done(0xFD, TdsWriter.DoneAttn, 0, 0); break;
-                        default: Out.Message(true, 0, 1, 16, "Unsupported TDS message " + type, Server.Name, "", 0); Out.Done(0xFD, 2, 0, 0); break;
+                        default: Out.Message(true, 0, 1, 16, "Unsupported TDS message " + type, Server.Name, "", 0); Out.Done(0xFD, TdsWriter.DoneError, 0, 0); break;
                     }
                     _io.WriteMessage(0x04, Out.ToArray(), PacketSize);
                 }
