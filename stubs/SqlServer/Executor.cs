@@ -313,7 +313,6 @@ namespace SqlServerStandIn
         static string SqliteMessage(SqliteException e)
         {
             string m = e.Message;
-            int i = m.IndexOf("'", StringComparison.Ordinal);
             if (m.Contains("no such table: "))
             {
                 string t = m.Substring(m.IndexOf("no such table: ", StringComparison.Ordinal) + 15).TrimEnd('\'', '.');

@@ -156,7 +156,6 @@ namespace SqlServerStandIn
         static object PatIndex(object pat, object s)
         {
             if (N(pat) == null || N(s) == null) return DBNull.Value;
-            var rx = "^" + Regex.Escape(Str(pat)).Replace("%", ".*").Replace("_", ".").Replace(@"\[", "[");
             string p = Str(pat).Trim('%');
             var inner = new Regex(Regex.Escape(p).Replace("_", ".").Replace(@"\[", "[").Replace(@"\]", "]"), RegexOptions.IgnoreCase);
             var m = inner.Match(Str(s));
