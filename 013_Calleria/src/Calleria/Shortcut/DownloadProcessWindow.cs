@@ -55,10 +55,10 @@ namespace Calleria.Shortcut
 
         private void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            double num = double.Parse(e.BytesReceived.ToString());
-            double num2 = double.Parse(e.TotalBytesToReceive.ToString());
-            double num3 = (num2 > 0) ? ((num / num2) * 100.0) : 0.0;
-            this.progBarPlus1.Value = int.Parse(Math.Truncate(num3).ToString());
+            double bytesIn = double.Parse(e.BytesReceived.ToString());
+            double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
+            double percentage = (totalBytes > 0) ? ((bytesIn / totalBytes) * 100.0) : 0.0;
+            this.progBarPlus1.Value = int.Parse(Math.Truncate(percentage).ToString());
         }
 
         protected override void Dispose(bool disposing)
@@ -88,8 +88,7 @@ namespace Calleria.Shortcut
             this.progBarPlus1 = new ProgBar.ProgBarPlus();
             base.SuspendLayout();
             items.iColor = new Color[] { Color.Navy, Color.Blue };
-            float[] singleArray1 = new float[] { 0f, 1f };
-            items.iPoint = singleArray1;
+            items.iPoint = new float[] { 0f, 1f };
             this.progBarPlus1.BarColorBlend = items;
             this.progBarPlus1.BarColorSolid = Color.Green;
             this.progBarPlus1.BarColorSolidB = Color.White;

@@ -81,8 +81,7 @@ namespace Calleria.Shortcut
             but_NoIHaveFile.Enabled = false;
             but_Close.Enabled = false;
             double bytesIn, totalBytes, percentage;
-            long kk = e.BytesReceived;
-            bytesIn = double.Parse(kk.ToString());
+            bytesIn = double.Parse(e.BytesReceived.ToString());
             totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
             percentage = totalBytes > 0 ? bytesIn / totalBytes * 100 : 0;
             progBarPlus1.Value = int.Parse(Math.Truncate(percentage).ToString());
