@@ -544,9 +544,8 @@ namespace Calleria.Tally
             }
             catch (Exception ex)
             {
-                Exception ex1 = ex;
                 _log.WriteTallyExportLog(ex, "TallyStatusLog" + Environment.NewLine + "Responce Data " + Environment.NewLine + trl_responce_data + Environment.NewLine + "Responce Status : " + trl_responce_status.ToString() + Environment.NewLine + "Xml Data" + Environment.NewLine + trl_xml_data);
-                throw ex1;
+                throw ex;
             }
         }
     }
