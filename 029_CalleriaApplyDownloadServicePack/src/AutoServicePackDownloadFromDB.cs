@@ -107,7 +107,7 @@ namespace Calleria.ApplyDownloadServicePack
                     writeLog("Started Download " + (_hotSP ? "Hot" : "") + " Service Pack From Database", false);
                     int BufferSize = 100;
                     byte[] outByte = new byte[BufferSize];
-                    long InvalidData = 0;
+                    long bytesRead = 0;
                     long DataIndex = 0;
 
                     string zipFilePath = installPath + "\\" + "autopatch.zip";
@@ -241,17 +241,17 @@ namespace Calleria.ApplyDownloadServicePack
                         // Reset the starting byte for a new BLOB. 
                         DataIndex = 0;
 
-                        InvalidData = dataReader.GetBytes(colIndex, DataIndex, outByte, 0, BufferSize);
-                        while (InvalidData == BufferSize)
+                        bytesRead = dataReader.GetBytes(colIndex, DataIndex, outByte, 0, BufferSize);
+                        while (bytesRead == BufferSize)
                         {
                             bw.Write(outByte);
                             bw.Flush();
                             DataIndex += BufferSize;
 
-                            InvalidData = dataReader.GetBytes(colIndex, DataIndex, outByte, 0, BufferSize);
+                            bytesRead = dataReader.GetBytes(colIndex, DataIndex, outByte, 0, BufferSize);
                         }
 
-                        bw.Write(outByte, 0, (int)InvalidData);
+                        bw.Write(outByte, 0, (int)bytesRead);
                         bw.Flush();
 
                         bw.Close();
