@@ -25,8 +25,7 @@ namespace Calleria.ApplyDownloadServicePack
                 } 
                 if (strArgs[1].ToString().Equals("autosp"))
                 {
-                    int strArgsLength = strArgs.Length;
-                    if (strArgsLength.Equals(4 ))
+                    if (strArgs.Length.Equals(4))
                     {
                         Application.Run(new AutoServicePackDownloadFromDB(strArgs[2].ToString(), strArgs[3].ToString(), false));
                         return;
