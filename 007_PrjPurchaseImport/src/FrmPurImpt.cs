@@ -530,7 +530,7 @@ namespace PrjPurchaseImport
                 }
 
 
-                dt = (DataTable)objmain.getMapProdcuct(dtNew);
+                dt = objmain.getMapProdcuct(dtNew);
                 DgvExcelInv.DataSource = dt;
             }
             else
