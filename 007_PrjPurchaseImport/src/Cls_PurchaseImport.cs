@@ -288,17 +288,11 @@ namespace PrjPurchaseImport
         }
         public object GetColumnName()
         {
-            DataTable dtgrid;
-
-            dtgrid = new DatabaseUtil().ExecuteQuery("Select PIC_ColumnDesc + case when  PIC_mandatory=0 then '' else '*' end As ColumnName,'' As MapColumn from PurImt_Columns where PIC_ColumnFor='PUR' order by PIC_Columnorder", false);
-            return dtgrid;
+            return new DatabaseUtil().ExecuteQuery("Select PIC_ColumnDesc + case when  PIC_mandatory=0 then '' else '*' end As ColumnName,'' As MapColumn from PurImt_Columns where PIC_ColumnFor='PUR' order by PIC_Columnorder", false);
         }
         public object GetColumnName(int SupplierCode)
         {
-            DataTable dtgrid;
-
-            dtgrid = new DatabaseUtil().ExecuteQuery("Select C.PIC_ColumnDesc + case when  PIC_mandatory=0 then '' else '*' end As ColumnName,isnull(PIM_MapColumn,'') As PIM_MapColumn,isnull(PIM_SupplierCode,'') As PIM_SupplierCode,isnull(PIM_ItemMapOn,0) As PIM_ItemMapOn,PIM_FileMode,PIM_HeaderTag,PIM_ColumnName  From PurImt_Columns  As C left  join PurImt_Mapping AS M on C.PIC_ColumnDesc=M.PIM_ColumnName and PIM_SupplierCode='" + SupplierCode + "'  and  PIM_type='" + SqlText(Strtype) + "' where C.PIC_ColumnFor='PUR'  Order by PIC_Columnorder", false);
-            return dtgrid;
+            return new DatabaseUtil().ExecuteQuery("Select C.PIC_ColumnDesc + case when  PIC_mandatory=0 then '' else '*' end As ColumnName,isnull(PIM_MapColumn,'') As PIM_MapColumn,isnull(PIM_SupplierCode,'') As PIM_SupplierCode,isnull(PIM_ItemMapOn,0) As PIM_ItemMapOn,PIM_FileMode,PIM_HeaderTag,PIM_ColumnName  From PurImt_Columns  As C left  join PurImt_Mapping AS M on C.PIC_ColumnDesc=M.PIM_ColumnName and PIM_SupplierCode='" + SupplierCode + "'  and  PIM_type='" + SqlText(Strtype) + "' where C.PIC_ColumnFor='PUR'  Order by PIC_Columnorder", false);
         }
 
         public void DeleteImtpur(int intpurno)
@@ -340,8 +334,7 @@ namespace PrjPurchaseImport
         public DataTable getImportDtl()
         {
             // Type "B" is shown as Inward and "S" as Purchase. Other types are excluded.
-            DataTable dtgrid = new DatabaseUtil().ExecuteQuery("Select PI_PurNo As [Pur No],PI_InvNo As [Inv No],PI_InvDate As [Inv Date],Amount,case when PI_type='B' then 'Inward' else 'Purchase' end As Type  From VwPurImt Where PI_type in ('B','S') and   PI_SupplierCode='" + SupplierCode + "' ", false);
-            return dtgrid;
+            return new DatabaseUtil().ExecuteQuery("Select PI_PurNo As [Pur No],PI_InvNo As [Inv No],PI_InvDate As [Inv Date],Amount,case when PI_type='B' then 'Inward' else 'Purchase' end As Type  From VwPurImt Where PI_type in ('B','S') and   PI_SupplierCode='" + SupplierCode + "' ", false);
         }
         /// <summary>
         /// "S" reads the supplier's expiry format. Any other type reads the branch's. Any error

@@ -564,16 +564,14 @@ namespace PrjPurchaseImport
 
             // Mandatory columns get '*' added to their description. The left join still returns
             // every column when the ledger has no mapping, with MapColumn then empty.
-            DataTable objDsShippingTyp = new DatabaseUtil().ExecuteQuery("Select C.BIC_ColumnDesc + case when  BIC_mandatory=0 then '' else '*' end As ColumnName,isnull(BIM_MapColumn,'') As MapColumn,BIC_ColumnName,BIM_DateFormat,isnull(BIM_StartRow,0) BIM_StartRow From BRSImt_Columns  As C left  join BRSImt_Mapping AS M on C.BIC_ColumnName=M.[BIM_ColumnName]  and BIM_LedgerCode='" + LedgerCode + "'  Order by BIC_Columnorder");
-            return objDsShippingTyp;
+            return new DatabaseUtil().ExecuteQuery("Select C.BIC_ColumnDesc + case when  BIC_mandatory=0 then '' else '*' end As ColumnName,isnull(BIM_MapColumn,'') As MapColumn,BIC_ColumnName,BIM_DateFormat,isnull(BIM_StartRow,0) BIM_StartRow From BRSImt_Columns  As C left  join BRSImt_Mapping AS M on C.BIC_ColumnName=M.[BIM_ColumnName]  and BIM_LedgerCode='" + LedgerCode + "'  Order by BIC_Columnorder");
 
         }
 
         public DataTable GetColumnName()
         {
 
-            DataTable objDsShippingTyp = new DatabaseUtil().ExecuteQuery("Select BIC_ColumnDesc + case when  BIC_mandatory=0 then '' else '*' end As ColumnName,'' As MapColumn,BIC_ColumnName from BRSImt_Columns order by BIC_Columnorder");
-            return objDsShippingTyp;
+            return new DatabaseUtil().ExecuteQuery("Select BIC_ColumnDesc + case when  BIC_mandatory=0 then '' else '*' end As ColumnName,'' As MapColumn,BIC_ColumnName from BRSImt_Columns order by BIC_Columnorder");
         }
 
         public bool BankMapped(int ledgercode)
@@ -666,8 +664,7 @@ namespace PrjPurchaseImport
 
         public object GetColumnName(string Tranasation)
         {
-            DataTable Dt = new DatabaseUtil().ExecuteQuery("Select PIC_ColumnDesc + case when  PIC_mandatory=0 then '' else '*' end As ColumnName,'' As MapColumn,PIC_ColumnName,0 ProfileID,'' FileMode,PIC_MoreSetting from PurImt_Columns where PIC_ColumnFor='" + EscapeSql(Tranasation) + "' order by PIC_Columnorder");
-            return Dt;
+            return new DatabaseUtil().ExecuteQuery("Select PIC_ColumnDesc + case when  PIC_mandatory=0 then '' else '*' end As ColumnName,'' As MapColumn,PIC_ColumnName,0 ProfileID,'' FileMode,PIC_MoreSetting from PurImt_Columns where PIC_ColumnFor='" + EscapeSql(Tranasation) + "' order by PIC_Columnorder");
 
         }
 

@@ -304,9 +304,7 @@ namespace Calleria.Tally
         public static DataTable getCurrentCompanyTableData(string companyName, string tableNamue)
         {
 
-            DataTable dt = getData("select * from " + companyName + ".TallyUser." + tableNamue + "");
-
-            return dt;
+            return getData("select * from " + companyName + ".TallyUser." + tableNamue + "");
         }
         /// <summary>
         /// Tries the backtick-quoted column name first and falls back to the plain one. If neither
