@@ -258,8 +258,8 @@ namespace PrjPurchaseImport
             DataTable dtmap = new DatabaseUtil().ExecuteQuery("select * from PurImt_Mapping where PIM_SupplierCode=" + SupplierCode, false);
             if (dtmap.Rows.Count > 0)
             {
-                DialogResult strPeriodsts = MessageBox.Show("Do you want overwrite mapping details....?", "Sure", MessageBoxButtons.YesNo);
-                if (strPeriodsts == DialogResult.No)
+                DialogResult overwriteAnswer = MessageBox.Show("Do you want overwrite mapping details....?", "Sure", MessageBoxButtons.YesNo);
+                if (overwriteAnswer == DialogResult.No)
                 {
                     return false;
                 }
