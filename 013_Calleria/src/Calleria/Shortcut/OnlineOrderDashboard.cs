@@ -333,7 +333,7 @@ namespace Calleria.Shortcut
         public void setobjOnlineOrderDashboard(ref objOnlineOrderDashboard ooodb, ref objWebServerSettingDetail owssd)
         {
 
-            string str = "";
+            string logText = "";
             bool isInternetUp = true;
             int IISServerBGP = 0;
 
@@ -352,7 +352,7 @@ namespace Calleria.Shortcut
                 try
                 {
                     this.dtOODBJson = Convertion.nRowsJSONToDataTable(ooodb.OODBData);
-                    str = ((ooodb.ExceptionObj != null) ? ooodb.ExceptionObj.Message.ToString() : "");
+                    logText = ((ooodb.ExceptionObj != null) ? ooodb.ExceptionObj.Message.ToString() : "");
                     isInternetUp = ooodb.Internet;
                     IISServerBGP = ooodb.ServerIISBGPStopped;
                 }
@@ -361,7 +361,7 @@ namespace Calleria.Shortcut
                     this.dtOODBJson = null;
                     // The newline is added only when earlier text exists, so the log never starts
                     // with a blank line.
-                    str = str + ((str.Trim().Length > 0) ? Environment.NewLine : "") + ExceptionTrace.Trace(ex);
+                    logText = logText + ((logText.Trim().Length > 0) ? Environment.NewLine : "") + ExceptionTrace.Trace(ex);
                 }
             }
             else
@@ -383,13 +383,13 @@ namespace Calleria.Shortcut
                         }
                         else
                         {
-                            str += ((str.Trim().Length > 0) ? Environment.NewLine : "") + owssd.ExceptionMessage.Message;
+                            logText += ((logText.Trim().Length > 0) ? Environment.NewLine : "") + owssd.ExceptionMessage.Message;
                         }
                     }
                 }
                 catch (Exception ex)
                 {
-                    str = str + ((str.Trim().Length > 0) ? Environment.NewLine : "") + ExceptionTrace.Trace(ex);
+                    logText = logText + ((logText.Trim().Length > 0) ? Environment.NewLine : "") + ExceptionTrace.Trace(ex);
                 }
             }
             else
@@ -407,7 +407,7 @@ namespace Calleria.Shortcut
                 this.lbl_CalleriaWODB_Status.Text = "Calleria Weborder Database " + (this.objOOS.CalleriaWODBConnected ? "" : " Not ") + " Connected";
                 this.lbl_CalleriaWODB_Status.BackColor = this.objOOS.CalleriaWODBConnected ? Color.Green : Color.Red;
 
-                this.txt_Log.Text = str;
+                this.txt_Log.Text = logText;
 
                 // Controls are built on the first call. If building fails, the flag stays false
                 // and the next call tries again.
@@ -438,7 +438,7 @@ namespace Calleria.Shortcut
                         this.but_title.Image = this.imageList1.Images[3];
                         // Stays true only when no scriptid 1 or 4 row raised an alert this poll;
                         // then the tray shows image 1.
-                        bool flag = true;
+                        bool noAlert = true;
 
                         if (dtOODBJson != null)
                         {
@@ -473,18 +473,18 @@ namespace Calleria.Shortcut
 
                                             if (scriptid.Equals(4))
                                             {
-                                                flag = false;
+                                                noAlert = false;
                                                 SetTrayIcon(2);
                                             }
                                             else if (scriptid.Equals(1))
                                             {
-                                                flag = false;
+                                                noAlert = false;
                                                 SetTrayIcon(0);
                                             }
                                         }
                                         else if (!Previousdatacount.Equals(datacount) && scriptid.Equals(1))
                                         {
-                                            flag = false;
+                                            noAlert = false;
                                             SetTrayIcon(0);
                                         }
 
@@ -494,7 +494,7 @@ namespace Calleria.Shortcut
 
                             }
 
-                            if (flag)
+                            if (noAlert)
                             {
                                 SetTrayIcon(1);
                             }
