@@ -100,14 +100,14 @@ namespace Calleria.ArchiveDatabase
                     // oldest first.
                     for (int i = 0; i < e.Item.Index; i++)
                     {
-                        bool flag = true;
+                        bool canCheck = true;
                         if (!lstvFinancialYear.Items[i].Checked && lstvFinancialYear.Items[i].SubItems["Allow Archive"].Text.Equals("1") && !lstvFinancialYear.Items[i].SubItems["Already Archived"].Text.Equals("Yes"))
                         {
                             writeLog("Please select the  " + lstvFinancialYear.Items[i].SubItems["Financial Year"].Text + " financial year. After allowed for " + lstvFinancialYear.Items[e.Item.Index].SubItems["Financial Year"].Text + " financial year.");
-                            flag = false;
+                            canCheck = false;
                         }
 
-                        e.Item.Checked = flag;
+                        e.Item.Checked = canCheck;
                     }
                 }
                 else if (!e.Item.Checked)

@@ -1024,16 +1024,16 @@ namespace Calleria.QueryExecuter
         {
             if (!script.ToLower().StartsWith("select "))
             {
-                bool flag = true;
+                bool isNewScript = true;
                 for (int i = 0; i < MailBodyMessage.Count; i++)
                 {
                     if (MailBodyMessage[i].ToString().Contains(script))
                     {
-                        flag = false;
+                        isNewScript = false;
                         break;
                     }
                 }
-                if (flag)
+                if (isNewScript)
                 {
                     MailBodyMessage.Add(DateTime.Now + " : " + script);
                 }
