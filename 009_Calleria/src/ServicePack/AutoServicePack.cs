@@ -71,7 +71,7 @@ namespace Calleria.ServicePack
                     sqlcom.CommandType = CommandType.Text;
                     // ExecuteScalar reads only the first row. The table is truncated before each
                     // insert, so it holds at most one version.
-                    object oj = sqlcom.ExecuteScalar();
+                    object uploadedVersion = sqlcom.ExecuteScalar();
                     sqlcom.Dispose();
 
                     conn.Close();
@@ -81,9 +81,9 @@ namespace Calleria.ServicePack
 
                     // An empty table yields null and leaves asp at 0, so a patchVersion of 0 would
                     // be treated as already uploaded.
-                    if (oj != null)
+                    if (uploadedVersion != null)
                     {
-                        asp = Converted.convertStringToDecimal(oj.ToString());
+                        asp = Converted.convertStringToDecimal(uploadedVersion.ToString());
                     }
 
                     // decimal.Equals compares by value, so 5.10 and 5.1 count as the same version.

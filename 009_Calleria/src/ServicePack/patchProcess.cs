@@ -1771,9 +1771,9 @@ namespace Calleria.ServicePack
                 // Entry format "{pack-relative file pattern}{app-relative target}". Example:
                 // "{Bin\*.dll}{Bin\*.dll}" copies every matching dll from the pack's Bin folder
                 // into the application's Bin folder.
-                string[] xx = fileName.Split('}');
-                string servicePath = xx[0].Replace("{", "");
-                string oldAppPath = xx[1].Replace("{", "");
+                string[] parts = fileName.Split('}');
+                string servicePath = parts[0].Replace("{", "");
+                string oldAppPath = parts[1].Replace("{", "");
                 string filepath = _servicePackPath + "\\" + servicePath;
                 filepath = Path.GetDirectoryName(filepath);
                 if (Directory.Exists(filepath))
