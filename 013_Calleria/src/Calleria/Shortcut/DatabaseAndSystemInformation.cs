@@ -60,22 +60,22 @@ namespace Calleria.Shortcut
                 // Whichever way the check ends, exactly two rows are added. On an error response
                 // or an exception, the minimum shows a fixed "50 GB" and the error text takes the
                 // place of the popup message.
-                ObsaRen.objServerDiskFreeSpaceCheck oj = null;
+                ObsaRen.objServerDiskFreeSpaceCheck diskCheck = null;
                 try
                 {
-                    oj = new ObsaRen.ServerIISRequest().RequestServerDiskFreeSpaceCheck();
-                    if (!oj.Error)
+                    diskCheck = new ObsaRen.ServerIISRequest().RequestServerDiskFreeSpaceCheck();
+                    if (!diskCheck.Error)
                     {
-                        dgv_SystemInfo.Rows.Add(new object[] { oj.MinimumDiskFreeSpace + " GB" });
+                        dgv_SystemInfo.Rows.Add(new object[] { diskCheck.MinimumDiskFreeSpace + " GB" });
                         dgv_SystemInfo.Rows[dgv_SystemInfo.Rows.Count - 1].HeaderCell.Value = "Server Dalriria Installed Drive Free Space Minimum Size";
-                        dgv_SystemInfo.Rows.Add(new object[] { oj.PopupMessage });
+                        dgv_SystemInfo.Rows.Add(new object[] { diskCheck.PopupMessage });
                         dgv_SystemInfo.Rows[dgv_SystemInfo.Rows.Count - 1].HeaderCell.Value = "Request Server Disk Free Space Check Responce Message";
                     }
                     else
                     {
                         dgv_SystemInfo.Rows.Add(new object[] { "50 GB" });
                         dgv_SystemInfo.Rows[dgv_SystemInfo.Rows.Count - 1].HeaderCell.Value = "Server Dalriria Installed Drive Free Space Minimum Size";
-                        dgv_SystemInfo.Rows.Add(new object[] { oj.Message });
+                        dgv_SystemInfo.Rows.Add(new object[] { diskCheck.Message });
                         dgv_SystemInfo.Rows[dgv_SystemInfo.Rows.Count - 1].HeaderCell.Value = "Request Server Disk Free Space Check Responce Error Message";
                     }
                 }
