@@ -7,9 +7,9 @@ namespace Calleria.ServicePack{
 		///</summary>
 		public static void DeleteServiceStatusFile(string AppPath){
 			if(!Directory.Exists(AppPath + @"\ServicePackLog")){Directory.CreateDirectory(AppPath + @"\ServicePackLog");}
-			string useErrorReplication = AppPath + @"\ServicePackLog\ServicePack.suc";
+			string statusFilePath = AppPath + @"\ServicePackLog\ServicePack.suc";
 			try{
-				if(File.Exists(useErrorReplication)){File.Delete(useErrorReplication);}
+				if(File.Exists(statusFilePath)){File.Delete(statusFilePath);}
 			}
 			catch{}		
 		}
@@ -22,8 +22,8 @@ namespace Calleria.ServicePack{
 			// the handle so the file is not left open.
 			DeleteServiceStatusFile(AppPath);
 			if(!Directory.Exists(AppPath + @"\ServicePackLog")){Directory.CreateDirectory(AppPath + @"\ServicePackLog");}
-			string useErrorReplication = AppPath + @"\ServicePackLog\ServicePack.suc";
-			File.CreateText(useErrorReplication).Dispose();
+			string statusFilePath = AppPath + @"\ServicePackLog\ServicePack.suc";
+			File.CreateText(statusFilePath).Dispose();
 		}
 	}
 }
