@@ -593,7 +593,7 @@ namespace Calleria.StandbyServer
                     // Due time 0 and period 1000 ms: KillSPID.process starts at once and repeats
                     // every second until KillSPID.stopKillSPID is set, which happens on success
                     // and again in the finally block.
-                    timer = new System.Threading.Timer(new TimerCallback(KillSPID.process), null, 0, (Int32)(1000));
+                    timer = new System.Threading.Timer(new TimerCallback(KillSPID.process), null, 0, 1000);
                     _PatchConfigINI.StopStartServiceProcess(false);
                     // Blocks the UI thread for 50000 ms, 50 s, after
                     // StopStartServiceProcess(false) and before the database is dropped and
