@@ -1,7 +1,9 @@
 using System;
 using System.Data;
 using System.Linq;
+using System.Text;
 using System.Web;
+using System.Web.Security;
 
 /// <summary>
 /// Summary description for cookiesNameSetting
@@ -36,6 +38,30 @@ public static class cookiesNameSetting
         placedOrderStatusCookieName = cookieName + "_PlaceOrderSatus";
         userLockUnlockCookieName = cookieName + "_LockUnlock";
         custoInfoCookieName = cookieName + "_CustInfo";
+    }
+
+    /// <summary>
+    /// The session cookie's value, sealed with the site's machine key so that the client can neither read nor change it
+    /// </summary>
+    public static string ProtectSessionValue(string value)
+    {
+        return HttpServerUtility.UrlTokenEncode(MachineKey.Protect(Encoding.UTF8.GetBytes(value), SessionValue));
+    }
+
+    /// <summary>
+    /// The value that ProtectSessionValue sealed; null when the cookie was not written by this site or was changed
+    /// </summary>
+    public static string UnprotectSessionValue(string value)
+    {
+        try
+        {
+            byte[] data = MachineKey.Unprotect(HttpServerUtility.UrlTokenDecode(value), SessionValue);
+            return data == null ? null : Encoding.UTF8.GetString(data);
+        }
+        catch (Exception)
+        {
+            return null;
+        }
     }
 
 
