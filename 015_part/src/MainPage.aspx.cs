@@ -26,11 +26,15 @@ public partial class MainPage : System.Web.UI.Page
                   HttpCookie cookieUserId = Request.Cookies[cookiesNameSetting.SessionValue];
                   if (cookieUserId != null && cookieUserId.Value != "" && !string.IsNullOrEmpty(cookieUserId.Value) && cookieUserId.Value != "null")
                   {
-                      string[] cookieValSession = cookieUserId.Value.ToString().Split('~');
+                      string sessionValue = cookiesNameSetting.UnprotectSessionValue(cookieUserId.Value.ToString());
+                      if (sessionValue != null)
+                      {
+                          string[] cookieValSession = sessionValue.Split('~');
                 
-                      Session["UserID"] = cookieValSession[0];
-                      Session["uType"] = cookieValSession[1];
-                      Session["isactive"] = cookieValSession[2];                       
+                          Session["UserID"] = cookieValSession[0];
+                          Session["uType"] = cookieValSession[1];
+                          Session["isactive"] = cookieValSession[2];                       
+                      }
                 }
             }
 

@@ -122,7 +122,7 @@ public partial class login : System.Web.UI.Page
     {
         HttpCookie sessionValue = new HttpCookie(cookiesNameSetting.SessionValue);
         Session["logindatetime"] = DateTime.Now.ToString();
-        sessionValue.Value = Session["UserID"].ToString() + "~" + Session["uType"].ToString() + "~" + Session["isactive"].ToString() + "~" + Session["logindatetime"].ToString();
+        sessionValue.Value = cookiesNameSetting.ProtectSessionValue(Session["UserID"].ToString() + "~" + Session["uType"].ToString() + "~" + Session["isactive"].ToString() + "~" + Session["logindatetime"].ToString());
         sessionValue.Expires = DateTime.Now.AddDays(20);
         Response.Cookies.Add(sessionValue);
         Response.Redirect("MainPage.aspx", false);
