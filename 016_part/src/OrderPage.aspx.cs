@@ -39,10 +39,14 @@ public partial class OrderPage : System.Web.UI.Page, System.Web.SessionState.IRe
             authCookie = HttpContext.Current.Request.Cookies[cookiesNameSetting.SessionValue];
             if (authCookie != null && authCookie.Value != "" && !String.IsNullOrEmpty(authCookie.Value) && authCookie.Value != "null")
             {
-                string[] arrSessionKeys = authCookie.Value.ToString().Split('~');
-                Session["UserID"] = arrSessionKeys[0];
-                Session["uType"] = arrSessionKeys[1];
-                Session["isactive"] = arrSessionKeys[2];
+                string sessionValue = cookiesNameSetting.UnprotectSessionValue(authCookie.Value.ToString());
+                if (sessionValue != null)
+                {
+                    string[] arrSessionKeys = sessionValue.Split('~');
+                    Session["UserID"] = arrSessionKeys[0];
+                    Session["uType"] = arrSessionKeys[1];
+                    Session["isactive"] = arrSessionKeys[2];
+                }
             }
         }
         if (WebConfigINI.value(WebConfigINI.SectionName.MaintenanceMode, WebConfigINI.SettingName.MaintenanceStatus).Equals("1"))
