@@ -23,10 +23,14 @@ public partial class OrderPage : System.Web.UI.Page, System.Web.SessionState.IRe
             {
                 if (uSessionCokieValue.Value != "" && !string.IsNullOrEmpty(uSessionCokieValue.Value) && uSessionCokieValue.Value != "null")
                 {
-                    string[] uSessionValue = uSessionCokieValue.Value.ToString().Split('~');
-                    Session["UserID"] = uSessionValue[0];
-                    Session["uType"] = uSessionValue[1];
-                    Session["isactive"] = uSessionValue[2];
+                    string sessionValue = cookiesNameSetting.UnprotectSessionValue(uSessionCokieValue.Value.ToString());
+                    if (sessionValue != null)
+                    {
+                        string[] uSessionValue = sessionValue.Split('~');
+                        Session["UserID"] = uSessionValue[0];
+                        Session["uType"] = uSessionValue[1];
+                        Session["isactive"] = uSessionValue[2];
+                    }
                 }
             }
         }

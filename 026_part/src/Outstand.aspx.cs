@@ -31,10 +31,14 @@ public partial class Outstand : System.Web.UI.Page
 
             if (cookies != null && cookies.Value != "" && !String.IsNullOrEmpty(cookies.Value) && cookies.Value != "null")
             {
-                string[] dd = cookies.Value.ToString().Split('~');
-                Session["UserID"] = dd[0];
-                Session["uType"] = dd[1];
-                Session["isactive"] = dd[2];
+                string sessionValue = cookiesNameSetting.UnprotectSessionValue(cookies.Value.ToString());
+                if (sessionValue != null)
+                {
+                    string[] dd = sessionValue.Split('~');
+                    Session["UserID"] = dd[0];
+                    Session["uType"] = dd[1];
+                    Session["isactive"] = dd[2];
+                }
             }
         }
 
