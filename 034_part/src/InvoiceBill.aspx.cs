@@ -39,12 +39,15 @@ public partial class InvoiceBill : System.Web.UI.Page
             {
                 if (cookies.Value != "" && !string.IsNullOrEmpty(cookies.Value) && cookies.Value != "null")
                 {
-                    string cook = cookies.Value.ToString();
-                    string[] y = cook.Split('~');
+                    string cook = Helpers.cookiesNameSetting.UnprotectSessionValue(cookies.Value.ToString());
+                    if (cook != null)
+                    {
+                        string[] y = cook.Split('~');
 
-                    Session["UserID"] = y[0];
-                    Session["uType"] = y[1];
-                    Session["isactive"] = y[2];
+                        Session["UserID"] = y[0];
+                        Session["uType"] = y[1];
+                        Session["isactive"] = y[2];
+                    }
 
                 }
             }

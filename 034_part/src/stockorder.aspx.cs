@@ -33,13 +33,16 @@ public partial class Stockorder : System.Web.UI.Page
             {
                 if (uCookies.Value != "" && !string.IsNullOrEmpty(uCookies.Value) && uCookies.Value != "null")
                 {
-                    string CValue = uCookies.Value.ToString();
+                    string CValue = cookiesNameSetting.UnprotectSessionValue(uCookies.Value.ToString());
                     string[] uCookiesArray;
 
-                    uCookiesArray = CValue.Split('~');
-                    Session["UserID"] = uCookiesArray[0];
-                    Session["uType"] = uCookiesArray[1];
-                    Session["isactive"] = uCookiesArray[2];
+                    if (CValue != null)
+                    {
+                        uCookiesArray = CValue.Split('~');
+                        Session["UserID"] = uCookiesArray[0];
+                        Session["uType"] = uCookiesArray[1];
+                        Session["isactive"] = uCookiesArray[2];
+                    }
                 }
             }
         } 

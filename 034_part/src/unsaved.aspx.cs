@@ -24,14 +24,17 @@ public partial class unsaved : System.Web.UI.Page
             {
                 if ((!string.IsNullOrEmpty(myCookie.Value)) && (myCookie.Value != "") && (myCookie.Value != "null"))
                 {
-                    string strValue = myCookie.Value.ToString();
+                    string strValue = cookiesNameSetting.UnprotectSessionValue(myCookie.Value.ToString());
                     string[] pair;
 
 
-                    pair = strValue.Split('~');
-                    Session["UserID"] = pair[0];
-                    Session["uType"] = pair[1];
-                    Session["isactive"] = pair[2];
+                    if (strValue != null)
+                    {
+                        pair = strValue.Split('~');
+                        Session["UserID"] = pair[0];
+                        Session["uType"] = pair[1];
+                        Session["isactive"] = pair[2];
+                    }
 
                 }
             }
