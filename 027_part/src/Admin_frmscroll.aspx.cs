@@ -10,19 +10,19 @@ public partial class frmscroll : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["adminpaneluserid"] == null)
+        {
+            try
+            {
+                Response.Redirect("login.aspx");
+            }
+            catch(Exception ex)
+            {
+                Log.writeLog(ex);
+            }
+        }
         if (!IsPostBack)
         {
-            if (Session["adminpaneluserid"] == null)
-            {
-                try
-                {
-                    Response.Redirect("login.aspx");
-                }
-                catch(Exception ex)
-                {
-                    Log.writeLog(ex);
-                }
-            }
             Scrollinfo_Load();
         }
     }
