@@ -145,10 +145,10 @@ public partial class login : System.Web.UI.Page
             objCRMLogin.SystemIP = "";
             objCRMLogin.SystemName = "";
             objCRMLogin = WebCommon.crmLogin(ref objCRMLogin);
-            Session["adminpaneluserid"] = userids;
-            Session["logintype"] = "CRM";
             if (objCRMLogin.Error == false)
             {
+                Session["adminpaneluserid"] = userids;
+                Session["logintype"] = "CRM";
                 islogin = true;
             }
 

@@ -73,6 +73,18 @@ namespace Backend.Tests.WebOrder
         }
 
         [Fact]
+        public void Wrong_CRM_admin_password_opens_no_admin_panel()
+        {
+            Browser browser = site.NewBrowser();
+            browser.Get("login.aspx");
+            browser.Submit("login.aspx", new Dictionary<string, string> { { "hfheading", "CRM" }, { "txtadminpanelusername", "4711" }, { "txtadminpanelpassword", "wrong" }, { "btnadminlogin", "Login" } });
+
+            browser.Get("admindefault.aspx");
+
+            Assert.Equal("login.aspx", browser.Url);
+        }
+
+        [Fact]
         public void Wrong_password_gets_the_sites_message()
         {
             Browser browser = site.NewBrowser();
