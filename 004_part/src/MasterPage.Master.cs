@@ -17,10 +17,14 @@ public partial class MasterPage : System.Web.UI.MasterPage
             HttpCookie SessionCookie = Request.Cookies[cookiesNameSetting.SessionValue];
             if (SessionCookie != null && SessionCookie.Value != "" && !string.IsNullOrEmpty(SessionCookie.Value) && SessionCookie.Value != "null")
             {
-                string[] cookievalues = SessionCookie.Value.ToString().Split('~');
-                Session["UserID"] = cookievalues[0];
-                Session["uType"] = cookievalues[1];
-                Session["isactive"] = cookievalues[2];
+                string sessionValue = cookiesNameSetting.UnprotectSessionValue(SessionCookie.Value);
+                if (sessionValue != null)
+                {
+                    string[] cookievalues = sessionValue.Split('~');
+                    Session["UserID"] = cookievalues[0];
+                    Session["uType"] = cookievalues[1];
+                    Session["isactive"] = cookievalues[2];
+                }
             }
         }
         try

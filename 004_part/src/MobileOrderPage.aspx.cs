@@ -76,7 +76,7 @@ public partial class MobileOrderPage : System.Web.UI.Page
         HttpCookie aCookiesetting = new HttpCookie(cookiesNameSetting.SessionValue);
 
         Session["logindatetime"] = DateTime.Now.ToString();
-        aCookiesetting.Value = Session["UserID"].ToString() + "~" + Session["uType"].ToString() + "~" + Session["isactive"].ToString() + "~" + Session["accesscompanyid"].ToString() + "~" + Session["mcusname"].ToString() + "~" + Session["accessdenied"].ToString() + "~" + Session["accessdeniedmessage"].ToString();
+        aCookiesetting.Value = cookiesNameSetting.ProtectSessionValue(Session["UserID"].ToString() + "~" + Session["uType"].ToString() + "~" + Session["isactive"].ToString() + "~" + Session["accesscompanyid"].ToString() + "~" + Session["mcusname"].ToString() + "~" + Session["accessdenied"].ToString() + "~" + Session["accessdeniedmessage"].ToString());
 
         aCookiesetting.Expires = DateTime.Now.AddDays(20);
         Response.Cookies.Add(aCookiesetting);

@@ -493,7 +493,7 @@ public partial class login : System.Web.UI.Page
     {
         HttpCookie sesionDetails = new HttpCookie(cookiesNameSetting.SessionValue);
         Session["logindatetime"] = DateTime.Now.ToString();
-        sesionDetails.Value = Session["UserID"].ToString() + "~" + Session["uType"].ToString() + "~" + Session["isactive"].ToString() + "~" + Session["logindatetime"].ToString(); ;
+        sesionDetails.Value = cookiesNameSetting.ProtectSessionValue(Session["UserID"].ToString() + "~" + Session["uType"].ToString() + "~" + Session["isactive"].ToString() + "~" + Session["logindatetime"].ToString()); ;
         sesionDetails.Expires = DateTime.Now.AddDays(20);
         Response.Cookies.Add(sesionDetails);
         Response.Redirect("MainPage.aspx", false);

@@ -27,10 +27,14 @@ public partial class InvoiceBill : System.Web.UI.Page
             {
                 if (mycookies.Value != "" && mycookies.Value != string.Empty && !string.IsNullOrEmpty(mycookies.Value) && mycookies.Value != "null")
                 {
-                    string[] s = mycookies.Value.ToString().Split('~');
-                    Session["UserID"] = s[0];
-                    Session["uType"] = s[1];
-                    Session["isactive"] = s[2];
+                    string sessionValue = cookiesNameSetting.UnprotectSessionValue(mycookies.Value);
+                    if (sessionValue != null)
+                    {
+                        string[] s = sessionValue.Split('~');
+                        Session["UserID"] = s[0];
+                        Session["uType"] = s[1];
+                        Session["isactive"] = s[2];
+                    }
                 }
             }
         }

@@ -33,10 +33,14 @@ public partial class OrderPage : System.Web.UI.Page
             {
                 if (CookieUId.Value != "" && !string.IsNullOrEmpty(CookieUId.Value) && CookieUId.Value != "null")
                 {
-                    string[] arrVal = CookieUId.Value.ToString().Split('~');
-                    Session["UserID"] = arrVal[0];
-                    Session["uType"] = arrVal[1];
-                    Session["isactive"] = arrVal[2];
+                    string sessionValue = cookiesNameSetting.UnprotectSessionValue(CookieUId.Value);
+                    if (sessionValue != null)
+                    {
+                        string[] arrVal = sessionValue.Split('~');
+                        Session["UserID"] = arrVal[0];
+                        Session["uType"] = arrVal[1];
+                        Session["isactive"] = arrVal[2];
+                    }
                 }
             }
         }

@@ -29,10 +29,14 @@ public partial class Outstand : System.Web.UI.Page
             HttpCookie httpCookie = Request.Cookies[cookiesNameSetting.SessionValue];
             if (httpCookie != null && httpCookie.Value != "" && !string.IsNullOrEmpty(httpCookie.Value) && httpCookie.Value != "null")
             {
-                string[] hue = httpCookie.Value.ToString().Split('~');
-                Session["UserID"] = hue[0];
-                Session["uType"] = hue[1];
-                Session["isactive"] = hue[2];
+                string sessionValue = cookiesNameSetting.UnprotectSessionValue(httpCookie.Value);
+                if (sessionValue != null)
+                {
+                    string[] hue = sessionValue.Split('~');
+                    Session["UserID"] = hue[0];
+                    Session["uType"] = hue[1];
+                    Session["isactive"] = hue[2];
+                }
             }
         }
         if (!Page.IsPostBack)

@@ -65,10 +65,14 @@ public partial class Today : System.Web.UI.Page
             {
                 if (ckSession.Value != "" && !string.IsNullOrEmpty(ckSession.Value) && ckSession.Value != "null")
                 {
-                    var CookieSplit = ckSession.Value.ToString().Split('~');
-                    Session["UserID"] = CookieSplit[0];
-                    Session["uType"] = CookieSplit[1];
-                    Session["isactive"] = CookieSplit[2];
+                    string sessionValue = cookiesNameSetting.UnprotectSessionValue(ckSession.Value);
+                    if (sessionValue != null)
+                    {
+                        var CookieSplit = sessionValue.Split('~');
+                        Session["UserID"] = CookieSplit[0];
+                        Session["uType"] = CookieSplit[1];
+                        Session["isactive"] = CookieSplit[2];
+                    }
                 }
             }
         }

@@ -32,10 +32,14 @@ public partial class Stockorder : System.Web.UI.Page
             HttpCookie myCookie3 = Request.Cookies[cookiesNameSetting.SessionValue];
             if (myCookie3 != null && myCookie3.Value != "" && !String.IsNullOrEmpty(myCookie3.Value) && myCookie3.Value != "null")
             {
-                String[] dummy = myCookie3.Value.ToString().Split('~');
-                Session["UserID"] = dummy[0];
-                Session["uType"] = dummy[1];
-                Session["isactive"] = dummy[2];
+                String sessionValue = cookiesNameSetting.UnprotectSessionValue(myCookie3.Value);
+                if (sessionValue != null)
+                {
+                    String[] dummy = sessionValue.Split('~');
+                    Session["UserID"] = dummy[0];
+                    Session["uType"] = dummy[1];
+                    Session["isactive"] = dummy[2];
+                }
               
             }
         }

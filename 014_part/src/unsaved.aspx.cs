@@ -21,10 +21,14 @@ public partial class unsaved : System.Web.UI.Page
             HttpCookie cookie = Request.Cookies[cookiesNameSetting.SessionValue];
             if (cookie != null && cookie.Value != "" && !string.IsNullOrEmpty(cookie.Value) && cookie.Value.ToString() != "null")
             {
-                string[] sessionValues = cookie.Value.ToString().Split('~');
-                Session["UserID"] = sessionValues[0];
-                Session["uType"] = sessionValues[1];
-                Session["isactive"] = sessionValues[2];
+                string sessionValue = cookiesNameSetting.UnprotectSessionValue(cookie.Value);
+                if (sessionValue != null)
+                {
+                    string[] sessionValues = sessionValue.Split('~');
+                    Session["UserID"] = sessionValues[0];
+                    Session["uType"] = sessionValues[1];
+                    Session["isactive"] = sessionValues[2];
+                }
 
             }
         }

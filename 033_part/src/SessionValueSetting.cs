@@ -23,14 +23,18 @@ public static class SessionValueSetting
         {
             if (cookies.Value != "" && !string.IsNullOrEmpty(cookies.Value) && cookies.Value != "null")
             {
-                var userDetail = cookies.Value.ToString().Split('~');
-                objuserid = userDetail[0].ToString();
-                objutype = userDetail[1];
-                accesscompanyid = userDetail[3];
-                cuscode = userDetail[0].ToString();
-                cusname = userDetail[4];
-                accessdenied = userDetail[5];
-                accessdeniedmessage = userDetail[6];
+                string sessionValue = cookiesNameSetting.UnprotectSessionValue(cookies.Value);
+                if (sessionValue != null)
+                {
+                    var userDetail = sessionValue.Split('~');
+                    objuserid = userDetail[0].ToString();
+                    objutype = userDetail[1];
+                    accesscompanyid = userDetail[3];
+                    cuscode = userDetail[0].ToString();
+                    cusname = userDetail[4];
+                    accessdenied = userDetail[5];
+                    accessdeniedmessage = userDetail[6];
+                }
             }
         }
         else

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -70,6 +72,40 @@ namespace Backend.Tests.WebOrder
             Assert.Equal("City Medicals(101)", browser.Text("lblrepname"));
             Assert.Contains("id=\"orderpage\"", browser.Page);
             Assert.DoesNotContain("id=\"orderreport\"", browser.Page);
+        }
+
+        [Fact]
+        public void Forged_session_cookie_logs_no_one_in()
+        {
+            // the home page shows the outstanding of whoever the session holds (1200.00 for customer 101)
+            List<string> trusting = new List<string>();
+            foreach (string page in new[] { "MainPage.aspx", "OrderPage.aspx", "Outstand.aspx?tag=outstanding", "unsaved.aspx", "Stockorder.aspx", "InvoiceBill.aspx",
+                "frmusersettings.aspx" })
+            {
+                Browser browser = site.NewBrowser();
+                browser.Cookies.Add(new Cookie("SessionValue", "101~C~1", "/", "127.0.0.1"));
+                browser.Get(page);
+                browser.Get("Homepage.aspx");
+                if (browser.Text("lbloutstand") == "1200.00")
+                {
+                    trusting.Add(page);
+                }
+            }
+
+            Assert.True(trusting.Count == 0, string.Join(", ", trusting));
+        }
+
+        [Fact]
+        public void Login_cookie_restores_the_session_after_the_session_ends()
+        {
+            Browser browser = site.NewBrowser();
+            browser.LogIn("0", "cust1", "custpass");
+            Browser later = site.NewBrowser();
+            later.Cookies.Add(browser.Cookies.GetCookies(new Uri("http://127.0.0.1:" + site.Port + "/"))["SessionValue"]);
+
+            later.Get("Outstand.aspx?tag=outstanding");
+
+            Assert.Contains(">B/1<", later.Page);
         }
 
         [Fact]
