@@ -22,17 +22,10 @@ public partial class MobileOrderPage : System.Web.UI.Page
             try
             {
                 //setting for order page starts
-                string utype = Request.QueryString["utype"];
-                string cmpid = Request.QueryString["cmpid"];
-                string userid = Request.QueryString["code"];
                 string username = Request.QueryString["name"];
                 string accessdenied = Request.QueryString["acd"];
                 string accessdeniedmessage = Request.QueryString["acdmsg"];
 
-                Session["UserID"] = userid;
-                Session["uType"] = utype.ToUpper();
-                Session["isactive"] = "1";
-                Session["accesscompanyid"] = cmpid;
                 Session["mcusname"] = username.ToString();
                 Session["accessdenied"] = accessdenied;
                 Session["accessdeniedmessage"] = accessdeniedmessage;
@@ -76,7 +69,7 @@ public partial class MobileOrderPage : System.Web.UI.Page
         HttpCookie aCookiesetting = new HttpCookie(cookiesNameSetting.SessionValue);
 
         Session["logindatetime"] = DateTime.Now.ToString();
-        aCookiesetting.Value = Session["UserID"].ToString() + "~" + Session["uType"].ToString() + "~" + Session["isactive"].ToString() + "~" + Session["accesscompanyid"].ToString() + "~" + Session["mcusname"].ToString() + "~" + Session["accessdenied"].ToString() + "~" + Session["accessdeniedmessage"].ToString();
+        aCookiesetting.Value = cookiesNameSetting.ProtectSessionValue(Session["UserID"].ToString() + "~" + Session["uType"].ToString() + "~" + Session["isactive"].ToString() + "~" + Session["accesscompanyid"].ToString() + "~" + Session["mcusname"].ToString() + "~" + Session["accessdenied"].ToString() + "~" + Session["accessdeniedmessage"].ToString());
 
         aCookiesetting.Expires = DateTime.Now.AddDays(20);
         Response.Cookies.Add(aCookiesetting);
