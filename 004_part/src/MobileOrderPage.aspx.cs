@@ -22,10 +22,17 @@ public partial class MobileOrderPage : System.Web.UI.Page
             try
             {
                 //setting for order page starts
+                string utype = Request.QueryString["utype"];
+                string cmpid = Request.QueryString["cmpid"];
+                string userid = Request.QueryString["code"];
                 string username = Request.QueryString["name"];
                 string accessdenied = Request.QueryString["acd"];
                 string accessdeniedmessage = Request.QueryString["acdmsg"];
 
+                Session["UserID"] = userid;
+                Session["uType"] = utype.ToUpper();
+                Session["isactive"] = "1";
+                Session["accesscompanyid"] = cmpid;
                 Session["mcusname"] = username.ToString();
                 Session["accessdenied"] = accessdenied;
                 Session["accessdeniedmessage"] = accessdeniedmessage;

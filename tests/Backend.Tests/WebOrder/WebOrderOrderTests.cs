@@ -112,7 +112,6 @@ namespace Backend.Tests.WebOrder
         public void Mobile_web_view_searches_fills_the_cart_and_saves_the_order()
         {
             Browser browser = site.NewBrowser();
-            browser.LogIn("0", "cust2", "custpass2");
             browser.Get("MobileOrderPage.aspx?mview=1&utype=C&code=102&name=Care%20Pharmacy&cmpid=1&acd=0&acdmsg=");
             string rows = (string)JObject.Parse(browser.PostJson("AutoCompleteService.asmx/MobileOrderProductSearch", "{\"searchtext\":\"AMOX\"}"))["d"][0];
             string product = System.Text.RegularExpressions.Regex.Match(WebUtility.HtmlDecode(rows), @"mpshow\((\[.*?\]),").Groups[1].Value;

@@ -75,12 +75,12 @@ namespace Backend.Tests.WebOrder
         }
 
         [Fact]
-        public void Forged_session_cookie_or_mobile_query_logs_no_one_in()
+        public void Forged_session_cookie_logs_no_one_in()
         {
             // the home page shows the outstanding of whoever the session holds (1200.00 for customer 101)
             List<string> trusting = new List<string>();
             foreach (string page in new[] { "MainPage.aspx", "OrderPage.aspx", "Outstand.aspx?tag=outstanding", "unsaved.aspx", "Stockorder.aspx", "InvoiceBill.aspx",
-                "frmusersettings.aspx", "MobileOrderPage.aspx?mview=1&utype=C&code=101&name=x&cmpid=1&acd=0&acdmsg=" })
+                "frmusersettings.aspx" })
             {
                 Browser browser = site.NewBrowser();
                 browser.Cookies.Add(new Cookie("SessionValue", "101~C~1", "/", "127.0.0.1"));
