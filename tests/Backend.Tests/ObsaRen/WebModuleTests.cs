@@ -289,6 +289,34 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Lookup_list_runs_only_the_query_replace_the_site_wrote_for_the_field()
+        {
+            site.Execute("insert into lov_hdr (lh_id, lh_title, lh_query, lh_orderby) values ('pickcustomer', 'Customers', 'cust_id, cust_name from (select 1 as cust_id, ''Mani'' as cust_name union all select 2, ''Kala'') c where cust_id = <<pick>> <<defaultcondition>>', 'cust_name')");
+            site.Execute("insert into lov_dtl (ld_id, ld_column_name, ld_column_caption, ld_column_order, ld_isvisible) values ('pickcustomer', 'cust_name', 'Name', 1, 1)");
+            Func<string, JArray> lov = queryreplace => (JArray)D(site.Post("LOVCommonService.asmx/BindLov", new JObject(new JProperty("headerdata", Header(new { lhid = "pickcustomer", searchparam = "",
+                paramfiltercolumn = "", multicheckbox = "false", headervisible = "0", filtervalue = "cust_name~cust_id", queryreplace = queryreplace, cmpid = "" }))).ToString()));
+
+            // the field's text as the page got it (data-lovqueryreplace), and the same text sent by hand
+            JArray written = lov(InSite("QueryReplaceProbe", "Calleria.Sales.clsLOVCommon.ProtectQueryReplace(arg)", "<<pick>>\u03c6select 2"));
+            JArray sent = lov("<<pick>>\u03c6select 2");
+
+            Assert.Contains("kala", (string)Assert.Single(written)["lovbody"]);
+            Assert.Empty(sent);
+        }
+
+        /// <summary>
+        /// Site code that no page of the site calls, run inside the site by a handler put in its folder: returns the
+        /// string expression (of the posted text, arg).
+        /// </summary>
+        private string InSite(string name, string expression, string arg)
+        {
+            File.WriteAllText(Path.Combine(site.SitePath, name + ".ashx"), "<%@ WebHandler Language=\"C#\" Class=\"" + name + "\" %>\npublic class " + name + " : System.Web.IHttpHandler {\n"
+                + "  public bool IsReusable { get { return false; } }\n  public void ProcessRequest(System.Web.HttpContext context) {\n"
+                + "    string arg = new System.IO.StreamReader(context.Request.InputStream).ReadToEnd();\n    context.Response.Write(" + expression + ");\n  }\n}\n");
+            return site.Post(name + ".ashx", arg);
+        }
+
+        [Fact]
         public void Product_download_asks_the_crm_and_saves_the_products_kept_from_it()
         {
             site.Execute("if not exists (select 1 from registration_master) insert into registration_master (rm_dateformat) values ('dd/MM/yyyy')");

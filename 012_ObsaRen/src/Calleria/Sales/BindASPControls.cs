@@ -35,7 +35,7 @@ namespace Calleria.Sales
 
                     if (wmfd_lov_name != "" && wmfd_get_value_wmfd_id == "0")
                     {
-                        HTMLControl = "<input type='text' class='form-control  border-0 p-0 textboxheight txtfocus border0 lov " + mandatory + "' id='" + wmfd_id + "' data-lov='" + wmfd_lov_name + "' data-columnname='" + wmfd_utytable_column_name + "' data-multi='" + wmfd_lov_checkbox + "' data-lovfilter='" + wmfd_lov_display_value_member + "' data-lovqueryreplace='" + wmfd_lov_filter + "' maxlength='" + wmfd_length + "' autocomplete='off' />";
+                        HTMLControl = "<input type='text' class='form-control  border-0 p-0 textboxheight txtfocus border0 lov " + mandatory + "' id='" + wmfd_id + "' data-lov='" + wmfd_lov_name + "' data-columnname='" + wmfd_utytable_column_name + "' data-multi='" + wmfd_lov_checkbox + "' data-lovfilter='" + wmfd_lov_display_value_member + "' data-lovqueryreplace='" + clsLOVCommon.ProtectQueryReplace(wmfd_lov_filter) + "' maxlength='" + wmfd_length + "' autocomplete='off' />";
                     }
                     else if (wmfd_lov_name != "" && wmfd_get_value_wmfd_id != "0")
                     {

@@ -53,6 +53,23 @@ namespace Calleria.Sales
     
     public class clsLOVCommon
     {       
+        /// <summary>
+        /// A field's query-replace text (wmfd_lov_filter) as its control carries it to the page: sealed with the site's
+        /// machine key, so that GetLov runs only the text this site wrote
+        /// </summary>
+        public static string ProtectQueryReplace(string value)
+        {
+            return value == "" ? "" : System.Web.HttpServerUtility.UrlTokenEncode(System.Web.Security.MachineKey.Protect(Encoding.UTF8.GetBytes(value), "lovqueryreplace"));
+        }
+
+        /// <summary>
+        /// The text that ProtectQueryReplace sealed; throws when the page sends one the site did not write
+        /// </summary>
+        public static string UnprotectQueryReplace(string value)
+        {
+            return Encoding.UTF8.GetString(System.Web.Security.MachineKey.Unprotect(System.Web.HttpServerUtility.UrlTokenDecode(value), "lovqueryreplace"));
+        }
+
 
         public static List<LovReturnValues> GetLov(LovParameters lovParameters)
         {
@@ -106,7 +123,7 @@ namespace Calleria.Sales
                     }
                     if (lovParameters.lovqueryreplace != "")
                     {
-                        string[] strnewquery = lovParameters.lovqueryreplace.Split('~');
+                        string[] strnewquery = UnprotectQueryReplace(lovParameters.lovqueryreplace).Split('~');
                         foreach (var item in strnewquery)
                         {
                             string[] newquery = item.Split('φ');
