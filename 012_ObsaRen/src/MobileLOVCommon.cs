@@ -28,7 +28,7 @@ using Newtonsoft.Json.Linq;
 
                 if (filtertext.Length > 0)
                 {
-                    condition += filllov.Replace("filter@", "'" + filtertext.Replace("'", "''") + "%'");
+                    condition += filllov.Replace("filter@", "@filtertext");
                 }
                 var clms = columns == "" ? null : columns.Split(',').ToList();
                 if (lovid == "") return "";
@@ -39,14 +39,14 @@ using Newtonsoft.Json.Linq;
                 if (ds.Tables.Count > 0)
                 {
                     string sqlbind = "select " + (Int32.Parse(top) > 0 ? "top " + top : "") + " " + ds.Tables[0].Rows[0]["Query"].ToString().Trim()
-                        .Replace("<<COMPANYCODE>>", companyid)
+                        .Replace("<<COMPANYCODE>>", "@companyid")
                         .Replace("<<defaultcondition>>", condition)
-                        .Replace("<<PRODUCTCODE>>", productid)
-                        .Replace("<<companyid>>", companyid);
-                    string sqlorder = " order by " + ds.Tables[0].Rows[0]["Orderby"].ToString().Trim().Replace("<<companyid>>", companyid);
+                        .Replace("<<PRODUCTCODE>>", "@productcode")
+                        .Replace("<<companyid>>", "@companyid");
+                    string sqlorder = " order by " + ds.Tables[0].Rows[0]["Orderby"].ToString().Trim().Replace("<<companyid>>", "@companyid");
                     string groupby = ds.Tables[0].Rows[0]["GroupByClm"].ToString();
                     string query = sqlbind + groupby + sqlorder;
-                    DataTable dttable = QueryExecuteObject.dataTable(query);
+                    DataTable dttable = QueryExecuteObject.dataTable(query, new SqlParameter("@companyid", companyid), new SqlParameter("@productcode", productid), new SqlParameter("@filtertext", filtertext + "%"));
                     jsonresult = webcommon.DataTableToJson(dttable, clms);
                 }
             }

@@ -357,11 +357,11 @@ public static class QueryExecuteObject
         }
         return ds;
     }
-    public static DataTable dataTable(string query) {
+    public static DataTable dataTable(string query, params SqlParameter[] parameters) {
         SqlConnectionStringBuilder scsb = new WebConfigINI.DatabaseConnetionProperties().sqlConnectionStringBuilder;
-        return dataTable(query, scsb);
+        return dataTable(query, scsb, parameters);
     }
-    public static DataTable dataTable(string query, SqlConnectionStringBuilder scsb) {
+    public static DataTable dataTable(string query, SqlConnectionStringBuilder scsb, params SqlParameter[] parameters) {
         DataTable dt = new DataTable();
         SqlConnection myconnection = null;
         SqlCommand mycommand = null;
@@ -373,6 +373,7 @@ public static class QueryExecuteObject
             mycommand.CommandText = query;
             mycommand.CommandTimeout = 120000;
             mycommand.CommandType = CommandType.Text;
+            mycommand.Parameters.AddRange(parameters);
             dt.Load(mycommand.ExecuteReader());
         }
         catch (Exception ex) {

@@ -304,6 +304,21 @@ namespace Backend.Tests.ObsaRen
             Assert.Empty(sent);
         }
 
+        [Fact]
+        public void Mobile_lookup_list_takes_the_company_and_the_typed_text_as_values()
+        {
+            site.Execute("insert into lov_hdr (lh_id, lh_query, lh_orderby) values ('mobilemfr', 'mfr_code, mfr_name from mfr_master where mfr_companyid in (0, <<COMPANYCODE>>) <<defaultcondition>>', 'mfr_name')");
+            site.Execute("insert into mfr_master (mfr_code, mfr_name, mfr_companyid) values (97, 'Lupin', 11)");
+            site.Execute("insert into mfr_master (mfr_code, mfr_name, mfr_companyid) values (98, 'O''Neil', 11)");
+            site.Execute("insert into mfr_master (mfr_code, mfr_name, mfr_companyid) values (99, 'Mankind', 12)");
+            Func<string, string, string> lov = (companyid, filtertext) => InSite("MobileLovProbe", "MobileLOVCommon.ExecuteLovQuery(arg)", Header(new { lovid = "mobilemfr", companyid = companyid,
+                defaultcondition = "", columns = "mfr_name", top = "0", filtertext = filtertext, searchbycolumns = " and mfr_name like filter@", @params = "" }));
+
+            Assert.Equal("[{\"mfr_name\":\"Lupin\"}]", lov("11", "Lu"));
+            Assert.Equal("[{\"mfr_name\":\"O'Neil\"}]", lov("11", "O'N"));
+            Assert.DoesNotContain("Mankind", lov("11, 12", ""));
+        }
+
         /// <summary>
         /// Site code that no page of the site calls, run inside the site by a handler put in its folder: returns the
         /// string expression (of the posted text, arg).
