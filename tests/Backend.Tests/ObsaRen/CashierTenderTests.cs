@@ -42,13 +42,18 @@ namespace Backend.Tests.ObsaRen
             // login.aspx: the cashiers of the company's counters, then the password check that opens the session
             string[] cashier = JArray.Parse((string)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/GetCounterlist", "{\"cmpid\":1,\"moduleid\":1}", browser))["d"])
                 .Single(u => (string)u["label"] == "Meena")["value"].ToString().Split('\u03c6');
-            bool loggedIn = (bool)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/PasswordMatch", new JObject(new JProperty("encryptpassword", cashier[1]), new JProperty("password", "m33na"),
-                new JProperty("roleid", cashier[2]), new JProperty("companyid", "1"), new JProperty("userid", cashier[0]), new JProperty("username", "Meena")).ToString(), browser))["d"];
+            // the list carries no password: the site checks the typed one against the user's own
+            Func<string, bool> login = password => (bool)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/PasswordMatch", new JObject(new JProperty("password", password),
+                new JProperty("roleid", cashier[1]), new JProperty("companyid", "1"), new JProperty("userid", cashier[0]), new JProperty("username", "Meena")).ToString(), browser))["d"];
+            bool wrongPassword = login("meena");
+            bool loggedIn = login("m33na");
             // CashierPage.aspx: its controls, tender types and bills
             JArray controls = JArray.Parse((string)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/BindTenderDetails", "{}", browser))["d"]);
             JArray upi = (JArray)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/GetUPIList", "{}", browser))["d"];
             string bills = (string)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/GetUserBillList", "{\"userid\":" + cashier[0] + "}", browser))["d"];
 
+            Assert.Equal(new[] { "41", "3" }, cashier);
+            Assert.False(wrongPassword);
             Assert.True(loggedIn);
             Assert.False((bool)Assert.Single(controls)["SCS_Show"]);
             Assert.Equal(new[] { "GPay", "Paytm" }, upi.Select(t => (string)t["TNH_Caption"]));

@@ -181,7 +181,7 @@ namespace Backend.Tests.ObsaRen
             // login.aspx: the company's stock takers, their password
             string[] user = JArray.Parse((string)D(site.Post("CashierModule/CashierModule.asmx/GetCounterlist", "{\"cmpid\":1,\"moduleid\":2}")))
                 .Single(u => (string)u["label"] == "Latha")["value"].ToString().Split('\u03c6');
-            bool loggedIn = (bool)D(site.Post("CashierModule/CashierModule.asmx/CommonPasswordMatch", new JObject(new JProperty("encryptpassword", user[1]), new JProperty("password", "l4tha")).ToString()));
+            bool loggedIn = (bool)D(site.Post("CashierModule/CashierModule.asmx/CommonPasswordMatch", new JObject(new JProperty("userid", user[0]), new JProperty("username", "Latha"), new JProperty("password", "l4tha")).ToString()));
             // Newstocktaking.aspx
             JArray mfrs = (JArray)D(site.Post(st + "GetFilterRecords", Args(new { cmpid = "1", type = "mfr" })));
             JToken product = Assert.Single((JArray)D(site.Post(st + "GetProductList", Args(new { searchtext = "Zinc", companyid = "1", mfrid = "81", rackid = "", pcatid = "" }))));

@@ -82,7 +82,7 @@ namespace ObsaRen.CashierModule
                 foreach (DataRow dr in dt.Rows)
                 {
                     Counteruserlist objtenderbill = new Counteruserlist();
-                    objtenderbill.value = dr["um_id"].ToString() + "φ" + dr["um_password"].ToString() + "φ" + dr["um_roleid"].ToString();
+                    objtenderbill.value = dr["um_id"].ToString() + "φ" + dr["um_roleid"].ToString();
                     objtenderbill.label = dr["um_name"].ToString();
                     lsttenderoption.Add(objtenderbill);
                 }
@@ -114,26 +114,27 @@ namespace ObsaRen.CashierModule
         }
 
         [WebMethod]
-        public bool CommonPasswordMatch(string encryptpassword, string password)
+        public bool CommonPasswordMatch(string userid, string username, string password)
         {  
             bool rows = false;
             try
             {
-                rows = cls.PasswordMatch(encryptpassword, password);  
+                DataTable dt = cls.GetLoginUser(username);
+                rows = dt.Rows.Count > 0 && dt.Rows[0]["um_id"].ToString().Equals(userid) && cls.PasswordMatch(dt.Rows[0]["um_password"].ToString(), password);  
             }
             catch (Exception ex) { new Log().WriteErrorLog(Log.LogFileName.TenderModule, ex.Message); }
             return rows;
         }
 
         [WebMethod(EnableSession = true)]
-        public bool PasswordMatch(string encryptpassword, string password, string roleid,string companyid,string userid,string username)
+        public bool PasswordMatch(string password, string roleid,string companyid,string userid,string username)
         {
             bool rows = false;
             try
             {
                 new Log().WriteErrorLog(Log.LogFileName.TenderModule, DateTime.Now.ToString());
 
-                rows = CommonPasswordMatch(encryptpassword, password);
+                rows = CommonPasswordMatch(userid, username, password);
                 
                 new Log().WriteErrorLog(Log.LogFileName.TenderModule, DateTime.Now.ToString());
 

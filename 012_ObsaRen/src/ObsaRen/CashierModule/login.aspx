@@ -33,7 +33,7 @@
             var u = users[parseInt(value('user'))];
             if (!u) return;
             var v = u.value.split('\u03c6');
-            callService('CashierModule.asmx/PasswordMatch', { encryptpassword: v[1], password: value('password'), roleid: v[2], companyid: value('company'), userid: v[0], username: u.label }, function (ok) {
+            callService('CashierModule.asmx/PasswordMatch', { password: value('password'), roleid: v[1], companyid: value('company'), userid: v[0], username: u.label }, function (ok) {
                 if (ok) { sessionStorage.setItem('userid', v[0]); location.href = 'CashierPage.aspx'; } else { alert('Invalid password'); }
             });
         }

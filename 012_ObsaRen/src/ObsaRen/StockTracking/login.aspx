@@ -28,7 +28,7 @@
             var u = users[parseInt(value('user'))];
             if (!u) return;
             var v = u.value.split('\u03c6');
-            callService(cm + 'CommonPasswordMatch', { encryptpassword: v[1], password: value('password') }, function (ok) {
+            callService(cm + 'CommonPasswordMatch', { userid: v[0], username: u.label, password: value('password') }, function (ok) {
                 if (!ok) { alert('Invalid password'); return; }
                 sessionStorage.setItem('userid', v[0]);
                 sessionStorage.setItem('companyid', value('company'));
