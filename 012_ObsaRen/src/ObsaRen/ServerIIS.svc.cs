@@ -391,7 +391,9 @@ namespace ObsaRen
 
         public List<objApplicationCounterLoginUsers> ApplicationCounterLoginUsers(objApplicationCounterLoginUsers oaclu)
         {
-            return tableToList<objApplicationCounterLoginUsers>(new ASPCommon().GetCounterUserList(oaclu.companyid, oaclu.tag));
+            List<objApplicationCounterLoginUsers> users = tableToList<objApplicationCounterLoginUsers>(new ASPCommon().GetCounterUserList(oaclu.companyid, oaclu.tag));
+            users.ForEach(u => u.um_password = "");
+            return users;
         }
 
         public objPasswordVerification PasswordVerification(objPasswordVerification opv)
