@@ -181,7 +181,7 @@ namespace Backend.Tests.ObsaRen
             // login.aspx: the company's stock takers, their password
             string[] user = JArray.Parse((string)D(site.Post("CashierModule/CashierModule.asmx/GetCounterlist", "{\"cmpid\":1,\"moduleid\":2}")))
                 .Single(u => (string)u["label"] == "Latha")["value"].ToString().Split('\u03c6');
-            bool loggedIn = (bool)D(site.Post("CashierModule/CashierModule.asmx/CommonPasswordMatch", new JObject(new JProperty("encryptpassword", user[1]), new JProperty("password", "l4tha")).ToString()));
+            bool loggedIn = (bool)D(site.Post("CashierModule/CashierModule.asmx/CommonPasswordMatch", new JObject(new JProperty("userid", user[0]), new JProperty("username", "Latha"), new JProperty("password", "l4tha")).ToString()));
             // Newstocktaking.aspx
             JArray mfrs = (JArray)D(site.Post(st + "GetFilterRecords", Args(new { cmpid = "1", type = "mfr" })));
             JToken product = Assert.Single((JArray)D(site.Post(st + "GetProductList", Args(new { searchtext = "Zinc", companyid = "1", mfrid = "81", rackid = "", pcatid = "" }))));
@@ -286,6 +286,49 @@ namespace Backend.Tests.ObsaRen
             Assert.Equal("cust_name", (string)list["lovfiltercolumn"]);
             Assert.Contains("mani", (string)list["lovbody"]);
             Assert.DoesNotContain("kala", (string)list["lovbody"]);
+        }
+
+        [Fact]
+        public void Lookup_list_runs_only_the_query_replace_the_site_wrote_for_the_field()
+        {
+            site.Execute("insert into lov_hdr (lh_id, lh_title, lh_query, lh_orderby) values ('pickcustomer', 'Customers', 'cust_id, cust_name from (select 1 as cust_id, ''Mani'' as cust_name union all select 2, ''Kala'') c where cust_id = <<pick>> <<defaultcondition>>', 'cust_name')");
+            site.Execute("insert into lov_dtl (ld_id, ld_column_name, ld_column_caption, ld_column_order, ld_isvisible) values ('pickcustomer', 'cust_name', 'Name', 1, 1)");
+            Func<string, JArray> lov = queryreplace => (JArray)D(site.Post("LOVCommonService.asmx/BindLov", new JObject(new JProperty("headerdata", Header(new { lhid = "pickcustomer", searchparam = "",
+                paramfiltercolumn = "", multicheckbox = "false", headervisible = "0", filtervalue = "cust_name~cust_id", queryreplace = queryreplace, cmpid = "" }))).ToString()));
+
+            // the field's text as the page got it (data-lovqueryreplace), and the same text sent by hand
+            JArray written = lov(InSite("QueryReplaceProbe", "Calleria.Sales.clsLOVCommon.ProtectQueryReplace(arg)", "<<pick>>\u03c6select 2"));
+            JArray sent = lov("<<pick>>\u03c6select 2");
+
+            Assert.Contains("kala", (string)Assert.Single(written)["lovbody"]);
+            Assert.Empty(sent);
+        }
+
+        [Fact]
+        public void Mobile_lookup_list_takes_the_company_and_the_typed_text_as_values()
+        {
+            site.Execute("insert into lov_hdr (lh_id, lh_query, lh_orderby) values ('mobilemfr', 'mfr_code, mfr_name from mfr_master where mfr_companyid in (0, <<COMPANYCODE>>) <<defaultcondition>>', 'mfr_name')");
+            site.Execute("insert into mfr_master (mfr_code, mfr_name, mfr_companyid) values (97, 'Lupin', 11)");
+            site.Execute("insert into mfr_master (mfr_code, mfr_name, mfr_companyid) values (98, 'O''Neil', 11)");
+            site.Execute("insert into mfr_master (mfr_code, mfr_name, mfr_companyid) values (99, 'Mankind', 12)");
+            Func<string, string, string> lov = (companyid, filtertext) => InSite("MobileLovProbe", "MobileLOVCommon.ExecuteLovQuery(arg)", Header(new { lovid = "mobilemfr", companyid = companyid,
+                defaultcondition = "", columns = "mfr_name", top = "0", filtertext = filtertext, searchbycolumns = " and mfr_name like filter@", @params = "" }));
+
+            Assert.Equal("[{\"mfr_name\":\"Lupin\"}]", lov("11", "Lu"));
+            Assert.Equal("[{\"mfr_name\":\"O'Neil\"}]", lov("11", "O'N"));
+            Assert.DoesNotContain("Mankind", lov("11, 12", ""));
+        }
+
+        /// <summary>
+        /// Site code that no page of the site calls, run inside the site by a handler put in its folder: returns the
+        /// string expression (of the posted text, arg).
+        /// </summary>
+        private string InSite(string name, string expression, string arg)
+        {
+            File.WriteAllText(Path.Combine(site.SitePath, name + ".ashx"), "<%@ WebHandler Language=\"C#\" Class=\"" + name + "\" %>\npublic class " + name + " : System.Web.IHttpHandler {\n"
+                + "  public bool IsReusable { get { return false; } }\n  public void ProcessRequest(System.Web.HttpContext context) {\n"
+                + "    string arg = new System.IO.StreamReader(context.Request.InputStream).ReadToEnd();\n    context.Response.Write(" + expression + ");\n  }\n}\n");
+            return site.Post(name + ".ashx", arg);
         }
 
         [Fact]
