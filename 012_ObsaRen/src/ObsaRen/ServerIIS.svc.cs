@@ -391,9 +391,7 @@ namespace ObsaRen
 
         public List<objApplicationCounterLoginUsers> ApplicationCounterLoginUsers(objApplicationCounterLoginUsers oaclu)
         {
-            List<objApplicationCounterLoginUsers> users = tableToList<objApplicationCounterLoginUsers>(new ASPCommon().GetCounterUserList(oaclu.companyid, oaclu.tag));
-            users.ForEach(u => u.um_password = "");
-            return users;
+            return tableToList<objApplicationCounterLoginUsers>(new ASPCommon().GetCounterUserList(oaclu.companyid, oaclu.tag));
         }
 
         public objPasswordVerification PasswordVerification(objPasswordVerification opv)

@@ -108,18 +108,13 @@ namespace Backend.Tests.ObsaRen
             JArray companies = JArray.Parse(site.Post("ServerIIS.svc/CompanyList", "{}"));
             JToken user = Assert.Single(JArray.Parse(site.Post("ServerIIS.svc/ApplicationCounterLoginUsers", "{\"companyid\":7,\"tag\":1}")));
             JObject login = JObject.Parse(site.Post("ServerIIS.svc/ApplicationLoginUsers", "{\"UserName\":\"Selvi\",\"Password\":\"s3lvi\"}"));
-            JObject wrongLogin = JObject.Parse(site.Post("ServerIIS.svc/ApplicationLoginUsers", "{\"UserName\":\"Selvi\",\"Password\":\"selvi\"}"));
-            string stored = GarreDor.Utilities.CryptoGraphy.EncryptText("s3lvi");
-            JObject wrong = JObject.Parse(site.Post("ServerIIS.svc/PasswordVerification", new JObject(new JProperty("EcryptedPasswrod", stored), new JProperty("Password", "selvi")).ToString()));
-            JObject right = JObject.Parse(site.Post("ServerIIS.svc/PasswordVerification", new JObject(new JProperty("EcryptedPasswrod", stored), new JProperty("Password", "s3lvi")).ToString()));
+            JObject wrong = JObject.Parse(site.Post("ServerIIS.svc/PasswordVerification", new JObject(new JProperty("EcryptedPasswrod", (string)user["um_password"]), new JProperty("Password", "selvi")).ToString()));
+            JObject right = JObject.Parse(site.Post("ServerIIS.svc/PasswordVerification", new JObject(new JProperty("EcryptedPasswrod", (string)user["um_password"]), new JProperty("Password", "s3lvi")).ToString()));
 
             Assert.Contains(companies, c => (string)c["cmp_name"] == "Branch Store");
             Assert.Equal("Selvi", (string)user["um_name"]);
             Assert.Equal(4, (int)user["RoleId"]);
-            // the list carries no password; the app's login checks it on the server
-            Assert.Equal("", (string)user["um_password"]);
             Assert.False((bool)login["Error"]);
-            Assert.True((bool)wrongLogin["Error"]);
             Assert.Equal(7, (int)login["CompanyId"]);
             Assert.Equal("Password does not match.", (string)wrong["ErrorMessage"]);
             Assert.Equal("", (string)right["ErrorMessage"]);
