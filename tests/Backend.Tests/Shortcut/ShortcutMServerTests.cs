@@ -90,5 +90,40 @@ namespace Backend.Tests.Shortcut
                 }
             }
         }
+
+        [Fact]
+        public void MServerServicePackDownloadThatBreaksOffPartWayIsNotInstalled()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            using (ToolsDatabase.Opener opener = new ToolsDatabase.Opener())
+            {
+                System.Net.Sockets.TcpListener host = ShortcutToolsTests.HostThatBreaksOff();
+                // What an install behind the CRM registration leaves: the location's SetupConfig.ini and the version to fetch.
+                string location = Path.Combine(db.InstallPath, "mServer", "77");
+                Directory.CreateDirectory(location);
+                File.WriteAllText(Path.Combine(location, "SetupConfig.ini"), "[InstallSettings]\nCrmUrl=127.0.0.1:" + ((System.Net.IPEndPoint)host.LocalEndpoint).Port + "\nAppVersion=\n");
+                try
+                {
+                    using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+                    using (MServerSetting form = new MServerSetting(12, "", false))
+                    {
+                        form.Show();
+                        ((SplitContainer)ToolsDatabase.Field(form, "spc_Buttons")).Panel2.Tag = location;
+                        Button download = (Button)ToolsDatabase.Field(form, "but_DownloadSP");
+                        download.Tag = "3002.26";
+                        ToolsDatabase.Call(form, "but_DownloadSP_Click", download, EventArgs.Empty);
+                        DateTime until = DateTime.Now.AddSeconds(30);
+                        while (closer.Seen.Count == 0 && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+                        Assert.Contains("size is zero. Download file is interrupted or File not found in download URL.", closer.Seen.Single());
+                    }
+                    Assert.DoesNotContain("AppVersion=3002.26", File.ReadAllText(Path.Combine(location, "SetupConfig.ini")));
+                    Assert.Empty(opener.Opened());
+                }
+                finally
+                {
+                    host.Stop();
+                }
+            }
+        }
     }
 }

@@ -339,6 +339,58 @@ namespace Backend.Tests.Shortcut
         }
 
         [Fact]
+        public void GiltDownloadThatBreaksOffPartWayIsNotRun()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            using (ToolsDatabase.Opener opener = new ToolsDatabase.Opener())
+            {
+                TcpListener host = HostThatBreaksOff();
+                string setup = Path.Combine(db.InstallPath, "SetupConfig.ini");
+                File.WriteAllText(setup, File.ReadAllText(setup).Replace("CrmUrl=127.0.0.1:8290", "CrmUrl=127.0.0.1:" + ((IPEndPoint)host.LocalEndpoint).Port));
+                try
+                {
+                    using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+                    using (GILTDownloads form = new GILTDownloads())
+                    {
+                        form.Show();
+                        DataGridView dgv = (DataGridView)ToolsDatabase.Field(form, "dgv_GILTDownloads");
+                        ToolsDatabase.Call(form, "dgv_GILTDownloads_CellDoubleClick", dgv, new DataGridViewCellEventArgs(0, 0));
+                        DateTime until = DateTime.Now.AddSeconds(30);
+                        while (closer.Seen.Count == 0 && form.Visible && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+                        Assert.Contains("Download file size is zero. In relevant URL or File size zero found.", closer.Seen.Single());
+                        Assert.True(form.Visible);
+                    }
+                    Assert.Empty(opener.Opened());
+                }
+                finally
+                {
+                    host.Stop();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A download host that announces a chunk of 100000 bytes, sends a few and closes (a body cut short of its Content-Length
+        /// Mono's WebClient reports as complete). The partial file stays behind.
+        /// </summary>
+        internal static TcpListener HostThatBreaksOff()
+        {
+            TcpListener host = new TcpListener(IPAddress.Loopback, 0);
+            host.Start();
+            host.AcceptTcpClientAsync().ContinueWith(t =>
+            {
+                using (TcpClient c = t.Result)
+                using (StreamReader r = new StreamReader(c.GetStream()))
+                {
+                    while (!string.IsNullOrEmpty(r.ReadLine())) { }
+                    byte[] reply = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n186a0\r\nMZ partial");
+                    c.GetStream().Write(reply, 0, reply.Length);
+                }
+            });
+            return host;
+        }
+
+        [Fact]
         public void DownloadFileOfAFileTheHostRefusesShowsTheErrorAndSavesNothing()
         {
             using (ToolsDatabase db = new ToolsDatabase())

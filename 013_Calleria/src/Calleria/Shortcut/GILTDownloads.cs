@@ -101,7 +101,7 @@ namespace Calleria.Shortcut
                 if (File.Exists(downloadedFilePath))
                 {
                     FileInfo fi=new FileInfo(downloadedFilePath);
-                    if (fi.Length > 0)
+                    if (fi.Length > 0 && e.Error == null && !e.Cancelled)
                     {
                         systemAPI.excuteRunProcessAsAdministrator(downloadedFilePath,"",false);
                         fi.Delete();

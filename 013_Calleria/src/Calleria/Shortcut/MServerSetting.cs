@@ -847,7 +847,7 @@ namespace Calleria.Shortcut
                 if (System.IO.File.Exists(this.progBarPlus1.Tag.ToString()))
                 {
                     System.IO.FileInfo ifile = new System.IO.FileInfo(this.progBarPlus1.Tag.ToString());
-                    if (ifile.Length > 0)
+                    if (ifile.Length > 0 && e.Error == null && !e.Cancelled)
                     {
                         Calleria.Tools.Common.mServer.ServicePackExtract(this.progBarPlus1.Tag.ToString(), this.spc_Buttons.Panel2.Tag.ToString());
                         SetupConfigIni.write(this.spc_Buttons.Panel2.Tag.ToString(), "AppVersion", this.but_DownloadSP.Tag.ToString(), "InstallSettings");
