@@ -369,6 +369,30 @@ namespace Backend.Tests.Shortcut
             }
         }
 
+        [Fact]
+        public void DownloadProcessWindowDropsADownloadThatBreaksOffPartWay()
+        {
+            TcpListener host = HostThatBreaksOff();
+            string save = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".exe");
+            try
+            {
+                using (ToolsDatabase.DialogCloser closer = new ToolsDatabase.DialogCloser(null))
+                using (DownloadProcessWindow form = new DownloadProcessWindow("http://127.0.0.1:" + ((IPEndPoint)host.LocalEndpoint).Port + "/gilt/GILTTamil.exe", "GILTTamil.exe", save))
+                {
+                    form.Show();
+                    DateTime until = DateTime.Now.AddSeconds(30);
+                    while (form.Visible && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+                    Assert.Contains("Download file size is zero. In relevant URL or File size zero found.", closer.Seen.Single());
+                }
+                Assert.False(File.Exists(save));
+            }
+            finally
+            {
+                host.Stop();
+                File.Delete(save);
+            }
+        }
+
         /// <summary>
         /// A download host that announces a chunk of 100000 bytes, sends a few and closes (a body cut short of its Content-Length
         /// Mono's WebClient reports as complete). The partial file stays behind.

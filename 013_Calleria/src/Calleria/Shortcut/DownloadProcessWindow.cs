@@ -32,7 +32,7 @@ namespace Calleria.Shortcut
                 if (File.Exists(this._saveLoactionWithFileName))
                 {
                     FileInfo info = new FileInfo(this._saveLoactionWithFileName);
-                    if (info.Length <= 0L)
+                    if (info.Length <= 0L || e.Error != null || e.Cancelled)
                     {
                         info.Delete();
                         throw new Exception("Download file size is zero. In relevant URL or File size zero found.");
