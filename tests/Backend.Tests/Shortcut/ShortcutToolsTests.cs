@@ -394,8 +394,8 @@ namespace Backend.Tests.Shortcut
         }
 
         /// <summary>
-        /// A download host that announces a chunk of 100000 bytes, sends a few and closes (a body cut short of its Content-Length
-        /// Mono's WebClient reports as complete). The partial file stays behind.
+        /// A download host that announces a chunk of 100000 bytes, sends a few and closes: the download ends in an error and
+        /// the partial file stays behind (chunked, since Mono's WebClient reports a body cut short of its Content-Length as complete).
         /// </summary>
         internal static TcpListener HostThatBreaksOff()
         {
