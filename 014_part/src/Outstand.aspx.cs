@@ -67,7 +67,12 @@ public partial class Outstand : System.Web.UI.Page
                 }
                 else
                 {
-                    InvoiceLoadData(mode);
+                    if (Session["uType"] == null)
+                    {
+                        Response.Redirect("Login.aspx");
+                        return;
+                    }
+                    InvoiceLoadData(Session["uType"].ToString() == "C" ? Session["UserID"].ToString() : mode);
                 }
             }           
             ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "script", "hideprogress();", true);

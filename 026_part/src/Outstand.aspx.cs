@@ -60,7 +60,7 @@ public partial class Outstand : System.Web.UI.Page
             }
             else
             {
-                InvoiceLoadData(custid);
+                InvoiceLoadData(Session["uType"].ToString() == "C" ? Session["UserID"].ToString() : custid);
             }
 
 

@@ -121,6 +121,25 @@ namespace Backend.Tests.WebOrder
         }
 
         [Fact]
+        public void Outstanding_of_a_customer_code_in_the_address_is_shown_to_the_rep_not_to_another_customer()
+        {
+            // the rep's credit-days list links to Outstand.aspx?tag=<customer code>
+            Browser rep = site.NewBrowser();
+            rep.LogIn("1", "rep1", "reppass");
+            rep.Get("Outstand.aspx?tag=101");
+            Assert.Contains(">B/1<", rep.Page);
+
+            Browser other = site.NewBrowser();
+            other.LogIn("0", "cust2", "custpass2");
+            other.Get("Outstand.aspx?tag=101");
+            Assert.DoesNotContain(">B/1<", other.Page);
+
+            Browser nobody = site.NewBrowser();
+            nobody.Get("Outstand.aspx?tag=101");
+            Assert.DoesNotContain(">B/1<", nobody.Page);
+        }
+
+        [Fact]
         public void Unsaved_orders_page_lists_only_the_customers_own_orders()
         {
             site.AddOrderOfToday(950, 1, 101, 101, "C", "UNSAVED-950", 42m);
