@@ -558,7 +558,8 @@ public class AutoCompleteService : System.Web.Services.WebService
                 currentTable.AcceptChanges();
                 HttpContext.Current.Session["CurrentTable"] = currentTable;
                 object obj = currentTable;
-                new WebPlaceOrder().CookiesSave(ref obj, ref aCookie, ref orderCookie, ref SessionValueSetting.objuserid, ref SessionValueSetting.objutype, SessionValueSetting.cuscode, SessionValueSetting.cusname, false, "WO");
+                object userId = SessionValueSetting.objuserid, uType = SessionValueSetting.objutype;
+                new WebPlaceOrder().CookiesSave(ref obj, ref aCookie, ref orderCookie, ref userId, ref uType, SessionValueSetting.cuscode, SessionValueSetting.cusname, false, "WO");
                 HttpContext.Current.Response.Cookies.Add(aCookie);
                 HttpContext.Current.Response.Cookies.Add(orderCookie);
             }
@@ -684,7 +685,8 @@ public class AutoCompleteService : System.Web.Services.WebService
                 currentTable.Rows.Remove(dr[0]);
                 currentTable.AcceptChanges();
                 object obj = currentTable;
-                new WebPlaceOrder().CookiesSave(ref obj, ref aCookie, ref orderCookie, ref SessionValueSetting.objuserid, ref SessionValueSetting.objutype, SessionValueSetting.cuscode, SessionValueSetting.cusname, false, "WO");
+                object userId = SessionValueSetting.objuserid, uType = SessionValueSetting.objutype;
+                new WebPlaceOrder().CookiesSave(ref obj, ref aCookie, ref orderCookie, ref userId, ref uType, SessionValueSetting.cuscode, SessionValueSetting.cusname, false, "WO");
                 HttpContext.Current.Response.Cookies.Add(aCookie);
                 HttpContext.Current.Response.Cookies.Add(orderCookie);
             }

@@ -9,13 +9,24 @@ using System.Web;
 public static class SessionValueSetting
 {
     
-    public static object objuserid;
-    public static object objutype;
-    public static object accesscompanyid;
-    public static string cuscode;
-    public static string cusname;
-    public static string accessdenied;
-    public static string accessdeniedmessage;
+    public static object objuserid { get { return Get("objuserid"); } set { Set("objuserid", value); } }
+    public static object objutype { get { return Get("objutype"); } set { Set("objutype", value); } }
+    public static object accesscompanyid { get { return Get("accesscompanyid"); } set { Set("accesscompanyid", value); } }
+    public static string cuscode { get { return (string)Get("cuscode"); } set { Set("cuscode", value); } }
+    public static string cusname { get { return (string)Get("cusname"); } set { Set("cusname", value); } }
+    public static string accessdenied { get { return (string)Get("accessdenied"); } set { Set("accessdenied", value); } }
+    public static string accessdeniedmessage { get { return (string)Get("accessdeniedmessage"); } set { Set("accessdeniedmessage", value); } }
+
+    // The values belong to the request in hand (HttpContext.Items), not to every request of the site
+    private static object Get(string name)
+    {
+        return HttpContext.Current.Items["SessionValueSetting." + name];
+    }
+
+    private static void Set(string name, object value)
+    {
+        HttpContext.Current.Items["SessionValueSetting." + name] = value;
+    }
     public static void SetSessionValue()
     {
         var cookies = HttpContext.Current.Request.Cookies[cookiesNameSetting.SessionValue];

@@ -122,6 +122,19 @@ namespace Backend.Tests.WebOrder
             Assert.Equal("success", (string)saved[1]);
             Assert.Equal(9m, Convert.ToDecimal(site.Scalar("select sod_qty from salesorder_detail as d inner join salesorder_header as h on h.soh_seqno = d.sod_seqno and h.soh_companyid = d.sod_companyid where h.soh_remarks = 'web view order'")));
         }
+
+        [Fact]
+        public void Mobile_web_view_customer_details_are_never_those_of_an_earlier_caller()
+        {
+            Browser first = site.NewBrowser();
+            first.Get("MobileOrderPage.aspx?mview=1&utype=C&code=101&name=City%20Medicals&cmpid=1&acd=0&acdmsg=");
+            Assert.Contains("5 Lake Road", first.PostJson("AutoCompleteService.asmx/GetCustomerInformation", "{}"));
+
+            // the next caller holds a session cookie the site cannot open (one of the site's earlier, unsealed form)
+            Browser next = site.NewBrowser();
+            next.Cookies.Add(new Cookie("SessionValue", "102~C~1~1~Care~0~", "/", "127.0.0.1"));
+            Assert.DoesNotContain("5 Lake Road", next.PostJson("AutoCompleteService.asmx/GetCustomerInformation", "{}"));
+        }
     
         [Fact]
         public void Expiry_entry_is_saved_with_its_items()
