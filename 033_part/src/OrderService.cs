@@ -697,14 +697,14 @@ public class OrderService : IOrderService
         ServicePackApply lsp = new ServicePackApply() { Error = false, ErrorMessage = "", Version = sp.Version };
         try
         {
-            if (sp.Version.Trim().Equals(""))
+            if (sp.Version.Trim().Trim('.').Equals(""))
             {
                 throw new Exception("Download version is empty.");
             }
 
             string url = WebConfigINI.value(WebConfigINI.SectionName.GeneralConfig, WebConfigINI.SettingName.CrmUrl);
             url = url + @"/downloads";
-            url = url + @"/" + sp.Version;
+            url = url + @"/" + Uri.EscapeDataString(sp.Version);
             url = url + @"/WOServicePack.exe";
 
             string fileName = WebConfigINI.path + "\\" + "WOServicePack.exe";
