@@ -479,6 +479,54 @@ namespace Backend.Tests.Printer
             Assert.InRange(PrintedRightEdge(pdf), 0f, width - 1);
         }
 
+        /// <summary>
+        /// A report printed grouped (FrmNewPrintProfile.DisplayReport, PPH_Groupby) with word drop on the
+        /// group description column (Prod_Name, 12 characters) finishes: the group title prints whole and
+        /// the item of each group wraps at 12 characters, after a group title as well.
+        /// </summary>
+        [Fact]
+        public void GroupedReportPrintWithWordDropFinishesAndWrapsItems()
+        {
+            int profile = db.CreateSalesProfile("Report Grouped", 0, "PDF");
+            new DatabaseUtil().ExecuteStatement("update PrePrint_Header set PPH_Groupby='Category' where PPH_ProfileID=" + profile + "; update PrePrint_Details set PPD_WordDrop=1, PPD_textlengh=12 where PPD_FieldName='Prod_Name' and PPD_ProfileID=" + profile);
+            DataTable header = new DataTable();
+            header.Columns.Add("FBillno");
+            header.Columns.Add("CustName");
+            header.Rows.Add("R1", "Ravi Stores");
+            DataTable detail = new DataTable();
+            detail.Columns.Add("Prod_Name");
+            detail.Columns.Add("Amount");
+            detail.Columns.Add("Category");
+            detail.Rows.Add("Paracetamol 500 Tablets", "150", "Tablets");
+            detail.Rows.Add("Cough Syrup Honey Lemon", "100", "Syrups");
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+
+            Thread print = new Thread(() =>
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    form.DisplayReport(profile, 1, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, header, detail, true, "PDF");
+                }
+            });
+            print.IsBackground = true;
+            print.SetApartmentState(ApartmentState.STA);
+            print.Start();
+
+            Assert.True(print.Join(30000), "the grouped print did not finish");
+            string pdf = CupsPdfAfter(since);
+            Assert.NotNull(pdf);
+            List<KeyValuePair<char, float>> chars = PrintedChars(pdf);
+            string text = new string(chars.Select(c => c.Key).ToArray());
+            Assert.Contains("Syrups", text);
+            foreach (string[] lines in new[] { new[] { "Paracetamol", "500 Tablets" }, new[] { "Cough Syrup", "Honey Lemon" } })
+            {
+                int at = text.IndexOf(lines[0] + lines[1]);
+                Assert.True(at >= 0, lines[0] + " " + lines[1] + " is not printed in two lines");
+                // the second line starts again at the column's left edge
+                Assert.True(chars[at + lines[0].Length].Value < chars[at + lines[0].Length - 1].Value, lines[1]);
+            }
+        }
+
         /// <summary>Runs Ghostscript on a PDF with the given device arguments and returns what it writes (output, then errors).</summary>
         private static string Ghostscript(string arguments, string pdf)
         {
