@@ -771,9 +771,9 @@ namespace PrjPrinter
             }
 
             IntSalesworddrop = getworddroplinecount(dtsalesdetails);
-            IntRtnworddrop = getworddroplinecount(dtDCdetails);
-            IntReplaceworddrop = getworddroplinecount(dtRtndetails);
-            IntDcworddrop = getworddroplinecount(dtReplacementdetails);
+            IntRtnworddrop = getworddroplinecount(dtRtndetails);
+            IntReplaceworddrop = getworddroplinecount(dtReplacementdetails);
+            IntDcworddrop = getworddroplinecount(dtDCdetails);
             IntExpRtnworddrop = getworddroplinecount(dtExpRtndetails);
             IntOrderworddrop = getworddroplinecount(dtOrderdetails);
 

@@ -480,6 +480,42 @@ namespace Backend.Tests.Printer
         }
 
         /// <summary>
+        /// A bill with delivered items (PPF_DcStorePrcs) whose names wrap (word drop, 8 characters) and nine
+        /// detail lines a page: FrmNewPrintProfile.Savepdf prints each delivered item once, on one page,
+        /// and the page count field (TotalPageNo) says 1.
+        /// </summary>
+        [Fact]
+        public void SavepdfCountsTheWrappedLinesOfDeliveredItems()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            int profile = db.CreateSalesProfile("Bill Delivered");
+            util.ExecuteStatement("update PrePrint_Header set PPH_NoOfRows=9 where PPH_ProfileID=" + profile + "; update PrePrint_Details set PPD_WordDrop=1, PPD_textlengh=8 where PPD_FieldName='Prod_Name' and PPD_ProfileID=" + profile);
+            util.ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldName, PPD_FieldType, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName) values (" + profile + ", 'TotalPageNo', 'Field', 350, 60, 1, 'Arial')");
+            util.ExecuteStatement("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) values (" + PrinterDatabase.Seqno + ", 1, '2024', 3, 13, 'Bandage Roll Cotton Crepe', 1, 20, 20)");
+            util.ExecuteStatement("update PrePrint_ProfileFor set PPF_DcStorePrcs='PrintSalesDetails' where PPF_sht='S'");
+            string folder = Path.Combine(Path.GetTempPath(), "printer-dc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string pdf, text;
+            try
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    pdf = form.Savepdf(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, false, "", "", folder).Replace('\\', '/');
+                }
+                text = Ghostscript("-sDEVICE=txtwrite -o -", pdf);
+                Assert.Single(Regex.Matches(File.ReadAllText(pdf), @"/Type\s*/Page\b"));
+            }
+            finally
+            {
+                util.ExecuteStatement("update PrePrint_ProfileFor set PPF_DcStorePrcs=null where PPF_sht='S'; delete from sales_detail where sd_sno=3 and sd_seqno=" + PrinterDatabase.Seqno);
+                Directory.Delete(folder, true);
+            }
+            Assert.Matches(@"Ravi Stores\s+1\s*\n", text);
+            // once among the sales lines, once among the delivered items
+            Assert.Equal(2, Regex.Matches(text, "Paraceta").Count);
+        }
+
+        /// <summary>
         /// A report printed grouped (FrmNewPrintProfile.DisplayReport, PPH_Groupby) with word drop on the
         /// group description column (Prod_Name, 12 characters) finishes: the group title prints whole and
         /// the item of each group wraps at 12 characters, after a group title as well.
