@@ -58,8 +58,8 @@ namespace DataGridEx
            DependencyProperty.Register("SelectFirstRow", typeof(int), typeof(DataGridExtension),
            new PropertyMetadata(0));
 
-        private static int _curPage;
-        private static int _totPage;
+        private int _curPage;
+        private int _totPage;
 
         public static readonly DependencyProperty ParamProperty =
             DependencyProperty.Register("ReportParams", typeof(List<GarreDor.Common.KeyValuePair>), typeof(DataGridExtension), new PropertyMetadata(new List<GarreDor.Common.KeyValuePair>()));
@@ -68,10 +68,10 @@ namespace DataGridEx
            DependencyProperty.Register("Defaultcolumn", typeof(int),
            typeof(DataGridExtension), new PropertyMetadata(0));
 
-        static int _reportId = 0;
-        static int _roleid = 1;
-        static string _totalRecords = "0/0";
-        static long totrec = 0;
+        int _reportId = 0;
+        int _roleid = 1;
+        string _totalRecords = "0/0";
+        long totrec = 0;
         bool IsProcedure
         {
             get;
