@@ -191,7 +191,9 @@ namespace DataGridEx
                         returnVal = field + " like '" + value.Replace("'", "''") + "%'";
                     break;
                 case "int":
-                    returnVal = field + " = " + value;
+                    // Text that is not a whole number matches no row.
+                    long number;
+                    returnVal = long.TryParse(value, out number) ? field + " = " + number : "false";
                     break;
                 case "date":
                     returnVal = field + " ='" + value.Replace("'", "''") + "'";
