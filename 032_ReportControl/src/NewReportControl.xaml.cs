@@ -51,6 +51,7 @@ namespace ReportControl
         private DataTable _sourceTable;
         private DataSet _OpeningClosingValue;
         private List<string> GroupbyColumnList = new List<string>();
+        private HashSet<DataRow> GroupHeaderRowsLoaded = new HashSet<DataRow>();
         private List<KeyValuePair> SortingColumnList = new List<KeyValuePair>();
         private bool SumColumnExists = true;
         public delegate void OpenLinkWindowEventHandler(object sender, RoutedEventArgs e);
@@ -96,10 +97,15 @@ namespace ReportControl
                 {
                     e.Row.Template = (ControlTemplate)FindResource("GroupHeaderTemplate");
 
-                    DataView dv = grid.ItemsSource as DataView;
-                    DataRow newRow = dv.Table.NewRow();
-                    dv.Table.Rows.InsertAt(newRow, RowIndex);
-                    newRow[0] = RowIndex;
+                    // The blank row goes in once per header row; the grid loads a row again each
+                    // time it scrolls back into view.
+                    if (GroupHeaderRowsLoaded.Add(dr.Row))
+                    {
+                        DataView dv = dr.DataView;
+                        DataRow newRow = dv.Table.NewRow();
+                        dv.Table.Rows.InsertAt(newRow, RowIndex);
+                        newRow[0] = RowIndex;
+                    }
                 }
             }
             RowIndex++;                               
