@@ -129,6 +129,24 @@ namespace Backend.Tests.Tools
         }
 
         [Fact]
+        public void ClientKeepsPollingWhenTheBackupDownloadCannotStart()
+        {
+            using (ToolsDatabase db = new ToolsDatabase(isServer: false))
+            // A backup is ready, but its URL is longer than a URI may be: the download cannot start.
+            using (ServerIIS(db, path => path.EndsWith("/BackupFileAction")
+                ? "{\"BackupURL\":\"" + new string('a', 70000) + "\",\"BackupProcessStarted\":false,\"Error\":false,\"Message\":\"\"}"
+                : path.EndsWith("/objDownloadBackupFileResponce") ? "{\"AllowDownload\":true,\"Error\":false,\"Message\":\"\"}" : "{}"))
+            using (BackupNotifyForm form = new BackupNotifyForm())
+            using (new ToolsDatabase.DialogCloser(form))
+            {
+                ToolsDatabase.Call(form, "timer1_Tick", null, EventArgs.Empty);
+
+                Assert.Equal("", ToolsDatabase.Field(form, "DownloadSaveLocation"));
+                Assert.True(((System.Windows.Forms.Timer)ToolsDatabase.Field(form, "timer1")).Enabled);
+            }
+        }
+
+        [Fact]
         public void ClientDownloadsTheServerBackupAndReportsItSaved()
         {
             using (ToolsDatabase db = new ToolsDatabase(isServer: false))

@@ -909,6 +909,8 @@ namespace Calleria.BackupNotify
                                                 }
                                                 catch (Exception excp)
                                                 {
+                                                    // No download runs: the finally block resumes timer1.
+                                                    this.DownloadSaveLocation = "";
                                                     if (odbfr.DownloadStarted)
                                                     {
                                                         // The call with both flags true ends the started
