@@ -23,7 +23,7 @@ namespace Calleria.DataSync
   ProgressBar pbar=new ProgressBar();
         /// <summary>
         /// Runs the whole synchronisation inside the constructor. Any failure is logged to the
-        /// screen and not rethrown.
+        /// screen (without one, to the data-sync log file) and not rethrown.
         /// </summary>
         public dataSync(DataRow drSE, Int64 DataSyncTableListId, InOutBound iob, DataSyncProcess dsp, RichTextBox rtb, ProgressBar pBar,
              Int32 everySyncOutBoundGetRecordCount,
@@ -55,9 +55,8 @@ namespace Calleria.DataSync
                 else if (_InOutBound == InOutBound.inBound)
                     filter_Dstl_SyncBound = "in";
 
-                // The log box falls back to a fresh control when none is given, so logging in
-                // catch still has a target. The sync calls themselves get the original arguments,
-                // which may be null.
+                // The log box falls back to a fresh control when none is given. The sync calls and
+                // the error log in catch get the original arguments, which may be null.
                 if (rtb != null) rtb_Log = rtb;
                  if (pBar != null) pbar = pBar;
                 GlobalVariables.ReadINI();
@@ -80,7 +79,7 @@ namespace Calleria.DataSync
             }
             catch (Exception ex)
             {
-                dataSyncExecuteLog.write("DataSyncClass", rtb_Log, "", false, ex);
+                dataSyncExecuteLog.write("DataSyncClass", rtb, "", false, ex);
             }
             finally
             {

@@ -147,6 +147,17 @@ namespace Backend.Tests.Services
             Assert.Equal("Ravi", orders.Rows[0]["customer"]);
         }
 
+        /// <summary>A service pass (no log box) whose web-order database is missing: the error goes to the data-sync log file.</summary>
+        [Fact]
+        public void ServicePassWritesItsErrorToTheDataSyncLog()
+        {
+            install.Execute("update WebOrder_Server_Setting set woss_databasename='weborder_gone'");
+
+            new dataSync(null, 1, dataSync.InOutBound.outBound, dataSync.DataSyncProcess.webOrder, null, null, 1000, false);
+
+            Assert.Contains("Web Order Database Not Found.", install.Logs());
+        }
+
         /// <summary>
         /// The BiznsNow push (timerBiznsNow_Tick's company step): the companies go to BiznsNow's CompanyMaster as JSON
         /// and the stand-in answers with no exception.

@@ -70,9 +70,8 @@ namespace Calleria.DataSync
                     filter_Dstl_SyncBound = "in";
                 }
 
-                // Without a supplied log box or progress bar, unattached default controls stand in
-                // so later calls have something to write to, but sync itself receives the original
-                // arguments.
+                // Without a supplied log box or progress bar, unattached default controls stand in,
+                // but sync itself and the error log in catch receive the original arguments.
                 if (rtb != null)
                 {
                     rtb_Log = rtb;
@@ -102,8 +101,8 @@ namespace Calleria.DataSync
             catch (Exception ex)
             {
                 // Exceptions stop here, so a caller cannot tell from the constructor whether the
-                // sync succeeded.
-                dataSyncExecuteLog.write("DataSyncClass", rtb_Log, "", false, ex);
+                // sync succeeded. Without a log box the error goes to the data-sync log file.
+                dataSyncExecuteLog.write("DataSyncClass", rtb, "", false, ex);
             }
             finally
             {
