@@ -127,6 +127,18 @@ namespace Backend.Tests.SqlServer
         }
 
         [Fact]
+        public void DropBeforeBackupKeepsTheDatabaseWhenTheBackupFails()
+        {
+            SQLCMD.executeNonQuery("create database calleria_old", sql.ConnectionString("master"));
+            // the backup folder cannot be made: a file stands where its parent folder should be
+            string notAFolder = Path.Combine(sql.DataFolder, "backup-target.txt");
+            File.WriteAllText(notAFolder, "");
+
+            Assert.ThrowsAny<Exception>(() => SQLDB.dropDatabaseBeforeBackupSave("127.0.0.1", "", sql.Port.ToString(), "sa", "sa", "calleria_old", sql.DataFolder, "calleria_old.mdf", "calleria_old_log.ldf", Path.Combine(notAFolder, "Backup"), "calleria_old", false));
+            Assert.Equal("calleria_old", SQLCMD.getFieldValue("select name from sys.databases where name = 'calleria_old'", sql.ConnectionString("master")));
+        }
+
+        [Fact]
         public void SpWho2ListsTheLockSessionAndKillEndsIt()
         {
             System.Data.SqlClient.SqlConnection locked = SQLDB.LockDB("127.0.0.1", "", sql.Port.ToString(), "sa", "sa");

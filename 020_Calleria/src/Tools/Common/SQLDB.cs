@@ -2489,20 +2489,19 @@ ORDER BY DB_NAME(mf.database_id)";
         }
 
         /// <summary>
-        /// Tries to back up and then drops the database and deletes its files, whether or not the
-        /// backup worked.
+        /// Backs up and then drops the database and deletes its files. A failed backup is thrown to
+        /// the caller and nothing is dropped.
         /// </summary>
         public static void dropDatabaseBeforeBackupSave(string sqlServerName, string sqlInstance, string sqlPort, string userid, string password, string dropDatabaseName, string deleteMDFLDFLoaction, string deleteMDFFileName, string deleteLDFFileName, string SaveBackupLocation, string BackpFileNameWithoutExtension, bool IncrementalBackup)
         {
             try
             {
-                // Backup failure is ignored on purpose, so the drop below always runs, even when
-                // no backup was written.
                 SQLDB.Backup(sqlServerName, sqlInstance, sqlPort, userid, password, dropDatabaseName, SaveBackupLocation, BackpFileNameWithoutExtension, IncrementalBackup, "VSTDBMaintain-");
             }
-            catch
+            catch (System.Exception exp)
             {
-                //none
+                // No drop without a backup.
+                throw exp;
             }
 
             SQLDB.dropDatabase(sqlServerName, sqlInstance, sqlPort, userid, password, dropDatabaseName, deleteMDFLDFLoaction, deleteMDFFileName, deleteLDFFileName, "VSTDBMaintain-");

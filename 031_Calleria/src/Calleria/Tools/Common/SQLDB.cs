@@ -1885,7 +1885,11 @@ namespace Calleria.Tools.Common
             {
                 SQLDB.Backup(sqlServerName, sqlInstance, sqlPort, userid,  password, dropDatabaseName, SaveBackupLocation, BackpFileNameWithoutExtension, IncrementalBackup);
             }
-            catch { }
+            catch (Exception exp)
+            {
+                // No drop without a backup.
+                throw exp;
+            }
             dropDatabase(sqlServerName, sqlInstance, sqlPort, userid, password, dropDatabaseName, deleteMDFLDFLoaction, deleteMDFFileName, deleteLDFFileName);
         }
         public static void clearBackupHistory(string sqlServerName, string sqlInstance, string userid, string password, string HistoryClearDatabaseName, string WorkstationID = "VSTDBMaintain-")
