@@ -156,5 +156,25 @@ namespace Backend.Tests.Services
             Assert.True(posted.Contains("\"itemname\":\"Cetirizine 10\""), result + posted + install.Logs());
             Assert.Contains("\"storeid\":\"S-7\"", posted);
         }
+
+        /// <summary>A file-save post head sending row by row: each row's JSON is kept in its own file of the outbound folder.</summary>
+        [Fact]
+        public void ThirdPartyFileSaveRowByRowKeepsEveryRow()
+        {
+            install.Execute("delete from product_master where prod_code in (31, 32); insert into product_master (prod_code, prod_name) values (31, 'Zinc 50'); insert into product_master (prod_code, prod_name) values (32, 'Iron 100'); " +
+                "delete from api_3Party_setting_properties_list where a3spl_a3s_id=7; " +
+                "insert into api_3Party_setting_properties_list (a3spl_a3s_id, a3spl_a3sph_id, a3spl_keyname, a3spl_source_fieldname_inview) values (7, 1, 'itemname', 'prod_name')");
+            Type type = typeof(Calleria.DataSync.BiznsNowData).Assembly.GetType("Calleria.DataSync.ThirdPartyAPISync");
+            string select = (string)type.GetMethod("getFieldCollection").Invoke(null, new object[] { 7, 1 }) + ",prod_code+0 as timestampvalue from product_master where prod_code in (31, 32) order by (prod_code+0)";
+            string outbound = System.IO.Path.Combine(install.InstallPath, "outbound7");
+            System.IO.Directory.CreateDirectory(outbound);
+            object[] args = { null, 7, 1, "FileApi", "Items", true, outbound, "items", select, "", false, "", 0, false, false,
+                "success", ',', true, "", null, null, false, "V", "product_master" };
+
+            string result = (string)type.GetMethod("PostMethodSync").Invoke(Activator.CreateInstance(type, true), args);
+
+            string saved = string.Join("\n", System.Linq.Enumerable.Select(System.IO.Directory.GetFiles(outbound, "*items.json"), System.IO.File.ReadAllText));
+            Assert.True(saved.Contains("Zinc 50") && saved.Contains("Iron 100"), result + saved + install.Logs());
+        }
     }
 }

@@ -910,10 +910,12 @@ namespace Calleria.DataSync
                                     }
                                 }
                                 log.Write3rdPartyPostData(apiName, requestName, jsonStrTemp);
-                                // One fixed file name per request, so each page overwrites the
-                                // previous page's file.
-                                File.WriteAllText(outboundPath + "\\" + url + ".json", jsonStrTemp);
-                                returnRequestValue = "Data saved in " + outboundPath + "\\" + url + ".json";
+                                // The first entry is saved as <url>.json, each later page or entry
+                                // (row by row, grouped) as <page>_<entry>_<url>.json, so none
+                                // overwrites another.
+                                string saveFile = outboundPath + "\\" + ((i + jc) > 0 ? i + "_" + jc + "_" : "") + url + ".json";
+                                File.WriteAllText(saveFile, jsonStrTemp);
+                                returnRequestValue = "Data saved in " + saveFile;
                             }
                             else
                             {
