@@ -65,6 +65,34 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Cashier_session_is_opened_by_the_login_alone_with_the_role_stored_for_the_user()
+        {
+            site.Execute("insert into user_master (um_id, um_name, um_password, um_roleid) values (44, 'Divya', @pwd, 7)", new System.Data.SqlClient.SqlParameter("@pwd", GarreDor.Utilities.CryptoGraphy.EncryptText("d1vya")));
+            site.Execute("insert into counter_master (ctr_id, ctr_name, ctr_companyid) values (7, 'Counter C', 1)");
+            site.Execute("insert into counter_user_mapping (cum_ctr_id, cum_um_id, cum_module_id) values (7, 44, 1)");
+            site.Execute("insert into screen_control_setting (SCS_RoleId, SCS_ScreenId, SCS_ControlName, SCS_ControlID, SCS_Show) values (7, 201, 'CouponAmount', 'CouponAmount', 0)");
+            site.Execute("insert into screen_control_setting (SCS_RoleId, SCS_ScreenId, SCS_ControlName, SCS_ControlID, SCS_Show) values (8, 201, 'CreditAmount', 'CreditAmount', 0)");
+            Func<CookieContainer, string> controls = browser => (string)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/BindTenderDetails", "{}", browser))["d"];
+            Func<string, CookieContainer, bool> login = (companyid, browser) => (bool)JObject.Parse(site.Post("CashierModule/CashierModule.asmx/PasswordMatch", new JObject(new JProperty("password", "d1vya"),
+                new JProperty("roleid", "8"), new JProperty("companyid", companyid), new JProperty("userid", "44"), new JProperty("username", "Divya")).ToString(), browser))["d"];
+            string sessionSave = new JObject(new JProperty("_object", "{\"roleid\":8,\"companyid\":1,\"userid\":44,\"username\":\"Divya\"}")).ToString();
+
+            // SessionSave without a login opens no session
+            CookieContainer stranger = new CookieContainer();
+            site.Post("CashierModule/CashierModule.asmx/SessionSave", sessionSave, stranger);
+            // the login takes the user's own role and a company of the user's counters, and SessionSave changes neither
+            CookieContainer cashier = new CookieContainer();
+            bool otherCompany = login("2", new CookieContainer());
+            bool loggedIn = login("1", cashier);
+            site.Post("CashierModule/CashierModule.asmx/SessionSave", sessionSave, cashier);
+
+            Assert.Equal("", controls(stranger));
+            Assert.False(otherCompany);
+            Assert.True(loggedIn);
+            Assert.Equal("CouponAmount", (string)Assert.Single(JArray.Parse(controls(cashier)))["SCS_ControlName"]);
+        }
+
+        [Fact]
         public void Tender_saved_by_the_cashier_lands_on_the_bill()
         {
             site.Execute("if not exists (select 1 from registration_master) insert into registration_master (rm_dateformat) values ('dd/MM/yyyy')");

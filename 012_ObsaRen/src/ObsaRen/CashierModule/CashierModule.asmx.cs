@@ -134,12 +134,14 @@ namespace ObsaRen.CashierModule
             {
                 new Log().WriteErrorLog(Log.LogFileName.TenderModule, DateTime.Now.ToString());
 
-                rows = CommonPasswordMatch(userid, username, password);
+                DataRow[] cashier = cls.GetCounterUserList(int.Parse(companyid), 1).Select("um_id=" + int.Parse(userid));
+                rows = cashier.Length > 0 && CommonPasswordMatch(userid, username, password);
                 
                 new Log().WriteErrorLog(Log.LogFileName.TenderModule, DateTime.Now.ToString());
 
                 if (rows == true)
                 {
+                    roleid = cashier[0]["um_roleid"].ToString();
                     HttpContext.Current.Session["roleid"] = roleid;
                     HttpContext.Current.Session["companyid"] = companyid;
                     HttpContext.Current.Session["userid"] = userid;
@@ -268,7 +270,8 @@ namespace ObsaRen.CashierModule
             DataTable dt = Convertion.jsonToDataTable(_object.Replace("[", "").Replace("]", ""));
             try
             {
-                if (dt.Rows.Count > 0)
+                // only the user, role and company this session logged in with (PasswordMatch)
+                if (dt.Rows.Count > 0 && HttpContext.Current.Session["userid"] != null && string.Join(",", dt.Rows[0]["userid"], dt.Rows[0]["roleid"], dt.Rows[0]["companyid"]).Equals(string.Join(",", HttpContext.Current.Session["userid"], HttpContext.Current.Session["roleid"], HttpContext.Current.Session["companyid"])))
                 {
                     HttpContext.Current.Session["roleid"] = dt.Rows[0]["roleid"].ToString();
                     HttpContext.Current.Session["companyid"] = dt.Rows[0]["companyid"].ToString();
