@@ -13,25 +13,28 @@ namespace ObsaRen
     /// </summary>
     public class DatabaseBackupProcess
     {
+        private static readonly object startLock = new object();
+
         /// <summary>
         /// Any failure is written to dbsr_backup_log and the error log instead of being thrown; the
-        /// finally block always clears the busy flag and message.
+        /// finally block clears the busy flag and message of the pass this call started.
         /// </summary>
         public void start()
         {
+            bool started = false;
             try
             {
                 // A second call while a pass is running throws into the outer catch, which logs it
-                // to the registry; the finally then resets the flag even though the first pass is
-                // still running.
-                if (ServerIISGlobal.BackupProcessStarted)
+                // to the registry; the running pass keeps its flag.
+                lock (startLock)
                 {
-                    throw new Exception(ServerIISGlobal.BackupProcessMessage.Trim().Equals("") ? "Database backup going on....." : ServerIISGlobal.BackupProcessMessage);
+                    if (ServerIISGlobal.BackupProcessStarted)
+                    {
+                        throw new Exception(ServerIISGlobal.BackupProcessMessage.Trim().Equals("") ? "Database backup going on....." : ServerIISGlobal.BackupProcessMessage);
+                    }
+                    ServerIISGlobal.BackupProcessStarted = started = true;
+                    ServerIISGlobal.BackupProcessMessage = "Database backup going on.....";
                 }
-                // The check and set are not atomic, so two calls arriving together can both get
-                // past the flag.
-                ServerIISGlobal.BackupProcessStarted = true;
-                ServerIISGlobal.BackupProcessMessage = "Database backup going on.....";
 
                 ServerIISGlobal.setProjectGlobalVariable();
 
@@ -210,8 +213,11 @@ namespace ObsaRen
             }
             finally
             {
-                ServerIISGlobal.BackupProcessStarted = false;
-                ServerIISGlobal.BackupProcessMessage = "";
+                if (started)
+                {
+                    ServerIISGlobal.BackupProcessStarted = false;
+                    ServerIISGlobal.BackupProcessMessage = "";
+                }
             }
         }
     }

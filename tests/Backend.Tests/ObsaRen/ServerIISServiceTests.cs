@@ -57,6 +57,31 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Backup_asked_for_again_while_a_pass_runs_leaves_that_pass_marked_running()
+        {
+            // the refused call logs to the site's database, as the site does
+            GarreDor.Common.GlobalVariables.SubApplicationName = GarreDor.Common.GlobalVariables.SubApplicationPropertiesName.Calleria_Server;
+            GarreDor.Common.GlobalVariables.SubApplicationInstallationPath = site.InstallPath;
+            ServerIISGlobal.BackupProcessStarted = true;
+            ServerIISGlobal.BackupProcessMessage = "Database backup going on.....";
+            try
+            {
+                new DatabaseBackupProcess().start();
+
+                Assert.True(ServerIISGlobal.BackupProcessStarted);
+                Assert.Equal("Database backup going on.....", ServerIISGlobal.BackupProcessMessage);
+            }
+            finally
+            {
+                ServerIISGlobal.BackupProcessStarted = false;
+                ServerIISGlobal.BackupProcessMessage = "";
+                GarreDor.Common.GlobalVariables.SubApplicationName = GarreDor.Common.GlobalVariables.SubApplicationPropertiesName.None;
+                GarreDor.Common.GlobalVariables.SubApplicationInstallationPath = "";
+                GarreDor.Common.GlobalVariables.ReadINI();
+            }
+        }
+
+        [Fact]
         public void Alert_without_an_active_setting_is_refused_and_queued_as_pending()
         {
             string message = new ServerIISRequest().Alert(77, "1");
