@@ -26,7 +26,8 @@ public static class WebCommon
     public static int WODontShowSaleRate = 0;
     public static int WOShowalertMsg = 0;
 
-    public static int WOCProductEntryDescending_1 = 0;
+    // each login's own settings (setuserconfigsettings) belong to the request in hand (HttpContext.Items), not to every request of the site
+    public static int WOCProductEntryDescending_1 { get { return (int)(HttpContext.Current.Items["WebCommon.WOCProductEntryDescending_1"] ?? 0); } set { HttpContext.Current.Items["WebCommon.WOCProductEntryDescending_1"] = value; } }
     public static int WOCProductLOVShowStockItemOnly_14 = 0;
     public static int WOCDisplayFormatOfQtyColumnInLOV_16 = 0;
     public static int WOCShowAvailableStockColumnInOrderPage_17 = 0;
@@ -38,7 +39,7 @@ public static class WebCommon
     public static int WODonotAllowOrderQtyGreaterThanTotalStock = 0;
     public static bool WOLOVPriceStatus = true; 
     public static bool WOLOVBoxpackStatus = true; 
-    public static int WOCDirectSaveCart_42 = 0;
+    public static int WOCDirectSaveCart_42 { get { return (int)(HttpContext.Current.Items["WebCommon.WOCDirectSaveCart_42"] ?? 0); } set { HttpContext.Current.Items["WebCommon.WOCDirectSaveCart_42"] = value; } }
     public static string WODisplayOrderValue = string.Empty;
     public enum orderStatusLevel
     {
@@ -194,13 +195,15 @@ public static class WebCommon
             {
                 int wuc_id = 0;
                 int.TryParse(drConfig["wucd_wuc_id"].ToString(), out wuc_id);
+                int value = 0;
+                int.TryParse(drConfig["wucd_value"].ToString(), out value);
                 if (wuc_id.Equals(1))
                 {
-                    int.TryParse(drConfig["wucd_value"].ToString(), out WOCProductEntryDescending_1);
+                    WOCProductEntryDescending_1 = value;
                 }
                 if (wuc_id.Equals(42))
                 {
-                    int.TryParse(drConfig["wucd_value"].ToString(), out WOCDirectSaveCart_42);
+                    WOCDirectSaveCart_42 = value;
                 }
             }
         }

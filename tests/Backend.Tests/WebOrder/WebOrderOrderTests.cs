@@ -93,6 +93,29 @@ namespace Backend.Tests.WebOrder
         }
 
         [Fact]
+        public void Order_page_follows_each_logins_own_settings()
+        {
+            // cust1 (101) has his cart saved directly, so the order page disables its save cart button; cust2 keeps the default
+            site.Execute("insert into wo_user_configuration_detail (wucd_wuc_id, wucd_user_id, wucd_type, wucd_value) values (42, 101, 'C', '1')");
+            try
+            {
+                Browser first = site.NewBrowser(), second = site.NewBrowser();
+                first.LogIn("0", "cust1", "custpass");
+                second.LogIn("0", "cust2", "custpass2");
+
+                first.Get("OrderPage.aspx");
+                second.Get("OrderPage.aspx");
+
+                Assert.Contains("disabled", System.Text.RegularExpressions.Regex.Match(first.Page, "<input[^>]*\"btncart\"[^>]*>").Value);
+                Assert.DoesNotContain("disabled", System.Text.RegularExpressions.Regex.Match(second.Page, "<input[^>]*\"btncart\"[^>]*>").Value);
+            }
+            finally
+            {
+                site.Execute("delete from wo_user_configuration_detail where wucd_wuc_id = 42 and wucd_user_id = 101");
+            }
+        }
+
+        [Fact]
         public void Stock_order_places_the_cart_kept_in_the_cookie()
         {
             Browser browser = site.NewBrowser();
