@@ -168,14 +168,14 @@ public partial class frmscroll : System.Web.UI.Page
 
                 sqllst.Add(userinsertorupdate);
                 QueryExecuteObject.BeginCommit(sqllst);
+                Response.Redirect("frmscroll.aspx", false);
             }
             catch (Exception ex)
             {
                 Log.writeLog(ex);
-            }
-            finally
-            {
-                Response.Redirect("frmscroll.aspx", false);
+                lbldateerror.Text = "Record Not Saved.";
+                txttitle.Focus();
+                mpscrollinfo.Show();
             }
         }
         else
@@ -252,6 +252,7 @@ public partial class frmscroll : System.Web.UI.Page
         catch (Exception ex)
         {
             Log.writeLog(ex);
+            return false;
         }
         return true;
     }
