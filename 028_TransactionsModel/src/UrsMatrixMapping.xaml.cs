@@ -125,8 +125,7 @@ namespace TransactionsModel
         /// <summary>
         /// Reads the matrix codes mapped to this product and config, then opens the MatrixMaster
         /// lookup limited to them. If there is no table, no row or an empty first cell, a warning
-        /// is shown and RowCompleted reports false, but the lookup still opens with an empty
-        /// condition.
+        /// is shown, RowCompleted reports false and the lookup is not opened.
         /// </summary>
         private void loadAttitudeData()
         {
@@ -145,6 +144,7 @@ namespace TransactionsModel
                     {
                         AppMessages.DisplayAlertMessage(null, "Please Map " + Caption + " in Product Master and Try again..!", LogMessageType.Warning);
                         OnRowComplete(false);
+                        return;
                     }
                     else
                     {
@@ -157,12 +157,14 @@ namespace TransactionsModel
                 {
                     AppMessages.DisplayAlertMessage(null, "Please Map " + Caption + " in Product Master and Try again..!", LogMessageType.Warning);
                     OnRowComplete(false);
+                    return;
                 }
             }
             else
             {
                 AppMessages.DisplayAlertMessage(null, "Please Map " + Caption + " in Product Master and Try again..!", LogMessageType.Warning);
                 OnRowComplete(false);
+                return;
             }
             // These keys are placeholder tokens handed to the lookup together with their
             // replacement text.
