@@ -269,6 +269,16 @@ namespace DataGridEx
                 {
                     #region " Execute Procedure "
                     CommonUtil.writeLogTime("start fetch report record complete");
+                    if (e.Error != null || colProp.Tables.Count < 2 || colProp.Tables[0].Rows.Count == 0)
+                    {
+                        if (e.Error != null)
+                        {
+                            CommonUtil.WriteErrorLog(e.Error);
+                            AppMessages.DisplayAlertMessage(e.Error.Message);
+                        }
+                        IsDataGenerationInProgress = false;
+                        return;
+                    }
                     ReportColumnProperty = colProp.Tables[1];
                     ReportProcedure = colProp.Tables[0].Rows[0]["Query"].ToString();
                     IsProcedure = int.Parse(colProp.Tables[0].Rows[0]["rh_isprocedure"].ToString()) == 1 ? true : false;
