@@ -381,16 +381,17 @@ namespace DataGridEx
                 ExecQuery += " where " + condition;
                 whereStr += conditionstring;
             }
+            List<GarreDor.Common.KeyValuePair> reportParams = new List<GarreDor.Common.KeyValuePair>(ReportParams);
             if (GlobalVariables.BlnSinlgeInMultiCmpy)
             {
-                ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODE", GlobalVariables.companyCode));
+                reportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODE", GlobalVariables.companyCode));
             }
-            else { ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODE", "0," + GlobalVariables.companyCode)); }
+            else { reportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODE", "0," + GlobalVariables.companyCode)); }
 
-            ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYID", GlobalVariables.companyCode));
-            ReportParams.Add(new GarreDor.Common.KeyValuePair("TRANYEAR", GlobalVariables.TranYear));
-            ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODES", GlobalVariables.MulticompanyCodes));
-            foreach (GarreDor.Common.KeyValuePair item in ReportParams)
+            reportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYID", GlobalVariables.companyCode));
+            reportParams.Add(new GarreDor.Common.KeyValuePair("TRANYEAR", GlobalVariables.TranYear));
+            reportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODES", GlobalVariables.MulticompanyCodes));
+            foreach (GarreDor.Common.KeyValuePair item in reportParams)
             {
                 ExecQuery = ExecQuery.Replace("<<" + item.Name.ToString() + ">>", item.Value.ToString());
                 whereStr = whereStr.Replace(item.Name.ToString(), item.Value.ToString());
