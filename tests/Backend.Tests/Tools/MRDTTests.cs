@@ -39,6 +39,27 @@ namespace Backend.Tests.Tools
         }
 
         [Fact]
+        public void ColumnSettingArrowKeyMovesWithoutChangingVisible()
+        {
+            using (ToolsDatabase db = new ToolsDatabase())
+            {
+                db.Execute("insert into mrdt_company_master (mcm_id, mcm_name, mcm_short_name, mcm_delimiter) values (3, 'Market Research Co', 'MRC', '|')");
+                db.Execute("insert into mrdt_report_name (mrn_id, mrn_mcm_id, mrn_name) values (7, 3, 'Manufacturers')");
+                db.Execute("insert into mrdt_report_section_head (mrsh_id, mrsh_mcm_id, mrsh_mrn_id, mrsh_section, mrsh_row_order) values (1, 3, 7, 'Mfr', 1)");
+                db.Execute("insert into mrdt_report_section_detail (mrsd_id, mrsd_mcm_id, mrsd_mrsh_id, mrsd_caption, mrsd_fieldname_type, mrsd_visible, mrsd_col_order) values (1, 3, 1, 'Code', 'F', 1, 1)");
+
+                using (MRDReportColumnSetting form = new MRDReportColumnSetting(3))
+                using (new ToolsDatabase.DialogCloser(form))
+                {
+                    form.Show();
+                    DataGridView columns = (DataGridView)ToolsDatabase.Field(form, "dgv_ColumnSetting");
+                    ToolsDatabase.Call(form, "dgv_ColumnSetting_KeyDown", columns, new KeyEventArgs(Keys.Down));
+                    Assert.True(Convert.ToBoolean(columns.Rows[0].Cells["Visible"].Value));
+                }
+            }
+        }
+
+        [Fact]
         public void GenerateWritesTheReportFileOfTheSelectedManufacturers()
         {
             using (ToolsDatabase db = new ToolsDatabase())

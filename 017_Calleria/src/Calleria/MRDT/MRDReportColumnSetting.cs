@@ -193,11 +193,14 @@ namespace Calleria.MRDT
 
         private void dgv_ColumnSetting_KeyDown(object sender, KeyEventArgs e)
         {
-            ReportListStatusChanged();
+            if (e.KeyCode.Equals(Keys.Space))
+            {
+                ReportListStatusChanged();
+            }
         }
 
         /// <summary>
-        /// Called for every double-click and every key press, so each one flips Visible once. The
+        /// Called for every double-click and every Space press, so each one flips Visible once. The
         /// value is parsed from its text, "True" or "False".
         /// </summary>
         private void ReportListStatusChanged()
