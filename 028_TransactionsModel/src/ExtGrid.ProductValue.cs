@@ -633,7 +633,7 @@ namespace TransactionsModel
                             if (selectedRow.TaxCode == 0)
                             {
                                 selectedRow.TaxCode = int.Parse(DCProddt.Rows[0]["Prod_recent_PurTax"].ToString());
-                                selectedRow.Taxtype = int.Parse(dt.Rows[0]["Ptaxtype"].ToString());
+                                selectedRow.Taxtype = int.Parse(DCProddt.Rows[0]["Ptaxtype"].ToString());
                             }
                             // The most recent batch of the source product supplies the expiry as
                             // "MM/YY" text: characters 4 to 6 of the dd/mm/yyyy form plus the last
@@ -644,13 +644,14 @@ namespace TransactionsModel
                                 selectedRow.Expiry = ds.Rows[0]["prodexpr"].ToString();
                                 // The batch id and batch number are filled in automatically only
                                 // when the corresponding grid columns are hidden, because the user
-                                // cannot enter them in that case.
+                                // cannot enter them in that case. The row's product takes the source
+                                // batch's number, and its own batch of that number (0 when none).
                                 if (myGrid.Columns[DataProperty.CurrentProperty("RefNo").ColumnOrder].Visibility == System.Windows.Visibility.Collapsed)
                                     selectedRow.IsDcItem = CommonUtil.ConvertToInt(ds.Rows[0]["Bat_BatchId"].ToString());
                                 if (myGrid.Columns[DataProperty.CurrentProperty("Batch").ColumnOrder].Visibility == System.Windows.Visibility.Collapsed)
                                 {
                                     selectedRow.Batch = ds.Rows[0]["bat_batchno"].ToString();
-                                    selectedRow.BatchCode = CommonUtil.ConvertToInt(new DatabaseUtil().GetValue("select isnull(max(bat_batchid),0) from FN_BatchMaster(0) where bat_prodcode=" + selectedRow.ProductCode).ToString());
+                                    selectedRow.BatchCode = CommonUtil.ConvertToInt(new DatabaseUtil().GetValue("select isnull(max(bat_batchid),0) from FN_BatchMaster(0) where bat_prodcode=" + selectedRow.ProductCode + " and bat_batchno='" + SqlLiteral(selectedRow.Batch) + "'").ToString());
                                 }
                             }
                         }
