@@ -17,7 +17,7 @@ namespace DetailGridView
         DataTable _StkData = new DataTable();
         public DataTable DtSerialCode;
         /// <summary>
-        /// Qty sets how many blank rows are pre-created and how many filled serials Save demands.
+        /// Qty sets how many blank rows are pre-created and the fewest filled serials Save demands.
         /// Pname is shown on one line with its newlines turned into spaces.
         /// </summary>
         public PurserialCode(int batchid, int Qty, int PCode,string Pname)
@@ -113,7 +113,7 @@ namespace DetailGridView
                     foreach (DataRow dr in tbl5.Tables[0].Rows)
                     {
                         // The result can hold more rows than intQty. Those extra rows are
-                        // appended, which leaves more rows than the Save check expects.
+                        // appended; Save asks only that at least intQty serials are filled.
                         if (SNo < StkData.Rows.Count)
                         {
                             StkData.Rows[SNo]["Serial"] = dr["Bts_serial"].ToString();
@@ -150,8 +150,8 @@ namespace DetailGridView
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            // Save is allowed only when the number of non-empty serials equals intQty exactly.
-            if (intQty != StkData.Select("Serial<>''").Length)
+            // Save is allowed only when at least intQty serials are non-empty.
+            if (intQty > StkData.Select("Serial<>''").Length)
             {
                 AppMessages.DisplayAlertMessage(this, "Please Update Serial Number...");
                 return;
@@ -221,7 +221,7 @@ namespace DetailGridView
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
-            if (intQty != StkData.Select("Serial<>''").Length)
+            if (intQty > StkData.Select("Serial<>''").Length)
             {
                 AppMessages.DisplayAlertMessage(this, "Please Update Serial Number...");
                 return;
@@ -289,7 +289,7 @@ namespace DetailGridView
                 {
                     DataGridColumn firstColumn = DGVDetails.ColumnFromDisplayIndex(1);
                     DGVDetails.CurrentCell = new DataGridCellInfo(DGVDetails.Items[intRowidx], firstColumn);
-                    if (intQty != StkData.Select("Serial<>''").Length)
+                    if (intQty > StkData.Select("Serial<>''").Length)
                     {
                         AppMessages.DisplayAlertMessage(this, "Please Enter the Serial Number...");
                         return;
