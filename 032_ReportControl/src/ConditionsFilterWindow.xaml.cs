@@ -118,7 +118,7 @@ namespace ReportControl
 
             cb = new ComboBox();
             cb.Name = "cbOperators";
-            cb.ItemsSource = FilterColumns;
+            cb.ItemsSource = new string[] { "=", "<>", "<", ">", "<=", ">=" };
             SetRowColumn(row, 1, cb);
             CondnFilterGrid.Children.Add(cb);
 
