@@ -269,6 +269,16 @@ namespace DataGridEx
                 {
                     #region " Execute Procedure "
                     CommonUtil.writeLogTime("start fetch report record complete");
+                    if (e.Error != null || colProp.Tables.Count < 2 || colProp.Tables[0].Rows.Count == 0)
+                    {
+                        if (e.Error != null)
+                        {
+                            CommonUtil.WriteErrorLog(e.Error);
+                            AppMessages.DisplayAlertMessage(e.Error.Message);
+                        }
+                        IsDataGenerationInProgress = false;
+                        return;
+                    }
                     ReportColumnProperty = colProp.Tables[1];
                     ReportProcedure = colProp.Tables[0].Rows[0]["Query"].ToString();
                     IsProcedure = int.Parse(colProp.Tables[0].Rows[0]["rh_isprocedure"].ToString()) == 1 ? true : false;
@@ -371,16 +381,17 @@ namespace DataGridEx
                 ExecQuery += " where " + condition;
                 whereStr += conditionstring;
             }
+            List<GarreDor.Common.KeyValuePair> reportParams = new List<GarreDor.Common.KeyValuePair>(ReportParams);
             if (GlobalVariables.BlnSinlgeInMultiCmpy)
             {
-                ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODE", GlobalVariables.companyCode));
+                reportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODE", GlobalVariables.companyCode));
             }
-            else { ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODE", "0," + GlobalVariables.companyCode)); }
+            else { reportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODE", "0," + GlobalVariables.companyCode)); }
 
-            ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYID", GlobalVariables.companyCode));
-            ReportParams.Add(new GarreDor.Common.KeyValuePair("TRANYEAR", GlobalVariables.TranYear));
-            ReportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODES", GlobalVariables.MulticompanyCodes));
-            foreach (GarreDor.Common.KeyValuePair item in ReportParams)
+            reportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYID", GlobalVariables.companyCode));
+            reportParams.Add(new GarreDor.Common.KeyValuePair("TRANYEAR", GlobalVariables.TranYear));
+            reportParams.Add(new GarreDor.Common.KeyValuePair("COMPANYCODES", GlobalVariables.MulticompanyCodes));
+            foreach (GarreDor.Common.KeyValuePair item in reportParams)
             {
                 ExecQuery = ExecQuery.Replace("<<" + item.Name.ToString() + ">>", item.Value.ToString());
                 whereStr = whereStr.Replace(item.Name.ToString(), item.Value.ToString());
