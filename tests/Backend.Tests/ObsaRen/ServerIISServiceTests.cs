@@ -113,6 +113,21 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Alert_mail_whose_cc_addresses_are_all_invalid_still_reaches_its_to_address()
+        {
+            site.Execute("insert into mailconfig (mail_id, mail_smtp, mail_port, mail_fromemail, mail_password) values (2, '127.0.0.1', @port, 'alerts@shop.example', 'secret')", new SqlParameter("@port", site.SmtpPort));
+            site.Execute("insert into alert_setting_head (ash_id, ash_name, ash_mail_config_id, ash_mail_cc, ash_mail_subject, ash_mail_content, ash_sqlscript) values (23, 'Order packed', 2, 'not-an-address', 'Order packed', 'Order packed', 'select ''packer@shop.example'' as mail')");
+            site.Execute("insert into alert_to_with_who_category (atwwc_id, atwwc_category, atwwc_lov_sqlscript) values (5, 'Staff', 'select 1 as id')");
+            site.Execute("insert into alert_setting_detail (asd_id, asd_ash_id, asd_atwwc_id, asd_mail, asd_ash_sqlscript_mail_field_name) values (3, 23, 5, 1, 'mail')");
+
+            new ServerIISRequest().Alert(23, "");
+
+            string[] mails = Directory.GetFiles(site.MailFolder).Where(f => File.ReadAllText(f).Contains("x-receiver: packer@shop.example")).ToArray();
+            Array.ForEach(mails, File.Delete);
+            Assert.Single(mails);
+        }
+
+        [Fact]
         public void Sms_only_alert_reports_its_missing_gateway()
         {
             site.Execute("insert into alert_setting_head (ash_id, ash_name, ash_sms_api_id, ash_sms_content, ash_sqlscript) values (22, 'Bill saved', 0, 'Bill saved', 'select ''9840012345'' as mobile')");

@@ -640,7 +640,7 @@ namespace Calleria.Tools.Common
                     _invalidMail = "";
                     _validMail = "";
                     pv_Common.IsValidEmail(ccAddress, out _invalidMail, out _validMail);
-                    mail.CC.Add(_validMail);
+                    if (_validMail.Length > 0) mail.CC.Add(_validMail);
 
                     if (_invalidMail.Length > 0)
                         _invalidMails = _invalidMails + ",«" + _invalidMail + "»";
@@ -654,7 +654,7 @@ namespace Calleria.Tools.Common
                     _invalidMail = "";
                     _validMail = "";
                     pv_Common.IsValidEmail(bccAddress, out _invalidMail, out _validMail);
-                    mail.Bcc.Add(_validMail);
+                    if (_validMail.Length > 0) mail.Bcc.Add(_validMail);
                     if (_invalidMail.Length > 0)
                         _invalidMails = _invalidMails + ",«" + _invalidMail + "»";
                     if (_validMail.Length > 0)
@@ -963,7 +963,7 @@ namespace Calleria.Tools.Common
                 string _validMail = "";
                 string _invalidMail = "";
                 pv_Common.IsValidEmail(toAddress, out _invalidMail, out _validMail);
-                mail.To.Add(new MailAddress(_validMail));
+                mail.To.Add(_validMail);
 
                 _invalidMails = "«" + _invalidMail + "»";
                 _validSuccess = "«" + _validMail + "»";
@@ -974,7 +974,7 @@ namespace Calleria.Tools.Common
                     _invalidMail = "";
                     _validMail = "";
                     pv_Common.IsValidEmail(ccAddress, out _invalidMail, out _validMail);
-                    mail.CC.Add(new MailAddress(_validMail));
+                    if (_validMail.Length > 0) mail.CC.Add(_validMail);
 
                     if (_invalidMail.Length > 0)
                         _invalidMails = _invalidMails + ",«" + _invalidMail + "»";
@@ -988,7 +988,7 @@ namespace Calleria.Tools.Common
                     _invalidMail = "";
                     _validMail = "";
                     pv_Common.IsValidEmail(bccAddress, out _invalidMail, out _validMail);
-                    mail.Bcc.Add(new MailAddress(_validMail));
+                    if (_validMail.Length > 0) mail.Bcc.Add(_validMail);
                     if (_invalidMail.Length > 0)
                         _invalidMails = _invalidMails + ",«" + _invalidMail + "»";
                     if (_validMail.Length > 0)
