@@ -200,9 +200,8 @@ namespace ObsaRen
 
                     if (dt_to.Columns.Contains(atwwc_lov_sqlscript_pk_field_name.Trim()) && asd_lov_sqlscript_pk_field_value.Trim().Length > 0)
                     {
-                        // CopyToDataTable throws when no row matches, and the whole alert then
-                        // fails through the catch.
-                        var dtFilter = dt_to.Select(atwwc_lov_sqlscript_pk_field_name + " in (" + asd_lov_sqlscript_pk_field_value + ")").CopyToDataTable();
+                        // No matching row gives an empty table, which adds no recipient.
+                        var dtFilter = new DataView(dt_to, atwwc_lov_sqlscript_pk_field_name + " in (" + asd_lov_sqlscript_pk_field_value + ")", "", DataViewRowState.CurrentRows).ToTable();
                         if (dtFilter.Columns.Contains(atwwc_lov_sqlscript_mobile_field_name.Trim()))
                         {
                             if (asd_sms)
@@ -235,11 +234,11 @@ namespace ObsaRen
                         emailfound = false;
                     if (dt.Columns.Contains(asd_ash_sqlscript_ref_field_name_for_lov_filter) && dt_to.Columns.Contains(atwwc_lov_sqlscript_pk_field_name))
                     {
-                        string[] lovPkValue = dt.Rows.Cast<System.Data.DataRow>().Select(row => row[asd_ash_sqlscript_ref_field_name_for_lov_filter].ToString()).ToArray();
+                        string[] lovPkValue = dt.Rows.Cast<System.Data.DataRow>().Select(row => dt_to.Columns[atwwc_lov_sqlscript_pk_field_name].DataType == typeof(string) ? "'" + row[asd_ash_sqlscript_ref_field_name_for_lov_filter].ToString().Replace("'", "''") + "'" : row[asd_ash_sqlscript_ref_field_name_for_lov_filter].ToString()).ToArray();
                         string strlovPkValue = string.Join(",", lovPkValue);
                         if (!strlovPkValue.Trim().Equals(""))
                         {
-                            DataTable dtFilter = dt_to.Select(atwwc_lov_sqlscript_pk_field_name + " in (" + strlovPkValue + ")").CopyToDataTable();
+                            DataTable dtFilter = new DataView(dt_to, atwwc_lov_sqlscript_pk_field_name + " in (" + strlovPkValue + ")", "", DataViewRowState.CurrentRows).ToTable();
                             if (dtFilter.Columns.Contains(atwwc_lov_sqlscript_mobile_field_name.Trim()))
                             {
                                 if (asd_sms)

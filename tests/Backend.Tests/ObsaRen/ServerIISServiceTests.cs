@@ -128,6 +128,27 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Alert_with_configured_recipients_that_match_no_row_falls_back_to_the_script_row()
+        {
+            site.Execute("insert into alert_setting_head (ash_id, ash_name, ash_sms_api_id, ash_sms_content, ash_sqlscript) values (25, 'Bill saved', 0, 'Bill saved', 'select ''9840012345'' as mobile')");
+            site.Execute("insert into alert_to_with_who_category (atwwc_id, atwwc_category, atwwc_lov_sqlscript, atwwc_lov_sqlscript_pk_field_name, atwwc_lov_sqlscript_mobile_field_name) values (7, 'Customer', 'select cus_code, cus_mobile from customer_master', 'cus_code', 'cus_mobile')");
+            site.Execute("insert into alert_setting_detail (asd_id, asd_ash_id, asd_atwwc_id, asd_sms, asd_lov_sqlscript_pk_field_value, asd_ash_sqlscript_mobile_field_name) values (5, 25, 7, 1, '999999', 'mobile')");
+
+            Assert.StartsWith("SMS API not configured.", new ServerIISRequest().Alert(25, ""));
+        }
+
+        [Fact]
+        public void Alert_finds_the_recipient_whose_text_key_the_script_row_names()
+        {
+            site.Execute("insert into customer_master (cus_code, cus_name, cus_mobile) values (24, 'meena', '9840054321')");
+            site.Execute("insert into alert_setting_head (ash_id, ash_name, ash_sms_api_id, ash_sms_content, ash_sqlscript) values (24, 'Bill saved', 0, 'Bill saved', 'select ''meena'' as cus_ref')");
+            site.Execute("insert into alert_to_with_who_category (atwwc_id, atwwc_category, atwwc_lov_sqlscript, atwwc_lov_sqlscript_pk_field_name, atwwc_lov_sqlscript_mobile_field_name) values (6, 'Customer', 'select cus_name, cus_mobile from customer_master', 'cus_name', 'cus_mobile')");
+            site.Execute("insert into alert_setting_detail (asd_id, asd_ash_id, asd_atwwc_id, asd_sms, asd_ash_sqlscript_ref_field_name_for_lov_filter) values (4, 24, 6, 1, 'cus_ref')");
+
+            Assert.StartsWith("SMS API not configured.", new ServerIISRequest().Alert(24, ""));
+        }
+
+        [Fact]
         public void Sms_only_alert_reports_its_missing_gateway()
         {
             site.Execute("insert into alert_setting_head (ash_id, ash_name, ash_sms_api_id, ash_sms_content, ash_sqlscript) values (22, 'Bill saved', 0, 'Bill saved', 'select ''9840012345'' as mobile')");
