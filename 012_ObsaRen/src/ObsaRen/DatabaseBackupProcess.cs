@@ -175,10 +175,10 @@ namespace ObsaRen
                         string systemID = dr["dbsr_system_id"].ToString();
                         string systemName = dr["dbsr_system_name"].ToString();
 
-                        // These edits change only the in-memory DataTable. sqlcmds is never
-                        // filled, so the loop below runs no statements.
+                        // The same edits are queued in sqlcmds, which the loop below runs on the registry.
                         dr["dbsr_backup_file_in_server_location"] = "";
                         dr["dbsr_backup_ts"] = Convert.ToDateTime(currentTS);
+                        sqlcmds.Add("update database_backup_system_registry set dbsr_backup_file_in_server_location='', dbsr_backup_ts=convert(datetime, '" + currentTS + "', 121) where dbsr_id=" + id);
 
                         // Each system gets three keys in the "System" section, and Downloaded is
                         // always reset to "No".

@@ -57,6 +57,16 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Backup_pass_records_its_time_for_each_client_system()
+        {
+            site.Execute("insert into database_backup_system_registry (dbsr_system_id, dbsr_system_name) values ('CLIENT-2', 'Counter 2')");
+
+            new ServerIISRequest().TakeBackup();
+
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(site.Scalar("select dbsr_backup_ts from database_backup_system_registry where dbsr_system_id = 'CLIENT-2'")).Date);
+        }
+
+        [Fact]
         public void Backup_asked_for_again_while_a_pass_runs_leaves_that_pass_marked_running()
         {
             // the refused call logs to the site's database, as the site does
