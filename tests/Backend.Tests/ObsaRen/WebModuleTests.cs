@@ -289,6 +289,18 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Lookup_list_of_a_field_without_display_and_value_members_lists_its_rows()
+        {
+            site.Execute("insert into lov_hdr (lh_id, lh_title, lh_query, lh_orderby) values ('plaincustomer', 'Customers', 'cust_id, cust_name from (select 1 as cust_id, ''Mani'' as cust_name) c where 1 = 1 <<defaultcondition>>', 'cust_name')");
+            site.Execute("insert into lov_dtl (ld_id, ld_column_name, ld_column_caption, ld_column_order, ld_isvisible) values ('plaincustomer', 'cust_name', 'Name', 1, 1)");
+
+            JArray lov = (JArray)D(site.Post("LOVCommonService.asmx/BindLov", new JObject(new JProperty("headerdata", Header(new { lhid = "plaincustomer", searchparam = "", paramfiltercolumn = "",
+                multicheckbox = "false", headervisible = "0", filtervalue = "", queryreplace = "", cmpid = "" }))).ToString()));
+
+            Assert.Contains("mani", (string)Assert.Single(lov)["lovbody"]);
+        }
+
+        [Fact]
         public void Lookup_list_runs_only_the_query_replace_the_site_wrote_for_the_field()
         {
             site.Execute("insert into lov_hdr (lh_id, lh_title, lh_query, lh_orderby) values ('pickcustomer', 'Customers', 'cust_id, cust_name from (select 1 as cust_id, ''Mani'' as cust_name union all select 2, ''Kala'') c where cust_id = <<pick>> <<defaultcondition>>', 'cust_name')");

@@ -203,12 +203,12 @@ namespace Calleria.Sales
                             }
                         }
                     }
-                    List<string> base36 = new List<string>();
+                    List<string> base36 = new List<string>() { "", "" };
                     if (lovParameters.lovfilter != "")
                     {
                         string[] lovfilter = lovParameters.lovfilter.Split('~');
-                        base36.Add(lovfilter[0]);
-                        base36.Add(lovfilter[1]);
+                        base36[0] = lovfilter[0];
+                        base36[1] = lovfilter[1];
                     }
 
                     LovReturnValues objlov = new LovReturnValues();
