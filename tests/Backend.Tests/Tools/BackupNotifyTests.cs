@@ -113,6 +113,35 @@ namespace Backend.Tests.Tools
             }
         }
 
+        [Fact]
+        public void ClientRemindLaterHidesTheManualBackupReminderOnAMonthFirstCulture()
+        {
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            try
+            {
+                using (ToolsDatabase db = new ToolsDatabase(isServer: false))
+                using (ServerIIS(db, path => path.EndsWith("/ManualBackupRemainder")
+                    ? "{\"TotalDaysPending\":3,\"RemainderMessage\":\"Manual backup is not taken for the last 3 days.\",\"Error\":false,\"Message\":\"\"}"
+                    : "{}"))
+                using (BackupNotifyForm form = new BackupNotifyForm())
+                using (new ToolsDatabase.DialogCloser(form))
+                {
+                    ToolsDatabase.Call(form, "timer1_Tick", null, EventArgs.Empty);
+                    Assert.True((bool)ToolsDatabase.Field(form, "ThisIsManualBackupRemainder"));
+
+                    ToolsDatabase.Call(form, "butLatter_Click", null, EventArgs.Empty);
+                    ToolsDatabase.Call(form, "timer1_Tick", null, EventArgs.Empty);
+
+                    Assert.False((bool)ToolsDatabase.Field(form, "ThisIsManualBackupRemainder"));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         /// <summary>
         /// The date-changed alert compares the dates the main program recorded with the server's date
         /// (ApplicationCommon.GetServerDateTime); the alert itself needs the main program running.

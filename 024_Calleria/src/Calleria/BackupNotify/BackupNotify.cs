@@ -480,11 +480,11 @@ namespace Calleria.BackupNotify
                             try
                             {
                                 MBRLater = CryptoEngineForLicense.Decrypt(MBRLater);
-                                // A failed TryParse sets _MBRLater to DateTime.MinValue, so the
+                                // A failed TryParseExact sets _MBRLater to DateTime.MinValue, so the
                                 // hours are large and positive and the reminder shows. The stored
                                 // "None" always ends up here.
                                 DateTime _MBRLater = DateTime.Now;
-                                DateTime.TryParse(MBRLater, out _MBRLater);
+                                DateTime.TryParseExact(MBRLater, "dd-MM-yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _MBRLater);
                                 double _MBRLater_totalHours = (DateTime.Now - _MBRLater).TotalHours;
                                 if (_MBRLater_totalHours < 0)
                                 {
@@ -1568,7 +1568,7 @@ namespace Calleria.BackupNotify
                     int.TryParse(this.butLatter.Tag.ToString(), out mbrDays);
                     // The snooze time is written in dd-MM-yyyy hh:mm:ss tt form and decrypted and
                     // parsed again in timer1_Tick.
-                    string mbrExit = mbrDays > 4 ? "None" : DateTime.Now.AddHours(2).ToString("dd-MM-yyyy hh:mm:ss tt");// after 2 hrs
+                    string mbrExit = mbrDays > 4 ? "None" : DateTime.Now.AddHours(2).ToString("dd-MM-yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);// after 2 hrs
                     SetupConfigIni.write("MBRLater", CryptoEngineForLicense.Encrypt(mbrExit), "InstallSettings");
                     if (mbrDays > 4)
                     {
