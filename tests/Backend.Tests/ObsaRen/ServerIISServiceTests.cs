@@ -57,6 +57,16 @@ namespace Backend.Tests.ObsaRen
         }
 
         [Fact]
+        public void Backup_pass_records_its_time_for_each_client_system()
+        {
+            site.Execute("insert into database_backup_system_registry (dbsr_system_id, dbsr_system_name) values ('CLIENT-2', 'Counter 2')");
+
+            new ServerIISRequest().TakeBackup();
+
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(site.Scalar("select dbsr_backup_ts from database_backup_system_registry where dbsr_system_id = 'CLIENT-2'")).Date);
+        }
+
+        [Fact]
         public void Backup_asked_for_again_while_a_pass_runs_leaves_that_pass_marked_running()
         {
             // the refused call logs to the site's database, as the site does
@@ -110,6 +120,42 @@ namespace Backend.Tests.ObsaRen
             Assert.Contains("x-receiver: owner@shop.example", mail);
             Assert.Contains("Bill 4512 for Rs. 1250.50", mail);
             Assert.Equal(1, Convert.ToInt32(site.Scalar("select asl_status from alert_send_log where asl_ash_id = 21")));
+        }
+
+        [Fact]
+        public void Alert_mail_whose_cc_addresses_are_all_invalid_still_reaches_its_to_address()
+        {
+            site.Execute("insert into mailconfig (mail_id, mail_smtp, mail_port, mail_fromemail, mail_password) values (2, '127.0.0.1', @port, 'alerts@shop.example', 'secret')", new SqlParameter("@port", site.SmtpPort));
+            site.Execute("insert into alert_setting_head (ash_id, ash_name, ash_mail_config_id, ash_mail_cc, ash_mail_subject, ash_mail_content, ash_sqlscript) values (23, 'Order packed', 2, 'not-an-address', 'Order packed', 'Order packed', 'select ''packer@shop.example'' as mail')");
+            site.Execute("insert into alert_to_with_who_category (atwwc_id, atwwc_category, atwwc_lov_sqlscript) values (5, 'Staff', 'select 1 as id')");
+            site.Execute("insert into alert_setting_detail (asd_id, asd_ash_id, asd_atwwc_id, asd_mail, asd_ash_sqlscript_mail_field_name) values (3, 23, 5, 1, 'mail')");
+
+            new ServerIISRequest().Alert(23, "");
+
+            string[] mails = Directory.GetFiles(site.MailFolder).Where(f => File.ReadAllText(f).Contains("x-receiver: packer@shop.example")).ToArray();
+            Array.ForEach(mails, File.Delete);
+            Assert.Single(mails);
+        }
+
+        [Fact]
+        public void Alert_with_configured_recipients_that_match_no_row_falls_back_to_the_script_row()
+        {
+            site.Execute("insert into alert_setting_head (ash_id, ash_name, ash_sms_api_id, ash_sms_content, ash_sqlscript) values (25, 'Bill saved', 0, 'Bill saved', 'select ''9840012345'' as mobile')");
+            site.Execute("insert into alert_to_with_who_category (atwwc_id, atwwc_category, atwwc_lov_sqlscript, atwwc_lov_sqlscript_pk_field_name, atwwc_lov_sqlscript_mobile_field_name) values (7, 'Customer', 'select cus_code, cus_mobile from customer_master', 'cus_code', 'cus_mobile')");
+            site.Execute("insert into alert_setting_detail (asd_id, asd_ash_id, asd_atwwc_id, asd_sms, asd_lov_sqlscript_pk_field_value, asd_ash_sqlscript_mobile_field_name) values (5, 25, 7, 1, '999999', 'mobile')");
+
+            Assert.StartsWith("SMS API not configured.", new ServerIISRequest().Alert(25, ""));
+        }
+
+        [Fact]
+        public void Alert_finds_the_recipient_whose_text_key_the_script_row_names()
+        {
+            site.Execute("insert into customer_master (cus_code, cus_name, cus_mobile) values (24, 'meena', '9840054321')");
+            site.Execute("insert into alert_setting_head (ash_id, ash_name, ash_sms_api_id, ash_sms_content, ash_sqlscript) values (24, 'Bill saved', 0, 'Bill saved', 'select ''meena'' as cus_ref')");
+            site.Execute("insert into alert_to_with_who_category (atwwc_id, atwwc_category, atwwc_lov_sqlscript, atwwc_lov_sqlscript_pk_field_name, atwwc_lov_sqlscript_mobile_field_name) values (6, 'Customer', 'select cus_name, cus_mobile from customer_master', 'cus_name', 'cus_mobile')");
+            site.Execute("insert into alert_setting_detail (asd_id, asd_ash_id, asd_atwwc_id, asd_sms, asd_ash_sqlscript_ref_field_name_for_lov_filter) values (4, 24, 6, 1, 'cus_ref')");
+
+            Assert.StartsWith("SMS API not configured.", new ServerIISRequest().Alert(24, ""));
         }
 
         [Fact]
