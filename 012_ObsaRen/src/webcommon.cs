@@ -729,22 +729,9 @@ using Newtonsoft.Json.Linq;
                 jsonString = jsonString.Replace("\r", "");
                 jsonString = jsonString.Replace("\t", "");
 
-                // Spaces next to brackets and after commas are collapsed, including inside string
-                // values, so text like "a, b" becomes "a,b".
-                while (jsonString.Contains("[ "))
-                    jsonString = jsonString.Replace("[ ", "[");
-
-                while (jsonString.Contains("{ "))
-                    jsonString = jsonString.Replace("{ ", "{");
-
-                while (jsonString.Contains(" ]"))
-                    jsonString = jsonString.Replace(" ]", "]");
-
-                while (jsonString.Contains(" }"))
-                    jsonString = jsonString.Replace(" }", "}");
-
-                while (jsonString.Contains(", "))
-                    jsonString = jsonString.Replace(", ", ",");
+                // Spaces next to brackets and after commas are collapsed outside quoted strings
+                // only (group 1 puts each string back as it was), so text like "a, b" stays.
+                jsonString = Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|(?<=[\[{,]) +| +(?=[\]}])", "$1");
 
 
                 // A single object is wrapped into an array.

@@ -173,29 +173,10 @@ namespace Calleria.DataSync
                 jsonString = jsonString.Replace("\n", "");
                 jsonString = jsonString.Replace("\r", "");
                 jsonString = jsonString.Replace("\t", "");
-                // Each loop repeats until no match is left, so runs of spaces such as "[   "
-                // shrink to "[".
-                while (jsonString.Contains("[ "))
-                {
-                    jsonString = jsonString.Replace("[ ", "[");
-                }
-                while (jsonString.Contains("{ "))
-                {
-                    jsonString = jsonString.Replace("{ ", "{");
-                }
-                while (jsonString.Contains(" ]"))
-                {
-                    jsonString = jsonString.Replace(" ]", "]");
-                }
-                while (jsonString.Contains(" }"))
-                {
-                    jsonString = jsonString.Replace(" }", "}");
-                }
-                // This also removes ", " inside string values.
-                while (jsonString.Contains(", "))
-                {
-                    jsonString = jsonString.Replace(", ", ",");
-                }
+                // Runs of spaces after "[", "{" or "," and before "]" or "}" are removed, but only
+                // outside quoted strings (group 1 puts each string back as it was), so values such
+                // as "12, Main Road" keep their text.
+                jsonString = Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|(?<=[\[{,]) +| +(?=[\]}])", "$1");
 
 
 

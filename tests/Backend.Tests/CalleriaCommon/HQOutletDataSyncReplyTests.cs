@@ -24,5 +24,14 @@ namespace Backend.Tests.CalleriaCommon
             Assert.Equal(2, rows[0].Rows.Count);
             Assert.Equal("Rice", rows[0].Rows[1]["pm_name"].ToString());
         }
+
+        // The spaces the reader takes out between JSON items stay inside a value ("12, Main Road").
+        [Fact]
+        public void ValueWithCommaAndSpaceKeepsItsText()
+        {
+            DataTable dts = Convertion.nRowsJSONToDataTable_With_Use_JsonConvert_DeserializeObject("[ {\"pm_id\": 1, \"pm_address\": \"12, Main Road\" } ]");
+
+            Assert.Equal("12, Main Road", dts.Rows[0]["pm_address"].ToString());
+        }
     }
 }

@@ -223,39 +223,15 @@ namespace Calleria.DataSync
                 {
                     jsonString = jsonString.Trim();
 
-                    // Drops line breaks and tabs, then collapses spaces next to brackets and after
-                    // commas. This also alters string values that contain ", " or "{ ".
+                    // Drops line breaks and tabs, then removes runs of spaces after "[", "{" or ","
+                    // and before "]" or "}", but only outside quoted strings (group 1 puts each
+                    // string back as it was), so values such as "12, Main Road" keep their text.
                     jsonString = jsonString.Replace(Environment.NewLine, "");
                     jsonString = jsonString.Replace("\n", "");
                     jsonString = jsonString.Replace("\r", "");
                     jsonString = jsonString.Replace("\t", "");
 
-                    while (jsonString.Contains("[ "))
-                    {
-                        jsonString = jsonString.Replace("[ ", "[");
-                    }
-
-                    while (jsonString.Contains("{ "))
-                    {
-                        jsonString = jsonString.Replace("{ ", "{");
-                    }
-
-                    while (jsonString.Contains(" ]"))
-                    {
-                        jsonString = jsonString.Replace(" ]", "]");
-                    }
-
-                    while (jsonString.Contains(" }"))
-                    {
-                        jsonString = jsonString.Replace(" }", "}");
-                    }
-
-                    // Repeats until no ", " remains, so runs of spaces after a comma are removed
-                    // completely.
-                    while (jsonString.Contains(", "))
-                    {
-                        jsonString = jsonString.Replace(", ", ",");
-                    }
+                    jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|(?<=[\[{,]) +| +(?=[\]}])", "$1");
 
 
                     // A single object, or several objects not inside brackets, is turned into an

@@ -199,28 +199,9 @@ namespace Calleria.DataSync
                 jsonString = jsonString.Replace("\r", "");
                 jsonString = jsonString.Replace("\t", "");
                 // Spaces next to brackets, braces and commas are removed so the "},{" split below
-                // finds the record borders. This also changes string values that contain those
-                // spaces.
-                while (jsonString.Contains("[ "))
-                {
-                    jsonString = jsonString.Replace("[ ", "[");
-                }
-                while (jsonString.Contains("{ "))
-                {
-                    jsonString = jsonString.Replace("{ ", "{");
-                }
-                while (jsonString.Contains(" ]"))
-                {
-                    jsonString = jsonString.Replace(" ]", "]");
-                }
-                while (jsonString.Contains(" }"))
-                {
-                    jsonString = jsonString.Replace(" }", "}");
-                }
-                while (jsonString.Contains(", "))
-                {
-                    jsonString = jsonString.Replace(", ", ",");
-                }
+                // finds the record borders. Quoted strings are matched first and put back as they
+                // were (group 1), so string values keep those spaces.
+                jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|(?<=[\[{,]) +| +(?=[\]}])", "$1");
                 // A lone object or a list of objects without brackets is wrapped in [ and ] so
                 // that it parses as an array.
                 if (jsonString.Substring(0, 1).Equals("{"))
