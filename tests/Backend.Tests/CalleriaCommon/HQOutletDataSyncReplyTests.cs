@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using Calleria.DataSync;
@@ -32,6 +33,16 @@ namespace Backend.Tests.CalleriaCommon
             DataTable dts = Convertion.nRowsJSONToDataTable_With_Use_JsonConvert_DeserializeObject("[ {\"pm_id\": 1, \"pm_address\": \"12, Main Road\" } ]");
 
             Assert.Equal("12, Main Road", dts.Rows[0]["pm_address"].ToString());
+        }
+
+        // A child table that cannot be built (here its numeric key column cannot take the header's empty key) reaches
+        // the caller as an error, not as a child table that is silently missing.
+        [Fact]
+        public void ChildArrayThatFailsToBuildThrows()
+        {
+            string json = "[{\"orderid\":null,\"items\":[{\"orderid\":7,\"qty\":1}]}]";
+
+            Assert.ThrowsAny<Exception>(() => new CalleriaJson().JsonToDataTable(json, "orderid"));
         }
     }
 }

@@ -44,7 +44,8 @@ namespace Calleria.Tools.Common
                     if (item.Value != null)
                     {
                         // Values that are not arrays fail the ArrayList cast and are skipped by
-                        // the catch below, so only array properties yield child tables.
+                        // the catch below, so only array properties yield child tables; an array
+                        // that fails to convert or merge throws to the caller.
                         try
                         {
                             objValue = (ArrayList)deserializedJson[objName];
@@ -103,7 +104,7 @@ namespace Calleria.Tools.Common
 
 
                         }
-                        catch (Exception ex) when (!(ex is DataException))
+                        catch (InvalidCastException ex)
                         {
                             string strError = ex.Message;
                         }

@@ -161,8 +161,9 @@ namespace Calleria.Tools.Common
 
                     if(item1.Value != null)
                     {
-                        // A value that is not an array fails the ArrayList cast; that error is
-                        // caught and the property is skipped.
+                        // A value that is not an array fails the ArrayList cast (a dynamic cast, so
+                        // it throws RuntimeBinderException); that error is caught and the property
+                        // is skipped. Any other failure reaches the caller.
                         try
                         {
                             _subList = (ArrayList)dict1[itemKey];
@@ -219,7 +220,7 @@ namespace Calleria.Tools.Common
                                 lstJsonTable.Add(js1);
                             }
                         }
-                        catch(Exception ex1)
+                        catch(Microsoft.CSharp.RuntimeBinder.RuntimeBinderException ex1)
                         {
                             String errMsg = ex1.Message;
                         }

@@ -53,7 +53,7 @@ namespace Calleria.Tools.Common
                         {
 
                             // Values that are not arrays fail the cast and are skipped silently by
-                            // the catch below.
+                            // the catch below; any other failure reaches the caller.
                             try
                             {
                                 // Child Json Convert to DataTable
@@ -120,7 +120,7 @@ namespace Calleria.Tools.Common
                                     listJsonData.Add(listJsonDataTable_addData);
                                 }
                             }
-                            catch (Exception ex)
+                            catch (InvalidCastException ex)
                             {                                
                                 string strConvertException = ex.Message;
                             }
