@@ -62,12 +62,13 @@ namespace Calleria.HQOutletDataSyncService
                             {
                                 string databaseValue = dataRow[column.ColumnName].ToString();
                                 string jsonValue = jsonRow[column.ColumnName].ToString();
-                                // Exclusion uses substring matching, so a column whose name sits
-                                // inside the excluded name is also skipped.
-                                if (!databaseValue.Equals(jsonValue) && !updateExcludeFields.ToLower().Contains(column.ColumnName.ToLower()))
+                                // A null differs from an empty string and is passed as DBNull, so it
+                                // is stored as NULL. Exclusion uses substring matching, so a column
+                                // whose name sits inside the excluded name is also skipped.
+                                if ((!databaseValue.Equals(jsonValue) || dataRow.IsNull(column.ColumnName) != jsonRow.IsNull(column.ColumnName)) && !updateExcludeFields.ToLower().Contains(column.ColumnName.ToLower()))
                                 {
                                     stringList.Add(column.ColumnName + "= @" + column.ColumnName);
-                                    statementParams.Add(new Tuple<string, object>("@" + column.ColumnName, jsonValue));
+                                    statementParams.Add(new Tuple<string, object>("@" + column.ColumnName, jsonRow.IsNull(column.ColumnName) ? (object)DBNull.Value : jsonValue));
                                 }
                             }
                             if (stringList.Count > 0)
@@ -91,7 +92,7 @@ namespace Calleria.HQOutletDataSyncService
                         if (!insertExcludeFields.ToLower().Contains(column.ColumnName.ToLower()))
                         {
                             stringList.Add(column.ColumnName);
-                            statementParams.Add(new Tuple<string, object>("@" + column.ColumnName, jsonValue));
+                            statementParams.Add(new Tuple<string, object>("@" + column.ColumnName, jsonRow.IsNull(column.ColumnName) ? (object)DBNull.Value : jsonValue));
                         }
                     }
                     string insertSql = "insert into " + FromDatabaseDataTable.TableName + " (" + string.Join(",", stringList) + ") values(@" + string.Join(",@", stringList) + ")";
@@ -150,8 +151,8 @@ namespace Calleria.HQOutletDataSyncService
                         {
                             queryValues = queryValues + parameter.Item1 + "=" + parameter.Item2;
                             // An empty string for a column whose type is not varchar is sent as 0,
-                            // so numeric columns do not fail conversion.
-                            if (dtSysColumnNameType.Columns.Count > 0 && parameter.Item2.ToString().Trim().Equals(string.Empty))
+                            // so numeric columns do not fail conversion; a DBNull is sent as NULL.
+                            if (dtSysColumnNameType.Columns.Count > 0 && !(parameter.Item2 is DBNull) && parameter.Item2.ToString().Trim().Equals(string.Empty))
                             {
                                 if (dtSysColumnNameType.Columns.Contains("fieldname"))
                                 {

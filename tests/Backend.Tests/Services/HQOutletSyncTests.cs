@@ -116,6 +116,24 @@ namespace Backend.Tests.Services
             Assert.True(Convert.ToInt64(install.Query("select hodh_last_recived_timestamp_value from hq_outlet_datasync_header where hodh_id=2").Rows[0][0]) > 0);
         }
 
+        /// <summary>A null value from HQ is saved as NULL, on an update and on an insert, not as 0.</summary>
+        [Fact]
+        public void GetPassSavesANullValueAsNull()
+        {
+            install.Execute("if object_id('hq_rates') is null create table hq_rates (prod_code int primary key, prod_name varchar(100), prod_rate decimal(18,2))");
+            install.Execute("delete from hq_rates; insert into hq_rates (prod_code, prod_name, prod_rate) values (1, 'Old name', 5.00); " + GetHeader(4, "Rates", "HQRates", "hq_rates"));
+            HQ("POST", "HQRates/42", "{\"Data\":\"[{\\\"prod_code\\\":1,\\\"prod_name\\\":\\\"Paracetamol 500\\\",\\\"prod_rate\\\":null},{\\\"prod_code\\\":2,\\\"prod_name\\\":\\\"Cough syrup\\\",\\\"prod_rate\\\":null}]\"}");
+            BaseSetting bs = Setting("Get");
+            long count;
+
+            new HQOutletDataSyncProcess(ref bs, false, out count);
+
+            DataTable rates = install.Query("select prod_code, prod_rate from hq_rates order by prod_code");
+            Assert.True(rates.Rows.Count == 2, install.Logs());
+            Assert.Equal(DBNull.Value, rates.Rows[0]["prod_rate"]);
+            Assert.Equal(DBNull.Value, rates.Rows[1]["prod_rate"]);
+        }
+
         /// <summary>Two product rows as HQ posts them (the second new to the outlet).</summary>
         private const string TwoProducts = "{\"Data\":\"[{\\\"prod_code\\\":1,\\\"prod_name\\\":\\\"Paracetamol 500\\\",\\\"prod_rate\\\":12.5},{\\\"prod_code\\\":2,\\\"prod_name\\\":\\\"Cough syrup\\\",\\\"prod_rate\\\":80}]\"}";
 

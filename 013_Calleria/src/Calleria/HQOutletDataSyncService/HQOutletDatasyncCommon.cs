@@ -82,13 +82,14 @@ namespace Calleria.HQOutletDataSyncService
                                 string dtValue = dtRow[col.ColumnName].ToString();
                                 string jsonValue = row[col.ColumnName].ToString();
 
-                                // Values are compared as strings. The exclusion test is a
-                                // case-insensitive substring match, so excluding "amount_total"
-                                // also excludes a column named "amount".
-                                if (!dtValue.Equals(jsonValue) && !excludeColUpdate.ToLower().Contains(col.ColumnName.ToLower()))
+                                // Values are compared as strings, and a null differs from an empty
+                                // string. A null value is passed as DBNull, so it is stored as NULL.
+                                // The exclusion test is a case-insensitive substring match, so
+                                // excluding "amount_total" also excludes a column named "amount".
+                                if ((!dtValue.Equals(jsonValue) || dtRow.IsNull(col.ColumnName) != row.IsNull(col.ColumnName)) && !excludeColUpdate.ToLower().Contains(col.ColumnName.ToLower()))
                                 {
                                     colList.Add(col.ColumnName + "= @" + col.ColumnName);
-                                    arrTuple.Add(new Tuple<string, object>("@" + col.ColumnName, jsonValue));
+                                    arrTuple.Add(new Tuple<string, object>("@" + col.ColumnName, row.IsNull(col.ColumnName) ? (object)DBNull.Value : jsonValue));
                                 }
                             }
 
@@ -116,7 +117,7 @@ namespace Calleria.HQOutletDataSyncService
                         if (!excludeColInsert.ToLower().Contains(col.ColumnName.ToLower()))
                         {
                             colList.Add(col.ColumnName);
-                            arrTuple.Add(new Tuple<string, object>("@" + col.ColumnName, jsonValue));
+                            arrTuple.Add(new Tuple<string, object>("@" + col.ColumnName, row.IsNull(col.ColumnName) ? (object)DBNull.Value : jsonValue));
                         }
                     }
 
@@ -193,9 +194,9 @@ namespace Calleria.HQOutletDataSyncService
                             {
                                 lastQueryValue += tuple.Item1 + "=" + tuple.Item2;
                                 // An empty string goes to a non-varchar column as 0, because an
-                                // empty string cannot convert to a numeric column. Here the lookup
-                                // uses the name with the @ still on.
-                                if (dtSysColumnNameType.Columns.Count > 0 && tuple.Item2.ToString().Trim().Equals(String.Empty))
+                                // empty string cannot convert to a numeric column; a DBNull goes as
+                                // NULL. Here the lookup uses the name with the @ still on.
+                                if (dtSysColumnNameType.Columns.Count > 0 && !(tuple.Item2 is DBNull) && tuple.Item2.ToString().Trim().Equals(String.Empty))
                                 {
                                     if (dtSysColumnNameType.Columns.Contains("fieldname"))
                                     {
