@@ -44,5 +44,14 @@ namespace Backend.Tests.CalleriaCommon
 
             Assert.ThrowsAny<Exception>(() => new CalleriaJson().JsonToDataTable(json, "orderid"));
         }
+
+        // The rewrite of empty arrays ("[ ]" -> "[{}]") leaves a value that holds brackets as it is.
+        [Fact]
+        public void ValueWithBracketsKeepsItsText()
+        {
+            List<listJsonDataTable> tables = new CalleriaJson().JsonToDataTable("[{\"weborderno\":\"TP-1\",\"remarks\":\"[ urgent ] []\"}]", "weborderno");
+
+            Assert.Equal("[ urgent ] []", tables[tables.Count - 1].jsonData.Rows[0]["remarks"].ToString());
+        }
     }
 }

@@ -143,14 +143,12 @@ namespace Calleria.Tools.Common
             try
             {
                 // Spaces after "[" are removed first so that "[ ]" also becomes "[]" and then the
-                // placeholder "[{}]".
-                while (jsonString.Contains("[ "))
-                {
-                    jsonString = jsonString.Replace("[ ", "[");
-                }
+                // placeholder "[{}]". Quoted strings are matched first and put back as they were, so
+                // values such as "[ urgent ]" or "[]" keep their text.
+                jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|(?<=\[) +", "$1");
                 if (jsonString.Contains("[]"))
                 {
-                    jsonString = jsonString.Replace("[]", "[{}]");
+                    jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|\[\]", m => m.Groups[1].Success ? m.Value : "[{}]");
                 }
 
                 JToken jt = JToken.Parse(jsonString);

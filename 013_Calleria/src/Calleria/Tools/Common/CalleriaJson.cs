@@ -261,17 +261,15 @@ namespace Calleria.Tools.Common
         {
             try
             {
-                // Spaces after "[" are removed so the "[]" check below also catches "[ ]".
-                while (jsonString.Contains("[ "))
-                {
-                    jsonString = jsonString.Replace("[ ", "[");
-                }
+                // Spaces after "[" are removed so the "[]" check below also catches "[ ]". Quoted
+                // strings are matched first and put back as they were, so values keep their text.
+                jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|(?<=\[) +", "$1");
 
                 if (jsonString.Contains("[]"))
                 {
                     // Each empty array becomes one empty object, so the conversion yields a row
                     // rather than failing or producing no table.
-                    jsonString = jsonString.Replace("[]", "[{}]");
+                    jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|\[\]", m => m.Groups[1].Success ? m.Value : "[{}]");
                 }
 
                 JToken token = JToken.Parse(jsonString);

@@ -164,16 +164,14 @@ namespace Calleria.Tools.Common
             try
             {
                 // Spaces after an opening bracket are removed so "[ ]" becomes "[]" and the
-                // empty-array check below catches it.
-                while (jsonString.Contains("[ "))
-                {
-                    jsonString = jsonString.Replace("[ ", "[");
-                }
+                // empty-array check below catches it. Quoted strings are matched first and put back
+                // as they were, so values such as "[ urgent ]" or "[]" keep their text.
+                jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|(?<=\[) +", "$1");
                 if (jsonString.Contains("[]"))
                 {
                     // An empty array becomes one empty object, giving a table with a row but no
                     // columns instead of failing.
-                    jsonString = jsonString.Replace("[]", "[{}]");
+                    jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|\[\]", m => m.Groups[1].Success ? m.Value : "[{}]");
                 }
                 //Root JSon Name.
                 JToken jsonToken = JToken.Parse(jsonString);
