@@ -44,7 +44,8 @@ namespace Calleria.Tools.Common
                     if (item.Value != null)
                     {
                         // Values that are not arrays fail the ArrayList cast and are skipped by
-                        // the catch below, so only array properties yield child tables.
+                        // the catch below, so only array properties yield child tables; an array
+                        // that fails to convert or merge throws to the caller.
                         try
                         {
                             objValue = (ArrayList)deserializedJson[objName];
@@ -103,7 +104,7 @@ namespace Calleria.Tools.Common
 
 
                         }
-                        catch (Exception ex) when (!(ex is DataException))
+                        catch (InvalidCastException ex)
                         {
                             string strError = ex.Message;
                         }
@@ -142,14 +143,12 @@ namespace Calleria.Tools.Common
             try
             {
                 // Spaces after "[" are removed first so that "[ ]" also becomes "[]" and then the
-                // placeholder "[{}]".
-                while (jsonString.Contains("[ "))
-                {
-                    jsonString = jsonString.Replace("[ ", "[");
-                }
+                // placeholder "[{}]". Quoted strings are matched first and put back as they were, so
+                // values such as "[ urgent ]" or "[]" keep their text.
+                jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|(?<=\[) +", "$1");
                 if (jsonString.Contains("[]"))
                 {
-                    jsonString = jsonString.Replace("[]", "[{}]");
+                    jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|\[\]", m => m.Groups[1].Success ? m.Value : "[{}]");
                 }
 
                 JToken jt = JToken.Parse(jsonString);

@@ -161,8 +161,9 @@ namespace Calleria.Tools.Common
 
                     if(item1.Value != null)
                     {
-                        // A value that is not an array fails the ArrayList cast; that error is
-                        // caught and the property is skipped.
+                        // A value that is not an array fails the ArrayList cast (a dynamic cast, so
+                        // it throws RuntimeBinderException); that error is caught and the property
+                        // is skipped. Any other failure reaches the caller.
                         try
                         {
                             _subList = (ArrayList)dict1[itemKey];
@@ -219,7 +220,7 @@ namespace Calleria.Tools.Common
                                 lstJsonTable.Add(js1);
                             }
                         }
-                        catch(Exception ex1)
+                        catch(Microsoft.CSharp.RuntimeBinder.RuntimeBinderException ex1)
                         {
                             String errMsg = ex1.Message;
                         }
@@ -260,17 +261,15 @@ namespace Calleria.Tools.Common
         {
             try
             {
-                // Spaces after "[" are removed so the "[]" check below also catches "[ ]".
-                while (jsonString.Contains("[ "))
-                {
-                    jsonString = jsonString.Replace("[ ", "[");
-                }
+                // Spaces after "[" are removed so the "[]" check below also catches "[ ]". Quoted
+                // strings are matched first and put back as they were, so values keep their text.
+                jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|(?<=\[) +", "$1");
 
                 if (jsonString.Contains("[]"))
                 {
                     // Each empty array becomes one empty object, so the conversion yields a row
                     // rather than failing or producing no table.
-                    jsonString = jsonString.Replace("[]", "[{}]");
+                    jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|\[\]", m => m.Groups[1].Success ? m.Value : "[{}]");
                 }
 
                 JToken token = JToken.Parse(jsonString);

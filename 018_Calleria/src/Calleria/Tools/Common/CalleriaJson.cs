@@ -53,7 +53,7 @@ namespace Calleria.Tools.Common
                         {
 
                             // Values that are not arrays fail the cast and are skipped silently by
-                            // the catch below.
+                            // the catch below; any other failure reaches the caller.
                             try
                             {
                                 // Child Json Convert to DataTable
@@ -120,7 +120,7 @@ namespace Calleria.Tools.Common
                                     listJsonData.Add(listJsonDataTable_addData);
                                 }
                             }
-                            catch (Exception ex)
+                            catch (InvalidCastException ex)
                             {                                
                                 string strConvertException = ex.Message;
                             }
@@ -164,16 +164,14 @@ namespace Calleria.Tools.Common
             try
             {
                 // Spaces after an opening bracket are removed so "[ ]" becomes "[]" and the
-                // empty-array check below catches it.
-                while (jsonString.Contains("[ "))
-                {
-                    jsonString = jsonString.Replace("[ ", "[");
-                }
+                // empty-array check below catches it. Quoted strings are matched first and put back
+                // as they were, so values such as "[ urgent ]" or "[]" keep their text.
+                jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|(?<=\[) +", "$1");
                 if (jsonString.Contains("[]"))
                 {
                     // An empty array becomes one empty object, giving a table with a row but no
                     // columns instead of failing.
-                    jsonString = jsonString.Replace("[]", "[{}]");
+                    jsonString = System.Text.RegularExpressions.Regex.Replace(jsonString, @"(""(?:[^""\\]|\\.)*"")|\[\]", m => m.Groups[1].Success ? m.Value : "[{}]");
                 }
                 //Root JSon Name.
                 JToken jsonToken = JToken.Parse(jsonString);
