@@ -1141,7 +1141,7 @@ namespace PrjPrinter
                             intworddroprowcnt = intlinenowordrop + 1;
                             // Restarts the scan from the next row on a fresh page. Only the final
                             // call on a section takes the last-page count below.
-                            Gettotalpage(dtsales, StrHeader, IntRtnCnt, IntSalesworddrop);
+                            Gettotalpage(dtsales, StrHeader, IntRtnCnt, worddrop);
                             return;
                         }
 
@@ -1732,7 +1732,7 @@ namespace PrjPrinter
                         }
                         BlnHasmore = false;
                         linenochk = 0;
-                        SubLaserPageDetail(e, dtsales, StrHeader, IntSalesworddrop, Nextdetailcnt);
+                        SubLaserPageDetail(e, dtsales, StrHeader, worddrop, Nextdetailcnt);
                         return true;
                     }
                     else if ((StrPrintMode == "P") && (intPrintedRecord != (dtsales.Rows.Count + Nextdetailcnt)))
@@ -1751,7 +1751,7 @@ namespace PrjPrinter
                         pdfAddNewpage();
                         BlnHasmore = false;
                         linenochk = 0;
-                        SubLaserPageDetail(e, dtsales, StrHeader, IntSalesworddrop, Nextdetailcnt);
+                        SubLaserPageDetail(e, dtsales, StrHeader, worddrop, Nextdetailcnt);
                         return true;
                     }
                 }
@@ -1813,7 +1813,7 @@ namespace PrjPrinter
                         }
                         BlnHasmore=false;
                         linenochk = 0;
-                        SubLaserPageDetail(e, dtsales, StrHeader, IntSalesworddrop, Nextdetailcnt);
+                        SubLaserPageDetail(e, dtsales, StrHeader, worddrop, Nextdetailcnt);
                         return true;
                     }
                     else if (StrPrintMode == "P")
@@ -1832,7 +1832,7 @@ namespace PrjPrinter
                         pdfAddNewpage();
                         BlnHasmore = false;
                         linenochk = 0;
-                        SubLaserPageDetail(e, dtsales, StrHeader, IntSalesworddrop, Nextdetailcnt);
+                        SubLaserPageDetail(e, dtsales, StrHeader, worddrop, Nextdetailcnt);
                         return true;
                     }
                 }

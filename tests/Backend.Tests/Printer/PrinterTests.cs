@@ -563,6 +563,42 @@ namespace Backend.Tests.Printer
             }
         }
 
+        /// <summary>
+        /// A bill whose sales return (PPF_RtnStorePrcs) wraps (word drop, 20 characters) while its sales lines
+        /// do not, two detail lines a page: FrmNewPrintProfile.Savepdf breaks the return's page by the return's
+        /// own wrapped lines, so the return prints once and the bill takes two pages.
+        /// </summary>
+        [Fact]
+        public void SavepdfBreaksAReturnPageByItsOwnWrappedLines()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            int profile = db.CreateSalesProfile("Bill Returns");
+            util.ExecuteStatement("update PrePrint_Header set PPH_NoOfRows=2 where PPH_ProfileID=" + profile + "; update PrePrint_Details set PPD_WordDrop=1 where PPD_FieldName='Prod_Name' and PPD_ProfileID=" + profile);
+            util.ExecuteStatement("create procedure PrintSalesReturnsTest @seqno bigint, @companycode int, @tranyear varchar(10) as select 1 as Sno, 'Crepe Bandage Roll Large' as Prod_Name, 20 as Amount");
+            util.ExecuteStatement("update PrePrint_ProfileFor set PPF_RtnStorePrcs='PrintSalesReturnsTest' where PPF_sht='S'");
+            string folder = Path.Combine(Path.GetTempPath(), "printer-rtn-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string text;
+            int pages;
+            try
+            {
+                string pdf;
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    pdf = form.Savepdf(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, false, "", "", folder).Replace('\\', '/');
+                }
+                text = Ghostscript("-sDEVICE=txtwrite -o -", pdf);
+                pages = Regex.Matches(File.ReadAllText(pdf), @"/Type\s*/Page\b").Count;
+            }
+            finally
+            {
+                util.ExecuteStatement("update PrePrint_ProfileFor set PPF_RtnStorePrcs=null where PPF_sht='S'; drop procedure PrintSalesReturnsTest");
+                Directory.Delete(folder, true);
+            }
+            Assert.Single(Regex.Matches(text, "Crepe Bandage"));
+            Assert.Equal(2, pages);
+        }
+
         /// <summary>Runs Ghostscript on a PDF with the given device arguments and returns what it writes (output, then errors).</summary>
         private static string Ghostscript(string arguments, string pdf)
         {
