@@ -276,7 +276,7 @@ namespace PrjPrinter
             // this is the last page.
             if (dtsalesdetails != null && dtsalesdetails.Rows.Count > 0)
             {
-                SubLaserPageDetail(null, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount + IntOrderRowCount);
+                SubLaserPageDetail(null, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount + IntExpRntRowCount + IntOrderRowCount);
             }
             if (dtDCdetails != null && dtDCdetails.Rows.Count > 0)
             {
@@ -1395,7 +1395,7 @@ namespace PrjPrinter
                 // resetting the row counters for it.
                 if (Strprintsec == "")
                 {
-                    SubLaserPageDetail(e, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount + IntOrderRowCount);
+                    SubLaserPageDetail(e, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount + IntExpRntRowCount + IntOrderRowCount);
                     if (!BlnHasmore)
                     {
                         Strprintsec = "DC";
@@ -3069,7 +3069,7 @@ namespace PrjPrinter
             SubDotMatrixHeader(dtprintheddetails, Inthedline, 1);
             if (dtsalesdetails != null && dtsalesdetails.Rows.Count > 0)
             {
-                SubDotMatrixDetails(dtsalesdetails, intRtnrowcnt + intDCrowcnt + intrplrowcnt);
+                SubDotMatrixDetails(dtsalesdetails, intRtnrowcnt + intDCrowcnt + intrplrowcnt + IntExpRntRowCount);
             }
             if (dtDCdetails != null && dtDCdetails.Rows.Count > 0)
             {
@@ -3735,7 +3735,7 @@ namespace PrjPrinter
             CutYpos = 0;
             if (dtsalesdetails != null && dtsalesdetails.Rows.Count > 0)
             {
-                SubLaserPageDetail(null, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount);
+                SubLaserPageDetail(null, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount + IntExpRntRowCount + IntOrderRowCount);
             }
             if (dtDCdetails != null && dtDCdetails.Rows.Count > 0)
             {

@@ -599,6 +599,42 @@ namespace Backend.Tests.Printer
             Assert.Equal(2, pages);
         }
 
+        /// <summary>
+        /// A raw dot-matrix bill (FrmNewPrintProfile.DisplayInvoice to the queue DotMatrix) with sales lines
+        /// followed only by expiry returns (PPF_ExpRtnSP): the page footer prints once, after the expiry returns.
+        /// </summary>
+        [Fact]
+        public void DotMatrixBillPrintsThePageFooterAfterTheExpiryReturns()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            int profile = db.CreateSalesProfile("Bill Expiry Returns", 1, "DotMatrix");
+            util.ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldName, PPD_FieldType, PPD_FieldText, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName) values (" + profile + ", 'Text9', 'Label', 'PAGE END', 20, 450, 5, 'Arial')");
+            util.ExecuteStatement("update PrePrint_ProfileFor set PPF_ExpRtnSP='PrintSalesDetails' where PPF_sht='S'");
+            string device = DotMatrixDevice();
+            if (File.Exists(device))
+            {
+                File.Delete(device);
+            }
+            try
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    form.DisplayInvoice(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, "", "", true, "DotMatrix");
+                }
+            }
+            finally
+            {
+                util.ExecuteStatement("update PrePrint_ProfileFor set PPF_ExpRtnSP=null where PPF_sht='S'");
+            }
+            for (int i = 0; i < 100 && !File.Exists(device); i++)
+            {
+                Thread.Sleep(100);
+            }
+            string[] lines = File.ReadAllText(device).Split('\n');
+            Assert.Single(lines.Where(l => l.Contains("PAGE END")));
+            Assert.True(Array.FindIndex(lines, l => l.Contains("PAGE END")) > Array.FindLastIndex(lines, l => l.Contains("Cough Syrup")));
+        }
+
         /// <summary>Runs Ghostscript on a PDF with the given device arguments and returns what it writes (output, then errors).</summary>
         private static string Ghostscript(string arguments, string pdf)
         {
