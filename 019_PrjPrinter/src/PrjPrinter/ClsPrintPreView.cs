@@ -1506,9 +1506,10 @@ namespace PrjPrinter
                 }
             }
 
-            // A page before Frompage was laid out without drawing. The handler calls itself to lay
-            // out the next page into the same event, so the printer never receives blank pages.
-            if (!FromPageValidate())
+            // A page before Frompage was laid out without drawing. While more pages follow, the
+            // handler calls itself to lay out the next page into the same event, so the printer
+            // never receives blank pages.
+            if (!FromPageValidate() && BlnHasmore)
             {
                 e.HasMorePages = false;
                 e.Graphics.Restore(transState);

@@ -635,6 +635,38 @@ namespace Backend.Tests.Printer
             Assert.True(Array.FindIndex(lines, l => l.Contains("PAGE END")) > Array.FindLastIndex(lines, l => l.Contains("Cough Syrup")));
         }
 
+        /// <summary>A report printed (FrmNewPrintProfile.DisplayReport) from page 5 when it has one page: the job finishes.</summary>
+        [Fact]
+        public void ReportPrintFromAPageAfterTheLastFinishes()
+        {
+            int profile = db.CreateSalesProfile("Report From Page", 0, "PDF");
+            DataTable header = new DataTable();
+            header.Columns.Add("FBillno");
+            header.Columns.Add("CustName");
+            header.Rows.Add("R1", "Ravi Stores");
+            DataTable detail = new DataTable();
+            detail.Columns.Add("Prod_Name");
+            detail.Columns.Add("Amount");
+            detail.Rows.Add("Paracetamol 500", "150");
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+
+            Thread print = new Thread(() =>
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    form.DisplayReport(profile, 1, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, header, detail, true, "PDF", 5);
+                }
+            });
+            print.IsBackground = true;
+            print.SetApartmentState(ApartmentState.STA);
+            print.Start();
+
+            Assert.True(print.Join(30000), "the print from page 5 did not finish");
+            string pdf = CupsPdfAfter(since);
+            Assert.NotNull(pdf);
+            File.Delete(pdf);
+        }
+
         /// <summary>Runs Ghostscript on a PDF with the given device arguments and returns what it writes (output, then errors).</summary>
         private static string Ghostscript(string arguments, string pdf)
         {
