@@ -667,6 +667,44 @@ namespace Backend.Tests.Printer
             File.Delete(pdf);
         }
 
+        /// <summary>
+        /// The bills-by-date report (3109) printed through Windows dot-matrix (FrmNewPrintProfile.DisplayReport,
+        /// a dot-matrix profile on the queue PDF) with bills of two dates: the second date starts a new page and
+        /// both bills print.
+        /// </summary>
+        [Fact]
+        public void DateWiseReportWinDotMatrixPrintsEachDateOnItsOwnPage()
+        {
+            int profile = db.CreateSalesProfile("Report Bill Dates", 1, "PDF");
+            DataTable header = new DataTable();
+            foreach (string column in new[] { "FBillno", "CustName", "SubTilte", "SubTilte1", "Report_Title" })
+            {
+                header.Columns.Add(column);
+            }
+            header.Rows.Add("R1", "Ravi Stores", "Bill Register", "", "Bill Register");
+            DataTable detail = new DataTable();
+            foreach (string column in new[] { "Sno", "sh_billNo", "sd_billdate", "Prod_Name", "Amount", "dr_name", "cus_name", "cus_address", "cus_place" })
+            {
+                detail.Columns.Add(column);
+            }
+            detail.Rows.Add("1", "77", "2024-05-02", "Paracetamol 500", "150", "", "Ravi Stores", "", "");
+            detail.Rows.Add("1", "78", "2024-05-03", "Cough Syrup", "100", "", "Ravi Stores", "", "");
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+
+            using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+            {
+                form.DisplayReport(profile, 3109, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, header, detail, true, "PDF");
+            }
+
+            string pdf = CupsPdfAfter(since);
+            Assert.NotNull(pdf);
+            string text = Ghostscript("-sDEVICE=txtwrite -o -", pdf);
+            int pages = Regex.Matches(File.ReadAllText(pdf), @"/Type\s*/Page\b").Count;
+            File.Delete(pdf);
+            Assert.Equal(2, pages);
+            Assert.Contains("Cough Syrup", text);
+        }
+
         /// <summary>Runs Ghostscript on a PDF with the given device arguments and returns what it writes (output, then errors).</summary>
         private static string Ghostscript(string arguments, string pdf)
         {
