@@ -495,7 +495,8 @@ namespace PrjPrinter
         }
 
         /// <summary>
-        /// intColor is used only for laser output. PDF lines are always black, 1 unit wide.
+        /// intColor is used only for laser output. PDF lines are always black, 1 unit wide. Windows
+        /// dot-matrix prints text only, so it draws no lines.
         /// </summary>
         public void DrawLine(int xpos1, int ypos1, int xpos2, int ypos2, int intColor)
         {
@@ -515,7 +516,7 @@ namespace PrjPrinter
                     Lgraph.DrawLine(blackPen, xpos1 + widthCopyAs, ypos1 + HeightCopyAs, xpos2 + widthCopyAs, ypos2 + HeightCopyAs);
                 }
             }
-            else
+            else if (StrPrintMode == "P")
             {
                 XPen blackPen = new XPen(XColors.Black);
                 blackPen.Width = 1;

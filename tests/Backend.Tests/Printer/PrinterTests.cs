@@ -705,6 +705,40 @@ namespace Backend.Tests.Printer
             Assert.Contains("Cough Syrup", text);
         }
 
+        /// <summary>
+        /// A bill of three item lines printed through Windows dot-matrix (FrmNewPrintProfile.DisplayInvoice, a
+        /// Windows-print dot-matrix profile on the queue PDF) with a line in its page header and two item lines
+        /// a page: both pages print.
+        /// </summary>
+        [Fact]
+        public void WinDotMatrixBillWithALinePrintsEveryPage()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            int profile = db.CreateSalesProfile("Bill Win Print", 1, "PDF");
+            util.ExecuteStatement("update PrePrint_Header set PPH_WinPrint=1, PPH_PaperModel=1, PPH_NoOfRows=2 where PPH_ProfileID=" + profile);
+            util.ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldType, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName, PPD_textlengh) values (" + profile + ", 'Horizontal Line', 20, 180, 4, 'Arial', 300)");
+            util.ExecuteStatement("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) values (" + PrinterDatabase.Seqno + ", 1, '2024', 3, 13, 'Bandage', 1, 20, 20)");
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+
+            try
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    form.DisplayInvoice(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, "", "", true, "PDF");
+                }
+            }
+            finally
+            {
+                util.ExecuteStatement("delete from sales_detail where sd_sno=3 and sd_seqno=" + PrinterDatabase.Seqno);
+            }
+
+            string pdf = CupsPdfAfter(since);
+            Assert.NotNull(pdf);
+            int pages = Regex.Matches(File.ReadAllText(pdf), @"/Type\s*/Page\b").Count;
+            File.Delete(pdf);
+            Assert.Equal(2, pages);
+        }
+
         /// <summary>Runs Ghostscript on a PDF with the given device arguments and returns what it writes (output, then errors).</summary>
         private static string Ghostscript(string arguments, string pdf)
         {
