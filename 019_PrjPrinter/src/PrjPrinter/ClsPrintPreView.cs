@@ -1692,7 +1692,7 @@ namespace PrjPrinter
         /// next PrintPage event. "WD" and PDF modes start the new page themselves and print the
         /// rest of the section recursively.
         /// </summary>
-        public bool PrintNextpageVaidate(PrintPageEventArgs e, DataTable dtsales, string StrHeader, int tobeaddedline = 0, int worddrop = 0, int Nextdetailcnt = 0, int curprintline = 0, int curprintdrop = 0)
+        public bool PrintNextpageVaidate(PrintPageEventArgs e, DataTable dtsales, string StrHeader, int tobeaddedline = 0, int worddrop = 0, int Nextdetailcnt = 0, int curprintline = -1, int curprintdrop = 0)
         {
             if (IntPaperModel == 1)
             {
@@ -1711,9 +1711,9 @@ namespace PrjPrinter
                     }
                     else if ((StrPrintMode == "WD") && (intPrintedRecord != (dtsales.Rows.Count + Nextdetailcnt)))
                     {
-                        // curprintline is the zero-based row just printed. Printing resumes from
-                        // the row after it.
-                        if(curprintline > 0)
+                        // curprintline is the zero-based row just printed (-1 for the section
+                        // title check, before any row). Printing resumes from the row after it.
+                        if(curprintline >= 0)
                         {
                             introwcnt = curprintline + 1;
                         }
@@ -1739,7 +1739,7 @@ namespace PrjPrinter
                     }
                     else if ((StrPrintMode == "P") && (intPrintedRecord != (dtsales.Rows.Count + Nextdetailcnt)))
                     {
-                        if (curprintline > 0)
+                        if (curprintline >= 0)
                         {
                             introwcnt = curprintline + 1;
                         }
@@ -1793,7 +1793,7 @@ namespace PrjPrinter
                     }
                     else if (StrPrintMode == "WD")
                     {
-                        if (curprintline > 0)
+                        if (curprintline >= 0)
                         {
                             introwcnt = curprintline + 1;
                         }
@@ -1820,7 +1820,7 @@ namespace PrjPrinter
                     }
                     else if (StrPrintMode == "P")
                     {
-                        if (curprintline > 0)
+                        if (curprintline >= 0)
                         {
                             introwcnt = curprintline + 1;
                         }

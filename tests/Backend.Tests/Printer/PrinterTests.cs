@@ -739,6 +739,39 @@ namespace Backend.Tests.Printer
             Assert.Equal(2, pages);
         }
 
+        /// <summary>
+        /// A bill with delivered items (PPF_DcStorePrcs) whose names wrap (word drop, 8 characters) and four
+        /// detail lines a page (paper model 1), where the page ends right after the first delivered item:
+        /// FrmNewPrintProfile.Savepdf goes on with the second item on the next page, so each item prints once.
+        /// </summary>
+        [Fact]
+        public void SavepdfGoesOnAfterAPageEndingOnTheFirstItemOfASection()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            int profile = db.CreateSalesProfile("Bill Delivered Break");
+            util.ExecuteStatement("update PrePrint_Header set PPH_PaperModel=1, PPH_NoOfRows=4 where PPH_ProfileID=" + profile + "; update PrePrint_Details set PPD_WordDrop=1, PPD_textlengh=8 where PPD_FieldName='Prod_Name' and PPD_ProfileID=" + profile);
+            util.ExecuteStatement("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) values (" + PrinterDatabase.Seqno + ", 1, '2024', 3, 13, 'Bandage', 1, 20, 20)");
+            util.ExecuteStatement("update PrePrint_ProfileFor set PPF_DcStorePrcs='PrintSalesDetails' where PPF_sht='S'");
+            string folder = Path.Combine(Path.GetTempPath(), "printer-dc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string text;
+            try
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    text = Ghostscript("-sDEVICE=txtwrite -o -", form.Savepdf(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, false, "", "", folder).Replace('\\', '/'));
+                }
+            }
+            finally
+            {
+                util.ExecuteStatement("update PrePrint_ProfileFor set PPF_DcStorePrcs=null where PPF_sht='S'; delete from sales_detail where sd_sno=3 and sd_seqno=" + PrinterDatabase.Seqno);
+                Directory.Delete(folder, true);
+            }
+            // once among the sales lines, once among the delivered items
+            Assert.Equal(2, Regex.Matches(text, "Paraceta").Count);
+            Assert.Equal(2, Regex.Matches(text, "Syrup").Count);
+        }
+
         /// <summary>Runs Ghostscript on a PDF with the given device arguments and returns what it writes (output, then errors).</summary>
         private static string Ghostscript(string arguments, string pdf)
         {
