@@ -276,7 +276,7 @@ namespace PrjPrinter
             // this is the last page.
             if (dtsalesdetails != null && dtsalesdetails.Rows.Count > 0)
             {
-                SubLaserPageDetail(null, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount + IntOrderRowCount);
+                SubLaserPageDetail(null, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount + IntExpRntRowCount + IntOrderRowCount);
             }
             if (dtDCdetails != null && dtDCdetails.Rows.Count > 0)
             {
@@ -495,7 +495,8 @@ namespace PrjPrinter
         }
 
         /// <summary>
-        /// intColor is used only for laser output. PDF lines are always black, 1 unit wide.
+        /// intColor is used only for laser output. PDF lines are always black, 1 unit wide. Windows
+        /// dot-matrix prints text only, so it draws no lines.
         /// </summary>
         public void DrawLine(int xpos1, int ypos1, int xpos2, int ypos2, int intColor)
         {
@@ -515,7 +516,7 @@ namespace PrjPrinter
                     Lgraph.DrawLine(blackPen, xpos1 + widthCopyAs, ypos1 + HeightCopyAs, xpos2 + widthCopyAs, ypos2 + HeightCopyAs);
                 }
             }
-            else
+            else if (StrPrintMode == "P")
             {
                 XPen blackPen = new XPen(XColors.Black);
                 blackPen.Width = 1;
@@ -1141,7 +1142,7 @@ namespace PrjPrinter
                             intworddroprowcnt = intlinenowordrop + 1;
                             // Restarts the scan from the next row on a fresh page. Only the final
                             // call on a section takes the last-page count below.
-                            Gettotalpage(dtsales, StrHeader, IntRtnCnt, IntSalesworddrop);
+                            Gettotalpage(dtsales, StrHeader, IntRtnCnt, worddrop);
                             return;
                         }
 
@@ -1395,7 +1396,7 @@ namespace PrjPrinter
                 // resetting the row counters for it.
                 if (Strprintsec == "")
                 {
-                    SubLaserPageDetail(e, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount + IntOrderRowCount);
+                    SubLaserPageDetail(e, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount + IntExpRntRowCount + IntOrderRowCount);
                     if (!BlnHasmore)
                     {
                         Strprintsec = "DC";
@@ -1506,9 +1507,10 @@ namespace PrjPrinter
                 }
             }
 
-            // A page before Frompage was laid out without drawing. The handler calls itself to lay
-            // out the next page into the same event, so the printer never receives blank pages.
-            if (!FromPageValidate())
+            // A page before Frompage was laid out without drawing. While more pages follow, the
+            // handler calls itself to lay out the next page into the same event, so the printer
+            // never receives blank pages.
+            if (!FromPageValidate() && BlnHasmore)
             {
                 e.HasMorePages = false;
                 e.Graphics.Restore(transState);
@@ -1690,7 +1692,7 @@ namespace PrjPrinter
         /// next PrintPage event. "WD" and PDF modes start the new page themselves and print the
         /// rest of the section recursively.
         /// </summary>
-        public bool PrintNextpageVaidate(PrintPageEventArgs e, DataTable dtsales, string StrHeader, int tobeaddedline = 0, int worddrop = 0, int Nextdetailcnt = 0, int curprintline = 0, int curprintdrop = 0)
+        public bool PrintNextpageVaidate(PrintPageEventArgs e, DataTable dtsales, string StrHeader, int tobeaddedline = 0, int worddrop = 0, int Nextdetailcnt = 0, int curprintline = -1, int curprintdrop = 0)
         {
             if (IntPaperModel == 1)
             {
@@ -1709,9 +1711,9 @@ namespace PrjPrinter
                     }
                     else if ((StrPrintMode == "WD") && (intPrintedRecord != (dtsales.Rows.Count + Nextdetailcnt)))
                     {
-                        // curprintline is the zero-based row just printed. Printing resumes from
-                        // the row after it.
-                        if(curprintline > 0)
+                        // curprintline is the zero-based row just printed (-1 for the section
+                        // title check, before any row). Printing resumes from the row after it.
+                        if(curprintline >= 0)
                         {
                             introwcnt = curprintline + 1;
                         }
@@ -1732,12 +1734,12 @@ namespace PrjPrinter
                         }
                         BlnHasmore = false;
                         linenochk = 0;
-                        SubLaserPageDetail(e, dtsales, StrHeader, IntSalesworddrop, Nextdetailcnt);
+                        SubLaserPageDetail(e, dtsales, StrHeader, worddrop, Nextdetailcnt);
                         return true;
                     }
                     else if ((StrPrintMode == "P") && (intPrintedRecord != (dtsales.Rows.Count + Nextdetailcnt)))
                     {
-                        if (curprintline > 0)
+                        if (curprintline >= 0)
                         {
                             introwcnt = curprintline + 1;
                         }
@@ -1751,7 +1753,7 @@ namespace PrjPrinter
                         pdfAddNewpage();
                         BlnHasmore = false;
                         linenochk = 0;
-                        SubLaserPageDetail(e, dtsales, StrHeader, IntSalesworddrop, Nextdetailcnt);
+                        SubLaserPageDetail(e, dtsales, StrHeader, worddrop, Nextdetailcnt);
                         return true;
                     }
                 }
@@ -1791,7 +1793,7 @@ namespace PrjPrinter
                     }
                     else if (StrPrintMode == "WD")
                     {
-                        if (curprintline > 0)
+                        if (curprintline >= 0)
                         {
                             introwcnt = curprintline + 1;
                         }
@@ -1813,12 +1815,12 @@ namespace PrjPrinter
                         }
                         BlnHasmore=false;
                         linenochk = 0;
-                        SubLaserPageDetail(e, dtsales, StrHeader, IntSalesworddrop, Nextdetailcnt);
+                        SubLaserPageDetail(e, dtsales, StrHeader, worddrop, Nextdetailcnt);
                         return true;
                     }
                     else if (StrPrintMode == "P")
                     {
-                        if (curprintline > 0)
+                        if (curprintline >= 0)
                         {
                             introwcnt = curprintline + 1;
                         }
@@ -1832,7 +1834,7 @@ namespace PrjPrinter
                         pdfAddNewpage();
                         BlnHasmore = false;
                         linenochk = 0;
-                        SubLaserPageDetail(e, dtsales, StrHeader, IntSalesworddrop, Nextdetailcnt);
+                        SubLaserPageDetail(e, dtsales, StrHeader, worddrop, Nextdetailcnt);
                         return true;
                     }
                 }
@@ -3069,7 +3071,7 @@ namespace PrjPrinter
             SubDotMatrixHeader(dtprintheddetails, Inthedline, 1);
             if (dtsalesdetails != null && dtsalesdetails.Rows.Count > 0)
             {
-                SubDotMatrixDetails(dtsalesdetails, intRtnrowcnt + intDCrowcnt + intrplrowcnt);
+                SubDotMatrixDetails(dtsalesdetails, intRtnrowcnt + intDCrowcnt + intrplrowcnt + IntExpRntRowCount);
             }
             if (dtDCdetails != null && dtDCdetails.Rows.Count > 0)
             {
@@ -3735,7 +3737,7 @@ namespace PrjPrinter
             CutYpos = 0;
             if (dtsalesdetails != null && dtsalesdetails.Rows.Count > 0)
             {
-                SubLaserPageDetail(null, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount);
+                SubLaserPageDetail(null, dtsalesdetails, "", IntSalesworddrop, IntRtnRowCount + IntDcRowCount + IntReplaceRowCount + IntExpRntRowCount + IntOrderRowCount);
             }
             if (dtDCdetails != null && dtDCdetails.Rows.Count > 0)
             {

@@ -563,6 +563,215 @@ namespace Backend.Tests.Printer
             }
         }
 
+        /// <summary>
+        /// A bill whose sales return (PPF_RtnStorePrcs) wraps (word drop, 20 characters) while its sales lines
+        /// do not, two detail lines a page: FrmNewPrintProfile.Savepdf breaks the return's page by the return's
+        /// own wrapped lines, so the return prints once and the bill takes two pages.
+        /// </summary>
+        [Fact]
+        public void SavepdfBreaksAReturnPageByItsOwnWrappedLines()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            int profile = db.CreateSalesProfile("Bill Returns");
+            util.ExecuteStatement("update PrePrint_Header set PPH_NoOfRows=2 where PPH_ProfileID=" + profile + "; update PrePrint_Details set PPD_WordDrop=1 where PPD_FieldName='Prod_Name' and PPD_ProfileID=" + profile);
+            util.ExecuteStatement("create procedure PrintSalesReturnsTest @seqno bigint, @companycode int, @tranyear varchar(10) as select 1 as Sno, 'Crepe Bandage Roll Large' as Prod_Name, 20 as Amount");
+            util.ExecuteStatement("update PrePrint_ProfileFor set PPF_RtnStorePrcs='PrintSalesReturnsTest' where PPF_sht='S'");
+            string folder = Path.Combine(Path.GetTempPath(), "printer-rtn-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string text;
+            int pages;
+            try
+            {
+                string pdf;
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    pdf = form.Savepdf(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, false, "", "", folder).Replace('\\', '/');
+                }
+                text = Ghostscript("-sDEVICE=txtwrite -o -", pdf);
+                pages = Regex.Matches(File.ReadAllText(pdf), @"/Type\s*/Page\b").Count;
+            }
+            finally
+            {
+                util.ExecuteStatement("update PrePrint_ProfileFor set PPF_RtnStorePrcs=null where PPF_sht='S'; drop procedure PrintSalesReturnsTest");
+                Directory.Delete(folder, true);
+            }
+            Assert.Single(Regex.Matches(text, "Crepe Bandage"));
+            Assert.Equal(2, pages);
+        }
+
+        /// <summary>
+        /// A raw dot-matrix bill (FrmNewPrintProfile.DisplayInvoice to the queue DotMatrix) with sales lines
+        /// followed only by expiry returns (PPF_ExpRtnSP): the page footer prints once, after the expiry returns.
+        /// </summary>
+        [Fact]
+        public void DotMatrixBillPrintsThePageFooterAfterTheExpiryReturns()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            int profile = db.CreateSalesProfile("Bill Expiry Returns", 1, "DotMatrix");
+            util.ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldName, PPD_FieldType, PPD_FieldText, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName) values (" + profile + ", 'Text9', 'Label', 'PAGE END', 20, 450, 5, 'Arial')");
+            util.ExecuteStatement("update PrePrint_ProfileFor set PPF_ExpRtnSP='PrintSalesDetails' where PPF_sht='S'");
+            string device = DotMatrixDevice();
+            if (File.Exists(device))
+            {
+                File.Delete(device);
+            }
+            try
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    form.DisplayInvoice(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, "", "", true, "DotMatrix");
+                }
+            }
+            finally
+            {
+                util.ExecuteStatement("update PrePrint_ProfileFor set PPF_ExpRtnSP=null where PPF_sht='S'");
+            }
+            for (int i = 0; i < 100 && !File.Exists(device); i++)
+            {
+                Thread.Sleep(100);
+            }
+            string[] lines = File.ReadAllText(device).Split('\n');
+            Assert.Single(lines.Where(l => l.Contains("PAGE END")));
+            Assert.True(Array.FindIndex(lines, l => l.Contains("PAGE END")) > Array.FindLastIndex(lines, l => l.Contains("Cough Syrup")));
+        }
+
+        /// <summary>A report printed (FrmNewPrintProfile.DisplayReport) from page 5 when it has one page: the job finishes.</summary>
+        [Fact]
+        public void ReportPrintFromAPageAfterTheLastFinishes()
+        {
+            int profile = db.CreateSalesProfile("Report From Page", 0, "PDF");
+            DataTable header = new DataTable();
+            header.Columns.Add("FBillno");
+            header.Columns.Add("CustName");
+            header.Rows.Add("R1", "Ravi Stores");
+            DataTable detail = new DataTable();
+            detail.Columns.Add("Prod_Name");
+            detail.Columns.Add("Amount");
+            detail.Rows.Add("Paracetamol 500", "150");
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+
+            Thread print = new Thread(() =>
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    form.DisplayReport(profile, 1, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, header, detail, true, "PDF", 5);
+                }
+            });
+            print.IsBackground = true;
+            print.SetApartmentState(ApartmentState.STA);
+            print.Start();
+
+            Assert.True(print.Join(30000), "the print from page 5 did not finish");
+            string pdf = CupsPdfAfter(since);
+            Assert.NotNull(pdf);
+            File.Delete(pdf);
+        }
+
+        /// <summary>
+        /// The bills-by-date report (3109) printed through Windows dot-matrix (FrmNewPrintProfile.DisplayReport,
+        /// a dot-matrix profile on the queue PDF) with bills of two dates: the second date starts a new page and
+        /// both bills print.
+        /// </summary>
+        [Fact]
+        public void DateWiseReportWinDotMatrixPrintsEachDateOnItsOwnPage()
+        {
+            int profile = db.CreateSalesProfile("Report Bill Dates", 1, "PDF");
+            DataTable header = new DataTable();
+            foreach (string column in new[] { "FBillno", "CustName", "SubTilte", "SubTilte1", "Report_Title" })
+            {
+                header.Columns.Add(column);
+            }
+            header.Rows.Add("R1", "Ravi Stores", "Bill Register", "", "Bill Register");
+            DataTable detail = new DataTable();
+            foreach (string column in new[] { "Sno", "sh_billNo", "sd_billdate", "Prod_Name", "Amount", "dr_name", "cus_name", "cus_address", "cus_place" })
+            {
+                detail.Columns.Add(column);
+            }
+            detail.Rows.Add("1", "77", "2024-05-02", "Paracetamol 500", "150", "", "Ravi Stores", "", "");
+            detail.Rows.Add("1", "78", "2024-05-03", "Cough Syrup", "100", "", "Ravi Stores", "", "");
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+
+            using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+            {
+                form.DisplayReport(profile, 3109, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, header, detail, true, "PDF");
+            }
+
+            string pdf = CupsPdfAfter(since);
+            Assert.NotNull(pdf);
+            string text = Ghostscript("-sDEVICE=txtwrite -o -", pdf);
+            int pages = Regex.Matches(File.ReadAllText(pdf), @"/Type\s*/Page\b").Count;
+            File.Delete(pdf);
+            Assert.Equal(2, pages);
+            Assert.Contains("Cough Syrup", text);
+        }
+
+        /// <summary>
+        /// A bill of three item lines printed through Windows dot-matrix (FrmNewPrintProfile.DisplayInvoice, a
+        /// Windows-print dot-matrix profile on the queue PDF) with a line in its page header and two item lines
+        /// a page: both pages print.
+        /// </summary>
+        [Fact]
+        public void WinDotMatrixBillWithALinePrintsEveryPage()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            int profile = db.CreateSalesProfile("Bill Win Print", 1, "PDF");
+            util.ExecuteStatement("update PrePrint_Header set PPH_WinPrint=1, PPH_PaperModel=1, PPH_NoOfRows=2 where PPH_ProfileID=" + profile);
+            util.ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldType, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName, PPD_textlengh) values (" + profile + ", 'Horizontal Line', 20, 180, 4, 'Arial', 300)");
+            util.ExecuteStatement("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) values (" + PrinterDatabase.Seqno + ", 1, '2024', 3, 13, 'Bandage', 1, 20, 20)");
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+
+            try
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    form.DisplayInvoice(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, "", "", true, "PDF");
+                }
+            }
+            finally
+            {
+                util.ExecuteStatement("delete from sales_detail where sd_sno=3 and sd_seqno=" + PrinterDatabase.Seqno);
+            }
+
+            string pdf = CupsPdfAfter(since);
+            Assert.NotNull(pdf);
+            int pages = Regex.Matches(File.ReadAllText(pdf), @"/Type\s*/Page\b").Count;
+            File.Delete(pdf);
+            Assert.Equal(2, pages);
+        }
+
+        /// <summary>
+        /// A bill with delivered items (PPF_DcStorePrcs) whose names wrap (word drop, 8 characters) and four
+        /// detail lines a page (paper model 1), where the page ends right after the first delivered item:
+        /// FrmNewPrintProfile.Savepdf goes on with the second item on the next page, so each item prints once.
+        /// </summary>
+        [Fact]
+        public void SavepdfGoesOnAfterAPageEndingOnTheFirstItemOfASection()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            int profile = db.CreateSalesProfile("Bill Delivered Break");
+            util.ExecuteStatement("update PrePrint_Header set PPH_PaperModel=1, PPH_NoOfRows=4 where PPH_ProfileID=" + profile + "; update PrePrint_Details set PPD_WordDrop=1, PPD_textlengh=8 where PPD_FieldName='Prod_Name' and PPD_ProfileID=" + profile);
+            util.ExecuteStatement("insert into sales_detail (sd_seqno, sd_companyid, sd_tranyear, sd_sno, sd_product_code, sd_product_name, sd_qty, sd_rate, sd_amount) values (" + PrinterDatabase.Seqno + ", 1, '2024', 3, 13, 'Bandage', 1, 20, 20)");
+            util.ExecuteStatement("update PrePrint_ProfileFor set PPF_DcStorePrcs='PrintSalesDetails' where PPF_sht='S'");
+            string folder = Path.Combine(Path.GetTempPath(), "printer-dc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string text;
+            try
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    text = Ghostscript("-sDEVICE=txtwrite -o -", form.Savepdf(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, false, "", "", folder).Replace('\\', '/'));
+                }
+            }
+            finally
+            {
+                util.ExecuteStatement("update PrePrint_ProfileFor set PPF_DcStorePrcs=null where PPF_sht='S'; delete from sales_detail where sd_sno=3 and sd_seqno=" + PrinterDatabase.Seqno);
+                Directory.Delete(folder, true);
+            }
+            // once among the sales lines, once among the delivered items
+            Assert.Equal(2, Regex.Matches(text, "Paraceta").Count);
+            Assert.Equal(2, Regex.Matches(text, "Syrup").Count);
+        }
+
         /// <summary>Runs Ghostscript on a PDF with the given device arguments and returns what it writes (output, then errors).</summary>
         private static string Ghostscript(string arguments, string pdf)
         {
