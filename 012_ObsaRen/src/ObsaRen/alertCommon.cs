@@ -234,7 +234,8 @@ namespace ObsaRen
                         emailfound = false;
                     if (dt.Columns.Contains(asd_ash_sqlscript_ref_field_name_for_lov_filter) && dt_to.Columns.Contains(atwwc_lov_sqlscript_pk_field_name))
                     {
-                        string[] lovPkValue = dt.Rows.Cast<System.Data.DataRow>().Select(row => dt_to.Columns[atwwc_lov_sqlscript_pk_field_name].DataType == typeof(string) ? "'" + row[asd_ash_sqlscript_ref_field_name_for_lov_filter].ToString().Replace("'", "''") + "'" : row[asd_ash_sqlscript_ref_field_name_for_lov_filter].ToString()).ToArray();
+                        bool textKey = dt_to.Columns[atwwc_lov_sqlscript_pk_field_name].DataType == typeof(string);
+                        string[] lovPkValue = dt.Rows.Cast<System.Data.DataRow>().Select(row => textKey ? "'" + row[asd_ash_sqlscript_ref_field_name_for_lov_filter].ToString().Replace("'", "''") + "'" : row[asd_ash_sqlscript_ref_field_name_for_lov_filter].ToString()).ToArray();
                         string strlovPkValue = string.Join(",", lovPkValue);
                         if (!strlovPkValue.Trim().Equals(""))
                         {
