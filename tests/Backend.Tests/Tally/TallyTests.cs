@@ -138,6 +138,7 @@ namespace Backend.Tests.Tally
                     ToolsDatabase.SetField(form, "dtAccLedger", ledgers);
                     ToolsDatabase.SetField(form, "dtAccVoucherGroup", vouchers);
                     BackgroundWorker export = (BackgroundWorker)ToolsDatabase.Field(form, "bgWorker_Group");
+                    ToolsDatabase.PostCompletionsToThisThread();
                     List<string> messages = TallyServer.MessagesOf(() =>
                     {
                         ToolsDatabase.Call(form, "loadAccountGroup");

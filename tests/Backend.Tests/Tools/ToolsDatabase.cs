@@ -120,6 +120,18 @@ namespace Backend.Tests.Tools
         }
 
         /// <summary>
+        /// Mono's WinForms posts every completion (BackgroundWorker, WebClient) to one control, made on the first thread
+        /// that made a control; xunit may run a test on another thread, whose DoEvents would not see them: they go to a
+        /// control of this thread.
+        /// </summary>
+        public static void PostCompletionsToThisThread()
+        {
+            Control marshal = new Control();
+            marshal.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, marshal);
+        }
+
+        /// <summary>
         /// Closes the message boxes and dialogs a tool opens while a test drives it (answers them as OK/Cancel would),
         /// and keeps their titles. An open-file dialog gets OpenFileName (typed into its file name box, then Open),
         /// when one is given.
@@ -132,11 +144,7 @@ namespace Backend.Tests.Tools
 
             public DialogCloser(Form keep)
             {
-                // Mono's WinForms posts every completion (BackgroundWorker, WebClient) to one control, made on the first
-                // thread that made a control; xunit may run this test on another thread, whose DoEvents would not see them.
-                Control marshal = new Control();
-                marshal.CreateControl();
-                typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, marshal);
+                PostCompletionsToThisThread();
                 timer.Tick += (s, e) =>
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
