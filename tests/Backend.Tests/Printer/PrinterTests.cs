@@ -537,18 +537,7 @@ namespace Backend.Tests.Printer
             detail.Rows.Add("Cough Syrup Honey Lemon", "100", "Syrups");
             DateTime since = DateTime.UtcNow.AddSeconds(-1);
 
-            Thread print = new Thread(() =>
-            {
-                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
-                {
-                    form.DisplayReport(profile, 1, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, header, detail, true, "PDF");
-                }
-            });
-            print.IsBackground = true;
-            print.SetApartmentState(ApartmentState.STA);
-            print.Start();
-
-            Assert.True(print.Join(30000), "the grouped print did not finish");
+            Assert.True(ReportPrintFinishes(profile, header, detail), "the grouped print did not finish");
             string pdf = CupsPdfAfter(since);
             Assert.NotNull(pdf);
             List<KeyValuePair<char, float>> chars = PrintedChars(pdf);
@@ -650,18 +639,7 @@ namespace Backend.Tests.Printer
             detail.Rows.Add("Paracetamol 500", "150");
             DateTime since = DateTime.UtcNow.AddSeconds(-1);
 
-            Thread print = new Thread(() =>
-            {
-                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
-                {
-                    form.DisplayReport(profile, 1, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, header, detail, true, "PDF", 5);
-                }
-            });
-            print.IsBackground = true;
-            print.SetApartmentState(ApartmentState.STA);
-            print.Start();
-
-            Assert.True(print.Join(30000), "the print from page 5 did not finish");
+            Assert.True(ReportPrintFinishes(profile, header, detail, 5), "the print from page 5 did not finish");
             string pdf = CupsPdfAfter(since);
             Assert.NotNull(pdf);
             File.Delete(pdf);
@@ -770,6 +748,25 @@ namespace Backend.Tests.Printer
             // once among the sales lines, once among the delivered items
             Assert.Equal(2, Regex.Matches(text, "Paraceta").Count);
             Assert.Equal(2, Regex.Matches(text, "Syrup").Count);
+        }
+
+        /// <summary>
+        /// Prints report 1 (FrmNewPrintProfile.DisplayReport) to the queue "PDF" from the given page, on an STA thread of
+        /// its own so that a print that never ends fails the test instead of holding it; true when it finishes within 30 s.
+        /// </summary>
+        private static bool ReportPrintFinishes(int profile, DataTable header, DataTable detail, int fromPage = 0)
+        {
+            Thread print = new Thread(() =>
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    form.DisplayReport(profile, 1, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, header, detail, true, "PDF", fromPage);
+                }
+            });
+            print.IsBackground = true;
+            print.SetApartmentState(ApartmentState.STA);
+            print.Start();
+            return print.Join(30000);
         }
 
         /// <summary>Runs Ghostscript on a PDF with the given device arguments and returns what it writes (output, then errors).</summary>
