@@ -263,8 +263,9 @@ namespace PrjPrinter
             if (!Directory.Exists(StrDirpath))
                 Directory.CreateDirectory(StrDirpath);
 
-            // Backslashes in the bill number would be taken as sub-folders, so they become dashes.
-            string OutputFilename = StrDirpath + "\\" + billno.Replace("\\", "-");
+            // Backslashes and the characters a file name cannot hold (such as '/' and ':') in the
+            // bill number would leave the folder or fail the save, so they become dashes.
+            string OutputFilename = StrDirpath + "\\" + string.Join("-", billno.Replace("\\", "-").Split(Path.GetInvalidFileNameChars()));
 
             SubLaserfooter(dtprintheddetails, 1);
             SubLaserfooter(dtprintAckDetails, 6);

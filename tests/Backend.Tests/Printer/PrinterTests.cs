@@ -83,6 +83,32 @@ namespace Backend.Tests.Printer
             Assert.Equal(Color.Red.ToArgb(), pages[0].GetPixel(140, 230).ToArgb());
         }
 
+        /// <summary>A bill numbered with a slash (serial "A/"): FrmNewPrintProfile.Savepdf writes the PDF in the given folder, the slash made a dash.</summary>
+        [Fact]
+        public void SavepdfOfABillNumberWithASlashWritesItInTheFolder()
+        {
+            int profile = db.CreateSalesProfile("Bill Slash");
+            new DatabaseUtil().ExecuteStatement("update sales_header set sh_billserial='A/' where sh_seqno=" + PrinterDatabase.Seqno);
+            string folder = Path.Combine(Path.GetTempPath(), "printer-slash-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file;
+            try
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    file = form.Savepdf(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, false, "", "", folder).Replace('\\', '/');
+                }
+                Assert.Equal(folder, Path.GetDirectoryName(file));
+                Assert.StartsWith("A-77_501_", Path.GetFileName(file));
+                Assert.True(File.Exists(file));
+            }
+            finally
+            {
+                new DatabaseUtil().ExecuteStatement("update sales_header set sh_billserial='A' where sh_seqno=" + PrinterDatabase.Seqno);
+                Directory.Delete(folder, true);
+            }
+        }
+
         /// <summary>
         /// A profile exported by the designer (export to a folder) and imported again from that XML
         /// file comes back as a new profile with the same header and items.
