@@ -3386,7 +3386,7 @@ namespace PrjPrinter
                             intlinefontspace = intlinefontspace - int.Parse(result1[0]["PPD_textlengh"].ToString());
                             for (int i = 0; i < strvalue.Length; i++)
                             {
-                                if (strvalue[i].ToString().Trim() != "")
+                                if (strvalue[i] != null && strvalue[i].ToString().Trim() != "")
                                 {
                                     if (i != 0)
                                     {

@@ -650,6 +650,31 @@ namespace Backend.Tests.Printer
             Assert.True(Array.FindIndex(lines, l => l.Contains("PAGE END")) > Array.FindLastIndex(lines, l => l.Contains("Cough Syrup")));
         }
 
+        /// <summary>
+        /// A raw dot-matrix bill (FrmNewPrintProfile.DisplayInvoice to the queue DotMatrix) with a word-drop
+        /// Batch field that its lines leave empty: the bill prints with its item lines.
+        /// </summary>
+        [Fact]
+        public void DotMatrixBillWithAnEmptyWordDropFieldPrints()
+        {
+            int profile = db.CreateSalesProfile("Bill Empty Batch", 1, "DotMatrix");
+            new DatabaseUtil().ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldName, PPD_FieldType, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName, PPD_textlengh, PPD_WordDrop) values (" + profile + ", 'Batch', 'Field', 200, 200, 2, 'Arial', 10, 1)");
+            string device = DotMatrixDevice();
+            if (File.Exists(device))
+            {
+                File.Delete(device);
+            }
+            using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+            {
+                form.DisplayInvoice(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, "", "", true, "DotMatrix");
+            }
+            for (int i = 0; i < 100 && !File.Exists(device); i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Contains(File.ReadAllText(device).Split('\n'), l => l.Contains("Paracetamol 500") && l.Contains("150"));
+        }
+
         /// <summary>A report printed (FrmNewPrintProfile.DisplayReport) from page 5 when it has one page: the job finishes.</summary>
         [Fact]
         public void ReportPrintFromAPageAfterTheLastFinishes()
