@@ -2853,8 +2853,7 @@ namespace PrjPrinter
                             string[] str = result[0]["pdf_OpenFontCmd"].ToString().Split(',');
                             foreach (var item in str)
                             {
-                                int value = Convert.ToInt32(item);
-                                finalval = finalval + (char)value;
+                                finalval = finalval + (IsNumeric(item) ? ((char)Convert.ToInt32(item)).ToString() : item);
                             }
                             finalval = finalval + Strvalue;
                         }

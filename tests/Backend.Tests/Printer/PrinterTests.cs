@@ -675,6 +675,40 @@ namespace Backend.Tests.Printer
             Assert.Contains(File.ReadAllText(device).Split('\n'), l => l.Contains("Paracetamol 500") && l.Contains("150"));
         }
 
+        /// <summary>
+        /// A raw dot-matrix bill with manual spacing (PPH_manualSpc) and font commands (DraftFontMode FontCmd)
+        /// whose font opens with "27,M": each item line opens with ESC M, the "M" copied as it is.
+        /// </summary>
+        [Fact]
+        public void DotMatrixBillCopiesTheTextPartOfAFontCommand()
+        {
+            DatabaseUtil util = new DatabaseUtil();
+            int profile = db.CreateSalesProfile("Bill Font Command", 1, "DotMatrix");
+            util.ExecuteStatement("update PrePrint_Header set PPH_manualSpc=1 where PPH_ProfileID=" + profile + "; insert into Options (optname, optid, optdesc) values ('DraftFontMode', 0, 'FontCmd')");
+            util.ExecuteStatement("insert into prePrint_DraftFont (pdf_FontName, pdf_OpenFontCmd, pdf_OpenFontFunc, pdf_CloseFontCmd, pdf_CloseFontFunc, pdf_PrinterType) values ('ARIAL', '27,M', '', '27,P', '', 'N')");
+            string device = DotMatrixDevice();
+            if (File.Exists(device))
+            {
+                File.Delete(device);
+            }
+            try
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    form.DisplayInvoice(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, "", "", true, "DotMatrix");
+                }
+            }
+            finally
+            {
+                util.ExecuteStatement("delete from Options where optname='DraftFontMode'; delete from prePrint_DraftFont where pdf_FontName='ARIAL'");
+            }
+            for (int i = 0; i < 100 && !File.Exists(device); i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Contains(File.ReadAllText(device).Split('\n'), l => l.Contains("\u001bMParacetamol 500"));
+        }
+
         /// <summary>A report printed (FrmNewPrintProfile.DisplayReport) from page 5 when it has one page: the job finishes.</summary>
         [Fact]
         public void ReportPrintFromAPageAfterTheLastFinishes()
