@@ -136,7 +136,7 @@ CREATE TABLE mrdt_report_section_detail (
     mrsd_caption varchar(200) NULL,
     mrsd_fieldname varchar(500) NULL,
     mrsd_fieldname_type varchar(1) NULL,
-    mrsd_length int NOT NULL DEFAULT 0,
+    mrsd_length varchar(20) NOT NULL DEFAULT '0',
     mrsd_datatype varchar(20) NULL,
     mrsd_format varchar(50) NULL,
     mrsd_col_order int NOT NULL DEFAULT 0,

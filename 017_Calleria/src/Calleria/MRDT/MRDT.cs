@@ -1265,7 +1265,7 @@ namespace Calleria.MRDT
                                                 {
                                                     decimal val = 0;
                                                     decimal.TryParse(dataValue, out val);
-                                                    dataValue = val.ToString("#." + string.Concat(Enumerable.Repeat("#", Convert.ToInt32(spitFmt[1].ToString())))).Trim();
+                                                    dataValue = val.ToString("0." + string.Concat(Enumerable.Repeat("0", Convert.ToInt32(spitFmt[1].ToString())))).Trim();
                                                 }
                                                 else
                                                 {
@@ -1363,7 +1363,7 @@ namespace Calleria.MRDT
                                             {
                                                 decimal val = 0;
                                                 decimal.TryParse(dataValue, out val);
-                                                dataValue = val.ToString("#." + string.Concat(Enumerable.Repeat("#", Convert.ToInt32(spitFmt[1].ToString())))).Trim();
+                                                dataValue = val.ToString("0." + string.Concat(Enumerable.Repeat("0", Convert.ToInt32(spitFmt[1].ToString())))).Trim();
                                             }
                                             else
                                             {
