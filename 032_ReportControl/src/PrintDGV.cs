@@ -294,7 +294,7 @@ namespace ReportControl
                 {
                     // The number of slices is limited by how many times the total column width
                     // fits the paper width. A TotalWidth of 0, when no column qualified, throws
-                    // and is swallowed below.
+                    // and reaches the caller.
                     int pagecnt = printDoc.DefaultPageSettings.PaperSize.Width / TotalWidth;
                     if (RowSplitCount > pagecnt)
                     {
@@ -411,7 +411,7 @@ namespace ReportControl
 
             }
             catch (Exception ex)
-            { } 
+            { throw; } 
         }
 
         /// <summary>
