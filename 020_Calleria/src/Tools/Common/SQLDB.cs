@@ -1915,7 +1915,6 @@ ORDER BY DB_NAME(mf.database_id)";
 
         public static void DetachDatabase(string sqlServerName, string sqlInstance, string sqlPort, string userId, string password, string DetachDatabaseName, string WorkstationID = "VSTDBMaintain-")
         {
-            bool isSQLExceptionRaised = false;
             System.Data.SqlClient.SqlConnection sqlCon = null;
 
             try
@@ -1938,10 +1937,6 @@ ORDER BY DB_NAME(mf.database_id)";
                 sqlCon1.ApplicationName = SQLConnection.getConnectionApplicationName();
 
                 sqlCon = SQLConnection.Open(sqlCon1.ConnectionString);
-                // Set only after the connection has opened. Any exception raised earlier, from the
-                // restart, the service check or the connect itself, is swallowed by the catch
-                // below, and the method returns quietly.
-                isSQLExceptionRaised = true;
 
                 System.Data.SqlClient.SqlCommand sqlCmd = new System.Data.SqlClient.SqlCommand("select name from sys.databases where name='" + escapeSQLString(DetachDatabaseName) + "'", sqlCon);
                 System.Data.DataTable dt = new System.Data.DataTable();
@@ -1986,10 +1981,7 @@ ORDER BY DB_NAME(mf.database_id)";
             }
             catch (System.Exception exp)
             {
-                if (isSQLExceptionRaised)
-                {
-                    throw exp;
-                }
+                throw exp;
             }
             finally
             {

@@ -1361,7 +1361,6 @@ namespace Calleria.Tools.Common
         }
         public static void DetachDatabase(string sqlServerName, string sqlInstance, string sqlPort, string userId, string password, string DetachDatabaseName, string WorkstationID = "VSTDBMaintain-")
         {
-            bool sqlConnectedError = false;
             SqlConnection sqlcon = null;
             try
             {
@@ -1379,7 +1378,6 @@ namespace Calleria.Tools.Common
                 d_sqlbuild.WorkstationID = WorkstationID.Equals("VSTDBMaintain-") ? WorkstationID + Environment.MachineName : WorkstationID;
                 d_sqlbuild.ApplicationName = SQLConnection.getConnectionApplicationName();
                 sqlcon = SQLConnection.Open(d_sqlbuild.ConnectionString);
-                sqlConnectedError = true;
                 SqlCommand sqlCMd = new SqlCommand("select name from sys.databases where name='" + escapeSQLText(DetachDatabaseName) + "'", sqlcon);
                 DataTable dt = new DataTable();
                 dt.Load(sqlCMd.ExecuteReader());
@@ -1410,10 +1408,7 @@ namespace Calleria.Tools.Common
             }
             catch (Exception ex)
             {
-                if (sqlConnectedError)
-                {
-                    throw ex;
-                }
+                throw ex;
             }
             finally
             {
