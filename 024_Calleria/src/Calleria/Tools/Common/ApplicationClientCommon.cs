@@ -206,8 +206,8 @@ namespace Calleria.Tools.Common
         }
 
         /// <summary>
-        /// Returns the ids of live processes named calleriasoft and removes sections for other
-        /// processes; a failure here ends the scan early.
+        /// Returns the ids of live processes named garredor (the main program, as BackupNotify finds it)
+        /// and removes sections for other processes; a failure here ends the scan early.
         /// </summary>
         public static string[] GetIniSectionNameList()
         {
@@ -231,7 +231,7 @@ namespace Calleria.Tools.Common
                         try
                         {
                             var process = System.Diagnostics.Process.GetProcessById(pid);
-                            if (process.ProcessName.Trim().ToLower().Equals("calleriasoft"))
+                            if (process.ProcessName.Trim().ToLower().Equals("garredor"))
                             {
                                 ret += ((ret.Trim().Length > 0) ? "," : "") + pro;
 
