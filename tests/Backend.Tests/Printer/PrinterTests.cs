@@ -275,6 +275,38 @@ namespace Backend.Tests.Printer
             }
         }
 
+        /// <summary>
+        /// Prints the bill with the profile (FrmNewPrintProfile.DisplayInvoice) raw to the queue DotMatrix, runs
+        /// restoreSql (when given) after it, and returns the lines the queue wrote.
+        /// </summary>
+        private static string[] DotMatrixInvoiceLines(int profile, string restoreSql)
+        {
+            string device = DotMatrixDevice();
+            if (File.Exists(device))
+            {
+                File.Delete(device);
+            }
+            try
+            {
+                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
+                {
+                    form.DisplayInvoice(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, "", "", true, "DotMatrix");
+                }
+            }
+            finally
+            {
+                if (restoreSql != null)
+                {
+                    new DatabaseUtil().ExecuteStatement(restoreSql);
+                }
+            }
+            for (int i = 0; i < 100 && !File.Exists(device); i++)
+            {
+                Thread.Sleep(100);
+            }
+            return File.ReadAllText(device).Split('\n');
+        }
+
         /// <summary>The file the CUPS queue DotMatrix writes to (device dotfile:/path, .ci/printers.sh).</summary>
         private static string DotMatrixDevice()
         {
@@ -625,27 +657,7 @@ namespace Backend.Tests.Printer
             int profile = db.CreateSalesProfile("Bill Expiry Returns", 1, "DotMatrix");
             util.ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldName, PPD_FieldType, PPD_FieldText, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName) values (" + profile + ", 'Text9', 'Label', 'PAGE END', 20, 450, 5, 'Arial')");
             util.ExecuteStatement("update PrePrint_ProfileFor set PPF_ExpRtnSP='PrintSalesDetails' where PPF_sht='S'");
-            string device = DotMatrixDevice();
-            if (File.Exists(device))
-            {
-                File.Delete(device);
-            }
-            try
-            {
-                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
-                {
-                    form.DisplayInvoice(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, "", "", true, "DotMatrix");
-                }
-            }
-            finally
-            {
-                util.ExecuteStatement("update PrePrint_ProfileFor set PPF_ExpRtnSP=null where PPF_sht='S'");
-            }
-            for (int i = 0; i < 100 && !File.Exists(device); i++)
-            {
-                Thread.Sleep(100);
-            }
-            string[] lines = File.ReadAllText(device).Split('\n');
+            string[] lines = DotMatrixInvoiceLines(profile, "update PrePrint_ProfileFor set PPF_ExpRtnSP=null where PPF_sht='S'");
             Assert.Single(lines.Where(l => l.Contains("PAGE END")));
             Assert.True(Array.FindIndex(lines, l => l.Contains("PAGE END")) > Array.FindLastIndex(lines, l => l.Contains("Cough Syrup")));
         }
@@ -659,20 +671,7 @@ namespace Backend.Tests.Printer
         {
             int profile = db.CreateSalesProfile("Bill Empty Batch", 1, "DotMatrix");
             new DatabaseUtil().ExecuteStatement("insert into PrePrint_Details (PPD_ProfileID, PPD_FieldName, PPD_FieldType, PPD_Xpos, PPD_YPos, PPD_Section, PPD_FontName, PPD_textlengh, PPD_WordDrop) values (" + profile + ", 'Batch', 'Field', 200, 200, 2, 'Arial', 10, 1)");
-            string device = DotMatrixDevice();
-            if (File.Exists(device))
-            {
-                File.Delete(device);
-            }
-            using (FrmNewPrintProfile form = new FrmNewPrintProfile())
-            {
-                form.DisplayInvoice(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, "", "", true, "DotMatrix");
-            }
-            for (int i = 0; i < 100 && !File.Exists(device); i++)
-            {
-                Thread.Sleep(100);
-            }
-            Assert.Contains(File.ReadAllText(device).Split('\n'), l => l.Contains("Paracetamol 500") && l.Contains("150"));
+            Assert.Contains(DotMatrixInvoiceLines(profile, null), l => l.Contains("Paracetamol 500") && l.Contains("150"));
         }
 
         /// <summary>
@@ -686,27 +685,8 @@ namespace Backend.Tests.Printer
             int profile = db.CreateSalesProfile("Bill Font Command", 1, "DotMatrix");
             util.ExecuteStatement("update PrePrint_Header set PPH_manualSpc=1 where PPH_ProfileID=" + profile + "; insert into Options (optname, optid, optdesc) values ('DraftFontMode', 0, 'FontCmd')");
             util.ExecuteStatement("insert into prePrint_DraftFont (pdf_FontName, pdf_OpenFontCmd, pdf_OpenFontFunc, pdf_CloseFontCmd, pdf_CloseFontFunc, pdf_PrinterType) values ('ARIAL', '27,M', '', '27,P', '', 'N')");
-            string device = DotMatrixDevice();
-            if (File.Exists(device))
-            {
-                File.Delete(device);
-            }
-            try
-            {
-                using (FrmNewPrintProfile form = new FrmNewPrintProfile())
-                {
-                    form.DisplayInvoice(profile, (int)PrinterDatabase.Seqno, "S", PrinterDatabase.CompanyCode, PrinterDatabase.TranYear, 1, "", "", true, "DotMatrix");
-                }
-            }
-            finally
-            {
-                util.ExecuteStatement("delete from Options where optname='DraftFontMode'; delete from prePrint_DraftFont where pdf_FontName='ARIAL'");
-            }
-            for (int i = 0; i < 100 && !File.Exists(device); i++)
-            {
-                Thread.Sleep(100);
-            }
-            Assert.Contains(File.ReadAllText(device).Split('\n'), l => l.Contains("\u001bMParacetamol 500"));
+            string[] lines = DotMatrixInvoiceLines(profile, "delete from Options where optname='DraftFontMode'; delete from prePrint_DraftFont where pdf_FontName='ARIAL'");
+            Assert.Contains(lines, l => l.Contains("\u001bMParacetamol 500"));
         }
 
         /// <summary>A report printed (FrmNewPrintProfile.DisplayReport) from page 5 when it has one page: the job finishes.</summary>
